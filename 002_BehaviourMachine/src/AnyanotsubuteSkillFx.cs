@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// Uses the common arm aura behaviour unchanged.
+/// </summary>
+public class AnyanotsubuteSkillFx : ArmAuraCommonSkillFx {
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Uses the common arm aura behaviour unchanged.
+/// </summary>
+public class ArmAuraElementSkillFx : ArmAuraCommonSkillFx {
+
+}

@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class AttackDownSkillFx : BaseSkillFx {
+
+    public float _delayTimeToApply;
+
+    public override void Init(PlayerCharacter player, int skillId, string slot_no, int lv)
+    {
+        base.Init(player, skillId, slot_no, lv);
+        // The configured delay becomes the base delay before applying after the button press.
+        _delayTimeForOnButton = _delayTimeToApply;
+    }
+
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// Map name and background.
+/// </summary>
+public class BaseMQuestMap : BaseModel
+{
+    public int id;
+    public string name;
+    public string background;
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// Rate-weighted battle choice.
+/// </summary>
+public class BaseMQuestMapBattleRand : BaseModel
+{
+    public int pattern;
+    public int battle_id;
+    public int rate;
+}

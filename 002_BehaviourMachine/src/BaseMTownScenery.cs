@@ -1,0 +1,20 @@
+ /// <summary>
+ /// Town background shown during a period, chosen by priority.
+ /// </summary>
+ public class BaseMTownScenery : BaseModel {
+
+	/** 背景ID	 */
+	public int id;
+
+	/** 名前	 */
+	public string name;
+
+	/** 優先度	 */
+	public int priority;
+
+	/** 開始	 */
+	public string from_at;
+
+	/** 終了	 */
+	public string to_at;
+}

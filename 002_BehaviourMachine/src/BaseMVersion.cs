@@ -1,0 +1,8 @@
+ /// <summary>
+ /// Master data version id.
+ /// </summary>
+ public class BaseMVersion : BaseModel {
+
+	/** ID	 */
+	public int id;
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// Holds no members.
+/// </summary>
+public class BattleMapMenuButton : MonoBehaviour {
+}

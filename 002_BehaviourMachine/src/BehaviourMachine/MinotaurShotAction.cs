@@ -1,0 +1,15 @@
+using UnityEngine;
+
+namespace BehaviourMachine
+{
+	[NodeInfo(category = "Extends/Action/",
+		icon = "Math",
+		description = "T")]
+    public class MinotaurShotAction : EnemyShotAction
+    {
+		//constructor
+		public MinotaurShotAction() : base()
+		{
+		}
+    }
+}

@@ -1,0 +1,16 @@
+using UnityEngine;
+
+public class BodyGroupParam : MonoBehaviour
+{
+	public bool _SuperArmor;
+	
+	void Start ()
+	{
+		
+	}
+	
+	void Update ()
+	{
+	
+	}
+}

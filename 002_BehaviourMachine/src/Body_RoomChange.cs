@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Body type with no members of its own.
+/// </summary>
+public class Body_RoomChange : UIBody
+{
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// ヘルプ　トップ
+/// </summary>
+public class Body_SupportNPC_Top : UIBody
+{
+}

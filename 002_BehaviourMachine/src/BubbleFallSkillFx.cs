@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Uses the base skill effect behaviour unchanged.
+/// </summary>
+public class BubbleFallSkillFx : BaseSkillFx {
+
+}

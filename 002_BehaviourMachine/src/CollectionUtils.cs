@@ -1,0 +1,145 @@
+using UnityEngine;
+using System.Collections;
+
+
+/// <summary>
+/// 自作コレクション群
+/// </summary>
+public static class CollectionUtils
+{
+    public static string ToJson(this object obj)
+    {
+        return MiniJSON.Json.Serialize(obj);
+    }
+
+    public static object GetObject(this IDictionary dict, object key)
+    {
+        // A null dictionary gives null. A missing key gives whatever the dictionary's indexer
+        // does.
+        if (dict == null)
+        {
+            return null;
+        }
+        return dict[key];
+    }
+
+    public static string GetString(this IDictionary dict, object key)
+    {
+        // A null dictionary or a missing key gives null instead of an empty string.
+        if (dict == null || !dict.Contains(key))
+        {
+            return null;
+        }
+        return dict[key].ToString();
+    }
+
+    public static byte GetByte(this IDictionary dict, object key)
+    {
+        if (dict == null)
+        {
+            return 0;
+        }
+        var val = dict[key];
+        if (val == null)
+        {
+            return 0;
+        }
+        if (val is byte)
+        {
+            return (byte)val;
+        }
+        if (val is string)
+        {
+            return System.Byte.Parse((string)val);
+        }
+        // The final cast only unboxes an exact byte. Other boxed numeric types throw
+        // InvalidCastException.
+        return (byte)val;
+    }
+
+    public static int GetInt(this IDictionary dict, object key)
+    {
+        if (dict == null)
+        {
+            return 0;
+        }
+        var val = dict[key];
+        if (val == null)
+        {
+            return 0;
+        }
+        if (val is string)
+        {
+            return System.Int32.Parse((string)val);
+        }
+        // MiniJSON gives integers as long. Narrowing is unchecked, so values outside the int range
+        // wrap.
+        if (val is long)
+        {
+            return (int)(long)val;
+        }
+        if (val is byte)
+        {
+            return (byte)val;
+        }
+        return (int)val;
+    }
+
+    public static float GetFloat(this IDictionary dict, object key)
+    {
+        if (dict == null)
+        {
+            return 0f;
+        }
+        var val = dict[key];
+        if (val == null)
+        {
+            return 0f;
+        }
+        if (val is string)
+        {
+            // float.Parse follows the current culture's decimal separator.
+            return float.Parse((string)val);
+        }
+        if (val is long)
+        {
+            return (long)val;
+        }
+        if (val is double)
+        {
+            return (float)((double)val);
+        }
+        if (val is byte)
+        {
+            return (byte)val;
+        }
+        return (float)val;
+    }
+
+    public static bool GetBool(this IDictionary dict, object key)
+    {
+        if (dict == null)
+        {
+            return false;
+        }
+        var val = dict[key];
+        if (val is bool)
+        {
+            return (bool)val;
+        }
+        // Any value that is not a bool gives true, including a null value.
+        return true;
+    }
+
+    public static IDictionary GetDictionary(this IDictionary dict, object key)
+    {
+        // There is no null check here. A value that is not a dictionary throws
+        // InvalidCastException.
+        return (IDictionary)dict[key];
+    }
+
+    public static IList GetList(this IDictionary dict, object key)
+    {
+        return (IList)dict[key];
+    }
+}

@@ -1,0 +1,4 @@
+/// <summary>
+/// 俊敏な指輪スキルのスキルエフェクト
+/// </summary>
+public class DodgeUpSkillFx : IconSkillFx { }

@@ -1,0 +1,184 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// Enemy body. Damage is worked out on the attacking player's client, and results are sent out
+/// through the Call* methods.
+/// </summary>
+public class EnemyBodyGroup : BodyCollGroup
+{
+	private int hateValue = 1;
+
+	public EnemyCharacter _Enemy;
+
+	public Action _OnDamage;
+
+	public bool _isMainBody;
+
+	private CameraController _CameraController;
+
+	public event Action OnAtkHitAction;
+
+	protected override List<BodyCollGroup> managedList
+	{
+		get
+		{
+			return BattleCollManager.gEnemyBodyList;
+		}
+	}
+
+	public override BattleCharacter BattleCharacter
+	{
+		get
+		{
+			return this._Enemy;
+		}
+	}
+
+	private void Awake()
+	{
+		if (this._Enemy == null)
+		{
+			this._Enemy = this.transform.GetComponentFromParent<EnemyCharacter>();
+		}
+		this._CameraController = SingletonExecInEditNoLateUpdate<CameraController>.instance;
+	}
+
+	public override void OnDamage(AttackValues attackValues, WeaponCollGroup weaponCollGroup, ActionFactor factor)
+	{
+		PlayerWeaponGroup playerWeaponGroup = weaponCollGroup as PlayerWeaponGroup;
+		PlayerCharacter playerCharacter = playerWeaponGroup._PlayerCharacter;
+		playerCharacter.OnEnemyDamageEvents.RunModifyParameters(ref attackValues, ref this._Enemy._BattleParam, playerCharacter, this._Enemy, false);
+		SkillElementType skillElementType = SkillElementType.None;
+		float num = this._Enemy._BattleParam.GetDamage(attackValues, ref skillElementType, 1f);
+		BattleDamageType damageType = this.CheckHitEffect(skillElementType, weaponCollGroup._HitEffect);
+		BattleHitType hitType = BattleHitType.none;
+		System.Collections.Generic.List<SkillElementType> weakDefTypes = this._Enemy._BattleParam.element.GetWeakDefTypes(false);
+		if (weakDefTypes.Contains(skillElementType))
+		{
+			hitType = BattleHitType.weakpoint;
+		}
+		// Critical rate is read per 1000 and capped at 1000, which is a certain crit. A crit
+		// doubles the damage.
+		float num2 = playerCharacter._BattleParam.critical;
+		if (num2 > 1000f)
+		{
+			num2 = 1000f;
+		}
+		if ((float)UnityEngine.Random.Range(0, 1000) < num2)
+		{
+			hitType = BattleHitType.critical;
+			num *= 2f;
+		}
+		num = this.OtherDamageProcess(num);
+		// Avoid rate is read per 1000 and capped at 300, so the miss chance is at most 30%. A miss
+		// is rolled after a crit, so it overrides the crit and sets damage to 0.
+		float num3 = this._Enemy._BattleParam.avoid;
+		bool flag = true;
+		if (num3 > 300f)
+		{
+			num3 = 300f;
+		}
+		if ((float)UnityEngine.Random.Range(0, 1000) < num3)
+		{
+			hitType = BattleHitType.miss;
+			num = 0f;
+			flag = false;
+		}
+		if (this._Enemy._SkillRelatedInfo.received_damage_0)
+		{
+			num = 0f;
+		}
+		playerCharacter.OnEnemyDamageEvents.RunModifyDamageValue(ref num, playerCharacter, this._Enemy, false);
+		UnityEngine.Vector3 hitPos = weaponCollGroup._HitPos;
+		// Life is checked before the damage is applied, so the killing blow still counts for the
+		// skill hit.
+		bool flag2 = !this._Enemy._isDead;
+		if (this._OnDamage != null)
+		{
+			this._OnDamage();
+		}
+		this._Enemy.SetLastDamageAndTarget((int)num, playerCharacter, false);
+		this._Enemy.CallOnDamage((int)num, hitPos, damageType, hitType);
+		// Boss hate is added directly on the master client, or when network sync is off. Any other
+		// client sends the hate to the master.
+		if (PhotonNetwork.isMasterClient || !this._Enemy.networkCharacter.enabled)
+		{
+			if (this._Enemy is BossCharacter)
+			{
+				(this._Enemy as BossCharacter).AddHate(playerCharacter, this.hateValue);
+			}
+		}
+		else if (this._Enemy is BossCharacter)
+		{
+			this._Enemy.CallOnSubClientHateToMaster(playerCharacter.playerNumber, this.hateValue);
+		}
+		// A miss gives no reaction. Damage nulled by received_damage_0 still gives one.
+		if (flag)
+		{
+			if (!factor.isValid)
+			{
+				factor = ActionFactor.defaultValue;
+			}
+			BattleParam battleParam = playerCharacter._BattleParam;
+			// Stagger and down values are scaled by the factor's reaction. For example, 100
+			// stagger_atk at 0.5 reaction gives 50.
+			int stagger = (int)((float)battleParam.stagger_atk * factor.reaction);
+			int down = (int)((float)battleParam.down_atk * factor.reaction);
+			// Knockback is sent as a short in milliseconds. The move is signed by the player's
+			// facing.
+			this._Enemy.CallOnAddReactionSync((short)(factor.knock_back_move * playerCharacter._direction * 1000f), (short)(factor.knock_back_time * 1000f), stagger, down, factor.downPermit, factor.rapidStun, factor.blownType, UnityEngine.Random.Range(0, 100));
+		}
+		if (playerCharacter == PlayerCharacter.LocalPlayer && !SceneManager._isTutorialScene)
+		{
+			BattleResultRanking.instance.AddDamageNum(playerCharacter, this._Enemy, (int)num);
+		}
+		if (this.OnAtkHitAction != null)
+		{
+			this.OnAtkHitAction();
+		}
+		if (num > 0f && hitType != BattleHitType.miss && flag2)
+		{
+			SingletonMonoBehaviour<SkillManager>.instance.OnHit(playerCharacter);
+		}
+		if (this._Enemy._breakManager != null)
+		{
+			this._Enemy._breakManager.OnDamage(this, (int)num);
+		}
+		if (hitType == BattleHitType.critical && playerCharacter.isMe)
+		{
+			this._CameraController._CameraShaker.DoZoomShake(0.5f, 0.2f, 0.05f);
+		}
+		playerCharacter.HitStopFx(hitType);
+		playerCharacter._TotalAttackDamage += (ulong)num;
+		if ((float)playerCharacter._MaxAttackDamage < num)
+		{
+			playerCharacter._MaxAttackDamage = (ulong)num;
+		}
+	}
+
+	/// <summary>
+	/// Applies damage without a live collision, through the player's main weapon. The hit effect is
+	/// swapped in for this call and put back afterwards.
+	/// </summary>
+	public virtual void OnDamage(AttackValues attackValues, PlayerCharacter player, ActionFactor factor, BattleDamageType damageType = BattleDamageType.beated)
+	{
+		PlayerWeaponGroup mainWeaponGroup = player._MainWeaponGroup;
+		BattleDamageType hitEffect = mainWeaponGroup._HitEffect;
+		mainWeaponGroup._HitEffect = damageType;
+		// If the weapon does not overlap this body right now, the hit position is set to the
+		// body's position.
+		if (!mainWeaponGroup.HitCheck(this))
+		{
+			mainWeaponGroup._HitPos = base.transform.position;
+		}
+		this.OnDamage(attackValues, mainWeaponGroup, factor);
+		mainWeaponGroup._HitEffect = hitEffect;
+	}
+
+	protected virtual float OtherDamageProcess(float damage)
+	{
+		return damage;
+	}
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Uses only BaseSkillFx behaviour.
+/// </summary>
+public class IkkikaseiSkillFx : BaseSkillFx {
+
+}

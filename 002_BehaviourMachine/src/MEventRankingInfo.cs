@@ -1,0 +1,10 @@
+using System;
+using Master;
+
+/// <summary>
+/// Event ranking master record. All fields come from the base class.
+/// </summary>
+[Serializable]
+public class MEventRankingInfo : BaseMEventRankingInfo
+{
+}

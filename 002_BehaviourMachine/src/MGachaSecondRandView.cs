@@ -1,0 +1,10 @@
+using System;
+using Master;
+
+/// <summary>
+/// Second-draw view master record. All fields come from the base class.
+/// </summary>
+[Serializable]
+public class MGachaSecondRandView : BaseMGachaSecondRandView
+{
+}

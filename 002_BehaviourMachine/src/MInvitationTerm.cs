@@ -1,0 +1,10 @@
+using System;
+using Master;
+
+/// <summary>
+/// Invitation period master record. All fields come from the base class.
+/// </summary>
+[Serializable]
+public class MInvitationTerm : BaseMInvitationTerm
+{
+}

@@ -1,0 +1,8 @@
+using System;
+using Master;
+
+[Serializable]
+public class MMaterialCompositeTerm : BaseMMaterialCompositeTerm
+{
+
+}

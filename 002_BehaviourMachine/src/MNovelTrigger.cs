@@ -1,0 +1,7 @@
+using System;
+using Master;
+
+[Serializable]
+public class MNovelTrigger : BaseMNovelTrigger
+{
+}

@@ -1,0 +1,11 @@
+using System;
+using Master;
+
+/// <summary>
+/// Panel record with a client-side reward_boxed field added.
+/// </summary>
+[Serializable]
+public class MPanel : BaseMPanel
+{
+	public int reward_boxed;
+}

@@ -1,0 +1,8 @@
+using System;
+using Master;
+
+/// <summary>
+/// Quest master record. All fields come from the base class.
+/// </summary>
+[Serializable]
+public class MQuest : BaseMQuest {}

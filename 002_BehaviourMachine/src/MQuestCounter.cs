@@ -1,0 +1,5 @@
+using System;
+using Master;
+
+[Serializable]
+public class MQuestCounter : BaseMQuestCounter {}

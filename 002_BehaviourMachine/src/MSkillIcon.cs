@@ -1,0 +1,21 @@
+using System;
+using Master;
+
+[Serializable]
+public class MSkillIcon : BaseMSkillIcon
+{
+	
+}
+
+/// <summary>
+/// Numbered to match the weapon digit inside skill ids.
+/// </summary>
+public enum EquipWeaponType : int
+{
+    SWORD = 0,
+    PIKE = 1,
+    GUN = 2,
+    WAND = 3,
+    FIST = 4,
+    PIKE_AND_SHIELD = 5,
+}

@@ -1,0 +1,10 @@
+using System;
+using Master;
+
+/// <summary>
+/// Store investment master record. All fields come from the base class.
+/// </summary>
+[Serializable]
+public class MStoreInvest : BaseMStoreInvest
+{
+}

@@ -1,0 +1,30 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// OperatorNode.
+/// </summary>
+public class OperatorNode : ValueNode
+{	
+	/// <summary>
+	/// Filled with direct children only, so a nested formula counts as a single operand.
+	/// </summary>
+	protected List<ValueNode> _ValueNodeList = new List<ValueNode>();
+	/// <summary>
+	/// Ons the enable.
+	/// 自分以下の子を見つける、自分自身は除く
+	/// </summary>
+	protected override void OnEnableBoth()
+	{
+		_ValueNodeList.Clear ();
+		_Value = 0;
+
+		foreach(Transform t in this.transform){
+			ValueNode v = t.GetComponent<ValueNode>();
+			// Children lacking a ValueNode are skipped.
+			if(v && v.transform != transform){
+				_ValueNodeList.Add(v);
+			}
+		}
+	}
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Adds nothing to the shared arm-aura behaviour.
+/// </summary>
+public class ReikokumujouSkillFx : ArmAuraCommonSkillFx
+{
+}

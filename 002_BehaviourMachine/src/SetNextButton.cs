@@ -1,0 +1,34 @@
+using UnityEngine;
+
+public class SetNextButton : MonoBehaviour {
+	public UILabel nextButtonName;
+	public UIButton nextUIButton;
+	private int mapId;
+
+	public void SetNextUIButton(int mapId) {
+		this.mapId = mapId;
+		MQuestMap map = DatabaseHelper.GetQuestMap (mapId);
+		nextButtonName.text = map.name; 
+		EventDelegate.Add(nextUIButton.onClick, PushNextButton);
+	}
+
+	public void PushNextButton() {
+		// Every collider under the parent is turned off so the next map cannot be requested twice
+		// while a request is pending.
+		BoxCollider[] obj = gameObject.transform.parent.gameObject.GetComponentsInChildren<BoxCollider> ();
+		foreach (BoxCollider c in obj) {
+			c.enabled = false;
+		}
+
+		ApiMapStart api = new ApiMapStart ();
+		api.SendRequest (mapId, () => {
+			UserDataManager._MapId = mapId;
+			SceneManager.LoadBattleMapScene ();
+		},() => {
+			BoxCollider[] ob = gameObject.transform.parent.gameObject.GetComponentsInChildren<BoxCollider> ();
+			foreach (BoxCollider c in ob) {
+				c.enabled = true;
+			}
+		});
+	}
+}

@@ -1,0 +1,54 @@
+using UnityEngine;
+
+/// <summary>
+/// Singleton ExecInEditBaseNoLateUpdate Class
+///
+/// ・instanceを取得すればシーンにひとつしか存在しないインスタンスを取得できます。
+/// ・存在しない場合は、そのインスタンスを探して、あればそれをセットします。
+///
+/// [継承先のサンプル]
+/// public class GameController : SingletonExecInEditNoLateUpdate<GameController> {
+///     // 以下略
+/// }
+/// </summary>
+/// <typeparam name="T">継承先のクラス名</typeparam>
+public class SingletonExecInEditNoLateUpdate<T> : ExecInEditNoLateUpdate where T : ExecInEditBase
+{
+    protected static T _instance;
+    public static bool hasInstance
+    {
+        get
+        {
+            return _instance != null;
+        }
+    }
+
+    public static T instance
+    {
+        get
+        {
+            if (_instance == null) _instance = (T)FindObjectOfType(typeof(T));
+            return _instance;
+        }
+    }
+
+    protected override void AwakeRun()
+    {
+        if (_instance == null)
+        {
+            _instance = (T)(object)this;
+        }
+        else
+        {
+            if (_instance != this) Destroy(this);
+        }
+    }
+
+    protected override void OnDestroyRun()
+    {
+        if (_instance == this)
+        {
+            _instance = null;
+        }
+    }
+}

@@ -1,0 +1,10 @@
+using System;
+
+/// <summary>
+/// Serializable record with no members beyond its base.
+/// </summary>
+[System.Serializable]
+public class TPrivateRoom : BaseTPrivateRoom
+{
+	public TPrivateRoom(){}
+}

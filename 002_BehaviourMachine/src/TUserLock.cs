@@ -1,0 +1,10 @@
+using System;
+using UnityEngine;
+
+/// <summary>
+/// Lock row with no additions.
+/// </summary>
+[System.Serializable]
+public class TUserLock : BaseTUserLock
+{
+}

@@ -1,0 +1,17 @@
+using UnityEngine;
+
+public class TimeElapseConditionDetail : BaseSkillEnemyConditionDetail 
+{
+	public TimeElapseConditionDetail( EnemySkill skill, MSkillEnemyCondition data ) 
+        : base(skill, data)
+    {
+	}
+	
+	/// <summary>
+	/// Never satisfied, so under an "and" group this condition blocks the skill.
+	/// </summary>
+	public override bool Check()
+	{
+		return false;
+	}
+}

@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class UiControlLabelPlayerLv : UiControlLabelInt
+{
+	protected override void UpdateBoth()
+	{
+		if(UserDataManager.instance)
+		{
+			_Value = (int)UserDataManager.instance._Level;
+		}
+
+		base.UpdateBoth();
+	}
+}

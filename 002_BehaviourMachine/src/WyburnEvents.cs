@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Adds nothing to BossEvents.
+/// </summary>
+public class WyburnEvents : BossEvents
+{
+}

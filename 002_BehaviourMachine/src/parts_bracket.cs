@@ -1,0 +1,10 @@
+using UnityEngine;
+
+/**
+	parts_bracket
+		対戦ブラケット
+*/
+public class parts_bracket
+	: UIParts2 {
+
+}
