@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Text;
 
-using Protocol;
-
 /// <summary>
 /// JsonMapper fills these fields by name, so field names must match the reply keys exactly.
 /// </summary>

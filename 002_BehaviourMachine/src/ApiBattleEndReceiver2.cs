@@ -1,7 +1,5 @@
 using System;
 
-using Protocol;
-
 [Serializable]
 public class ApiBattleEndReceiver2
 {

@@ -6,11 +6,6 @@ using System;
 
 
 [Serializable]
-public class ApiQuestActiveReceiver
-{
-	public ApiQuestActiveResult result;
-}
-[Serializable]
 public class ApiQuestActiveResult
 {
 	public QuestActive active;

@@ -3,7 +3,7 @@ using System;
 
 public class AssetBundleDef : MonoBehaviour{
 
-    public static readonly	string BundlePackageURL = "http://bundle-server.example";
+    public static readonly	string BundlePackageURL = Environment.GetEnvironmentVariable("BUNDLE_PACKAGE_URL") ?? "http://bundle-server.example";
     static string SERVER_PATH = BundlePackageURL + "/BundlePackage";
     static string PLATFORM_PATH = "/Android";
     /// <summary>

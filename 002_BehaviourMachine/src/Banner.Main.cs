@@ -2,10 +2,6 @@ using System;
 using System.Linq;
 using System.Collections.Generic;
 using UnityEngine;
-using Feature.MasterData;
-using Feature.MasterData.InGameItem;
-using Gacha;
-using Gacha.Fx;
 
 /// <summary>
 /// Town promotion banner. It slides its link buttons in after the player has been idle for _WaitDef

@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 using System.Linq;
 using System.Collections.Generic;
-using Master;
 
 /// <summary>
 /// Cycles one DownloadImage through _BannerImagePathList, sliding and fading between entries.

@@ -1,6 +1,5 @@
 using System;
 using System.Collections;
-using BattleObjectlist;
 using UnityEngine;
 using ExitGames.Client.Photon;
 using Hashtable = ExitGames.Client.Photon.Hashtable;

@@ -7,9 +7,6 @@ using System.Linq;
 
 using UnityEngine;
 
-using ObderelPhotonChatApi;
-using WarSnap;
-
 using Hashtable = ExitGames.Client.Photon.Hashtable;
 
 /// <summary>

@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using UTJ;
 using System.Collections.Generic;
 using System.Linq;
 

@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System;
 using System.Collections.Generic;
-using SimpleJSON;
 
 /// <summary>
 /// Autoplay bot driven by static flags that Init fills from command-line switches; one live

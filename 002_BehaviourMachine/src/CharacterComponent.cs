@@ -1,5 +1,4 @@
 using BehaviourMachine;
-using DG.Tweening;
 using Spine;
 using Spine.Unity;
 using System;

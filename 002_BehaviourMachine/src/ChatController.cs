@@ -5,9 +5,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using ExitGames.Client.Photon;
-using DB;
 using PhotonChatApi;
-using Alert;
 
 public class ChatController : SingletonMonoBehaviour<ChatController>
 {

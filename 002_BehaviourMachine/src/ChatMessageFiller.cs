@@ -1,6 +1,4 @@
 using UnityEngine;
-using SgLib;
-using Constant;
 
 using System.Collections.Generic;
 

@@ -12,6 +12,22 @@ public static class CollectionUtils
         return MiniJSON.Json.Serialize(obj);
     }
 
+    /// <summary>
+    /// Copies every entry of other into dict, replacing the values of keys both hold. A null other
+    /// changes nothing.
+    /// </summary>
+    public static void Merge(this IDictionary dict, IDictionary other)
+    {
+        if (other == null)
+        {
+            return;
+        }
+        foreach (DictionaryEntry entry in other)
+        {
+            dict[entry.Key] = entry.Value;
+        }
+    }
+
     public static object GetObject(this IDictionary dict, object key)
     {
         // A null dictionary gives null. A missing key gives whatever the dictionary's indexer

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Line;
 
 /// <summary>
 /// Moves a character to a position over a set time through a CharacterMover, optionally playing a

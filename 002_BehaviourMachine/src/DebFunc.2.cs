@@ -69,7 +69,7 @@ public static class DebFunc
     private static void LogInternal(string aTag, DebFuncLogType aLogType, params object[] aObjArr)
     {
         // 無効モードであれば無視.
-        if (gDebugLogMode == DebugLogMode.level_0 ||
+        if (gDebugLogMode == DebugLogMode.disabled ||
             !SingletonExecInEditNoLateUpdate<DebFuncManager>.instance.isActiveAndEnabled)
         {
             return;  // 即戻る

@@ -77,6 +77,12 @@ public static class Debug
         else UnityEngine.Debug.LogError(message.ToString() + "\n", context);
     }
 
+    [Conditional("_DEBUGLOGFATAL")]
+    static public void LogErrorFormat(string format, params object[] args)
+    {
+        UnityEngine.Debug.LogErrorFormat(format, args);
+    }
+
     [Conditional("_DEBUGLOG")]
     static public void LogWarning(System.Object message)
     {

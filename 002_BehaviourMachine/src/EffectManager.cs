@@ -1,7 +1,4 @@
 using UnityEngine;
-using Server;
-using NordeDex.Communication;
-using NordeDex.Communication.Foundation;
 
 /// <summary>
 /// Effect that turns itself off after a set time and can optionally leave its parent while it

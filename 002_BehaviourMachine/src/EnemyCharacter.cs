@@ -4,11 +4,6 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using BehaviourMachine;
-using SoLib;
-using MasterDataTable;
-using CallbackDefs;
-using Network;
-using CustomLog;
 
 [Serializable, RequireComponent(typeof(Shaker), typeof(PhotonView), typeof(NetworkCharacter))]
 public class EnemyCharacter : BattleCharacter

@@ -4,7 +4,6 @@
 using System;
 using UnityEngine;
 using System.Collections;
-using Photon;
 using System.Collections.Generic;
 using System.Linq;
 using Spine.Unity;

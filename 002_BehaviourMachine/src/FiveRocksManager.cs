@@ -31,7 +31,7 @@ public class FiveRocksManager : SingletonDontDestroy<FiveRocksManager> {
 	{
 		if (!Tapjoy.IsConnected)
 		{
-			Tapjoy.Connect(BuildEnvironment.fiveRocksKeyAndroid);
+			Tapjoy.Connect(BuildEnvironment.tapJoyKeyAndroid);
 		}
 	}
 

@@ -1,6 +1,5 @@
 using UnityEngine;
 using PhotonChatApi;
-using WebAPI;
 
 /// <summary>
 /// Shows how many friends there are, read once in Start.

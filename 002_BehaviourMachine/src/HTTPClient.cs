@@ -98,6 +98,7 @@ public class HttpClient : SingletonMonoBehaviour<HttpClient>
 
 	public static string baseUrl {
 		get {
+			if (_forceDirectBaseUrl != null) return _forceDirectBaseUrl;
 			switch (BuildEnvironment.buildType)
 			{
 			case BuildType.develop1: return DEVELOP1_URL;

@@ -1,7 +1,4 @@
 using UnityEngine;
-using Server;
-using NordeDex.Communication;
-using NordeDex.Communication.Foundation;
 
 /// <summary>
 /// Pooled hit effect. Remove marks it, and the next Update returns it to the pool.

@@ -5,8 +5,6 @@ using System.Runtime.Serialization.Formatters.Binary;
 
 using UnityEngine;
 
-using Debug = DebugExtension;
-
 #if UNITY_EDITOR
 using UnityEditor;
 using UnityEditor.SceneManagement;

@@ -1,5 +1,4 @@
 using System;
-using Master;
 
 /// <summary>
 /// Event record. The remaining time and the window check both come from the linked MTerms row.

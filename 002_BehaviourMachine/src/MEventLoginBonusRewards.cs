@@ -1,5 +1,4 @@
 using System;
-using Master;
 
 /// <summary>
 /// Login bonus reward master record. All fields come from the base class.

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Master;
 
 /// <summary>
 /// Gacha period record linking second-draw entries and the user's gacha and ticket state.

@@ -1,5 +1,4 @@
 using System;
-using Master;
 
 /// <summary>
 /// Invitation prize master record. All fields come from the base class.

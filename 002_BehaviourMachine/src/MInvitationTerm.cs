@@ -1,5 +1,4 @@
 using System;
-using Master;
 
 /// <summary>
 /// Invitation period master record. All fields come from the base class.

@@ -1,5 +1,4 @@
 using System;
-using Master;
 
 /// <summary>
 /// Item record with client-side count and display fields added.

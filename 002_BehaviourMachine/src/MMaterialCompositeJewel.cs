@@ -1,5 +1,4 @@
 using System;
-using Master;
 
 /// <summary>
 /// Jewel composition entry that connects owned count with the before and after materials.

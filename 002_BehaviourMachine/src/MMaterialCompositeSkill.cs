@@ -1,5 +1,4 @@
 using System;
-using Master;
 
 /// <summary>
 /// Skill composition entry matched against owned skills by id and level.

@@ -1,5 +1,4 @@
 using System;
-using Master;
 
 /// <summary>
 /// Panel record with a client-side reward_boxed field added.

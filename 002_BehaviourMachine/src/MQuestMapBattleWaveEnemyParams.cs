@@ -1,5 +1,4 @@
 using System;
-using Master;
 
 /// <summary>
 /// Enemy stats are stored as hundredths of their real values.

@@ -1,5 +1,4 @@
 using System;
-using Master;
 
 [Serializable]
 public class MQuestOpenTerm : BaseMQuestOpenTerm {}

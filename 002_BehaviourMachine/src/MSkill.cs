@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using Master;
 
 /// <summary>
 /// Skill record. Its packed condition fields are split into two-digit groups and cached.

@@ -1,5 +1,4 @@
 using System;
-using Master;
 
 /// <summary>
 /// Skill effect with one fixed element bonus and a lazily loaded abnormal status.

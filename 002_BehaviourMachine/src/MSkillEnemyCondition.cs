@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Master;
 
 /// <summary>
 /// Enemy skill condition whose param is packed as "key:value|key:value".

@@ -1,4 +1,3 @@
-using Master;
 
 /// <summary>
 /// Condition group entry that resolves its condition.

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Master;
 
 /// <summary>
 /// Enemy skill effect with a packed param string, for example "Calc:Add|Percent:10".

@@ -1,5 +1,4 @@
 using System;
-using Master;
 
 [Serializable]
 public class MSkillIcon : BaseMSkillIcon
@@ -10,7 +9,7 @@ public class MSkillIcon : BaseMSkillIcon
 /// <summary>
 /// Numbered to match the weapon digit inside skill ids.
 /// </summary>
-public enum EquipWeaponType : int
+public enum SkillIconWeaponType : int
 {
     SWORD = 0,
     PIKE = 1,

@@ -1,5 +1,4 @@
 using System;
-using Master;
 
 /// <summary>
 /// Store investment master record. All fields come from the base class.

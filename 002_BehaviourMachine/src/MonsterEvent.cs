@@ -5,15 +5,6 @@ using BehaviourMachine;
 using UnityEngine;
 
 /// <summary>
-/// 出現演出の大きさ
-/// </summary>
-public enum AppearSize
-{
-    normal,         // 通常
-    large,          // 大
-}
-
-/// <summary>
 /// 消滅演出の大きさ
 /// </summary>
 public enum VanishSize

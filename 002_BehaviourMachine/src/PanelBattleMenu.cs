@@ -1,4 +1,3 @@
-using Master;
 using UnityEngine;
 
 public class PanelBattleMenu : MonoBehaviour

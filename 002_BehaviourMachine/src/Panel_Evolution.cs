@@ -1,7 +1,5 @@
 using UnityEngine;
-using TownLib;
 using System.Collections.Generic;
-using CompoundUpperLimitAlert;
 using System.Linq;
 
 /// <summary>

@@ -20,7 +20,7 @@ public class PlayerPrefsEx
 		}
 	}
 
-	public static string GetString(string key, string vol)
+	public static string GetString(string key, string vol = "")
 	{
 		if(UuIdManager.instance!=null)
 		{

@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System;
 
-using GameData;
-
 public class PlayerSkillSwitcher : LordaVik {
 	/// <summary>
 	/// Maps each weapon type to one skill transform; reading an unmapped type throws, while writing

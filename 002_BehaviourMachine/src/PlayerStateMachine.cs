@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using RootMotion.FinalIK;
 using BehaviourMachine;
 
 /// <summary>

@@ -4,8 +4,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.IO;
 using System.Text;
-using Fadeev.IO;
-using SQLite4Unity3d;
 using LitJson;
 
 /// <summary>

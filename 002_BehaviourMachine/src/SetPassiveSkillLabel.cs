@@ -1,5 +1,4 @@
 using UnityEngine;
-using Server;
 
 /// <summary>
 /// Passive-skill popup that rises, fades out and then hides itself.

@@ -34,6 +34,19 @@ public class SingletonExecInEdit<T> : ExecInEdit where T : ExecInEditBase
         }
     }
 
+    [HideInInspector]
+    public bool _DestroyImmediate;
+    protected bool _Destroyed;
+
+    /// <summary>
+    /// True when this is the registered instance; the DontDestroy variants override it to remove a
+    /// duplicate.
+    /// </summary>
+    protected virtual bool CheckInstance()
+    {
+        return this == instance;
+    }
+
     protected override void AwakeRun()
     {
         if (_instance == null)

@@ -32,6 +32,25 @@ public class SingletonExecInEditNoLateUpdate<T> : ExecInEditNoLateUpdate where T
         }
     }
 
+    [HideInInspector]
+    public bool _DestroyImmediate;
+    protected bool _Destroyed;
+
+    /// <summary>
+    /// True when this is the registered instance; the DontDestroy variants override it to remove a
+    /// duplicate.
+    /// </summary>
+    protected virtual bool CheckInstance()
+    {
+        return this == instance;
+    }
+
+    protected static T gThis
+    {
+        get { return _instance; }
+        set { _instance = value; }
+    }
+
     protected override void AwakeRun()
     {
         if (_instance == null)

@@ -32,6 +32,19 @@ public class SingletonExecInEditNoUpdate<T> : ExecInEditNoUpdate where T : ExecI
         }
     }
 
+    [HideInInspector]
+    public bool _DestroyImmediate;
+    protected bool _Destroyed;
+
+    /// <summary>
+    /// True when this is the registered instance; the DontDestroy variants override it to remove a
+    /// duplicate.
+    /// </summary>
+    protected virtual bool CheckInstance()
+    {
+        return this == instance;
+    }
+
     protected override void AwakeRun()
     {
         if (_instance == null)

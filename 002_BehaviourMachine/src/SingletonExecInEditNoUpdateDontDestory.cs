@@ -1,7 +1,6 @@
 #define _DEBUGLOGFATAL
 
 using UnityEngine;
-using ModestTree;
 
 
 public class SingletonExecInEditNoUpdateDontDestory<T>

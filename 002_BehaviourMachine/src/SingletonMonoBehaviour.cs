@@ -42,6 +42,19 @@ public class SingletonMonoBehaviour<T> : LordaVik where T : MonoBehaviour
         }
     }
 
+    [HideInInspector]
+    public bool _DestroyImmediate;
+    protected bool _Destroyed;
+
+    /// <summary>
+    /// True when this is the registered instance; the DontDestroy variants override it to remove a
+    /// duplicate.
+    /// </summary>
+    protected virtual bool CheckInstance()
+    {
+        return this == instance;
+    }
+
     protected virtual void Awake()
     {
         if (_instance == null)

@@ -2,10 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using Server;
-using NordeDex;
-using NordeDex.Communication;
-using NordeDex.Communication.Foundation;
 
 
 /// <summary>

@@ -1,4 +1,3 @@
-using Database;
 using System;
 using UnityEngine;
 

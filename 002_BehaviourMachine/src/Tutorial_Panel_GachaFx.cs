@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System;
 using System.Collections.Generic;
-using MasterDataTable;
 
 /// <summary>
 /// Tutorial prize-draw effect page. It moves from INIT to TAP_WATERHOLE once the opening animation

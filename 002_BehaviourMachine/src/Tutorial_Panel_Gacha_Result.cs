@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using MasterDataTable;
 
 public class Tutorial_Panel_Gacha_Result : UIParts2
 {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using ModestTree;
 
 #pragma warning disable 0435 
 

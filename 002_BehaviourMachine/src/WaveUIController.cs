@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System;
-using Server;
 
 /// <summary>
 /// Wave progress overlay. Update drives a one-shot state machine: start, then a fade-in, then the

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Gsc.App;
 
 public class WeaponShopListContentUI : MonoBehaviour
 {

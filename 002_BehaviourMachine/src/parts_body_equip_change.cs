@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using FilterSortAlgorithms;
 
 /// <summary>
 /// 装備変更 中身

@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using Extensions;
-using Ninja.WebApi;
 
 // 装備パワーアップ
 public class parts_body_power_up : UIParts2

@@ -1,4 +1,3 @@
-using Easing;
 using UnityEngine;
 using BehaviourMachine;
 

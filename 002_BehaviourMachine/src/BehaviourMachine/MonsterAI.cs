@@ -1,4 +1,3 @@
-using HutongGames.PlayMaker;
 using System;
 using UnityEngine;
 

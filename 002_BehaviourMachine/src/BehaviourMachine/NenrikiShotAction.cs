@@ -1,5 +1,4 @@
 using UnityEngine;
-using GEF;
 
 namespace BehaviourMachine
 {

@@ -1,5 +1,4 @@
 using BehaviourMachine;
-using HutongGames.PlayMaker;
 using UnityEngine;
 
 namespace BehaviourMachine

@@ -1,0 +1,6 @@
+/// <summary>
+/// The error of a server request.
+/// </summary>
+public class ApiError
+{
+}

@@ -1,0 +1,33 @@
+// The start: launches the game-server stand-in, points the client at it and runs the player loop.
+using System;
+using System.IO;
+using UnityEngine;
+
+public static class Program
+{
+	public static int Main(string[] args)
+	{
+		string data = Path.Combine(Environment.CurrentDirectory, "data");
+		int frames = -1;
+		for (int i = 0; i + 1 < args.Length; i += 2)
+		{
+			if (args[i] == "--data") data = Path.GetFullPath(args[i + 1]);
+			else if (args[i] == "--frames") frames = int.Parse(args[i + 1]);
+		}
+		Directory.CreateDirectory(data);
+		PlayerLoop.DataPath = data;
+
+		var server = new GameServer.Server(Path.Combine(data, "server"));
+		server.Start();
+		Environment.SetEnvironmentVariable("BUNDLE_PACKAGE_URL", server.BaseUrl);
+		Debug.Log("[start] game server at " + server.BaseUrl + ", data in " + data);
+
+		Device.StandIn.Register();
+		Boot.Register(server.BaseUrl);
+		PlayerLoop.LoadFirstScene("InitScene");
+		int ran = PlayerLoop.Run(frames);
+		Debug.Log("[start] ran " + ran + " frames");
+		server.Stop();
+		return 0;
+	}
+}
