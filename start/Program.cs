@@ -18,11 +18,13 @@ public static class Program
 		PlayerLoop.DataPath = data;
 
 		var server = new GameServer.Server(Path.Combine(data, "server"));
+		// The payment service issues the user id (X-UID) that the game server knows the device by.
+		server.UserIdOf = uuid => int.Parse(DeviceStandIn.DeviceState.XuidOf(uuid));
 		server.Start();
 		Environment.SetEnvironmentVariable("BUNDLE_PACKAGE_URL", server.BaseUrl);
 		Debug.Log("[start] game server at " + server.BaseUrl + ", data in " + data);
 
-		Device.StandIn.Register();
+		DeviceStandIn.Device.Install();
 		Boot.Register(server.BaseUrl);
 		PlayerLoop.LoadFirstScene("InitScene");
 		int ran = PlayerLoop.Run(frames);

@@ -45,7 +45,7 @@ public class BadStatusEnchantSkillDetail : BaseSkillDetail
         {
             // The local copy is passed by ref only to satisfy the hook signature; the stored
             // damage is not changed.
-            var damage = player._LastAttacked.damage;
+            float damage = player._LastAttacked.damage;
 
             // Target is cast with as, so a non-enemy target arrives as null.
             EnemyCharacter enemy = player._LastAttacked.target as EnemyCharacter;

@@ -81,7 +81,7 @@ public class BallLightningChildSkillFx : BaseSkillFx {
 		
 		_ActionFactor.downPermit = true;
 		
-		PlaySE(eSE.torakistan_bene_08_decision_1, 10);
+		PlaySE(2, 10);
 	}
 
     private IEnumerator HitActiveContinuously()

@@ -951,7 +951,7 @@ public abstract class BattleCharacter : CharacterComponent
         }
 
         ToDmgSPlaySound();
-        _fsm.SendEvent((int)FsmEventId.DMG_S);
+        _fsm.SendEvent((int)FsmEventId.TO_DMG_S);
         return true;
     }
 
@@ -980,7 +980,7 @@ public abstract class BattleCharacter : CharacterComponent
 
         ToDmgBlownPlaySound();
 
-        _fsm.SendEvent((int)FsmEventId.DMG_BLOWN);
+        _fsm.SendEvent((int)FsmEventId.TO_DMG_BLOWN);
         return true;
     }
 

@@ -319,7 +319,7 @@ public class BattleStage : SingletonPhotonMonoBehaviour<BattleStage> {
     private void ShowBattleBreakeDialog(string op="")
     {
         timeOutErr.Cancel();
-        SingletonMonoBehaviour<SoundManager>.instance.PlaySE(1, SoundManager.SEStatus.SE_Error);
+        SingletonMonoBehaviour<SoundManager>.instance.PlaySE(1, 4);
 
         string message = "このバトルは終了しています";
         string message2 = "（エラーコード："+op+"）";
@@ -339,14 +339,14 @@ public class BattleStage : SingletonPhotonMonoBehaviour<BattleStage> {
           "マップへ戻る",
           string.Empty,
           delegate {
-              SingletonMonoBehaviour<SoundManager>.instance.PlaySE(1, SoundManager.SEStatus.SE_DecideCancel);
+              SingletonMonoBehaviour<SoundManager>.instance.PlaySE(1, 1);
               SceneManager.LoadBattleMapScene();
           },
           null,
           delegate {
               SingletonMonoBehaviour<SoundManager>.instance.PlaySE(
                 1,
-                SoundManager.SEStatus.SE_DecideCancel);
+                1);
               SceneManager.LoadBattleMapScene();
           });
     }
@@ -385,7 +385,7 @@ public class BattleStage : SingletonPhotonMonoBehaviour<BattleStage> {
                   _asMs.SendRequest(
                     UserDataManager._MapId,
                     delegate (){
-                      SoundManager.instance.PlayBGM(SoundManager.BGM.Ryuusei_Chikai);
+                      SoundManager.instance.PlayBGM(20);
                     },
                     delegate { });
               },
@@ -1347,12 +1347,12 @@ public class BattleStage : SingletonPhotonMonoBehaviour<BattleStage> {
         // ・バトルクリア時のファンファーレ再生中にゲームオーバーが発生した場合は、ファンファーレを最後まで再生し、BGM再開は行わない
         SingletonMonoBehaviour<SoundManager>.instance.StopBGM();
         SingletonMonoBehaviour<SoundManager>.instance.PlayJingle(
-          SoundManager.JINGLE.BATTLE_CLEAR,
+          2,
           () =>
           {
               // BGM starts again after the jingle only if nothing else has started it.
               if ( !SingletonMonoBehaviour<SoundManager>.instance.isPlayingBGM ) {
-                  SingletonMonoBehaviour<SoundManager>.instance.PlayBGM(SoundManager.BGM.BATTLE_BGM);
+                  SingletonMonoBehaviour<SoundManager>.instance.PlayBGM(20);
               }
           },// 教会BGM
           0.25f);
@@ -1494,7 +1494,7 @@ public class BattleStage : SingletonPhotonMonoBehaviour<BattleStage> {
         // means under 30 seconds, and this holds only while minutes are 0.
         int time = _time.Replace(":", string.Empty).ToInt();
         if ( time < 30 ) {
-            SingletonMonoBehaviour<SoundManager>.instance.PlaySE(1, SoundManager.SEStatus.SE_Error);
+            SingletonMonoBehaviour<SoundManager>.instance.PlaySE(1, 4);
 
             DialogManager.OpenDialogOneButton(
               "コンテニューできません",
@@ -1503,7 +1503,7 @@ public class BattleStage : SingletonPhotonMonoBehaviour<BattleStage> {
               delegate {
                   SingletonMonoBehaviour<SoundManager>.instance.PlaySE(
                     1,
-                    SoundManager.SEStatus.SE_DecideCancel);
+                    1);
                   DialogManager.Close();
               },
               null);
@@ -1614,14 +1614,14 @@ public class BattleStage : SingletonPhotonMonoBehaviour<BattleStage> {
           {
               DialogManager.Close();
               this.continueReviveFlag = false;
-              SingletonMonoBehaviour<SoundManager>.instance.PlaySE(1, SoundManager.SEStatus.SE_Error);
+              SingletonMonoBehaviour<SoundManager>.instance.PlaySE(1, 4);
               parts_dialog_base msg =
                 DialogManager.OpenDialogOneButton(
                   "コンティニューできません",
                   "コアストーンが不足しています。",
                   "OK",
                   delegate {
-                      SingletonMonoBehaviour<SoundManager>.instance.PlaySE(1, SoundManager.SEStatus.SE_DecideCancel);
+                      SingletonMonoBehaviour<SoundManager>.instance.PlaySE(1, 1);
                       if ( !this.battleRetireFlag ) {
                           this.BattleRetire();
                       }
@@ -1633,7 +1633,7 @@ public class BattleStage : SingletonPhotonMonoBehaviour<BattleStage> {
 
     public void BattleContinueNo() {
         DialogManager.Close();
-        SingletonMonoBehaviour<SoundManager>.instance.PlaySE(1, SoundManager.SEStatus.SE_Decide);
+        SingletonMonoBehaviour<SoundManager>.instance.PlaySE(1, 3);
         parts_dialog_base _pdb = DialogManager.OpenDialogTwoButton(
           "タウンに帰る",
           "タウンに帰ります、よろしいですか？\n\n[d54838]※タウンに帰ると、このバトルで獲得したアイテムは消滅します[-]",
@@ -1641,14 +1641,14 @@ public class BattleStage : SingletonPhotonMonoBehaviour<BattleStage> {
           "いいえ",
           delegate {
               DialogManager.Close();
-              SingletonMonoBehaviour<SoundManager>.instance.PlaySE(1, SoundManager.SEStatus.SE_DecideCancel);
+              SingletonMonoBehaviour<SoundManager>.instance.PlaySE(1, 1);
               if ( !this.battleRetireFlag ) {
                   this.BattleRetire();
               }
           },
           delegate {
               DialogManager.Close();
-              SingletonMonoBehaviour<SoundManager>.instance.PlaySE(1, SoundManager.SEStatus.SE_Decide);
+              SingletonMonoBehaviour<SoundManager>.instance.PlaySE(1, 3);
               DialogManager.OpenContinueConfirm( getChests );
           },
           null);
@@ -1680,7 +1680,7 @@ public class BattleStage : SingletonPhotonMonoBehaviour<BattleStage> {
 			DialogManager.CloseAll();
 		});
 
-		SingletonMonoBehaviour<SoundManager>.instance.PlayJingle(SoundManager.JINGLE.QUEST_FAIL, null, -1f);
+		SingletonMonoBehaviour<SoundManager>.instance.PlayJingle(5, null, -1f);
 		SingletonMonoBehaviour<StageEffectController>.instance.PlayEffect( "Quest_fail", () =>
 		{
 			ApiBattleReport(END_STSTUS.RETIRE, tutorialRetireFlag);
@@ -1812,11 +1812,11 @@ public class BattleStage : SingletonPhotonMonoBehaviour<BattleStage> {
             SingletonExecInEdit<UiManager>.instance.SetBlocker(false);
         });
         if ( UserDataManager._AreaId == 99 ) {
-            SingletonMonoBehaviour<SoundManager>.instance.PlaySE(1, SoundManager.SEStatus.SE_Decide);
+            SingletonMonoBehaviour<SoundManager>.instance.PlaySE(1, 3);
         }
         else {
             // チュートリアル以外は有効
-            SingletonMonoBehaviour<SoundManager>.instance.PlaySE(1, SoundManager.SEStatus.SE_DecideCancel);
+            SingletonMonoBehaviour<SoundManager>.instance.PlaySE(1, 1);
             DialogManager.OpenBattleMenu();
         }
     }
@@ -1930,7 +1930,7 @@ public class BattleStage : SingletonPhotonMonoBehaviour<BattleStage> {
 
     // バトル中止ボタンのメソッド
     public void QuestRetireButton() {
-        SingletonMonoBehaviour<SoundManager>.instance.PlaySE(1, SoundManager.SEStatus.SE_DecideCancel);
+        SingletonMonoBehaviour<SoundManager>.instance.PlaySE(1, 1);
         DialogManager.OpenDialogTwoButton(
           "クエスト中止",
           "クエストを中止してタウンへ戻ります、よろしいですか？",
@@ -1952,7 +1952,7 @@ public class BattleStage : SingletonPhotonMonoBehaviour<BattleStage> {
               if (battleEndFlag == false) {
                   ApiBattleReport(END_STSTUS.RETIRE, false);
               } else {
-                  SingletonMonoBehaviour<SoundManager>.instance.PlaySE(1, SoundManager.SEStatus.SE_DecideCancel);
+                  SingletonMonoBehaviour<SoundManager>.instance.PlaySE(1, 1);
 
                   ApiQuestRetire _aqr = new ApiQuestRetire();
                   _aqr.SendRequest(0,
@@ -1968,7 +1968,7 @@ public class BattleStage : SingletonPhotonMonoBehaviour<BattleStage> {
           },
           delegate {
               DialogManager.Close();
-              SingletonMonoBehaviour<SoundManager>.instance.PlaySE(1, SoundManager.SEStatus.SE_Decide);
+              SingletonMonoBehaviour<SoundManager>.instance.PlaySE(1, 3);
           },
           null);
     }
@@ -2268,7 +2268,7 @@ public class BattleStage : SingletonPhotonMonoBehaviour<BattleStage> {
                   SceneManager.LoadLoginBonusCheck(null);
                   return;
               }
-              SingletonMonoBehaviour<SoundManager>.instance.PlaySE(1, SoundManager.SEStatus.SE_Error);
+              SingletonMonoBehaviour<SoundManager>.instance.PlaySE(1, 4);
 
               DialogManager.OpenDialogOneButton(
                 "通信エラー",
@@ -2277,13 +2277,13 @@ public class BattleStage : SingletonPhotonMonoBehaviour<BattleStage> {
                 delegate {
                     SingletonMonoBehaviour<SoundManager>.instance.PlaySE(
                       1,
-                      SoundManager.SEStatus.SE_DecideCancel);
+                      1);
                     SceneManager.LoadBattleMapScene();
                 },
                 delegate {
                     SingletonMonoBehaviour<SoundManager>.instance.PlaySE(
                       1,
-                      SoundManager.SEStatus.SE_DecideCancel);
+                      1);
                     SceneManager.LoadBattleMapScene();
                 });
           });
@@ -2345,7 +2345,7 @@ public class BattleStage : SingletonPhotonMonoBehaviour<BattleStage> {
         }
         _isJoinRoomFailed = true;
         if (UserDataManager.instance._LastEnteredSymbolLocal == false) {
-            SingletonMonoBehaviour<SoundManager>.instance.PlaySE(1, SoundManager.SEStatus.SE_Error);
+            SingletonMonoBehaviour<SoundManager>.instance.PlaySE(1, 4);
 
             timeOutErr.Cancel();
             DialogManager.OpenDialogOneButton(
@@ -2355,13 +2355,13 @@ public class BattleStage : SingletonPhotonMonoBehaviour<BattleStage> {
               delegate {
                   SingletonMonoBehaviour<SoundManager>.instance.PlaySE(
                     1,
-                    SoundManager.SEStatus.SE_DecideCancel);
+                    1);
                   SceneManager.LoadBattleMapScene();
               },
               delegate {
                   SingletonMonoBehaviour<SoundManager>.instance.PlaySE(
                     1,
-                    SoundManager.SEStatus.SE_DecideCancel);
+                    1);
                   SceneManager.LoadBattleMapScene();
               });
 
@@ -2506,7 +2506,7 @@ public class BattleStage : SingletonPhotonMonoBehaviour<BattleStage> {
         switch ( battleStatus ) {
             case GAME_STSTUS.INIT:
                 {
-                    SingletonMonoBehaviour<SoundManager>.instance.PlaySE(1, SoundManager.SEStatus.SE_Error);
+                    SingletonMonoBehaviour<SoundManager>.instance.PlaySE(1, 4);
 
                     timeOutErr.Cancel();
                     isBattleInitError = true;
@@ -2518,13 +2518,13 @@ public class BattleStage : SingletonPhotonMonoBehaviour<BattleStage> {
                       delegate {
                           SingletonMonoBehaviour<SoundManager>.instance.PlaySE(
                             1,
-                            SoundManager.SEStatus.SE_DecideCancel);
+                            1);
                           SceneManager.LoadBattleMapScene();
                       },
                       delegate {
                           SingletonMonoBehaviour<SoundManager>.instance.PlaySE(
                             1,
-                            SoundManager.SEStatus.SE_DecideCancel);
+                            1);
                           SceneManager.LoadBattleMapScene();
                       });
                 }
@@ -2604,14 +2604,14 @@ public class BattleStage : SingletonPhotonMonoBehaviour<BattleStage> {
               "OK",
               string.Empty,
               delegate{
-                  SingletonMonoBehaviour<SoundManager>.instance.PlaySE(1, SoundManager.SEStatus.SE_DecideCancel);
+                  SingletonMonoBehaviour<SoundManager>.instance.PlaySE(1, 1);
                   SceneManager.LoadTitleScene();
               },
               null,
               delegate {
                   SingletonMonoBehaviour<SoundManager>.instance.PlaySE(
                     1,
-                    SoundManager.SEStatus.SE_DecideCancel);
+                    1);
                   SceneManager.LoadTitleScene();
               });
             return;
@@ -2905,7 +2905,7 @@ public class BattleStage : SingletonPhotonMonoBehaviour<BattleStage> {
         this.getChests.Add(sd);
 
         ItemBoxFx fx = SingletonAutoInstance<ItemBoxManager>.instance.DropItem(p);
-        fx.Show(( rare ) ? ItemBoxFx.BoxType.Rare : ItemBoxFx.BoxType.Normal, y, null);
+        fx.Show(( rare ) ? ItemBoxFx.BoxType.rare : ItemBoxFx.BoxType.normal, y, null);
     }
 
     /// <summary>
@@ -2991,7 +2991,7 @@ public class BattleStage : SingletonPhotonMonoBehaviour<BattleStage> {
         _IsBattleReady = false;
 
         SelfPhotonDisconnect();
-        SingletonMonoBehaviour<SoundManager>.instance.PlaySE(1, SoundManager.SEStatus.SE_Error);
+        SingletonMonoBehaviour<SoundManager>.instance.PlaySE(1, 4);
         DialogManager.OpenDialogOneButton(
           "バトルエラー",
           "バトルに参加できませんでした。\nしばらく待つか、別のバトルをお試し下さい。",
@@ -2999,13 +2999,13 @@ public class BattleStage : SingletonPhotonMonoBehaviour<BattleStage> {
           delegate {
               SingletonMonoBehaviour<SoundManager>.instance.PlaySE(
                 1,
-                SoundManager.SEStatus.SE_DecideCancel);
+                1);
               SceneManager.LoadBattleMapScene();
           },
           delegate {
               SingletonMonoBehaviour<SoundManager>.instance.PlaySE(
                 1,
-                SoundManager.SEStatus.SE_DecideCancel);
+                1);
               SceneManager.LoadBattleMapScene();
           });
     }

@@ -75,8 +75,8 @@ public class BombBallChildSkillFx : BaseSkillFx {
 		});
 		
 		StartCoroutine(BurnGround());
-		PlaySE(eSE.torakistan_bene_08_decision_1, 1);
-		PlaySE(eSE.torakistan_bene_08_decision_1, 5, 0.1f);
+		PlaySE(2, 1);
+		PlaySE(2, 5, 0.1f);
 		
 	}
 	

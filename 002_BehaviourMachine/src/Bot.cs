@@ -303,10 +303,10 @@ public class Bot : MonoBehaviour
         UserDataManager._AreaId = areaId;
         UserDataManager._QuestId = questId;
             
-        SoundManager.instance.PlaySE (SoundManager.SE.Determination1);
+        SoundManager.instance.PlaySE (1, 3);
         int bBgmId = SoundManager.instance.GetPlayBGMID ();
         SoundManager.instance.StopBGM ();
-        SoundManager.instance.PlayJingle (SoundManager.Jingle.Determination0);
+        SoundManager.instance.PlayJingle (1);
         Panel_NowLoad_Tips2.QuestStart ();
         FadeManager.FadeBlack (true, 0.5f, () => {
             TownUIManager.instance.SetBlocker (gameObject, true);
@@ -349,7 +349,7 @@ public class Bot : MonoBehaviour
                                         SceneManager.LoadBattleMapScene ();
                                     },
                                     ()=>{
-                                SoundManager.instance.PlaySE (SoundManager.SE.SystemDecide, 0);
+                                SoundManager.instance.PlaySE (1, 4);
                                 TownUIManager.instance.SetBlocker (this.gameObject, false);
                                 DialogManager.OpenDialogOneButton (
                                     "共闘マップに移動できません",
@@ -362,7 +362,7 @@ public class Bot : MonoBehaviour
                                 );
 
                         }, () => {
-                            SoundManager.instance.PlaySE (SoundManager.SE.SystemDecide, 0);
+                            SoundManager.instance.PlaySE (1, 4);
                             SoundManager.instance.PlayBGM (bBgmId);
                             TownUIManager.instance.SetBlocker (this.gameObject, false);
                             DialogManager.OpenDialogOneButton (

@@ -60,7 +60,7 @@ public class BurnStatus : BaseBadStatus
 				if (!_battleChara) {
 					yield break;
 				}
-				_battleChara.SetLastDamageAndTarget(damage);
+				_battleChara.SetLastDamageAndTarget(damage, null);
 			}
 
 			//キャラが死んだら終了。

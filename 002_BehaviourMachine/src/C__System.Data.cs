@@ -144,7 +144,7 @@ public class TownScene : SingletonPhotonMonoBehaviour<TownScene>
         }
 
         this._TownSceneryList.Clear();
-        this._TownSceneryList = DatabaseHelper.GetTownScenery();
+        this._TownSceneryList = new List<MTown_scenery>(DatabaseHelper.GetTownScenery());
         if (this._TownSceneryList.Count != 0)
         {
             var sortedlist = this._TownSceneryList[0];
@@ -184,7 +184,7 @@ public class TownScene : SingletonPhotonMonoBehaviour<TownScene>
 
     private void Start()
     {
-        SoundManager.instance.PlayBGMAfterFadeOut((int)SoundManager.BGM_ID.town);
+        SoundManager.instance.PlayBGMAfterFadeOut(1);
 
         /// GCで重くなるのを回避する為に最初にバイト配列をインスタンス化させておく
         var list = new byte[5120][];
@@ -441,7 +441,7 @@ public class TownScene : SingletonPhotonMonoBehaviour<TownScene>
     /// </summary>
     private void PlaySenario()
     {
-        MTownScenario scenario = DatabaseHelper.GetTownScenarioPlay((int)MTownScenario.ScenaioAreaEnum.town_entry);
+        MTownScenario scenario = DatabaseHelper.GetTownScenarioPlay((int)MTownScenarioTerm.TOWNSCENARIO_BOOT_ID.IN_TO_TOWN);
 
         if (scenario != null && !string.IsNullOrEmpty(scenario.scene))
         {
@@ -523,7 +523,7 @@ public class TownScene : SingletonPhotonMonoBehaviour<TownScene>
     /// </summary>
     public void NpcSenarioCheck(int npcNumber, Action onFinish)
     {
-        MTownScenario scenario = DatabaseHelper.GetTownScenarioPlay((int)MTownScenario.ScenaioAreaEnum.npc, npcNumber);
+        MTownScenario scenario = DatabaseHelper.GetTownScenarioPlay((int)MTownScenarioTerm.TOWNSCENARIO_BOOT_ID.NPC_CHECK_ID, npcNumber);
         if (scenario != null && !string.IsNullOrEmpty(scenario.scene))
         {
             ScenarioSceneManager.ScenarioId = scenario.id;
@@ -551,7 +551,7 @@ public class TownScene : SingletonPhotonMonoBehaviour<TownScene>
     private void ShowNews(int now)
     {
         PlayerPrefs.SetInt("DAYLY_NEWS", now);
-        SoundManager.instance.PlaySE(asSE: 1, cueIndex: 1);
+        SoundManager.instance.PlaySE(1, 1);
         WebView.instance.OnClose -= this.OnCloseDailyNews;
         WebView.instance.OnClose += this.OnCloseDailyNews;
         WebView.instance.OpenPage("/information");
@@ -671,14 +671,14 @@ public class TownScene : SingletonPhotonMonoBehaviour<TownScene>
                     _isRockMsg = false;
                     PlayerPrefsEx.SetString("EXCLUSIVE_ROOM", string.Empty);
 
-                    SoundManager.instance.PlaySE(asSE: 1, cueIndex: 4);
+                    SoundManager.instance.PlaySE(1, 4);
                     DialogManager.OpenDialogOneButton(
                         "ロックされたタウンに入れません",
                         "このロックされたタウンは\n定員オーバー、または存在しないタウンです。",
                         "OK",
                         () =>
                         {
-                            SoundManager.instance.PlaySE(asSE: 1, cueIndex: 1);
+                            SoundManager.instance.PlaySE(1, 1);
                             PhotonNetwork.JoinRandomRoom(expectedCustomRoomProperties, (byte)this._Photon.city_join_limit);
                         }
                     );
@@ -690,14 +690,14 @@ public class TownScene : SingletonPhotonMonoBehaviour<TownScene>
                     _isRockMsg = false;
                     PlayerPrefsEx.SetString("EXCLUSIVE_ROOM", string.Empty);
 
-                    SoundManager.instance.PlaySE(asSE: 1, cueIndex: 4);
+                    SoundManager.instance.PlaySE(1, 4);
                     DialogManager.OpenDialogOneButton(
                         "ロックされたタウンに入れません",
                         "このロックされたタウンは\n定員オーバー、または存在しないタウンです。",
                         "OK",
                         () =>
                         {
-                            SoundManager.instance.PlaySE(asSE: 1, cueIndex: 1);
+                            SoundManager.instance.PlaySE(1, 1);
                             PhotonNetwork.JoinRandomRoom(expectedCustomRoomProperties, (byte)this._Photon.city_join_limit);
                         }
                     );
@@ -823,7 +823,7 @@ public class TownScene : SingletonPhotonMonoBehaviour<TownScene>
 
         this._TryJoinRooms.Clear();
 
-        QuestManager.Instance.Init((int)GameData.QuestTabType.MAIN_STORY);
+        QuestManager.Instance.Init((int)QuestType.normal);
 
         if (this.isJoinFirst)
         {
@@ -1010,10 +1010,10 @@ public class TownScene : SingletonPhotonMonoBehaviour<TownScene>
             {
                 DialogManager.OpenDialogOneButton("通信タイムアウト", "通信を試みましたがタイムアウトになりました。\nタイトル画面に戻ります。", "OK", () => {
                     SceneManager.LoadTitleScene();
-                    SoundManager.instance.PlaySE(asSE: 1, cueIndex: 1);
+                    SoundManager.instance.PlaySE(1, 1);
                 }, () => {
                     SceneManager.LoadTitleScene();
-                    SoundManager.instance.PlaySE(asSE: 1, cueIndex: 1);
+                    SoundManager.instance.PlaySE(1, 1);
                 });
             }, 300 + UnixTime.Now());
         }
@@ -1094,19 +1094,19 @@ public class TownScene : SingletonPhotonMonoBehaviour<TownScene>
         GameApiManager.instance.GetTownInfo((string json) => {
             TownInfo.receiver = LitJson.JsonMapper.ToObject<ApiTownInfoReceiver>(json);
         }, (string json) => {
-            SoundManager.instance.PlaySE(asSE: 1, cueIndex: 4);
+            SoundManager.instance.PlaySE(1, 4);
             DialogManager.OpenDialogOneButton("通信エラー",
                                               "バナーの取得に失敗しました。タイトルに戻ります。",
                                               "OK",
                                               () =>
                                               {
-                                                  SoundManager.instance.PlaySE(asSE: 1, cueIndex: 1);
+                                                  SoundManager.instance.PlaySE(1, 1);
                                                   DialogManager.Close();
                                                   SceneManager.LoadTitleScene();
                                               },
                                               () =>
                                               {
-                                                  SoundManager.instance.PlaySE(asSE: 1, cueIndex: 1);
+                                                  SoundManager.instance.PlaySE(1, 1);
                                                   DialogManager.Close();
                                                   SceneManager.LoadTitleScene();
                                               });

@@ -55,7 +55,7 @@ public class CoinSuction : LordaVik
 			
 		}, 0f, 1f, delay).setEase(LeanTweenType.easeInQuad).setOnComplete(()=>{
 			// ここでサウンド
-			SoundManager.instance.PlaySE(SoundPakcageID.GUI, 18, time_offset : 0.05f);
+			SoundManager.instance.PlaySE(2, 18, notPlaySoundTime : 0.05f);
 
 			Vector3 startPos = coin.transform.position;
 

@@ -40,7 +40,7 @@ public class Container_RewardPlate : UIParts2
 		
 		// The title name label is set only for title rewards; for other types it keeps its old
 		// text.
-		if(mWeaponSkillReward.commodity_type == (int)GameWebAPI.RespData_WeaponSkillRewardList.WeaponSkillReward.COMMODITY.TITLE)
+		if(mWeaponSkillReward.commodity_type == (int)CommodityType.m_title)
 		{
 			titleNameLabel.text = "称号\n「" + GetIconAndName.GetItemName(mWeaponSkillReward.commodity_type,mWeaponSkillReward.commodity_id) + "」";
 		}

@@ -52,7 +52,7 @@ public class CureDropItemFx : DropItemFx
 
 	void ShowGetFx()
 	{
-		SoundManager.instance.PlaySE(2, 26, time_offset : 0.05f);
+		SoundManager.instance.PlaySE(2, 26, notPlaySoundTime : 0.05f);
 
 		var fxObj = _ItemGetFxPool.GetInstance(this.transform.position);
 		fxObj.transform.parent = this.transform.parent;

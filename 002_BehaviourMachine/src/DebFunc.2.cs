@@ -245,15 +245,15 @@ public static class DebFunc
         switch (aLogType)
         {
             case DebFuncLogType.log:
-                Debug.Log(sb);
+                UnityEngine.Debug.Log(sb);
                 break;
 
             case DebFuncLogType.warning:
-                Debug.LogWarning(sb);
+                UnityEngine.Debug.LogWarning(sb);
                 break;
 
             case DebFuncLogType.error:
-                Debug.LogError(sb);
+                UnityEngine.Debug.LogError(sb);
                 break;
         }
     }

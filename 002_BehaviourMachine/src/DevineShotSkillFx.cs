@@ -55,7 +55,7 @@ public class DevineShotChildSkillFx : BaseSkillFx {
 
     public override void OnHit(BodyCollGroup aBodyCollGroup) {
         base.OnHit(aBodyCollGroup);
-        PlaySE((int)SE.Common.Skill, (int)SE.Skill.Spark);
+        PlaySE(2, 10);
     }
 
     // スキルを非アクティブにします

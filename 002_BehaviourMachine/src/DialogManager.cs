@@ -365,7 +365,7 @@ public class DialogManager : SingletonExecInEdit<DialogManager>
 	{
 		// Only the plain no-button variant plays the warning sound; the generic variant below
 		// plays none.
-		SoundManager.instance.PlaySE(SoundManager.SEName.sys_se,(int)VOICE_NAME.S_OPEN_DIALOG_KEIHOKU);
+		SoundManager.instance.PlaySE(1, 4);
 		// Empty labels, unlike null, are passed so that the frame hides the Yes and No buttons.
 		return OpenDialog(aTitle, aBody, string.Empty, string.Empty, null, null, aOnClickClose);
 	}
@@ -451,12 +451,12 @@ public class DialogManager : SingletonExecInEdit<DialogManager>
 			aOnClickYes,
 			()=>
 			{
-				SoundManager.instance.PlaySE(SoundManager.SEName.sys_se,(int)VOICE_NAME.S_CANCEL);
+				SoundManager.instance.PlaySE(1, 2);
 				Close();
 			},
 			()=>
 			{
-				SoundManager.instance.PlaySE(SoundManager.SEName.sys_se,(int)VOICE_NAME.S_CANCEL);
+				SoundManager.instance.PlaySE(1, 2);
 				Close();
 			}
 		);
@@ -509,12 +509,12 @@ public class DialogManager : SingletonExecInEdit<DialogManager>
 		OpenDialogOneButton<dialog_body_top_support>("dialog_body_top_support", string.Empty, string.Empty, "戻る",
 			()=>
 			{
-				SoundManager.instance.PlaySE(SoundManager.SEName.sys_se,(int)VOICE_NAME.S_CANCEL);
+				SoundManager.instance.PlaySE(1, 2);
 				Close();
 			},
 			() =>
 			{
-				SoundManager.instance.PlaySE(SoundManager.SEName.sys_se,(int)VOICE_NAME.S_CANCEL);
+				SoundManager.instance.PlaySE(1, 2);
 				Close();
 			}
 		);
@@ -535,12 +535,12 @@ public class DialogManager : SingletonExecInEdit<DialogManager>
 
 		setAction += ()=>
 		{
-			SoundManager.instance.PlaySE(SoundManager.SEName.sys_se,(int)VOICE_NAME.S_OK);
+			SoundManager.instance.PlaySE(1, 1);
 		};
 		
 		cancelAction += ()=>
 		{
-			SoundManager.instance.PlaySE(SoundManager.SEName.sys_se,(int)VOICE_NAME.S_CANCEL);
+			SoundManager.instance.PlaySE(1, 2);
 		};
 
 		dialog.SetSkillSetAirSlot(selectSkill, setAction, cancelAction);
@@ -563,17 +563,17 @@ public class DialogManager : SingletonExecInEdit<DialogManager>
 
 		setAction += ()=>
 		{
-			SoundManager.instance.PlaySE(SoundManager.SEName.sys_se,(int)VOICE_NAME.S_OK);
+			SoundManager.instance.PlaySE(1, 1);
 		};
 		
 		useCoreStoneAction += ()=>
 		{
-			SoundManager.instance.PlaySE(SoundManager.SEName.sys_se,(int)VOICE_NAME.S_OK);
+			SoundManager.instance.PlaySE(1, 1);
 		};
 		
 		cancelAction += ()=>
 		{
-			SoundManager.instance.PlaySE(SoundManager.SEName.sys_se,(int)VOICE_NAME.S_CANCEL);
+			SoundManager.instance.PlaySE(1, 2);
 		};
 
 		dialog.SetSkillSetOverride(usedTUserSlot, selectTUserSkill, setAction, useCoreStoneAction, cancelAction);
@@ -624,7 +624,7 @@ public class DialogManager : SingletonExecInEdit<DialogManager>
 			aOnClickYes,
 			()=>
 			{
-				SoundManager.instance.PlaySE(SoundManager.SEName.sys_se,(int)VOICE_NAME.S_CANCEL);
+				SoundManager.instance.PlaySE(1, 2);
 				Close();
 			});
 		dialog.SetBody(aTUserSkillBase, aTUserSkillMaterial, aCnt, aGold);
@@ -646,7 +646,7 @@ public class DialogManager : SingletonExecInEdit<DialogManager>
 			aOnClickYes,
 			()=>
 			{
-				SoundManager.instance.PlaySE(SoundManager.SEName.sys_se,(int)VOICE_NAME.S_CANCEL);
+				SoundManager.instance.PlaySE(1, 2);
 				Close();
 			});
 		dialog.SetBody(aTUserEquipSlot, aTUserSkill, aCnt, aGold);
@@ -732,7 +732,7 @@ public class DialogManager : SingletonExecInEdit<DialogManager>
 	{
 		aOnClose += ()=>
 		{
-			SoundManager.instance.PlaySE(SoundManager.SEName.sys_se,(int)VOICE_NAME.S_OK);
+			SoundManager.instance.PlaySE(1, 1);
 		};
 
 		dialog_body_equip_detail dialogBodyEquipDetail = OpenDialogOneButton<dialog_body_equip_detail>("dialog_body_equip_detail", string.Empty, string.Empty, "OK", aOnClose);
@@ -750,7 +750,7 @@ public class DialogManager : SingletonExecInEdit<DialogManager>
 	{
 		aOnClose += ()=>
 		{
-			SoundManager.instance.PlaySE(SoundManager.SEName.sys_se,(int)VOICE_NAME.S_OK);
+			SoundManager.instance.PlaySE(1, 1);
 		};
 		
 		dialog_body_equip_detail dialogBodyEquipDetail = OpenDialogOneButton<dialog_body_equip_detail>("dialog_body_equip_detail", string.Empty, string.Empty, "OK", aOnClose);
@@ -764,7 +764,7 @@ public class DialogManager : SingletonExecInEdit<DialogManager>
 	{
 		aOnClose += ()=>
 		{
-			SoundManager.instance.PlaySE(SoundManager.SEName.sys_se,(int)VOICE_NAME.S_OK);
+			SoundManager.instance.PlaySE(1, 1);
 		};
 
 		// Only equipment commodities open a dialog; any other type adds the sound callback and
@@ -830,7 +830,7 @@ public class DialogManager : SingletonExecInEdit<DialogManager>
 				// late click after a scene change. A continue also needs CheckContinueTime to
 				// pass.
 				if (!SceneManager._isBattleScene) return;
-				SoundManager.instance.PlaySE (SoundManager.SEName.sys_se, (int)VOICE_NAME.S_OK);
+				SoundManager.instance.PlaySE(1, 1);
 				if (BattleStage.instance.CheckContinueTime())
 				{
 					bs.BattleContinueYes();
@@ -859,7 +859,7 @@ public class DialogManager : SingletonExecInEdit<DialogManager>
 			aOnClickOk,
 			()=>
 			{
-				SoundManager.instance.PlaySE(SoundManager.SEName.sys_se,(int)VOICE_NAME.S_CANCEL);
+				SoundManager.instance.PlaySE(1, 2);
 				Close();
 			}
 		);
@@ -878,7 +878,7 @@ public class DialogManager : SingletonExecInEdit<DialogManager>
 			aOnClickOk,
 			()=>
 			{
-				SoundManager.instance.PlaySE(SoundManager.SEName.sys_se,(int)VOICE_NAME.S_CANCEL);
+				SoundManager.instance.PlaySE(1, 2);
 				Close();
 			}
 		);
@@ -900,7 +900,7 @@ public class DialogManager : SingletonExecInEdit<DialogManager>
 			aOnClickOk,
 			()=>
 			{
-				SoundManager.instance.PlaySE(SoundManager.SEName.sys_se,(int)VOICE_NAME.S_CANCEL);
+				SoundManager.instance.PlaySE(1, 2);
 				Close();
 			}
 		);
@@ -930,10 +930,10 @@ public class DialogManager : SingletonExecInEdit<DialogManager>
 		// its Yes leads to the shop.
 		if (UserDataManagerBase.t_user.dia_all < aUseCnt)
 		{
-			SoundManager.instance.PlaySE(SoundManager.SEName.sys_se, (int)VOICE_NAME.S_GO_SHOP);
+			SoundManager.instance.PlaySE(1, 4);
 			OpenCoreStoneNotEnough(aUseCnt, () =>
 			{
-				SoundManager.instance.PlaySE(SoundManager.SEName.sys_se, (int)VOICE_NAME.S_OK);
+				SoundManager.instance.PlaySE(1, 1);
 				if (OnOpenShop != null) OnOpenShop();
 				// The not-enough dialog is closed by name before the shop opens, so the shop is
 				// not left under it.
@@ -976,13 +976,13 @@ public class DialogManager : SingletonExecInEdit<DialogManager>
 				"確認",
 				() =>
 				{
-					SoundManager.instance.PlaySE(SoundManager.SEName.sys_se, (int)VOICE_NAME.S_OK);
+					SoundManager.instance.PlaySE(1, 1);
 					Close();
 					parts_exercise_hall_top.pushButtonFlag = true;
 				},
 				() =>
 				{
-					SoundManager.instance.PlaySE(SoundManager.SEName.sys_se, (int)VOICE_NAME.S_OK);
+					SoundManager.instance.PlaySE(1, 1);
 					Close();
 					parts_exercise_hall_top.pushButtonFlag = true;
 				}
@@ -1100,7 +1100,7 @@ public class DialogManager : SingletonExecInEdit<DialogManager>
 		dialog_body_filter_sort_select dialog = OpenDialogOneButton<dialog_body_filter_sort_select>("dialog_body_filter_sort_select", string.Empty, string.Empty, "戻る",
 			() =>
 			{
-				SoundManager.instance.PlaySE(SoundManager.SEName.sys_se, (int)VOICE_NAME.S_OK);
+				SoundManager.instance.PlaySE(1, 1);
 			});
 		dialog.InitFilterSort(aPartsFilterSort);
 	}
@@ -1116,7 +1116,7 @@ public class DialogManager : SingletonExecInEdit<DialogManager>
 		dialog_body_user_info_detail dialog = OpenDialogOneButton<dialog_body_user_info_detail>("dialog_body_user_info_detail", string.Empty, string.Empty, "OK",
 			() =>
 			{
-				SoundManager.instance.PlaySE(SoundManager.SEName.sys_se, (int)VOICE_NAME.S_OK);
+				SoundManager.instance.PlaySE(1, 1);
 				parts_user_info_detail.CheckComments();
 				// Yes refreshes the town menu only in the town scene, while the close callback
 				// always calls Panel_TownMenu.instance.
@@ -1128,7 +1128,7 @@ public class DialogManager : SingletonExecInEdit<DialogManager>
 			},
 			() =>
 			{
-				SoundManager.instance.PlaySE(SoundManager.SEName.sys_se, (int)VOICE_NAME.S_OK);
+				SoundManager.instance.PlaySE(1, 1);
 				parts_user_info_detail.CheckComments();
 				Panel_TownMenu.instance.ClickMenuNoSound();
 				Close();
@@ -1145,12 +1145,12 @@ public class DialogManager : SingletonExecInEdit<DialogManager>
 			() =>
 			{
 				Close();
-				SoundManager.instance.PlaySE(SoundManager.SEName.sys_se, (int)VOICE_NAME.S_OK);
+				SoundManager.instance.PlaySE(1, 1);
 			},
 			() =>
 			{
 				Close();
-				SoundManager.instance.PlaySE(SoundManager.SEName.sys_se, (int)VOICE_NAME.S_OK);
+				SoundManager.instance.PlaySE(1, 1);
 			});
 		dialog.SetBody(result);
 	}
@@ -1163,7 +1163,7 @@ public class DialogManager : SingletonExecInEdit<DialogManager>
 		dialog_body_gacha_OMAKE dialog = OpenDialogOneButton<dialog_body_gacha_OMAKE>("dialog_body_gacha_OMAKE", string.Empty, string.Empty, "はい",
 			() =>
 			{
-				SoundManager.instance.PlaySE(SoundManager.SEName.sys_se, (int)VOICE_NAME.S_OK);
+				SoundManager.instance.PlaySE(1, 1);
 				// Closes by reference, not from the top of the stack, so it still works if OnClose
 				// or another dialog has changed the stack order.
 				gLastCreatedDialog.Close();
@@ -1171,7 +1171,7 @@ public class DialogManager : SingletonExecInEdit<DialogManager>
 			},
 			() =>
 			{
-				SoundManager.instance.PlaySE(SoundManager.SEName.sys_se, (int)VOICE_NAME.S_OK);
+				SoundManager.instance.PlaySE(1, 1);
 				gLastCreatedDialog.Close();
 				if (OnClose != null) OnClose();
 			});
@@ -1219,7 +1219,7 @@ public class DialogManager : SingletonExecInEdit<DialogManager>
 		dialog_body_decomposition_result dialog = OpenDialogOneButton<dialog_body_decomposition_result>("dialog_body_decomposition_result", string.Empty, string.Empty, "確認",
 			() =>
 			{
-				SoundManager.instance.PlaySE(SoundManager.SEName.sys_se, (int)VOICE_NAME.S_OK);
+				SoundManager.instance.PlaySE(1, 1);
 				Close("dialog_body_decomposition_result");
 			});
 		dialog.SetBody(mMaterial, mSkill);
@@ -1234,7 +1234,7 @@ public class DialogManager : SingletonExecInEdit<DialogManager>
 		dialog_body_multiple_decomposition_result dialog = OpenDialogOneButton<dialog_body_multiple_decomposition_result>("dialog_body_multiple_decomposition_result", string.Empty, string.Empty, "確認",
 			() =>
 			{
-				SoundManager.instance.PlaySE(SoundManager.SEName.sys_se, (int)VOICE_NAME.S_OK);
+				SoundManager.instance.PlaySE(1, 1);
 				Close("dialog_body_multiple_decomposition_result");
 			});
 		dialog.SetBody(mMaterialDic, mSkillDic);
@@ -1309,7 +1309,7 @@ public class DialogManager : SingletonExecInEdit<DialogManager>
 		dialog_body_after_tutorial dialogBodyAfterTutorial;
 		if (isFirst)
 		{
-			SoundManager.instance.PlaySE(SoundManager.SEName.sys_se, (int)VOICE_NAME.S_OPEN_DIALOG_KEIHOKU);
+			SoundManager.instance.PlaySE(1, 4);
 
 			dialogBodyAfterTutorial = OpenDialogNoButton<dialog_body_after_tutorial>("dialog_body_after_tutorial");
 		}
@@ -1336,7 +1336,7 @@ public class DialogManager : SingletonExecInEdit<DialogManager>
 				() =>
 				{
 					dialog_body_after_tutorial.activeInstance = null;
-					SoundManager.instance.PlaySE(SoundManager.SEName.sys_se, (int)VOICE_NAME.S_OK);
+					SoundManager.instance.PlaySE(1, 1);
 					Close();
 				});
 				dialog_body_after_tutorial.activeInstance = dialogBodyAfterTutorial;
@@ -1509,7 +1509,7 @@ public class DialogManager : SingletonExecInEdit<DialogManager>
 	{
 		dialog_body_ExerciseHall_Help1 help = OpenDialogOneButton<dialog_body_ExerciseHall_Help1>("dialog_body_ExerciseHall_Help1", string.Empty, string.Empty, "次へ", () =>
 		{
-			SoundManager.instance.PlaySE(SoundManager.SEName.sys_se,(int)VOICE_NAME.S_OK);
+			SoundManager.instance.PlaySE(1, 1);
 			Close();
 			OpenExerciseHallHelp2(onClose);
 		}, null);
@@ -1524,7 +1524,7 @@ public class DialogManager : SingletonExecInEdit<DialogManager>
 	{
 		dialog_body_Ranking_Help1 help = OpenDialogOneButton<dialog_body_Ranking_Help1>("dialog_body_Ranking_Help1", string.Empty, string.Empty, "次へ", () =>
 		{
-			SoundManager.instance.PlaySE(SoundManager.SEName.sys_se,(int)VOICE_NAME.S_OK);
+			SoundManager.instance.PlaySE(1, 1);
 			Close();
 			OpenRankingHelp2();
 		}, null);
@@ -1534,7 +1534,7 @@ public class DialogManager : SingletonExecInEdit<DialogManager>
 	{
 		dialog_body_Ranking_Help2 help = OpenDialogOneButton<dialog_body_Ranking_Help2>("dialog_body_Ranking_Help2", string.Empty, string.Empty, "OK", () =>
 		{
-			SoundManager.instance.PlaySE(SoundManager.SEName.sys_se,(int)VOICE_NAME.S_OK);
+			SoundManager.instance.PlaySE(1, 1);
 			Close();
 		}, null);
 	}
@@ -1543,7 +1543,7 @@ public class DialogManager : SingletonExecInEdit<DialogManager>
 	{
 		dialog_body_TownRock_Help1 help = OpenDialogOneButton<dialog_body_TownRock_Help1>("dialog_body_TownRock_Help1", string.Empty, string.Empty, "次へ", () =>
 		{
-			SoundManager.instance.PlaySE(SoundManager.SEName.sys_se,(int)VOICE_NAME.S_OK);
+			SoundManager.instance.PlaySE(1, 1);
 			Close();
 			OpenTownRockHelp2();
 		}, null);
@@ -1553,7 +1553,7 @@ public class DialogManager : SingletonExecInEdit<DialogManager>
 	{
 		dialog_body_TownRock_Help2 help = OpenDialogOneButton<dialog_body_TownRock_Help2>("dialog_body_TownRock_Help2", string.Empty, string.Empty, "OK", () =>
 		{
-			SoundManager.instance.PlaySE(SoundManager.SEName.sys_se,(int)VOICE_NAME.S_OK);
+			SoundManager.instance.PlaySE(1, 1);
 			Close();
 		}, null);
 	}
@@ -1563,7 +1563,7 @@ public class DialogManager : SingletonExecInEdit<DialogManager>
 		dialog_body_MissionQuest_Help1 help = OpenDialogOneButton<dialog_body_MissionQuest_Help1>("dialog_body_MissionQuest_Help1", string.Empty, string.Empty, "次へ", 
 		() =>
 		{
-			SoundManager.instance.PlaySE(SoundManager.SEName.sys_se,(int)VOICE_NAME.S_OK);
+			SoundManager.instance.PlaySE(1, 1);
 			Close();
 			OpenMissionHelp2();
 		}, 
@@ -1574,7 +1574,7 @@ public class DialogManager : SingletonExecInEdit<DialogManager>
 	{
 		dialog_body_MissionQuest_Help2 help = OpenDialogOneButton<dialog_body_MissionQuest_Help2>("dialog_body_MissionQuest_Help2", string.Empty, string.Empty, "次へ", () =>
 		{
-			SoundManager.instance.PlaySE(SoundManager.SEName.sys_se,(int)VOICE_NAME.S_OK);
+			SoundManager.instance.PlaySE(1, 1);
 			PlayerCharacter.LocalPlayer.dontMove = false;
 			Close();
 		}, null);
@@ -1584,7 +1584,7 @@ public class DialogManager : SingletonExecInEdit<DialogManager>
 	{
 		dialog_body_LimitQuest_Help help = OpenDialogOneButton<dialog_body_LimitQuest_Help>("dialog_body_LimitQuest_Help", string.Empty, string.Empty, "次へ", () =>
 		{
-			SoundManager.instance.PlaySE(SoundManager.SEName.sys_se,(int)VOICE_NAME.S_OK);
+			SoundManager.instance.PlaySE(1, 1);
 			PlayerCharacter.LocalPlayer.dontMove = false;
 			Close();
 		}, null);
@@ -1594,7 +1594,7 @@ public class DialogManager : SingletonExecInEdit<DialogManager>
 	{
 		dialog_body_ScenarioQuest_Help help = OpenDialogOneButton<dialog_body_ScenarioQuest_Help>("dialog_body_ScenarioQuest_Help", string.Empty, string.Empty, "次へ", () =>
 		{
-			SoundManager.instance.PlaySE(SoundManager.SEName.sys_se,(int)VOICE_NAME.S_OK);
+			SoundManager.instance.PlaySE(1, 1);
 			PlayerCharacter.LocalPlayer.dontMove = false;
 			Close();
 		}, null);
@@ -1622,7 +1622,7 @@ public class DialogManager : SingletonExecInEdit<DialogManager>
 		dialog_body_CacheClear cacheClearDialog = OpenDialogTwoButton<dialog_body_CacheClear>("dialog_body_CacheClear", string.Empty, string.Empty, "実行する", "戻る",
 		() =>
 		{
-			SoundManager.instance.PlaySE(SoundManager.SEName.sys_se, (int)VOICE_NAME.S_OK);
+			SoundManager.instance.PlaySE(1, 1);
 
 			// The flag is set before clearing, so the next start does a full download again
 			// whichever branch below runs.
@@ -1644,14 +1644,14 @@ public class DialogManager : SingletonExecInEdit<DialogManager>
 			OpenDialogOneButton("再取得準備の完了", "ゲームデータの再取得ができる状態になりました。\nタイトル画面に戻ります。", "OK",
 				() =>
 				{
-					SoundManager.instance.PlaySE(SoundManager.SEName.sys_se, (int)VOICE_NAME.S_OK);
+					SoundManager.instance.PlaySE(1, 1);
 					// CloseAll also closes the cache-clear dialog still below this one.
 					CloseAll();
 				});
 		},
 		() =>
 		{
-			SoundManager.instance.PlaySE(SoundManager.SEName.sys_se, (int)VOICE_NAME.S_CANCEL);
+			SoundManager.instance.PlaySE(1, 2);
 			Close();
 		}
 		);
@@ -1676,7 +1676,7 @@ public class DialogManager : SingletonExecInEdit<DialogManager>
 	{
 		// 既存の接続中ダイアログは消しておく
 		CloseAllPrefab("dialog_body_ConectingNow", true);
-		SoundManager.instance.PlaySE(SoundManager.SEName.sys_se,(int)VOICE_NAME.S_OPEN_DIALOG_KEIHOKU);
+		SoundManager.instance.PlaySE(1, 4);
 
 		// The overlay opens one second later, so quick requests do not flash it; any dialog opened
 		// during that second ends up under the overlay.

@@ -67,7 +67,7 @@ public abstract class DropItemFx : LordaVik
 			_endAction += endAction;
 		}
 
-        SoundManager.instance.PlaySE(SoundPakcageID.GUI, 17, time_offset : 0.05f);
+        SoundManager.instance.PlaySE(2, 17, notPlaySoundTime : 0.05f);
 	}
 
 	protected virtual IEnumerator JumpRoutine()

@@ -62,7 +62,7 @@ public class DropManager : LordaVik
                 dropFx._endAction += getAction;
             }
 
-            SoundManager.instance.PlaySE(SoundPakcageID.GUI, 17, time_offset : 0.05f);
+            SoundManager.instance.PlaySE(2, 17, notPlaySoundTime : 0.05f);
         }
         else
         {

@@ -8,6 +8,9 @@ using BehaviourMachine;
 [Serializable, RequireComponent(typeof(Shaker), typeof(PhotonView), typeof(NetworkCharacter))]
 public class EnemyCharacter : BattleCharacter
 {
+	// FSM events that hand the enemy to a tutorial script: stop its AI, then play the scripted state.
+	public const string S_INACTION = "S_INACTION";
+	public const string S_TUTORIAL = "S_TUTORIAL";
 	public int enemy_no;
 	[HideInInspector]
 	public MonsterEvents _MonsterEvents;

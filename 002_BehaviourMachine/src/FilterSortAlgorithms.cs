@@ -105,7 +105,7 @@ public static class FilterSortAlgorithms
 	/// </summary>
 	private static bool IsSkillFor(TUserSkill item, bool active, EquipType type)
 	{
-		return item.num > 0 && item.Skill.isActive == active && (item.Skill.equipType == EquipType.NONE || item.Skill.equipType == type);
+		return item.num > 0 && item.Skill.isActive == active && (item.Skill.equipType == EquipType.COMMON || item.Skill.equipType == type);
 	}
 
 	/// <summary>

@@ -54,7 +54,7 @@ public class FireBallChildSkillFx : BaseSkillFx {
         _BombColliderObj.SetActive(true);
         // The blast collider only lasts 0.5s while the visual plays on.
         LeanTween.delayedCall(gameObject, 0.5f, () => { _BombColliderObj.SetActive(false); }); // 見た目的に爆裂のアクティブはすぐに切って消滅
-        PlaySE((int)SE.Common.Battle, (int)SE.Battle.Attack1);
+        PlaySE(3, 1);
     }
 
     // スキルを非アクティブにします

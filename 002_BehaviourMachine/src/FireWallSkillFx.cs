@@ -35,7 +35,7 @@ public class FireWallChildSkillFx : BaseSkillFx {
 
     public override void OnHit(BodyCollGroup aBodyCollGroup) {
         base.OnHit(aBodyCollGroup);
-        PlaySE((int)SE.Common.Battle, (int)SE.Battle.Attack2);
+        PlaySE(3, 2);
     }
 
     // スキルを非アクティブにします

@@ -252,7 +252,7 @@ public class FreeQuestManager : LordaVik {
 		if(_maxDamageCnt >= 2)
 			_parts_Mission_Drawer.SetRemainingDamageCnt(_maxDamageCnt - _damageCnt);
 		
-		SoundManager.instance.PlaySE(SECategory.Battle, SEEnumToClipName.SE_BATTLE_DAMAGE02, 0f, false, -1, 0.05f);
+		SoundManager.instance.PlaySE(3, 25, 0f, false, -1, 0.05f);
 		
 		// The quest fails when the damage count reaches the maximum. With a maximum of 3, the
 		// third hit fails it.
@@ -322,7 +322,7 @@ public class FreeQuestManager : LordaVik {
 			// every count is zero.
 			if(_defeatTaskClearCnt < _enemyIdNumSet.Count()) {
 				_parts_Mission_Drawer.StartFx_ShowClearNum(_defeatTaskClearCnt);
-				SoundManager.instance.PlaySE(SECategory.Battle, SEEnumToClipName.SE_SYSTEM_SUCCESS, 0f, false, -1, 0.05f);
+				SoundManager.instance.PlaySE(1, 16, 0f, false, -1, 0.05f);
 			}
 			else {
 				_clearConditionOk = true;
@@ -354,7 +354,7 @@ public class FreeQuestManager : LordaVik {
 			this.WaitThenCallbackRoutine(0.3f, () =>
 			{
 				// クリア音
-				SoundManager.instance.PlayJingle(JingleEnumToClipName.BGM_RESULT_SUCCESS);
+				SoundManager.instance.PlayJingle(2);
 			});
 		}
 	}
@@ -374,7 +374,7 @@ public class FreeQuestManager : LordaVik {
 		_parts_Mission_Drawer.StartFx_MissionFailed();		
 		
 		// 失敗音
-		SoundManager.instance.PlaySE(SECategory.System, SEEnumToClipName.SE_SYSTEM_FAILED02, 0f, false, -1, 0.05f);
+		SoundManager.instance.PlaySE(1, 17, 0f, false, -1, 0.05f);
 	}
 	
 	private void StopTimerRoutine() {

@@ -13,6 +13,7 @@ public class GachaConfirmDialog : BaseDialogEffect
     public UIButton _RunMultiBtn;
     public int _GachaID;
     public int _Times = 1;
+    public int _consecutive { get { return _Times; } set { _Times = value; } } // draws chosen on the gacha screen
     public bool _ByTicket;
     public Panel_Gacha _Panel_Gacha;
     MGachaTerm _GachaTermData;
@@ -271,6 +272,8 @@ public class GachaConfirmDialog : BaseDialogEffect
             backupEquips[i] = (TUserEquip)UserDataManagerBase.t_user_equip[i].ShallowCopy();
         }
     }
+
+    public void _Reset() { _Times = 1; _ByTicket = false; }
 
     public void OnClose()
     {

@@ -128,6 +128,14 @@ public static class GameObjectExtension
     }
 
     /// <summary>
+    /// The object's own active flag (activeSelf).
+    /// </summary>
+    public static bool GetActive(this GameObject go)
+    {
+        return go.activeSelf;
+    }
+
+    /// <summary>
     /// 各Childrenオブジェクトに、SetActive処理を行う
     /// </summary>
     public static void SetActiveChildren(this GameObject go, bool active)

@@ -119,7 +119,7 @@ public class HailStoneChildSkillFx : BaseSkillFx {
         // Stops the flight so the completion callback does not send a second Continue.
         LeanTween.cancel(gameObject);
         _Fsm.SendEvent(CommandEvent.Continue);
-        PlaySE((int)SE.Common.Battle, (int)SE.Battle.Vehicle);
+        PlaySE(3, 3);
     }
 
     // スキルを非アクティブにします

@@ -50,7 +50,7 @@ public class HeishiEvents : MonsterEvents {
 				//	Gridに触れた状態だった時、攻撃に切り替え
 				//	触れてない状態だった時、防御モードに切り替え
 				if(isAtkStyle != isHit && ValidateAtkStyle()) {
-					_EnemyCharacter._fsm.SendEventMasterOnly(FsmEventId.ATKSTYLE_CHANGE);
+					_EnemyCharacter._fsm.SendEventMasterOnly((int)FsmEventId.ATKSTYLE_CHANGE);
 				}
 			}
 			yield return new WaitForSeconds(0.2f);

@@ -32,7 +32,7 @@ public class IceShotChildSkillFx : BaseSkillFx {
         // Stopping the flight prevents its completion from sending a second Continue.
         LeanTween.cancel(gameObject);
         _Fsm.SendEvent(CommandEvent.Continue);
-        PlaySE((int)SE.Common.Battle, (int)SE.Battle.Vehicle);
+        PlaySE(3, 3);
     }
 
     // スキルを非アクティブにします

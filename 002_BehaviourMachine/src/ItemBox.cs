@@ -80,7 +80,7 @@ public class ItemBox : MonoBehaviour, IPooledObject
             ui_rare.SetActive(false);
         }
 
-        SoundManager.instance.PlaySE(SoundPakcageID.GUI, 17, time_offset : 0.05f);
+        SoundManager.instance.PlaySE(2, 17, notPlaySoundTime : 0.05f);
     }
 
     public float Height {

@@ -48,7 +48,7 @@ public class ItemBoxFx : DropItemFx
 			_endAction += endCallback;
 		}
 
-		SoundManager.instance.PlaySE(SoundPakcageID.GUI, 17, time_offset : 0.05f);
+		SoundManager.instance.PlaySE(2, 17, notPlaySoundTime : 0.05f);
 	}
 
 	protected override void OnEnable()

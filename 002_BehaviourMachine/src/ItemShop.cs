@@ -51,7 +51,7 @@ public class ItemShop : SingletonMonoBehaviour<ItemShop>
 			{
 				PlayerCharacter.LocalPlayer.dontMove = false;
 			}
-			SoundManager.instance.PlaySE(SoundManager.SE_TYPE.SELECT_CANCEL);
+			SoundManager.instance.PlaySE(1, 2);
 
 			StartCoroutine (CloseShopFade(backButtonFlag));
             if (SceneManager._isTownScene && 
@@ -101,7 +101,7 @@ public class ItemShop : SingletonMonoBehaviour<ItemShop>
 
 	public void CloseHistory()
 	{
-		SoundManager.instance.PlaySE(SoundManager.SE_TYPE.SELECT_CANCEL);
+		SoundManager.instance.PlaySE(1, 2);
 		StartCoroutine (PanelFade (shop, shopHistory));
 	}
 

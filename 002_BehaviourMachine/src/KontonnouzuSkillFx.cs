@@ -8,6 +8,6 @@ public class KontonnouzuSkillFx : BaseSkillFx {
         // 1秒後に再び当たり判定を有効化
         CoroutineExtensions.WaitThenCallbackRoutine(this, 1f, HitActivate);
 
-        PlaySE((int)SE.Common.Skill, (int)SE.Skill.Spark);
+        PlaySE(2, 10);
     }
 }

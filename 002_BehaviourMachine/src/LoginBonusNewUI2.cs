@@ -146,7 +146,7 @@ public class LoginBonusNewUI2 : UIParts2
 
         if (UserDataManager.instance._UserDataAdd != null && UserDataManager.instance._UserDataAdd.t_user_present != null)
         {
-            for (int i = 0; i < UserDataManager.instance._UserDataAdd.t_user_present.Count; i++)
+            for (int i = 0; i < UserDataManager.instance._UserDataAdd.t_user_present.Length; i++)
             {
                 panelDialogLoginBonus.SetItem(UserDataManager.instance._UserDataAdd.t_user_present[i].commodity_type, UserDataManager.instance._UserDataAdd.t_user_present[i].commodity_id, UserDataManager.instance._UserDataAdd.t_user_present[i].commodity_num);
             }

@@ -40,12 +40,12 @@ public class MandoragoraEvents : MonsterEvents {
 				HitBox box = _EnemyCharacter._hitBoxes[i];
 				if(box == null) continue;
 				if(box.HitCheck(_EnemyCharacter._target.transform.position)) {
-					_fsm.SendEventMasterOnly(FsmEventId.PLAYER_IN_AREA);
+					_fsm.SendEventMasterOnly((int)FsmEventId.PLAYER_IN_AREA);
 					return;
 				}
 			}
 		}
-		_fsm.SendEventMasterOnly(FsmEventId.PLAYER_OUTOF_AREA);
+		_fsm.SendEventMasterOnly((int)FsmEventId.PLAYER_OUTOF_AREA);
 	}
 
 	/// <summary>
@@ -66,7 +66,7 @@ public class MandoragoraEvents : MonsterEvents {
 			//特殊カウンター処理
 			StopShake();
 			SetCounter_Hide();
-			_fsm.SendEventMasterOnly(FsmEventId.TO_DAMAGE);
+			_fsm.SendEventMasterOnly((int)FsmEventId.TO_DAMAGE);
 		}
 		else {
 			_EnemyCharacter._counterFlag = false;

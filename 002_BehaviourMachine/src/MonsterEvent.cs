@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using BehaviourMachine;
 using UnityEngine;
+using TooltipAttribute = UnityEngine.TooltipAttribute;
 
 /// <summary>
 /// 消滅演出の大きさ

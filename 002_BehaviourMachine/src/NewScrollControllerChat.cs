@@ -14,6 +14,9 @@ public class NewScrollControllerChat : NewScrollController
 	
 	public DragDir _DragDir = DragDir.stay;
 	Coroutine coroutineSetConnecter = null;
+
+	/// <summary>Turns the momentum slip (UIScrollSlip) of the scroll view on or off.</summary>
+	public bool slip { set { UIScrollSlip s = _UIScrollView.GetComponent<UIScrollSlip>(); if (s == null) s = _UIScrollView.gameObject.AddComponent<UIScrollSlip>(); s.slip = value; } }
 		
 	protected override void AwakeRun()
 	{

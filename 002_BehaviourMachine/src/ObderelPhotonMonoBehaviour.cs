@@ -311,7 +311,7 @@ public class ObderelPhotonMonoBehaviour : Photon.MonoBehaviour
             {
                 DialogManager.OpenDialogOneButton("通信エラー", "通信接続に失敗しました。接続状況を確認してください。", "OK", () =>
                 {
-                    SoundManager.instance.PlaySE(SEIdType.CLICK);
+                    SoundManager.instance.PlaySE(1, 1);
                     SceneManager.LoadTitleScene();
                 }, null);
 
@@ -375,7 +375,7 @@ public class ObderelPhotonMonoBehaviour : Photon.MonoBehaviour
             {
                 DialogManager.OpenDialogOneButton("通信エラー", "通信接続に失敗しました。接続状況を確認してください。", "OK", () =>
                 {
-                    SoundManager.instance.PlaySE(SEIdType.CLICK);
+                    SoundManager.instance.PlaySE(1, 1);
                     SceneManager.LoadTitleScene();
                 }, null);
 

@@ -33,12 +33,12 @@ public class PanelBattleMapMenuTop : MonoBehaviour {
     }
 
     public void OnShowMenuButton() {
-        SoundManager.instance.PlaySE((int)Master.SoundMaster.SoundType.SE_COMMON, (int)Master.SoundMaster.SE_COMMON.MENU_OPEN_CLOSE);
+        SoundManager.instance.PlaySE(1, 1);
         ChangeMenuActive();
     }
 
     private void OnShowRewordMenuButton() {
-        SoundManager.instance.PlaySE((int)Master.SoundMaster.SoundType.SE_COMMON, (int)Master.SoundMaster.SE_COMMON.MENU_OPEN_CLOSE);
+        SoundManager.instance.PlaySE(1, 1);
         ChangeSecondMenuActive(_rewordMenuObject);
     }
 

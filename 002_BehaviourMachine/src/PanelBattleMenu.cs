@@ -6,18 +6,18 @@ public class PanelBattleMenu : MonoBehaviour
     public UIButton backButton;
 
     public void SetActiveMenuButton() {
-        SoundManager.instance.PlaySE((int)Master.SoundMaster.SoundType.SE_COMMON, (int)Master.SoundMaster.SE_COMMON.MENU_OPEN_CLOSE);
+        SoundManager.instance.PlaySE(1, 1);
         this.gameObject.SetActive(true);
     }
 
     public void SetActiveFalseMenuButton() {
-        SoundManager.instance.PlaySE((int)Master.SoundMaster.SoundType.SE_COMMON, (int)Master.SoundMaster.SE_COMMON.MENU_CLOSE);
+        SoundManager.instance.PlaySE(1, 2);
         this.gameObject.SetActive(false);
     }
 
     //中断確認メッセージを送る。
     public void QuestRetireButton(){
-        SoundManager.instance.PlaySE((int)Master.SoundMaster.SoundType.SE_COMMON, (int)Master.SoundMaster.SE_COMMON.MENU_OPEN_CLOSE);
+        SoundManager.instance.PlaySE(1, 1);
 
         DialogManager.OpenDialogTwoButton(
             "クエスト中止",
@@ -34,7 +34,7 @@ public class PanelBattleMenu : MonoBehaviour
             // The menu is hidden at once. On failure only movement is restored, not the menu.
             this.gameObject.SetActive(false);
 
-            SoundManager.instance.PlaySE((int)SoundMaster.SoundType.SE_COMMON, (int)SoundMaster.SE_COMMON.MENU_OPEN_CLOSE);
+            SoundManager.instance.PlaySE(1, 1);
 
             new ApiQuestRetire().SendRequest(
                 delegate() {
@@ -51,7 +51,7 @@ public class PanelBattleMenu : MonoBehaviour
             );
         },
         delegate() {
-            SoundManager.instance.PlaySE((int)SoundMaster.SoundType.SE_COMMON, (int)SoundMaster.SE_COMMON.MENU_CLOSE);
+            SoundManager.instance.PlaySE(1, 2);
         }, null);
     }
 }

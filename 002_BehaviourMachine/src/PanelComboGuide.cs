@@ -189,9 +189,9 @@ public class PanelComboGuide : SingletonMonoBehaviour<PanelComboGuide>
     {
         switch (equipTypeInt)
         {
-            case (int)PlayerCharacter.EquipType.DualSword:
+            case (int)EquipType.SWORD:
                 return "S";
-            case (int)PlayerCharacter.EquipType.Hammer:
+            case (int)EquipType.HAMMER:
                 return "H";
             default:
                 throw new UnityException("unkown equip type.");

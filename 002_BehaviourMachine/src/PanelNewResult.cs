@@ -170,7 +170,7 @@ public class PanelNewResult : MonoBehaviour
         pushButtonFlag = true;
 
         //SE
-        SoundManager.instance.PlaySE(1, SEID.BUTTON_METAL);
+        SoundManager.instance.PlaySE(1, 1);
 
         timer.SetActive(false);
         timerLabel.text = TIME_NUM.ToString();
@@ -290,7 +290,7 @@ public class PanelNewResult : MonoBehaviour
                     }
 
                     //タイプ6確認(特殊)
-                    else if (mQuest.type == QuestType.ArenaBattle)
+                    else if (mQuest.type == (int)QuestType.ArenaBattle)
                     {
                         var apiArenaQuestEnd = new ApiArenaQuestEnd();
                         apiArenaQuestEnd.SendRequest(UserDataManager._AreaId, UserDataManager._QuestId,
@@ -401,7 +401,7 @@ public class PanelNewResult : MonoBehaviour
     //ApiQuestEndでエラー
     void ApiQuestEndErrorDialog()
     {
-        SoundManager.instance.PlaySE(1, SEID.SE_ERROR);
+        SoundManager.instance.PlaySE(1, 4);
 
         DialogManager.OpenDialogOneButton("クエスト失敗",
             "クリア処理が正常に行われませんでした。\nタイトル画面に戻ります。", "タイトルに戻る",

@@ -289,7 +289,7 @@ public class PanelResult01 : UIParts2 {
 
 				//レベルアップ音が鳴りやまないのを防止
 				if(loopSESource == null){
-					loopSESource = SoundManager.instance.PlaySE("System", "battle_end_exp", 0.0f, true, -1, 0.05f);
+					loopSESource = SoundManager.instance.PlaySE(1, 6, 0.0f, true, -1, 0.05f);
 				}
 
 				yield return null;
@@ -374,11 +374,11 @@ public class PanelResult01 : UIParts2 {
 
 			//レベルアップジングルを再生
 			if (!isLevelUpRun) {
-				SoundManager.instance.PlayJingle ( "System", "battle_end_lvup_fanfare" );
+				SoundManager.instance.PlayJingle (16);
 				isLevelUpRun = true;
 			}
 			//レベルアップSE を再生
-			SoundManager.instance.PlaySE("System","battle_end_lvup", 0.0f, false, -1, 0.05f);
+			SoundManager.instance.PlaySE(1, 20, 0.0f, false, -1, 0.05f);
 			//レベルアップエフェクト発生
 			GameObject levelUpEffectObj = Instantiate( levelUpEffect ) as GameObject;
 			levelUpEffectObj.transform.parent = this.transform;
@@ -444,7 +444,7 @@ public class PanelResult01 : UIParts2 {
 
 		effect.SetActive( true );
 		//出現SE再生
-		SoundManager.instance.PlaySE( "System", "battle_end_item", 0.0f, false, -1, 0.05f );
+		SoundManager.instance.PlaySE(2, 17, 0.0f, false, -1, 0.05f);
 
 		//実際の演出発生
 		float scale = 0;

@@ -316,7 +316,7 @@ public class PanelResult03 : MonoBehaviour
 				if ( oldSwordLv != mWeaponSkillLv.lv )
 				{
 					// SE制御
-					SingletonMonoBehaviour<SoundManager>.instance.PlaySE( Sound.BIGIN_SE, (int) SoundSE.LevelUp, 0f, false, -1, 0.05f );
+					SingletonMonoBehaviour<SoundManager>.instance.PlaySE( 1, 20, 0f, false, -1, 0.05f );
 
 					// レベルアップエフェクトの読み込み
 					#region.pref
@@ -349,7 +349,7 @@ public class PanelResult03 : MonoBehaviour
 				if ( oldSpearLv != mWeaponSkillLv.lv )
 				{
 					// SE制御
-					SingletonMonoBehaviour<SoundManager>.instance.PlaySE( Sound.BIGIN_SE, (int) SoundSE.LevelUp, 0f, false, -1, 0.05f );
+					SingletonMonoBehaviour<SoundManager>.instance.PlaySE( 1, 20, 0f, false, -1, 0.05f );
 						
 					// レベルアップエフェクトの読み込み
 					#region.pref
@@ -380,7 +380,7 @@ public class PanelResult03 : MonoBehaviour
 				if ( oldKnuckleLv != mWeaponSkillLv.lv )
 				{
 					// SE制御
-					SingletonMonoBehaviour<SoundManager>.instance.PlaySE( Sound.BIGIN_SE, (int) SoundSE.LevelUp, 0f, false, -1, 0.05f );
+					SingletonMonoBehaviour<SoundManager>.instance.PlaySE( 1, 20, 0f, false, -1, 0.05f );
 						
 					// レベルアップエフェクトの読み込み
 					#region.pref
@@ -411,7 +411,7 @@ public class PanelResult03 : MonoBehaviour
 				if ( oldHammerLv != mWeaponSkillLv.lv )
 				{
 					// SE制御
-					SingletonMonoBehaviour<SoundManager>.instance.PlaySE( Sound.BIGIN_SE, (int) SoundSE.LevelUp, 0f, false, -1, 0.05f );
+					SingletonMonoBehaviour<SoundManager>.instance.PlaySE( 1, 20, 0f, false, -1, 0.05f );
 						
 					// レベルアップエフェクトの読み込み
 					#region.pref
@@ -442,7 +442,7 @@ public class PanelResult03 : MonoBehaviour
 				if ( oldStaffLv != mWeaponSkillLv.lv )
 				{
 					// SE制御
-					SingletonMonoBehaviour<SoundManager>.instance.PlaySE( Sound.BIGIN_SE, (int) SoundSE.LevelUp, 0f, false, -1, 0.05f );
+					SingletonMonoBehaviour<SoundManager>.instance.PlaySE( 1, 20, 0f, false, -1, 0.05f );
 						
 					// レベルアップエフェクトの読み込み
 					#region.pref

@@ -326,7 +326,7 @@ public class Panel_Evolution : BaseViewController
 		}
 
 		// クリック音
-		SingletonMonoBehaviour<SoundManager>.instance.PlaySE(SoundSE.buttonClick03);
+		SingletonMonoBehaviour<SoundManager>.instance.PlaySE(1, 3);
 
 		// とりあえずの装備
 		aPartsEquipIcon.TogglePopUp(_PartsEquipSmallDescription, false, false);
@@ -347,7 +347,7 @@ public class Panel_Evolution : BaseViewController
 	public void OnClickMaterial(parts_material_icon aPartsMaterialIcon)
 	{
 		// クリック音
-		SingletonMonoBehaviour<SoundManager>.instance.PlaySE(SoundSE.buttonClick03);
+		SingletonMonoBehaviour<SoundManager>.instance.PlaySE(1, 3);
 
 		// とりあえずの装備
 		aPartsMaterialIcon.TogglePopUp(_PartsMaterialSmallDescription);
@@ -367,7 +367,7 @@ public class Panel_Evolution : BaseViewController
 		});
 
 		//クリック音
-		SingletonMonoBehaviour<SoundManager>.instance.PlaySE(SoundSE.buttonClick01);
+		SingletonMonoBehaviour<SoundManager>.instance.PlaySE(1, 1);
 		// UIButton.current is only valid inside an NGUI click callback, so OnPlate has to be
 		// called from a plate button.
 		GameObject button = UIButton.current.gameObject;
@@ -407,7 +407,7 @@ public class Panel_Evolution : BaseViewController
 			DialogManager.Close();
 
 			//クリック音
-			SingletonMonoBehaviour<SoundManager>.instance.PlaySE(SoundSE.buttonClick01);
+			SingletonMonoBehaviour<SoundManager>.instance.PlaySE(1, 1);
 
 			// Equipped items are rejected only after confirmation, and the user stays on the
 			// detail page.
@@ -478,7 +478,7 @@ public class Panel_Evolution : BaseViewController
 	public void OnEquipEvolutionNoneItem()
 	{
 		//クリック音
-		SingletonMonoBehaviour<SoundManager>.instance.PlaySE(SoundSE.seError01);
+		SingletonMonoBehaviour<SoundManager>.instance.PlaySE(1, 4);
 
 		// Both OK and dismiss close the town screen, because there is nothing to evolve.
 		var message = "武具には進化素材で進化できる物があります。\n曜日クエストで素材を集めて進化させましょう。";
@@ -492,7 +492,7 @@ public class Panel_Evolution : BaseViewController
 				DialogManager.Close();
 
 				//クリック音
-				SingletonMonoBehaviour<SoundManager>.instance.PlaySE(SoundSE.buttonClick01);
+				SingletonMonoBehaviour<SoundManager>.instance.PlaySE(1, 1);
 			},
 			null, // ボタンが一つ
 			() =>
@@ -501,7 +501,7 @@ public class Panel_Evolution : BaseViewController
 				DialogManager.Close();
 
 				//クリック音
-				SingletonMonoBehaviour<SoundManager>.instance.PlaySE(SoundSE.buttonClick01);
+				SingletonMonoBehaviour<SoundManager>.instance.PlaySE(1, 1);
 			}
 		);
 	}
@@ -510,7 +510,7 @@ public class Panel_Evolution : BaseViewController
 	public void OnEquipEvolutionError()
 	{
 		//クリック音
-		SingletonMonoBehaviour<SoundManager>.instance.PlaySE(SoundSE.seError01);
+		SingletonMonoBehaviour<SoundManager>.instance.PlaySE(1, 4);
 
 		var message = "進化合成に失敗しました。\n通信環境等をご確認いただくか、再起動をお試しください。";
 		DialogManager.OpenDialogOneButton(
@@ -520,14 +520,14 @@ public class Panel_Evolution : BaseViewController
 			() =>
 			{
 				//クリック音
-				SingletonMonoBehaviour<SoundManager>.instance.PlaySE(SoundSE.buttonClick01);
+				SingletonMonoBehaviour<SoundManager>.instance.PlaySE(1, 1);
 				ResetPage();
 				DialogManager.Close();
 			},
 			() =>
 			{
 				//クリック音
-				SingletonMonoBehaviour<SoundManager>.instance.PlaySE(SoundSE.buttonClick01);
+				SingletonMonoBehaviour<SoundManager>.instance.PlaySE(1, 1);
 				ResetPage();
 				DialogManager.Close();
 			}
@@ -540,7 +540,7 @@ public class Panel_Evolution : BaseViewController
 	public void OnEquipEvolutionLvError()
 	{
 		//クリック音
-		SingletonMonoBehaviour<SoundManager>.instance.PlaySE(SoundSE.seError01);
+		SingletonMonoBehaviour<SoundManager>.instance.PlaySE(1, 4);
 
 		var message = "キャラクターレベルが５以上でないと、\n進化合成がご利用できません。";
 		DialogManager.OpenDialog(

@@ -91,7 +91,7 @@ public class Panel_Evolution_fx : BaseViewController
 		yield return new WaitForSeconds(1);
 
 		//se
-		SingletonMonoBehaviour<SoundManager>.instance.PlaySE(SoundSE.seEvolution01);
+		SingletonMonoBehaviour<SoundManager>.instance.PlaySE(1, 12);
 
 		yield return new WaitForSeconds(2);
 
@@ -101,7 +101,7 @@ public class Panel_Evolution_fx : BaseViewController
 		yield return new WaitForSeconds(0.6f);
 
 		//se
-		SingletonMonoBehaviour<SoundManager>.instance.PlayJingle(SoundJingle.success02);
+		SingletonMonoBehaviour<SoundManager>.instance.PlayJingle(7);
 
 		_AnimObj02.SetActive(true);
 		_AnimObj04.SetActive(true);
@@ -203,7 +203,7 @@ public class Panel_Evolution_fx : BaseViewController
 		DialogManager.OpenEquipDetailWithDiff(evolvedEquip, param, paramJewel, () =>
 		{
 			//クリック音
-			SingletonMonoBehaviour<SoundManager>.instance.PlaySE(SoundSE.buttonClick01);
+			SingletonMonoBehaviour<SoundManager>.instance.PlaySE(1, 1);
 			// とくにやること思いつかない
 
 			if (onOk != null)

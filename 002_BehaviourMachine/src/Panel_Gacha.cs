@@ -99,7 +99,7 @@ public class Panel_Gacha : UIParts2
 			Panel_Gacha.instance._GachaConfirmDialog._consecutive = 1;
 			UserDataManager.LastGachaTerm = null;
 
-			SingletonMonoBehaviour<SoundManager>.instance.PlaySE( SoundResourcesID.SE_ALUBUM_SELECT, 1, 0, false);
+			SingletonMonoBehaviour<SoundManager>.instance.PlaySE( 1, 1, 0, false);
 		};
 
 		Action HighExecute = () => {
@@ -107,7 +107,7 @@ public class Panel_Gacha : UIParts2
 			Panel_Gacha.instance._GachaConfirmDialog._consecutive = 10;
 			UserDataManager.LastGachaTerm = null;
 
-			SingletonMonoBehaviour<SoundManager>.instance.PlaySE( SoundResourcesID.SE_ALUBUM_SELECT, 1, 0, false);
+			SingletonMonoBehaviour<SoundManager>.instance.PlaySE( 1, 1, 0, false);
 		};
 
 		LowExecute += ()=>{
@@ -473,7 +473,7 @@ public class Panel_Gacha : UIParts2
 			statusGacyaPoint.alpha = 0f;
 			shopBtnWebView.gameObject.SetActive( true );
 			shopBtnWebView.SetOnClick( ()=>{
-				SingletonMonoBehaviour<SoundManager>.instance.PlaySE( SoundResourcesID.SE_ALUBUM_SELECT, 1, 0, false);
+				SingletonMonoBehaviour<SoundManager>.instance.PlaySE( 1, 1, 0, false);
 				SingletonMonoBehaviour<WebView>.instance.OpenPage( "/gacha#probability/" + set.GachaTerm.gacha_id + "/" + set.GachaTerm.logic_id );
 			});
 		} else {
@@ -497,7 +497,7 @@ public class Panel_Gacha : UIParts2
 		// Renaming tabs in InitInfoSet breaks this parse.
 		int index = ( obj.name.Replace("Tab_Btn_", String.Empty).Replace("_Off", String.Empty).ToInt() ) - 1;
 
-		SingletonMonoBehaviour<SoundManager>.instance.PlaySE( SoundResourcesID.SE_ALUBUM_SELECT, 3, 0, false );
+		SingletonMonoBehaviour<SoundManager>.instance.PlaySE( 1, 3, 0, false );
 
 		FadeGachaInfo( _InfoSet[index], 0.125f );
 	}
@@ -584,11 +584,11 @@ public class Panel_Gacha : UIParts2
 
 		//解析ストーンでガチャ, チュートリアル中はDEFAULT
 		Action LowExecute = () => {
-			SingletonMonoBehaviour<SoundManager>.instance.PlaySE( SoundResourcesID.SE_ALUBUM_SELECT, 1, 0, false);
+			SingletonMonoBehaviour<SoundManager>.instance.PlaySE( 1, 1, 0, false);
 		};
 
 		Action HighExecute = () => {
-			SingletonMonoBehaviour<SoundManager>.instance.PlaySE( SoundResourcesID.SE_ALUBUM_SELECT, 1, 0, false);
+			SingletonMonoBehaviour<SoundManager>.instance.PlaySE( 1, 1, 0, false);
 		};
 
 		LowExecute += ()=>{
@@ -924,7 +924,7 @@ public class Panel_Gacha : UIParts2
 				SingletonMonoBehaviour<PanelSwitcher>.instance.ChangeScenes<Panel_GachaFx>( _Times, isFreeGacha );
 			},
 			() =>{
-				SingletonMonoBehaviour<SoundManager>.instance.PlaySE( SoundResourcesID.SE_ALUBUM_SELECT, 4, 0, false);
+				SingletonMonoBehaviour<SoundManager>.instance.PlaySE( 1, 4, 0, false);
 				SingletonMonoBehaviour<TownUIManager>.instance.SetBlocker( SingletonExecInEditNoUpdate<GameCoreRoot>.instance.gameObject, false );
 				ExecuteButtonEnable( true );
 
@@ -940,11 +940,11 @@ public class Panel_Gacha : UIParts2
 					()=>
 					{
 						DialogManager.Close();
-						SingletonMonoBehaviour<SoundManager>.instance.PlaySE( SoundResourcesID.SE_ALUBUM_SELECT, 2, 0, false);
+						SingletonMonoBehaviour<SoundManager>.instance.PlaySE( 1, 2, 0, false);
 					},
 					()=>
 					{
-						SingletonMonoBehaviour<SoundManager>.instance.PlaySE( SoundResourcesID.SE_ALUBUM_SELECT, 2, 0, false);
+						SingletonMonoBehaviour<SoundManager>.instance.PlaySE( 1, 2, 0, false);
 						DialogManager.Close();
 					}
 				);
@@ -1069,7 +1069,7 @@ public class Panel_Gacha : UIParts2
 			if( have_num.commodity_type == (int)GachaCommodityType.DIAMOND ) {
 				//解析ストーンが足りない場合回し数を1にして、ゲーム内ショップにいざなう。
 				if(gachable_num < 1) {
-					SingletonMonoBehaviour<SoundManager>.instance.PlaySE( SoundResourcesID.SE_ALUBUM_SELECT, 4, 0, false);
+					SingletonMonoBehaviour<SoundManager>.instance.PlaySE( 1, 4, 0, false);
 					gachable_num = 1;
 				}
 
@@ -1079,7 +1079,7 @@ public class Panel_Gacha : UIParts2
 				//解析ストーン使ってガシャ開始
 				DialogManager.OpenCoreStoneUseConfirm( useNumStone ,
 					( ) =>{//YES
-						SingletonMonoBehaviour<SoundManager>.instance.PlaySE( SoundResourcesID.SE_ALUBUM_SELECT, 1, 0, false);
+						SingletonMonoBehaviour<SoundManager>.instance.PlaySE( 1, 1, 0, false);
 
 						bool has_ticket = false;
 						//eventガチャだったら
@@ -1100,7 +1100,7 @@ public class Panel_Gacha : UIParts2
 						//チュートリアル用なら音を止める
 						//チュートリアルでこのメソッドを使ってるのはガチャくらいなので。。
 						if(!UserDataManagerBase.t_user.isTutorialUser) {
-							SingletonMonoBehaviour<SoundManager>.instance.PlaySE( SoundResourcesID.SE_ALUBUM_SELECT, 2, 0, false);
+							SingletonMonoBehaviour<SoundManager>.instance.PlaySE( 1, 2, 0, false);
 							DialogManager.Close("dialog_body_core_stone_use_confirm", false);
 						}
 						if (OnCancel != null)
@@ -1129,7 +1129,7 @@ public class Panel_Gacha : UIParts2
 						OnCancel();
 				}else{
 					//ガチャ開始～
-					SingletonMonoBehaviour<SoundManager>.instance.PlaySE( SoundResourcesID.SE_ALUBUM_SELECT, 1, 0, false);
+					SingletonMonoBehaviour<SoundManager>.instance.PlaySE( 1, 1, 0, false);
 
 					bool has_ticket = false;
 					//eventガチャだったら
@@ -1171,7 +1171,7 @@ public class Panel_Gacha : UIParts2
 	}
 
 	public static void OnErrorGacha(MGachaTerm gacha_taem) {
-		SingletonMonoBehaviour<SoundManager>.instance.PlaySE( SoundResourcesID.SE_ALUBUM_SELECT, 4, 0, false);
+		SingletonMonoBehaviour<SoundManager>.instance.PlaySE( 1, 4, 0, false);
 
 		var text = SystemStrings.GetApiError((int)ErrorType.GACHA_COST_NOT_ENOUGH);
 
@@ -1181,27 +1181,27 @@ public class Panel_Gacha : UIParts2
 
 		DialogManager.OpenDialogOneButton(String.Empty, text, "OK",
 			()=>{
-				SingletonMonoBehaviour<SoundManager>.instance.PlaySE( SoundResourcesID.SE_ALUBUM_SELECT, 2, 0, false);
+				SingletonMonoBehaviour<SoundManager>.instance.PlaySE( 1, 2, 0, false);
 				DialogManager.Close();
 			},
 			()=>{
-				SingletonMonoBehaviour<SoundManager>.instance.PlaySE( SoundResourcesID.SE_ALUBUM_SELECT, 2, 0, false);
+				SingletonMonoBehaviour<SoundManager>.instance.PlaySE( 1, 2, 0, false);
 				DialogManager.Close();
 			}
 		);
 	}
 
 	public static void OnErrorMax(MGachaTerm gacha_term) {
-		SingletonMonoBehaviour<SoundManager>.instance.PlaySE( SoundResourcesID.SE_ALUBUM_SELECT, 4, 0, false);
+		SingletonMonoBehaviour<SoundManager>.instance.PlaySE( 1, 4, 0, false);
 		var errorMessage = SystemStrings.GetApiError((int)ErrorType.GACHA_USER_MAX);
 
 		DialogManager.OpenDialogOneButton(String.Empty, errorMessage, "OK",
 			()=>{
-				SingletonMonoBehaviour<SoundManager>.instance.PlaySE( SoundResourcesID.SE_ALUBUM_SELECT, 2, 0, false);
+				SingletonMonoBehaviour<SoundManager>.instance.PlaySE( 1, 2, 0, false);
 				DialogManager.Close();
 			},
 			()=>{
-				SingletonMonoBehaviour<SoundManager>.instance.PlaySE( SoundResourcesID.SE_ALUBUM_SELECT, 2, 0, false);
+				SingletonMonoBehaviour<SoundManager>.instance.PlaySE( 1, 2, 0, false);
 				DialogManager.Close();
 			}
 		);

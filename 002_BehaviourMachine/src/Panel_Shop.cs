@@ -266,8 +266,8 @@ public class Panel_Shop : UIParts2 {
 			if(data.product != null) {
 				data.name = data.product.getDescription();
 				data.count = data.product.getTotal();
-				data.defaultPrice = data.product.getDefaultPrice();
-				data.price = data.product.getPrice();
+				data.defaultPrice = (float)data.product.getDefaultPrice();
+				data.price = (float)data.product.getPrice();
 				data.limitedCount = data.product.getLimitedCount();
 				data.freeGem = data.product.getFree();
 	            // The end date wins when present; the limited date is used only when the end date
@@ -324,7 +324,7 @@ public class Panel_Shop : UIParts2 {
 
 			//--- 最後のCellに入力が終わったら、フェードイン開始
 			if(i == MAX_OF_PRODUCTS - 1) {
-				FadeManager.FadeBlack(false, fadeTime:0.5f, isForce:false);
+				FadeManager.FadeBlack(false, 0.5f);
 			}
 		}
 

@@ -118,7 +118,7 @@ public class Panel_SkillComposition_fx : UIParts2
 		if(  _LvUpFlag && !_TapScreenFlag && _LvUp == 0 && _LvUpCount !=0)
 		{
 			_TapScreenFlag = true;
-			CoroutineExtensions.WaitThenCallbackRoutine(this, tvFeedSpanTermSec : 1.0f, tpCallback : () =>
+			CoroutineExtensions.WaitThenCallbackRoutine(this, wait : 1.0f, callback : () =>
 				{
 					_TapScreen.SetActive(true);
 				} );
@@ -214,22 +214,22 @@ public class Panel_SkillComposition_fx : UIParts2
 		// here.
 		if(_LvUp != 0)
 		{
-			CoroutineExtensions.WaitThenCallbackRoutine(this, tvFeedSpanTermSec : 0.5f, tpCallback : () =>
+			CoroutineExtensions.WaitThenCallbackRoutine(this, wait : 0.5f, callback : () =>
 				{
-					SoundManager.instance.PlayJingle(eJingleType.SUCCESS, null, -1 );
+					SoundManager.instance.PlayJingle(6, null, -1 );
 				} );
 			_GoSuccess.SetActive(true);
 		}
 		else
 		{
-			CoroutineExtensions.WaitThenCallbackRoutine(this, tvFeedSpanTermSec : 0.5f, tpCallback : () =>
+			CoroutineExtensions.WaitThenCallbackRoutine(this, wait : 0.5f, callback : () =>
 				{
 					//「システム音」
 					SoundManager.instance.PlaySE(2, 25, 0.0f, false, -1, 0.05f);
 				} );
 			_GoFail.SetActive(true);
 
-			CoroutineExtensions.WaitThenCallbackRoutine(this, tvFeedSpanTermSec : 1.0f, tpCallback : () =>
+			CoroutineExtensions.WaitThenCallbackRoutine(this, wait : 1.0f, callback : () =>
 				{
 					_TapScreen.SetActive(true);
 				} );

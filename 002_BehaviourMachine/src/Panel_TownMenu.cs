@@ -63,10 +63,10 @@ public partial class Panel_TownMenu : UIParts2
         _UIButtonDic[SKILL_COMPOSITION].SetOnClick(OnClickSkillComposition);
         _UIButtonDic[DECOMPOSITION].SetOnClick(OnClickDecomposition);
         _UIButtonDic[MATERIAL_SELL].SetOnClick(OnClickMaterialSell);
-        _UIButtonDic[NEWS].SetOnClick(OnNews, IsReceiver: true);
-        _UIButtonDic[PRESENTBOX].SetOnClick(OnClickPresentBox, IsReceiver: true);
-        _UIButtonDic[FRIEND].SetOnClick(OnClickFriend, IsReceiver: true);
-        _UIButtonDic[COMMUNITY].SetOnClick(OnClickCommunity, IsReceiver: true);
+        _UIButtonDic[NEWS].SetOnClick(OnNews);
+        _UIButtonDic[PRESENTBOX].SetOnClick(OnClickPresentBox);
+        _UIButtonDic[FRIEND].SetOnClick(OnClickFriend);
+        _UIButtonDic[COMMUNITY].SetOnClick(OnClickCommunity);
         _UIButtonDic[HELP].SetOnClick(OnClickHelp);
         _UIButtonDic[GACHA].SetOnClick(OnClickGacha);
         _UIButtonDic[SHOP].SetOnClick(OnClickShop);
@@ -146,7 +146,7 @@ public partial class Panel_TownMenu : UIParts2
         {
             TownUIManager.instance.SetBlocker(GameCoreRoot.instance.gameObject, false);
         });
-        SoundManager.instance.PlaySE(AcbSE.SE_UI_YES);
+        SoundManager.instance.PlaySE(1, 1);
         WebView.instance.OpenPage("/information");
     }
     
@@ -214,7 +214,7 @@ public partial class Panel_TownMenu : UIParts2
     public void OnClickEquipChange()
     {
         ClickMenu();
-        TownScene.instance.CallOnInitChangeDress();
+        TownScene.instance.CallOnInitChangeDress(false);
         ApiGetTUserStatus _api = new ApiGetTUserStatus();
         _api.SendRequest(() =>
         {
@@ -227,13 +227,13 @@ public partial class Panel_TownMenu : UIParts2
             () =>
             {
                 SceneManager.LoadTitleScene();
-                SoundManager.instance.PlaySE(AcbSE.SE_UI_YES);
+                SoundManager.instance.PlaySE(1, 1);
                 DialogManager.Close();
             },
             () =>
             {
                 SceneManager.LoadTitleScene();
-                SoundManager.instance.PlaySE(AcbSE.SE_UI_YES);
+                SoundManager.instance.PlaySE(1, 1);
                 DialogManager.Close();
             });
         });
@@ -378,7 +378,7 @@ public partial class Panel_TownMenu : UIParts2
     /// </summary>
     public void OnClickShop()
     {
-        SoundManager.instance.PlaySE(AcbSE.SE_UI_YES);
+        SoundManager.instance.PlaySE(1, 1);
         ItemShop.instance.OpenShop();
     }
 
@@ -406,7 +406,7 @@ public partial class Panel_TownMenu : UIParts2
     /// </summary>
     public void ClickMenu()
     {
-        SoundManager.instance.PlaySE(AcbSE.SE_UI_YES);
+        SoundManager.instance.PlaySE(1, 1);
         gClickMenu = true;
         GameCoreRoot.instance.WaitThenCallbackRoutine(0.5f, () =>
         {
@@ -462,7 +462,7 @@ public partial class Panel_TownMenu : UIParts2
         }
         if (!canClose) return;
 
-        SoundManager.instance.PlaySE(AcbSE.SE_UI_NO);
+        SoundManager.instance.PlaySE(1, 2);
         CloseFadeMenu();
         InputManager.instance.SetAndroidBackButtonDelegate(TownUIManager.instance.GoTitleDialog);
     }

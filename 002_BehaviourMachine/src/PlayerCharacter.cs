@@ -1504,6 +1504,8 @@ public class PlayerCharacter : BattleCharacter
     }
 
     public static Action OnNextWave;
+    // FSM event that hands the player to a tutorial script.
+    public const string S_TUTORIAL = "S_TUTORIAL";
 
 	public override void HpRecoveryInternal(int recovery,Vector3 pos = default(Vector3))
 	{

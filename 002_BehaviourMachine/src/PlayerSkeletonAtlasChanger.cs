@@ -574,12 +574,12 @@ public class PlayerSkeletonAtlasChanger : DefaultManagedExecInEdit
             }
             else
             {
-                Debug.LogError( "SetUpSkinが済んでない", gameObject );
+                UnityEngine.Debug.LogError( "SetUpSkinが済んでない", gameObject );
             }
         }
         else
         {
-            Debug.LogError( "Spineが準備出来てない", gameObject );
+            UnityEngine.Debug.LogError( "Spineが準備出来てない", gameObject );
         }
     }
 
@@ -797,12 +797,12 @@ public class PlayerSkeletonAtlasChanger : DefaultManagedExecInEdit
             }
             else
             {
-                Debug.LogError( "load atlas failed. : " + aAtlasType + " " + aCategory + " " + aPath + " " + aId );
+                UnityEngine.Debug.LogError( "load atlas failed. : " + aAtlasType + " " + aCategory + " " + aPath + " " + aId );
             }
         }
         else
         {
-            Debug.LogError("load atlas failed. : " + aAtlasType + " " + aCategory + " " + aPath + " " + aId);
+            UnityEngine.Debug.LogError("load atlas failed. : " + aAtlasType + " " + aCategory + " " + aPath + " " + aId);
         }
 
         //アプリケーション実行中のみフラグを動かす
@@ -921,7 +921,7 @@ public class PlayerSkeletonAtlasChanger : DefaultManagedExecInEdit
             {
                 hairStyleBitList.Add(true);
             }
-            Debug.LogError("head equip is not found. " + Head, gameObject);
+            UnityEngine.Debug.LogError("head equip is not found. " + Head, gameObject);
         }
     }
 

@@ -63,7 +63,7 @@ public class PoisonMystChildSkillFx : BaseSkillFx
 		base.OnHit(aBodyCollGroup);
 		LeanTween.cancel(base.gameObject);
 		base._Fsm.SendEvent(-10);
-		PlaySE(SEType.SKILL_HIT, 3);
+		PlaySE(3, 3);
 	}
 
 	public void Deactivate()

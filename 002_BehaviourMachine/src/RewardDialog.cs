@@ -59,28 +59,28 @@ public class RewardDialog : SingletonMonoBehaviour<RewardDialog>
 
 				switch(titleData.type)
 				{
-				case 11:wepName = (int)GameWebAPI.MWeaponData.WEAPON.SWORD;
+				case 11:wepName = (int)EquipType.SWORD;
 					headerWeaponIcon.spriteName = "icon_wp_sword";
 					headerWeaponTextLabel.text = "「剣」熟練";
 					headerWeaponLvLabel.text = "Lv" + lv.ToString();
 
 					break;
-				case 12:wepName = (int)GameWebAPI.MWeaponData.WEAPON.LANCE;
+				case 12:wepName = (int)EquipType.LANCE;
 					headerWeaponIcon.spriteName = "icon_wp_spear";
 					headerWeaponTextLabel.text = "「槍」熟練";
 					headerWeaponLvLabel.text = "Lv" + lv.ToString();
 					break;
-				case 13:wepName = (int)GameWebAPI.MWeaponData.WEAPON.KNUCKLE;	
+				case 13:wepName = (int)EquipType.KNUCKLE;	
 					headerWeaponIcon.spriteName = "icon_wp_knuckle";
 					headerWeaponTextLabel.text = "「拳」熟練";
 					headerWeaponLvLabel.text = "Lv" + lv.ToString();
 					break;
-					case 14:wepName = (int)GameWebAPI.MWeaponData.WEAPON.HAMMER;	
+					case 14:wepName = (int)EquipType.HAMMER;	
 					headerWeaponIcon.spriteName = "icon_wp_hammer";
 					headerWeaponTextLabel.text = "「ハンマー」熟練";
 					headerWeaponLvLabel.text = "Lv" + lv.ToString();
 					break;
-				case 15:wepName = (int)GameWebAPI.MWeaponData.WEAPON.WAND;	
+				case 15:wepName = (int)EquipType.WAND;	
 					headerWeaponIcon.spriteName = "icon_wp_staff";
 					headerWeaponTextLabel.text = "「杖」熟練";
 					headerWeaponLvLabel.text = "Lv" + lv.ToString();

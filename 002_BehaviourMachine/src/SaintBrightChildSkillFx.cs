@@ -62,7 +62,7 @@ public class SaintBrightChildSkillFx : BaseSkillFx
 	public override void OnHit(BodyCollGroup aBodyCollGroup)
 	{
 		base.OnHit(aBodyCollGroup);
-		PlaySE(SEType.SKILL_HIT, 3);
+		PlaySE(3, 3);
 	}
 
 	public void Deactivate()

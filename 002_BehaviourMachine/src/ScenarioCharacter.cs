@@ -2,7 +2,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;    // List<T>を使うときに必要
-using Spine;
 
 /// <summary>
 /// Scene-side wrapper for one story character. Update builds it once (Inited), then keeps depth

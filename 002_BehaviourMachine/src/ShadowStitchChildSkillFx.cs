@@ -31,7 +31,7 @@ public class ShadowStitchChildSkillFx : BaseSkillFx
 		LeanTween.delayedCall(_moveTime, (System.Action)delegate
 		{
 			base._WeaponCollGroup.gameObject.SetActive(value: true);
-			PlaySE(SEType.SKILL, 23);
+			PlaySE(2, 23);
 		});
 	}
 

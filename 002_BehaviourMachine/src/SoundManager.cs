@@ -452,6 +452,20 @@ public class SoundManager : SingletonMonoBehaviour<SoundManager>
 
     #region SE
 
+    /// <summary>
+    /// Names that several screens use for SE list 1 (the UI sounds): the list itself, and the
+    /// button (1) and cancel (2) clips.
+    /// </summary>
+    public static class Root { public const int Button = 1; }
+    public static class SSTYPE { public const int UI = 1; }
+    public static class SEID { public const int SE_button = 1; }
+    public static class SE_ID { public const int se_01_uresii2 = 1, se_01_uresii1 = 2; }
+
+    /// <summary>
+    /// Plays clip index of SE list 1 (the UI sounds), e.g. PlaySE(1) is the button sound.
+    /// </summary>
+    public PlayHandle PlaySE(int index) { return PlaySE(1, index); }
+
     SoundListPrefab GetSEList(int id)
     {
         if (SE != null && SE.ContainsKey(id))

@@ -1,4 +1,5 @@
 using UnityEngine;
+using TooltipAttribute = UnityEngine.TooltipAttribute;
 using System.Collections.Generic;
 using BehaviourMachine;
 

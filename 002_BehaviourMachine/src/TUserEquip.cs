@@ -367,8 +367,8 @@ public class TUserEquip : BaseTUserEquip
 		DateTime now = System.DateTime.Now;
 		// repaired_at must match "yyyy-MM-dd HH:mm:ss" exactly, or ParseExact throws. The time is
 		// compared with local DateTime.Now.
-		DateTime repaired_at = System.DateTime.ParseExact (this.repaired_at, "yyyy-MM-dd HH:mm:ss", null);
-		var recovery = (int)now.Subtract (repaired_at).TotalMinutes;
+		DateTime repairedAt = System.DateTime.ParseExact (this.repaired_at, "yyyy-MM-dd HH:mm:ss", null);
+		var recovery = (int)now.Subtract (repairedAt).TotalMinutes;
 		return recovery;
 	}
 

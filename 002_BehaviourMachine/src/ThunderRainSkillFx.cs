@@ -72,7 +72,7 @@ public class ThunderRainSkillFx : BaseSkillFx
 			float x = base.transform.position.x + Random.Range(-6.5f, 6.5f);
 			float y = base.transform.position.y + Random.Range(3f, 5.5f);
 			fx.position = new Vector3(x, y, y);
-			PlaySE(SEType.SKILL, 9, 0.25f);
+			PlaySE(2, 9, 0.25f);
 			yield return new WaitForSeconds(timeSpan);
 			if (_timer > _FxOnlyMinTime)
 			{
@@ -112,7 +112,7 @@ public class ThunderRainSkillFx : BaseSkillFx
 			Transform fx = _DamageFxList[index];
 			fx.gameObject.SetActive(value: true);
 			fx.position = enemy.transform.position + new Vector3(0f, 5.5f, 0f);
-			PlaySE(SEType.SKILL, 9, 0.25f);
+			PlaySE(2, 9, 0.25f);
 			// Each hit lands 0.2 s after its strike visual. The enemy is captured per iteration,
 			// so each callback hits its own enemy.
 			LeanTween.delayedCall(0.2f, (System.Action)delegate
@@ -131,7 +131,7 @@ public class ThunderRainSkillFx : BaseSkillFx
 	public override void OnHit(BodyCollGroup aBodyCollGroup)
 	{
 		base.OnHit(aBodyCollGroup);
-		PlaySE(SEType.SKILL, 10);
+		PlaySE(2, 10);
 	}
 
 	public void ReturnFxRoot()

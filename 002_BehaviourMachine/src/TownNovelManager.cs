@@ -252,14 +252,14 @@ public class TownNovelManager : SingletonMonoBehaviour<TownNovelManager>{
     /// load the init scene.
     /// </summary>
     public static void ErrorNovel() {
-        SoundManager.instance.PlaySE( 1, (int)SoundFile.SE_failed, 0 );
+        SoundManager.instance.PlaySE( 1, 4, 0 );
 
         DialogManager.OpenDialogOneButton(
             "ノベルエラー"
             ,"エラーが発生しました。タイトルへ戻ります。"
             ,"OK"
             ,()=> {
-                SoundManager.instance.PlaySE( 1, (int)SoundFile.SE_pi, 0 );
+                SoundManager.instance.PlaySE( 1, 1, 0 );
 
                 if( TownNovelManager.hasInstance ) {
                     TownNovelManager.instance.EndNovel();
@@ -268,7 +268,7 @@ public class TownNovelManager : SingletonMonoBehaviour<TownNovelManager>{
                 SceneManager.LoadInitScene();
             }
             ,()=> {
-                SoundManager.instance.PlaySE( 1, (int)SoundFile.SE_pi, 0 );
+                SoundManager.instance.PlaySE( 1, 1, 0 );
 
                 if( TownNovelManager.hasInstance ) {
                     TownNovelManager.instance.EndNovel();
@@ -443,7 +443,7 @@ public class TownNovelManager : SingletonMonoBehaviour<TownNovelManager>{
                       // Each new trigger also sets the surprise marker on the first MISSION quest
                       // counter.
                       var mQuestCounterList = DatabaseHelper.GetQuestCounterList().ToList();
-                      var mQuestCounter = mQuestCounterList.Where( a => a.quest_type == (int)KindOfCounter.MISSION ).FirstOrDefault();
+                      var mQuestCounter = mQuestCounterList.Where( a => a.quest_type == (int)TownNpcType.mission ).FirstOrDefault();
 
                         if( mQuestCounter != null ) {
                             Debug.LogError( "初回獲得パネルノベル　びっくりマークセット" );

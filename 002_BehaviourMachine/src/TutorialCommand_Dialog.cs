@@ -21,12 +21,12 @@ public class TutorialCommand_Dialog : TutorialCommandCompornent
         DialogManager.OpenDialogOneButton(D_title, D_message, "OK",
 			() =>
 			{
-				SingletonMonoBehaviour<SoundManager>.instance.PlaySE( SoundManager.SEName.OS, SoundManager.SEOS.CURSOR_SELECTABLE );
+				SingletonMonoBehaviour<SoundManager>.instance.PlaySE(1, 1);
 				DialogManager.Close();
 				isFinish = true;
 			},
 			()=>{
-				SingletonMonoBehaviour<SoundManager>.instance.PlaySE( SoundManager.SEName.OS, SoundManager.SEOS.CURSOR_SELECTABLE );
+				SingletonMonoBehaviour<SoundManager>.instance.PlaySE(1, 1);
 				DialogManager.Close();
 				isFinish = true;
 			});

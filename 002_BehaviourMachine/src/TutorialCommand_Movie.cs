@@ -43,13 +43,13 @@ public class TutorialCommand_Movie : TutorialCommandCompornent
             "はい",
             "いいえ",
             () => {
-                SoundManager.instance.PlaySE((int)SoundManager.SE_BATTLE_PLAY_IDX.COMMON, (int)SoundManager.SE_BATTLE_IDX_COMMON.DECIDE);
+                SoundManager.instance.PlaySE(1, 1);
 
                 DialogManager.Close();
                 StartCoroutine(DownloadMovie(FileName));
             },
             () => {
-                SoundManager.instance.PlaySE((int)SoundManager.SE_BATTLE_PLAY_IDX.COMMON, (int)SoundManager.SE_BATTLE_IDX_COMMON.CANCEL);
+                SoundManager.instance.PlaySE(1, 2);
 
                 DialogManager.Close();
                 IsEnd = true;
@@ -63,13 +63,13 @@ public class TutorialCommand_Movie : TutorialCommandCompornent
             "はい",
             "いいえ",
             () => {
-                SoundManager.instance.PlaySE((int)SoundManager.SE_BATTLE_PLAY_IDX.COMMON, (int)SoundManager.SE_BATTLE_IDX_COMMON.DECIDE);
+                SoundManager.instance.PlaySE(1, 1);
 
                 DialogManager.Close();
                 StartCoroutine(DownloadMovie(FileName));
             },
             () => {
-                SoundManager.instance.PlaySE((int)SoundManager.SE_BATTLE_PLAY_IDX.COMMON, (int)SoundManager.SE_BATTLE_IDX_COMMON.CANCEL);
+                SoundManager.instance.PlaySE(1, 2);
 
                 DialogManager.Close();
                 IsEnd = true;
@@ -83,13 +83,13 @@ public class TutorialCommand_Movie : TutorialCommandCompornent
             "はい",
             "いいえ",
             () => {
-                SoundManager.instance.PlaySE((int)SoundManager.SE_BATTLE_PLAY_IDX.COMMON, (int)SoundManager.SE_BATTLE_IDX_COMMON.DECIDE);
+                SoundManager.instance.PlaySE(1, 1);
 
                 DialogManager.Close();
                 StartCoroutine(DownloadMovie(FileName));
             },
             () => {
-                SoundManager.instance.PlaySE((int)SoundManager.SE_BATTLE_PLAY_IDX.COMMON, (int)SoundManager.SE_BATTLE_IDX_COMMON.CANCEL);
+                SoundManager.instance.PlaySE(1, 2);
 
                 DialogManager.Close();
                 IsEnd = true;
@@ -141,7 +141,7 @@ public class TutorialCommand_Movie : TutorialCommandCompornent
                 "再生する",
                 () => {
 
-                    SoundManager.instance.PlaySE((int)SoundManager.SE_BATTLE_PLAY_IDX.COMMON, (int)SoundManager.SE_BATTLE_IDX_COMMON.DECIDE);
+                    SoundManager.instance.PlaySE(1, 1);
 
                     DialogManager.Close();
                     // 次のコマンドに進む
@@ -149,7 +149,7 @@ public class TutorialCommand_Movie : TutorialCommandCompornent
                 },
                 () => {
 
-                    SoundManager.instance.PlaySE((int)SoundManager.SE_BATTLE_PLAY_IDX.COMMON, (int)SoundManager.SE_BATTLE_IDX_COMMON.CANCEL);
+                    SoundManager.instance.PlaySE(1, 2);
 
                     DialogManager.Close();
                     this.WaitThenCallbackRoutine(1.0f, () =>
@@ -219,19 +219,19 @@ public class TutorialCommand_Movie : TutorialCommandCompornent
                 "戻る",
                 () => {
 
-                    SoundManager.instance.PlaySE((int)SoundManager.SE_BATTLE_PLAY_IDX.COMMON, (int)SoundManager.SE_BATTLE_IDX_COMMON.DECIDE);
+                    SoundManager.instance.PlaySE(1, 1);
 
                     DialogManager.Close();
                     IsLoadRetry = true;
                 },
                 () => {
 
-                    SoundManager.instance.PlaySE((int)SoundManager.SE_BATTLE_PLAY_IDX.COMMON, (int)SoundManager.SE_BATTLE_IDX_COMMON.CANCEL);
+                    SoundManager.instance.PlaySE(1, 2);
 
                     DialogManager.Close();
                     IsMoviePlayEnd = true;
                 }, () => {
-                    SoundManager.instance.PlaySE((int)SoundManager.SE_BATTLE_PLAY_IDX.COMMON, (int)SoundManager.SE_BATTLE_IDX_COMMON.CANCEL);
+                    SoundManager.instance.PlaySE(1, 2);
 
                     DialogManager.Close();
                     IsMoviePlayEnd = true;

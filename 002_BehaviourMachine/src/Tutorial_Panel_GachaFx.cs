@@ -218,7 +218,7 @@ public class Tutorial_Panel_GachaFx : BaseViewController
 		_AnimObj01.SetActive(false);
 		
 		_AnimObj03.SetActive(true);
-		SingletonMonoBehaviour<SoundManager>.instance.PlaySE(ExternalSoundWindow.eMySE.SE_GASYA, 12, 0f, false, -1, 0.05f);
+		SingletonMonoBehaviour<SoundManager>.instance.PlaySE(1, 12, 0f, false, -1, 0.05f);
 		
 		// The splash and card reveal start 0.5 s after the water drop.
 		CoroutineExtensions.WaitThenCallbackRoutine(this, 0.5f, ()=>
@@ -260,12 +260,12 @@ public class Tutorial_Panel_GachaFx : BaseViewController
 			{
 				// ラッキースターゲット
 				SingletonMonoBehaviour<SoundManager>.instance.PlayJingle(
-					(int)ExternalSoundWindow.eJIN.JIN_GACHA_STAR_TARGET,
+					10,
 					null );
 			} else {
 				// ラッキースター
 				SingletonMonoBehaviour<SoundManager>.instance.PlayJingle(
-					(int)ExternalSoundWindow.eJIN.JIN_GACHA_STAR,
+					9,
 					null );
 			}
 		}
@@ -311,12 +311,12 @@ public class Tutorial_Panel_GachaFx : BaseViewController
 			{
 				// ラッキースターゲット
 				SingletonMonoBehaviour<SoundManager>.instance.PlayJingle(
-					(int)ExternalSoundWindow.eJIN.JIN_GACHA_STAR_TARGET,
+					10,
 					null );
 			} else {
 				// ラッキースター
 				SingletonMonoBehaviour<SoundManager>.instance.PlayJingle(
-					(int)ExternalSoundWindow.eJIN.JIN_GACHA_STAR,
+					9,
 					null );
 			}
 		}

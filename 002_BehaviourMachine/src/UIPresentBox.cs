@@ -25,7 +25,7 @@ public class UIPresentBox : UIBodyManager
 	{
 		get
 		{
-			return SingletonMonoBehaviour<ResourceManager>.instance.getResource("ui_bg", "BG_PresentBox", false, null);
+			return (Texture)SingletonMonoBehaviour<ResourceManager>.instance.getResource("ui_bg", "BG_PresentBox", false, null);
 		}
 	}
 }

@@ -27,7 +27,7 @@ public class UIRanking : UIBodyManager
 	{
 		get
 		{
-			return SingletonMonoBehaviour<ResourceManager>.instance.getResource("ui_bg", "BG_BlackSmith", false, null);
+			return (Texture)SingletonMonoBehaviour<ResourceManager>.instance.getResource("ui_bg", "BG_BlackSmith", false, null);
 		}
 	}
 }

@@ -53,7 +53,7 @@ public class UIReward : UIBodyManager
 	{
 		get
 		{
-			return SingletonMonoBehaviour<ResourceManager>.instance.getResource("ui_bg", "BG_BlackSmith", false, null);
+			return (Texture)SingletonMonoBehaviour<ResourceManager>.instance.getResource("ui_bg", "BG_BlackSmith", false, null);
 		}
 	}
 }

@@ -25,7 +25,7 @@ public class UIRoomChange : UIBodyManager
 	{
 		get
 		{
-			return SingletonMonoBehaviour<ResourceManager>.instance.getResource("ui_bg", "BG_Gate", false, null);
+			return (Texture)SingletonMonoBehaviour<ResourceManager>.instance.getResource("ui_bg", "BG_Gate", false, null);
 		}
 	}
 }

@@ -923,8 +923,8 @@ public class UserDataManager : UserDataManagerBase
         {
             ApiFriendIndex api = new ApiFriendIndex();
             int[] list = {
-                (int)ApiConst.GreeApiUserDataTypes.FRIEND_GREE_LIST,
-                (int)ApiConst.GreeApiUserDataTypes.FRIEND_GAME_LIST,
+                (int)FriendStatus.Friend,
+                (int)FriendStatus.Favorite,
             };
 
             api.SendRequest(list, () => 

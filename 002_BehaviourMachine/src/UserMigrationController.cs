@@ -259,7 +259,7 @@ public class UserMigrationController : LordaVik
     // deactivates it as well.
     if(SceneManager._isTownScene)
       Panel_TownMenu.instance.ClickMenuNoSound();
-    SingletonMonoBehaviour<SoundManager>.instance.PlaySE(1, (int)SoundManager.SE.SE_swipe);
+    SingletonMonoBehaviour<SoundManager>.instance.PlaySE(1, 1);
     DialogManager.Close();
   }
 
@@ -270,7 +270,7 @@ public class UserMigrationController : LordaVik
   {
     if(SceneManager._isTownScene)
       Panel_TownMenu.instance.ClickMenuNoSound();
-    SingletonMonoBehaviour<SoundManager>.instance.PlaySE(1, (int)SoundManager.SE.SE_swipe_back);
+    SingletonMonoBehaviour<SoundManager>.instance.PlaySE(1, 2);
     gameObject.SetActive(false);
     // ダイアログマネージャ経由で開いた場合には通知する
     DialogManager.Close();
@@ -296,7 +296,7 @@ public class UserMigrationController : LordaVik
   /// </summary>
   public void OnGoToPublishInput()
   {
-    SingletonMonoBehaviour<SoundManager>.instance.PlaySE(1, (int)SoundManager.SE.SE_swipe);
+    SingletonMonoBehaviour<SoundManager>.instance.PlaySE(1, 1);
     // The sound plays even when the tap is ignored, because this check comes after PlaySE.
     if (!_touchable)
     {
@@ -352,7 +352,7 @@ public class UserMigrationController : LordaVik
   /// </summary>
   public void OnPublishSetting()
   {
-    SingletonMonoBehaviour<SoundManager>.instance.PlaySE(1, (int)SoundManager.SE.SE_swipe);
+    SingletonMonoBehaviour<SoundManager>.instance.PlaySE(1, 1);
     if (!_touchable)
     {
       return;
@@ -364,19 +364,19 @@ public class UserMigrationController : LordaVik
     if(_password.Length < 8 || _password.Length > 32 || !_regex.IsMatch(_password) )
     {
       Debug.LogError("_password length : " + _password.Length);
-      SingletonMonoBehaviour<SoundManager>.instance.PlaySE(1, (int)SoundManager.SE.SE_error);
+      SingletonMonoBehaviour<SoundManager>.instance.PlaySE(1, 4);
       DialogManager.OpenDialogOneButton(
         "入力エラー", 
         "８文字以上３２文字以内の英数字を入力してください。", 
         "OK",
         () => {
-        SingletonMonoBehaviour<SoundManager>.instance.PlaySE(1, (int)SoundManager.SE.SE_swipe);
+        SingletonMonoBehaviour<SoundManager>.instance.PlaySE(1, 1);
         // Each way of dismissing the dialog must set _touchable back, or no further tap is
         // handled.
         _touchable = true;
         }, 
         () => {
-        SingletonMonoBehaviour<SoundManager>.instance.PlaySE(1, (int)SoundManager.SE.SE_swipe);
+        SingletonMonoBehaviour<SoundManager>.instance.PlaySE(1, 1);
         _touchable = true;
       }
       );
@@ -418,7 +418,7 @@ public class UserMigrationController : LordaVik
   public void OnPublishCancel()
   {
     
-    SingletonMonoBehaviour<SoundManager>.instance.PlaySE(1, (int)SoundManager.SE.SE_swipe_back);
+    SingletonMonoBehaviour<SoundManager>.instance.PlaySE(1, 2);
     ClosePrevPage();
     // ClosePrevPage has already hidden the current page, so this test still sees which page was
     // open: cancelling from page 1 closes the dialog, and cancelling from later pages goes back to
@@ -445,7 +445,7 @@ public class UserMigrationController : LordaVik
   {
     if(SceneManager._isTownScene)
       Panel_TownMenu.instance.ClickMenuNoSound();
-    SingletonMonoBehaviour<SoundManager>.instance.PlaySE(1, (int)SoundManager.SE.SE_swipe);
+    SingletonMonoBehaviour<SoundManager>.instance.PlaySE(1, 1);
     _PubPassInput.value = string.Empty;
     gameObject.SetActive(false);
     DialogManager.Close("dialog_TakeoverCode", false);
@@ -483,7 +483,7 @@ public class UserMigrationController : LordaVik
   /// </summary>
   public void OnDistSend()
   {
-    SingletonMonoBehaviour<SoundManager>.instance.PlaySE(1, (int)SoundManager.SE.SE_swipe);
+    SingletonMonoBehaviour<SoundManager>.instance.PlaySE(1, 1);
     if (!_touchable)
     {
       return;
@@ -496,17 +496,17 @@ public class UserMigrationController : LordaVik
     if(_password.Length > 32 || !_regex.IsMatch(_password))
     {
       Debug.LogError("_password length : " + _password.Length);
-      SingletonMonoBehaviour<SoundManager>.instance.PlaySE(1, (int)SoundManager.SE.SE_error);
+      SingletonMonoBehaviour<SoundManager>.instance.PlaySE(1, 4);
       DialogManager.OpenDialogOneButton(
         "入力エラー", 
         "８文字以上３２文字以内の英数字を入力してください。", 
         "OK",
         () => {
-        SingletonMonoBehaviour<SoundManager>.instance.PlaySE(1, (int)SoundManager.SE.SE_swipe);
+        SingletonMonoBehaviour<SoundManager>.instance.PlaySE(1, 1);
         _touchable = true;
         }, 
         () => {
-        SingletonMonoBehaviour<SoundManager>.instance.PlaySE(1, (int)SoundManager.SE.SE_swipe);
+        SingletonMonoBehaviour<SoundManager>.instance.PlaySE(1, 1);
         _touchable = true;
       }
       );
@@ -588,12 +588,12 @@ public class UserMigrationController : LordaVik
                                                                       },
                                                                       () => 
                                                                       {
-                                                                        SingletonMonoBehaviour<SoundManager>.instance.PlaySE(1, (int)SoundManager.SE.SE_error);
+                                                                        SingletonMonoBehaviour<SoundManager>.instance.PlaySE(1, 4);
                                                                         DialogManager.OpenDialogOneButton("通信エラー",
                                                                                                       "通信接続に失敗しました。接続状況を確認してください。",
                                                                                                       "OK",
-                                                                                                      () => { SingletonMonoBehaviour<SoundManager>.instance.PlaySE(1, (int)SoundManager.SE.SE_swipe); },
-                                                                                                      () => { SingletonMonoBehaviour<SoundManager>.instance.PlaySE(1, (int)SoundManager.SE.SE_swipe); }
+                                                                                                      () => { SingletonMonoBehaviour<SoundManager>.instance.PlaySE(1, 1); },
+                                                                                                      () => { SingletonMonoBehaviour<SoundManager>.instance.PlaySE(1, 1); }
                                                                                                      );
                                                                         Debug.LogError("ApiUserMigration error when request source user data.");
                                                                         _touchable = true;
@@ -612,7 +612,7 @@ public class UserMigrationController : LordaVik
                                                     code == 1 || // ERROR_UNKNOWN
                                                     code == 2) // ERROR_DECODE
                                               {
-                                                SingletonMonoBehaviour<SoundManager>.instance.PlaySE(1, (int)SoundManager.SE.SE_error);
+                                                SingletonMonoBehaviour<SoundManager>.instance.PlaySE(1, 4);
                                                 DialogManager.OpenDialogOneButton("認証失敗",
                                                                                   "引き継ぎコードかパスワードが正しくありません。",
                                                                                   "OK",
@@ -621,7 +621,7 @@ public class UserMigrationController : LordaVik
                                               }
                                               else if(code == 7005) // TOO_MANY_ACCESS
                                               {
-                                                SingletonMonoBehaviour<SoundManager>.instance.PlaySE(1, (int)SoundManager.SE.SE_error);
+                                                SingletonMonoBehaviour<SoundManager>.instance.PlaySE(1, 4);
                                                 DialogManager.OpenDialogOneButton("引き継ぎ上限に達しました",
                                                 "１日の引き継ぎ回数の上限に達しました。\n引き継ぎをしたい場合、日を改めてお試し下さい。",
                                                                                   "OK",
@@ -630,7 +630,7 @@ public class UserMigrationController : LordaVik
                                               }
                                               else // ERROR_INTERNAL or ERROR_NETWORK_PROHIBITED or other(unknown)
                                               {
-                                                SingletonMonoBehaviour<SoundManager>.instance.PlaySE(1, (int)SoundManager.SE.SE_error);
+                                                SingletonMonoBehaviour<SoundManager>.instance.PlaySE(1, 4);
                                                 DialogManager.OpenDialogOneButton("通信エラー",
                                                                                   "通信接続に失敗しました。接続状況を確認してください。",
                                                                                   "OK",
@@ -651,7 +651,7 @@ public class UserMigrationController : LordaVik
   /// </summary>
   public void OnDistCancel()
   {
-    SingletonMonoBehaviour<SoundManager>.instance.PlaySE(1, (int)SoundManager.SE.SE_swipe_back);
+    SingletonMonoBehaviour<SoundManager>.instance.PlaySE(1, 2);
     ClosePrevPage();
     // Going back from page 3 returns to page 2 only when a local account exists, which matches the
     // way forward in OnDistSend.
@@ -672,7 +672,7 @@ public class UserMigrationController : LordaVik
   /// </summary>
   public void OnDistUserDelConfirm()
   {
-    SingletonMonoBehaviour<SoundManager>.instance.PlaySE(1, (int)SoundManager.SE.SE_swipe);
+    SingletonMonoBehaviour<SoundManager>.instance.PlaySE(1, 1);
     ClosePrevPage();
     _DistPage3Obj.SetActive(true);
     _CurrentOpenedObj = _DistPage3Obj;
@@ -683,7 +683,7 @@ public class UserMigrationController : LordaVik
   /// </summary>
   public void OnDistLastConfirm()
   {
-    SingletonMonoBehaviour<SoundManager>.instance.PlaySE(1, (int)SoundManager.SE.SE_swipe);
+    SingletonMonoBehaviour<SoundManager>.instance.PlaySE(1, 1);
     if (!_touchable)
     {
       return;
@@ -736,7 +736,7 @@ public class UserMigrationController : LordaVik
   /// </summary>
   public void OnDistCompOk()
   {
-    SingletonMonoBehaviour<SoundManager>.instance.PlaySE(1, (int)SoundManager.SE.SE_swipe);
+    SingletonMonoBehaviour<SoundManager>.instance.PlaySE(1, 1);
     if (!_touchable)
     {
       return;
@@ -754,7 +754,7 @@ public class UserMigrationController : LordaVik
   /// </summary>
   public void OnInformationOpen()
   {
-    SingletonMonoBehaviour<SoundManager>.instance.PlaySE(1, (int)SoundManager.SE.SE_swipe);
+    SingletonMonoBehaviour<SoundManager>.instance.PlaySE(1, 1);
     ClosePrevPage();
     _InfoPageObj.SetActive(true);
     _CurrentOpenedObj = _InfoPageObj;
@@ -765,7 +765,7 @@ public class UserMigrationController : LordaVik
   /// </summary>
   public void OnInformationClose()
   {
-    SingletonMonoBehaviour<SoundManager>.instance.PlaySE(1, (int)SoundManager.SE.SE_swipe);
+    SingletonMonoBehaviour<SoundManager>.instance.PlaySE(1, 1);
     ClosePrevPage();
     // Needs one of the OnOpen methods to have run first; OnDisable sets _TopPageObj to null.
     _TopPageObj.SetActive(true);

@@ -70,7 +70,7 @@ public class VoltBallChildSkillFx : BaseSkillFx
 		{
 			_BombColliderObj.SetActive(value: false);
 		});
-		PlaySE(SEType.SKILL, 10);
+		PlaySE(2, 10);
 	}
 
 	public void Deactivate()

@@ -157,7 +157,7 @@ public class WebView : SingletonMonoBehaviour<WebView>
     bool OnWebViewShouldClose(UniWebView webView)
     {
         SingletonMonoBehaviour<SoundManager>.instance.PlaySE(
-        1, (int)SoundManager.SE.SE_swipe_back);
+        1, 2);
         // Taps stay blocked for 0.7 s while the webview closes, so they do not reach the game
         // underneath.
         UiManager.instance.SetBlocker(true);
@@ -256,17 +256,17 @@ public class WebView : SingletonMonoBehaviour<WebView>
         {
             case "select":
                 SingletonMonoBehaviour<SoundManager>.instance.PlaySE(
-                    1, (int)SoundManager.SE.SE_swipe);
+                    1, 1);
                 break;
 
             case "back":
                 SingletonMonoBehaviour<SoundManager>.instance.PlaySE(
-                    1, (int)SoundManager.SE.SE_swipe_back);
+                    1, 2);
                 break;
 
             case "error":
                 SingletonMonoBehaviour<SoundManager>.instance.PlaySE(
-                    1, (int)SoundManager.SE.SE_error);
+                    1, 4);
                 break;
 
             default:

@@ -8,7 +8,7 @@ public class dialog_body_chat_select : UIParts2
 		if (UserDataManager.instance._TUserFriendListList.Length == 0) {
 			// 通常(エラー表示)
 			ApiFriendIndex apiFriendIndex = new ApiFriendIndex();
-			int[] ret = new int[2] {(int)AppConst.FriendIndexType.FRIEND, (int)AppConst.FriendIndexType.FRIEND_APPLY};
+			int[] ret = new int[2] {(int)FriendStatus.Friend, (int)FriendStatus.Favorite};
 			apiFriendIndex.SendRequest(ret, ()=>{
 				ShowList();
 			}, ()=>{ });

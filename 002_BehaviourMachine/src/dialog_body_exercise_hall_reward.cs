@@ -37,32 +37,32 @@ public class dialog_body_exercise_hall_reward : UIParts2 {
 				// An unknown type leaves type 0 and the header unchanged, so the second pass may
 				// match nothing.
 				switch (data.type) {
-				case (int)Constant.EQUIPMENT_TYPE.SWORD:
-					type = (int)Constant.EQUIPMENT_TYPE.SWORD;
+				case (int)EquipType.SWORD:
+					type = (int)EquipType.SWORD;
 					headerWeaponIcon.spriteName = "icon_wp_sword";
 					headerWeaponTextLabel.text = "「剣」熟練";
 					headerWeaponLvLabel.text = "Lv" + lv.ToString ();
 					break;
-				case (int)Constant.EQUIPMENT_TYPE.SPEAR:
-					type = (int)Constant.EQUIPMENT_TYPE.SPEAR;
+				case (int)EquipType.LANCE:
+					type = (int)EquipType.LANCE;
 					headerWeaponIcon.spriteName = "icon_wp_spear";
 					headerWeaponTextLabel.text = "「槍」熟練";
 					headerWeaponLvLabel.text = "Lv" + lv.ToString ();
 					break;
-				case (int)Constant.EQUIPMENT_TYPE.KNUCKLE:
-					type = (int)Constant.EQUIPMENT_TYPE.KNUCKLE;
+				case (int)EquipType.KNUCKLE:
+					type = (int)EquipType.KNUCKLE;
 					headerWeaponIcon.spriteName = "icon_wp_knuckle";
 					headerWeaponTextLabel.text = "「拳」熟練";
 					headerWeaponLvLabel.text = "Lv" + lv.ToString ();
 					break;
-				case (int)Constant.EQUIPMENT_TYPE.HAMMER:
-					type = (int)Constant.EQUIPMENT_TYPE.HAMMER;
+				case (int)EquipType.HAMMER:
+					type = (int)EquipType.HAMMER;
 					headerWeaponIcon.spriteName = "icon_wp_hammer";
 					headerWeaponTextLabel.text = "「ハンマー」熟練";
 					headerWeaponLvLabel.text = "Lv" + lv.ToString ();
 					break;
-				case (int)Constant.EQUIPMENT_TYPE.STAFF:
-					type = (int)Constant.EQUIPMENT_TYPE.STAFF;
+				case (int)EquipType.WAND:
+					type = (int)EquipType.WAND;
 					headerWeaponIcon.spriteName = "icon_wp_staff";
 					headerWeaponTextLabel.text = "「杖」熟練";
 					headerWeaponLvLabel.text = "Lv" + lv.ToString ();

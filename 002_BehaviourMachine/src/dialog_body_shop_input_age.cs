@@ -13,7 +13,7 @@ public class dialog_body_shop_input_age : UIParts2 {
 	public void OnClickOk () {
 		// The OK button is disabled for 0.5 seconds on both paths to stop double submission.
 		_UIButtonDic["btn_yes"].GetComponent<BoxCollider>().enabled = false;
-		SingletonMonoBehaviour<SoundManager>.instance.PlaySE(SoundManager.SE.Decision1);
+		SingletonMonoBehaviour<SoundManager>.instance.PlaySE(1, 1);
 
 		if(!this.Validation()) {
 			// エラー表示&&無効化解除
@@ -29,24 +29,24 @@ public class dialog_body_shop_input_age : UIParts2 {
 
 		DialogManager.OpenDialogTwoButton("誕生日入力内容の確認", "あなたの生年月日は以下の内容で正しいですか？\n\n" + yearStr + "年" + monthStr + "月" + dayStr + "日\n\n[d54838]※年齢は一度登録すると変更する事ができません[-]", "はい", "いいえ",
 		() => {
-			SingletonMonoBehaviour<SoundManager>.instance.PlaySE(SoundManager.SE.Decision1);
+			SingletonMonoBehaviour<SoundManager>.instance.PlaySE(1, 1);
 			// The birthday and isAdult values come from the last passing Validation call.
 			parts_shop_buy.currentShopItem.RegisterAge(!isAdult, birthday, onSuccess); 
 			DialogManager.CloseAll();
 		},
 		() => {
-			SingletonMonoBehaviour<SoundManager>.instance.PlaySE(SoundManager.SE.Cancel);
+			SingletonMonoBehaviour<SoundManager>.instance.PlaySE(1, 2);
 			DialogManager.Close();
 		},
 		() => {
-			SingletonMonoBehaviour<SoundManager>.instance.PlaySE(SoundManager.SE.Cancel);
+			SingletonMonoBehaviour<SoundManager>.instance.PlaySE(1, 2);
 			DialogManager.Close();
 		}
 		);
 	}
 
 	public void OnClickNo () {
-		SingletonMonoBehaviour<SoundManager>.instance.PlaySE(SoundManager.SE.Cancel);
+		SingletonMonoBehaviour<SoundManager>.instance.PlaySE(1, 2);
 		DialogManager.Close();
 	}
 
@@ -60,15 +60,15 @@ public class dialog_body_shop_input_age : UIParts2 {
 
 		// Rejects dates that don't exist, such as month 13 or day 31 of a 30-day month.
 		if (!System.DateTime.TryParse(yearStr + "/" + monthStr + "/" + dayStr, out date)) {
-			SingletonMonoBehaviour<SoundManager>.instance.PlaySE(SoundManager.SE.Deny);
+			SingletonMonoBehaviour<SoundManager>.instance.PlaySE(1, 4);
 			DialogManager.OpenDialogOneButton("入力エラー", "入力内容が不正です", "OK",
 			() => {
 					DialogManager.Close();
-					SingletonMonoBehaviour<SoundManager>.instance.PlaySE(SoundManager.SE.Decision1);
+					SingletonMonoBehaviour<SoundManager>.instance.PlaySE(1, 1);
 			},
 			() => {
 					DialogManager.Close();
-					SingletonMonoBehaviour<SoundManager>.instance.PlaySE(SoundManager.SE.Decision1);
+					SingletonMonoBehaviour<SoundManager>.instance.PlaySE(1, 1);
 			}
 			);
 			return false;
@@ -81,16 +81,16 @@ public class dialog_body_shop_input_age : UIParts2 {
 
 		// Future birthdays are rejected; today itself is allowed.
 		if (date.CompareTo(today) > 0) {
-			SingletonMonoBehaviour<SoundManager>.instance.PlaySE(SoundManager.SE.Deny);
+			SingletonMonoBehaviour<SoundManager>.instance.PlaySE(1, 4);
 
 			DialogManager.OpenDialogOneButton("入力エラー", "指定された日にちに誤りがあります。", "OK",
 			() => {
 					DialogManager.Close();
-					SingletonMonoBehaviour<SoundManager>.instance.PlaySE(SoundManager.SE.Decision1);
+					SingletonMonoBehaviour<SoundManager>.instance.PlaySE(1, 1);
 			},
 			() => {
 					DialogManager.Close();
-					SingletonMonoBehaviour<SoundManager>.instance.PlaySE(SoundManager.SE.Decision1);
+					SingletonMonoBehaviour<SoundManager>.instance.PlaySE(1, 1);
 			}
 			);
 			return false;

@@ -9,7 +9,7 @@ public class dialog_body_shop_parental_authority : UIParts2 {
 	/// Raises the click yes event.
 	/// </summary>
 	public void OnClickYes () {
-		SingletonMonoBehaviour<SoundManager>.instance.PlaySE(SoundManager.SE.Decision1);
+		SingletonMonoBehaviour<SoundManager>.instance.PlaySE(1, 1);
 		DialogManager.Close();
 		// The success callback runs only after this dialog is closed.
 		if(onSuccess != null) onSuccess();
@@ -19,7 +19,7 @@ public class dialog_body_shop_parental_authority : UIParts2 {
 	/// Raises the click no event.
 	/// </summary>
 	public void OnClickNo () {
-		SingletonMonoBehaviour<SoundManager>.instance.PlaySE(SoundManager.SE.Cancel);
+		SingletonMonoBehaviour<SoundManager>.instance.PlaySE(1, 2);
 		// Declining closes every dialog, ending the purchase flow.
 		DialogManager.CloseAll();
 	}

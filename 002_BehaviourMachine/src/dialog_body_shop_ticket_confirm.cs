@@ -77,7 +77,7 @@ public class dialog_body_shop_ticket_confirm : MonoBehaviour
 	/// </summary>
 	public void OpenDetailWebView()
 	{
-		SingletonMonoBehaviour<SoundManager>.instance.PlaySE(SoundManager.SE.Decision1);
+		SingletonMonoBehaviour<SoundManager>.instance.PlaySE(1, 1);
 		GetComponentInChildren<BoxCollider>().enabled = false;
 		// Re-enables the button after 2 seconds, checking first that this object still exists.
 		CoroutineExtensions.WaitThenCallbackRoutine(GameCoreRoot.instance , 2f , () => { if(this != null){GetComponentInChildren<BoxCollider>().enabled = true;} });

@@ -71,7 +71,7 @@ public class dialog_body_tutorial : UIParts2
 	/// </summary>
 	public void OnNextPage()
 	{
-		SoundManager.instance.PlaySE(1, SoundManager.EseType.SELECT,0,false,-1,0.05f);
+		SoundManager.instance.PlaySE(1, 1,0,false,-1,0.05f);
 
 		if(this.page < this.titleList.Count){
 			this.UpdatePage();

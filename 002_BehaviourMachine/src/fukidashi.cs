@@ -9,7 +9,7 @@ public class fukidashi : MonoBehaviour
 	{
 		if (pressed)
 		{
-			VirtualPad.instance.OnPress(isInput:true);
+			VirtualPad.instance.OnPress(true);
 		}
 		else
 		{

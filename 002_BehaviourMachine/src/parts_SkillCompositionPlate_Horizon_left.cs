@@ -79,6 +79,14 @@ public class parts_SkillCompositionPlate_Horizon_left : UIParts2
 
     }
 
+    /// <summary>
+    /// Shows or hides the before half; the after half shows only with a selection, so it is hidden.
+    /// </summary>
+    public void SetObject(bool beforeObjectSetActiveFlag)
+    {
+        SetObject(beforeObjectSetActiveFlag, false);
+    }
+
     public void SetObject (bool beforeObjectSetActiveFlag, bool afterObjectSetActiveFlag)
     {
         baseObject.SetActive(beforeObjectSetActiveFlag);

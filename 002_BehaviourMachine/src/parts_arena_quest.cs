@@ -133,14 +133,14 @@ public class parts_arena_quest : UIParts2
 			// first_flag equal to 0 are kept, so first-time-only rewards drop out.
 			if( sinkoudo == 0 || sinkoudo == 2 )
 			{
-				if( data.commodity_type != (int)CommodityType.card_exp && data.commodity_type != (int)CommodityType.item )
+				if( data.commodity_type != (int)CommodityType.exp && data.commodity_type != (int)CommodityType.gold )
 				{
 					currentQuestReward.Add( data );
 				}
 			}
 			else
 			{
-				if( data.first_flag == 0 && data.commodity_type != (int)CommodityType.card_exp && data.commodity_type != (int)CommodityType.item )
+				if( data.first_flag == 0 && data.commodity_type != (int)CommodityType.exp && data.commodity_type != (int)CommodityType.gold )
 				{
 					currentQuestReward.Add( data );
 				}

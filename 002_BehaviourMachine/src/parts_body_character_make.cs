@@ -246,7 +246,7 @@ public class parts_body_character_make : UIParts2
 		UIButtonExtension.SetOnClick(_UIButtonDic["btn_voice_l"], new Action(VoiceLeftButton), false, false);
 		UIButtonExtension.SetOnClick(_UIButtonDic["btn_voice_r"], new Action(VoiceRightButton), false, false);
 		UIButtonExtension.SetOnClick(_UIButtonDic["btn_play_voice"], new Action(VoiceListenerButton), false, false);
-		SingletonMonoBehaviour<SoundManager>.instance.PlayBGM(SoundManager.BGM.Title);
+		SingletonMonoBehaviour<SoundManager>.instance.PlayBGM(3);
 		// The wait lets user data and child UI settle before the models and labels are filled in.
 		CoroutineExtensions.WaitThenCallbackRoutine(this, 1, delegate
 		{

@@ -338,10 +338,10 @@ public class parts_body_equip_change : UIParts2 {
 
 			_PartsEquipChangeRight._UIButtonDic["btn_skill"].SetOnClick( 
 				() => {
-					SingletonMonoBehaviour<SoundManager>.instance.PlaySE((int)CriWareManager.CueSheetList.SE, (int)CriWareManager.CueSE.DEFINE_SE_004);
+					SingletonMonoBehaviour<SoundManager>.instance.PlaySE(1, 1);
 					DialogManager.OpenSkillList(
 						() => {
-							SingletonMonoBehaviour<SoundManager>.instance.PlaySE((int)CriWareManager.CueSheetList.SE, (int)CriWareManager.CueSE.DEFINE_SE_005);
+							SingletonMonoBehaviour<SoundManager>.instance.PlaySE(1, 2);
 						}
 					);
 				}
@@ -603,7 +603,7 @@ public class parts_body_equip_change : UIParts2 {
 				break;
 			}
 
-			SingletonMonoBehaviour<SoundManager>.instance.PlaySE((int)CriWareManager.CueSheetList.SE, (int)CriWareManager.CueSE.DEFINE_SE_008);
+			SingletonMonoBehaviour<SoundManager>.instance.PlaySE(1, 3);
 			
 			// Input is blocked before the request. Both the success path and the error path lift
 			// the blocker again.
@@ -631,11 +631,11 @@ public class parts_body_equip_change : UIParts2 {
 				() => {
 					SingletonMonoBehaviour<TownUIManager>.instance.SetBlocker(this.gameObject, false);									
 
-					SingletonMonoBehaviour<SoundManager>.instance.PlaySE((int)CriWareManager.CueSheetList.SE, (int)CriWareManager.CueSE.DEFINE_SE_000);
+					SingletonMonoBehaviour<SoundManager>.instance.PlaySE(1, 4);
 					// Any communication failure here sends the player back to the title scene.
 					DialogManager.OpenDialogOneButton("通信エラー", "通信に失敗しました。\nタイトルに戻ります。", "OK", 
 						   () => {
-								SingletonMonoBehaviour<SoundManager>.instance.PlaySE((int)CriWareManager.CueSheetList.SE, (int)CriWareManager.CueSE.DEFINE_SE_004);
+								SingletonMonoBehaviour<SoundManager>.instance.PlaySE(1, 1);
 								DialogManager.Close(); 
 								SceneManager.LoadTitleScene(); }
 					);
@@ -643,7 +643,7 @@ public class parts_body_equip_change : UIParts2 {
 		}
 
 		void OpenScrollList(){
-			SingletonMonoBehaviour<SoundManager>.instance.PlaySE((int)CriWareManager.CueSheetList.SE, (int)CriWareManager.CueSE.DEFINE_SE_004);
+			SingletonMonoBehaviour<SoundManager>.instance.PlaySE(1, 1);
 
 			SetFilterSortType();
 			// The stored filter and sort for the chosen slot must be written in before the reset.
@@ -788,7 +788,7 @@ public class parts_body_equip_change : UIParts2 {
 			// Only this error code gets the cost-over dialog. The array is restored for every
 			// failure.
 			if(GameApiManager.ERROR_CODE == "4120107"){
-				SingletonMonoBehaviour<SoundManager>.instance.PlaySE((int)CriWareManager.CueSheetList.SE, (int)CriWareManager.CueSE.DEFINE_SE_000);
+				SingletonMonoBehaviour<SoundManager>.instance.PlaySE(1, 4);
 				DialogManager.OpenDialogOneButton("装備着せ替え", "装備コストオーバーです。", "OK", () => {}, () => {});
 			}
 

@@ -321,13 +321,13 @@ public class parts_body_panel_mission_top : UIParts2
                             PanelMissionDialogState panelMissionDialogState = PanelMissionDialogState.panelSelectOneButton;
 
                             //iPhone回避バイブ + サウンド.
-                            SoundManager.instance.PlaySE((int)ConstSoundSEType.System, (int)ConstSoundSESystemName.decision, 0.0f, false, -1, 0.05f);
+                            SoundManager.instance.PlaySE(1, 1, 0.0f, false, -1, 0.05f);
 
                             DialogManager.OpenPanelMissionPanelSelectOneButtonDialog(() =>
                             {
                                 DialogManager.Close();
                                 //iPhone回避バイブ + サウンド.
-                                SoundManager.instance.PlaySE((int)ConstSoundSEType.System, (int)ConstSoundSESystemName.decision, 0.0f, false, -1, 0.05f);
+                                SoundManager.instance.PlaySE(1, 1, 0.0f, false, -1, 0.05f);
                             }, panelMissionDialogState, selectMPanelSet, mPanel);
                         });
                         break;
@@ -339,7 +339,7 @@ public class parts_body_panel_mission_top : UIParts2
                             PanelMissionDialogState panelMissionDialogState = PanelMissionDialogState.panelSelectTwoButton;
 
                             //iPhone回避バイブ + サウンド.
-                            SoundManager.instance.PlaySE((int)ConstSoundSEType.System, (int)ConstSoundSESystemName.decision, 0.0f, false, -1, 0.05f);
+                            SoundManager.instance.PlaySE(1, 1, 0.0f, false, -1, 0.05f);
 
                             DialogManager.OpenPanelMissionPanelSelectTwoButtonDialog(()=>
                             {
@@ -353,12 +353,12 @@ public class parts_body_panel_mission_top : UIParts2
                                 parts_body_quest_select.GoQuest(mQuest);
                                 DialogManager.Close();
                                 //iPhone回避バイブ + サウンド.
-                                SoundManager.instance.PlaySE((int)ConstSoundSEType.System, (int)ConstSoundSESystemName.decision, 0.0f, false, -1, 0.05f);
+                                SoundManager.instance.PlaySE(1, 1, 0.0f, false, -1, 0.05f);
                             }, () =>
                             {
                                 DialogManager.Close();
                                 //iPhone回避バイブ + サウンド.
-                                SoundManager.instance.PlaySE((int)ConstSoundSEType.System, (int)ConstSoundSESystemName.cancel, 0.0f, false, -1, 0.05f);
+                                SoundManager.instance.PlaySE(1, 2, 0.0f, false, -1, 0.05f);
                             }, panelMissionDialogState, selectMPanelSet, mPanel);
                         });
                         break;
@@ -498,12 +498,12 @@ public class parts_body_panel_mission_top : UIParts2
                 PanelMissionDialogState panelMissionDialogState = PanelMissionDialogState.panelClear;
 
                 SoundManager.instance.StopJingle();
-                SoundManager.instance.PlayJingle((int)ConstSoundJingleName.stamp, null, -1f, false);
+                SoundManager.instance.PlayJingle(6, null, -1f, false);
                 DialogManager.OpenPanelMissionPanelSelectOneButtonDialog(() =>
                  {
                      DialogManager.Close("dialog_body_panelmission_info");
                      //iPhone回避バイブ + サウンド.
-                     SoundManager.instance.PlaySE((int)ConstSoundSEType.System, (int)ConstSoundSESystemName.decision, 0.0f, false, -1, 0.05f);
+                     SoundManager.instance.PlaySE(1, 1, 0.0f, false, -1, 0.05f);
                      //戻るボタンで必要な処理.
                      GameCoreRoot.instance.WaitThenCallbackRoutine(0.5f, () =>
                      {
@@ -530,12 +530,12 @@ public class parts_body_panel_mission_top : UIParts2
             }
 
             SoundManager.instance.StopJingle();
-            SoundManager.instance.PlayJingle((int)ConstSoundJingleName.get, null, -1f, false);
+            SoundManager.instance.PlayJingle(12, null, -1f, false);
             // Delays the completion sound by 0.25 seconds, the same timing StampRun uses for its
             // sound.
             GameCoreRoot.instance.WaitThenCallbackRoutine(0.25f, () =>
             {
-                SoundManager.instance.PlaySE((int)ConstSoundSEType.Result, (int)ConstSoundSESystemName.result_complete, 0.0f, false, -1, 0.05f);
+                SoundManager.instance.PlaySE(1, 16, 0.0f, false, -1, 0.05f);
             });
 
             //コンプリートエフェクト再生.
@@ -559,7 +559,7 @@ public class parts_body_panel_mission_top : UIParts2
                 {
                     DialogManager.Close("dialog_body_panelmission_info");
                     //iPhone回避バイブ + サウンド.
-                    SoundManager.instance.PlaySE((int)ConstSoundSEType.System, (int)ConstSoundSESystemName.decision, 0.0f, false, -1, 0.05f);
+                    SoundManager.instance.PlaySE(1, 1, 0.0f, false, -1, 0.05f);
 
                     //戻るボタンで必要な処理.
                     GameCoreRoot.instance.WaitThenCallbackRoutine(0.5f, () =>
@@ -594,18 +594,18 @@ public class parts_body_panel_mission_top : UIParts2
         panelMissionTopState = PanelMissionTopState.none;
 
         //iPhone回避バイブ + サウンド.
-        SoundManager.instance.PlaySE((int)ConstSoundSEType.System, (int)ConstSoundSESystemName.warning, 0.0f, false, -1, 0.05f);
+        SoundManager.instance.PlaySE(1, 4, 0.0f, false, -1, 0.05f);
 
         DialogManager.OpenDialogOneButton("パネルミッションエラー", "エラーが発生しました。タイトルへ戻ります。", "OK", () =>
         {
             //iPhone回避バイブ + サウンド.
-            SoundManager.instance.PlaySE((int)ConstSoundSEType.System, (int)ConstSoundSESystemName.decision, 0.0f, false, -1, 0.05f);
+            SoundManager.instance.PlaySE(1, 1, 0.0f, false, -1, 0.05f);
             //タイトルシーンへ.
             SceneManager.LoadInitScene();
         }, () =>
         {
             //iPhone回避バイブ + サウンド.
-            SoundManager.instance.PlaySE((int)ConstSoundSEType.System, (int)ConstSoundSESystemName.decision, 0.0f, false, -1, 0.05f);
+            SoundManager.instance.PlaySE(1, 1, 0.0f, false, -1, 0.05f);
             //タイトルシーンへ.
             SceneManager.LoadInitScene();
         });

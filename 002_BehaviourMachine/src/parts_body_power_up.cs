@@ -180,7 +180,7 @@ public class parts_body_power_up : UIParts2
 				var tFirstButtonSet = false;
 				//装備アイコン
 				parts_icon<parts_equip_icon>.SetOnLongClick( OnLongClickEquipClear );				//装備アイテムを長押しした際の効果を無効にする
-				foreach( var tPartsEquipIcon in _PartsEquipIconList._NewScrollController._ActiveList )
+				foreach( parts_equip_icon tPartsEquipIcon in _PartsEquipIconList._NewScrollController._ActiveList )
 				{
 					// During the tutorial only the first sword icon stays clickable and is
 					// registered as the target. All other equipment buttons are disabled.
@@ -602,7 +602,7 @@ public class parts_body_power_up : UIParts2
 				// Takes the pre-request instance from the user's equipment list so that the effect
 				// receives a before record, while tUserEquip is replaced with the post-request
 				// record on success.
-				for( int i = 0; i < UserDataManagerBase.t_user_equip.Count; i++)
+				for( int i = 0; i < UserDataManagerBase.t_user_equip.Length; i++)
 				{
 					if( UserDataManagerBase.t_user_equip[i].id == tEquip.id)
 					{

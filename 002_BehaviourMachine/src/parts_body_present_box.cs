@@ -101,7 +101,7 @@ public class parts_body_present_box : UIParts2
 
         if(!close)
         {
-            this.WaitThenCallbackRoutine(SingletonExecInEditNoUpdate<GameCoreRoot>.instance, animSpeed, () =>
+            SingletonExecInEditNoUpdate<GameCoreRoot>.instance.WaitThenCallbackRoutine(animSpeed, () =>
             {
                 if(this.gameObject != null)
                 {
@@ -165,7 +165,7 @@ public class parts_body_present_box : UIParts2
 
         SingletonMonoBehaviour<TownUIManager>.instance.SetBlocker(SingletonExecInEditNoUpdate<GameCoreRoot>.instance.gameObject, true);
 
-        this.WaitThenCallbackRoutine(SingletonExecInEditNoUpdate<GameCoreRoot>.instance, 0.5f, () =>
+        SingletonExecInEditNoUpdate<GameCoreRoot>.instance.WaitThenCallbackRoutine(0.5f, () =>
         {
             LeanTween.value(this.gameObject, val =>
             {
@@ -266,7 +266,7 @@ public class parts_body_present_box : UIParts2
         {
             if (currentLv != UserDataManagerBase.t_user.level)
             {
-                this.WaitThenCallbackRoutine(SingletonExecInEditNoUpdate<GameCoreRoot>.instance, 1f, () =>
+                SingletonExecInEditNoUpdate<GameCoreRoot>.instance.WaitThenCallbackRoutine(1f, () =>
                 {
                     PlayerCharacter.LocalPlayer.LvUpEffect();
 

@@ -151,11 +151,11 @@ public class parts_body_ranking : UIParts2
 
 		_parts_rankng_top.SetActiveTransition(true, aDontTransit);
 		_parts_rankng_top.SetButtonAndLimitLabel(() =>{
-			SingletonMonoBehaviour<SoundManager>.instance.PlaySE(SeID.SE_checkbox);
+			SingletonMonoBehaviour<SoundManager>.instance.PlaySE(1, 5);
 			ToWeaponRanking();
 			SingletonMonoBehaviour<TownUIManager>.instance.SetBackButton(ToTop);
 		},() =>{
-			SingletonMonoBehaviour<SoundManager>.instance.PlaySE(SeID.SE_checkbox);
+			SingletonMonoBehaviour<SoundManager>.instance.PlaySE(1, 5);
 			ToContributeRanking();
 			SingletonMonoBehaviour<TownUIManager>.instance.SetBackButton(ToTop);
 		},() =>{

@@ -493,7 +493,7 @@ public class parts_body_skill_composition2 : UIParts2
     /// </summary>
     public void OnClickSkillBase(parts_skill_icon aPartsSkillIcon)
     {
-        SingletonMonoBehaviour<SoundManager>.instance.PlaySE(SoundType.se, SoundSE.touch03, 0f, false, -1, 0.05f);
+        SingletonMonoBehaviour<SoundManager>.instance.PlaySE(1, 3, 0f, false, -1, 0.05f);
         aPartsSkillIcon.TogglePopUp(partsSkillSmallDescription);
 
         partsSelectIcon.SetSelect(aPartsSkillIcon);
@@ -506,7 +506,7 @@ public class parts_body_skill_composition2 : UIParts2
     {
         // Material taps only go past the popup toggle when the icon sits in the scroll list; any
         // other icon just shows its description.
-        SingletonMonoBehaviour<SoundManager>.instance.PlaySE(SoundType.se, SoundSE.touch03, 0f, false, -1, 0.05f);
+        SingletonMonoBehaviour<SoundManager>.instance.PlaySE(1, 3, 0f, false, -1, 0.05f);
         aPartsSkillIcon.TogglePopUp(partsSkillSmallDescription);
 
         if (!aPartsSkillIcon._IsScrollElement)
@@ -576,7 +576,7 @@ public class parts_body_skill_composition2 : UIParts2
                 }
                 else
                 {
-                    SingletonMonoBehaviour<SoundManager>.instance.PlaySE(SoundType.se, SoundSE.touch06, 0f, false, -1, 0.05f);
+                    SingletonMonoBehaviour<SoundManager>.instance.PlaySE(1, 6, 0f, false, -1, 0.05f);
                 }
 
                 OnClickPlusMinus(aSkillMaterialIconData);
@@ -595,7 +595,7 @@ public class parts_body_skill_composition2 : UIParts2
                 }
                 else
                 {
-                    SingletonMonoBehaviour<SoundManager>.instance.PlaySE(SoundType.se, SoundSE.touch06, 0f, false, -1, 0.05f);
+                    SingletonMonoBehaviour<SoundManager>.instance.PlaySE(1, 6, 0f, false, -1, 0.05f);
                 }
 
                 OnClickPlusMinus(aSkillMaterialIconData);
@@ -628,7 +628,7 @@ public class parts_body_skill_composition2 : UIParts2
         }
         else
         {
-            SingletonMonoBehaviour<SoundManager>.instance.PlaySE(SoundType.se, SoundSE.touch06, 0f, false, -1, 0.05f);
+            SingletonMonoBehaviour<SoundManager>.instance.PlaySE(1, 6, 0f, false, -1, 0.05f);
             partsSkillCompositionPlateHorizonLeft.SetAfterSkillIcon(SELECT_SKILL_ICON_DATA);
         }
 
@@ -646,7 +646,7 @@ public class parts_body_skill_composition2 : UIParts2
         }
         else
         {
-            SingletonMonoBehaviour<SoundManager>.instance.PlaySE(SoundType.se, SoundSE.touch06, 0f, false, -1, 0.05f);
+            SingletonMonoBehaviour<SoundManager>.instance.PlaySE(1, 6, 0f, false, -1, 0.05f);
             partsSkillCompositionPlateHorizonLeft.SetAfterSkillIcon(SELECT_SKILL_ICON_DATA);
         }
 
@@ -816,20 +816,20 @@ public class parts_body_skill_composition2 : UIParts2
                     // because the values shown in the dialog were taken earlier.
                     if (UserDataManagerBase.t_user.gold < partsSkillCompositionPlateHorizonLeft.NeedGold())
                     {
-                        SingletonMonoBehaviour<SoundManager>.instance.PlaySE(SoundType.se, SoundSE.cancel, 0f, false, -1, 0.05f);
+                        SingletonMonoBehaviour<SoundManager>.instance.PlaySE(1, 4, 0f, false, -1, 0.05f);
                         DialogManager.Close();
                         DialogManager.OpenDialogOneButton("ソウル合成できません", "ゴールドが不足しています。", "OK", () =>
                         {
-                            SingletonMonoBehaviour<SoundManager>.instance.PlaySE(SoundType.se, SoundSE.decision01, 0f, false, -1, 0.05f);
+                            SingletonMonoBehaviour<SoundManager>.instance.PlaySE(1, 1, 0f, false, -1, 0.05f);
                         });
                     }
                     else if (SELECT_T_USER_EQUIP_SLOT.lv == SELECT_T_USER_EQUIP_SLOT.Skill.max_lv)
                     {
-                        SingletonMonoBehaviour<SoundManager>.instance.PlaySE(SoundType.se, SoundSE.cancel, 0f, false, -1, 0.05f);
+                        SingletonMonoBehaviour<SoundManager>.instance.PlaySE(1, 4, 0f, false, -1, 0.05f);
                         DialogManager.Close();
                         DialogManager.OpenDialogOneButton("ソウル合成できません", "ソウルのレベルが最大値に達した為、\n合成できません。", "OK", () =>
                         {
-                            SingletonMonoBehaviour<SoundManager>.instance.PlaySE(SoundType.se, SoundSE.decision01, 0f, false, -1, 0.05f);
+                            SingletonMonoBehaviour<SoundManager>.instance.PlaySE(1, 1, 0f, false, -1, 0.05f);
                         });
                     }
                     else
@@ -858,21 +858,21 @@ public class parts_body_skill_composition2 : UIParts2
                                       {
                                           if (UserDataManagerBase.t_user.gold < partsSkillCompositionPlateHorizonLeft.NeedGold())
                                           {
-                                              SingletonMonoBehaviour<SoundManager>.instance.PlaySE(SoundType.se, SoundSE.cancel, 0f, false, -1, 0.05f);
+                                              SingletonMonoBehaviour<SoundManager>.instance.PlaySE(1, 4, 0f, false, -1, 0.05f);
                                               DialogManager.Close();
                                               DialogManager.OpenDialogOneButton("ソウル合成できません", "ゴールドが不足しています。", "OK", () =>
                                               {
-                                                  SingletonMonoBehaviour<SoundManager>.instance.PlaySE(SoundType.se, SoundSE.decision01, 0f, false, -1, 0.05f);
+                                                  SingletonMonoBehaviour<SoundManager>.instance.PlaySE(1, 1, 0f, false, -1, 0.05f);
                                               });
                                               return;
                                           }
                                           else if (SELECT_BASE_T_USER_SKILL.lv == SELECT_BASE_T_USER_SKILL.Skill.max_lv)
                                           {
-                                              SingletonMonoBehaviour<SoundManager>.instance.PlaySE(SoundType.se, SoundSE.cancel, 0f, false, -1, 0.05f);
+                                              SingletonMonoBehaviour<SoundManager>.instance.PlaySE(1, 4, 0f, false, -1, 0.05f);
                                               DialogManager.Close();
                                               DialogManager.OpenDialogOneButton("ソウル合成できません", "ソウルのレベルが最大値に達した為、\n合成できません。", "OK", () =>
                                               {
-                                                  SingletonMonoBehaviour<SoundManager>.instance.PlaySE(SoundType.se, SoundSE.decision01, 0f, false, -1, 0.05f);
+                                                  SingletonMonoBehaviour<SoundManager>.instance.PlaySE(1, 1, 0f, false, -1, 0.05f);
                                               });
                                               return;
                                           }
@@ -880,11 +880,11 @@ public class parts_body_skill_composition2 : UIParts2
                                               && SELECT_BASE_T_USER_SKILL.skill_id == SELECT_MATERIAL_T_USER_SKILL.skill_id
                                               && SELECT_BASE_T_USER_SKILL.lv < SELECT_MATERIAL_T_USER_SKILL.lv)
                                           {
-                                              SingletonMonoBehaviour<SoundManager>.instance.PlaySE(SoundType.se, SoundSE.cancel, 0f, false, -1, 0.05f);
+                                              SingletonMonoBehaviour<SoundManager>.instance.PlaySE(1, 4, 0f, false, -1, 0.05f);
                                               DialogManager.Close();
                                               DialogManager.OpenDialogOneButton("ソウル合成できません", "合成元のソウルよりも\n合成素材となるソウルの方がレベルが高いです。", "OK", () =>
                                               {
-                                                  SingletonMonoBehaviour<SoundManager>.instance.PlaySE(SoundType.se, SoundSE.decision01, 0f, false, -1, 0.05f);
+                                                  SingletonMonoBehaviour<SoundManager>.instance.PlaySE(1, 1, 0f, false, -1, 0.05f);
                                               });
                                               return;
                                           }
@@ -900,7 +900,7 @@ public class parts_body_skill_composition2 : UIParts2
     /// </summary>
     private void SendApi()
     {
-        SingletonMonoBehaviour<SoundManager>.instance.PlaySE(SoundType.se, SoundSE.decision01, 0f, false, -1, 0.05f);
+        SingletonMonoBehaviour<SoundManager>.instance.PlaySE(1, 1, 0f, false, -1, 0.05f);
 
         int baseSkillID;
         int baseSkillLv;
@@ -943,7 +943,7 @@ public class parts_body_skill_composition2 : UIParts2
         },
         () =>
         {
-            SingletonMonoBehaviour<SoundManager>.instance.PlaySE(SoundType.se, SoundSE.cancel, 0f, false, -1, 0.05f);
+            SingletonMonoBehaviour<SoundManager>.instance.PlaySE(1, 4, 0f, false, -1, 0.05f);
             SingletonMonoBehaviour<InputManager>.instance.SetAndroidBackState(AndroidBackButtonState.all);
 
             // This server code gets its own max-level message; every other failure shows a generic
@@ -954,7 +954,7 @@ public class parts_body_skill_composition2 : UIParts2
                 {
                     DialogManager.CloseAll();
                     SingletonMonoBehaviour<TownUIManager>.instance.Close(false);
-                    SingletonMonoBehaviour<SoundManager>.instance.PlaySE(SoundType.se, SoundSE.decision01, 0f, false, -1, 0.05f);
+                    SingletonMonoBehaviour<SoundManager>.instance.PlaySE(1, 1, 0f, false, -1, 0.05f);
                 });
             }
             else
@@ -963,7 +963,7 @@ public class parts_body_skill_composition2 : UIParts2
                 {
                     DialogManager.CloseAll();
                     SingletonMonoBehaviour<TownUIManager>.instance.Close(false);
-                    SingletonMonoBehaviour<SoundManager>.instance.PlaySE(SoundType.se, SoundSE.decision01, 0f, false, -1, 0.05f);
+                    SingletonMonoBehaviour<SoundManager>.instance.PlaySE(1, 1, 0f, false, -1, 0.05f);
                 });
             }
         });
@@ -986,7 +986,7 @@ public class parts_body_skill_composition2 : UIParts2
 
         CoroutineExtensions.WaitThenCallbackRoutine(this, 1f, () => 
             {
-                SingletonMonoBehaviour<SoundManager>.instance.PlaySE(SoundType.jingle, SoundSE.levelUp, 0f, false, -1, 0.05f);
+                SingletonMonoBehaviour<SoundManager>.instance.PlaySE(1, 20, 0f, false, -1, 0.05f);
             });
 
         panelSkillCompositionFx = goFx.GetComponent<Panel_SkillComposition_fx>();
@@ -1045,7 +1045,7 @@ public class parts_body_skill_composition2 : UIParts2
     /// </summary>
     private void AfterFx()
     {
-        SingletonMonoBehaviour<SoundManager>.instance.PlaySE(SoundType.se, SoundSE.decision01, 0f, false, -1, 0.05f);
+        SingletonMonoBehaviour<SoundManager>.instance.PlaySE(1, 1, 0f, false, -1, 0.05f);
         SELECT_SKILL_ICON_DATA = null;
         SingletonMonoBehaviour<TownUIManager>.instance.ShowHeaderFooter();
         partsSelectIcon.Dispose();

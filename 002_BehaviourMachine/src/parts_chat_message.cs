@@ -178,7 +178,7 @@ public class parts_chat_message : MonoBehaviour
     {
         Action closeAction = () =>
         {
-            SoundManager.instance.PlaySE(SoundManager.Kind.SOUND_SE.BUTTON_CONFIRM);
+            SoundManager.instance.PlaySE(1, 1);
             DialogManager.Close();
         };
 

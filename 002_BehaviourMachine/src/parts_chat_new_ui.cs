@@ -680,11 +680,11 @@ public class parts_chat_new_ui : UIParts2
 		{
 			if (SingletonMonoBehaviour<FrameRate>.instance.isShowChatLabel)
 			{
-				SingletonMonoBehaviour<FrameRate>.instance.SetChatLabelActive(isShowChatLabel: false);
+				SingletonMonoBehaviour<FrameRate>.instance.SetChatLabelActive(false);
 			}
 			else
 			{
-				SingletonMonoBehaviour<FrameRate>.instance.SetChatLabelActive(isShowChatLabel: true);
+				SingletonMonoBehaviour<FrameRate>.instance.SetChatLabelActive(true);
 			}
 			return false;
 		}

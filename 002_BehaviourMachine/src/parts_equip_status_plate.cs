@@ -105,8 +105,8 @@ public class parts_equip_status_plate : parts_equip_status_plate_base
 	public void SetMEquip(MEquip aMEquip)
 	{
 		// Current and last are equal, so every diff is zero; arrows are hidden.
-		_BattleParamMainCur = aMEquip.GetEquipParams(MEquipEquipParams.Mode.to_level);
-		_BattleParamMainLast = aMEquip.GetEquipParams(MEquipEquipParams.Mode.to_level);
+		_BattleParamMainCur = aMEquip.GetEquipParams(0);
+		_BattleParamMainLast = aMEquip.GetEquipParams(0);
 		_BattleParamSubCur = BattleParam.zero;
 		_BattleParamSubLast = BattleParam.zero;
 		_GoArrowL.SetActive(false);

@@ -170,7 +170,7 @@ public class parts_exercise_hall_change_title : UIParts2 {
 	/// </summary>
 	public void PushTitle(int id)
 	{
-		SingletonMonoBehaviour<SoundManager>.instance.PlaySE(SoundManager.SEID.SE_button_decide, 3);
+		SingletonMonoBehaviour<SoundManager>.instance.PlaySE(1, 3);
 
 		selectTitleId = id;
 		for(int i = 0;i < titlePlateList.Count;i++){
@@ -218,7 +218,7 @@ public class parts_exercise_hall_change_title : UIParts2 {
 			});
 			return;
 		}, () => {
-			SingletonMonoBehaviour<SoundManager>.instance.PlaySE(SoundManager.SEID.SE_select_fix_cancel);
+			SingletonMonoBehaviour<SoundManager>.instance.PlaySE(1, 2);
 			DialogManager.OpenDialogOneButton("称号付け替え", "称号変更に失敗しました。", "OK", ()=>{
 				SingletonMonoBehaviour<SoundManager>.instance.PlaySE(SoundManager.SEID.SE_button);
 				return;

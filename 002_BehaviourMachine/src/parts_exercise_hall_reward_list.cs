@@ -54,7 +54,7 @@ public class parts_exercise_hall_reward_list : UIParts2 {
 				foreach (var rewardDatas in data.Value) {	
 					 // The title reward sets the plate heading; other rewards go into the item
 					 // list.
-					 if (rewardDatas.commodity_type == (int)CommodityID.EXERCISEHALL_TITLE) {
+					 if (rewardDatas.commodity_type == (int)CommodityType.m_title) {
 						topData = rewardDatas;
 						rewardPlate.SetRewardPlate (topData);
 						if (data.Key < drawLv) {

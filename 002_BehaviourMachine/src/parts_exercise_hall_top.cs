@@ -186,7 +186,7 @@ public class parts_exercise_hall_top : UIParts2 {
 		effectFlag = false;
 		lvUpEffect.SetActive (true);
 		yield return new WaitForSeconds (1.0f);
-		SingletonMonoBehaviour<SoundManager>.instance.PlayJingle(SoundManager.JingleID.FANFARE_Reward);
+		SingletonMonoBehaviour<SoundManager>.instance.PlayJingle(16);
 		yield return new WaitForSeconds (3f);
 		lvUpEffect.SetActive (false);
 		SingletonExecInEdit<UiManager>.instance.SetBlocker (false);

@@ -146,7 +146,7 @@ public class parts_exercise_hall_weapon_list : UIParts2
 
 	private void SelectWeaponSub()
 	{
-		SingletonMonoBehaviour<SoundManager>.instance.PlaySE(SeKey.Decide, 1, 0f, false, -1, 0.05f);
+		SingletonMonoBehaviour<SoundManager>.instance.PlaySE(1, 1, 0f, false, -1, 0.05f);
 		this._PartsExerciseHallRewardList.SetActiveTransition(true, false);
 		base.SetActiveTransition(false, false);
 		// The back button is replaced so that back from the reward list returns here and not to

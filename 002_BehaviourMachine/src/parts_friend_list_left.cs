@@ -34,7 +34,7 @@ public class parts_friend_list_left : UIParts2
 	}
 	public void OnClickFriend(PublicUserData friend)
 	{
-		SingletonMonoBehaviour<SoundManager>.instance.PlaySE(SeKey.Decide, 1, 0f, false, -1, 0.05f);
+		SingletonMonoBehaviour<SoundManager>.instance.PlaySE(1, 1, 0f, false, -1, 0.05f);
 		// Under UIParty a click only plays the sound; elsewhere it opens the user's detail.
 		if (base.transform.parent.transform.parent.transform.parent.name == "UIParty")
 		{

@@ -53,7 +53,7 @@ public class parts_panel : UIParts2
     {
         clearStampObject.SetActive(true);
         GameCoreRoot.instance.WaitThenCallbackRoutine(0.25f, () => {
-            SoundManager.instance.PlaySE((int)ConstSoundSEType.Result, (int)ConstSoundSESystemName.result_complete, 0.0f, false, -1, 0.05f);
+            SoundManager.instance.PlaySE(1, 16, 0.0f, false, -1, 0.05f);
         });
         // Timing: the stamp shows at once, the sound plays at 0.25 seconds, the text hides at
         // waitTime, and endCallBack runs one second after that; with the 0.6 used here that is 1.6

@@ -47,7 +47,7 @@ public class parts_quest : UIParts2
 
 		UIButtonExtension.SetOnClick(_UIButtonDic["swt_bg"], () => {
 			
-			SingletonMonoBehaviour<SoundManager>.instance.PlaySE(SeID.SE_Warp_ClothPush);
+			SingletonMonoBehaviour<SoundManager>.instance.PlaySE(1, 3);
 
 			//selectedのBGをまとめて切る
 			for(int i=0; i<parts_body_quest_select.partsQuestList.Count; i++)

@@ -74,7 +74,7 @@ public class parts_ranking_l : UIParts2
 					{
 						    _parts_ranking_l_weapon.OnClickSword(() =>
 						    {
-								SingletonMonoBehaviour<SoundManager>.instance.PlaySE(SeID.SE_checkbox);
+								SingletonMonoBehaviour<SoundManager>.instance.PlaySE(1, 5);
 								parts_ranking_my_record.instance.SetFocusTop();
 								// Each weapon button resets the focus to the top entries, changes
 								// the weapon, reloads the list and relabels the right frame.
@@ -85,7 +85,7 @@ public class parts_ranking_l : UIParts2
 
 						    _parts_ranking_l_weapon.OnClickHammer(() =>
 						    {
-								SingletonMonoBehaviour<SoundManager>.instance.PlaySE(SeID.SE_checkbox);
+								SingletonMonoBehaviour<SoundManager>.instance.PlaySE(1, 5);
 								parts_ranking_my_record.instance.SetFocusTop();
 								parts_ranking_user_plate_list.gWeapon = parts_ranking_user_plate_list.Weapon.hammer;
 								parts_ranking_user_plate_list.instance.Reload();

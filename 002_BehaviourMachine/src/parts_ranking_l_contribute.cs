@@ -77,7 +77,7 @@ public class parts_ranking_l_contribute : UIParts2
 
 		UIButtonExtension.SetOnClick(_UIButtonDic["btn_Run"], () =>
 		{
-		    SingletonMonoBehaviour<SoundManager>.instance.PlaySE(SeID.SE_checkbox, 1, false, SoundPriority.SEType.aisac, 0.5f);
+		    SingletonMonoBehaviour<SoundManager>.instance.PlaySE(1, 5, 0f, false, -1, 0.5f);
 
             // The reward screen reads this static mode to know which rewards to list.
             parts_body_reward.gMode = parts_body_reward.Mode.contribute_ranking_reward;

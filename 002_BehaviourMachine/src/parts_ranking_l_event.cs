@@ -22,7 +22,7 @@ public class parts_ranking_l_event : UIParts2
 		//累計Pt報酬を見るボタン
 		UIButtonExtension.SetOnClick(_UIButtonDic["btn_total_pt"], () =>
 		{
-			SingletonMonoBehaviour<SoundManager>.instance.PlaySE(SeID.SE_checkbox, 1, false, SoundPriority.SEType.aisac, 0.05f);
+			SingletonMonoBehaviour<SoundManager>.instance.PlaySE(1, 5, 0f, false, -1, 0.05f);
 
 			// Reloads the plate list in whatever mode and weapon it currently has.
 			parts_body_ranking.instance._parts_ranking_user_plate_list.Reload();
@@ -31,7 +31,7 @@ public class parts_ranking_l_event : UIParts2
 		//報酬一覧を見るボタン
 		UIButtonExtension.SetOnClick(_UIButtonDic["btn_goto_reward_pt"], () =>
 		{
-		    SingletonMonoBehaviour<SoundManager>.instance.PlaySE(SeID.SE_checkbox, 1, false, SoundPriority.SEType.aisac, 0.5f);
+		    SingletonMonoBehaviour<SoundManager>.instance.PlaySE(1, 5, 0f, false, -1, 0.5f);
 
             parts_body_reward.gMode = parts_body_reward.Mode.event_ranking_reward;
             SingletonMonoBehaviour<TownUIManager>.instance.GoToOther("UIReward", null, () =>

@@ -74,7 +74,7 @@ public class parts_ranking_my_record : UIParts2
 	{
 		UIButtonExtension.SetOnClick(_UIButtonDic["btn_Focus"], () =>
 		{
-			SingletonMonoBehaviour<SoundManager>.instance.PlaySE(SeID.SE_checkbox);
+			SingletonMonoBehaviour<SoundManager>.instance.PlaySE(1, 5);
 
 			// Input is blocked for half a second after a tap to keep it from being hit again
 			// before the toggle finishes.

@@ -10,7 +10,7 @@ public class parts_select_icon : UIParts2 {
 
 	public void SetSelect( UIParts2 aUIParts2 ) {
 
-		SingletonMonoBehaviour<SoundManager>.instance.PlaySE( (int)CySoundSE.ID.SE_0004, SoundManager.BusId.SE );
+		SingletonMonoBehaviour<SoundManager>.instance.PlaySE(1, 3);
 
 		if( ! _TraParentOri ) _TraParentOri = transform.parent;
 		enabled = true;
@@ -30,7 +30,7 @@ public class parts_select_icon : UIParts2 {
 
 	public void SetSkillIconSelect( UIParts2 aUIParts2 ){
 		
-		SingletonMonoBehaviour<SoundManager>.instance.PlaySE( (int)CySoundSE.ID.SE_0004, SoundManager.BusId.SE );
+		SingletonMonoBehaviour<SoundManager>.instance.PlaySE(1, 3);
 		
 		if( ! _TraParentOri ) _TraParentOri = transform.parent;
 		enabled = true;

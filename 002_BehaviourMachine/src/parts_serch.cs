@@ -11,7 +11,7 @@ public class parts_serch : UIParts2
 		base.AwakeRun();
 		Action action = delegate
 		{
-			SingletonMonoBehaviour<SoundManager>.instance.PlaySE(SeKey.Decide, 1, 0f, false, -1, 0.05f);
+			SingletonMonoBehaviour<SoundManager>.instance.PlaySE(1, 1, 0f, false, -1, 0.05f);
 		};
 		// The search button only plays a sound here; the search itself runs from OnClickSearch.
 		this._UIButtonDic["btn_search"].SetOnClick(action, false, false);
@@ -29,7 +29,7 @@ public class parts_serch : UIParts2
 					// After a successful reply an id of 0 means no such user.
 					if (UserDataManager.instance._TUserFriendList.id == 0) {
 						DialogManager.OpenDialogOneButton ("検索できません", "存在しないユーザーIDです。", "OK", delegate {
-							SingletonMonoBehaviour<SoundManager>.instance.PlaySE (SeKey.Decide, 1, 0f, false, -1, 0.05f);
+							SingletonMonoBehaviour<SoundManager>.instance.PlaySE(1, 1, 0f, false, -1, 0.05f);
 
 							DialogManager.Close ();
 						}, delegate {
@@ -40,7 +40,7 @@ public class parts_serch : UIParts2
 				}
 				}, delegate {
 					DialogManager.OpenDialogOneButton ("検索できません", "存在しないユーザーIDです。", "OK", delegate {
-						SingletonMonoBehaviour<SoundManager>.instance.PlaySE (SeKey.Decide, 1, 0f, false, -1, 0.05f);
+						SingletonMonoBehaviour<SoundManager>.instance.PlaySE(1, 1, 0f, false, -1, 0.05f);
 
 						DialogManager.Close ();
 					}, delegate {
@@ -54,7 +54,7 @@ public class parts_serch : UIParts2
 			{
 				DialogManager.OpenDialogOneButton("検索できません", "存在しないユーザーIDです。", "OK", delegate
 				{
-					SingletonMonoBehaviour<SoundManager>.instance.PlaySE(SeKey.Decide, 1, 0f, false, -1, 0.05f);
+					SingletonMonoBehaviour<SoundManager>.instance.PlaySE(1, 1, 0f, false, -1, 0.05f);
 
 					DialogManager.Close();
 				}, delegate
@@ -67,7 +67,7 @@ public class parts_serch : UIParts2
 		{
 			DialogManager.OpenDialogOneButton("検索できません", "存在しないユーザーIDです。", "OK", delegate
 			{
-				SingletonMonoBehaviour<SoundManager>.instance.PlaySE(SeKey.Decide, 1, 0f, false, -1, 0.05f);
+				SingletonMonoBehaviour<SoundManager>.instance.PlaySE(1, 1, 0f, false, -1, 0.05f);
 
 				DialogManager.Close();
 			}, delegate

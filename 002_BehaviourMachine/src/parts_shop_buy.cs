@@ -252,7 +252,7 @@ public class parts_shop_buy : UINewScrollElementParts
 
         SingletonExecInEdit<UiManager>.instance.SetBlocker(true, true);
 
-        SingletonMonoBehaviour<SoundManager>.instance.PlaySE(E_SE.SE_Common_Touch01);
+        SingletonMonoBehaviour<SoundManager>.instance.PlaySE(1, 1);
 
         // Every branch below ends in BuyProcess; the age group read here is not used. Age handling
         // happens in the GetOrder callbacks.
@@ -286,19 +286,19 @@ public class parts_shop_buy : UINewScrollElementParts
             () =>
             {
                 // 表示タイトル、表示メッセージ、ボタン表示文字列、ボタン押下時の処理
-                SingletonMonoBehaviour<SoundManager>.instance.PlaySE(E_SE.SE_Common_OK, 1);
+                SingletonMonoBehaviour<SoundManager>.instance.PlaySE(1, 1);
                 DialogManager.Close();
                 SendOrder();
             }, () =>
             {
-                SingletonMonoBehaviour<SoundManager>.instance.PlaySE(E_SE.SE_Common_Cancel, 1);
+                SingletonMonoBehaviour<SoundManager>.instance.PlaySE(1, 2);
                 DialogManager.Close();
                 IsBuy = false;
             },() =>
             {
                 // ソフトウェアキーボードのバックキーが押されたとき、ダイアログ表示外の領域がタッチされたときの処理
                 // 表示タイトル、表示メッセージ、ボタン表示文字列、ボタン押下時の処理
-                SingletonMonoBehaviour<SoundManager>.instance.PlaySE(E_SE.SE_Common_Cancel, 1);
+                SingletonMonoBehaviour<SoundManager>.instance.PlaySE(1, 2);
                 DialogManager.Close();
                 IsBuy = false;
             });
@@ -325,7 +325,7 @@ public class parts_shop_buy : UINewScrollElementParts
                        () =>
                        {
                            // 表示タイトル、表示メッセージ、ボタン表示文字列、ボタン押下時の処理
-                           SingletonMonoBehaviour<SoundManager>.instance.PlaySE(E_SE.SE_Common_Cancel, 1);
+                           SingletonMonoBehaviour<SoundManager>.instance.PlaySE(1, 2);
                            DialogManager.Close();
                            IsBuy = false;
                        },
@@ -333,7 +333,7 @@ public class parts_shop_buy : UINewScrollElementParts
                         {
                             // ソフトウェアキーボードのバックキーが押されたとき、ダイアログ表示外の領域がタッチされたときの処理
                             // 表示タイトル、表示メッセージ、ボタン表示文字列、ボタン押下時の処理
-                            SingletonMonoBehaviour<SoundManager>.instance.PlaySE(E_SE.SE_Common_Cancel, 1);
+                            SingletonMonoBehaviour<SoundManager>.instance.PlaySE(1, 2);
                             DialogManager.Close();
                             IsBuy = false;
                         }
@@ -456,14 +456,14 @@ public class parts_shop_buy : UINewScrollElementParts
                         () =>
                         {
                             // 表示タイトル、表示メッセージ、ボタン表示文字列、ボタン押下時の処理
-                            SingletonMonoBehaviour<SoundManager>.instance.PlaySE(E_SE.SE_Common_Cancel, 1);
+                            SingletonMonoBehaviour<SoundManager>.instance.PlaySE(1, 2);
                             DialogManager.Close();
                             IsBuy = false;
                         },
                         () =>
                         {
                             //表示中に押下時
-                            SingletonMonoBehaviour<SoundManager>.instance.PlaySE(E_SE.SE_Common_Cancel, 1);
+                            SingletonMonoBehaviour<SoundManager>.instance.PlaySE(1, 2);
                             DialogManager.Close();
                             IsBuy = false;
                         });
@@ -514,7 +514,7 @@ public class parts_shop_buy : UINewScrollElementParts
                             () =>
                             {
                                 // 表示タイトル、表示メッセージ、ボタン表示文字列、ボタン押下時の処理
-                                SingletonMonoBehaviour<SoundManager>.instance.PlaySE(E_SE.SE_Common_OK, 1);
+                                SingletonMonoBehaviour<SoundManager>.instance.PlaySE(1, 1);
                                 DialogManager.Close();
                                 IsBuy = false;
                             },
@@ -522,7 +522,7 @@ public class parts_shop_buy : UINewScrollElementParts
                             {
                                 // ソフトウェアキーボードのバックキーが押されたとき、ダイアログ表示外の領域がタッチされたときの処理
                                 // 表示タイトル、表示メッセージ、ボタン表示文字列、ボタン押下時の処理
-                                SingletonMonoBehaviour<SoundManager>.instance.PlaySE(E_SE.SE_Common_OK, 1);
+                                SingletonMonoBehaviour<SoundManager>.instance.PlaySE(1, 1);
                                 DialogManager.Close();
                                 IsBuy = false;
                             });
@@ -538,7 +538,7 @@ public class parts_shop_buy : UINewScrollElementParts
                             () =>
                             {
                                 // 表示タイトル、表示メッセージ、ボタン表示文字列、ボタン押下時の処理
-                                SingletonMonoBehaviour<SoundManager>.instance.PlaySE(E_SE.SE_Common_OK, 1);
+                                SingletonMonoBehaviour<SoundManager>.instance.PlaySE(1, 1);
                                 DialogManager.Close();
                                 IsBuy = false;
                             },
@@ -546,7 +546,7 @@ public class parts_shop_buy : UINewScrollElementParts
                             {
                                 // ソフトウェアキーボードのバックキーが押されたとき、ダイアログ表示外の領域がタッチされたときの処理
                                 // 表示タイトル、表示メッセージ、ボタン表示文字列、ボタン押下時の処理
-                                SingletonMonoBehaviour<SoundManager>.instance.PlaySE(E_SE.SE_Common_OK, 1);
+                                SingletonMonoBehaviour<SoundManager>.instance.PlaySE(1, 1);
                                 DialogManager.Close();
                                 IsBuy = false;
                             });
@@ -583,7 +583,7 @@ public class parts_shop_buy : UINewScrollElementParts
                 () =>
                 {
                     // 表示タイトル、表示メッセージ、ボタン表示文字列、ボタン押下時の処理
-                    SingletonMonoBehaviour<SoundManager>.instance.PlaySE(E_SE.SE_Common_Cancel, 1);
+                    SingletonMonoBehaviour<SoundManager>.instance.PlaySE(1, 2);
                     DialogManager.Close();
                     IsBuy = false;
                 },
@@ -591,7 +591,7 @@ public class parts_shop_buy : UINewScrollElementParts
                         {
                             // ソフトウェアキーボードのバックキーが押されたとき、ダイアログ表示外の領域がタッチされたときの処理
                             // 表示タイトル、表示メッセージ、ボタン表示文字列、ボタン押下時の処理
-                            SingletonMonoBehaviour<SoundManager>.instance.PlaySE(E_SE.SE_Common_Cancel, 1);
+                            SingletonMonoBehaviour<SoundManager>.instance.PlaySE(1, 2);
                             DialogManager.Close();
                             IsBuy = false;
                         }
@@ -606,7 +606,7 @@ public class parts_shop_buy : UINewScrollElementParts
     {
         Panel_Shop.RegisterAge(isMinor, birthday, onSuccess, delegate (int code, string error)
         {
-            SingletonMonoBehaviour<SoundManager>.instance.PlaySE(E_SE.SE_Common_Miss, 1);
+            SingletonMonoBehaviour<SoundManager>.instance.PlaySE(1, 4);
 
             DialogManager.OpenDialogOneButton(
                 "年齢認証エラー",
@@ -615,7 +615,7 @@ public class parts_shop_buy : UINewScrollElementParts
                 () =>
                 {
                     // 表示タイトル、表示メッセージ、ボタン表示文字列、ボタン押下時の処理
-                    SingletonMonoBehaviour<SoundManager>.instance.PlaySE(E_SE.SE_Common_Cancel, 1);
+                    SingletonMonoBehaviour<SoundManager>.instance.PlaySE(1, 2);
                     DialogManager.Close();
                     IsBuy = false;
                 },
@@ -623,7 +623,7 @@ public class parts_shop_buy : UINewScrollElementParts
                  {
                              // ソフトウェアキーボードのバックキーが押されたとき、ダイアログ表示外の領域がタッチされたときの処理
                              // 表示タイトル、表示メッセージ、ボタン表示文字列、ボタン押下時の処理
-                             SingletonMonoBehaviour<SoundManager>.instance.PlaySE(E_SE.SE_Common_Cancel, 1);
+                             SingletonMonoBehaviour<SoundManager>.instance.PlaySE(1, 2);
                                 DialogManager.Close();
                                 IsBuy = false;
                             }
@@ -663,7 +663,7 @@ public class parts_shop_buy : UINewScrollElementParts
                 Action ReturnShop = () =>
                 {
                     IsBuy = false;
-                    SingletonMonoBehaviour<SoundManager>.instance.PlaySE(E_SE.SE_Common_OK);
+                    SingletonMonoBehaviour<SoundManager>.instance.PlaySE(1, 1);
                     GameLibHelper.GetProductList(delegate (ProductList product_list)
                     {
                         GameLibHelper.GetTicketStatus(delegate (List<Ticket> list)
@@ -693,7 +693,7 @@ public class parts_shop_buy : UINewScrollElementParts
                             }, delegate ()
                             {
                                 Debug.LogError("apiShopTicket.SendRequest Fail!!!!!");
-                                SingletonMonoBehaviour<SoundManager>.instance.PlaySE(E_SE.SE_Common_Miss);
+                                SingletonMonoBehaviour<SoundManager>.instance.PlaySE(1, 4);
                                 DialogManager.OpenDialogOneButton(
                             "購入機能停止中",
                             "現在、購入処理が利用できません。\n通信環境をご確認いただくか、\n利用可能になるまでしばらく時間を置いて下さい。\n(エラーコード：[code])\n\n引き続きソウルアームズをお楽しみ下さい。".Replace("[code]", apiShopTicket.GetReceiver().error_code.ToString()),
@@ -701,7 +701,7 @@ public class parts_shop_buy : UINewScrollElementParts
                             () =>
                             {
                                 // 表示タイトル、表示メッセージ、ボタン表示文字列、ボタン押下時の処理
-                                SingletonMonoBehaviour<SoundManager>.instance.PlaySE(E_SE.SE_Common_Cancel, 1);
+                                SingletonMonoBehaviour<SoundManager>.instance.PlaySE(1, 2);
                                 DialogManager.Close();
                                 SingletonMonoBehaviour<ItemShop>.instance.CloseShop(false);
                                 IsBuy = false;
@@ -710,7 +710,7 @@ public class parts_shop_buy : UINewScrollElementParts
                         }, delegate (int code, string error)
                         {
                             Debug.LogError("GAMELIB ERROR: code = " + code + " error = " + error);
-                            SingletonMonoBehaviour<SoundManager>.instance.PlaySE(E_SE.SE_Common_Miss);
+                            SingletonMonoBehaviour<SoundManager>.instance.PlaySE(1, 4);
                             DialogManager.OpenDialogOneButton(
                             "購入機能停止中",
                             "現在、購入処理が利用できません。\n通信環境をご確認いただくか、\n利用可能になるまでしばらく時間を置いて下さい。\n(エラーコード：[code])\n\n引き続きソウルアームズをお楽しみ下さい。".Replace("[code]", code.ToString()),
@@ -718,7 +718,7 @@ public class parts_shop_buy : UINewScrollElementParts
                             () =>
                             {
                                 // 表示タイトル、表示メッセージ、ボタン表示文字列、ボタン押下時の処理
-                                SingletonMonoBehaviour<SoundManager>.instance.PlaySE(E_SE.SE_Common_Cancel, 1);
+                                SingletonMonoBehaviour<SoundManager>.instance.PlaySE(1, 2);
                                 DialogManager.Close();
                                 SingletonMonoBehaviour<ItemShop>.instance.CloseShop(false);
                                 IsBuy = false;
@@ -727,7 +727,7 @@ public class parts_shop_buy : UINewScrollElementParts
                     }, delegate (int code, string error)
                     {
                         Debug.LogError("GAMELIB ERROR: code = " + code + " error = " + error);
-                        SingletonMonoBehaviour<SoundManager>.instance.PlaySE(E_SE.SE_Common_Miss);
+                        SingletonMonoBehaviour<SoundManager>.instance.PlaySE(1, 4);
                         DialogManager.OpenDialogOneButton(
                             "購入機能停止中",
                             "現在、購入処理が利用できません。\n通信環境をご確認いただくか、\n利用可能になるまでしばらく時間を置いて下さい。\n(エラーコード：[code])\n\n引き続きソウルアームズをお楽しみ下さい。".Replace("[code]", code.ToString()),
@@ -735,7 +735,7 @@ public class parts_shop_buy : UINewScrollElementParts
                             () =>
                             {
                                 // 表示タイトル、表示メッセージ、ボタン表示文字列、ボタン押下時の処理
-                                SingletonMonoBehaviour<SoundManager>.instance.PlaySE(E_SE.SE_Common_Cancel, 1);
+                                SingletonMonoBehaviour<SoundManager>.instance.PlaySE(1, 2);
                                 DialogManager.Close();
                                 SingletonMonoBehaviour<ItemShop>.instance.CloseShop(false);
                                 IsBuy = false;
@@ -762,7 +762,7 @@ public class parts_shop_buy : UINewScrollElementParts
             }, delegate ()
             {
                 SingletonExecInEdit<UiManager>.instance.SetWaitBlocker(false, 0.5f);
-                SingletonMonoBehaviour<SoundManager>.instance.PlaySE(E_SE.SE_Common_Miss);
+                SingletonMonoBehaviour<SoundManager>.instance.PlaySE(1, 4);
                 // The order was already submitted, so the message asks the user to check whether
                 // the items arrived.
                 DialogManager.OpenDialogOneButton(
@@ -772,14 +772,14 @@ public class parts_shop_buy : UINewScrollElementParts
                     () =>
                     {
                         // 表示タイトル、表示メッセージ、ボタン表示文字列、ボタン押下時の処理
-                        SingletonMonoBehaviour<SoundManager>.instance.PlaySE(E_SE.SE_Common_Cancel, 1);
+                        SingletonMonoBehaviour<SoundManager>.instance.PlaySE(1, 2);
                         DialogManager.Close();
                         IsBuy = false;
                     },
                     () =>
                     {
                         // ソフトウェアキーボードのバックキーが押されたとき、(BackKey_Back_StopScene)ダイアログ表示外の領域がタッチされたときの処理
-                        SingletonMonoBehaviour<SoundManager>.instance.PlaySE(E_SE.SE_Common_Cancel, 1);
+                        SingletonMonoBehaviour<SoundManager>.instance.PlaySE(1, 2);
                         DialogManager.Close();
                         IsBuy = false;
                     }
@@ -804,7 +804,7 @@ public class parts_shop_buy : UINewScrollElementParts
                 () =>
                 {
                     // 表示タイトル、表示メッセージ、ボタン表示文字列、ボタン押下時の処理
-                    SingletonMonoBehaviour<SoundManager>.instance.PlaySE(E_SE.SE_Common_Cancel, 1);
+                    SingletonMonoBehaviour<SoundManager>.instance.PlaySE(1, 2);
                     DialogManager.Close();
                     IsBuy = false;
                 },
@@ -812,7 +812,7 @@ public class parts_shop_buy : UINewScrollElementParts
                  {
                      // ソフトウェアキーボードのバックキーが押されたとき、ダイアログ表示外の領域がタッチされたときの処理
                      // 表示タイトル、表示メッセージ、ボタン表示文字列、ボタン押下時の処理
-                     SingletonMonoBehaviour<SoundManager>.instance.PlaySE(E_SE.SE_Common_Cancel, 1);
+                     SingletonMonoBehaviour<SoundManager>.instance.PlaySE(1, 2);
                      DialogManager.Close();
                      IsBuy = false;
                  });
@@ -836,7 +836,7 @@ public class parts_shop_buy : UINewScrollElementParts
                    () =>
                    {
                        //1x2 SE関数にて change
-                       SingletonMonoBehaviour<SoundManager>.instance.PlaySE(E_SE.SE_Common_OK, 1);
+                       SingletonMonoBehaviour<SoundManager>.instance.PlaySE(1, 1);
                        DialogManager.Close();
                        OnBuy();
                    },
@@ -851,7 +851,7 @@ public class parts_shop_buy : UINewScrollElementParts
                     () =>
                     {
                         //1x2 SE関数にて change
-                        SingletonMonoBehaviour<SoundManager>.instance.PlaySE(E_SE.SE_Common_OK, 1);
+                        SingletonMonoBehaviour<SoundManager>.instance.PlaySE(1, 1);
                         DialogManager.Close();
                         OnBuy();
                     },
@@ -866,7 +866,7 @@ public class parts_shop_buy : UINewScrollElementParts
                     () =>
                     {
                         //1x2 SE関数にて change
-                        SingletonMonoBehaviour<SoundManager>.instance.PlaySE(E_SE.SE_Common_Cancel, 1);
+                        SingletonMonoBehaviour<SoundManager>.instance.PlaySE(1, 2);
                         DialogManager.Close();
 
                         IsBuy = false;
@@ -932,7 +932,7 @@ public class parts_shop_buy : UINewScrollElementParts
     /// </summary>
     private void ShopErrorDialog()
     {
-        SingletonMonoBehaviour<SoundManager>.instance.PlaySE(E_SE.SE_Common_Miss);
+        SingletonMonoBehaviour<SoundManager>.instance.PlaySE(1, 4);
 
         DialogManager.OpenDialogOneButton(
            "ショップ初期化エラー",
@@ -943,7 +943,7 @@ public class parts_shop_buy : UINewScrollElementParts
                                 // 表示タイトル、表示メッセージ、ボタン表示文字列、ボタン押下時の処理
                                 DialogManager.Close();
 
-                                SingletonMonoBehaviour<SoundManager>.instance.PlaySE(E_SE.SE_Common_OK, 1);
+                                SingletonMonoBehaviour<SoundManager>.instance.PlaySE(1, 1);
                                 SceneManager.LoadTitleScene();
                             },
                             
@@ -953,7 +953,7 @@ public class parts_shop_buy : UINewScrollElementParts
                                 // 表示タイトル、表示メッセージ、ボタン表示文字列、ボタン押下時の処理
                                 DialogManager.Close();
 
-                                SingletonMonoBehaviour<SoundManager>.instance.PlaySE(E_SE.SE_Common_OK, 1);
+                                SingletonMonoBehaviour<SoundManager>.instance.PlaySE(1, 1);
                                 SceneManager.LoadTitleScene();
                             });
     }

@@ -68,7 +68,7 @@ public class parts_user_icon : UIParts2 {
 	}
 
 	public void SetFriendStatus( FriendStatus fs ){
-		if( fs == FriendStatus.None ){
+		if( fs == FriendStatus.Friend ){
 			_SwitcherRootDic["swt_favo"].Activate("spr_Offfavo");
 		}
 

@@ -133,10 +133,10 @@ public class parts_user_info_detail : UIParts2
     if (!(bool) ((UnityEngine.Object) this._parts_equip_small_description))
       this._parts_equip_small_description = this.GetParts<parts_equip_small_description>("parts_equip_small_description");
     this._parts_equip_small_description.gameObject.SetActive(false);
-    this.card1.SetOnClick((Action) (() => this.card1.TogglePopUp((parts_small_description_base) this._parts_equip_small_description, true, false)));
-    this.card2.SetOnClick((Action) (() => this.card2.TogglePopUp((parts_small_description_base) this._parts_equip_small_description, true, false)));
-    this.card3.SetOnClick((Action) (() => this.card3.TogglePopUp((parts_small_description_base) this._parts_equip_small_description, true, false)));
-    this.card4.SetOnClick((Action) (() => this.card4.TogglePopUp((parts_small_description_base) this._parts_equip_small_description, true, false)));
+    this.card1.SetOnClick((Action) (() => this.card1.TogglePopUp(this._parts_equip_small_description, true, false)));
+    this.card2.SetOnClick((Action) (() => this.card2.TogglePopUp(this._parts_equip_small_description, true, false)));
+    this.card3.SetOnClick((Action) (() => this.card3.TogglePopUp(this._parts_equip_small_description, true, false)));
+    this.card4.SetOnClick((Action) (() => this.card4.TogglePopUp(this._parts_equip_small_description, true, false)));
     this.card1.SetOnLongClick((Action) (() => DialogManager.OpenEquipDetail(userInfo.mainEquip, false, (Action) null)));
     this.card2.SetOnLongClick((Action) (() => DialogManager.OpenEquipDetail(userInfo.subEquip, false, (Action) null)));
     // changeGender is true when the viewer's gender differs from the shown user's (gender 1 counts

@@ -17,6 +17,7 @@ namespace QuaviNex
         /// Values expected from getGroup, from 0 (unsubmitted) up to 3.
         /// </summary>
         public const int AGE_GROUP_UNSUBMITTED = 0;
+        public const int AGE_GROUP_UNKNOWN = AGE_GROUP_UNSUBMITTED;
         public const int AGE_GROUP_MINOR_JUNIOR = 1;
         public const int AGE_GROUP_MINOR_SENIOR = 2;
         public const int AGE_GROUP_ADULT = 3;

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 
-using GGLVendor = MiniJSON;
 
 /// <summary>
 /// product data.

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using GGLVendor = MiniJSON;
 
 /// <summary>
 /// Product list.

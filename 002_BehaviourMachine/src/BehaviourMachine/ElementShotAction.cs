@@ -35,7 +35,7 @@ namespace BehaviourMachine
 			// Dark uses a different start effect; the effect is then recoloured to match the
 			// element.
 			var se = (randomElementBullet.currentElement.damageType != BattleDamageType.dark) ? "staff_start" : "staff_start_alpha_bland";
-			StageEffect effect = player.playerEffectManager.PlayEffect(false, se);
+			StageEffect effect = player.playerEffectManager.PlayEffect(false, se, Vector3.zero, 0, false, 0, 0);
 			if ( effect != null )
 			{
 				ElementColorMaterial ecm = effect.gameObject.GetComponent< ElementColorMaterial >() ;

@@ -96,7 +96,7 @@ namespace BehaviourMachine
 					if (vec.x != 0) 
 						player._direction = vec.x>0 ? 1 : -1;
 
-					if (Managers.SceneManager._isTownScene == true || (Managers.SceneManager._isBattleMapScene == true && BackgroundInfo.gNewMove == true))
+					if (SceneManager._isTownScene == true || (SceneManager._isBattleMapScene == true && BackgroundInfo.gNewMove == true))
 					{
 						if(DefConst.usingJoystick == true)
 						{
@@ -230,7 +230,7 @@ namespace BehaviourMachine
 
 			var x = this._speed * aVec.x * 0.05f;
 			var deltaTime = Time.deltaTime;
-			if (Managers.SceneManager._isTownScene == true || Managers.SceneManager._isBattleMapScene == true)
+			if (SceneManager._isTownScene == true || SceneManager._isBattleMapScene == true)
 			{
 				// In town and battle map scenes the delta time is capped at _MoveFrameLimit frames
 				// of 1/60 s, so a long frame can't push the player through an obstacle.

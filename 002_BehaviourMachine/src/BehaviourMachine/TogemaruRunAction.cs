@@ -145,7 +145,7 @@ namespace BehaviourMachine
             if (!_isjump && startJump_Time < startJump_Latency)
             {
                 // The jump sound plays once, when the jump begins; cue 4/30 is used as given.
-                SoundManager.instance.PlaySE(cueSheetNum: 4, cueId: 30);
+                SoundManager.instance.PlaySE(4, 30);
                 _isjump = true;
                 character._isJump = true;
             }

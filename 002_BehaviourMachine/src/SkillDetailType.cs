@@ -1,0 +1,41 @@
+/// <summary>
+/// Kind of a skill effect; m_skill_effect damage_type holds these numbers and BaseSkillDetail.factory
+/// builds the matching detail class.
+/// </summary>
+public enum SkillDetailType
+{
+	Blow = 1,
+	Missile = 2,
+	HpRecovery = 3,
+	Parameter = 4,
+	FixedValue = 5,
+	ComboUp = 6,
+	PhyDefToPhyAtk = 7,
+	MagDefToMagAtk = 8,
+	Invincible = 9,
+	IterativeParameter = 10,
+	CounterAttack = 11,
+	DrainHp = 12,
+	CriticalUp = 13,
+	CoolTimeShortening = 14,
+	DownAtkValue = 15,
+	ReactionValue = 16,
+	SuperArmor = 17,
+	DrainFromReceivedDamage = 18,
+	Endure = 19,
+	Regeneration = 20,
+	AvoidUp = 21,
+	AttackDamage = 22,
+	FinishAttackDamage = 23,
+	BadStatusAtkRatio = 24,
+	BadStatusAtkTime = 25,
+	DodgeInvincibleTime = 26,
+	DrainFromAttackedDamage = 27,
+	BadStatusEnchant = 28,
+	BadStatusDefRatio = 29,
+	BadStatusDefTime = 30,
+	AttachedEquipAttackDamage = 31,
+	AttackAreaRatio = 32,
+	MoveSpeed = 33,
+	DownDefValue = 34,
+}

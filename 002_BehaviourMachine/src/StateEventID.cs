@@ -1,0 +1,13 @@
+/// <summary>
+/// Events the battle stage sends to the player and skill state machines; the ids are those of
+/// FsmEventId (hold-out and win both run the dash).
+/// </summary>
+public enum StateEventID
+{
+	CHAR_A_DEFAULT = (int)FsmEventId.TO_WAKE,
+	CHAR_A_WAIT = (int)FsmEventId.TO_IDLE,
+	CHAR_A_HOLD_OUT = (int)FsmEventId.TO_WIN,
+	CHAR_A_DIED_NOW = (int)FsmEventId.TO_DIE,
+	CHAR_S_DEFAULT = (int)FsmEventId.FINISHED,
+	CHAR_S_WIN = (int)FsmEventId.TO_WIN,
+}

@@ -1,0 +1,433 @@
+// Stand-in for the game server: a plain HTTP server on the loopback address that answers the paths of the
+// boot, the title, the town and the first tutorial steps from small user records kept in memory per device
+// uuid, signs each reply as the client checks it, and serves the encrypted master database and the
+// asset-bundle lists.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Security.Cryptography;
+using System.Text;
+using System.Text.Json;
+using System.Threading.Tasks;
+using Microsoft.Data.Sqlite;
+
+namespace GameServer
+{
+    public class Server
+    {
+        /// <summary>The lowest app version the server accepts ("M.m.p_code"); equal to the client's build.</summary>
+        public const string AndroidVersion = "1.8.1_103";
+        public const string IosVersion = "1.8.1";
+        /// <summary>Any path the server does not know gets this error_code.</summary>
+        public const int ErrorUnknownPath = 9000404;
+        /// <summary>/tutorial/start on a character that is already made (the client reads "status").</summary>
+        public const int ErrorTutorialDone = 1040102;
+
+        /// <summary>Tutorial status of a new user: 0 = character making, 999 = tutorial done.</summary>
+        public int NewUserTutorial = 0;
+
+        public string BaseUrl { get; private set; }
+        public int MasterVersion { get; private set; }
+        /// <summary>The key of the served master database (PRAGMA key), sent to each client encrypted.</summary>
+        public string DbKey { get; private set; }
+
+        readonly string _dataDir;
+        HttpListener _listener;
+        byte[] _db;
+        List<Dictionary<string, object>> _loginBonus = new List<Dictionary<string, object>>();
+        Dictionary<string, object> _levelOneParams = new Dictionary<string, object>();
+        readonly Dictionary<string, User> _users = new Dictionary<string, User>();
+        int _nextUserId = 100001;
+        int _nextPresentId = 1;
+
+        class User
+        {
+            public int Id;
+            public string Token;
+            public string Name = "";
+            public int Gender, Hair, Face, Voice, Tutorial, Skip, LoginTimes;
+            public DateTime LastLogin;
+            public List<Dictionary<string, object>> Presents = new List<Dictionary<string, object>>();
+        }
+
+        public Server(string dataDir)
+        {
+            _dataDir = dataDir;
+        }
+
+        public void Start()
+        {
+            BuildDatabase();
+            for (int i = 0; _listener == null; i++)
+            {
+                var probe = new TcpListener(IPAddress.Loopback, 0);
+                probe.Start();
+                int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+                probe.Stop();
+                string url = "http://" + IPAddress.Loopback + ":" + port;
+                var listener = new HttpListener();
+                listener.Prefixes.Add(url + "/");
+                try
+                {
+                    listener.Start();
+                    _listener = listener;
+                    BaseUrl = url;
+                }
+                catch (HttpListenerException) when (i < 10)
+                {
+                    listener.Close();
+                }
+            }
+            Task.Run(Loop);
+        }
+
+        public void Stop()
+        {
+            if (_listener == null) return;
+            _listener.Stop();
+            _listener.Close();
+            _listener = null;
+        }
+
+        /// <summary>The user id the payment service's X-UID gives a device uuid (the client learns its id through
+        /// Payment.queryXuid); unset, users are numbered in order.</summary>
+        public Func<string, int> UserIdOf;
+
+        /// <summary>The user id of a device uuid (a new uuid gets a new user).</summary>
+        public int UserId(string uuid)
+        {
+            lock (_users) return GetUser(uuid).Id;
+        }
+
+        User GetUser(string uuid)
+        {
+            if (!_users.TryGetValue(uuid, out var user))
+            {
+                user = new User { Id = UserIdOf != null ? UserIdOf(uuid) : _nextUserId++, Token = Convert.ToHexString(RandomNumberGenerator.GetBytes(16)), Tutorial = NewUserTutorial };
+                _users[uuid] = user;
+            }
+            return user;
+        }
+
+        // ---- master database ----
+
+        void BuildDatabase()
+        {
+            SQLitePCL.Batteries_V2.Init();
+            Directory.CreateDirectory(_dataDir);
+            string path = Path.Combine(_dataDir, "master.sqlite3");
+            if (File.Exists(path)) File.Delete(path);
+            DbKey = Convert.ToHexString(RandomNumberGenerator.GetBytes(16));
+            string sql;
+            using (var stream = typeof(Server).Assembly.GetManifestResourceStream("master.sql"))
+            using (var reader = new StreamReader(stream))
+                sql = reader.ReadToEnd();
+            using (var db = Open(path))
+            {
+                Execute(db, sql);
+                using var cmd = db.CreateCommand();
+                cmd.CommandText = "SELECT id FROM m_version";
+                MasterVersion = Convert.ToInt32(cmd.ExecuteScalar());
+                cmd.CommandText = "SELECT * FROM m_user_lv_params WHERE lv = 1";
+                using (var lv = cmd.ExecuteReader())
+                    while (lv.Read())
+                        for (int i = 0; i < lv.FieldCount; i++) _levelOneParams[lv.GetName(i)] = lv.GetInt32(i);
+                cmd.CommandText = "SELECT no, commodity_type, commodity_id, commodity_num, message FROM m_login_bonus ORDER BY no";
+                using var rows = cmd.ExecuteReader();
+                while (rows.Read())
+                    _loginBonus.Add(new Dictionary<string, object> { ["commodity_type"] = rows.GetInt32(1), ["commodity_id"] = rows.GetInt32(2), ["commodity_num"] = rows.GetInt32(3), ["message"] = rows.GetString(4) });
+            }
+            _db = File.ReadAllBytes(path);
+        }
+
+        SqliteConnection Open(string path)
+        {
+            var db = new SqliteConnection("Data Source=" + path + ";Pooling=False");
+            db.Open();
+            Execute(db, "PRAGMA key='" + DbKey + "'");
+            return db;
+        }
+
+        static void Execute(SqliteConnection db, string sql)
+        {
+            using var cmd = db.CreateCommand();
+            cmd.CommandText = sql;
+            cmd.ExecuteNonQuery();
+        }
+
+        // ---- HTTP ----
+
+        async Task Loop()
+        {
+            var listener = _listener;
+            while (listener.IsListening)
+            {
+                HttpListenerContext ctx;
+                try { ctx = await listener.GetContextAsync(); }
+                catch (Exception) { return; }
+                _ = Task.Run(() => Handle(ctx));
+            }
+        }
+
+        void Handle(HttpListenerContext ctx)
+        {
+            var res = ctx.Response;
+            try
+            {
+                string path = ctx.Request.Url.AbsolutePath;
+                string uuid = ctx.Request.Headers["X-OBDEREL-UUID"] ?? string.Empty;
+                string body;
+                using (var reader = new StreamReader(ctx.Request.InputStream, Encoding.UTF8))
+                    body = reader.ReadToEnd();
+
+                if (path.StartsWith("/BundlePackage/"))
+                {
+                    string text = BundleFile(path.Substring(path.LastIndexOf('/') + 1));
+                    if (text == null) { res.StatusCode = 404; res.Close(); return; }
+                    Write(res, "text/plain", Encoding.UTF8.GetBytes(text));
+                    return;
+                }
+                if (path == "/master/download")
+                {
+                    // The header carries the database key encrypted with the device key: ?<iv>$<key>.
+                    byte[] iv = RandomNumberGenerator.GetBytes(16);
+                    using var aes = Aes.Create();
+                    aes.Key = DeviceKey(uuid);
+                    string key = Convert.ToBase64String(aes.EncryptCbc(Encoding.UTF8.GetBytes(DbKey), iv));
+                    res.Headers["X-API-SIGNATURE"] = "?" + Convert.ToBase64String(iv) + "$" + key;
+                    Write(res, "application/x-sqlite3", _db);
+                    return;
+                }
+
+                string json;
+                lock (_users)
+                {
+                    User user = GetUser(uuid);
+                    res.Headers["X-API-TOKEN"] = user.Token;
+                    json = Reply(path, user, Parse(body), ctx.Request.RemoteEndPoint.Address.ToString());
+                }
+                res.Headers["X-API-SIGNATURE"] = "?" + Convert.ToBase64String(RandomNumberGenerator.GetBytes(16)) + "$" + Sign(uuid, json);
+                Write(res, "application/json; charset=utf-8", Encoding.UTF8.GetBytes(json));
+            }
+            catch (Exception e)
+            {
+                Console.Error.WriteLine("GameServer: " + e);
+                try { res.StatusCode = 500; res.Close(); } catch (Exception) { }
+            }
+        }
+
+        static void Write(HttpListenerResponse res, string contentType, byte[] data)
+        {
+            res.StatusCode = 200;
+            res.ContentType = contentType;
+            res.ContentLength64 = data.Length;
+            res.OutputStream.Write(data, 0, data.Length);
+            res.Close();
+        }
+
+        /// <summary>DownloadManager's lists: distribution version 1, no bundles, a 1 GiB cache limit, no resource paths.</summary>
+        static string BundleFile(string name)
+        {
+            switch (name)
+            {
+                case "version.txt": return "1";
+                case "asset_bundle_hash_list.txt": return "";
+                case "limitation.txt": return "1073741824";
+                case "resource_path_list.txt": return "{}";
+            }
+            return null;
+        }
+
+        /// <summary>The device key of CryptUtil: MD5(uuid) followed by MD5 of that hash (32 bytes).</summary>
+        public static byte[] DeviceKey(string uuid)
+        {
+            byte[] first = MD5.HashData(Encoding.UTF8.GetBytes(uuid));
+            return first.Concat(MD5.HashData(first)).ToArray();
+        }
+
+        /// <summary>HMAC-SHA256 of the body with the device key, Base64, as CryptUtil.validateSignatures checks it.</summary>
+        public static string Sign(string uuid, string body)
+        {
+            return Convert.ToBase64String(HMACSHA256.HashData(DeviceKey(uuid), Encoding.UTF8.GetBytes(body)));
+        }
+
+        // ---- API ----
+
+        string Reply(string path, User user, JsonElement req, string remoteIp)
+        {
+            object result;
+            switch (path)
+            {
+                case "/check":
+                    result = "ok";
+                    break;
+                case "/asset/version":
+                    result = new Dictionary<string, object> { ["master_version"] = MasterVersion };
+                    break;
+                case "/user/data":
+                    result = UserData(user);
+                    break;
+                case "/login/bonus":
+                    result = LoginBonus(user);
+                    break;
+                case "/quest/active":
+                    result = new Dictionary<string, object> { ["active"] = new Dictionary<string, object> { ["end_flag"] = true }, ["t_user_equip_record"] = new object[0] };
+                    break;
+                case "/friend/index":
+                    result = new Dictionary<string, object> { ["friend_list"] = new object[0] };
+                    break;
+                case "/information/town":
+                    result = new Dictionary<string, object> { ["m_announce"] = new object[0], ["m_banner"] = new object[0] };
+                    break;
+                case "/tutorial/start":
+                case "/character/imagechange":
+                    if (path == "/tutorial/start" && user.Tutorial > 0 && Int(req, "reset_flag") == 0)
+                        return Error(ErrorTutorialDone, "character already made", user.Tutorial);
+                    user.Name = Str(req, "name");
+                    user.Gender = Int(req, "gender");
+                    user.Hair = Int(req, "hair");
+                    user.Face = Int(req, "face");
+                    user.Voice = Int(req, "voice");
+                    if (path == "/tutorial/start")
+                    {
+                        user.Tutorial = 1;
+                        user.Skip = Str(req, "skip") == "true" ? 1 : 0;
+                    }
+                    result = new Dictionary<string, object> { ["t_user"] = TUser(user), ["t_user_character"] = TUserCharacter(user), ["t_user_equip"] = new object[0], ["t_user_equip_slot"] = new object[0], ["t_user_status"] = TUserStatus(user) };
+                    break;
+                case "/tutorial/prologue":
+                    result = new Dictionary<string, object> { ["t_user"] = TUser(user) };
+                    break;
+                case "/tutorial/resume":
+                    user.Tutorial = Math.Max(user.Tutorial, Int(req, "point"));
+                    result = new Dictionary<string, object> { ["t_user"] = TUser(user) };
+                    break;
+                case "/tutorial/index/2":
+                    user.Tutorial = Math.Max(user.Tutorial, 4);
+                    result = new Dictionary<string, object> { ["t_user"] = TUser(user), ["t_user_equip"] = new object[0], ["t_user_equip_slot"] = new object[0] };
+                    break;
+                case "/tutorial/skip":
+                    user.Tutorial = 999;
+                    user.Skip = 1;
+                    result = new Dictionary<string, object> { ["t_user"] = TUser(user), ["t_user_equip"] = new object[0], ["t_user_equip_slot"] = new object[0], ["t_user_skill"] = new object[0], ["t_user_weapon_skill"] = new object[0], ["t_user_material"] = new object[0], ["t_user_item"] = new object[0], ["t_user_multibattle_points"] = new object[0], ["t_user_quest"] = new object[0] };
+                    break;
+                default:
+                    return Error(ErrorUnknownPath, "unknown path " + path, 0);
+            }
+            var reply = Envelope();
+            reply["user_id"] = user.Id;
+            reply["photon"] = new Dictionary<string, object> { ["global_ip"] = remoteIp, ["ChatAppID"] = "" };
+            reply["result"] = result;
+            return JsonSerializer.Serialize(reply);
+        }
+
+        Dictionary<string, object> Envelope()
+        {
+            return new Dictionary<string, object>
+            {
+                ["timestamp"] = DateTimeOffset.UtcNow.ToUnixTimeSeconds(),
+                ["master_version"] = MasterVersion,
+                ["invite_version"] = 1,
+                ["android"] = AndroidVersion,
+                ["ios"] = IosVersion,
+            };
+        }
+
+        /// <summary>The error reply: status 200, signed, with error_code (and status) as ApiBase.GetErrorCode/GetStatus parse them.</summary>
+        string Error(int code, string message, int status)
+        {
+            var reply = Envelope();
+            reply["error_code"] = code;
+            reply["error_message"] = message;
+            reply["status"] = status;
+            return JsonSerializer.Serialize(reply);
+        }
+
+        Dictionary<string, object> UserData(User user)
+        {
+            var result = new Dictionary<string, object>
+            {
+                ["t_user"] = TUser(user),
+                ["t_user_character"] = TUserCharacter(user),
+                ["t_user_login"] = TUserLogin(user),
+                ["t_user_status"] = TUserStatus(user),
+                ["t_user_present"] = user.Presents,
+            };
+            foreach (string table in new[] { "t_user_skill", "t_user_equip", "t_user_equip_slot", "t_user_friend", "t_user_gacha", "t_user_gacha_logic", "t_user_gacha_ticket", "t_user_item", "t_user_material", "t_user_quest", "t_user_quest_battle_member", "t_user_title", "t_user_town_scenario", "t_user_weapon_skill", "t_user_multi_battle_points", "t_user_reward_exchanged" })
+                result[table] = new object[0];
+            return result;
+        }
+
+        /// <summary>Once per server day: one more login, and that day's m_login_bonus row as a present.</summary>
+        Dictionary<string, object> LoginBonus(User user)
+        {
+            DateTime today = DateTime.UtcNow.Date;
+            if (user.LastLogin != today && _loginBonus.Count > 0)
+            {
+                user.LastLogin = today;
+                user.LoginTimes++;
+                var bonus = _loginBonus[(user.LoginTimes - 1) % _loginBonus.Count];
+                user.Presents.Add(new Dictionary<string, object>
+                {
+                    ["id"] = _nextPresentId++, ["user_id"] = user.Id, ["commodity_type"] = bonus["commodity_type"], ["commodity_id"] = bonus["commodity_id"],
+                    ["commodity_num"] = bonus["commodity_num"], ["sender_id"] = 0, ["message_type"] = 0, ["message"] = bonus["message"], ["non_delete"] = 0,
+                    ["receive_flag"] = 0, ["limited_at"] = "2099-12-31 23:59:59", ["param"] = "", ["battle_id"] = 0, ["reboxed"] = 0,
+                });
+            }
+            return new Dictionary<string, object> { ["t_user"] = TUser(user), ["t_user_login"] = TUserLogin(user), ["t_user_present"] = user.Presents };
+        }
+
+        static Dictionary<string, object> TUser(User u)
+        {
+            return new Dictionary<string, object>
+            {
+                ["id"] = u.Id, ["name"] = u.Name, ["birthday"] = "", ["invite_code"] = u.Id.ToString(), ["comment"] = "", ["exp"] = 0, ["gold"] = 0,
+                ["dia"] = 0, ["dia_charge"] = 0, ["gachap"] = 0, ["eventp"] = 0, ["friends_charge"] = 0, ["smiths"] = 0, ["smith_lv"] = 1, ["store_lv"] = 1,
+                ["max_lv"] = 1, ["speed"] = 0, ["world_id"] = 1, ["tutorial"] = u.Tutorial, ["skip"] = u.Skip, ["town_join_at"] = "",
+                ["logged_at"] = DateTime.UtcNow.ToString("yyyy-MM-dd HH:mm:ss"), ["mod_delete_flag"] = 0,
+            };
+        }
+
+        static Dictionary<string, object> TUserCharacter(User u)
+        {
+            return new Dictionary<string, object> { ["id"] = u.Id, ["gender"] = u.Gender, ["hair"] = u.Hair, ["face"] = u.Face, ["voice"] = u.Voice };
+        }
+
+        static Dictionary<string, object> TUserLogin(User u)
+        {
+            return new Dictionary<string, object> { ["user_id"] = u.Id, ["times"] = u.LoginTimes };
+        }
+
+        /// <summary>The level-1 values of m_user_lv_params (no equipment adds to them) and zero counters.</summary>
+        Dictionary<string, object> TUserStatus(User u)
+        {
+            var status = new Dictionary<string, object>(_levelOneParams);
+            status.Remove("lv");
+            status["user_id"] = u.Id;
+            foreach (string counter in new[] { "overall", "quests_clear", "battle_combos", "weapon_skills", "lucks", "golds", "friends", "equip_evolves" })
+                status[counter] = 0;
+            return status;
+        }
+
+        static JsonElement Parse(string body)
+        {
+            try { return JsonDocument.Parse(string.IsNullOrWhiteSpace(body) ? "{}" : body).RootElement; }
+            catch (JsonException) { return JsonDocument.Parse("{}").RootElement; }
+        }
+
+        static string Str(JsonElement req, string name)
+        {
+            if (req.ValueKind != JsonValueKind.Object || !req.TryGetProperty(name, out var v)) return "";
+            return v.ValueKind == JsonValueKind.String ? v.GetString() : v.ToString();
+        }
+
+        static int Int(JsonElement req, string name)
+        {
+            int.TryParse(Str(req, name), out int value);
+            return value;
+        }
+    }
+}

@@ -1,0 +1,1 @@
+../../../002_BehaviourMachine/src/BehaviourMachine/StateTransition.cs
