@@ -109,7 +109,7 @@ public class BossCharacter : EnemyCharacter
 	{
 		base.OnMotionEnd(aAnimationName);
 	
-		currentChildEnabledState.SendEvent(FsmEvent.motionEnd);
+		currentChildEnabledState.SendEvent((int)FsmEventId.ANIMATION_END);
 	}
 
 	/// <summary>

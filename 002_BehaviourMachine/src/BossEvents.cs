@@ -66,7 +66,7 @@ public class BossEvents : MonsterEvents
 			else
 			{
 				//childがstayの状態ではなかったら、stayにセットする
-				state._childMachine.SendEvent(FsmEvent.stay);
+				state._childMachine.SendEvent((int)FsmEventId.TO_STAY);
 			}
 		}
 	}

@@ -1,1 +1,0 @@
-../../../002_BehaviourMachine/src/BehaviourMachine/StateTransition.cs
