@@ -44,7 +44,7 @@ public static class Boot
 		foreach (var c in components)
 		{
 			var t = Find(c);
-			if (t == null) Debug.LogWarning("[start] not in the build yet: " + c);
+			if (t == null) UnityEngine.Debug.LogWarning("[start] not in the build yet: " + c);
 			else go.AddComponent(t);
 		}
 		return go;

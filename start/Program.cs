@@ -16,19 +16,20 @@ public static class Program
 		}
 		Directory.CreateDirectory(data);
 		PlayerLoop.DataPath = data;
+		_Debug.IsEnable = true; // the game's own log on standard output
 
 		var server = new GameServer.Server(Path.Combine(data, "server"));
 		// The payment service issues the user id (X-UID) that the game server knows the device by.
 		server.UserIdOf = uuid => int.Parse(DeviceStandIn.DeviceState.XuidOf(uuid));
 		server.Start();
 		Environment.SetEnvironmentVariable("BUNDLE_PACKAGE_URL", server.BaseUrl);
-		Debug.Log("[start] game server at " + server.BaseUrl + ", data in " + data);
+		UnityEngine.Debug.Log("[start] game server at " + server.BaseUrl + ", data in " + data);
 
 		DeviceStandIn.Device.Install();
 		Boot.Register(server.BaseUrl);
 		PlayerLoop.LoadFirstScene("InitScene");
 		int ran = PlayerLoop.Run(frames);
-		Debug.Log("[start] ran " + ran + " frames");
+		UnityEngine.Debug.Log("[start] ran " + ran + " frames");
 		server.Stop();
 		return 0;
 	}
