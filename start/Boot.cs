@@ -1,76 +1,207 @@
-// The host's part: what the Unity player and the scenes would set up. Scenes and prefabs are not
-// written; each scene name is bound to the root controllers that the scene holds, by type name, so
-// that a controller not yet in the build is skipped with a log line.
+// The host's part: what the scenes and prefabs of the Unity project would hold. Scenes and
+// prefabs are not written: each scene name is bound to the root controllers the scene holds, and
+// each prefab that the scripts load is built from the components it carries. The references a
+// prefab sets in the inspector are filled by Prefab.Fill with plain child objects.
 using System;
-using System.Linq;
+using System.Reflection;
 using UnityEngine;
 
 public static class Boot
 {
-	/// <summary>Scene name → the root objects it holds, each a list of component type names.</summary>
-	public static readonly (string scene, string[][] roots)[] Scenes =
+	/// <summary>Registers every scene and the prefabs the boot loads with the player loop.</summary>
+	public static void Register(string serverUrl)
 	{
-		("InitScene", new[] { new[] { "InitScene" }, new[] { "GameCoreInstantiator" } }),
-		("BlankScene", new string[0][]),
-		("TitleScene", new[] { new[] { "Title" } }),
-		("LoginBonusScene", new[] { new[] { "LoginBonusNewUI2" } }),
-		("CharaMakeScene", new[] { new[] { "UICharacterMake" } }),
-		("TutorialScenarioScene", new[] { new[] { "TutorialManager" } }),
-		("TutorialBattleScene", new[] { new[] { "TutorialSceneManager" } }),
-		("TutorialGachaScene", new[] { new[] { "TutorialGachaManager" } }),
-		("TownScene", new[] { new[] { "TownScene" }, new[] { "TownUIManager" } }),
-		("BattleMapScene", new[] { new[] { "BattleMapScene" } }),
-		("BattleScene", new[] { new[] { "BattleStage" } }),
-		("NewsScene", new[] { new[] { "NewsScene" } }),
-	};
+		Scene("InitScene", () => { Root<InitScene>(); Root<GameCoreInstantiator>(); MainCamera(); });
+		Scene("BlankScene", () => { });
+		Scene("TitleScene", () => { Root<Title>(); MainCamera(); });
+		Scene("LoginBonusScene", () => { Root<LoginBonusNewUI2>(); MainCamera(); });
+		Scene("CharaMakeScene", () => { Root<UICharacterMake>(); MainCamera(); });
+		Scene("TutorialScenarioScene", () => { Root<TutorialManager>(); MainCamera(); });
+		Scene("TutorialBattleScene", () => { Root<TutorialSceneManager>(); MainCamera(); });
+		Scene("TutorialGachaScene", () => { Root<TutorialGachaManager>(); MainCamera(); });
+		Scene("TownScene", () => { Root<TownScene>(); Root<TownUIManager>(); MainCamera(); });
+		Scene("BattleMapScene", () => { Root<BattleMapScene>(); MainCamera(); });
+		Scene("BattleScene", () => { Root<BattleStage>(); MainCamera(); });
+		Scene("NewsScene", () => { Root<NewsScene>(); MainCamera(); });
 
-	/// <summary>What the GameCoreRoot prefab holds: the root, then one child per manager.</summary>
-	public static readonly string[][] CoreManagers =
+		Resources.RegisterPrefab("GameCoreRoot", () => CoreRoot(serverUrl));
+		Resources.RegisterPrefab("LocalData/Loading/Panel_NowLoading_Anime_Black", () => Prefab.Make<Panel_NowLoading_Anime_Black>());
+		Resources.RegisterPrefab("prefab/parts_network_access", () => Prefab.Make<parts_network_access>("lbl_CommunicatinNow", "spr_Time", "spr_Grd"));
+		Resources.RegisterPrefab("ScenarioManager", () => Prefab.Make<ScenarioSceneManager>());
+	}
+
+	static void Scene(string name, Action build) => PlayerLoop.RegisterScene(name, build);
+
+	/// <summary>A scene root: its references are set before it wakes, as a scene file sets them.</summary>
+	static T Root<T>() where T : Component
 	{
-		new[] { "SceneManager" }, new[] { "UiManager" }, new[] { "DialogManager" }, new[] { "FadeManager" },
-		new[] { "SoundManager" }, new[] { "GameApiManager" }, new[] { "HttpClient" }, new[] { "MasterDB" },
-		new[] { "DownloadManager" }, new[] { "InputManager" }, new[] { "ResourceManager" }, new[] { "BuildEnvironment" },
-		new[] { "GameLibHelper" }, new[] { "PhotonManager" }, new[] { "ItemShop" }, new[] { "UuIdManager" },
-	};
+		var go = new GameObject(typeof(T).Name);
+		go.SetActive(false);
+		T component = Prefab.Fill(go.AddComponent<T>());
+		go.SetActive(true);
+		return component;
+	}
 
-	public static Type Find(string name) =>
-		AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(name)).FirstOrDefault(t => t != null);
-
-	/// <summary>A GameObject with the named components; a type the build lacks is logged and skipped.</summary>
-	public static GameObject Make(string[] components, Transform parent = null)
+	static void MainCamera()
 	{
-		var go = new GameObject(components.Length > 0 ? components[0] : "root");
-		if (parent != null) go.transform.SetParent(parent, false);
-		foreach (var c in components)
-		{
-			var t = Find(c);
-			if (t == null) UnityEngine.Debug.LogWarning("[start] not in the build yet: " + c);
-			else go.AddComponent(t);
-		}
+		var go = new GameObject("Main Camera") { tag = "MainCamera" };
+		go.AddComponent<Camera>();
+	}
+
+	/// <summary>The GameCoreRoot prefab: the root, the UI camera, and one child per manager.</summary>
+	static GameObject CoreRoot(string serverUrl)
+	{
+		var root = new GameObject("GameCoreRoot");
+		var uiCamera = Child(root, "UICamera");
+		var camera = uiCamera.AddComponent<Camera>();
+		camera.orthographic = true;
+		camera.orthographicSize = 1f;
+		uiCamera.AddComponent<UICamera>();
+
+		// UserDataManager stays switched off until UuIdManager has signed the device in (its _GoNext).
+		var userData = Child(root, "UserDataManager");
+		userData.SetActive(false);
+		Prefab.Fill(userData.AddComponent<UserDataManager>());
+
+		Manager<SceneManager>(root);
+		Manager<UiManager>(root)._UiCamera = camera;
+		Manager<DialogManager>(root);
+		Manager<FadeManager>(root);
+		root.transform.Find("FadeManager/_GUILayer").gameObject.AddComponent<GUITexture>();
+		Manager<SoundManager>(root);
+		var api = Manager<GameApiManager>(root);
+		UnityEngine.Object.Instantiate(Resources.Load<GameObject>("prefab/parts_network_access"), api.transform);
+		Manager<HttpClient>(root).SetForceDomain(serverUrl);
+		Child(Manager<MasterDB>(root).gameObject, "display");
+		Manager<DownloadManager>(root);
+		Manager<InputManager>(root);
+		Manager<ResourceManager>(root);
+		Manager<BuildEnvironment>(root);
+		Manager<DebFuncManager>(root);
+		Manager<AchievementHelper>(root);
+		Manager<PhotonManager>(root);
+		Manager<PhotonStatus>(root);
+		Manager<PhotonIpAddress>(root);
+		Manager<BackgroundManager>(root);
+		Manager<NameLabelManager>(root);
+		Manager<PlayerSkeletonPool>(root);
+		Manager<EndOfFrame>(root);
+		Child(root, "FrameRate").AddComponent<BoxCollider>();
+		Prefab.Fill(root.transform.Find("FrameRate").gameObject.AddComponent<FrameRate>());
+		Manager<TapJoyManager>(root);
+		Manager<FiveRocksManager>(root);
+		Manager<AdjustInitializer>(root);
+		Manager<HockeyAppLoader>(root);
+		Manager<ItemShop>(root);
+		Manager<WebView>(root);
+		Manager<UuIdManager>(root)._GoNext = userData;
+		root.AddComponent<GameCoreRoot>();
+		return root;
+	}
+
+	static GameObject Child(GameObject parent, string name)
+	{
+		var go = new GameObject(name);
+		go.transform.SetParent(parent.transform, false);
 		return go;
 	}
 
-	/// <summary>Registers every scene and the GameCoreRoot prefab with the player loop.</summary>
-	public static void Register(string serverUrl)
+	static T Manager<T>(GameObject root) where T : Component => Prefab.Fill(Child(root, typeof(T).Name).AddComponent<T>());
+}
+
+/// <summary>Builds the objects that a prefab's inspector references point at.</summary>
+public static class Prefab
+{
+	/// <summary>
+	/// A prefab holding one component, its references filled, and the named widgets it looks up
+	/// by name (lbl_* labels, spr_* sprites, btn_* buttons, tex_* textures, obj_* objects).
+	/// </summary>
+	public static GameObject Make<T>(params string[] widgets) where T : Component
 	{
-		foreach (var (scene, roots) in Scenes)
-			PlayerLoop.RegisterScene(scene, () => { foreach (var r in roots) Make(r); });
-		Resources.RegisterPrefab("GameCoreRoot", () => BuildCoreRoot(serverUrl));
+		var go = new GameObject(typeof(T).Name);
+		foreach (string name in widgets)
+		{
+			var child = new GameObject(name);
+			child.transform.SetParent(go.transform, false);
+			if (name.StartsWith("lbl_")) child.AddComponent<UILabel>();
+			else if (name.StartsWith("spr_")) child.AddComponent<UISprite>();
+			else if (name.StartsWith("tex_")) child.AddComponent<UITexture>();
+			else if (name.StartsWith("btn_")) { child.AddComponent<BoxCollider>(); child.AddComponent<UIButton>(); }
+		}
+		Fill(go.AddComponent<T>());
+		return go;
 	}
 
-	static GameObject BuildCoreRoot(string serverUrl)
+	/// <summary>
+	/// Gives each unset inspector reference of the component (a public or [SerializeField] field
+	/// of the game's own class holding a GameObject or a component) a child object of its name:
+	/// a GameObject with one child (the icon or frame the scripts reach through GetChild(0)), or an
+	/// object carrying the component. A reference to a prefab (a field named *Prefab) points at a
+	/// template that Instantiate copies.
+	/// </summary>
+	public static T Fill<T>(T component) where T : Component
 	{
-		var root = Make(new[] { "GameCoreRoot" });
-		GameObject userData = null;
-		foreach (var m in CoreManagers) Make(m, root.transform);
-		// UserDataManager sits switched off until UuIdManager has signed the device in (its _GoNext).
-		userData = Make(new[] { "UserDataManager" }, root.transform);
-		userData.SetActive(false);
-		var uuid = root.transform.Find("UuIdManager");
-		var goNext = Find("UuIdManager")?.GetField("_GoNext");
-		if (uuid != null && goNext != null) goNext.SetValue(uuid.GetComponent(Find("UuIdManager")), userData);
-		var http = root.transform.Find("HttpClient");
-		if (http != null) Find("HttpClient").GetMethod("SetForceDomain").Invoke(http.GetComponent(Find("HttpClient")), new object[] { serverUrl });
-		return root;
+		for (Type type = component.GetType(); type != null && type.Assembly == typeof(GameCoreRoot).Assembly; type = type.BaseType)
+		{
+			foreach (FieldInfo field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+			{
+				bool serialized = field.IsPublic || field.IsDefined(typeof(SerializeField), false);
+				if (!serialized || field.IsNotSerialized || field.IsInitOnly) continue;
+				Type t = field.FieldType;
+				if (Serialized(t)) field.SetValue(component, Create(t, field.GetValue(component), 1));
+				bool isObject = t == typeof(GameObject);
+				bool isComponent = typeof(Component).IsAssignableFrom(t) && !t.IsAbstract && !t.ContainsGenericParameters;
+				if (!isObject && !isComponent) continue;
+				if (field.GetValue(component) is UnityEngine.Object set && set != null) continue;
+
+				Func<GameObject> build = () =>
+				{
+					var go = new GameObject(field.Name);
+					if (isObject) new GameObject("icon").transform.SetParent(go.transform, false);
+					else if (t != typeof(Transform)) go.AddComponent(t);
+					return go;
+				};
+				GameObject target;
+				if (field.Name.EndsWith("Prefab", StringComparison.OrdinalIgnoreCase))
+				{
+					string path = "prefab/" + type.Name + "/" + field.Name;
+					Resources.RegisterPrefab(path, build);
+					target = Resources.Load<GameObject>(path);
+				}
+				else
+				{
+					target = build();
+					target.transform.SetParent(component.transform, false);
+				}
+				field.SetValue(component, isObject ? (object)target : t == typeof(Transform) ? target.transform : target.GetComponent(t));
+			}
+		}
+		// The editor collects a screen part's named widgets into its saved lists.
+		if (component is UICollecter2 collecter) collecter.SetList();
+		return component;
+	}
+
+	/// <summary>A type Unity's serializer writes out: a [Serializable] class, or an array or list.</summary>
+	static bool Serialized(Type t) =>
+		t.IsArray || (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(System.Collections.Generic.List<>))
+		|| (t.IsClass && t.IsSerializable && !typeof(UnityEngine.Object).IsAssignableFrom(t) && !typeof(Delegate).IsAssignableFrom(t)
+			&& t != typeof(string) && t.GetConstructor(Type.EmptyTypes) != null);
+
+	/// <summary>
+	/// What a saved prefab holds where a serialized class field was left unset: an empty array or
+	/// list, or an instance whose own serialized class fields are filled the same way (Unity
+	/// stops at seven levels).
+	/// </summary>
+	static object Create(Type t, object value, int depth)
+	{
+		if (value == null) value = t.IsArray ? Array.CreateInstance(t.GetElementType(), 0) : Activator.CreateInstance(t);
+		if (depth >= 7 || t.IsArray || t.IsGenericType) return value;
+		foreach (FieldInfo field in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+		{
+			if ((field.IsPublic || field.IsDefined(typeof(SerializeField), false)) && !field.IsNotSerialized && !field.IsInitOnly
+				&& Serialized(field.FieldType))
+				field.SetValue(value, Create(field.FieldType, field.GetValue(value), depth + 1));
+		}
+		return value;
 	}
 }

@@ -16,6 +16,7 @@ public static class Program
 		}
 		Directory.CreateDirectory(data);
 		PlayerLoop.DataPath = data;
+		Resources.Root = Path.Combine(AppContext.BaseDirectory, "Resources");
 		_Debug.IsEnable = true; // the game's own log on standard output
 
 		var server = new GameServer.Server(Path.Combine(data, "server"));
