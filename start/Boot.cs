@@ -12,7 +12,7 @@ public static class Boot
 	public static void Register(string serverUrl)
 	{
 		Scene("InitScene", () => { Root<InitScene>(); Root<GameCoreInstantiator>(); MainCamera(); });
-		Scene("BlankScene", () => { });
+		Scene("BlankScene", MainCamera);
 		Scene("TitleScene", () => { Root<Title>(); MainCamera(); });
 		Scene("LoginBonusScene", () => { Root<LoginBonusNewUI2>(); MainCamera(); });
 		Scene("CharaMakeScene", () => { Root<UICharacterMake>(); MainCamera(); });
@@ -65,7 +65,11 @@ public static class Boot
 
 		Manager<SceneManager>(root);
 		Manager<UiManager>(root)._UiCamera = camera;
-		Manager<DialogManager>(root);
+		var dialogs = Manager<DialogManager>(root);
+		dialogs._PartsDialogBasePrefab = Prefab.Template("prefab/parts_dialog_base", () => Prefab.Make<parts_dialog_base>(
+			"lbl_title", "lbl_body", "btn_yes", "btn_no", "btn_close", "lbl_btn_yes", "lbl_btn_no", "grid")).GetComponent<parts_dialog_base>();
+		dialogs._GoPrefabList.Add(Prefab.Template("prefab/dialog_body_agreement_confirm", () => Prefab.Make<dialog_body_agreement_confirm>("btn_agreement")));
+		dialogs._GoPrefabList.Add(Prefab.Template("prefab/dialog_body_wifi_confirm", () => Prefab.Make<dialog_body_wifi_confirm>()));
 		Manager<FadeManager>(root);
 		root.transform.Find("FadeManager/_GUILayer").gameObject.AddComponent<GUITexture>();
 		Manager<SoundManager>(root);
@@ -112,6 +116,13 @@ public static class Boot
 /// <summary>Builds the objects that a prefab's inspector references point at.</summary>
 public static class Prefab
 {
+	/// <summary>A prefab registered under a path, as the template that Instantiate copies.</summary>
+	public static GameObject Template(string path, Func<GameObject> build)
+	{
+		Resources.RegisterPrefab(path, build);
+		return Resources.Load<GameObject>(path);
+	}
+
 	/// <summary>
 	/// A prefab holding one component, its references filled, and the named widgets it looks up
 	/// by name (lbl_* labels, spr_* sprites, btn_* buttons, tex_* textures, obj_* objects).
@@ -127,6 +138,7 @@ public static class Prefab
 			else if (name.StartsWith("spr_")) child.AddComponent<UISprite>();
 			else if (name.StartsWith("tex_")) child.AddComponent<UITexture>();
 			else if (name.StartsWith("btn_")) { child.AddComponent<BoxCollider>(); child.AddComponent<UIButton>(); }
+			else if (name == "grid") child.AddComponent<UIGrid>();
 		}
 		Fill(go.AddComponent<T>());
 		return go;
@@ -139,7 +151,7 @@ public static class Prefab
 	/// object carrying the component. A reference to a prefab (a field named *Prefab) points at a
 	/// template that Instantiate copies.
 	/// </summary>
-	public static T Fill<T>(T component) where T : Component
+	public static T Fill<T>(T component, int depth = 0) where T : Component
 	{
 		for (Type type = component.GetType(); type != null && type.Assembly == typeof(GameCoreRoot).Assembly; type = type.BaseType)
 		{
@@ -158,15 +170,13 @@ public static class Prefab
 				{
 					var go = new GameObject(field.Name);
 					if (isObject) new GameObject("icon").transform.SetParent(go.transform, false);
-					else if (t != typeof(Transform)) go.AddComponent(t);
+					else if (t != typeof(Transform) && depth < 3) Fill(go.AddComponent(t), depth + 1);
 					return go;
 				};
 				GameObject target;
 				if (field.Name.EndsWith("Prefab", StringComparison.OrdinalIgnoreCase))
 				{
-					string path = "prefab/" + type.Name + "/" + field.Name;
-					Resources.RegisterPrefab(path, build);
-					target = Resources.Load<GameObject>(path);
+					target = Template("prefab/" + type.Name + "/" + field.Name, build);
 				}
 				else
 				{

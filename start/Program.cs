@@ -30,7 +30,9 @@ public static class Program
 		Boot.Register(server.BaseUrl);
 		PlayerLoop.LoadFirstScene("InitScene");
 		int ran = PlayerLoop.Run(frames);
-		UnityEngine.Debug.Log("[start] ran " + ran + " frames");
+		TUser user = UserDataManager.instance != null ? UserDataManagerBase.t_user : null;
+		UnityEngine.Debug.Log("[start] ran " + ran + " frames; scene " + Application.loadedLevelName
+			+ (user != null ? "; user " + user.id + ", tutorial " + user.tutorial : ""));
 		server.Stop();
 		return 0;
 	}

@@ -151,7 +151,7 @@ public class ChatLogger
 		List<UniqueUser> users = new List<UniqueUser>();
 		SQLiteQuery q = Query("SELECT CASE WHEN from_user_id = ? THEN to_user_id ELSE from_user_id END AS userid,"
 			+ " CASE WHEN from_user_id = ? THEN to_user_name ELSE from_user_name END AS name, MAX(create_unix_time) AS t"
-			+ " FROM " + TABLE_NAME + " WHERE type = ? GROUP BY userid ORDER BY t DESC;",
+			+ " FROM " + TABLE_NAME + " WHERE type = ? GROUP BY userid ORDER BY t DESC, MAX(id) DESC;",
 			selfUserId, selfUserId, ChatController.CHAT_PRIVATE);
 		while (q.Step())
 		{
