@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
 using UnityEngine;
@@ -50,13 +51,13 @@ public abstract class ServerHost : Host
 		PlayerPrefs.SetString(UuIdManager.baseKey + "_0", Uuid);
 
 		// UserDataManager sits switched off until UuIdManager has signed in (its _GoNext). Its current user
-		// record is the one the prefab's serialised field holds.
+		// data is what the prefab's serialised field holds.
 		UserDataManager.gReady = false;
 		UserDataManager.gTrueDeviceEntry = false;
 		var userData = new GameObject("UserDataManager");
 		userData.SetActive(false);
 		userData.transform.SetParent(root.transform, false);
-		userData.AddComponent<UserDataManager>()._UserDataCur.t_user = new TUser();
+		AsDeserialised(userData.AddComponent<UserDataManager>()._UserDataCur);
 
 		var uuidObject = new GameObject("UuIdManager");
 		uuidObject.transform.SetParent(root.transform, false);
@@ -65,6 +66,32 @@ public abstract class ServerHost : Host
 		uuidManager._GoUuidUiRoot = new GameObject("UuidUiRoot");
 
 		RunUntilReal(() => UserDataManager.gReady);
+	}
+
+	/// <summary>
+	/// What Unity's serialiser makes of a prefab's [Serializable] field: no null string, array, list or
+	/// [Serializable] class inside it (to its depth limit).
+	/// </summary>
+	static void AsDeserialised(object value, int depth = 0)
+	{
+		if (depth > 7) return;
+		foreach (FieldInfo f in value.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+		{
+			if (f.IsNotSerialized || (!f.IsPublic && !f.IsDefined(typeof(SerializeField)))) continue;
+			Type t = f.FieldType;
+			bool serialisable = t.IsClass && !t.IsArray && t.IsDefined(typeof(SerializableAttribute), false)
+				&& !typeof(UnityEngine.Object).IsAssignableFrom(t) && t.GetConstructor(Type.EmptyTypes) != null;
+			object v = f.GetValue(value);
+			if (v == null)
+			{
+				if (t == typeof(string)) v = string.Empty;
+				else if (t.IsArray && t.GetArrayRank() == 1) v = Array.CreateInstance(t.GetElementType(), 0);
+				else if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) v = Activator.CreateInstance(t);
+				else if (serialisable) v = Activator.CreateInstance(t);
+				if (v != null) f.SetValue(value, v);
+			}
+			if (v != null && serialisable) AsDeserialised(v, depth + 1);
+		}
 	}
 
 	public override void Dispose()

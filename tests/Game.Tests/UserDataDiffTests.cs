@@ -10,7 +10,8 @@ public class UserDataDiffTests : Host
 	public UserDataDiffTests()
 	{
 		users = new GameObject("UserDataManager").AddComponent<UserDataManagerBase>();
-		// What the manager holds before a reply arrives: a user and empty tables.
+		// What the manager holds before a reply arrives: Unity's serializer gives the serialized
+		// UserData a user and empty tables (the engine stand-in leaves them null).
 		users._UserDataCur.t_user = new TUser { id = 9, gold = 100, dia = 10 };
 		users._UserDataCur.t_user_equip = new TUserEquip[0];
 	}
