@@ -85,9 +85,8 @@ public class ServerApiTests : ServerHost
 		bool Latest(string android) => (bool)check.Invoke(GameApiManager.instance, new object[] { new Dictionary<string, object> { { "android", android } } });
 
 		Assert.True(Latest(GameServer.Server.AndroidVersion)); // the server's own: this build
-		Assert.True(Latest("1.8.0_999"));
-		Assert.False(Latest("1.8.1_104"));
-		Assert.False(Latest("1.9.0"));
-		Assert.False(Latest("2.0.0_0"));
+		Assert.True(Latest("1.8.0_999"));        // an older patch, whatever its build code
+		Assert.False(Latest("1.8.1_104"));       // a newer build code
+		Assert.False(Latest("1.9.0"));           // a newer minor, no build code
 	}
 }

@@ -57,7 +57,9 @@ public abstract class ServerHost : Host
 		var userData = new GameObject("UserDataManager");
 		userData.SetActive(false);
 		userData.transform.SetParent(root.transform, false);
-		AsDeserialised(userData.AddComponent<UserDataManager>()._UserDataCur);
+		var userDataManager = userData.AddComponent<UserDataManager>();
+		AsDeserialised(userDataManager._UserDataCur);
+		UserData firstUp = userDataManager._UserDataUp;
 
 		var uuidObject = new GameObject("UuIdManager");
 		uuidObject.transform.SetParent(root.transform, false);
@@ -65,8 +67,14 @@ public abstract class ServerHost : Host
 		uuidManager._GoNext = userData;
 		uuidManager._GoUuidUiRoot = new GameObject("UuidUiRoot");
 
-		RunUntilReal(() => UserDataManager.gReady);
+		// Signed in: the X-UID is the user's id and the /user/data of the sign-in is applied (its parse replaces _UserDataUp).
+		RunUntilReal(() => UserDataManager.gReady && userDataManager._UserDataUp != firstUp);
+		Settle();
 	}
+
+	/// <summary>Runs frames until GameApiManager has marked itself idle (0.1 s after the last reply), so no reply of this
+	/// world is still on its way to the main thread.</summary>
+	protected static void Settle() => RunUntilReal(() => !GameApiManager.instance.ApiConnectingFlag);
 
 	/// <summary>
 	/// What Unity's serialiser makes of a prefab's [Serializable] field: no null string, array, list or
@@ -96,6 +104,7 @@ public abstract class ServerHost : Host
 
 	public override void Dispose()
 	{
+		Settle();
 		Server.Stop();
 		base.Dispose();
 	}
