@@ -251,7 +251,8 @@ namespace UniRx
             return new AnonymousObservable<T>(observer =>
             {
                 ActionDisposable cancel = new ActionDisposable(() => { });
-                Action<Action> post = act => PlayerLoop.Post(() => { if (!cancel.IsDisposed) act(); });
+                int generation = PlayerLoop.Generation;
+                Action<Action> post = act => PlayerLoop.Post(() => { if (!cancel.IsDisposed && PlayerLoop.Generation == generation) act(); });
                 IDisposable inner = source.Subscribe(new ActionObserver<T>(
                     v => post(() => observer.OnNext(v)),
                     e => post(() => observer.OnError(e)),

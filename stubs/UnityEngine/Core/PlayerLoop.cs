@@ -23,6 +23,8 @@ namespace UnityEngine
         public static event Action OnFrame;
         /// <summary>Raised by <see cref="Reset"/> so modules and plug-ins can clear their own static state.</summary>
         public static event Action OnReset;
+        /// <summary>Counts the resets: work started before a reset (a worker thread's reply) checks it to drop itself.</summary>
+        public static int Generation { get; private set; }
 
         public static void RegisterScene(string name, Action build) => SceneManager.Register(name, build);
         public static void LoadFirstScene(string name) => SceneManager.LoadNow(name, false, null);
@@ -107,6 +109,7 @@ namespace UnityEngine
             while (s_Posted.TryDequeue(out _)) { }
             Quit = false;
             s_QuitSent = false;
+            Generation++;
             try { OnReset?.Invoke(); } catch (Exception e) { Debug.LogException(e); }
         }
     }
