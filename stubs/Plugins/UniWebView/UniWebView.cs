@@ -25,13 +25,6 @@ public class UniWebViewMessage
 {
     public string rawMessage;
     public string scheme;
-
-    public UniWebViewMessage(string rawMessage)
-    {
-        this.rawMessage = rawMessage;
-        int colon = rawMessage.IndexOf(':');
-        scheme = colon < 0 ? rawMessage : rawMessage.Substring(0, colon);
-    }
 }
 
 public class UniWebView : MonoBehaviour
@@ -116,12 +109,6 @@ public class UniWebView : MonoBehaviour
     {
         if (isShowing && backButtonEnable && Input.GetKeyUp(KeyCode.Escape) && OnWebViewShouldClose != null && OnWebViewShouldClose(this))
             Hide(false, UniWebViewTransitionEdge.None, 0.4f, null);
-    }
-
-    /// <summary>The page opened a link whose scheme was registered with UniWebViewPlugin.AddUrlScheme: raises OnReceivedMessage.</summary>
-    public void ReceivedMessage(string rawMessage)
-    {
-        OnReceivedMessage?.Invoke(this, new UniWebViewMessage(rawMessage));
     }
 }
 
