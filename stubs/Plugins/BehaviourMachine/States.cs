@@ -72,16 +72,6 @@ namespace BehaviourMachine
             }
         }
 
-        /// <summary>Adds a transition: while this state is enabled, the event moves its parent to the destination.</summary>
-        public void AddTransition(FsmEvent fsmEvent, InternalStateBehaviour destination)
-        {
-            var transition = new StateTransition();
-            transition.eventID = fsmEvent != null ? fsmEvent.id : 0;
-            transition.destination = destination;
-            Array.Resize(ref transitions, transitions.Length + 1);
-            transitions[transitions.Length - 1] = transition;
-        }
-
         /// <summary>Sends the event to the parent while this state is its enabled state; true when a transition was taken.</summary>
         public virtual bool SendEvent(int eventId)
         {
@@ -275,17 +265,6 @@ namespace BehaviourMachine
         public float deltaTime
         {
             get { return Time.deltaTime; }
-        }
-
-        /// <summary>Adds a node as a root (parent null) or as a child of a node of this state; its Reset sets its defaults, as when a node is made in the editor.</summary>
-        public void AddNode(ActionNode node, ParentNode parentNode = null)
-        {
-            node.owner = this;
-            if (parentNode == null) m_Roots.Add(node);
-            else parentNode.AddChild(node);
-            node.Reset();
-            if (m_Awake) node.Awake();
-            if (isActiveAndEnabled) node.OnEnable();
         }
 
         /// <summary>Every node of this state, parents before their children.</summary>

@@ -35,7 +35,6 @@ namespace UnityEngine
         public static void OpenURL(string url) { OpenedUrls.Add(url); Debug.Log("Application.OpenURL: " + url); }
 
         public static string loadedLevelName => SceneManager.GetActiveScene().name;
-        public static int loadedLevel => SceneManager.GetActiveScene().buildIndex;
         public static void LoadLevel(string name) => SceneManager.LoadScene(name);
         public static void LoadLevel(int index) => SceneManager.LoadScene(index);
         public static void LoadLevelAdditive(string name) => SceneManager.LoadScene(name, LoadSceneMode.Additive);

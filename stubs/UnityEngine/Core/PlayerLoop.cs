@@ -84,11 +84,6 @@ namespace UnityEngine
             PlayerPrefs.Save();
         }
 
-        /// <summary>Sends OnApplicationPause(paused) to every live script, as the device does when the app goes to the background and back.</summary>
-        public static void ApplicationPause(bool paused) => SendToAll("OnApplicationPause", paused, true);
-        /// <summary>Sends OnApplicationFocus(focus) to every live script.</summary>
-        public static void ApplicationFocus(bool focus) => SendToAll("OnApplicationFocus", focus, true);
-
         internal static void SendToAll(string message, object arg, bool hasArg)
         {
             foreach (var b in Lifecycle.Behaviours())

@@ -56,7 +56,6 @@ namespace UnityEngine
         public static string GetString(string key, string defaultValue) => Get(key, defaultValue);
         public static bool HasKey(string key) { lock (s_Lock) return Values.ContainsKey(key); }
         public static void DeleteKey(string key) { lock (s_Lock) Values.Remove(key); }
-        public static void DeleteAll() { lock (s_Lock) Values.Clear(); }
 
         public static void Save()
         {

@@ -110,7 +110,6 @@ namespace UnityEngine
             op.Complete();
             return op;
         }
-        public static void UnloadAsset(Object assetToUnload) { }
 
         internal static void Reset()
         {

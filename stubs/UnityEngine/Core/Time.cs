@@ -10,14 +10,12 @@ namespace UnityEngine
         public static float time => s_InFixed ? s_FixedTime : s_Time;
         public static float deltaTime => s_InFixed ? fixedDeltaTime : s_Delta;
         public static float smoothDeltaTime => s_Delta;
-        public static float unscaledTime => s_Unscaled;
         public static float unscaledDeltaTime => s_UnscaledDelta;
         public static float fixedTime => s_FixedTime;
         public static float fixedDeltaTime { get; set; } = 0.02f;
         public static float timeScale { get; set; } = 1f;
         public static int frameCount => s_Frame;
         public static float realtimeSinceStartup => s_Unscaled;
-        public static float timeSinceLevelLoad => s_Time - s_LevelLoad;
 
         internal static void BeginFrame(float frameTime)
         {

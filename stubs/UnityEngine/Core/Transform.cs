@@ -87,19 +87,12 @@ namespace UnityEngine
         }
         public Transform FindChild(string name) => Find(name);
         List<Transform> Siblings => m_Parent != null ? m_Parent.m_Children : Lifecycle.RootTransforms(m_GameObject);
-        public int GetSiblingIndex() => Siblings.IndexOf(this);
         public void SetSiblingIndex(int index)
         {
             var s = Siblings;
             s.Remove(this);
             s.Insert(Math.Max(0, Math.Min(index, s.Count)), this);
             if (m_Parent == null) Lifecycle.SyncRootOrder(s);
-        }
-        public void SetAsFirstSibling() => SetSiblingIndex(0);
-        public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
-        public void DetachChildren()
-        {
-            foreach (var c in m_Children.ToArray()) c.SetParent(null, true);
         }
 
         // ---- local values ----

@@ -13,14 +13,6 @@ namespace UnityEngine
         public static float Range(float min, float max) => min + (max - min) * value;
         public static float value => (float)(rng.Next(0, 16777217) / 16777216.0);
 
-        public static Vector2 insideUnitCircle
-        {
-            get
-            {
-                double a = rng.NextDouble() * Math.PI * 2, r = Math.Sqrt(rng.NextDouble());
-                return new Vector2((float)(Math.Cos(a) * r), (float)(Math.Sin(a) * r));
-            }
-        }
         public static Vector3 onUnitSphere
         {
             get

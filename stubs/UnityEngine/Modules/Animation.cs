@@ -111,8 +111,6 @@ namespace UnityEngine
             return state;
         }
 
-        public int GetClipCount() => states.Count;
-
         public IEnumerator GetEnumerator() => new List<AnimationState>(states).GetEnumerator();
 
         public bool isPlaying

@@ -14,13 +14,7 @@ namespace UnityEngine
             return new AssetBundle { name = file.Substring(file.LastIndexOf('/') + 1) };
         }
 
-        public static AssetBundle LoadFromMemory(byte[] binary) => new AssetBundle();
-
-        public static AssetBundle LoadFromFile(string path) => System.IO.File.Exists(path) ? FromDownload(path, null) : null;
-
         public bool Contains(string name) => false;
-
-        public string[] GetAllAssetNames() => new string[0];
 
         public Object LoadAsset(string name) => LoadAsset(name, typeof(Object));
 

@@ -43,13 +43,6 @@ namespace UnityEngine
             if (playing) this.delay = Mathf.Max(0f, delay);
         }
 
-        public void PlayOneShot(AudioClip clip, float volumeScale = 1f)
-        {
-            if (clip == null) return;
-            oneShots.Add(clip.length);
-            FrameTicker.Add(this);
-        }
-
         public void Stop()
         {
             playing = false;

@@ -1,8 +1,6 @@
 // Stand-in for Unity's device-facing classes (Screen, SystemInfo, Handheld, layers, legacy Network and Ping, log types): values of a landscape Android phone.
 using System;
 using System.Collections.Generic;
-using System.Security.Cryptography;
-using System.Text;
 
 namespace UnityEngine
 {
@@ -25,7 +23,6 @@ namespace UnityEngine
     {
         public static int width { get; private set; } = 1280;
         public static int height { get; private set; } = 720;
-        public static float dpi => 320f;
         public static bool fullScreen { get; set; } = true;
         public static ScreenOrientation orientation { get; set; } = ScreenOrientation.LandscapeLeft;
         public static int sleepTimeout { get; set; } = SleepTimeout.SystemSetting;
@@ -34,36 +31,13 @@ namespace UnityEngine
         public static bool autorotateToLandscapeLeft { get; set; } = true;
         public static bool autorotateToLandscapeRight { get; set; } = true;
 
-        public static void SetResolution(int width, int height, bool fullscreen)
-        {
-            Screen.width = width;
-            Screen.height = height;
-            fullScreen = fullscreen;
-        }
     }
 
     public static class SystemInfo
     {
-        private static string id;
-
-        /// <summary>Stable for this machine and user.</summary>
-        public static string deviceUniqueIdentifier
-        {
-            get
-            {
-                if (id == null)
-                {
-                    byte[] hash = SHA256.HashData(Encoding.UTF8.GetBytes(Environment.MachineName + "/" + Environment.UserName));
-                    id = Convert.ToHexString(hash, 0, 16).ToLowerInvariant();
-                }
-                return id;
-            }
-        }
 
         public static string deviceModel => "Stand-in Android Phone";
         public static string operatingSystem => "Android OS 8.0.0 / API-26";
-        public static int systemMemorySize => 4096;
-        public static string graphicsDeviceName => "Stand-in GPU";
         public static bool supportsImageEffects => true;
     }
 
@@ -71,9 +45,6 @@ namespace UnityEngine
     public static class Handheld
     {
         public static bool PlayFullScreenMovie(string path, Color bgColor, FullScreenMovieControlMode controlMode, FullScreenMovieScalingMode scalingMode) => true;
-        public static void Vibrate() { }
-        public static void StartActivityIndicator() { }
-        public static void StopActivityIndicator() { }
     }
 
     /// <summary>
@@ -111,16 +82,6 @@ namespace UnityEngine
             }
         }
 
-        public static int GetMask(params string[] layerNames)
-        {
-            int m = 0;
-            foreach (string n in layerNames)
-            {
-                int l = NameToLayer(n);
-                if (l >= 0) m |= 1 << l;
-            }
-            return m;
-        }
     }
 
     public struct NetworkPlayer

@@ -11,8 +11,6 @@ namespace UnityEngine.Events
     {
         private readonly List<UnityAction> listeners = new List<UnityAction>();
 
-        public void AddListener(UnityAction call) => listeners.Add(call);
-
         public void Invoke()
         {
             foreach (UnityAction a in listeners.ToArray()) a();

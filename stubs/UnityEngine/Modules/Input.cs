@@ -35,7 +35,6 @@ namespace UnityEngine
         private static bool hooked;
 
         public static Vector3 mousePosition { get; set; }
-        public static bool multiTouchEnabled { get; set; } = true;
         public static Vector3 acceleration { get; set; }
 
         public static int touchCount => touchList.Count;
@@ -48,7 +47,6 @@ namespace UnityEngine
         public static bool GetKey(string name) => GetKey(KeyNamed(name));
         public static bool GetMouseButton(int button) => held.Contains(KeyCode.Mouse0 + button);
         public static bool GetMouseButtonDown(int button) => down.Contains(KeyCode.Mouse0 + button);
-        public static bool GetMouseButtonUp(int button) => up.Contains(KeyCode.Mouse0 + button);
 
         /// <summary>A key by its input-manager name ("a", "1", "space", "escape", "f1", "mouse 0").</summary>
         private static KeyCode KeyNamed(string name)

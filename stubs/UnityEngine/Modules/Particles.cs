@@ -48,12 +48,6 @@ namespace UnityEngine
             foreach (ParticleSystem p in Family(true)) p.particles.Clear();
         }
 
-        public bool IsAlive()
-        {
-            foreach (ParticleSystem p in Family(true)) if (p.playing || p.particles.Count > 0) return true;
-            return false;
-        }
-
         public void Emit(int count)
         {
             for (int i = 0; i < count && particles.Count < maxParticles; i++) particles.Add(startLifetime);

@@ -18,7 +18,6 @@ namespace UnityEngine
         public float nearClipPlane = 0.3f;
         public float farClipPlane = 1000f;
         public float depth;
-        public int cullingMask = -1;
         public Rect rect = new Rect(0f, 0f, 1f, 1f);
         public RenderTexture targetTexture;
         public DepthTextureMode depthTextureMode;
@@ -110,13 +109,6 @@ namespace UnityEngine
 
         public Vector3 ScreenToWorldPoint(Vector3 position) => ViewportToWorldPoint(ScreenToViewportPoint(position));
 
-        public Ray ScreenPointToRay(Vector3 position)
-        {
-            Vector3 v = ScreenToViewportPoint(position);
-            Vector3 near = ViewportToWorldPoint(new Vector3(v.x, v.y, nearClipPlane));
-            Vector3 far = ViewportToWorldPoint(new Vector3(v.x, v.y, nearClipPlane + 1f));
-            return new Ray(near, far - near);
-        }
     }
 
     public class Renderer : Component
