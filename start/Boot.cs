@@ -66,6 +66,7 @@ public static class Boot
 		Manager<SceneManager>(root);
 		Manager<UiManager>(root)._UiCamera = camera;
 		var dialogs = Manager<DialogManager>(root);
+		UnityEngine.Object.Instantiate(Resources.Load<GameObject>("prefab/parts_network_access"), dialogs.transform.Find("_blockerObj"));
 		dialogs._PartsDialogBasePrefab = Prefab.Template("prefab/parts_dialog_base", () => Prefab.Make<parts_dialog_base>(
 			"lbl_title", "lbl_body", "btn_yes", "btn_no", "btn_close", "lbl_btn_yes", "lbl_btn_no", "grid")).GetComponent<parts_dialog_base>();
 		dialogs._GoPrefabList.Add(Prefab.Template("prefab/dialog_body_agreement_confirm", () => Prefab.Make<dialog_body_agreement_confirm>("btn_agreement")));
