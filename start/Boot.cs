@@ -6,7 +6,7 @@ using System;
 using System.Reflection;
 using UnityEngine;
 
-public static class Boot
+public static partial class Boot
 {
 	/// <summary>Registers every scene and the prefabs the boot loads with the player loop.</summary>
 	public static void Register(string serverUrl)
@@ -28,7 +28,23 @@ public static class Boot
 		Resources.RegisterPrefab("LocalData/Loading/Panel_NowLoading_Anime_Black", () => Prefab.Make<Panel_NowLoading_Anime_Black>());
 		Resources.RegisterPrefab("prefab/parts_network_access", () => Prefab.Make<parts_network_access>("lbl_CommunicatinNow", "spr_Time", "spr_Grd"));
 		Resources.RegisterPrefab("ScenarioManager", () => Prefab.Make<ScenarioSceneManager>());
+		// Each area's scenes and prefabs (start/Boot.<Area>.cs).
+		RegisterTitle();
+		RegisterTutorial();
+		RegisterTown();
+		RegisterQuest();
+		RegisterEquipment();
+		RegisterEconomy();
+		RegisterDebug();
 	}
+
+	static partial void RegisterTitle();
+	static partial void RegisterTutorial();
+	static partial void RegisterTown();
+	static partial void RegisterQuest();
+	static partial void RegisterEquipment();
+	static partial void RegisterEconomy();
+	static partial void RegisterDebug();
 
 	static void Scene(string name, Action build) => PlayerLoop.RegisterScene(name, build);
 

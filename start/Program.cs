@@ -1,4 +1,6 @@
 // The start: launches the game-server stand-in, points the client at it and runs the player loop.
+// Its own switches are --data DIR, --frames N, --input FILE and --scene NAME; the other arguments
+// are the game's command line (Environment.GetCommandLineArgs).
 using System;
 using System.IO;
 using UnityEngine;
@@ -9,10 +11,14 @@ public static class Program
 	{
 		string data = Path.Combine(Environment.CurrentDirectory, "data");
 		int frames = -1;
-		for (int i = 0; i + 1 < args.Length; i += 2)
+		string input = null;
+		string scene = "InitScene";
+		for (int i = 0; i + 1 < args.Length; i++)
 		{
-			if (args[i] == "--data") data = Path.GetFullPath(args[i + 1]);
-			else if (args[i] == "--frames") frames = int.Parse(args[i + 1]);
+			if (args[i] == "--data") data = Path.GetFullPath(args[++i]);
+			else if (args[i] == "--frames") frames = int.Parse(args[++i]);
+			else if (args[i] == "--input") input = Path.GetFullPath(args[++i]);
+			else if (args[i] == "--scene") scene = args[++i];
 		}
 		Directory.CreateDirectory(data);
 		PlayerLoop.DataPath = data;
@@ -28,12 +34,20 @@ public static class Program
 
 		DeviceStandIn.Device.Install();
 		Boot.Register(server.BaseUrl);
-		PlayerLoop.LoadFirstScene("InitScene");
-		int ran = PlayerLoop.Run(frames);
+		PlayerLoop.LoadFirstScene(scene);
+		int exit = 0;
+		int ran;
+		if (input != null)
+		{
+			var script = new InputScript(File.ReadAllLines(input), frames);
+			exit = script.Run();
+			ran = script.Frames;
+		}
+		else ran = PlayerLoop.Run(frames);
 		TUser user = UserDataManager.instance != null ? UserDataManagerBase.t_user : null;
 		UnityEngine.Debug.Log("[start] ran " + ran + " frames; scene " + Application.loadedLevelName
 			+ (user != null ? "; user " + user.id + ", tutorial " + user.tutorial : ""));
 		server.Stop();
-		return 0;
+		return exit;
 	}
 }

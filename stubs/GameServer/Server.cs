@@ -16,7 +16,7 @@ using Microsoft.Data.Sqlite;
 
 namespace GameServer
 {
-    public class Server
+    public partial class Server
     {
         /// <summary>The lowest app version the server accepts ("M.m.p_code"); equal to the client's build.</summary>
         public const string AndroidVersion = "1.8.1_103";
@@ -43,20 +43,56 @@ namespace GameServer
         int _nextUserId = 100001;
         int _nextPresentId = 1;
 
-        class User
+        /// <summary>A user record, kept in users.json in the server's data folder. Each area (Server.&lt;Area&gt;.cs)
+        /// adds its own fields; the t_user_* tables are rows by table name.</summary>
+        public partial class User
         {
             public int Id;
             public string Token;
+            public string Uuid;
             public string Name = "";
             public int Gender, Hair, Face, Voice, Tutorial, Skip, LoginTimes;
+            public int Exp, Gold, Dia, Gachap, Eventp, Smiths, SmithLv = 1;
+            public string Comment = "";
             public DateTime LastLogin;
             public List<Dictionary<string, object>> Presents = new List<Dictionary<string, object>>();
+            public Dictionary<string, List<Dictionary<string, object>>> Tables = new Dictionary<string, List<Dictionary<string, object>>>();
+            public int NextRowId = 1;
+
+            /// <summary>The rows of a t_user_* table (created empty).</summary>
+            public List<Dictionary<string, object>> Table(string name)
+            {
+                if (!Tables.TryGetValue(name, out var rows)) Tables[name] = rows = new List<Dictionary<string, object>>();
+                return rows;
+            }
         }
+
+        /// <summary>What a route answers: the result object of the reply, or an error made with Error().</summary>
+        public delegate object Route(User user, JsonElement req);
+        readonly Dictionary<string, Route> _routes = new Dictionary<string, Route>();
 
         public Server(string dataDir)
         {
             _dataDir = dataDir;
+            AddTitleRoutes();
+            AddTutorialRoutes();
+            AddTownRoutes();
+            AddQuestRoutes();
+            AddEquipmentRoutes();
+            AddEconomyRoutes();
+            AddDebugRoutes();
         }
+
+        // Each area's routes (Server.<Area>.cs).
+        partial void AddTitleRoutes();
+        partial void AddTutorialRoutes();
+        partial void AddTownRoutes();
+        partial void AddQuestRoutes();
+        partial void AddEquipmentRoutes();
+        partial void AddEconomyRoutes();
+        partial void AddDebugRoutes();
+        /// <summary>Called once the master database is built, so areas can read their master rows.</summary>
+        partial void LoadMaster(SqliteConnection db);
 
         public void Start()
         {
@@ -106,7 +142,7 @@ namespace GameServer
         {
             if (!_users.TryGetValue(uuid, out var user))
             {
-                user = new User { Id = UserIdOf != null ? UserIdOf(uuid) : _nextUserId++, Token = Convert.ToHexString(RandomNumberGenerator.GetBytes(16)), Tutorial = NewUserTutorial };
+                user = new User { Id = UserIdOf != null ? UserIdOf(uuid) : _nextUserId++, Token = Convert.ToHexString(RandomNumberGenerator.GetBytes(16)), Tutorial = NewUserTutorial, Uuid = uuid };
                 _users[uuid] = user;
             }
             return user;
@@ -121,13 +157,13 @@ namespace GameServer
             string path = Path.Combine(_dataDir, "master.sqlite3");
             if (File.Exists(path)) File.Delete(path);
             DbKey = Convert.ToHexString(RandomNumberGenerator.GetBytes(16));
-            string sql;
-            using (var stream = typeof(Server).Assembly.GetManifestResourceStream("master.sql"))
-            using (var reader = new StreamReader(stream))
-                sql = reader.ReadToEnd();
+            var sql = new StringBuilder();
+            foreach (string name in typeof(Server).Assembly.GetManifestResourceNames().Where(n => n.StartsWith("master")).OrderBy(n => n == "master.sql" ? "" : n, StringComparer.Ordinal))
+                using (var reader = new StreamReader(typeof(Server).Assembly.GetManifestResourceStream(name)))
+                    sql.Append(reader.ReadToEnd()).Append('\n');
             using (var db = Open(path))
             {
-                Execute(db, sql);
+                Execute(db, sql.ToString());
                 using var cmd = db.CreateCommand();
                 cmd.CommandText = "SELECT id FROM m_version";
                 MasterVersion = Convert.ToInt32(cmd.ExecuteScalar());
@@ -136,10 +172,12 @@ namespace GameServer
                     while (lv.Read())
                         for (int i = 0; i < lv.FieldCount; i++) _levelOneParams[lv.GetName(i)] = lv.GetInt32(i);
                 cmd.CommandText = "SELECT no, commodity_type, commodity_id, commodity_num, message FROM m_login_bonus ORDER BY no";
-                using var rows = cmd.ExecuteReader();
-                while (rows.Read())
-                    _loginBonus.Add(new Dictionary<string, object> { ["commodity_type"] = rows.GetInt32(1), ["commodity_id"] = rows.GetInt32(2), ["commodity_num"] = rows.GetInt32(3), ["message"] = rows.GetString(4) });
+                using (var rows = cmd.ExecuteReader())
+                    while (rows.Read())
+                        _loginBonus.Add(new Dictionary<string, object> { ["commodity_type"] = rows.GetInt32(1), ["commodity_id"] = rows.GetInt32(2), ["commodity_num"] = rows.GetInt32(3), ["message"] = rows.GetString(4) });
+                LoadMaster(db);
             }
+            LoadUsers();
             _db = File.ReadAllBytes(path);
         }
 
@@ -208,6 +246,7 @@ namespace GameServer
                     User user = GetUser(uuid);
                     res.Headers["X-API-TOKEN"] = user.Token;
                     json = Reply(path, user, Parse(body), ctx.Request.RemoteEndPoint.Address.ToString());
+                    SaveUsers();
                 }
                 res.Headers["X-API-SIGNATURE"] = "?" + Convert.ToBase64String(RandomNumberGenerator.GetBytes(16)) + "$" + Sign(uuid, json);
                 Write(res, "application/json; charset=utf-8", Encoding.UTF8.GetBytes(json));
@@ -315,7 +354,10 @@ namespace GameServer
                     result = new Dictionary<string, object> { ["t_user"] = TUser(user), ["t_user_equip"] = new object[0], ["t_user_equip_slot"] = new object[0], ["t_user_skill"] = new object[0], ["t_user_weapon_skill"] = new object[0], ["t_user_material"] = new object[0], ["t_user_item"] = new object[0], ["t_user_multibattle_points"] = new object[0], ["t_user_quest"] = new object[0] };
                     break;
                 default:
-                    return Error(ErrorUnknownPath, "unknown path " + path, 0);
+                    if (!_routes.TryGetValue(path, out Route route)) return Error(ErrorUnknownPath, "unknown path " + path, 0);
+                    result = route(user, req);
+                    if (result is ErrorReply error) return error.Json;
+                    break;
             }
             var reply = Envelope();
             reply["user_id"] = user.Id;
@@ -346,6 +388,55 @@ namespace GameServer
             return JsonSerializer.Serialize(reply);
         }
 
+        /// <summary>An error that a route answers.</summary>
+        public class ErrorReply { public string Json; }
+        public ErrorReply Fail(int code, string message, int status = 0) => new ErrorReply { Json = Error(code, message, status) };
+
+        // ---- user records ----
+
+        static readonly JsonSerializerOptions UserJson = new JsonSerializerOptions { IncludeFields = true };
+        string UsersPath => Path.Combine(_dataDir, "users.json");
+
+        void LoadUsers()
+        {
+            if (!File.Exists(UsersPath)) return;
+            var users = JsonSerializer.Deserialize<Dictionary<string, User>>(File.ReadAllText(UsersPath), UserJson);
+            foreach (var pair in users)
+            {
+                User user = pair.Value;
+                Plain(user.Presents);
+                foreach (var rows in user.Tables.Values) Plain(rows);
+                _users[pair.Key] = user;
+                _nextUserId = Math.Max(_nextUserId, user.Id + 1);
+            }
+            foreach (var present in _users.Values.SelectMany(u => u.Presents)) _nextPresentId = Math.Max(_nextPresentId, I(present, "id") + 1);
+        }
+
+        void SaveUsers()
+        {
+            File.WriteAllText(UsersPath, JsonSerializer.Serialize(_users, UserJson));
+        }
+
+        /// <summary>Rows read back from users.json hold JsonElements: made plain ints, doubles, strings and bools again.</summary>
+        static void Plain(List<Dictionary<string, object>> rows)
+        {
+            foreach (var row in rows)
+                foreach (string key in row.Keys.ToList())
+                    if (row[key] is JsonElement e)
+                        row[key] = e.ValueKind switch
+                        {
+                            JsonValueKind.Number => e.TryGetInt32(out int i) ? i : e.TryGetInt64(out long l) ? l : e.GetDouble(),
+                            JsonValueKind.String => e.GetString(),
+                            JsonValueKind.True => true,
+                            JsonValueKind.False => false,
+                            JsonValueKind.Null => null,
+                            _ => e.ToString(),
+                        };
+        }
+
+        /// <summary>A row's value as an int (0 when missing).</summary>
+        public static int I(Dictionary<string, object> row, string key) => row.TryGetValue(key, out var v) && v != null ? Convert.ToInt32(v) : 0;
+
         Dictionary<string, object> UserData(User user)
         {
             var result = new Dictionary<string, object>
@@ -357,7 +448,7 @@ namespace GameServer
                 ["t_user_present"] = user.Presents,
             };
             foreach (string table in new[] { "t_user_skill", "t_user_equip", "t_user_equip_slot", "t_user_friend", "t_user_gacha", "t_user_gacha_logic", "t_user_gacha_ticket", "t_user_item", "t_user_material", "t_user_quest", "t_user_quest_battle_member", "t_user_title", "t_user_town_scenario", "t_user_weapon_skill", "t_user_multi_battle_points", "t_user_reward_exchanged" })
-                result[table] = new object[0];
+                result[table] = user.Table(table);
             return result;
         }
 
@@ -380,12 +471,12 @@ namespace GameServer
             return new Dictionary<string, object> { ["t_user"] = TUser(user), ["t_user_login"] = TUserLogin(user), ["t_user_present"] = user.Presents };
         }
 
-        static Dictionary<string, object> TUser(User u)
+        public static Dictionary<string, object> TUser(User u)
         {
             return new Dictionary<string, object>
             {
-                ["id"] = u.Id, ["name"] = u.Name, ["birthday"] = "", ["invite_code"] = u.Id.ToString(), ["comment"] = "", ["exp"] = 0, ["gold"] = 0,
-                ["dia"] = 0, ["dia_charge"] = 0, ["gachap"] = 0, ["eventp"] = 0, ["friends_charge"] = 0, ["smiths"] = 0, ["smith_lv"] = 1, ["store_lv"] = 1,
+                ["id"] = u.Id, ["name"] = u.Name, ["birthday"] = "", ["invite_code"] = u.Id.ToString(), ["comment"] = u.Comment, ["exp"] = u.Exp, ["gold"] = u.Gold,
+                ["dia"] = u.Dia, ["dia_charge"] = 0, ["gachap"] = u.Gachap, ["eventp"] = u.Eventp, ["friends_charge"] = 0, ["smiths"] = u.Smiths, ["smith_lv"] = u.SmithLv, ["store_lv"] = 1,
                 ["max_lv"] = 1, ["speed"] = 0, ["world_id"] = 1, ["tutorial"] = u.Tutorial, ["skip"] = u.Skip, ["town_join_at"] = "",
                 ["logged_at"] = DateTime.UtcNow.ToString("yyyy-MM-dd HH:mm:ss"), ["mod_delete_flag"] = 0,
             };
@@ -418,13 +509,13 @@ namespace GameServer
             catch (JsonException) { return JsonDocument.Parse("{}").RootElement; }
         }
 
-        static string Str(JsonElement req, string name)
+        public static string Str(JsonElement req, string name)
         {
             if (req.ValueKind != JsonValueKind.Object || !req.TryGetProperty(name, out var v)) return "";
             return v.ValueKind == JsonValueKind.String ? v.GetString() : v.ToString();
         }
 
-        static int Int(JsonElement req, string name)
+        public static int Int(JsonElement req, string name)
         {
             int.TryParse(Str(req, name), out int value);
             return value;
