@@ -35,8 +35,13 @@ public static partial class Boot
 		RegisterQuest();
 		RegisterEquipment();
 		RegisterEconomy();
+		RegisterSocial();
 		RegisterDebug();
 	}
+
+	/// <summary>What each area adds to the town scene (its body managers into TownUIManager._UIBodyManagerList, and
+	/// the bodies and parts they hold); start/Boot.Town.cs runs each when it builds the town.</summary>
+	public static readonly System.Collections.Generic.List<Action<TownUIManager>> TownBodies = new System.Collections.Generic.List<Action<TownUIManager>>();
 
 	static partial void RegisterTitle();
 	static partial void RegisterTutorial();
@@ -44,6 +49,7 @@ public static partial class Boot
 	static partial void RegisterQuest();
 	static partial void RegisterEquipment();
 	static partial void RegisterEconomy();
+	static partial void RegisterSocial();
 	static partial void RegisterDebug();
 
 	static void Scene(string name, Action build) => PlayerLoop.RegisterScene(name, build);

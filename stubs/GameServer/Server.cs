@@ -80,6 +80,7 @@ namespace GameServer
             AddQuestRoutes();
             AddEquipmentRoutes();
             AddEconomyRoutes();
+            AddSocialRoutes();
             AddDebugRoutes();
         }
 
@@ -90,6 +91,7 @@ namespace GameServer
         partial void AddQuestRoutes();
         partial void AddEquipmentRoutes();
         partial void AddEconomyRoutes();
+        partial void AddSocialRoutes();
         partial void AddDebugRoutes();
         /// <summary>Called once the master database is built, so areas can read their master rows.</summary>
         partial void LoadMaster(SqliteConnection db);
@@ -312,15 +314,6 @@ namespace GameServer
                 case "/login/bonus":
                     result = LoginBonus(user);
                     break;
-                case "/quest/active":
-                    result = new Dictionary<string, object> { ["active"] = new Dictionary<string, object> { ["end_flag"] = true }, ["t_user_equip_record"] = new object[0] };
-                    break;
-                case "/friend/index":
-                    result = new Dictionary<string, object> { ["friend_list"] = new object[0] };
-                    break;
-                case "/information/town":
-                    result = new Dictionary<string, object> { ["m_announce"] = new object[0], ["m_banner"] = new object[0] };
-                    break;
                 case "/tutorial/start":
                 case "/character/imagechange":
                     if (path == "/tutorial/start" && user.Tutorial > 0 && Int(req, "reset_flag") == 0)
@@ -336,22 +329,6 @@ namespace GameServer
                         user.Skip = Str(req, "skip") == "true" ? 1 : 0;
                     }
                     result = new Dictionary<string, object> { ["t_user"] = TUser(user), ["t_user_character"] = TUserCharacter(user), ["t_user_equip"] = new object[0], ["t_user_equip_slot"] = new object[0], ["t_user_status"] = TUserStatus(user) };
-                    break;
-                case "/tutorial/prologue":
-                    result = new Dictionary<string, object> { ["t_user"] = TUser(user) };
-                    break;
-                case "/tutorial/resume":
-                    user.Tutorial = Math.Max(user.Tutorial, Int(req, "point"));
-                    result = new Dictionary<string, object> { ["t_user"] = TUser(user) };
-                    break;
-                case "/tutorial/index/2":
-                    user.Tutorial = Math.Max(user.Tutorial, 4);
-                    result = new Dictionary<string, object> { ["t_user"] = TUser(user), ["t_user_equip"] = new object[0], ["t_user_equip_slot"] = new object[0] };
-                    break;
-                case "/tutorial/skip":
-                    user.Tutorial = 999;
-                    user.Skip = 1;
-                    result = new Dictionary<string, object> { ["t_user"] = TUser(user), ["t_user_equip"] = new object[0], ["t_user_equip_slot"] = new object[0], ["t_user_skill"] = new object[0], ["t_user_weapon_skill"] = new object[0], ["t_user_material"] = new object[0], ["t_user_item"] = new object[0], ["t_user_multibattle_points"] = new object[0], ["t_user_quest"] = new object[0] };
                     break;
                 default:
                     if (!_routes.TryGetValue(path, out Route route)) return Error(ErrorUnknownPath, "unknown path " + path, 0);
