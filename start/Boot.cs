@@ -13,15 +13,12 @@ public static partial class Boot
 	{
 		Scene("InitScene", () => { Root<InitScene>(); Root<GameCoreInstantiator>(); MainCamera(); });
 		Scene("BlankScene", MainCamera);
-		Scene("TitleScene", () => { Root<Title>(); MainCamera(); });
 		Scene("LoginBonusScene", () => { Root<LoginBonusNewUI2>(); MainCamera(); });
 		Scene("CharaMakeScene", () => { Root<UICharacterMake>(); MainCamera(); });
 		Scene("TutorialScenarioScene", () => { Root<TutorialManager>(); MainCamera(); });
 		Scene("TutorialBattleScene", () => { Root<TutorialSceneManager>(); MainCamera(); });
 		Scene("TutorialGachaScene", () => { Root<TutorialGachaManager>(); MainCamera(); });
 		Scene("TownScene", () => { Root<TownScene>(); Root<TownUIManager>(); MainCamera(); });
-		Scene("BattleMapScene", () => { Root<BattleMapScene>(); MainCamera(); });
-		Scene("BattleScene", () => { Root<BattleStage>(); MainCamera(); });
 		Scene("NewsScene", () => { Root<NewsScene>(); MainCamera(); });
 
 		Resources.RegisterPrefab("GameCoreRoot", () => CoreRoot(serverUrl));
@@ -91,7 +88,7 @@ public static partial class Boot
 		UnityEngine.Object.Instantiate(Resources.Load<GameObject>("prefab/parts_network_access"), dialogs.transform.Find("_blockerObj"));
 		dialogs._PartsDialogBasePrefab = Prefab.Template("prefab/parts_dialog_base", () => Prefab.Make<parts_dialog_base>(
 			"lbl_title", "lbl_body", "btn_yes", "btn_no", "btn_close", "lbl_btn_yes", "lbl_btn_no", "grid")).GetComponent<parts_dialog_base>();
-		dialogs._GoPrefabList.Add(Prefab.Template("prefab/dialog_body_agreement_confirm", () => Prefab.Make<dialog_body_agreement_confirm>("btn_agreement")));
+		dialogs._GoPrefabList.Add(Prefab.Template("prefab/dialog_body_agreement_confirm", AgreementDialog));
 		dialogs._GoPrefabList.Add(Prefab.Template("prefab/dialog_body_wifi_confirm", () => Prefab.Make<dialog_body_wifi_confirm>()));
 		Manager<FadeManager>(root);
 		root.transform.Find("FadeManager/_GUILayer").gameObject.AddComponent<GUITexture>();

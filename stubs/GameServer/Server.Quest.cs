@@ -1,13 +1,284 @@
-// Stand-in for the game server: quests, maps and battles.
+// Stand-in for the game server: quests, maps and battles. Each reply is computed from the request, the user's
+// quest in progress and the master rows of master.quest.sql (quests, map order, symbols, battles, rewards).
+using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text.Json;
 
 namespace GameServer
 {
     public partial class Server
     {
+        /// <summary>A request that does not fit the quest in progress (no such quest, map or battle).</summary>
+        public const int ErrorQuestFailed = 4190200;
+        /// <summary>/quest/start of a quest whose open condition (the previous quest cleared) is not met.</summary>
+        public const int ErrorQuestLocked = 4190202;
+
+        public partial class User
+        {
+            /// <summary>The quest in progress (QuestArea 0: none); its maps visited and the symbols beaten there ("map:symbol" → clears).</summary>
+            public int QuestArea, QuestId, QuestMap, QuestStartAt, QuestContinues;
+            public bool QuestCleared;
+            public List<int> QuestMaps = new List<int>();
+            public Dictionary<string, int> SymbolClears = new Dictionary<string, int>();
+            /// <summary>The battle in progress (t_user_quest_battle_history_id 0: none).</summary>
+            public int BattleHistoryId, BattleSymbol, BattleMap, BattleStartAt, NextHistoryId = 1;
+        }
+
         partial void AddQuestRoutes()
         {
-            _routes["/quest/active"] = (user, req) => new Dictionary<string, object> { ["active"] = new Dictionary<string, object> { ["end_flag"] = true }, ["t_user_equip_record"] = new object[0] };
+            _routes["/quest/info"] = (user, req) => QuestInfo(user, Int(req, "type"));
+            _routes["/quest/active"] = (user, req) => new Dictionary<string, object> { ["active"] = Active(user), ["t_user_equip_record"] = user.Table("t_user_equip_record") };
+            _routes["/quest/start"] = QuestStart;
+            _routes["/map/start"] = MapStart;
+            _routes["/quest/retire"] = (user, req) =>
+            {
+                user.QuestArea = user.QuestId = user.QuestMap = user.BattleHistoryId = 0;
+                return new Dictionary<string, object> { ["t_user_quest"] = user.Table("t_user_quest"), ["popup"] = 0 };
+            };
+            _routes["/quest/end"] = QuestEnd;
+            _routes["/battle/start"] = BattleStart;
+            _routes["/battle/entry"] = (user, req) => user.BattleHistoryId == 0 || Int(req, "user_quest_battle_history_id") != user.BattleHistoryId
+                ? Fail(ErrorQuestFailed, "no such battle") : Battle(user);
+            _routes["/battle/end"] = BattleEnd;
+        }
+
+        // ---- master rows ----
+
+        /// <summary>The rows a query of the master database gives (values as long, double or string), its values as parameters.</summary>
+        List<Dictionary<string, object>> Master(string sql, params object[] args)
+        {
+            var rows = new List<Dictionary<string, object>>();
+            using var db = Open(Path.Combine(_dataDir, "master.sqlite3"));
+            using var cmd = db.CreateCommand();
+            cmd.CommandText = sql;
+            for (int i = 0; i < args.Length; i++) cmd.Parameters.AddWithValue("$" + (i + 1), args[i]);
+            using var reader = cmd.ExecuteReader();
+            while (reader.Read())
+            {
+                var row = new Dictionary<string, object>();
+                for (int i = 0; i < reader.FieldCount; i++) row[reader.GetName(i)] = reader.IsDBNull(i) ? null : reader.GetValue(i);
+                rows.Add(row);
+            }
+            return rows;
+        }
+
+        Dictionary<string, object> MQuest(int area, int quest) => Master("SELECT * FROM m_quest WHERE area_id = $1 AND quest_id = $2", area, quest).FirstOrDefault();
+
+        static Dictionary<string, object> QuestRow(User user, int area, int quest) =>
+            user.Table("t_user_quest").FirstOrDefault(r => I(r, "area_id") == area && I(r, "quest_id") == quest);
+
+        /// <summary>A quest is open when it has no previous quest or the user has cleared that one.</summary>
+        static bool IsOpen(User user, Dictionary<string, object> quest)
+        {
+            if (I(quest, "prev_quest_id") == 0) return true;
+            var prev = QuestRow(user, I(quest, "prev_area_id"), I(quest, "prev_quest_id"));
+            return prev != null && I(prev, "clears") >= 1;
+        }
+
+        static long Now() => DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+
+        // ---- quest select ----
+
+        /// <summary>The areas of a quest type with the quests the user has opened there (ApiQuestInfo's area_list).</summary>
+        object QuestInfo(User user, int type)
+        {
+            var areas = new List<object>();
+            bool hardOpen = false;
+            foreach (var area in Master("SELECT * FROM m_quest_area WHERE type = $1 ORDER BY priority, id", type))
+            {
+                int areaId = I(area, "id");
+                var open = Master("SELECT * FROM m_quest WHERE area_id = $1 ORDER BY priority, quest_id", areaId).Where(q => IsOpen(user, q)).ToList();
+                if (open.Count == 0) continue;
+                if (I(area, "type_param") == 1) hardOpen = true;
+                areas.Add(new Dictionary<string, object>
+                {
+                    ["area_id"] = areaId,
+                    ["pointup"] = new object[0],
+                    ["area"] = open.Select((q, i) => new Dictionary<string, object>
+                    {
+                        ["type"] = type, ["area_id"] = areaId, ["next"] = i + 1 < open.Count ? I(open[i + 1], "quest_id") : 0,
+                        ["data"] = new Dictionary<string, object> { ["area_id"] = areaId, ["quest_id"] = I(q, "quest_id"), ["type_param"] = I(q, "type_param") },
+                    }).ToList(),
+                });
+            }
+            if (areas.Count == 0) return Fail(ErrorQuestFailed, "no quest open");
+            return new Dictionary<string, object>
+            {
+                ["area_list"] = new Dictionary<string, object> { ["areas"] = areas, ["area_type"] = type, ["area_type_param"] = hardOpen ? 1 : 0 },
+                ["info"] = new object[0],
+            };
+        }
+
+        object QuestStart(User user, JsonElement req)
+        {
+            int areaId = Int(req, "area_id"), questId = Int(req, "quest_id");
+            var quest = MQuest(areaId, questId);
+            if (quest == null) return Fail(ErrorQuestFailed, "no such quest");
+            if (!IsOpen(user, quest)) return Fail(ErrorQuestLocked, "quest not open");
+            var row = QuestRow(user, areaId, questId);
+            if (row == null)
+            {
+                row = new Dictionary<string, object> { ["user_id"] = user.Id, ["area_id"] = areaId, ["quest_id"] = questId, ["plays"] = 0, ["clears"] = 0, ["continues"] = 0, ["max_hits"] = 0, ["max_damaged"] = 0 };
+                user.Table("t_user_quest").Add(row);
+            }
+            row["plays"] = I(row, "plays") + 1;
+            row["started_at"] = DateTime.UtcNow.ToString("yyyy-MM-dd HH:mm:ss");
+            user.QuestArea = areaId;
+            user.QuestId = questId;
+            user.QuestMap = 0;
+            user.QuestStartAt = (int)Now();
+            user.QuestCleared = false;
+            user.QuestContinues = 0;
+            user.QuestMaps.Clear();
+            user.SymbolClears.Clear();
+            user.BattleHistoryId = 0;
+            return new Dictionary<string, object> { ["t_user_quest"] = user.Table("t_user_quest"), ["t_user_equip_record"] = user.Table("t_user_equip_record"), ["t_user_item"] = user.Table("t_user_item") };
+        }
+
+        // ---- maps ----
+
+        /// <summary>Whether the symbols a map's clear rows name have been beaten as often as they ask.</summary>
+        bool MapCleared(User user, int pattern, int mapId)
+        {
+            var rows = Master("SELECT * FROM m_quest_map_battle_clear WHERE pattern = $1 AND map_id = $2", pattern, mapId);
+            return rows.All(r => user.SymbolClears.TryGetValue(mapId + ":" + I(r, "symbol_id"), out int n) && n >= I(r, "clears"));
+        }
+
+        /// <summary>A map can be entered from the quest's start (map_id 0), again, or from a cleared map the order leads on from.</summary>
+        object MapStart(User user, JsonElement req)
+        {
+            int mapId = Int(req, "map_id");
+            if (user.QuestArea == 0) return Fail(ErrorQuestFailed, "no quest in progress");
+            var quest = MQuest(user.QuestArea, user.QuestId);
+            int pattern = I(quest, "map_order_pattern");
+            bool reachable = mapId == user.QuestMap || Master("SELECT * FROM m_quest_map_order WHERE pattern = $1 AND dest_map_id = $2", pattern, mapId)
+                .Any(o => I(o, "map_id") == 0 ? user.QuestMap == 0 : I(o, "map_id") == user.QuestMap && MapCleared(user, pattern, user.QuestMap));
+            if (!reachable) return Fail(ErrorQuestFailed, "map " + mapId + " not reachable");
+            user.QuestMap = mapId;
+            if (!user.QuestMaps.Contains(mapId)) user.QuestMaps.Add(mapId);
+            return new Dictionary<string, object> { ["active"] = Active(user) };
+        }
+
+        /// <summary>The quest in progress as QuestActive (end_flag when there is none).</summary>
+        object Active(User user)
+        {
+            if (user.QuestArea == 0) return new Dictionary<string, object> { ["end_flag"] = true, ["map_history_list"] = new object[0] };
+            var quest = MQuest(user.QuestArea, user.QuestId);
+            var area = Master("SELECT * FROM m_quest_area WHERE id = $1", user.QuestArea).FirstOrDefault();
+            int pattern = I(quest, "map_order_pattern");
+            return new Dictionary<string, object>
+            {
+                ["area_id"] = user.QuestArea, ["area_type"] = area != null ? I(area, "type") : 0, ["area_type_param"] = area != null ? I(area, "type_param") : 0,
+                ["quest_id"] = user.QuestId, ["clear_map_id"] = I(quest, "clear_map_id"), ["time_limit"] = I(quest, "time_limit"), ["item_id"] = 0,
+                ["continues"] = user.QuestContinues, ["map_id"] = user.QuestMap, ["start_at"] = user.QuestStartAt, ["end_flag"] = false,
+                ["quest_clear"] = user.QuestCleared, ["life"] = 0, ["event_id"] = 0,
+                ["map_history_list"] = user.QuestMaps.Select(m => new Dictionary<string, object>
+                {
+                    ["map_id"] = m, ["cleared"] = MapCleared(user, pattern, m),
+                    ["symbols"] = user.SymbolClears.Where(p => p.Key.StartsWith(m + ":")).Select(p => new Dictionary<string, object>
+                    {
+                        ["symbol_id"] = int.Parse(p.Key.Substring(p.Key.IndexOf(':') + 1)), ["clears"] = p.Value, ["clear_flag"] = p.Value > 0, ["battle_history_list"] = new object[0],
+                    }).ToList(),
+                }).ToList(),
+            };
+        }
+
+        // ---- battles ----
+
+        /// <summary>/battle/start: the battle of the tapped symbol of the map the user is on.</summary>
+        object BattleStart(User user, JsonElement req)
+        {
+            int mapId = Int(req, "map_id"), symbolNo = Int(req, "symbol_no");
+            if (user.QuestArea == 0 || mapId != user.QuestMap) return Fail(ErrorQuestFailed, "not on map " + mapId);
+            var map = Master("SELECT * FROM m_quest_map WHERE id = $1", mapId).FirstOrDefault();
+            var symbol = Master("SELECT * FROM m_quest_map_symbol WHERE symbol_no = $1", symbolNo).FirstOrDefault();
+            if (map == null || symbol == null || I(symbol, "pattern") != I(map, "symbol_pattern")) return Fail(ErrorQuestFailed, "no symbol " + symbolNo + " on map " + mapId);
+            user.BattleHistoryId = user.NextHistoryId++;
+            user.BattleSymbol = symbolNo;
+            user.BattleMap = mapId;
+            user.BattleStartAt = (int)Now();
+            return Battle(user);
+        }
+
+        /// <summary>The battle in progress as ApiBattleStartResult: its stages, each stage's waves and their enemies.</summary>
+        object Battle(User user)
+        {
+            var symbol = Master("SELECT * FROM m_quest_map_symbol WHERE symbol_no = $1", user.BattleSymbol).First();
+            var battle = Master("SELECT * FROM m_quest_map_battle WHERE id = $1", I(symbol, "battle_pattern")).First();
+            var stages = new List<object>();
+            foreach (var stage in Master("SELECT * FROM m_quest_map_battle_stage WHERE pattern = $1 ORDER BY no", I(battle, "stage_pattern")))
+            {
+                var waves = new List<object>();
+                foreach (var seq in Master("SELECT * FROM m_quest_map_battle_wave_sequence WHERE pattern = $1 ORDER BY no", I(stage, "wave_sequence_pattern_1")))
+                {
+                    var enemies = new List<object>();
+                    foreach (var wave in Master("SELECT * FROM m_quest_map_battle_wave WHERE pattern = $1", I(seq, "wave_pattern")))
+                        foreach (var pack in Master("SELECT * FROM m_quest_map_battle_wave_enemy_pack WHERE pattern = $1", I(wave, "pack_pattern")))
+                            enemies.Add(new Dictionary<string, object>
+                            {
+                                ["position"] = (4 + 2 * enemies.Count) + ",0", ["enemy_id"] = I(pack, "enemy_group_id"),
+                                ["enemy_params_pattern"] = I(pack, "enemy_params_pattern"), ["is_deed"] = false, ["enemy_no"] = 0, ["is_poped"] = false,
+                            });
+                    waves.Add(new Dictionary<string, object> { ["sequence_no"] = I(seq, "no"), ["next_pops"] = I(seq, "next_pops"), ["enemies"] = enemies });
+                }
+                stages.Add(new Dictionary<string, object>
+                {
+                    ["stage_id"] = I(stage, "pattern") * 100 + I(stage, "no"), ["stage_no"] = I(stage, "no"), ["waves"] = waves, ["drop_list"] = new object[0],
+                    ["background"] = stage["background"], ["bgm"] = stage["bgm"], ["alt_drop_box_info_id"] = 0,
+                });
+            }
+            return new Dictionary<string, object>
+            {
+                ["t_user_quest_battle_history_id"] = user.BattleHistoryId, ["symbol_id"] = user.BattleSymbol, ["battle_id"] = I(battle, "id"),
+                ["time_limit"] = I(battle, "time_limit"), ["battle_start_at"] = user.BattleStartAt, ["stage_list"] = stages, ["active"] = Active(user), ["replaced_flag"] = false,
+            };
+        }
+
+        /// <summary>/battle/end: a clear (status 1) gives the battle's exp and gold and the coins picked up, counts the symbol
+        /// beaten on its map, and clears the quest once its clear map is cleared.</summary>
+        object BattleEnd(User user, JsonElement req)
+        {
+            if (user.BattleHistoryId == 0 || Int(req, "user_quest_battle_history_id") != user.BattleHistoryId) return Fail(ErrorQuestFailed, "no such battle");
+            var symbol = Master("SELECT * FROM m_quest_map_symbol WHERE symbol_no = $1", user.BattleSymbol).First();
+            var battle = Master("SELECT * FROM m_quest_map_battle WHERE id = $1", I(symbol, "battle_pattern")).First();
+            if (Int(req, "status") == 1)
+            {
+                user.Exp += I(battle, "exp");
+                user.Gold += I(battle, "gold") + Math.Max(0, Int(req, "gold"));
+                string key = user.BattleMap + ":" + user.BattleSymbol;
+                user.SymbolClears[key] = (user.SymbolClears.TryGetValue(key, out int n) ? n : 0) + 1;
+                var quest = MQuest(user.QuestArea, user.QuestId);
+                if (user.BattleMap == I(quest, "clear_map_id") && MapCleared(user, I(quest, "map_order_pattern"), user.BattleMap)) user.QuestCleared = true;
+            }
+            user.BattleHistoryId = 0;
+            return new Dictionary<string, object>
+            {
+                ["t_user"] = TUser(user), ["t_user_status"] = TUserStatus(user), ["active"] = Active(user), ["achievement_result"] = new int[0],
+                ["t_user_quest_battle_member"] = user.Table("t_user_quest_battle_member"),
+            };
+        }
+
+        /// <summary>/quest/end: a cleared quest counts a clear and gives its m_quest_reward rows (first_flag rows on the first clear only).</summary>
+        object QuestEnd(User user, JsonElement req)
+        {
+            int areaId = Int(req, "area_id"), questId = Int(req, "quest_id");
+            if (user.QuestArea != areaId || user.QuestId != questId || !user.QuestCleared) return Fail(ErrorQuestFailed, "quest not cleared");
+            var row = QuestRow(user, areaId, questId);
+            bool first = I(row, "clears") == 0;
+            row["clears"] = I(row, "clears") + 1;
+            foreach (var reward in Master("SELECT * FROM m_quest_reward WHERE quest_id = $1 ORDER BY no", questId))
+            {
+                if (I(reward, "first_flag") == 1 && !first) continue;
+                if (I(reward, "commodity_type") == 2) user.Gold += I(reward, "commodity_num");
+            }
+            user.QuestArea = user.QuestId = user.QuestMap = 0;
+            return new Dictionary<string, object>
+            {
+                ["t_user"] = TUser(user), ["t_user_quest"] = user.Table("t_user_quest"), ["t_user_status"] = TUserStatus(user),
+                ["achievement_result"] = new int[0], ["popup"] = 0,
+            };
         }
     }
 }

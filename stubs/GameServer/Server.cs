@@ -328,7 +328,7 @@ namespace GameServer
                         user.Tutorial = 1;
                         user.Skip = Str(req, "skip") == "true" ? 1 : 0;
                     }
-                    result = new Dictionary<string, object> { ["t_user"] = TUser(user), ["t_user_character"] = TUserCharacter(user), ["t_user_equip"] = new object[0], ["t_user_equip_slot"] = new object[0], ["t_user_status"] = TUserStatus(user) };
+                    result = new Dictionary<string, object> { ["t_user"] = TUser(user), ["t_user_character"] = TUserCharacter(user), ["t_user_equip"] = user.Table("t_user_equip"), ["t_user_equip_slot"] = user.Table("t_user_equip_slot"), ["t_user_status"] = TUserStatus(user) };
                     break;
                 default:
                     if (!_routes.TryGetValue(path, out Route route)) return Error(ErrorUnknownPath, "unknown path " + path, 0);

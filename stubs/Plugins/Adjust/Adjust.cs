@@ -69,11 +69,14 @@ namespace com.adjust.sdk
         public static void start(AdjustConfig config)
         {
             startedConfig = config;
+            Debug.Log("[Adjust] start appToken=" + config.appToken + " environment=" + config.environment + " attributionDelegate=" + (config.attributionChangedDelegate != null));
         }
 
         public static void trackEvent(AdjustEvent adjustEvent)
         {
             trackedEvents.Add(adjustEvent);
+            Debug.Log("[Adjust] trackEvent " + adjustEvent.eventToken + (adjustEvent.revenue.HasValue
+                ? " revenue=" + adjustEvent.revenue.Value.ToString(System.Globalization.CultureInfo.InvariantCulture) + " " + adjustEvent.currency : ""));
         }
     }
 }

@@ -18,6 +18,13 @@ namespace Kayac.Lobi.SDK
         /// <summary>Every call made to the Lobi bridges, in order, e.g. "SignupWithBaseName name".</summary>
         public static readonly List<string> calls = new List<string>();
 
+        /// <summary>Records a call and writes it to the log.</summary>
+        internal static void Record(string call)
+        {
+            calls.Add(call);
+            Debug.Log("[Lobi] " + call);
+        }
+
         static LobiCoreBridge()
         {
             PlayerLoop.OnReset += () => calls.Clear();
@@ -25,14 +32,14 @@ namespace Kayac.Lobi.SDK
 
         public static bool IsSignedIn()
         {
-            calls.Add("IsSignedIn");
+            LobiCoreBridge.Record("IsSignedIn");
             return false;
         }
 
         /// <summary>Would open Lobi's account-binding screen; there is none, so nothing is bound.</summary>
         public static void BindToLobiAccount()
         {
-            calls.Add("BindToLobiAccount");
+            LobiCoreBridge.Record("BindToLobiAccount");
         }
     }
 
@@ -41,14 +48,14 @@ namespace Kayac.Lobi.SDK
         /// <summary>Answers on the next frame through LobiEventReceiver.Instance.IsBoundWithLobiAccountAction: not bound.</summary>
         public static void IsBoundWithLobiAccount()
         {
-            LobiCoreBridge.calls.Add("IsBoundWithLobiAccount");
+            LobiCoreBridge.Record("IsBoundWithLobiAccount");
             PlayerLoop.Post(() => LobiEventReceiver.Instance.IsBoundWithLobiAccountAction?.Invoke(false));
         }
 
         /// <summary>Answers on the next frame by sending callbackMethodName to the game object named gameObjectName, with an error text: the service cannot be reached.</summary>
         public static void SignupWithBaseName(string gameObjectName, string callbackMethodName, string baseName, string encryptedExternalId, string iv)
         {
-            LobiCoreBridge.calls.Add("SignupWithBaseName " + baseName);
+            LobiCoreBridge.Record("SignupWithBaseName " + gameObjectName + "." + callbackMethodName + " baseName=" + baseName + " encryptedExternalId=" + encryptedExternalId + " iv=" + iv);
             PlayerLoop.Post(() =>
             {
                 GameObject receiver = GameObject.Find(gameObjectName);
@@ -68,6 +75,6 @@ public static class CommunityBridge
     /// <summary>Would open the official community screen; there is none, so it is only recorded.</summary>
     public static void OfficialCommunityHandler()
     {
-        Kayac.Lobi.SDK.LobiCoreBridge.calls.Add("OfficialCommunityHandler");
+        Kayac.Lobi.SDK.LobiCoreBridge.Record("OfficialCommunityHandler");
     }
 }

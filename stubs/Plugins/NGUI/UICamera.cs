@@ -150,6 +150,9 @@ public class UICamera : MonoBehaviour
         finally { End(); }
     }
 
+    /// <summary>Where finger <paramref name="touchId"/> is on the screen (the host feeds the engine's touches from it).</summary>
+    public static Vector2 TouchPosition(int touchId = 0) => GetTouch(touchId).pos;
+
     /// <summary>What a touch on the object hits: nothing when it is inactive or its collider is switched off, as a raycast would find.</summary>
     static GameObject Hit(GameObject go)
     {

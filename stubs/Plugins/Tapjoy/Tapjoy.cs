@@ -37,6 +37,7 @@ namespace TapjoyUnity
         public static void Connect(string sdkKey)
         {
             Tapjoy.sdkKey = sdkKey;
+            Debug.Log("[Tapjoy] Connect " + sdkKey);
             PlayerLoop.Post(() =>
             {
                 IsConnected = true;
@@ -44,20 +45,22 @@ namespace TapjoyUnity
             });
         }
 
-        public static void SetUserID(string userId) => Tapjoy.userId = userId;
-        public static void SetUserLevel(int userLevel) => Tapjoy.userLevel = userLevel;
-        public static void SetUserFriendCount(int friendCount) => userFriendCount = friendCount;
+        public static void SetUserID(string userId) { Tapjoy.userId = userId; Debug.Log("[Tapjoy] SetUserID " + userId); }
+        public static void SetUserLevel(int userLevel) { Tapjoy.userLevel = userLevel; Debug.Log("[Tapjoy] SetUserLevel " + userLevel); }
+        public static void SetUserFriendCount(int friendCount) { userFriendCount = friendCount; Debug.Log("[Tapjoy] SetUserFriendCount " + friendCount); }
 
         public static void TrackEvent(string category, string name, string parameter1, string parameter2,
             string value1Name, long value1, string value2Name, long value2, string value3Name, long value3)
         {
             trackedCalls.Add("event " + category + " " + name + " " + parameter1 + " " + parameter2
                 + " " + value1Name + "=" + value1 + " " + value2Name + "=" + value2 + " " + value3Name + "=" + value3);
+            Debug.Log("[Tapjoy] Track" + trackedCalls[trackedCalls.Count - 1]);
         }
 
         public static void TrackPurchase(string productId, string currencyCode, double price, string campaignId = null)
         {
             trackedCalls.Add("purchase " + productId + " " + currencyCode + " " + price.ToString(System.Globalization.CultureInfo.InvariantCulture) + " " + campaignId);
+            Debug.Log("[Tapjoy] Track" + trackedCalls[trackedCalls.Count - 1]);
         }
     }
 }

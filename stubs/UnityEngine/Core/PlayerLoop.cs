@@ -27,6 +27,8 @@ namespace UnityEngine
         public static int Generation { get; private set; }
 
         public static void RegisterScene(string name, Action build) => SceneManager.Register(name, build);
+        /// <summary>The root objects of every loaded scene, DontDestroyOnLoad ones included (for the start's screen read-out).</summary>
+        public static GameObject[] Roots() => Lifecycle.Roots();
         public static void LoadFirstScene(string name) => SceneManager.LoadNow(name, false, null);
 
         /// <summary>Runs an action on the main thread at the start of the next frame (thread-safe).</summary>
@@ -68,6 +70,8 @@ namespace UnityEngine
             try { OnFrame?.Invoke(); } catch (Exception e) { Debug.LogException(e); }
             Coroutines.Run(Coroutines.Phase.Update);
             foreach (var b in Lifecycle.Behaviours()) if (b.m_On && b.m_Started && !b.m_Destroyed) Messages.Call(b, "LateUpdate");
+            GUI.BeginFrame();
+            foreach (var b in Lifecycle.Behaviours()) if (b.m_On && b.m_Started && !b.m_Destroyed) Messages.Call(b, "OnGUI");
             Coroutines.Run(Coroutines.Phase.EndOfFrame);
             Lifecycle.ProcessDestroys();
             SceneManager.ProcessPending();

@@ -38,7 +38,20 @@ namespace UnityEngine
         public static void Label(Rect position, string text) { }
         public static void Box(Rect position, string text) { }
         public static void DrawTexture(Rect position, Texture image) { }
-        public static bool Button(Rect position, string text, GUIStyle style) => false;
+        /// <summary>The texts of the buttons drawn in this frame's OnGUI (the screen read-out lists them).</summary>
+        public static readonly System.Collections.Generic.List<string> Drawn = new System.Collections.Generic.List<string>();
+        /// <summary>A touch on the button of this text: the next Button drawn with it returns true once.</summary>
+        public static string PendingClick;
+
+        internal static void BeginFrame() => Drawn.Clear();
+
+        public static bool Button(Rect position, string text, GUIStyle style)
+        {
+            Drawn.Add(text);
+            if (PendingClick == null || PendingClick != text) return false;
+            PendingClick = null;
+            return true;
+        }
     }
 
     public static class GUILayout

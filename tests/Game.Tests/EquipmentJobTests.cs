@@ -1,0 +1,317 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Text.Json.Nodes;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// The equipment, skill, material and blacksmith jobs through the client's Api* classes against the game-server
+/// stand-in, for a user past the tutorial who holds two swords, a hammer, a cap, an armour, crystals and
+/// materials (written into the server's users.json between two runs, as a test's setup), with the master
+/// database downloaded so the client computes levels, params and costs from the served rows.
+/// </summary>
+public class EquipmentJobTests : ServerHost
+{
+	GameServer.Server _server;
+
+	/// <summary>Gives the users.json users the holdings the equipment jobs need (a test's setup between two runs).</summary>
+	public static void GiveHoldings(string usersJson)
+	{
+		var users = JsonNode.Parse(File.ReadAllText(usersJson)).AsObject();
+		foreach (var pair in users)
+		{
+			var u = pair.Value.AsObject();
+			int id = (int)u["Id"];
+			u["Tutorial"] = 999;
+			u["Gold"] = 5000;
+			u["Dia"] = 2;
+			u["NextRowId"] = 20;
+			var tables = u["Tables"].AsObject();
+			JsonArray Rows(params object[][] rows) => new JsonArray(rows.Select(r => (JsonNode)JsonNode.Parse(string.Format((string)r[0], r.Skip(1).Append(id).ToArray()))).ToArray());
+			const string equip = "{{\"id\":{0},\"user_id\":{3},\"position_id\":{1},\"equip_type\":{4},\"equip_id\":{2},\"exp\":0,\"durability\":{5},\"powerup_count\":0,\"powerup_hp\":0,\"powerup_atk\":0,\"powerup_def\":0,\"powerup_spell_atk\":0,\"powerup_spell_def\":0,\"powerup_avoid\":0,\"powerup_critical\":0,\"powerup_durability\":0,\"repaired_at\":\"\"}}";
+			string E(int rowId, int position, int equipId, int type, int durability) =>
+				string.Format(equip, rowId, position, equipId, id, type, durability);
+			tables["t_user_equip"] = new JsonArray(
+				JsonNode.Parse(E(1, 1, 11000001, 11, 30)), JsonNode.Parse(E(2, 0, 14000001, 14, 30)), JsonNode.Parse(E(3, 3, 21000001, 21, 30)),
+				JsonNode.Parse(E(4, 0, 31000001, 31, 12)), JsonNode.Parse(E(5, 0, 11000001, 11, 30)));
+			const string slot = "{{\"user_equip_id\":{0},\"no\":{1},\"active_flag\":{2},\"skill_id\":{3},\"lv\":{4}}}";
+			tables["t_user_equip_slot"] = new JsonArray(new[] { (1, 1, 1, 1001, 1), (1, 2, 2, 0, 0), (2, 1, 1, 1002, 1), (2, 2, 2, 0, 0), (3, 1, 2, 0, 0), (4, 1, 2, 0, 0), (5, 1, 1, 1001, 1), (5, 2, 2, 0, 0) }
+				.Select(s => JsonNode.Parse(string.Format(slot, s.Item1, s.Item2, s.Item3, s.Item4, s.Item5))).ToArray());
+			tables["t_user_skill"] = new JsonArray(new[] { (2001, 1, 3), (2002, 1, 2) }
+				.Select(s => JsonNode.Parse("{\"user_id\":" + id + ",\"skill_id\":" + s.Item1 + ",\"lv\":" + s.Item2 + ",\"num\":" + s.Item3 + "}")).ToArray());
+			tables["t_user_material"] = new JsonArray(new[] { (6, 1, 10), (7, 2, 3), (8, 3, 3), (9, 4, 2) }
+				.Select(m => JsonNode.Parse("{\"id\":" + m.Item1 + ",\"user_id\":" + id + ",\"material_id\":" + m.Item2 + ",\"num\":" + m.Item3 + ",\"created_at\":\"\",\"updated_at\":\"\"}")).ToArray());
+			tables["t_user_item"] = new JsonArray(JsonNode.Parse("{\"user_id\":" + id + ",\"item_id\":2,\"num\":1}"));
+		}
+		File.WriteAllText(usersJson, users.ToJsonString());
+	}
+
+	public EquipmentJobTests()
+	{
+		// The second run: the server reads the record with the holdings, the client downloads the master database.
+		string serverDir = Path.Combine(DataDir, "server");
+		Server.Stop();
+		GiveHoldings(Path.Combine(serverDir, "users.json"));
+		_server = new GameServer.Server(serverDir) { UserIdOf = uuid => int.Parse(DeviceStandIn.DeviceState.XuidOf(uuid)) };
+		_server.Start();
+		var root = GameObject.Find("GameCoreRoot").transform;
+		root.Find("HttpClient").GetComponent<HttpClient>().SetForceDomain(_server.BaseUrl);
+		Child<AchievementHelper>(root);
+
+		DatabaseManager.CloseDb();
+		DatabaseManager.ClearCacheData();
+		var dialogs = new GameObject("DialogManager");
+		dialogs.transform.SetParent(root, false);
+		var blocker = new GameObject("Blocker");
+		blocker.transform.SetParent(dialogs.transform, false);
+		var indicator = new GameObject("parts_network_access");
+		indicator.SetActive(false);
+		indicator.transform.SetParent(blocker.transform, false);
+		indicator.AddComponent<parts_network_access>();
+		typeof(DialogManager).GetField("_blockerObj", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(dialogs.AddComponent<DialogManager>(), blocker);
+		var masterObject = new GameObject("MasterDB");
+		masterObject.transform.SetParent(root, false);
+		new GameObject("Ready").transform.SetParent(masterObject.transform, false);
+		var master = masterObject.AddComponent<MasterDB>();
+		PlayerLoop.Frame();
+		bool? ready = null;
+		master.RefreshDownloadDB((ok, downloaded) => ready = ok);
+		RunUntilReal(() => ready.HasValue);
+		Assert.True(ready.Value);
+		Send(ok => new ApiUserData().SendRequest(ok, () => { }));
+		UserDataManager.instance.UpdateStat();
+	}
+
+	static T Child<T>(Transform root) where T : Component
+	{
+		var go = new GameObject(typeof(T).Name);
+		go.transform.SetParent(root, false);
+		return go.AddComponent<T>();
+	}
+
+	public override void Dispose()
+	{
+		Settle();
+		_server.Stop();
+		DatabaseManager.CloseDb();
+		DatabaseManager.ClearCacheData();
+		base.Dispose();
+	}
+
+	/// <summary>Sends a request and waits for its reply; true when it succeeded, false when it went down the error path.</summary>
+	static bool Send(Action<Action> send, Action<Action, Action> sendWithError = null)
+	{
+		bool done = false, failed = false;
+		if (sendWithError != null) sendWithError(() => done = true, () => failed = true);
+		else send(() => done = true);
+		RunUntilReal(() => done || failed);
+		Settle();
+		return done;
+	}
+
+	static bool Request(Action<Action, Action> send) => Send(null, send);
+
+	static TUserEquip Equip(long id) => UserDataManager.GetTUserEquipByTransactionId(id);
+	static int Gold => UserDataManagerBase.t_user.gold;
+	static int Material(int id) => UserDataManagerBase.t_user_material.Where(m => m.material_id == id).Sum(m => m.num);
+	static int Skill(int id, int lv) => UserDataManagerBase.t_user_skill.Where(s => s.skill_id == id && s.lv == lv).Sum(s => s.num);
+	static int ErrorCode => int.Parse(GameApiManager.ERROR_CODE);
+
+	[Fact]
+	public void EquipChangeWearsTheChosenGearAndRefusesACostOver()
+	{
+		Assert.Equal(11000001, UserDataManager.equipMain.equip_id);
+		float atkBefore = UserDataManager.instance._BattleParamBase.atk;
+
+		// Main: the hammer (cost 4), head the cap (2), body the armour (3): 9 of the level's 10.
+		Assert.True(Request((ok, ng) => new ApiEquipChange().SendRequest(2, 0, 3, 4, 0, 0, ok, ng)));
+		UserDataManager.instance.UpdateStat();
+		Assert.Equal(14000001, UserDataManager.equipMain.equip_id);
+		Assert.Equal(31000001, UserDataManager.equipBody.equip_id);
+		Assert.Equal(0, Equip(1).position_id);
+		// The hammer at lv 1 gives floor(260 × 5000 / 10000) atk, against the sword's floor(200 × 5000 / 10000).
+		Assert.Equal(130f, UserDataManager.equipMain.GetEquipParams().atk);
+		Assert.Equal(atkBefore + 30f, UserDataManager.instance._BattleParamBase.atk);
+
+		// A sword as sub on top is 12: refused with the client's cost-over code, nothing changed.
+		Assert.False(Request((ok, ng) => new ApiEquipChange().SendRequest(2, 5, 3, 4, 0, 0, ok, ng)));
+		Assert.Equal(4120107, ErrorCode);
+		Assert.Equal(0, Equip(5).position_id);
+		// A head in the body position does not fit.
+		Assert.False(Request((ok, ng) => new ApiEquipChange().SendRequest(2, 0, 0, 3, 0, 0, ok, ng)));
+		Assert.Equal(3, Equip(3).position_id);
+	}
+
+	[Fact]
+	public void PowerUpAddsTheMaterialsExpForItsGoldAndRefusesNothingChosenAndShortGold()
+	{
+		// Two small stones: 2 × 50 exp, gold cost 3 (sword cost) × 5 × 2.
+		Assert.True(Request((ok, ng) => new ApiEquipPowerUp().SendRequest(1, new System.Collections.Generic.Dictionary<int, int> { [1] = 2 }, ok, ng)));
+		Assert.Equal(100, Equip(1).exp);
+		Assert.Equal(2, Equip(1).EquipLv.lv);
+		Assert.Equal(4970, Gold);
+		Assert.Equal(8, Material(1));
+		Assert.Equal(0, UserDataManager.instance._EquipPowerUpType);
+
+		// A large stone matching the sword's type (param_1 11) gets the term's stone_coefficient: 200 × 150 %; the
+		// exp stops at the max level's.
+		Assert.True(Request((ok, ng) => new ApiEquipPowerUp().SendRequest(5, new System.Collections.Generic.Dictionary<int, int> { [2] = 1 }, ok, ng)));
+		Assert.Equal(200, Equip(5).exp);
+		Assert.True(Equip(5).IsMaxLv());
+
+		// A ruby raises atk by its param_2 for the jewel cost of count 1.
+		Assert.True(Request((ok, ng) => new ApiEquipPowerUp().SendRequest(2, new System.Collections.Generic.Dictionary<int, int> { [4] = 1 }, ok, ng)));
+		Assert.Equal(10, Equip(2).powerup_atk);
+		Assert.Equal(1, Equip(2).powerup_count);
+		Assert.Equal(2, UserDataManager.instance._EquipPowerUpType);
+
+		// Nothing chosen: the client's builder sends no material list.
+		Assert.False(Request((ok, ng) => new ApiEquipPowerUp().SendRequest(1, new System.Collections.Generic.Dictionary<int, int>(), ok, ng)));
+		// Eight small stones for the hammer cost 4 × 5 × 8 = 160 of the 4970 - 30 - 100 left: fine; then the gold runs short.
+		UserDataManagerBase.t_user.gold = 0;
+		Assert.False(Request((ok, ng) => new ApiEquipPowerUp().SendRequest(4, new System.Collections.Generic.Dictionary<int, int> { [1] = 8 }, ok, ng)));
+		Assert.Equal(4120304, ErrorCode);
+	}
+
+	[Fact]
+	public void SkillSetFillsAndEmptiesAPassiveSlotAndRefusesASlotTheEquipHasNot()
+	{
+		Assert.True(Request((ok, ng) => new ApiEquipSlot().SendRequest(1, new SetSkillSlotData(2, 2001, 1), "false", ok, ng)));
+		var slot = Equip(1).GetEquipSlotListAll().Single(s => s.no == 2);
+		Assert.Equal(2001, slot.skill_id);
+		Assert.Equal("Guard Up", slot.Skill.name);
+		Assert.Equal(2, Skill(2001, 1));
+
+		// Emptied for a core stone: the crystal comes back.
+		Assert.True(Request((ok, ng) => new ApiEquipSlot().SendRequest(1, new SetSkillSlotData(2, 0, 0), "true", ok, ng)));
+		Assert.Equal(0, Equip(1).GetEquipSlotListAll().Single(s => s.no == 2).skill_id);
+		Assert.Equal(3, Skill(2001, 1));
+		Assert.Equal(1, UserDataManagerBase.t_user.dia);
+
+		// The sword has two slots; a passive crystal does not go into the active slot.
+		Assert.False(Request((ok, ng) => new ApiEquipSlot().SendRequest(1, new SetSkillSlotData(3, 2001, 1), "false", ok, ng)));
+		Assert.Equal(4120601, ErrorCode);
+		Assert.False(Request((ok, ng) => new ApiEquipSlot().SendRequest(1, new SetSkillSlotData(1, 2001, 1), "false", ok, ng)));
+		Assert.Equal(1001, Equip(1).GetEquipSlotListAll().Single(s => s.no == 1).skill_id);
+	}
+
+	[Fact]
+	public void SkillCompositionRaisesTheLevelForItsGoldAndASaleBringsTheSkillsGold()
+	{
+		// A Guard Up lv 1 with one more: lv 2, for 1 × the term's 100 gold.
+		Assert.True(Request((ok, ng) => new ApiSkillComposite().SendRequest(2001, 1, new[] { new Skills(2001, 1, 1) }, 0, 0, ok, ng)));
+		Assert.Equal(1, Skill(2001, 2));
+		Assert.Equal(1, Skill(2001, 1));
+		Assert.Equal(4900, Gold);
+
+		// Two Power Up crystals sold at m_skill.gold 50 each.
+		var sale = new ApiSkillSell.SkillSellReq { skill_id = 2002 };
+		sale.skill_lv_num[1] = 2;
+		Assert.True(Request((ok, ng) => new ApiSkillSell().SendRequest(new System.Collections.Generic.List<ApiSkillSell.SkillSellReq> { sale }, 2, ok, ng)));
+		Assert.Equal(5000, Gold);
+		Assert.Equal(0, Skill(2002, 1));
+
+		// A skill at its max level is refused with the client's max-level code.
+		Assert.True(Request((ok, ng) => new ApiEquipSlot().SendRequest(1, new SetSkillSlotData(2, 2001, 2), "false", ok, ng)));
+		Assert.True(Request((ok, ng) => new ApiSkillComposite().SendRequest(2001, 2, new[] { new Skills(2001, 1, 1) }, 1, 2, ok, ng)));
+		Assert.Equal(3, Equip(1).GetEquipSlotListAll().Single(s => s.no == 2).lv);
+		Assert.False(Request((ok, ng) => new ApiSkillComposite().SendRequest(2001, 3, new[] { new Skills(2001, 1, 1) }, 1, 2, ok, ng)));
+		Assert.Equal(4210204, ErrorCode);
+	}
+
+	[Fact]
+	public void MaterialsSellForTheirGoldAndComposeAndNothingChosenIsRefused()
+	{
+		// Three small stones at 10 gold, as the sell confirm shows gold × count.
+		Assert.True(Request((ok, ng) => new ApiMaterialSell().SendRequest(new System.Collections.Generic.Dictionary<int, int> { [1] = 3 }, ok, ng)));
+		Assert.Equal(5030, Gold);
+		Assert.Equal(7, Material(1));
+		Assert.False(Request((ok, ng) => new ApiMaterialSell().SendRequest(new System.Collections.Generic.Dictionary<int, int>(), ok, ng)));
+		Assert.False(Request((ok, ng) => new ApiMaterialSell().SendRequest(new System.Collections.Generic.Dictionary<int, int> { [2] = 4 }, ok, ng)));
+
+		// Four small stones and 100 gold make a large stone.
+		Assert.True(Request((ok, ng) => new ApiMaterialComposite().SendRequest(2, ok, ng)));
+		Assert.Equal(3, Material(1));
+		Assert.Equal(4, Material(2));
+		Assert.Equal(4930, Gold);
+		Assert.False(Request((ok, ng) => new ApiMaterialComposite().SendRequest(0, ok, ng)));
+	}
+
+	[Fact]
+	public void EvolutionAtTheMaxLevelMakesTheNextEquipAndBelowItIsRefused()
+	{
+		Assert.False(Request((ok, ng) => new ApiEquipEvolution().SendRequest(1, ok, ng)));
+		Assert.Equal(11000001, Equip(1).equip_id);
+
+		Assert.True(Request((ok, ng) => new ApiEquipPowerUp().SendRequest(1, new System.Collections.Generic.Dictionary<int, int> { [2] = 1 }, ok, ng)));
+		Assert.True(Equip(1).IsMaxLv());
+		int gold = Gold;
+		Assert.Equal(300, Equip(1).GetEvolutionGold());
+		Assert.True(Equip(1).HasAllEvolutionMaterials());
+		Assert.True(Request((ok, ng) => new ApiEquipEvolution().SendRequest(1, ok, ng)));
+		Assert.Equal(11000002, Equip(1).equip_id);
+		Assert.Equal("Silver Sword", Equip(1).Equip.name);
+		Assert.Equal(1, Equip(1).EquipLv.lv);
+		Assert.Equal(gold - 300, Gold);
+		Assert.Equal(1, Material(3));
+		// The silver sword's third default slot is added.
+		Assert.Equal(3, Equip(1).GetEquipSlotListAll().Count);
+	}
+
+	[Fact]
+	public void ResolutionBreaksUnwornEquipsIntoMaterialsAndRefusesAWornOne()
+	{
+		// The hammer below its max level: the type 0 rows (3 small stones).
+		Assert.True(Request((ok, ng) => new ApiEquipResolution().SendRequest(new long[] { 2 }, ok, ng)));
+		Assert.Null(Equip(2));
+		Assert.Equal(13, Material(1));
+		Assert.DoesNotContain(UserDataManagerBase.t_user_equip_slot, s => s.user_equip_id == 2);
+
+		// Several at once; the spare sword at its max level gives its type 1 row, the armour type 0.
+		Assert.True(Request((ok, ng) => new ApiEquipPowerUp().SendRequest(5, new System.Collections.Generic.Dictionary<int, int> { [2] = 1 }, ok, ng)));
+		Assert.True(Request((ok, ng) => new ApiEquipResolution().SendRequest(new long[] { 4, 5 }, ok, ng)));
+		Assert.Equal(4, Material(3));
+		Assert.Equal(14, Material(1));
+
+		// The worn sword (and the worn cap with it) is refused, and nothing is resolved.
+		Assert.False(Request((ok, ng) => new ApiEquipResolution().SendRequest(new long[] { 1 }, ok, ng)));
+		Assert.Equal(4120501, ErrorCode);
+		Assert.NotNull(Equip(1));
+	}
+
+	[Fact]
+	public void SmithInvestRaisesItsLevelAndRepairsRestoreDurability()
+	{
+		Assert.True(Request((ok, ng) => new ApiSmithIndex().SendRequest(ok, ng)));
+		Assert.Equal(1000, DatabaseHelper.GetSmithInvest(UserDataManagerBase.t_user.smith_lv).gold);
+		Assert.True(Request((ok, ng) => new ApiSmithInvest().SendRequest(ok, ng)));
+		Assert.Equal(2, UserDataManagerBase.t_user.smith_lv);
+		Assert.Equal(4000, Gold);
+		Assert.True(Request((ok, ng) => new ApiSmithInvest().SendRequest(ok, ng)));
+		Assert.Equal(3, UserDataManagerBase.t_user.smith_lv);
+		// Lv 3 is the top (gold 0).
+		Assert.False(Request((ok, ng) => new ApiSmithInvest().SendRequest(ok, ng)));
+		Assert.Equal(3, UserDataManagerBase.t_user.smith_lv);
+
+		// The armour at 12 of 30 durability: 40 %, the performance row of 0 % (correction 50).
+		Assert.Equal(50, DatabaseHelper.GetMEquipPerformance(Equip(4).GetDurabilityPercentage()).correction);
+		Assert.True(Request((ok, ng) => new ApiSmithRepair().SendRequest(4, 4, ok, ng)));
+		Assert.True(Equip(4).IsRepairing());
+		Assert.Equal("18:00", Equip(4).RepairRemainTime());
+		Assert.False(Request((ok, ng) => new ApiSmithReceive().SendRequest(4, ok, ng)));
+		// The quick-repair item finishes it at once.
+		Assert.True(Request((ok, ng) => new ApiSmithQuick().SendRequest(4, ok, ng)));
+		Assert.Equal(30, Equip(4).durability);
+		Assert.False(Equip(4).IsRepairing());
+		Assert.Equal(100, DatabaseHelper.GetMEquipPerformance(Equip(4).GetDurabilityPercentage()).correction);
+		Assert.False(Request((ok, ng) => new ApiSmithRepair().SendRequest(4, 4, ok, ng)));
+
+		// Products: the lv 1 repair kit for 500 gold; one smith employed for core stones the user lacks.
+		Assert.True(Request((ok, ng) => new ApiSmithBuy().SendRequest(1, 1, ok, ng)));
+		Assert.Equal(3500, Gold);
+		Assert.False(Request((ok, ng) => new ApiSmithEmploy().SendRequest(ok, ng)));
+		Assert.Equal(4220402, ErrorCode);
+	}
+}

@@ -1,0 +1,110 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Xunit;
+
+/// <summary>The quest loop through the game's own Api classes against the game-server stand-in: quest select,
+/// /quest/start, the maps, the battles and the quest's end, with the rules the server keeps.</summary>
+public class QuestJobTests : ServerHost
+{
+	public QuestJobTests()
+	{
+		// Past the tutorial, as a user who skipped it.
+		Send((ok, ng) => new ApiTutorialSkip().SendRequest(ok, ng));
+	}
+
+	/// <summary>Sends a request; true when it came back on the success path.</summary>
+	static bool Try(Action<Action, Action> send)
+	{
+		bool done = false, failed = false;
+		send(() => done = true, () => failed = true);
+		RunUntilReal(() => done || failed);
+		Settle();
+		return done;
+	}
+
+	static void Send(Action<Action, Action> send) => Assert.True(Try(send), "the request went down the error path: " + GameApiManager.ERROR_CODE);
+
+	static string Battle(int map, int symbol)
+	{
+		string json = null;
+		GameApiManager.instance.BattleStartApi(map, symbol, res => json = res, res => json = "");
+		RunUntilReal(() => json != null);
+		Settle();
+		return json;
+	}
+
+	static void EndBattle(int historyId, int status, int gold) => Send((ok, ng) => new ApiBattleEnd().SendRequest(false, historyId, status, 3, 5, gold, 100, 100, 40,
+		new Dictionary<int, List<int>>(), new Dictionary<int, int>(), new[] { UserDataManagerBase.t_user.id }, false, 0, new Dictionary<string, int>(), ok, ng));
+
+	static int[] OpenQuests() => UserDataManager.instance._QuestOpened.area_list.areas.SelectMany(a => a.area).Select(a => a.data.quest_id).ToArray();
+
+	[Fact]
+	public void AQuestRunFromSelectThroughTwoMapsToItsEndPaysExpAndGold()
+	{
+		int gold = UserDataManagerBase.t_user.gold, exp = UserDataManagerBase.t_user.exp;
+
+		// Quest select: the scenario quests open to a new user; the second waits for the first to be cleared.
+		Send((ok, ng) => new ApiQuestInfo().SendRequest((int)QuestType.normal, 0, ok, ng));
+		Assert.Equal(new[] { 1 }, OpenQuests());
+
+		Send((ok, ng) => new ApiQuestStart().SendRequest(1, 1, ok, ng));
+		Assert.Equal(1, UserDataManagerBase.t_user_quest.Single(q => q.quest_id == 1).plays);
+		Send((ok, ng) => new ApiMapStart().SendRequest(1001, ok, ng));
+		Assert.Equal(1001, UserDataManager.instance._QuestActive.map_id);
+
+		// The symbol of the first map: its battle's waves come from the master rows; a clear pays the battle's exp and gold and the coins picked up.
+		var start = LitJson.JsonMapper.ToObject<ApiBattleStartReceiver>(Battle(1001, 1)).result;
+		Assert.Equal(10000011, start.stage_list.Single().waves.Single().enemies.Single().enemy_id);
+		EndBattle(start.t_user_quest_battle_history_id, 1, 20);
+		Assert.Equal(gold + 100 + 20, UserDataManagerBase.t_user.gold);
+		Assert.Equal(exp + 40, UserDataManagerBase.t_user.exp);
+		Assert.False(UserDataManager.instance._QuestActive.quest_clear);
+
+		// The next map, its boss, and the quest cleared: the quest's rewards (the first-clear one too).
+		Send((ok, ng) => new ApiMapStart().SendRequest(1002, ok, ng));
+		var boss = LitJson.JsonMapper.ToObject<ApiBattleStartReceiver>(Battle(1002, 2)).result;
+		EndBattle(boss.t_user_quest_battle_history_id, 1, 0);
+		Assert.True(UserDataManager.instance._QuestActive.quest_clear);
+		Send((ok, ng) => new ApiQuestEnd().SendRequest(1, 1, ok, ng));
+		Assert.Equal(gold + 120 + 300 + 500 + 1000, UserDataManagerBase.t_user.gold);
+		Assert.Equal(exp + 40 + 80, UserDataManagerBase.t_user.exp);
+		Assert.Equal(1, UserDataManagerBase.t_user_quest.Single(q => q.quest_id == 1).clears);
+
+		// Now the second quest is open.
+		Send((ok, ng) => new ApiQuestInfo().SendRequest((int)QuestType.normal, 0, ok, ng));
+		Assert.Equal(new[] { 1, 2 }, OpenQuests());
+	}
+
+	[Fact]
+	public void TheServerRefusesWhatTheQuestInProgressDoesNotAllow()
+	{
+		// A locked quest is refused with the open-condition error the client shows.
+		Assert.False(Try((ok, ng) => new ApiQuestStart().SendRequest(1, 2, ok, ng)));
+		Assert.Equal(GameServer.Server.ErrorQuestLocked.ToString(), GameApiManager.ERROR_CODE);
+
+		Send((ok, ng) => new ApiQuestStart().SendRequest(1, 1, ok, ng));
+		// The second map stays shut until the first map's symbol is beaten.
+		Assert.False(Try((ok, ng) => new ApiMapStart().SendRequest(1002, ok, ng)));
+		Send((ok, ng) => new ApiMapStart().SendRequest(1001, ok, ng));
+		// A symbol of another map has no battle here; a lost battle counts nothing and pays nothing.
+		Assert.Equal("", Battle(1001, 2));
+		int gold = UserDataManagerBase.t_user.gold;
+		var start = LitJson.JsonMapper.ToObject<ApiBattleStartReceiver>(Battle(1001, 1)).result;
+		EndBattle(start.t_user_quest_battle_history_id, 4, 50);
+		Assert.Equal(gold, UserDataManagerBase.t_user.gold);
+		Assert.False(Try((ok, ng) => new ApiMapStart().SendRequest(1002, ok, ng)));
+		// The same battle cannot be reported twice, nor the quest ended uncleared.
+		Assert.False(Try((ok, ng) => new ApiBattleEnd().SendRequest(false, start.t_user_quest_battle_history_id, 1, 0, 0, 0, 0, 0, 0,
+			new Dictionary<int, List<int>>(), new Dictionary<int, int>(), new[] { 1 }, false, 0, new Dictionary<string, int>(), ok, ng)));
+		Assert.False(Try((ok, ng) => new ApiQuestEnd().SendRequest(1, 1, ok, ng)));
+
+		// The run in progress is what /quest/active reports until it is retired.
+		Send((ok, ng) => new ApiQuestActive().SendRequest(ok, ng));
+		Assert.False(UserDataManager.instance._QuestActive.end_flag);
+		Assert.Equal(1001, UserDataManager.instance._QuestActive.map_id);
+		Send((ok, ng) => new ApiQuestRetire().SendRequest(0, ok, ng));
+		Send((ok, ng) => new ApiQuestActive().SendRequest(ok, ng));
+		Assert.True(UserDataManager.instance._QuestActive.end_flag);
+	}
+}
