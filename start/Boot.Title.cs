@@ -8,6 +8,8 @@ public static partial class Boot
 	static partial void RegisterTitle()
 	{
 		Scene("TitleScene", () => { TitleScene(); MainCamera(); });
+		Scene("CharaMakeScene", () => { CharaMakeScene(); MainCamera(); });
+		Scene("LoginBonusScene", () => { LoginBonusScene(); MainCamera(); });
 		// The loading screen's tips panel, which the loading screen instantiates when it first shows.
 		Resources.RegisterPrefab("LocalData/Loading/Panel_NowLoad_Tips2", () => Prefab.Make<Panel_NowLoad_Tips2>());
 	}
@@ -19,10 +21,170 @@ public static partial class Boot
 		go.SetActive(false);
 		var title = go.AddComponent<Title>();
 		var touch = Child(go, "_TouchStartRoot");
-		Tap(Child(touch, "TouchStart"), title, nameof(global::Title.PushScreen));
+		TitleButton(Child(touch, "TouchStart"), title, nameof(global::Title.PushScreen));
 		Set(title, "_TouchStartRoot", touch);
 		Prefab.Fill(title);
 		go.SetActive(true);
+	}
+
+	/// <summary>
+	/// Character creation: the editor with its choice buttons and labels, the name field (its label is lbl_tap_me,
+	/// which the confirm reads), the confirm switcher, and the two avatar skeletons.
+	/// </summary>
+	static void CharaMakeScene()
+	{
+		var go = new GameObject("parts_body_character_make");
+		go.SetActive(false);
+		foreach (string name in new[] { "btn_male", "btn_female", "btn_face_l", "btn_face_r", "btn_hair_l", "btn_hair_r", "btn_voice_l", "btn_voice_r", "btn_play_voice" })
+			TitleButton(Child(go, name));
+		foreach (string name in new[] { "lbl_face_type", "lbl_hair_type", "lbl_voice_type" })
+			Child(go, name).AddComponent<UILabel>();
+		var make = go.AddComponent<parts_body_character_make>();
+		var input = Child(go, "input_name").AddComponent<UIInput>();
+		input.gameObject.AddComponent<BoxCollider>();
+		input.label = Child(input.gameObject, "lbl_tap_me").AddComponent<UILabel>();
+		input.onChange.Add(new EventDelegate(make, nameof(parts_body_character_make.OnChangeInput)));
+		make.input_area = make._InputName = input;
+		var exec = TitleSwitcher(go, "parts_Btn_Decide", "Abled", "Disabled");
+		make.SwitcherRootExecButton = exec;
+		make._RunButton = TitleButton(Child(exec.transform.Find("Abled").gameObject, "btn_decide")).GetComponent<UIButton>();
+		make._BackButton = TitleButton(Child(go, "btn_back")).GetComponent<UIButton>();
+		make._ToTownButton = TitleButton(Child(go, "btn_town")).GetComponent<UIButton>();
+		make._SkeletonAtlasChangerM = TitleAvatar(go, "avatar_m");
+		make._SkeletonAtlasChangerW = TitleAvatar(go, "avatar_w");
+		Prefab.Fill(make);
+		go.SetActive(true);
+		TitleDialog("prefab/dialog_body_charamake", () => Prefab.Make<dialog_body_charamake>(
+			"lbl_Name", "lbl_Sex", "lbl_Face", "lbl_Hair", "lbl_Voice", "lbl_AreyouOK", "lbl_Alert"));
+	}
+
+	/// <summary>A dialog body in DialogManager's prefab list (the GameCoreRoot prefab's list), added once.</summary>
+	static void TitleDialog(string path, System.Func<GameObject> build)
+	{
+		var dialogs = SingletonExecInEdit<DialogManager>.instance;
+		var prefab = Prefab.Template(path, build);
+		if (!dialogs._GoPrefabList.Contains(prefab)) dialogs._GoPrefabList.Add(prefab);
+	}
+
+	static PlayerSkeletonAtlasChanger TitleAvatar(GameObject parent, string name)
+	{
+		var go = Child(parent, name);
+		go.AddComponent<global::SkeletonAnimation>();
+		go.AddComponent<SlotColorController>();
+		return Prefab.Fill(go.AddComponent<PlayerSkeletonAtlasChanger>());
+	}
+
+	/// <summary>A switcher root whose children are its options.</summary>
+	static SwitcherRoot TitleSwitcher(GameObject parent, string name, params string[] options)
+	{
+		var root = Child(parent, name).AddComponent<SwitcherRoot>();
+		foreach (string option in options)
+		{
+			var switcher = Child(root.gameObject, option).AddComponent<Switcher>();
+			switcher._Root = root;
+			root._SwitcherList.Add(switcher);
+		}
+		return root;
+	}
+
+	/// <summary>
+	/// The login bonus: the card of seven days (an icon, a stamp and a flame each), the round reward icons, the
+	/// round counters, and the reward dialog (DialogDispatcher) whose OK goes on.
+	/// </summary>
+	static void LoginBonusScene()
+	{
+		var dispatcher = new GameObject("DialogDispatcher");
+		dispatcher.SetActive(false);
+		var dialog = TitlePart<PanelDialogLoginBonus>(dispatcher, "PanelDialogLoginBonus", go =>
+		{
+			go.AddComponent<UIPanel>();
+			TitleButton(Child(go, "btn_ok"));
+			Child(go, "dialogUIGrid").AddComponent<UIGrid>();
+			Child(go, "uiScrollView").AddComponent<UIScrollView>();
+		});
+		dialog.dialogUIGrid = dialog.transform.Find("dialogUIGrid").GetComponent<UIGrid>();
+		dialog.uiScrollView = dialog.transform.Find("uiScrollView").GetComponent<UIScrollView>();
+		dialog.containerGiftCard = Prefab.Template("prefab/ContainerGiftCard", () => TitlePart<ContainerGiftCard>(null, "ContainerGiftCard", go =>
+		{
+			TitleAllIcon(go, "parts_all_icon");
+			foreach (string label in new[] { "equipName", "equipNum", "itemName", "itemNum" }) Child(go, label).AddComponent<UILabel>();
+		}).gameObject);
+		var card = dialog.containerGiftCard.GetComponent<ContainerGiftCard>();
+		foreach (string label in new[] { "equipName", "equipNum", "itemName", "itemNum" })
+			typeof(ContainerGiftCard).GetField(label).SetValue(card, card.transform.Find(label).GetComponent<UILabel>());
+		dialog.transform.Find("btn_ok").GetComponent<UIButton>().onClick.Add(new EventDelegate(dialog, nameof(PanelDialogLoginBonus.OnOk)));
+		dialog.gameObject.SetActive(false);
+		dispatcher.AddComponent<DialogDispatcher>()._Dialogs = new System.Collections.Generic.List<BaseDialogEffect> { dialog };
+		dispatcher.SetActive(true);
+
+		TitlePart<LoginBonusNewUI2>(null, "LoginBonusNewUI2", go =>
+		{
+			for (int i = 0; i < 7; i++) TitleAllIcon(go, "parts_all_icon_" + i);
+			TitleAllIcon(go, "parts_all_icon_week");
+			TitleAllIcon(go, "parts_all_icon_week_next");
+			foreach (string clip in new[] { "Panel_Count_Clip_top", "Panel_Count_Clip_week_day", "Panel_Count_Clip_week_day_next" })
+				TitlePart<PanelCountClip>(go, clip, c =>
+				{
+					foreach (string grid in new[] { "grid_Round_001", "grid_Round_010", "grid_Round_100" }) Child(c, grid).AddComponent<UIGrid>();
+					foreach (string digit in new[] { "001", "002", "003", "011", "012", "013", "101", "102", "103" }) Child(c, "lbl_" + digit).AddComponent<UILabel>();
+				});
+			TitleSwitcher(go, "swt_L_lbl", "AtLast_Round", "AtLast_Day");
+			TitleSwitcher(go, "swt_L_lbl_next", "AtLast_Round", "AtLast_Day");
+			var flames = new GameObject[7];
+			var stamps = new UIWidget[7];
+			for (int i = 0; i < 7; i++)
+			{
+				stamps[i] = TitleSwitcher(go, "Stamp_Root_" + (i + 1), "Stamp_Obj", "Stamp_Anime").gameObject.AddComponent<UIWidget>();
+				flames[i] = Child(go, "FlameLight_" + (i + 1));
+			}
+			var ui = go.AddComponent<LoginBonusNewUI2>();
+			ui.dayStampFlameLight = flames;
+			ui.dayStampWidget = stamps;
+		});
+	}
+
+	/// <summary>A screen part holding T: its widgets and inner parts are made first, so that its collected lists hold them.</summary>
+	static T TitlePart<T>(GameObject parent, string name, System.Action<GameObject> inner) where T : Component
+	{
+		var go = new GameObject(name);
+		go.SetActive(false);
+		if (parent != null) go.transform.SetParent(parent.transform, false);
+		inner(go);
+		T part = go.GetComponent<T>() ?? go.AddComponent<T>();
+		Prefab.Fill(part);
+		go.SetActive(true);
+		return part;
+	}
+
+	/// <summary>An icon of any commodity (parts_all_icon): its kinds switched under swt_icon; the plain kind (gold,
+	/// gems, points) shows parts_etc_icon.</summary>
+	static parts_all_icon TitleAllIcon(GameObject parent, string name) => TitlePart<parts_all_icon>(parent, name, go =>
+	{
+		TitleButton(Child(go, "btn_coll"));
+		var kinds = TitleSwitcher(go, "swt_icon", "etc", "equip", "skill", "material", "item");
+		TitlePart<parts_etc_icon>(kinds.transform.Find("etc").gameObject, "parts_etc_icon", etc =>
+		{
+			TitleButton(Child(etc, "btn_coll"));
+			Child(etc, "tex_etc_icon").AddComponent<UITexture>();
+			var bottom = Child(etc, "spr_bottom");
+			bottom.AddComponent<UISprite>();
+			Child(bottom, "lbl_bottom").AddComponent<UILabel>();
+		});
+		var bottomLabel = Child(go, "spr_bottom");
+		bottomLabel.AddComponent<UISprite>();
+		Child(bottomLabel, "lbl_bottom").AddComponent<UILabel>();
+	});
+
+	/// <summary>The loading screen (its panel fades), whose tips panel is left unset: it loads it when it first shows.</summary>
+	static GameObject LoadingScreen()
+	{
+		var go = new GameObject("Panel_NowLoading_Anime_Black");
+		go.AddComponent<UIPanel>();
+		var screen = go.AddComponent<Panel_NowLoading_Anime_Black>();
+		Prefab.Fill(screen);
+		Object.DestroyImmediate(go.transform.Find("_TipsPanelObj").gameObject);
+		Set(screen, "_TipsPanelObj", null);
+		return go;
 	}
 
 	/// <summary>The agreement dialog's body: the terms link and the agree button.</summary>
@@ -30,17 +192,17 @@ public static partial class Boot
 	{
 		var go = Prefab.Make<dialog_body_agreement_confirm>("btn_agreement");
 		var body = go.GetComponent<dialog_body_agreement_confirm>();
-		Tap(go.transform.Find("btn_agreement").gameObject, body, nameof(dialog_body_agreement_confirm.OnAgreement));
-		Tap(Child(go, "btn_agree"), body, nameof(dialog_body_agreement_confirm.OnConfirmedOne));
+		TitleButton(go.transform.Find("btn_agreement").gameObject, body, nameof(dialog_body_agreement_confirm.OnAgreement));
+		TitleButton(Child(go, "btn_agree"), body, nameof(dialog_body_agreement_confirm.OnConfirmedOne));
 		return go;
 	}
 
-	/// <summary>A button whose inspector onClick list calls the method of the script.</summary>
-	static GameObject Tap(GameObject go, MonoBehaviour target, string method)
+	/// <summary>A button; with a target, its inspector onClick list calls that method of the script.</summary>
+	static GameObject TitleButton(GameObject go, MonoBehaviour target = null, string method = null)
 	{
 		if (go.GetComponent<BoxCollider>() == null) go.AddComponent<BoxCollider>();
 		var button = go.GetComponent<UIButton>() ?? go.AddComponent<UIButton>();
-		button.onClick.Add(new EventDelegate(target, method));
+		if (target != null) button.onClick.Add(new EventDelegate(target, method));
 		return go;
 	}
 

@@ -13,16 +13,9 @@ public static partial class Boot
 	{
 		Scene("InitScene", () => { Root<InitScene>(); Root<GameCoreInstantiator>(); MainCamera(); });
 		Scene("BlankScene", MainCamera);
-		Scene("LoginBonusScene", () => { Root<LoginBonusNewUI2>(); MainCamera(); });
-		Scene("CharaMakeScene", () => { Root<UICharacterMake>(); MainCamera(); });
-		Scene("TutorialScenarioScene", () => { Root<TutorialManager>(); MainCamera(); });
-		Scene("TutorialBattleScene", () => { Root<TutorialSceneManager>(); MainCamera(); });
-		Scene("TutorialGachaScene", () => { Root<TutorialGachaManager>(); MainCamera(); });
-		Scene("TownScene", () => { Root<TownScene>(); Root<TownUIManager>(); MainCamera(); });
-		Scene("NewsScene", () => { Root<NewsScene>(); MainCamera(); });
 
 		Resources.RegisterPrefab("GameCoreRoot", () => CoreRoot(serverUrl));
-		Resources.RegisterPrefab("LocalData/Loading/Panel_NowLoading_Anime_Black", () => Prefab.Make<Panel_NowLoading_Anime_Black>());
+		Resources.RegisterPrefab("LocalData/Loading/Panel_NowLoading_Anime_Black", LoadingScreen);
 		Resources.RegisterPrefab("prefab/parts_network_access", () => Prefab.Make<parts_network_access>("lbl_CommunicatinNow", "spr_Time", "spr_Grd"));
 		Resources.RegisterPrefab("ScenarioManager", () => Prefab.Make<ScenarioSceneManager>());
 		// Each area's scenes and prefabs (start/Boot.<Area>.cs).
@@ -119,7 +112,7 @@ public static partial class Boot
 		Manager<ItemShop>(root);
 		Manager<WebView>(root);
 		Manager<UuIdManager>(root)._GoNext = userData;
-		root.AddComponent<GameCoreRoot>();
+		root.AddComponent<GameCoreRoot>()._PlayerArrow = Manager<PlayerArrow>(root).gameObject;
 		return root;
 	}
 
@@ -189,6 +182,7 @@ public static class Prefab
 				Func<GameObject> build = () =>
 				{
 					var go = new GameObject(field.Name);
+					go.SetActive(false); // woken once its own references are set and it sits under its parent
 					if (isObject) new GameObject("icon").transform.SetParent(go.transform, false);
 					else if (t != typeof(Transform) && depth < 3) Fill(go.AddComponent(t), depth + 1);
 					return go;
@@ -196,12 +190,13 @@ public static class Prefab
 				GameObject target;
 				if (field.Name.EndsWith("Prefab", StringComparison.OrdinalIgnoreCase))
 				{
-					target = Template("prefab/" + type.Name + "/" + field.Name, build);
+					target = Template("prefab/" + type.Name + "/" + field.Name, () => { var go = build(); go.SetActive(true); return go; });
 				}
 				else
 				{
 					target = build();
 					target.transform.SetParent(component.transform, false);
+					target.SetActive(true);
 				}
 				field.SetValue(component, isObject ? (object)target : t == typeof(Transform) ? target.transform : target.GetComponent(t));
 			}

@@ -37,8 +37,6 @@ public class ApiPanelMissionReward : ApiBase<ApiPanelMissionRewardReceiver, ApiP
 		Action aOnSuccess = null,
 		Action aOnError   = null)
 	{
-		SetRequestURL(aOnSuccess, aOnError);
-
 		System.Text.StringBuilder reqData = new System.Text.StringBuilder();
 		reqData.Append( "{\"set_ids\":[" );
 

@@ -69,6 +69,9 @@ public class FadeManager : LordaVik
 
 	private IEnumerator FadeRoutine(Step step, float aTime, Color aColorTarget, bool isLoading, bool halfAlpha)
 	{
+		// StartCoroutine runs to the first yield at once: without this one, a routine that skips the tween would clear
+		// _fadeOutRoutine/_fadeInRoutine before FadeOut/FadeIn store it, and no later fade would start.
+		yield return null;
 		while (_step != Step.Ready)
 		{
 			yield return null;

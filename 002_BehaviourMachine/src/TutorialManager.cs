@@ -170,7 +170,8 @@ public class TutorialManager : MonoBehaviour
 						MUserInit mUserInit = DatabaseHelper.GetMUserInit();
 						UserDataManager.instance.SetEquipBodySetFake(mUserInit.body_equip);
 						
-						TutorialScenarioEnd();
+						// The story's end is reported to the server, whose success stores step 10 and dispatches again.
+						SendApiTutorialThreeYears();
 					},true);
 					break;
 				//前回はチュートリアル終了中に落ちました

@@ -28,6 +28,9 @@ namespace GameServer
 
         partial void AddQuestRoutes()
         {
+            // The bundles of m_asset_bundle in master.quest.sql (the map backgrounds, the symbols and enemies).
+            foreach (string bundle in new[] { "prefab_bg_forest", "prefab_enemy_jellyfish", "prefab_enemy_jellyking" })
+                if (!Bundles.Contains(bundle)) Bundles.Add(bundle);
             _routes["/quest/info"] = (user, req) => QuestInfo(user, Int(req, "type"));
             _routes["/quest/active"] = (user, req) => new Dictionary<string, object> { ["active"] = Active(user), ["t_user_equip_record"] = user.Table("t_user_equip_record") };
             _routes["/quest/start"] = QuestStart;

@@ -67,6 +67,17 @@ namespace GameServer
             }
         }
 
+        /// <summary>The web pages the client's web view opens (GET), by path or by a path prefix ending in '/'; each returns the page's HTML.</summary>
+        readonly Dictionary<string, Func<string, string>> _pages = new Dictionary<string, Func<string, string>>();
+
+        string Page(string path)
+        {
+            if (_pages.TryGetValue(path, out var page)) return page(path);
+            foreach (var prefix in _pages.Keys)
+                if (prefix.EndsWith("/") && path.StartsWith(prefix, StringComparison.Ordinal)) return _pages[prefix](path);
+            return null;
+        }
+
         /// <summary>What a route answers: the result object of the reply, or an error made with Error().</summary>
         public delegate object Route(User user, JsonElement req);
         readonly Dictionary<string, Route> _routes = new Dictionary<string, Route>();
@@ -230,6 +241,11 @@ namespace GameServer
                     Write(res, "text/plain", Encoding.UTF8.GetBytes(text));
                     return;
                 }
+                if (ctx.Request.HttpMethod == "GET" && Page(path) is string html)
+                {
+                    Write(res, "text/html; charset=utf-8", Encoding.UTF8.GetBytes(html));
+                    return;
+                }
                 if (path == "/master/download")
                 {
                     // The header carries the database key encrypted with the device key: ?<iv>$<key>.
@@ -269,17 +285,22 @@ namespace GameServer
             res.Close();
         }
 
-        /// <summary>DownloadManager's lists: distribution version 1, no bundles, a 1 GiB cache limit, no resource paths.</summary>
+        /// <summary>The asset bundles served (version 1): the battle's skill effects and the music that DownloadManager.RegisterBundleDLForBattle
+        /// and RegisterBundleDLForTown mark. Their assets are the placeholders the start registers (the AssetBundle stand-in hands them out).</summary>
+        public static readonly List<string> Bundles = new List<string> { "prefab_skill", "bgm_pack" };
+
+        /// <summary>DownloadManager's lists: distribution version 1, the bundles (name, crc, version, size), a 1 GiB cache limit,
+        /// each bundle's resource paths (none renamed); a listed bundle's file is its name.</summary>
         static string BundleFile(string name)
         {
             switch (name)
             {
                 case "version.txt": return "1";
-                case "asset_bundle_hash_list.txt": return "";
+                case "asset_bundle_hash_list.txt": return string.Join("\n", Bundles.Select(b => b + ".unity3d,0," + 1 + "," + (b.Length + 8)));
                 case "limitation.txt": return "1073741824";
-                case "resource_path_list.txt": return "{}";
+                case "resource_path_list.txt": return "{" + string.Join(",", Bundles.Select(b => "\"" + b + "\":{}")) + "}";
             }
-            return null;
+            return Bundles.Any(b => name == b + ".unity3d") ? name : null;
         }
 
         /// <summary>The device key of CryptUtil: MD5(uuid) followed by MD5 of that hash (32 bytes).</summary>
@@ -340,6 +361,7 @@ namespace GameServer
             reply["user_id"] = user.Id;
             reply["photon"] = new Dictionary<string, object> { ["global_ip"] = remoteIp, ["ChatAppID"] = "" };
             reply["result"] = result;
+            if (result is TopLevel top) foreach (var field in top) reply[field.Key] = field.Value;
             return JsonSerializer.Serialize(reply);
         }
 

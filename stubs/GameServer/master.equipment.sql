@@ -40,7 +40,7 @@ INSERT INTO m_equip_powerup_growth VALUES (1, 2, 3, 10000);
 
 -- Power-up: the exp bonus of stone materials (stone_coefficient %), jewel gold by powerup count, jewel caps.
 CREATE TABLE m_equip_powerup_term (id INTEGER PRIMARY KEY, name TEXT, stone_coefficient INTEGER, from_at TEXT, to_at TEXT);
-INSERT INTO m_equip_powerup_term VALUES (1, 'normal', 100, '2000-01-01 00:00:00', '2099-12-31 23:59:59');
+INSERT INTO m_equip_powerup_term VALUES (1, 'normal', 150, '2000-01-01 00:00:00', '2099-12-31 23:59:59');
 CREATE TABLE m_equip_powerup_jewel_cost (count INTEGER PRIMARY KEY, gold INTEGER);
 INSERT INTO m_equip_powerup_jewel_cost VALUES (1, 100);
 INSERT INTO m_equip_powerup_jewel_cost VALUES (2, 200);
@@ -123,7 +123,7 @@ INSERT INTO m_skill_effect VALUES (2002, 3, 0, 0, 0, 0, 15, 0, 0, 0, 0, 0, 0, 0,
 -- Skill composition: a base skill at base_skill_lv with num of skill_id at lv becomes base lv + 1, for gold.
 CREATE TABLE m_material_composite_skill (base_skill_id INTEGER, base_skill_lv INTEGER, skill_id INTEGER, lv INTEGER, num INTEGER, gold INTEGER);
 INSERT INTO m_material_composite_skill VALUES (2001, 1, 2001, 1, 1, 200);
-INSERT INTO m_material_composite_skill VALUES (2001, 2, 2001, 2, 1, 400);
+INSERT INTO m_material_composite_skill VALUES (2001, 2, 2001, 1, 1, 400);
 INSERT INTO m_material_composite_skill VALUES (2002, 1, 2002, 1, 1, 200);
 
 -- Materials (type: 1 stone, 3 jewel, 4 gold, 5 silver, 6 orb): exp a power-up gains from one, gold one sells
@@ -131,7 +131,7 @@ INSERT INTO m_material_composite_skill VALUES (2002, 1, 2002, 1, 1, 200);
 CREATE TABLE m_material (id INTEGER PRIMARY KEY, name TEXT, about TEXT, rare INTEGER, type INTEGER, exp INTEGER,
   gold INTEGER, gold_powerup INTEGER, non_delete INTEGER, param_1 INTEGER, param_2 INTEGER);
 INSERT INTO m_material VALUES (1, 'Small Stone', 'Gives 50 exp.', 1, 1, 50, 10, 5, 0, 0, 0);
-INSERT INTO m_material VALUES (2, 'Large Stone', 'Gives 200 exp.', 2, 1, 200, 40, 10, 0, 0, 0);
+INSERT INTO m_material VALUES (2, 'Large Stone', 'Gives 200 exp, 300 to a sword.', 2, 1, 200, 40, 500, 0, 11, 0);
 INSERT INTO m_material VALUES (3, 'Evolution Ore', 'Used in evolution.', 2, 4, 0, 100, 0, 0, 0, 0);
 INSERT INTO m_material VALUES (4, 'Ruby', 'Raises attack.', 3, 3, 0, 300, 0, 0, 2, 10);
 CREATE TABLE m_material_type (id INTEGER PRIMARY KEY, name TEXT, about TEXT);

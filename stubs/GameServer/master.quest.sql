@@ -76,3 +76,9 @@ INSERT INTO m_quest_reward VALUES (1, 2, 2, 0, 1000, 0, 1);
 -- BattleMapScene.CheckIntoScenario (GetQuestScenarioPlay): no quest scenario.
 CREATE TABLE m_quest_scenario (id INTEGER PRIMARY KEY, quest_id INTEGER, boot INTEGER, param_1 INTEGER, param_2 INTEGER, scene TEXT, scene_title TEXT);
 
+
+-- SceneManager.LoadBattleMapScene (GetAssetBundleInfoList(area, 1)): the bundles an area's map and battles load — the map
+-- backgrounds (prefab_bg_forest) and the symbols and enemies (prefab_enemy_<prefab>). Server.Quest.cs serves them.
+INSERT INTO m_asset_bundle VALUES (101, 1, 1, 'prefab_bg_forest');
+INSERT INTO m_asset_bundle VALUES (102, 1, 1, 'prefab_enemy_jellyfish');
+INSERT INTO m_asset_bundle VALUES (103, 1, 1, 'prefab_enemy_jellyking');

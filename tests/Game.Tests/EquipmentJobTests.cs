@@ -26,10 +26,9 @@ public class EquipmentJobTests : ServerHost
 			int id = (int)u["Id"];
 			u["Tutorial"] = 999;
 			u["Gold"] = 5000;
-			u["Dia"] = 2;
+			u["Dia"] = 11;
 			u["NextRowId"] = 20;
 			var tables = u["Tables"].AsObject();
-			JsonArray Rows(params object[][] rows) => new JsonArray(rows.Select(r => (JsonNode)JsonNode.Parse(string.Format((string)r[0], r.Skip(1).Append(id).ToArray()))).ToArray());
 			const string equip = "{{\"id\":{0},\"user_id\":{3},\"position_id\":{1},\"equip_type\":{4},\"equip_id\":{2},\"exp\":0,\"durability\":{5},\"powerup_count\":0,\"powerup_hp\":0,\"powerup_atk\":0,\"powerup_def\":0,\"powerup_spell_atk\":0,\"powerup_spell_def\":0,\"powerup_avoid\":0,\"powerup_critical\":0,\"powerup_durability\":0,\"repaired_at\":\"\"}}";
 			string E(int rowId, int position, int equipId, int type, int durability) =>
 				string.Format(equip, rowId, position, equipId, id, type, durability);
@@ -59,6 +58,7 @@ public class EquipmentJobTests : ServerHost
 		var root = GameObject.Find("GameCoreRoot").transform;
 		root.Find("HttpClient").GetComponent<HttpClient>().SetForceDomain(_server.BaseUrl);
 		Child<AchievementHelper>(root);
+		Child<TapJoyManager>(root);
 
 		DatabaseManager.CloseDb();
 		DatabaseManager.ClearCacheData();
@@ -80,8 +80,7 @@ public class EquipmentJobTests : ServerHost
 		master.RefreshDownloadDB((ok, downloaded) => ready = ok);
 		RunUntilReal(() => ready.HasValue);
 		Assert.True(ready.Value);
-		Send(ok => new ApiUserData().SendRequest(ok, () => { }));
-		UserDataManager.instance.UpdateStat();
+		Assert.True(Request((ok, ng) => new ApiUserData().SendRequest(ok, ng)));
 	}
 
 	static T Child<T>(Transform root) where T : Component
@@ -101,17 +100,14 @@ public class EquipmentJobTests : ServerHost
 	}
 
 	/// <summary>Sends a request and waits for its reply; true when it succeeded, false when it went down the error path.</summary>
-	static bool Send(Action<Action> send, Action<Action, Action> sendWithError = null)
+	static bool Request(Action<Action, Action> send)
 	{
 		bool done = false, failed = false;
-		if (sendWithError != null) sendWithError(() => done = true, () => failed = true);
-		else send(() => done = true);
+		send(() => done = true, () => failed = true);
 		RunUntilReal(() => done || failed);
 		Settle();
 		return done;
 	}
-
-	static bool Request(Action<Action, Action> send) => Send(null, send);
 
 	static TUserEquip Equip(long id) => UserDataManager.GetTUserEquipByTransactionId(id);
 	static int Gold => UserDataManagerBase.t_user.gold;
@@ -167,12 +163,14 @@ public class EquipmentJobTests : ServerHost
 		Assert.Equal(1, Equip(2).powerup_count);
 		Assert.Equal(2, UserDataManager.instance._EquipPowerUpType);
 
+		Assert.Equal(5000 - 30 - 3 * 500 - 100, Gold);
+
 		// Nothing chosen: the client's builder sends no material list.
 		Assert.False(Request((ok, ng) => new ApiEquipPowerUp().SendRequest(1, new System.Collections.Generic.Dictionary<int, int>(), ok, ng)));
-		// Eight small stones for the hammer cost 4 × 5 × 8 = 160 of the 4970 - 30 - 100 left: fine; then the gold runs short.
-		UserDataManagerBase.t_user.gold = 0;
-		Assert.False(Request((ok, ng) => new ApiEquipPowerUp().SendRequest(4, new System.Collections.Generic.Dictionary<int, int> { [1] = 8 }, ok, ng)));
+		// The two large stones left on the hammer cost 4 × 500 × 2 = 4000 of the 3370 left.
+		Assert.False(Request((ok, ng) => new ApiEquipPowerUp().SendRequest(2, new System.Collections.Generic.Dictionary<int, int> { [2] = 2 }, ok, ng)));
 		Assert.Equal(4120304, ErrorCode);
+		Assert.Equal(2, Material(2));
 	}
 
 	[Fact]
@@ -188,7 +186,7 @@ public class EquipmentJobTests : ServerHost
 		Assert.True(Request((ok, ng) => new ApiEquipSlot().SendRequest(1, new SetSkillSlotData(2, 0, 0), "true", ok, ng)));
 		Assert.Equal(0, Equip(1).GetEquipSlotListAll().Single(s => s.no == 2).skill_id);
 		Assert.Equal(3, Skill(2001, 1));
-		Assert.Equal(1, UserDataManagerBase.t_user.dia);
+		Assert.Equal(10, UserDataManagerBase.t_user.dia);
 
 		// The sword has two slots; a passive crystal does not go into the active slot.
 		Assert.False(Request((ok, ng) => new ApiEquipSlot().SendRequest(1, new SetSkillSlotData(3, 2001, 1), "false", ok, ng)));
@@ -308,10 +306,11 @@ public class EquipmentJobTests : ServerHost
 		Assert.Equal(100, DatabaseHelper.GetMEquipPerformance(Equip(4).GetDurabilityPercentage()).correction);
 		Assert.False(Request((ok, ng) => new ApiSmithRepair().SendRequest(4, 4, ok, ng)));
 
-		// Products: the lv 1 repair kit for 500 gold; one smith employed for core stones the user lacks.
+		// Products: the lv 1 repair kit for 500 gold; one smith employed for m_smith_employ's 10 core stones.
 		Assert.True(Request((ok, ng) => new ApiSmithBuy().SendRequest(1, 1, ok, ng)));
-		Assert.Equal(3500, Gold);
-		Assert.False(Request((ok, ng) => new ApiSmithEmploy().SendRequest(ok, ng)));
-		Assert.Equal(4220402, ErrorCode);
+		Assert.Equal(500, Gold);
+		Assert.Equal(1, UserDataManagerBase.t_user_item.Single(i => i.item_id == 1).num);
+		Assert.True(Request((ok, ng) => new ApiSmithEmploy().SendRequest(ok, ng)));
+		Assert.Equal(1, UserDataManagerBase.t_user.dia);
 	}
 }

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
@@ -42,7 +43,21 @@ public class TutorialJobTests : Host
 		try
 		{
 			TapTitle();
-			RunUntilReal(() => false, 40);
+			string last = "";
+			var end = DateTime.UtcNow.AddSeconds(90);
+			int n = 0;
+			while (DateTime.UtcNow < end)
+			{
+				PlayerLoop.Frame();
+				System.Threading.Thread.Sleep(15);
+				if (++n % 60 == 0) { Input.SimulateTouch(Vector2.zero, TouchPhase.Began); PlayerLoop.Frame(); Input.SimulateTouch(Vector2.zero, TouchPhase.Ended); }
+				string now = Application.loadedLevelName + " step " + PlayerPrefs.GetInt("tutorial_start_" + UuIdManager.instance?.uuid, -1)
+					+ " tsm " + (UnityEngine.Object.FindObjectOfType<TutorialSceneManager>()?._step.ToString() ?? "-") + " ssm " + (UnityEngine.Object.FindObjectOfType<ScenarioSceneManager>()?._step.ToString() ?? "-")
+					+ " fade " + string.Join(",", new[]{"_step","_fadeOutRoutine","_fadeInRoutine","_ColorTarget"}.Select(f => typeof(FadeManager).GetField(f, BindingFlags.NonPublic|BindingFlags.Instance|BindingFlags.Public)?.GetValue(FadeManager.instance)?.ToString() ?? "null")) + " black " + Panel_NowLoading_Anime_Black.isActive
+					+ " cmd " + string.Join(",", UnityEngine.Object.FindObjectsOfType<CommandCompornent>().Where(c => c.enabled).Select(c => c.GetType().Name));
+				if (now != last) { Console.WriteLine("[dev] " + now); last = now; }
+			}
+			Console.WriteLine(InputScript.Screen());
 		}
 		finally { server.Stop(); }
 	}

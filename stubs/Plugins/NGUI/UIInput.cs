@@ -161,6 +161,26 @@ public class UIPopupList : UIWidgetContainer
             EventDelegate.Execute(onChange);
         }
     }
+
+    GameObject mChild;
+
+    /// <summary>A click opens the list: one label a item under the popup; a click on one chooses it and closes the list.</summary>
+    void OnClick()
+    {
+        if (!enabled) return;
+        if (mChild != null) { Destroy(mChild); mChild = null; return; }
+        mChild = new GameObject("Drop-down List");
+        mChild.transform.SetParent(transform, false);
+        foreach (string item in items)
+        {
+            GameObject row = new GameObject(item);
+            row.transform.SetParent(mChild.transform, false);
+            row.AddComponent<UILabel>().text = item;
+            row.AddComponent<BoxCollider>();
+            string chosen = item;
+            EventDelegate.Add(row.AddComponent<UIButton>().onClick, () => { value = chosen; Destroy(mChild); mChild = null; });
+        }
+    }
 }
 
 /// <summary>Keeps the last paragraphs added and shows them, one a line, on its label.</summary>

@@ -1,4 +1,4 @@
-// Stand-in for Photon Chat (a game's chat server, answered on this machine): channels and private messages come back to this client through Service; only the members the project calls.
+// Stand-in for Photon Chat (a game's chat server, answered on this machine): channel messages go to the clients connected in this process and private messages come back to this client, through Service; only the members the project calls.
 using System;
 using System.Collections.Generic;
 using ExitGames.Client.Photon;
@@ -147,20 +147,26 @@ namespace ExitGames.Client.Photon.Chat
             return true;
         }
 
-        /// <summary>Publishes to a channel; the server hands it to the channel's subscribers, this client among them when subscribed.</summary>
+        /// <summary>Publishes to a channel; the server hands it to the channel's subscribers: every client connected in
+        /// this process (this one among them) that is subscribed when its Service runs.</summary>
         public bool PublishMessage(string channelName, object message)
         {
             if (!CanChat || string.IsNullOrEmpty(channelName)) return false;
             string sender = UserId;
-            pending.Enqueue(() =>
-            {
-                ChatChannel channel;
-                if (!PublicChannels.TryGetValue(channelName, out channel)) return;
-                channel.Add(sender, message);
-                listener.OnGetMessages(channelName, new[] { sender }, new[] { message });
-            });
+            lock (Connected)
+                foreach (ChatClient client in Connected.ToArray())
+                    client.pending.Enqueue(() =>
+                    {
+                        ChatChannel channel;
+                        if (!client.PublicChannels.TryGetValue(channelName, out channel)) return;
+                        channel.Add(sender, message);
+                        client.listener.OnGetMessages(channelName, new[] { sender }, new[] { message });
+                    });
             return true;
         }
+
+        /// <summary>The clients connected to the local chat server.</summary>
+        private static readonly List<ChatClient> Connected = new List<ChatClient>();
 
         /// <summary>Sends to one user; the sender gets its own copy too, in the channel "sender:target".</summary>
         public bool SendPrivateMessage(string target, object message)
@@ -198,6 +204,11 @@ namespace ExitGames.Client.Photon.Chat
         private void SetState(ChatState newState)
         {
             State = newState;
+            lock (Connected)
+            {
+                Connected.Remove(this);
+                if (newState == ChatState.ConnectedToFrontEnd) Connected.Add(this);
+            }
             if (newState == ChatState.ConnectingToNameServer || newState == ChatState.Disconnecting)
                 pending.Enqueue(() => listener.OnChatStateChange(newState));
             else

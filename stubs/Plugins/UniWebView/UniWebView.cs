@@ -1,4 +1,4 @@
-// Stand-in for UniWebView 2 (a web-view renderer): records the pages it is asked to load and whether it is shown, finishes each load on the next frame with success, and draws nothing; only the members the project calls.
+// Stand-in for UniWebView 2 (a web-view renderer): fetches the pages it is asked to load (logging each address, status and title), reports each load when it arrives, records whether it is shown, and draws nothing; only the members the project calls.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -66,20 +66,44 @@ public class UniWebView : MonoBehaviour
 
     public static void AddInternalDomains(string[] domains) => internalDomains.AddRange(domains);
 
-    /// <summary>The page loads on the next frame: OnLoadComplete is raised with success, then the view is shown when autoShowWhenLoadComplete is set.</summary>
+    /// <summary>The page the view shows: its address, the HTTP status and the text of its &lt;title&gt;.</summary>
+    public int status;
+    public string title;
+
+    /// <summary>The page is fetched (HTTP GET); when it arrives OnLoadComplete is raised on the loop with success for
+    /// status 200, then the view is shown when autoShowWhenLoadComplete is set. An address that is not http(s) fails.</summary>
     public void Load(string url)
     {
         this.url = url;
         loadedUrls.Add(url);
-        PlayerLoop.Post(() =>
+        int generation = PlayerLoop.Generation;
+        System.Threading.Tasks.Task.Run(async () =>
         {
-            if (this == null)
-                return;
-            OnLoadComplete?.Invoke(this, true, null);
-            if (autoShowWhenLoadComplete && this != null)
-                Show(false, UniWebViewTransitionEdge.None, 0.4f, null);
+            int code = 0;
+            string page = "";
+            try
+            {
+                using var response = await s_Http.GetAsync(url);
+                code = (int)response.StatusCode;
+                page = await response.Content.ReadAsStringAsync();
+            }
+            catch (Exception e) when (e is System.Net.Http.HttpRequestException || e is InvalidOperationException || e is ArgumentException || e is System.Threading.Tasks.TaskCanceledException || e is UriFormatException) { }
+            PlayerLoop.Post(() =>
+            {
+                if (this == null || generation != PlayerLoop.Generation)
+                    return;
+                status = code;
+                int start = page.IndexOf("<title>", StringComparison.OrdinalIgnoreCase), end = page.IndexOf("</title>", StringComparison.OrdinalIgnoreCase);
+                title = start >= 0 && end > start ? page.Substring(start + 7, end - start - 7) : "";
+                Debug.Log("[webview] " + url + " " + (code == 0 ? "unreachable" : code + " \"" + title + "\""));
+                OnLoadComplete?.Invoke(this, code == 200, code == 200 ? null : "HTTP " + code);
+                if (code == 200 && autoShowWhenLoadComplete && this != null)
+                    Show(false, UniWebViewTransitionEdge.None, 0.4f, null);
+            });
         });
     }
+
+    static readonly System.Net.Http.HttpClient s_Http = new System.Net.Http.HttpClient { Timeout = TimeSpan.FromSeconds(20) };
 
     public void AddJavaScript(string javaScript)
     {

@@ -1,4 +1,4 @@
-// Stand-in for Unity's asset bundles and their download cache: the bundles' art is not here, so a loaded bundle holds no assets.
+// Stand-in for Unity's asset bundles and their download cache: the bundles' art is not here, so a loaded bundle hands out the placeholders the start registers.
 using System;
 using System.Collections.Generic;
 
@@ -18,8 +18,9 @@ namespace UnityEngine
 
         public Object LoadAsset(string name) => LoadAsset(name, typeof(Object));
 
-        /// <summary>The bundle's contents did not ship, so nothing is found (null, as Unity answers for a missing asset).</summary>
-        public Object LoadAsset(string name, Type type) => null;
+        /// <summary>The bundle's contents did not ship: an asset is the placeholder the start registers under its path (Resources.RegisterPrefab),
+        /// art a blank placeholder, anything else null (as Unity answers for a missing asset).</summary>
+        public Object LoadAsset(string name, Type type) => Resources.Load(name, type);
 
         public T LoadAsset<T>(string name) where T : Object => LoadAsset(name, typeof(T)) as T;
 

@@ -1,0 +1,219 @@
+// The host's part for the equipment screens the town menu opens: each body manager (UINewEquipChange, …) under the
+// town UI manager with its body, and the content prefab the body instantiates on Open, built as the screen parts
+// look it up: each part a child under the name GetParts asks for, holding its named widgets (lbl_* labels, spr_*
+// sprites, tex_* textures, btn_* buttons, scr_* scroll lists) under the names the part's dictionaries key them by.
+using System;
+using UnityEngine;
+
+public static partial class Boot
+{
+	static partial void RegisterEquipment()
+	{
+		TownBodies.Add(ui =>
+		{
+			BodyManager<UINewEquipChange, Body_NewEquipChange>(ui, "Body_NewEquipChange", EquipChangeContent);
+			BodyManager<UIEquipPowerUp, Body_EquipPowerUp>(ui, "Body_EquipPowerUp", PowerUpContent);
+			BodyManager<UINewMaterialSell, Body_NewMaterialSell>(ui, "Body_NewMaterialSell", MaterialSellContent);
+			EquipDialog("prefab/dialog_body_equip_power_up_confirm", () => Part<dialog_body_equip_power_up_confirm>(null, "dialog_body_equip_power_up_confirm", d =>
+			{
+				EquipIcon(d, "parts_equip_icon");
+				MaterialIcon(d, "parts_material_icon");
+				ExpGold(d);
+				LvJewel(d);
+			}).gameObject);
+			EquipDialog("prefab/dialog_body_material_sell_confirm", () => Part<dialog_body_material_sell_confirm>(null, "dialog_body_material_sell_confirm", d =>
+			{
+				Gold(d);
+				MaterialIcon(d, "parts_material_icon");
+			}, "lbl_name").gameObject);
+		});
+		// The power-up's effect (parts_body_power_up on success): the equip, the material, the exp gauge and the tap to close.
+		Resources.RegisterPrefab("LocalData/PowerUp/Panel_Composition_fx_02", () => Part<PanelCompositionFx2>(null, "Panel_Composition_fx_02", fx =>
+		{
+			EquipIcon(fx, "parts_equip_icon");
+			MaterialIcon(fx, "parts_material_icon");
+			Child(Child(fx, "gauge"), "slider").AddComponent<UISlider>();
+			Part<parts_TapScreen>(fx, "parts_TapScreen", null, "btn_tap");
+		}).gameObject);
+		foreach (string fx in new[] { "Power_Up_fx", "Level_Up_fx" })
+			Resources.RegisterPrefab("LocalData/PowerUp/" + fx, () => new GameObject(fx));
+	}
+
+	/// <summary>A dialog body in DialogManager's prefab list, added once.</summary>
+	static void EquipDialog(string path, Func<GameObject> build)
+	{
+		var dialogs = SingletonExecInEdit<DialogManager>.instance;
+		var prefab = Prefab.Template(path, build);
+		if (!dialogs._GoPrefabList.Contains(prefab)) dialogs._GoPrefabList.Add(prefab);
+	}
+
+	/// <summary>A body manager under the town UI manager, its default body (a UIFade, its content prefab to instantiate).</summary>
+	static void BodyManager<TManager, TBody>(TownUIManager ui, string bodyName, Func<GameObject> content) where TManager : UIBodyManager where TBody : UIBody
+	{
+		var managerObject = Child(ui.gameObject, typeof(TManager).Name);
+		var bodyObject = Child(managerObject, bodyName);
+		bodyObject.AddComponent<UIFade>();
+		var body = bodyObject.AddComponent<TBody>();
+		body._GoInstantiate = Prefab.Template("prefab/" + bodyName, content);
+		managerObject.AddComponent<TManager>()._UIBodyDef = body;
+	}
+
+	/// <summary>Named widgets under an object: a path's last name picks the widget by its prefix (a "name:sprite" suffix
+	/// names the widget type outright).</summary>
+	static void Widgets(GameObject go, params string[] paths)
+	{
+		foreach (string spec in paths)
+		{
+			string[] parts = spec.Split(spec.StartsWith("swt_") ? '=' : ':');
+			GameObject w = TownPath(go, parts[0]);
+			string name = w.name, kind = parts.Length > 1 && !spec.StartsWith("swt_") ? parts[1] : name.Substring(0, name.IndexOf('_') + 1);
+			switch (kind)
+			{
+				case "lbl_": case "label": w.AddComponent<UILabel>(); break;
+				case "spr_": case "sprite": w.AddComponent<UISprite>(); break;
+				case "tex_": case "texture": w.AddComponent<UITexture>(); break;
+				case "btn_": w.AddComponent<BoxCollider>(); w.AddComponent<UIButton>(); break;
+				case "swt_":
+					// A switcher root whose options follow after '=' ("swt_frame=rare1|rare2").
+					var root = w.AddComponent<SwitcherRoot>();
+					foreach (string option in parts.Length > 1 ? parts[1].Split('|') : new string[0])
+					{
+						var switcher = Child(w, option).AddComponent<Switcher>();
+						switcher._Root = root;
+						root._SwitcherList.Add(switcher);
+					}
+					break;
+			}
+		}
+	}
+
+	/// <summary>A screen part: a child holding T under the name its parent looks it up by, its widgets and inner parts
+	/// made first so that its collected lists hold them.</summary>
+	static T Part<T>(GameObject parent, string name, Action<GameObject> inner, params string[] widgets) where T : Component
+	{
+		var go = new GameObject(name);
+		go.SetActive(false);
+		if (parent != null) go.transform.SetParent(parent.transform, false);
+		Widgets(go, widgets);
+		inner?.Invoke(go);
+		T part = Prefab.Fill(go.AddComponent<T>());
+		go.SetActive(true);
+		return part;
+	}
+
+	/// <summary>An equip icon (parts_equip_icon): its tap collider, level label, markers and icon texture.</summary>
+	static parts_equip_icon EquipIcon(GameObject parent, string name) => Part<parts_equip_icon>(parent, name, null,
+		"btn_coll", "spr_bottom", "spr_bottom/lbl_bottom", "spr_icon_equipped", "spr_icon_dressed", "spr_ov_cost_over", "tex_equip_icon", "spr_new", "tex_evo_icon:sprite");
+
+	/// <summary>The filter and sort buttons of an icon list (parts_filter_sort).</summary>
+	static void FilterSort(GameObject parent) => Part<parts_filter_sort>(parent, "parts_filter_sort", null,
+		"btn_filter_1", "btn_filter_1/lbl_filter_1_txt", "btn_filter_2", "btn_filter_2/lbl_filter_2_txt", "btn_sort", "btn_sort/lbl_sort_txt",
+		"btn_sort_direction", "btn_sort_direction/spr_direction");
+
+	/// <summary>A scrolled icon list: the scroll view and its NewScrollController laying out copies of the element prefab.</summary>
+	static void IconScroll(GameObject parent, string elementPath, Func<GameObject> element)
+	{
+		var view = Child(parent, "scroll_view");
+		view.AddComponent<UIPanel>();
+		var scroll = view.AddComponent<UIScrollView>();
+		var controller = Child(view, "scr_icon");
+		controller.SetActive(false);
+		var c = controller.AddComponent<NewScrollController>();
+		c._ScrollElement = Prefab.Template(elementPath, element);
+		c._UIPanel = view.GetComponent<UIPanel>();
+		c._UIScrollView = scroll;
+		c._XCnt = 4;
+		c._YCnt = 3;
+		Prefab.Fill(c);
+		controller.SetActive(true);
+	}
+
+	/// <summary>The equipment change screen (parts_body_equip_change): the worn gear on the right, the from/to icons and
+	/// the status plate on the left, the owned-gear list with its filter and sort, the selection frame and the popup.</summary>
+	static GameObject EquipChangeContent() => Part<parts_body_equip_change>(null, "parts_body_equip_change", body =>
+	{
+		Part<parts_equip_change_right>(body, "parts_equip_change_right", right =>
+		{
+			foreach (string position in new[] { "main", "sub", "head", "body" })
+				EquipIcon(TownPath(right, "btn_" + position), "parts_equip_icon_" + position);
+		}, "btn_main", "btn_sub", "btn_head", "btn_body", "btn_skill", "lbl_name_main", "lbl_name_main_skill", "lbl_val_skill_lv_main",
+			"lbl_name_sub", "lbl_name_sub_skill", "lbl_val_skill_lv_sub", "lbl_name_head", "lbl_name_body");
+		Part<parts_equip_change_left>(body, "parts_equip_change_left", left =>
+		{
+			EquipIcon(TownPath(left, "equip_icon_from_to"), "parts_equip_icon_from");
+			EquipIcon(TownPath(left, "equip_icon_from_to"), "parts_equip_icon_to");
+			StatusPlate(left);
+		}, "cost_total_power/lbl_cost_val", "cost_total_power/lbl_total_power_val", "equip_icon_from_to/lbl_cost_diff_val", "lbl_name", "spr_name_bg");
+		EquipList(body);
+		Part<parts_select_icon>(body, "parts_select_icon", null);
+		EquipPopup(body);
+	}).gameObject;
+
+	/// <summary>The gear status plate: its three pages (base, attack and defence types) of value and difference labels.</summary>
+	static void StatusPlate(GameObject parent) => Part<parts_all_equip_status_plate>(parent, "parts_all_equip_status_plate", plate =>
+	{
+		var labels = new System.Collections.Generic.List<string>();
+		foreach (string stat in new[] { "hp", "patk", "pdef", "matk", "mdef", "spd", "cri" })
+			foreach (string hand in new[] { "main", "sub" })
+				foreach (string kind in new[] { "val", "diff" }) labels.Add("swt_status/base_status/lbl_" + stat + "_" + hand + "_" + kind);
+		foreach (string element in new[] { "fire", "ice", "volt", "light", "dark" })
+			foreach (string page in new[] { "atk", "def" })
+				foreach (string kind in new[] { "val", "diff" }) labels.Add("swt_status/type_" + page + "_status/lbl_" + element + "_" + page + "_" + kind);
+		Widgets(plate, "swt_status=base_status|type_atk_status|type_def_status");
+		Widgets(plate, labels.ToArray());
+	}, "btn_arrow_l", "btn_arrow_r", "lbl_header_title");
+
+	/// <summary>A material icon (parts_material_icon): its tap collider, count label and badges, icon and rarity frame.</summary>
+	static parts_material_icon MaterialIcon(GameObject parent, string name) => Part<parts_material_icon>(parent, name, null,
+		"btn_coll", "spr_bottom", "spr_bottom/lbl_bottom", "spr_num_circle", "spr_new", "spr_exp_up", "tex_material_icon", "swt_frame=rare1|rare2|rare3|rare4|rare5");
+
+	static void ExpGold(GameObject parent) => Part<parts_exp_gold>(parent, "parts_exp_gold", null, "lbl_exp_val", "lbl_gold_val");
+	static void LvJewel(GameObject parent) => Part<parts_lv_jewel>(parent, "parts_lv_jewel", null, "lbl_lv_val", "lbl_next_val", "lbl_jewel_val");
+	static void Gold(GameObject parent) => Part<parts_gold>(parent, "parts_gold", null, "lbl_gold_val", "lbl_gold_txt");
+
+	static void MaterialList(GameObject parent) => Part<parts_material_icon_list>(parent, "parts_material_icon_list", list =>
+	{
+		FilterSort(list);
+		IconScroll(list, "prefab/parts_material_icon", () => MaterialIcon(null, "parts_material_icon").gameObject);
+	});
+
+	static void EquipList(GameObject parent) => Part<parts_equip_icon_list>(parent, "parts_equip_icon_list", list =>
+	{
+		FilterSort(list);
+		IconScroll(list, "prefab/parts_equip_icon", () => EquipIcon(null, "parts_equip_icon").gameObject);
+	});
+
+	static void EquipPopup(GameObject parent) => Part<parts_equip_small_description>(parent, "parts_equip_small_description", popup =>
+		Part<parts_equip_info>(popup, "parts_equip_info", info =>
+		{
+			for (int i = 0; i < 4; i++) Part<parts_skill_slot>(info, "parts_skill_slot_" + i, null);
+		}, "lbl_equip_name", "lbl_lv_val"));
+
+	static void MaterialPopup(GameObject parent) => Part<parts_material_small_description>(parent, "parts_material_small_description", null, "lbl_material_name", "lbl_description");
+
+	/// <summary>The power-up screen (parts_body_power_up): the gear list, then the material list, the chosen gear with its
+	/// level, exp and gold on the left, the selection frames and the popups.</summary>
+	static GameObject PowerUpContent() => Part<parts_body_power_up>(null, "parts_body_power_up", body =>
+	{
+		EquipList(body);
+		MaterialList(body);
+		Part<parts_select_icon>(body, "parts_select_icon_equip", null);
+		Part<parts_select_icon>(body, "parts_select_icon_material", null);
+		Part<parts_equip_power_up_left>(body, "parts_equip_power_up_left", left =>
+		{
+			EquipIcon(left, "parts_equip_icon");
+			Part<parts_equip_power_up_panel>(left, "parts_equip_power_up_panel", panel => { LvJewel(panel); ExpGold(panel); });
+		}, "lbl_name");
+		MaterialPopup(body);
+		EquipPopup(body);
+	}).gameObject;
+
+	/// <summary>The material sale screen (parts_body_material_sell): the material list, the chosen one with its price.</summary>
+	static GameObject MaterialSellContent() => Part<parts_body_material_sell>(null, "parts_body_material_sell", body =>
+	{
+		MaterialList(body);
+		Part<parts_select_icon>(body, "parts_select_icon_material", null);
+		Part<parts_material_sell_left>(body, "parts_material_sell_left", left => Gold(left), "lbl_material_name", "tex_material_icon");
+		MaterialPopup(body);
+	}).gameObject;
+}

@@ -1,0 +1,155 @@
+// The host's part for the town's social screens: the friend screen (UIFriend: the friend list, the search by id), the
+// profile dialog (dialog_body_user_info_detail) the list, the search and the menu's profile button open, the exercise
+// hall (UIExerciseHall) and the rankings (UIRanking), each built with the children its scripts look up by name: a
+// part is a child under the name GetParts asks for, its widgets under the names its dictionaries key them by
+// (lbl_* labels, spr_* sprites, tex_* textures, btn_* buttons, swt_*=a|b switchers and their options).
+using System;
+using UnityEngine;
+
+public static partial class Boot
+{
+	static partial void RegisterSocial()
+	{
+		TownBodies.Add(town =>
+		{
+			SocialBody<UIFriend, Body_Friend>(town, "parts_body_friend", FriendContent);
+			SocialDialog("prefab/dialog_body_user_info_detail", () => SocialPart<dialog_body_user_info_detail>(null, "dialog_body_user_info_detail", UserInfoDetail).gameObject);
+		});
+	}
+
+	/// <summary>A body manager under the town UI, its default body (named as its content prefab, with the fade it opens by).</summary>
+	static M SocialBody<M, B>(TownUIManager town, string content, Func<GameObject> build) where M : UIBodyManager where B : UIBody
+	{
+		var go = new GameObject(typeof(M).Name);
+		go.SetActive(false);
+		go.transform.SetParent(town.transform, false);
+		var bodyObject = Child(go, content);
+		bodyObject.AddComponent<UIFade>();
+		var body = bodyObject.AddComponent<B>();
+		body._GoInstantiate = Prefab.Template("prefab/" + content, build);
+		var manager = go.AddComponent<M>();
+		manager._UIBodyDef = body;
+		go.SetActive(true);
+		return manager;
+	}
+
+	/// <summary>A dialog body in DialogManager's prefab list, added once.</summary>
+	static void SocialDialog(string path, Func<GameObject> build)
+	{
+		var dialogs = SingletonExecInEdit<DialogManager>.instance;
+		var prefab = Prefab.Template(path, build);
+		if (!dialogs._GoPrefabList.Contains(prefab)) dialogs._GoPrefabList.Add(prefab);
+	}
+
+	/// <summary>Named widgets under an object by path ("path:btn" names the kind outright); "swt_name=a|b" is a switcher root
+	/// whose options are a and b.</summary>
+	static void SocialWidgets(GameObject go, params string[] specs)
+	{
+		foreach (string spec in specs)
+		{
+			string[] split = spec.Split('=');
+			GameObject w = split[0].Contains(":") ? null : TownPath(go, split[0]);
+			if (split.Length > 1)
+			{
+				var root = w.AddComponent<SwitcherRoot>();
+				foreach (string option in split[1].Split('|'))
+				{
+					var o = Child(w, option);
+					if (option.StartsWith("btn_")) { o.AddComponent<BoxCollider>(); o.AddComponent<UIButton>(); }
+					else if (option.StartsWith("spr_")) o.AddComponent<UISprite>();
+					var switcher = o.AddComponent<Switcher>();
+					switcher._Root = root;
+					root._SwitcherList.Add(switcher);
+				}
+				continue;
+			}
+			string[] named = split[0].Split(':');
+			if (named.Length > 1) w = TownPath(go, named[0]);
+			string kind = named.Length > 1 ? named[1] + "_" : w.name;
+			if (kind.StartsWith("lbl_")) w.AddComponent<UILabel>();
+			else if (kind.StartsWith("spr_")) w.AddComponent<UISprite>();
+			else if (kind.StartsWith("tex_")) w.AddComponent<UITexture>();
+			else if (kind.StartsWith("btn_")) { w.AddComponent<BoxCollider>(); w.AddComponent<UIButton>(); }
+		}
+	}
+
+	/// <summary>A screen part under the name its parent looks it up by, its widgets and inner parts made first so that its
+	/// collected lists hold them.</summary>
+	static T SocialPart<T>(GameObject parent, string name, Action<GameObject> inner, params string[] widgets) where T : Component
+	{
+		var go = new GameObject(name);
+		go.SetActive(false);
+		if (parent != null) go.transform.SetParent(parent.transform, false);
+		SocialWidgets(go, widgets);
+		inner?.Invoke(go);
+		T part = Prefab.Fill(go.AddComponent<T>());
+		go.SetActive(true);
+		return part;
+	}
+
+	/// <summary>A user's face icon (parts_user_icon): the face texture, the tap frame, the favourite mark.</summary>
+	static void UserIcon(GameObject parent) => SocialPart<parts_user_icon>(parent, "parts_user_icon", null, "tex_face", "spr_frame:btn", "swt_favo=spr_Onfavo|spr_Offfavo");
+
+	/// <summary>A list laid out by a ScrollController under its scroll view, copying the element prefab.</summary>
+	static void SocialScroll(GameObject parent, string name, string elementPath, Func<GameObject> element)
+	{
+		var view = Child(parent, name + "_view");
+		view.AddComponent<UIPanel>();
+		view.AddComponent<UIScrollView>();
+		var list = Child(view, name);
+		list.SetActive(false);
+		list.AddComponent<UIGrid>();
+		list.AddComponent<ScrollController>()._ScrollElement = Prefab.Template(elementPath, element);
+		list.SetActive(true);
+	}
+
+	/// <summary>The friend screen (parts_body_friend): the right-hand buttons, the friend list, the search by id.</summary>
+	static GameObject FriendContent() => SocialPart<parts_body_friend>(null, "parts_body_friend", body =>
+	{
+		SocialPart<parts_friend_party_btn_right>(body, "parts_friend_party_btn_right", null, "btn_01", "btn_02", "btn_03", "btn_04");
+		SocialPart<parts_friend_list_left>(body, "parts_friend_list_left", list => SocialScroll(list, "scr_friend_list", "prefab/parts_user_info_2", FriendPlate));
+		var search = SocialPart<parts_serch>(body, "parts_serch", part =>
+		{
+			SocialWidgets(part, "btn_search", "input_id", "input_id/lbl_input");
+			var input = part.transform.Find("input_id").gameObject;
+			input.AddComponent<BoxCollider>();
+			input.AddComponent<UIInput>().label = input.transform.Find("lbl_input").GetComponent<UILabel>();
+		});
+		// The prefab's search button calls OnClickSearch (its onClick list); the part's own handler only plays the sound.
+		search.transform.Find("btn_search").GetComponent<UIButton>().onClick.Add(new EventDelegate(search, "OnClickSearch"));
+	}).gameObject;
+
+	/// <summary>A friend's plate (parts_user_info_2): its tap area, texts, online and lock marks, login place, icon.</summary>
+	static GameObject FriendPlate() => SocialPart<parts_user_info_2>(null, "parts_user_info_2", plate =>
+	{
+		plate.AddComponent<UIWidget>();
+		SocialPart<parts_login>(plate, "parts_login", login =>
+		{
+			var root = login.AddComponent<SwitcherRoot>();
+			foreach (string option in new[] { "spr_icon_login_Player", "spr_icon_login", "spr_icon_logout" })
+			{
+				var switcher = Child(login, option).AddComponent<Switcher>();
+				switcher._Root = root;
+				root._SwitcherList.Add(switcher);
+			}
+		}, "lbl_room_num_Player", "lbl_room_num");
+		UserIcon(plate);
+	}, "spr_bg:btn", "lbl_lv_val", "lbl_comment", "lbl_user_name", "lbl_total_score_val", "lbl_quest_status", "spr_RockIcon", "swt_Online=Online|Offline").gameObject;
+
+	/// <summary>The profile (parts_user_info_detail): the user's texts and comment, the favourite, block and chat switches,
+	/// the online and lock marks, the four worn equips and their popup, the face icon.</summary>
+	static void UserInfoDetail(GameObject dialog) => SocialPart<parts_user_info_detail>(dialog, "parts_user_info_detail", detail =>
+	{
+		for (int i = 1; i <= 4; i++)
+			SocialPart<parts_equip_icon>(detail, "parts_equip_icon_" + i, null, "btn_coll", "spr_bottom", "spr_bottom/lbl_bottom", "spr_icon_equipped",
+				"spr_icon_dressed", "spr_ov_cost_over", "tex_equip_icon", "spr_new", "tex_evo_icon");
+		SocialPart<parts_equip_small_description>(detail, "parts_equip_small_description", null);
+		UserIcon(detail);
+		// The own comment is typed into its label (Player_comment holds the input).
+		var input = detail.transform.Find("swt_Comment/Player_comment").gameObject;
+		input.AddComponent<BoxCollider>();
+		input.AddComponent<UIInput>().label = TownAdd<UILabel>(input, "lbl_comment_player");
+	}, "lbl_rock", "spr_RockIcon", "lbl_user_ID", "lbl_user_name", "lbl_lv_val", "lbl_total_score_val", "lbl_quest_status",
+		"swt_Favorite=btn_On_favorite|btn_Off_favorite", "swt_NG=btn_NG_SignUp|btn_NG_SignOut", "swt_Chat=btn_On_chat|btn_Off_chat",
+		"swt_Online=Online|Offline", "swt_Comment=Player_comment|Other_comment", "swt_Comment/Other_comment/lbl_comment_other");
+}

@@ -1,0 +1,281 @@
+// The host's part for the town: what TownScene and NewsScene hold. The town is the UI root with the town UI manager
+// (its header, footer and exec button under the paths TownUIManager.Start finds, and one child per body manager the
+// areas add through Boot.TownBodies), the town menu (its drawers and the buttons Panel_TownMenu_Name names), the
+// speech-bubble root, the chat strip, the banner, the virtual pad, and the scene's managers (TownScene,
+// TownCreateNpc, TownNovelManager, TutorialTownUIManager, the character lists).
+using System;
+using UnityEngine;
+
+public static partial class Boot
+{
+	/// <summary>The town menu's drawers (their button, as the tutorial names them) and the buttons each holds.</summary>
+	public static readonly (string drawer, string[] buttons)[] TownMenu =
+	{
+		("btn_equip", new[] { "btn_EquipChenge", "btn_Composition", "btn_Evolution", "btn_Decomposition", "btn_Sell" }),
+		("btn_skill", new[] { "btn_SkillChenge", "btn_SkillComposition" }),
+		("btn_other", new[] { "btn_News", "btn_Present", "btn_Friend", "btn_Community", "btn_help", "btn_profile", "btn_ng_list", "btn_option",
+			"btn_Contact", "btn_FAQ", "btn_Recommended", "btn_UserMigration", "btn_combo_tree", "btn_SerialCode" }),
+		("btn_gatya", new string[0]),
+		("btn_shop", new string[0]),
+	};
+
+	static partial void RegisterTown()
+	{
+		Scene("TownScene", TownScene);
+		Scene("NewsScene", () => { Root<NewsScene>(); MainCamera(); });
+		// The town's background (BackgroundManager.CreateBackground: "Bg/bg_town/<name>" in the bundle prefab_bg_town).
+		Resources.RegisterPrefab("Bg/bg_town/bg_town_normal", () => Prefab.Fill(new GameObject("bg_town_normal").AddComponent<BackgroundInfo>()).gameObject);
+	}
+
+	/// <summary>The town scene: the camera, the UI root with the town UI, and the scene's managers.</summary>
+	static void TownScene()
+	{
+		var camera = new GameObject("Main Camera") { tag = "MainCamera" };
+		camera.AddComponent<Camera>();
+		camera.SetActive(false);
+		Prefab.Fill(camera.AddComponent<CameraController>());
+		camera.SetActive(true);
+
+		var uiRoot = new GameObject("UI Root");
+		uiRoot.AddComponent<UIRoot>();
+		var menu = TownMenuPanel(uiRoot);
+		var bubbles = Child(uiRoot, "fukidashi_root");
+		bubbles.SetActive(false);
+		Prefab.Fill(bubbles.AddComponent<fukidashi_root>());
+		TownBanner(uiRoot);
+		TownPad(uiRoot);
+		var header = Child(uiRoot, "HeaderStatus");
+
+		var town = new GameObject("TownScene");
+		town.SetActive(false);
+		var scene = town.AddComponent<global::TownScene>();
+		scene.fukidashiRoot = bubbles.GetComponent<fukidashi_root>();
+		Prefab.Fill(scene);
+		foreach (var start in new[] { scene._PlayerStartPos, scene._PlayerStartPosEvent, scene._PlayerStartPosQuestCounter, scene._PlayerStartPosTutorial })
+		{
+			start._TraPos = Child(town, "start_pos").transform;
+			start._V2RandomArea = new Vector2(2f, 1f);
+		}
+		town.SetActive(true);
+
+		TownUI(uiRoot, menu, bubbles, header);
+		if (UnityEngine.Object.FindObjectOfType<parts_chat_new_ui>() == null) TownChat(uiRoot);
+		bubbles.SetActive(true);
+
+		Root<TownCreateNpc>();
+		Root<TownNovelManager>();
+		Root<TutorialTownUIManager>();
+		Root<BattleCharacterList>();
+		Root<VisiblePlayerList>();
+		var labels = new GameObject("ChatLabelManager");
+		labels.SetActive(false);
+		Set(labels.AddComponent<ChatLabelManager>(), "_PartsChatLabelPrefab", Prefab.Template("prefab/parts_chat_label", () =>
+		{
+			var label = new GameObject("parts_chat_label");
+			TownAdd<UISprite>(label, "spr_Fukidasi");
+			TownAdd<UILabel>(label, "lbl_chat");
+			return Prefab.Fill(label.AddComponent<parts_chat_label>()).gameObject;
+		}).GetComponent<parts_chat_label>());
+		labels.SetActive(true);
+	}
+
+	/// <summary>The object at a path under the parent (each step made when missing).</summary>
+	public static GameObject TownPath(GameObject parent, string path)
+	{
+		var go = parent;
+		foreach (string name in path.Split('/'))
+		{
+			var found = go.transform.Find(name);
+			go = found != null ? found.gameObject : Child(go, name);
+		}
+		return go;
+	}
+
+	/// <summary>A component at a path under the parent (added once).</summary>
+	public static T TownAdd<T>(GameObject parent, string path) where T : Component
+	{
+		var go = TownPath(parent, path);
+		return go.GetComponent<T>() ?? go.AddComponent<T>();
+	}
+
+	/// <summary>A switcher root at a path under the parent whose children are its options.</summary>
+	public static SwitcherRoot TownSwitcher(GameObject parent, string path, params string[] options)
+	{
+		var root = TownAdd<SwitcherRoot>(parent, path);
+		foreach (string option in options)
+		{
+			var switcher = TownAdd<Switcher>(root.gameObject, option);
+			switcher._Root = root;
+			root._SwitcherList.Add(switcher);
+		}
+		return root;
+	}
+
+	/// <summary>A tappable button at a path under the parent.</summary>
+	public static UIButton TownButton(GameObject parent, string path)
+	{
+		var go = TownPath(parent, path);
+		if (go.GetComponent<BoxCollider>() == null) go.AddComponent<BoxCollider>();
+		return go.GetComponent<UIButton>() ?? go.AddComponent<UIButton>();
+	}
+
+	/// <summary>
+	/// The town UI manager: the menu layer's header (title, close to town), footer (back, info, exec switcher, plus and
+	/// minus, the shop links), background and blocker, and the body managers each area adds through TownBodies.
+	/// </summary>
+	static TownUIManager TownUI(GameObject uiRoot, GameObject menu, GameObject bubbles, GameObject header)
+	{
+		var go = Child(uiRoot, "TownUIManager");
+		go.SetActive(false);
+		var ui = go.AddComponent<TownUIManager>();
+		var uiBase = Child(go, "UI_Base");
+		uiBase.AddComponent<UIPanel>();
+		TownButton(uiBase, "Panel_Footer/info/btn_back");
+		TownAdd<UILabel>(uiBase, "Panel_Footer/info/help_root/Label_info");
+		var decide = TownPath(uiBase, "Panel_Footer/parts_Btn_Decide");
+		decide.AddComponent<UIWidget>();
+		var exec = TownSwitcher(TownPath(uiBase, "Panel_Footer"), "parts_Btn_Decide", "Abled", "Disabled");
+		TownButton(decide, "Abled/btn_root/spr_Abled_btn").gameObject.AddComponent<UISprite>();
+		TownAdd<UILabel>(decide, "Abled/btn_root/lbl_Abled_btn");
+		TownAdd<UILabel>(decide, "Disabled/lbl_Disabled_btn");
+		TownButton(uiBase, "Panel_Footer/shop_btn_root/shop_btn_1");
+		TownButton(uiBase, "Panel_Footer/shop_btn_root/shop_btn_2");
+		TownButton(uiBase, "Panel_Footer/btn_plus");
+		TownButton(uiBase, "Panel_Footer/btn_minus");
+		TownButton(uiBase, "Panel_Header_Title/btn_town");
+		TownAdd<UILabel>(uiBase, "Panel_Header_Title/Title_root/title/Label_title");
+		TownAdd<UITexture>(uiBase, "Panel_UI_Bg/BG_Texture");
+		Child(go, "blocker").AddComponent<BoxCollider>();
+		ui._PanelTownMenu = menu;
+		ui._FukidashiRoot = bubbles;
+		ui._HeaderStatus = header;
+		// One area's body failing to build leaves the others and the town standing (logged, as Unity logs a script's error).
+		foreach (var add in TownBodies)
+		{
+			try { add(ui); }
+			catch (Exception e) { UnityEngine.Debug.LogException(e); }
+		}
+		go.SetActive(true);
+		return ui;
+	}
+
+	/// <summary>
+	/// The town menu: one button a drawer (Panel_TownMenu._ButtonDrawerList), each drawer's buttons in its fade panel,
+	/// and the Android/iOS switcher of the social links.
+	/// </summary>
+	public static GameObject TownMenuPanel(GameObject uiRoot)
+	{
+		var go = Child(uiRoot, "Panel_TownMenu");
+		go.SetActive(false);
+		var panel = go.AddComponent<Panel_TownMenu>();
+		foreach (var (drawer, buttons) in TownMenu)
+		{
+			var entry = new ButtonDrawer { _UIButton = TownButton(go, drawer) };
+			if (buttons.Length > 0)
+			{
+				var fade = Child(go, drawer.Substring(4) + "_drawer");
+				fade.AddComponent<UIPanel>();
+				entry._DrawerFade = fade.AddComponent<DrawerFade>();
+				foreach (string button in buttons) TownButton(fade, button);
+				fade.SetActive(false);
+			}
+			panel._ButtonDrawerList.Add(entry);
+		}
+		var social = TownSwitcher(go.transform.Find("other_drawer").gameObject, "switcher_android_ios_root", "Android", "iOS").gameObject;
+		TownButton(social, "Android/btn_twitter_Android");
+		TownButton(social, "Android/btn_wiki_Android");
+		// The locked town's password, shown while the town is locked (TownRock).
+		TownAdd<UILabel>(go, "town_pass/lbl_TownPass");
+		panel.SetList();
+		go.SetActive(true);
+		return go;
+	}
+
+	/// <summary>The banner: two images sliding between a hidden and a shown place, each a button.</summary>
+	static void TownBanner(GameObject uiRoot)
+	{
+		var go = Child(uiRoot, "Banner");
+		go.SetActive(false);
+		var banner = go.AddComponent<Banner>();
+		banner._TraHide = Child(go, "hide").transform;
+		banner._TraShow = Child(go, "show").transform;
+		banner._UIButton1 = TownButton(go, "banner_1");
+		banner._UIButton2 = TownButton(go, "banner_2");
+		banner._BannerImage1 = TownBannerImage(banner._UIButton1.gameObject);
+		banner._BannerImage2 = TownBannerImage(banner._UIButton2.gameObject);
+		banner.mBannerList = new System.Collections.Generic.List<MBanner>();
+		go.SetActive(true);
+	}
+
+	static BannerImage TownBannerImage(GameObject go)
+	{
+		go.AddComponent<UITexture>();
+		return Prefab.Fill(go.AddComponent<BannerImage>());
+	}
+
+	/// <summary>
+	/// The virtual pad (its sprite and stick) that walks the player, and the touch pointer (Pointer) that walks it to a
+	/// touched place, under the UI root.
+	/// </summary>
+	static void TownPad(GameObject uiRoot)
+	{
+		var go = Child(uiRoot, "VirtualPad");
+		go.SetActive(false);
+		go.AddComponent<BoxCollider>();
+		var pad = go.AddComponent<VirtualPad>();
+		Set(pad, "padSprite", go.AddComponent<UISprite>());
+		var stick = Child(go, "stick");
+		stick.AddComponent<UISprite>();
+		Set(pad, "stick", stick.transform);
+		var pointerGo = Child(uiRoot, "Pointer");
+		pointerGo.SetActive(false);
+		pointerGo.AddComponent<MeshRenderer>();
+		var pointer = pointerGo.AddComponent<Pointer>();
+		pointer._joystick = pad;
+		Set(pad, "pointer", pointer);
+		go.SetActive(true);
+	}
+
+	/// <summary>The chat strip: the frame, the channel tabs with their badges, the send button and the announce line.</summary>
+	static void TownChat(GameObject uiRoot)
+	{
+		var go = Child(uiRoot, "parts_chat_new_ui");
+		go.SetActive(false);
+		TownPath(go, "Flame/Top_Flame/btn_ChatFlame/ChatFlameBadge_fx");
+		TownButton(go, "Flame/Top_Flame/btn_ChatFlame");
+		foreach (string tab in new[] { "world", "area" })
+		{
+			TownButton(go, "Flame/Tab_Btn/btn_" + tab);
+			TownPath(go, "Flame/Tab_Btn/btn_" + tab + "/spr_alart_" + tab);
+			TownAdd<UISprite>(go, "Flame/Tab_Btn/btn_" + tab + "/Spr_L_" + tab);
+			TownAdd<UISprite>(go, "Flame/Tab_Btn/btn_" + tab + "/Spr_R_" + tab);
+		}
+		TownAdd<UISprite>(go, "Flame/bg_Color");
+		TownAdd<UILabel>(go, "Flame/lbl_who");
+		var send = TownSwitcher(TownPath(go, "Flame"), "swt_btn", "btn_Send", "btn_Offline");
+		TownButton(send.gameObject, "btn_Send");
+		var input = TownAdd<UIInput>(go, "Flame/input_chat");
+		input.gameObject.AddComponent<BoxCollider>();
+		input.label = TownAdd<UILabel>(input.gameObject, "lbl_inp_chat");
+		var chat = go.AddComponent<parts_chat_new_ui>();
+		chat.friendButtonFiller = TownFiller<FriendButtonFiller, UIWrapContent>(go, "Flame/friend_list");
+		chat.chatMessageFiller = TownFiller<ChatMessageFiller, ObderelUIWrapContent>(go, "Flame/chat_list");
+		chat._UIInput = input;
+		Prefab.Fill(chat);
+		go.SetActive(true);
+	}
+
+	/// <summary>A list filled by wrapping cells: the filler under its scroll view, the up and down arrows beside it.</summary>
+	static T TownFiller<T, TWrap>(GameObject parent, string path) where T : Component where TWrap : Component
+	{
+		var frame = TownPath(parent, path);
+		TownAdd<UISprite>(frame, "spr_arrow_up");
+		TownAdd<UISprite>(frame, "spr_arrow_down");
+		var view = Child(frame, "view");
+		view.AddComponent<UIPanel>();
+		view.AddComponent<UIScrollView>();
+		var go = Child(view, "cells");
+		go.AddComponent<TWrap>();
+		return Prefab.Fill(go.AddComponent<T>());
+	}
+}

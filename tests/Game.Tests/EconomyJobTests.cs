@@ -1,0 +1,220 @@
+using System;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+/// <summary>The present box, the gacha, panel missions and the medal exchange through the game's own Api classes
+/// against the game-server stand-in, with the rules the server keeps.</summary>
+public class EconomyRuleTests : ServerHost
+{
+	public EconomyRuleTests()
+	{
+		// Past the tutorial, as a user who skipped it.
+		Send((ok, ng) => new ApiTutorialSkip().SendRequest(ok, ng));
+		// What the town holds that the replies are applied through: the achievement reporter, the present count
+		// label, the chat panel (told of rare draws; left asleep), the dialogs; and the downloaded master database.
+		var root = GameObject.Find("GameCoreRoot").transform;
+		Child<AchievementHelper>(root);
+		Child<TapJoyManager>(root);
+		Child<PresentTownLabel>(root);
+		var chat = new GameObject("parts_chat_new_ui");
+		chat.SetActive(false);
+		parts_chat_new_ui.instance = chat.AddComponent<parts_chat_new_ui>();
+		DatabaseManager.CloseDb();
+		DatabaseManager.ClearCacheData();
+		var dialogs = Child<Transform>(root, "DialogManager");
+		var blocker = Child<Transform>(dialogs, "Blocker");
+		var indicator = Child<Transform>(blocker, "parts_network_access").gameObject;
+		indicator.SetActive(false);
+		indicator.AddComponent<parts_network_access>();
+		typeof(DialogManager).GetField("_blockerObj", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(dialogs.gameObject.AddComponent<DialogManager>(), blocker.gameObject);
+		var masterObject = Child<Transform>(root, "MasterDB").gameObject;
+		Child<Transform>(masterObject.transform, "Ready");
+		var master = masterObject.AddComponent<MasterDB>();
+		PlayerLoop.Frame();
+		bool? ready = null;
+		master.RefreshDownloadDB((ok, downloaded) => ready = ok);
+		RunUntilReal(() => ready.HasValue);
+		Assert.True(ready.Value);
+	}
+
+	static T Child<T>(Transform parent, string name = null) where T : Component
+	{
+		var go = new GameObject(name ?? typeof(T).Name);
+		go.transform.SetParent(parent, false);
+		return go.GetComponent<T>() ?? go.AddComponent<T>();
+	}
+
+	public override void Dispose()
+	{
+		Settle();
+		DatabaseManager.CloseDb();
+		DatabaseManager.ClearCacheData();
+		base.Dispose();
+	}
+
+	/// <summary>Sends a request; true when it came back on the success path.</summary>
+	static bool Try(Action<Action, Action> send)
+	{
+		bool done = false, failed = false;
+		send(() => done = true, () => failed = true);
+		RunUntilReal(() => done || failed);
+		Settle();
+		return done;
+	}
+
+	static void Send(Action<Action, Action> send) => Assert.True(Try(send), "the request went down the error path: " + GameApiManager.ERROR_CODE);
+
+	static void Refused(int code, Action<Action, Action> send)
+	{
+		Assert.False(Try(send), "the request was not refused");
+		Assert.Equal(code.ToString(), GameApiManager.ERROR_CODE);
+	}
+
+	static TUserPresent Present(int commodityType) => UserDataManagerBase.t_user_present.First(p => p.commodity_type == commodityType);
+
+	/// <summary>Opens the box and receives all that is in it.</summary>
+	static void ReceiveAll()
+	{
+		Send((ok, ng) => new ApiPresentIndex().SendRequest(ok, ng));
+		Send((ok, ng) => new ApiPresentReceive().SendRequest(UserDataManagerBase.t_user_present.Select(p => p.id).ToArray(), ok, ng));
+	}
+
+	static int Medals => UserDataManagerBase.t_user_item.Where(i => i.item_id == 9001).Sum(i => i.num);
+
+	[Fact]
+	public void PresentsAreReceivedOneAndAllIntoTheUserDataAndKeptInTheHistory()
+	{
+		Send((ok, ng) => new ApiPresentIndex().SendRequest(ok, ng));
+		Assert.Equal(5, UserDataManagerBase.t_user_present.Length);
+
+		// One: the gacha points land in t_user and the present leaves the box for the history.
+		int gachap = UserDataManagerBase.t_user.gachap;
+		TUserPresent points = Present(5);
+		Send((ok, ng) => new ApiPresentReceive().SendRequest(new[] { points.id }, ok, ng));
+		Assert.Equal(gachap + points.commodity_num, UserDataManagerBase.t_user.gachap);
+		Assert.Equal(4, UserDataManagerBase.t_user_present.Length);
+		Assert.DoesNotContain(UserDataManagerBase.t_user_present, p => p.id == points.id);
+
+		// The same present again: nothing of it is in the box any more.
+		Refused(GameServer.Server.ErrorPresentNone, (ok, ng) => new ApiPresentReceive().SendRequest(new[] { points.id }, ok, ng));
+
+		// All: the ticket, the medals, the event points and the gold, each in its table.
+		int gold = UserDataManagerBase.t_user.gold;
+		Send((ok, ng) => new ApiPresentReceive().SendRequest(UserDataManagerBase.t_user_present.Select(p => p.id).ToArray(), ok, ng));
+		Assert.Empty(UserDataManagerBase.t_user_present);
+		Assert.Equal(1, UserDataManagerBase.t_user_gacha_ticket.Single(t => t.ticket_id == 1).num);
+		Assert.Equal(10, Medals);
+		Assert.Equal(100, UserDataManagerBase.t_user.eventp);
+		Assert.Equal(gold + 500, UserDataManagerBase.t_user.gold);
+
+		// The history lists the five, with the time each was received.
+		Send((ok, ng) => new ApiPresentReceived().SendRequest(ok, ng));
+		Assert.Equal(5, UserDataManager.instance._TUserPresentReceived.Length);
+		Assert.All(UserDataManager.instance._TUserPresentReceived, p => Assert.False(string.IsNullOrEmpty(p.updated_at)));
+	}
+
+	[Fact]
+	public void AGachaDrawPicksFromItsLogicsRowsSpendsItsCostAndIsRefusedWithoutIt()
+	{
+		ReceiveAll();
+		int[] drawable = { 11000001, 21000001, 31000001, 14000001, 11000002 };
+		int equips = UserDataManagerBase.t_user_equip.Length;
+
+		// One draw of the point gacha: 100 points, one equip of its rows in the user's equips.
+		Send((ok, ng) => new ApiGachaLot().SendRequest(1, 1, 1, false, ok, ng));
+		Assert.Equal(900, UserDataManagerBase.t_user.gachap);
+		TGachaResult one = Assert.Single(UserDataManager.LastGachaResult);
+		Assert.Contains(one.id, drawable);
+		Assert.Equal(equips + 1, UserDataManagerBase.t_user_equip.Length);
+		Assert.Contains(UserDataManagerBase.t_user_equip, e => e.id == one.user_equip_id && e.equip_id == one.id);
+
+		// Three single draws at once; then the ten-draw term (1000 points) is more than the 600 left.
+		Send((ok, ng) => new ApiGachaLot().SendRequest(1, 1, 3, false, ok, ng));
+		Assert.Equal(3, UserDataManager.LastGachaResult.Length);
+		Assert.Equal(600, UserDataManagerBase.t_user.gachap);
+		Refused(GameServer.Server.ErrorGachaCost, (ok, ng) => new ApiGachaLot().SendRequest(1, 2, 1, false, ok, ng));
+		Assert.Equal(600, UserDataManagerBase.t_user.gachap);
+
+		// By ticket: the ticket is spent, not the points.
+		Send((ok, ng) => new ApiGachaLot().SendRequest(1, 1, 1, true, ok, ng));
+		Assert.Empty(UserDataManagerBase.t_user_gacha_ticket.Where(t => t.num > 0));
+		Assert.Equal(600, UserDataManagerBase.t_user.gachap);
+		Assert.Equal(5, UserDataManagerBase.t_user_gacha.Single(g => g.gacha_id == 1).times);
+
+		// The paid gacha: the user holds no core stones (the store sells nothing).
+		Refused(GameServer.Server.ErrorGachaCost, (ok, ng) => new ApiGachaLot().SendRequest(3, 4, 1, false, ok, ng));
+		// A gacha whose term is over.
+		Refused(GameServer.Server.ErrorGachaTerm, (ok, ng) => new ApiGachaLot().SendRequest(4, 6, 1, false, ok, ng));
+	}
+
+	[Fact]
+	public void DrawsAreRandomAndTheEventGachaStopsAtItsUserMax()
+	{
+		ReceiveAll();
+		// Event points 100 buy two of the event gacha's draws (50 each); its user_max is 3.
+		var drawn = new System.Collections.Generic.List<int>();
+		for (int i = 0; i < 2; i++)
+		{
+			Send((ok, ng) => new ApiGachaLot().SendRequest(2, 3, 1, false, ok, ng));
+			drawn.Add(UserDataManager.LastGachaResult.Single().id);
+		}
+		Refused(GameServer.Server.ErrorGachaCost, (ok, ng) => new ApiGachaLot().SendRequest(2, 3, 1, false, ok, ng));
+		Assert.Equal(2, UserDataManagerBase.t_user_gacha_logic.Single(l => l.logic_id == 3).times);
+
+		// Six single draws of the point gacha: not one fixed pick (all six the same has a chance below 1 in 1000).
+		Send((ok, ng) => new ApiGachaLot().SendRequest(1, 1, 6, false, ok, ng));
+		drawn.AddRange(UserDataManager.LastGachaResult.Select(r => r.id));
+		Assert.True(drawn.Distinct().Count() > 1, "every draw gave " + drawn[0]);
+	}
+
+	[Fact]
+	public void APanelRewardIsRefusedUntilThePanelIsClearedAndThenBoxed()
+	{
+		Send((ok, ng) => new ApiPanelMissionIndex().SendRequest(ok, ng));
+		Assert.Equal(9, UserDataManager.instance._TUserPanel.Count(p => p.panel_set_id == 10001));
+		Assert.Null(UserDataManager.instance._PanelReward);
+
+		// Panel 2 (draw the gacha once) is not cleared yet.
+		Refused(GameServer.Server.ErrorPanelNotCleared, (ok, ng) => new ApiPanelMissionReward().SendRequest(new int[0], new[] { 2 }, ok, ng));
+
+		// Receiving the presents clears panel 1 (one present) and panel 3 (three); a draw clears panel 2.
+		ReceiveAll();
+		Send((ok, ng) => new ApiGachaLot().SendRequest(1, 1, 1, false, ok, ng));
+		Send((ok, ng) => new ApiPanelMissionIndex().SendRequest(ok, ng));
+		PanelReward reward = UserDataManager.instance._PanelReward;
+		Assert.Equal(new[] { 1, 2, 3 }, reward.panel_ids.Select(p => p.panel_id).OrderBy(i => i).ToArray());
+		Assert.Empty(reward.set_ids);
+
+		int presents = UserDataManagerBase.t_user_present.Length;
+		Send((ok, ng) => new ApiPanelMissionReward().SendRequest(new int[0], new[] { 1, 2, 3 }, ok, ng));
+		Assert.Equal(presents + 3, UserDataManagerBase.t_user_present.Length);
+		Assert.Equal(3, UserDataManager.instance._TUserPanel.Count(p => p.reward_boxed == 1));
+		// Boxed once only; and the set is not complete.
+		Refused(GameServer.Server.ErrorPanelNotCleared, (ok, ng) => new ApiPanelMissionReward().SendRequest(new int[0], new[] { 2 }, ok, ng));
+		Refused(GameServer.Server.ErrorPanelNotCleared, (ok, ng) => new ApiPanelMissionReward().SendRequest(new[] { 10001 }, new int[0], ok, ng));
+	}
+
+	[Fact]
+	public void AMedalExchangeSpendsTheMedalsAndIsRefusedPastItsCountOrWithoutMedals()
+	{
+		ReceiveAll();
+		Assert.Equal(10, Medals);
+		int equips = UserDataManagerBase.t_user_equip.Length;
+
+		// Reward 1 costs 5 medals, at most twice: an equip and two gacha tickets each time.
+		Send((ok, ng) => new ApiExchangerShopExchange().SendRequest(1, 1, ok, ng));
+		Assert.Equal(5, Medals);
+		Assert.Equal(equips + 1, UserDataManagerBase.t_user_equip.Length);
+		Assert.Equal(1, UserDataManager.GetRewardExchangedCount(1, 1));
+		Send((ok, ng) => new ApiExchangerShopExchange().SendRequest(1, 1, ok, ng));
+		Assert.Equal(0, Medals);
+		Assert.Equal(2, UserDataManager.GetRewardExchangedCount(1, 1));
+		Refused(GameServer.Server.ErrorExchangeLimit, (ok, ng) => new ApiExchangerShopExchange().SendRequest(1, 1, ok, ng));
+
+		// Reward 2 (no limit) costs 30 medals, which the user does not hold.
+		Refused(GameServer.Server.ErrorExchangeMedal, (ok, ng) => new ApiExchangerShopExchange().SendRequest(1, 2, ok, ng));
+		Assert.Equal(equips + 2, UserDataManagerBase.t_user_equip.Length);
+	}
+}

@@ -1,0 +1,226 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using ExitGames.Client.Photon.Chat;
+using Xunit;
+
+/// <summary>Friends and profiles, the exercise hall, the rankings and the world chat, through the game's Api classes and
+/// chat client against the server and chat stand-ins.</summary>
+public class SocialJobTests : ServerHost
+{
+	bool Send(Action<Action, Action> send)
+	{
+		bool done = false, failed = false;
+		send(() => done = true, () => failed = true);
+		RunUntilReal(() => done || failed);
+		Settle();
+		return done;
+	}
+
+	/// <summary>The master database downloaded as the title does (the weapon levels are read from it), MasterDB's input
+	/// blocker under a DialogManager.</summary>
+	void DownloadMaster()
+	{
+		DatabaseManager.CloseDb();
+		DatabaseManager.ClearCacheData();
+		// What a reply that changes t_user reports to (UserDataManager.UpdateStat).
+		var root = GameObject.Find("GameCoreRoot").transform;
+		foreach (var type in new[] { typeof(AchievementHelper), typeof(TapJoyManager) })
+		{
+			var go = new GameObject(type.Name);
+			go.transform.SetParent(root, false);
+			go.AddComponent(type);
+		}
+		var dialogs = new GameObject("DialogManager");
+		dialogs.transform.SetParent(root, false);
+		var blocker = new GameObject("Blocker");
+		blocker.transform.SetParent(dialogs.transform, false);
+		var indicator = new GameObject("parts_network_access");
+		indicator.SetActive(false);
+		indicator.transform.SetParent(blocker.transform, false);
+		indicator.AddComponent<parts_network_access>();
+		typeof(DialogManager).GetField("_blockerObj", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(dialogs.AddComponent<DialogManager>(), blocker);
+		var masterObject = new GameObject("MasterDB");
+		masterObject.transform.SetParent(root, false);
+		new GameObject("Ready").transform.SetParent(masterObject.transform, false);
+		var master = masterObject.AddComponent<MasterDB>();
+		PlayerLoop.Frame();
+		bool? ready = null;
+		master.RefreshDownloadDB((ok, downloaded) => ready = ok);
+		RunUntilReal(() => ready.HasValue);
+		Assert.True(ready.Value);
+	}
+
+	static int[] Ids(PublicUserData[] users) => users.Select(u => u.id).ToArray();
+
+	[Fact]
+	public void FriendListSearchFavouriteRegistrationAndComment()
+	{
+		int me = UserDataManagerBase.t_user.id;
+		// The list: the seeded player met in a battle, a friend (status 0).
+		Assert.True(Send((ok, ng) => new ApiFriendIndex().SendRequest(new[] { 0, 1 }, ok, ng)));
+		PublicUserData friend = Assert.Single(UserDataManager.instance._TUserFriendListList);
+		Assert.Equal(0, friend.status);
+		Assert.Equal("Player1", friend.name);
+
+		// A search by id: the stranger (no friend status), an id nobody has (id 0, parts_serch's "no such user"), oneself.
+		int stranger = friend.id + 1;
+		Assert.True(Send((ok, ng) => new ApiFriendIdentify().SendRequest(stranger, ok, ng)));
+		Assert.Equal(-1, UserDataManager.instance._TUserFriendList.status);
+		Assert.Equal("Player2", UserDataManager.instance._TUserFriendList.name);
+		Assert.True(Send((ok, ng) => new ApiFriendIdentify().SendRequest(12345, ok, ng)));
+		Assert.Equal(0, UserDataManager.instance._TUserFriendList.id);
+		Assert.True(Send((ok, ng) => new ApiFriendIdentify().SendRequest(me, ok, ng)));
+		Assert.Equal(me, UserDataManager.instance._TUserFriendList.id);
+
+		// Favourite: accepted for a friend, refused for the stranger.
+		Assert.True(Send((ok, ng) => new ApiFriendStatus().SendRequest(friend.id, 1, ok, ng)));
+		Assert.Equal(1, UserDataManagerBase.t_user_friend.Single(f => f.friend_id == friend.id).status);
+		Assert.False(Send((ok, ng) => new ApiFriendStatus().SendRequest(stranger, 1, ok, ng)));
+		Assert.Equal(GameServer.Server.ErrorFriendInvalid.ToString(), GameApiManager.ERROR_CODE);
+
+		// The favourite filter of the list; registration makes the stranger a friend, on both sides.
+		Assert.True(Send((ok, ng) => new ApiFriendIndex().SendRequest(new[] { 1 }, ok, ng)));
+		Assert.Equal(new[] { friend.id }, Ids(UserDataManager.instance._TUserFriendListList));
+		Assert.True(Send((ok, ng) => new ApiFriendRegist().SendRequest(stranger, ok, ng)));
+		Assert.Contains(UserDataManagerBase.t_user_friend, f => f.friend_id == stranger && f.status == 0);
+		Assert.False(Send((ok, ng) => new ApiFriendRegist().SendRequest(me, ok, ng)));
+		Assert.True(Send((ok, ng) => new ApiFriendDataIndex().SendRequest(new[] { stranger, 999 }, ok, ng)));
+		Assert.Equal(new[] { stranger }, Ids(UserDataManager.instance._TUserFriendListList));
+
+		// The comment lands in the user's record and in what others see.
+		Assert.True(Send((ok, ng) => new ApiFriendComment().SendRequest("Hello there", ok, ng)));
+		Assert.Equal("Hello there", UserDataManagerBase.t_user.comment);
+		Assert.True(Send((ok, ng) => new ApiFriendIdentify().SendRequest(me, ok, ng)));
+		Assert.Equal("Hello there", UserDataManager.instance._TUserFriendList.comment);
+	}
+
+	[Fact]
+	public void ExerciseHallGivesTheRewardsOfLevelsReachedOnceAndTitlesCanBeWorn()
+	{
+		DownloadMaster();
+		Server.ChangeUser(Uuid, u => u.Table("t_user_weapon_skill").Add(new Dictionary<string, object> { ["user_id"] = u.Id, ["type"] = 11, ["point"] = 150, ["max_lv"] = 1, ["received_lv"] = 0 }));
+		// Locked until the town's exercise-hall quest is cleared (parts_exercise_hall_top's error code).
+		Assert.False(Send((ok, ng) => new ApiExerciseReward().SendRequest(ok, ng)));
+		Assert.Equal("4130001", GameApiManager.ERROR_CODE);
+
+		Server.ChangeUser(Uuid, u => u.Table("t_user_quest").Add(new Dictionary<string, object> { ["user_id"] = u.Id, ["area_id"] = 10, ["quest_id"] = 10005, ["clears"] = 1 }));
+		int gold = UserDataManagerBase.t_user.gold;
+		Assert.True(Send((ok, ng) => new ApiExerciseReward().SendRequest(ok, ng)));
+		// Sword 150 points is level 2: its title and 500 gold, not level 3's title.
+		Assert.Equal(new[] { 1 }, UserDataManagerBase.t_user_title.Select(t => t.title_id).ToArray());
+		Assert.Equal(new[] { 1 }, UserDataManager.instance._UserDataAdd.t_user_title.Select(t => t.title_id).ToArray());
+		Assert.Equal(gold + 500, UserDataManagerBase.t_user.gold);
+		Assert.Equal(2, UserDataManagerBase.t_user_weapon_skill.Single().received_lv);
+		Assert.Equal(2, UserDataManagerBase.t_user_weapon_skill.Single().level);
+
+		// Asked again, nothing more; more points reach level 3 and its title.
+		Assert.True(Send((ok, ng) => new ApiExerciseReward().SendRequest(ok, ng)));
+		Assert.Equal(gold + 500, UserDataManagerBase.t_user.gold);
+		Assert.Single(UserDataManagerBase.t_user_title);
+		Server.ChangeUser(Uuid, u => u.Table("t_user_weapon_skill")[0]["point"] = 300);
+		Assert.True(Send((ok, ng) => new ApiExerciseReward().SendRequest(ok, ng)));
+		Assert.Equal(new[] { 1, 2 }, UserDataManagerBase.t_user_title.Select(t => t.title_id).OrderBy(i => i).ToArray());
+
+		// A title worn, another taken off; one not held refused.
+		Assert.True(Send((ok, ng) => new ApiExerciseTitle().SendRequest(2, ok, ng)));
+		Assert.Equal(2, UserDataManagerBase.t_user_title.Single(t => t.selected == 1).title_id);
+		Assert.False(Send((ok, ng) => new ApiExerciseTitle().SendRequest(3, ok, ng)));
+		Assert.True(Send((ok, ng) => new ApiExerciseTitle().SendRequest(0, ok, ng)));
+		Assert.DoesNotContain(UserDataManagerBase.t_user_title, t => t.selected == 1);
+	}
+
+	[Fact]
+	public void RankingsOrderTheServersUsersByTheirPointsWithTheUsersOwnRecord()
+	{
+		int me = UserDataManagerBase.t_user.id;
+		// Sword: the seeded player's 150 points, then the user's 100; the hammer ranking does not hold the user.
+		Server.ChangeUser(Uuid, u => u.Table("t_user_weapon_skill").Add(new Dictionary<string, object> { ["user_id"] = u.Id, ["type"] = 11, ["point"] = 100 }));
+		Assert.True(Send((ok, ng) => new ApiRanking().SendRequest(ApiRanking.RankingType.weapon_ranking, 11, 1, false, ok, ng)));
+		var sword = UserDataManager.instance.rankingDataArr;
+		Assert.Equal(new[] { 1, 2 }, sword.Select(r => r.rank).ToArray());
+		Assert.Equal(new[] { 150, 100 }, sword.Select(r => r.score).ToArray());
+		Assert.Equal("Player1", sword[0].user_data.name);
+		Assert.Equal(me, UserDataManager.instance.rankingDataPersonal.user_id);
+		Assert.Equal(2, UserDataManager.instance.rankingDataPersonal.rank);
+
+		Assert.True(Send((ok, ng) => new ApiRanking().SendRequest(ApiRanking.RankingType.weapon_ranking, 14, 1, false, ok, ng)));
+		Assert.Equal(new[] { 300 }, UserDataManager.instance.rankingDataArr.Select(r => r.score).ToArray());
+		Assert.Null(UserDataManager.instance.rankingDataPersonal);
+
+		// Contribution: the week's co-op points; equal scores share a rank. Page 2 is empty.
+		Server.ChangeUser(Uuid, u => u.Table("t_user_multi_battle_points").Add(new Dictionary<string, object> { ["user_id"] = u.Id, ["monday_of_week"] = 1, ["points"] = 200 }));
+		Assert.True(Send((ok, ng) => new ApiRanking().SendRequest(ApiRanking.RankingType.contribute_ranking, 1, true, ok, ng)));
+		Assert.Equal(new[] { 1, 1, 3 }, UserDataManager.instance.rankingDataArr.Select(r => r.rank).ToArray());
+		Assert.Equal(1, UserDataManager.instance.rankingDataPersonal.rank);
+		Assert.True(Send((ok, ng) => new ApiRanking().SendRequest(ApiRanking.RankingType.contribute_ranking, 2, false, ok, ng)));
+		Assert.Empty(UserDataManager.instance.rankingDataArr);
+
+		// An event with no points yet holds nobody.
+		Assert.True(Send((ok, ng) => new ApiRanking().SendRequest(ApiRanking.RankingType.event_ranking, 1, 1, false, ok, ng)));
+		Assert.Empty(UserDataManager.instance.rankingDataArr);
+	}
+
+	/// <summary>Another player's chat client on the same chat server.</summary>
+	class OtherPlayer : IChatClientListener
+	{
+		public readonly ChatClient Client;
+		public OtherPlayer(int id) { Client = new ChatClient(this); Client.Connect("", "1.1", new ExitGames.Client.Photon.Chat.AuthenticationValues(id.ToString())); Client.Service(); }
+		public void Say(int id, string name, string msg) => Client.PublishMessage(ChatController.SUBSCRIBE_ALL, new Dictionary<byte, object>
+		{
+			[112] = new Dictionary<byte, string> { [2] = id.ToString(), [1] = name, [3] = msg, [5] = "", [6] = id + "-" + msg },
+		});
+		public void DebugReturn(ExitGames.Client.Photon.DebugLevel level, string message) { }
+		public void OnDisconnected() { }
+		public void OnConnected() { }
+		public void OnChatStateChange(ChatState state) { }
+		public void OnGetMessages(string channelName, string[] senders, object[] messages) { }
+		public void OnPrivateMessage(string sender, object message, string channelName) { }
+		public void OnSubscribed(string[] channels, bool[] results) { }
+		public void OnUnsubscribed(string[] channels) { }
+		public void OnStatusUpdate(string user, int status, bool gotMessage, object message) { }
+	}
+
+	[Fact]
+	public void WorldChatFromOthersIsLoggedExceptFromBlockedUsers()
+	{
+		ChatLogger log = ChatLogger.GetInstance(ChatLogger.CHAT_DB_NAME);
+		try
+		{
+			log.DeleteLog();
+			// The town fetches the friend list before the chat connects (UserDataManager.GetFriends).
+			Assert.True(Send((ok, ng) => new ApiFriendIndex().SendRequest(new[] { 0, 1 }, ok, ng)));
+			var chat = PhotonChatApi.WelvevikPhotonChatApi.GetInstance();
+			chat.Connect(UserDataManagerBase.t_user.id, UserDataManagerBase.t_user.name);
+			RunUntil(() => { chat.ChatClient.Service(); return chat.isConnect && chat.ChatClient.PublicChannels.ContainsKey(ChatController.SUBSCRIBE_ALL); }, 10);
+
+			var ann = new OtherPlayer(7001);
+			var bob = new OtherPlayer(7002);
+			Assert.True(NgUser.AddUser(7002, "Bob"));
+			ann.Say(7001, "Ann", "hello town");
+			bob.Say(7002, "Bob", "spam");
+			chat.ChatClient.Service();
+
+			var buffer = new List<ChatLogData>();
+			log.GetLimitLog(buffer, ChatController.CHAT_ALL, 0, 10, 0);
+			Assert.Equal(new[] { "hello town" }, buffer.Select(m => m.message).ToArray());
+			Assert.Equal("Ann", buffer[0].from_user_name);
+			Assert.True(PhotonChatApi.WelvevikPhotonChatApi.OnlineUsers.ContainsKey(7001));
+
+			// Unblocked, the same player is heard again.
+			NgUser.DleteUser(7002);
+			bob.Say(7002, "Bob", "sorry");
+			chat.ChatClient.Service();
+			log.GetLimitLog(buffer, ChatController.CHAT_ALL, 0, 10, 0);
+			Assert.Equal(new[] { "hello town", "sorry" }, buffer.Select(m => m.message).ToArray());
+			chat.Disconnect();
+			chat.ChatClient.Service();
+		}
+		finally
+		{
+			log.Close();
+		}
+	}
+}
