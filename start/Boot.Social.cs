@@ -14,7 +14,38 @@ public static partial class Boot
 		{
 			SocialBody<UIFriend, Body_Friend>(town, "parts_body_friend", FriendContent);
 			SocialDialog("prefab/dialog_body_user_info_detail", () => SocialPart<dialog_body_user_info_detail>(null, "dialog_body_user_info_detail", UserInfoDetail).gameObject);
+			// The face icons of users (parts_user_icon) are captured from a man's and a woman's skeleton by their cameras.
+			if (town.GetComponentInChildren<UserIconCaptureManager>(true) == null)
+			{
+				var go = Child(town.gameObject, "UserIconCaptureManager");
+				go.SetActive(false);
+				var capture = go.AddComponent<UserIconCaptureManager>();
+				capture.cameraMan = Child(go, "cameraMan").AddComponent<Camera>();
+				capture.cameraWoman = Child(go, "cameraWoman").AddComponent<Camera>();
+				capture.skeletonAtlasChangerMan = IconSkeleton(go, "skeletonMan");
+				capture.skeletonAtlasChangerWoman = IconSkeleton(go, "skeletonWoman");
+				go.SetActive(true);
+			}
+			// The town's set of bodies kept once opened, which every body's Open reads (the bodies the areas added, a blank
+			// body for one not built).
+			if (town.GetComponentInChildren<UIBodySet>(true) == null)
+			{
+				var set = Child(town.gameObject, "UIBodySet").AddComponent<UIBodySet>();
+				set.Area = town.GetComponentInChildren<Body_AreaSelect>(true);
+				set.Quest = town.GetComponentInChildren<Body_QuestSelect>(true);
+				set.Reward = town.GetComponentInChildren<Body_Reward>(true);
+				set.Rank = town.GetComponentInChildren<Body_Ranking>(true);
+				Prefab.Fill(set);
+			}
 		});
+	}
+
+	static PlayerSkeletonAtlasChanger IconSkeleton(GameObject parent, string name)
+	{
+		var go = Child(parent, name);
+		go.AddComponent<global::SkeletonAnimation>();
+		go.AddComponent<SlotColorController>();
+		return Prefab.Fill(go.AddComponent<PlayerSkeletonAtlasChanger>());
 	}
 
 	/// <summary>A body manager under the town UI, its default body (named as its content prefab, with the fade it opens by).</summary>

@@ -148,11 +148,12 @@ public static partial class Boot
 	{
 		var go = new GameObject(name);
 		go.SetActive(false);
-		if (parent != null) go.transform.SetParent(parent.transform, false);
 		inner(go);
 		T part = go.GetComponent<T>() ?? go.AddComponent<T>();
 		Prefab.Fill(part);
+		// Awake before it goes under its parent: a screen reads its parts' collected widgets in its own Awake.
 		go.SetActive(true);
+		if (parent != null) go.transform.SetParent(parent.transform, false);
 		return part;
 	}
 

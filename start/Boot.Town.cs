@@ -129,6 +129,7 @@ public static partial class Boot
 		go.SetActive(false);
 		var ui = go.AddComponent<TownUIManager>();
 		var uiBase = Child(go, "UI_Base");
+		ui._UIBase = uiBase;
 		uiBase.AddComponent<UIPanel>();
 		TownButton(uiBase, "Panel_Footer/info/btn_back");
 		TownAdd<UILabel>(uiBase, "Panel_Footer/info/help_root/Label_info");
@@ -210,7 +211,9 @@ public static partial class Boot
 	static BannerImage TownBannerImage(GameObject go)
 	{
 		go.AddComponent<UITexture>();
-		return Prefab.Fill(go.AddComponent<BannerImage>());
+		var image = Prefab.Fill(go.AddComponent<BannerImage>());
+		TownAdd<UITexture>(image._Image.gameObject, ".");
+		return image;
 	}
 
 	/// <summary>
@@ -259,7 +262,31 @@ public static partial class Boot
 		input.label = TownAdd<UILabel>(input.gameObject, "lbl_inp_chat");
 		var chat = go.AddComponent<parts_chat_new_ui>();
 		chat.friendButtonFiller = TownFiller<FriendButtonFiller, UIWrapContent>(go, "Flame/friend_list");
+		chat.friendButtonFiller.FriendButtonPrefab = Prefab.Template("prefab/parts_chat_direct", () =>
+		{
+			var cell = new GameObject("parts_chat_direct");
+			TownButton(cell, "spr_btn").gameObject.AddComponent<UISprite>();
+			cell.AddComponent<BoxCollider>();
+			cell.AddComponent<UIButton>();
+			TownAdd<UISprite>(cell, "spr_btn/SelectFlame/Spr_R");
+			TownAdd<UISprite>(cell, "spr_btn/SelectFlame/Spr_L");
+			TownAdd<UILabel>(cell, "spr_btn/lbl_Area");
+			foreach (string mark in new[] { "spr_alart_direct", "spr_Off", "spr_On" }) TownAdd<UISprite>(cell, mark);
+			return Prefab.Fill(cell.AddComponent<parts_chat_direct>()).gameObject;
+		});
 		chat.chatMessageFiller = TownFiller<ChatMessageFiller, ObderelUIWrapContent>(go, "Flame/chat_list");
+		chat.chatMessageFiller.BubblePrefab = Prefab.Template("prefab/parts_chat_message", () =>
+		{
+			var cell = new GameObject("parts_chat_message");
+			foreach (string side in new[] { "self", "other" })
+			{
+				TownAdd<UISprite>(cell, side + "/spr_" + char.ToUpper(side[0]) + side.Substring(1) + "BG");
+				TownAdd<UILabel>(cell, side + "/lbl_" + char.ToUpper(side[0]) + side.Substring(1) + "Name");
+				TownAdd<UILabel>(cell, side + "/lbl_" + char.ToUpper(side[0]) + side.Substring(1) + "_txt");
+			}
+			TownButton(cell, "other/btn_Other").gameObject.AddComponent<UISprite>();
+			return Prefab.Fill(cell.AddComponent<parts_chat_message>()).gameObject;
+		});
 		chat._UIInput = input;
 		Prefab.Fill(chat);
 		go.SetActive(true);

@@ -139,7 +139,7 @@ public class EconomyRuleTests : ServerHost
 
 		// By ticket: the ticket is spent, not the points.
 		Send((ok, ng) => new ApiGachaLot().SendRequest(1, 1, 1, true, ok, ng));
-		Assert.Empty(UserDataManagerBase.t_user_gacha_ticket.Where(t => t.num > 0));
+		Assert.DoesNotContain(UserDataManagerBase.t_user_gacha_ticket, t => t.num > 0);
 		Assert.Equal(600, UserDataManagerBase.t_user.gachap);
 		Assert.Equal(5, UserDataManagerBase.t_user_gacha.Single(g => g.gacha_id == 1).times);
 

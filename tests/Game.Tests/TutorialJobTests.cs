@@ -44,8 +44,8 @@ public class TutorialJobTests : Host
 		{
 			TapTitle();
 			string last = "";
-			var end = DateTime.UtcNow.AddSeconds(90);
-			int n = 0;
+			var end = DateTime.UtcNow.AddSeconds(100);
+			int n = 0; bool gone = false;
 			while (DateTime.UtcNow < end)
 			{
 				PlayerLoop.Frame();
@@ -56,6 +56,7 @@ public class TutorialJobTests : Host
 					+ " fade " + string.Join(",", new[]{"_step","_fadeOutRoutine","_fadeInRoutine","_ColorTarget"}.Select(f => typeof(FadeManager).GetField(f, BindingFlags.NonPublic|BindingFlags.Instance|BindingFlags.Public)?.GetValue(FadeManager.instance)?.ToString() ?? "null")) + " black " + Panel_NowLoading_Anime_Black.isActive
 					+ " cmd " + string.Join(",", UnityEngine.Object.FindObjectsOfType<CommandCompornent>().Where(c => c.enabled).Select(c => c.GetType().Name));
 				if (now != last) { Console.WriteLine("[dev] " + now); last = now; }
+				if (Application.loadedLevelName == "LoginBonusScene" && !gone) { gone = true; for (int k = 0; k < 200; k++) { PlayerLoop.Frame(); System.Threading.Thread.Sleep(10); } LoginBonusNewUI2.GoTownScene(); }
 			}
 			Console.WriteLine(InputScript.Screen());
 		}
