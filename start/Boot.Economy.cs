@@ -15,6 +15,14 @@ public static partial class Boot
 			if (UnityEngine.Object.FindObjectOfType<PresentTownLabel>() == null)
 				Prefab.Fill(Child(town.gameObject, "PresentTownLabel").AddComponent<PresentTownLabel>());
 			TownBody<UIPresentBox>(town, Body<Body_PresentBox>(PresentBoxPrefab()));
+			TownBody<UIGacha>(town, Body<Body_Gacha>(GachaPrefab()), Body<Body_GachaResult>(GachaResultPrefab()));
+			if (UnityEngine.Object.FindObjectOfType<Panel_Badge_Btn>() == null)
+				Prefab.Fill(Child(town.gameObject, "Panel_Badge_Btn").AddComponent<Panel_Badge_Btn>());
+			// The dialog the paid gacha opens when the user's core stones are short.
+			var dialogs = DialogManager.instance;
+			if (dialogs != null && !dialogs._GoPrefabList.Exists(p => p != null && p.name == "dialog_body_core_stone_not_enough"))
+				dialogs._GoPrefabList.Add(Prefab.Template("prefab/dialog_body_core_stone_not_enough", () =>
+					Prefab.Make<dialog_body_core_stone_not_enough>("btn_yes", "btn_no", "lbl_core_stone_num", "lbl_message")));
 		});
 	}
 
@@ -96,4 +104,132 @@ public static partial class Boot
 		Prefab.Fill(part);
 		return go;
 	});
+
+	/// <summary>A button with its label.</summary>
+	static UIButton LabelledButton(GameObject parent, string name, params string[] labels)
+	{
+		var button = W<UIButton>(parent, name);
+		foreach (string label in labels) W<UILabel>(button.gameObject, label);
+		return button;
+	}
+
+	/// <summary>
+	/// The gacha screen (Panel_Gacha, body "Panel_Gacya"): the tab template (Tab_Btn_01_Switcher, its tabs calling
+	/// OnTab) in a scroll view with its arrows, the single and multi draw buttons of the free and the charge layouts,
+	/// the point status, the level meter, the limit labels, and one showcase a kind of payment (accounting 0, 1, 2).
+	/// </summary>
+	static GameObject GachaPrefab() => Prefab.Template("prefab/Panel_Gacya", () =>
+	{
+		var go = new GameObject("Panel_Gacya");
+		go.SetActive(false);
+		var panel = go.AddComponent<Panel_Gacha>();
+		var tabs = Child(go, "tabs");
+		W<UISprite>(tabs, "Arrow_L");
+		W<UISprite>(tabs, "Arrow_R");
+		var scroll = W<UIScrollView>(tabs, "tab_scroll");
+		EcoSet(panel, "tabScrollRoot", scroll);
+		var template = Switch(W<UIGrid>(scroll.gameObject, "tab_grid").gameObject, "Tab_Btn_01_Switcher", root =>
+		{
+			LabelledButton(root, "Tab_Btn_01_On", "lbl_Tub01_txt");
+			var off = LabelledButton(root, "Tab_Btn_01_Off", "lbl_Tub01_txt").gameObject.AddComponent<UIButtonMessage>();
+			off.target = go;
+			off.functionName = "OnTab";
+		});
+		EcoSet(panel, "baseTabBtnSwitcher", template.gameObject);
+		panel._InfoGrid = template.transform.parent.GetComponent<UIGrid>();
+
+		panel.gachaInfoRoot = W<UIWidget>(go, "gacha_info");
+		var info = panel.gachaInfoRoot.gameObject;
+		foreach (string label in new[] { "lbl_GacyaTitle_txt", "lbl_GacyaInfo_txt", "lbl_Lv" }) W<UILabel>(info, label);
+		W<UISlider>(Child(Child(info, "meter"), "meter_bar"), "meter_slider");
+		EcoSet(panel, "limit_label_1", W<UILabel>(info, "lbl_limit_1"));
+		EcoSet(panel, "limit_label_2", W<UILabel>(info, "lbl_limit_2"));
+		panel.statusGacyaPoint = W<UIWidget>(info, "status_point");
+		W<UILabel>(panel.statusGacyaPoint.gameObject, "status_point_label");
+		W<UILabel>(panel.statusGacyaPoint.gameObject, "status_point_value");
+		var icon = W<UITexture>(panel.statusGacyaPoint.gameObject, "status_point_icon");
+		icon.gameObject.AddComponent<DownloadImage>().texture = icon;
+		panel.shopBtnWebView = LabelledButton(info, "btn_probability", "lbl_probability");
+		W<UIButton>(info, "btn_Run_1");
+		W<UIButton>(info, "btn_Run_2_10");
+		W<UIButton>(info, "btn_L");
+		W<UIButton>(info, "btn_R");
+
+		Switch(go, "swt_Btn", root =>
+		{
+			var charge = Child(root, "Charge_Btn_Root");
+			EcoSet(panel, "HighSingular", Child(charge, "HighSingular"));
+			EcoSet(panel, "HighMultiple", Child(charge, "HighMultiple"));
+			LabelledButton(EcoGet<GameObject>(panel, "HighSingular"), "btn_Charge_1", "lbl_ChargeBtn_1", "lbl_UseNum1");
+			LabelledButton(EcoGet<GameObject>(panel, "HighMultiple"), "btn_charge_10", "lbl_ChargeBtn_10", "lbl_UseNum10");
+			W<UITexture>(EcoGet<GameObject>(panel, "HighSingular"), "commodity_icon_charge1");
+			W<UITexture>(EcoGet<GameObject>(panel, "HighMultiple"), "commodity_icon_charge10");
+			var free = Child(root, "Free_Btn_Root");
+			EcoSet(panel, "LowSingular", Child(free, "LowSingular"));
+			EcoSet(panel, "LowMultiple", Child(free, "LowMultiple"));
+			LabelledButton(EcoGet<GameObject>(panel, "LowSingular"), "btn_Free_1", "lbl_FreeBtn_1", "commodity_use_free1");
+			LabelledButton(EcoGet<GameObject>(panel, "LowMultiple"), "btn_Free_10", "lbl_FreeBtn_10", "commodity_use_free10");
+			W<UITexture>(EcoGet<GameObject>(panel, "LowSingular"), "commodity_icon_free1");
+			W<UITexture>(EcoGet<GameObject>(panel, "LowMultiple"), "commodity_icon_free10");
+		});
+
+		// The showcases (gachaTopicList, indexed by m_gacha_term.accounting).
+		var topics = new List<UIWidget>();
+		for (int i = 0; i < 3; i++)
+		{
+			var topic = W<UIWidget>(go, "GacyaTopic_" + i);
+			var showcase = topic.gameObject.AddComponent<GachaWeaponInfoUI>();
+			showcase._WeaponStatus = Child(topic.gameObject, "weapon_status");
+			foreach (string label in new[] { "lbl_MaxLv", "lbl_Cost", "lbl_ATK_Val_txt", "lbl_DEF_Val_txt", "lbl_MAT_Val_txt", "lbl_MDF_Val_txt" })
+				W<UILabel>(showcase._WeaponStatus, label);
+			showcase._StarSps = new UISprite[5];
+			for (int s = 0; s < 5; s++) showcase._StarSps[s] = W<UISprite>(showcase._WeaponStatus, "spr_star_" + s);
+			showcase._NewSp = W<UISprite>(topic.gameObject, "spr_new");
+			var image = W<UITexture>(topic.gameObject, "GacyaTopic_Tex");
+			showcase._GachaImage = showcase._systemImage = showcase._texImage = image.gameObject.AddComponent<DownloadImage>();
+			showcase._GachaImage.texture = image;
+			Switch(showcase._WeaponStatus, "GacyaTopicType_Switcher", root =>
+			{
+				foreach (string kind in new[] { "sword", "hat", "helmet", "armour", "clothes", "hammer", "lance" }) Child(root, kind);
+			});
+			Prefab.Fill(showcase);
+			topics.Add(topic);
+		}
+		EcoSet(panel, "gachaTopicList", topics);
+		panel.infoUI = topics[0].GetComponent<GachaWeaponInfoUI>();
+		panel._GachaConfirmDialog = W<GachaConfirmDialog>(go, "GachaConfirmDialog");
+		panel._GachaConfirmDialog._Panel_Gacha = panel;
+		panel._GachaConfirmDialog.gameObject.SetActive(false);
+		Prefab.Fill(panel._GachaConfirmDialog);
+		Prefab.Fill(panel);
+		go.SetActive(true);
+		return go;
+	});
+
+	/// <summary>The gacha result (Panel_GachaResult, body "KariUI_Panel_GachaResult"): its caption, the one-result or
+	/// the list layout, the equip count.</summary>
+	static GameObject GachaResultPrefab() => Prefab.Template("prefab/KariUI_Panel_GachaResult", () =>
+	{
+		var go = new GameObject("KariUI_Panel_GachaResult");
+		go.SetActive(false);
+		var result = go.AddComponent<Panel_GachaResult>();
+		W<UILabel>(go, "LabelCaption");
+		result._PossessionNumLbl = W<UILabel>(go, "lbl_possession");
+		result._EquipNumOverLbl = W<UILabel>(go, "lbl_equip_over");
+		result._EquipNumOverLbl.text = "装備の所持数が上限を超えたため、プレゼントボックスに送りました";
+		Switch(go, "Swt_Result", root =>
+		{
+			W<UILabel>(Child(root, "One_Result"), "lbl_name");
+			W<NewScrollController>(Child(root, "scroll_view"), "scr_icon");
+		});
+		Prefab.Fill(result);
+		go.SetActive(true);
+		return go;
+	});
+
+	static void EcoSet(object target, string field, object value) =>
+		target.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic).SetValue(target, value);
+
+	static T EcoGet<T>(object target, string field) =>
+		(T)target.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic).GetValue(target);
 }

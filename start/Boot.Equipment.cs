@@ -96,9 +96,45 @@ public static partial class Boot
 		if (parent != null) go.transform.SetParent(parent.transform, false);
 		Widgets(go, widgets);
 		inner?.Invoke(go);
-		T part = Prefab.Fill(go.AddComponent<T>());
+		T part = go.AddComponent<T>();
+		var unset = Wire(part);
+		Prefab.Fill(part);
+		// A part reference that names no child of the part is set at run time (a popup, a list's owner): nothing stands there.
+		foreach (var field in unset)
+			if (field.GetValue(part) is Component made && made != null)
+			{
+				UnityEngine.Object.DestroyImmediate(made.gameObject);
+				field.SetValue(part, null);
+			}
 		go.SetActive(true);
 		return part;
+	}
+
+	/// <summary>
+	/// Sets each unset inspector reference of a part to the child it names (field _PartsEquipIconFrom: the child
+	/// parts_equip_icon_from), else to the only child holding its type; returns the screen-part references left unset.
+	/// </summary>
+	static System.Collections.Generic.List<System.Reflection.FieldInfo> Wire(Component part)
+	{
+		var unset = new System.Collections.Generic.List<System.Reflection.FieldInfo>();
+		string Key(string name) => name.TrimStart('_').Replace("_", "").ToLowerInvariant();
+		var children = part.GetComponentsInChildren<Transform>(true);
+		for (Type type = part.GetType(); type != null && type.Assembly == typeof(UIParts2).Assembly; type = type.BaseType)
+			foreach (var field in type.GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.DeclaredOnly))
+			{
+				Type t = field.FieldType;
+				if ((t != typeof(GameObject) && !typeof(Component).IsAssignableFrom(t)) || field.GetValue(part) is UnityEngine.Object o && o != null) continue;
+				Transform named = Array.Find(children, c => c != part.transform && Key(c.name) == Key(field.Name));
+				UnityEngine.Object found = named == null ? null : t == typeof(GameObject) ? named.gameObject : (UnityEngine.Object)named.GetComponent(t);
+				if (found == null && t != typeof(GameObject) && t != typeof(Transform))
+				{
+					var all = part.GetComponentsInChildren(t, true);
+					if (all.Length == 1 && all[0] != part) found = all[0];
+				}
+				if (found != null) field.SetValue(part, found);
+				else if (typeof(UIParts2).IsAssignableFrom(t) || typeof(NewScrollElementDummy).IsAssignableFrom(t)) unset.Add(field);
+			}
+		return unset;
 	}
 
 	/// <summary>An equip icon (parts_equip_icon): its tap collider, level label, markers and icon texture.</summary>
@@ -136,6 +172,15 @@ public static partial class Boot
 		{
 			foreach (string position in new[] { "main", "sub", "head", "body" })
 				EquipIcon(TownPath(right, "btn_" + position), "parts_equip_icon_" + position);
+			// The character in the gear (a skeleton of each sex) and the camera that shows it.
+			foreach (string skeleton in new[] { "_SkeletonMan", "_SkeletonWoman" })
+			{
+				var go = Child(right, skeleton);
+				go.AddComponent<global::SkeletonAnimation>();
+				go.AddComponent<SlotColorController>();
+				Prefab.Fill(go.AddComponent<PlayerSkeletonAtlasChanger>());
+			}
+			Child(right, "camera").AddComponent<Camera>();
 		}, "btn_main", "btn_sub", "btn_head", "btn_body", "btn_skill", "lbl_name_main", "lbl_name_main_skill", "lbl_val_skill_lv_main",
 			"lbl_name_sub", "lbl_name_sub_skill", "lbl_val_skill_lv_sub", "lbl_name_head", "lbl_name_body");
 		Part<parts_equip_change_left>(body, "parts_equip_change_left", left =>
@@ -216,4 +261,17 @@ public static partial class Boot
 		Part<parts_material_sell_left>(body, "parts_material_sell_left", left => Gold(left), "lbl_material_name", "tex_material_icon");
 		MaterialPopup(body);
 	}).gameObject;
+
+	/// <summary>A skill icon (parts_skill_icon): its frame, rank and weapon-type switchers, level label and icon.</summary>
+	static parts_skill_icon SkillIcon(GameObject parent, string name) => Part<parts_skill_icon>(parent, name, null,
+		"btn_coll", "spr_bottom", "spr_bottom/lbl_lv", "spr_icon_equipped", "spr_new", "tex_skill_icon",
+		"swt_frame=spr_active_skill|spr_passive_skill|spr_air_skill", "swt_rank=spr_D|spr_C|spr_B|spr_A|spr_S",
+		"swt_weapon_type=spr_common|spr_sword|spr_lance|spr_knuckle|spr_hammer|spr_wand");
+
+	/// <summary>A skill slot of an equip (parts_skill_slot): the hole, the skill icon set in it, its name and level.</summary>
+	static void SkillSlot(GameObject parent, string name) => Part<parts_skill_slot>(parent, name, slot =>
+	{
+		Part<parts_skill_hole>(slot, "parts_skill_hole", null, "swt_icon=spr_active_skill|spr_passive_skill");
+		SkillIcon(slot, "parts_skill_icon");
+	}, "lbl_name", "lbl_lv", "lbl_lv_val");
 }

@@ -22,6 +22,20 @@ public static partial class Boot
 				Object.DestroyImmediate(map.enemySymbol.gameObject);
 				map.enemySymbol = null;
 				map._ResultPanel.gameObject.SetActive(false);
+				map.btn_menu.gameObject.AddComponent<BoxCollider>();
+			});
+			// The map's menu (DialogManager.OpenBattleMapMenu): the shop, close and retire buttons its inspector binds.
+			QuestDialog("prefab/dialog_body_battle_map_menu", () =>
+			{
+				var go = new GameObject("dialog_body_battle_map_menu");
+				go.SetActive(false);
+				var menu = go.AddComponent<dialog_body_battle_map_menu>();
+				Tap(Child(go, "btn_shop"), menu, nameof(dialog_body_battle_map_menu.OnClickGoToShop));
+				Tap(Child(go, "btn_close_menu"), menu, nameof(dialog_body_battle_map_menu.OnClickCloseMenu));
+				Tap(Child(go, "btn_retire"), menu, nameof(dialog_body_battle_map_menu.OnClickRetire));
+				Prefab.Fill(menu);
+				go.SetActive(true);
+				return go;
 			});
 		});
 		Scene("BattleScene", () => { QuestCamera(); QuestSceneCommon(); Root<BattleStage>(); });
@@ -46,6 +60,14 @@ public static partial class Boot
 				go.AddComponent<Animator>();
 				return go;
 			});
+	}
+
+	/// <summary>A dialog body in DialogManager's prefab list (the GameCoreRoot prefab's list), added once.</summary>
+	static void QuestDialog(string path, System.Func<GameObject> build)
+	{
+		var dialogs = SingletonExecInEdit<DialogManager>.instance;
+		var prefab = Prefab.Template(path, build);
+		if (!dialogs._GoPrefabList.Contains(prefab)) dialogs._GoPrefabList.Add(prefab);
 	}
 
 	/// <summary>A scene root whose references are filled, then mended before it wakes.</summary>

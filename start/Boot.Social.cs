@@ -13,7 +13,11 @@ public static partial class Boot
 		TownBodies.Add(town =>
 		{
 			SocialBody<UIFriend, Body_Friend>(town, "parts_body_friend", FriendContent);
-			SocialDialog("prefab/dialog_body_user_info_detail", () => SocialPart<dialog_body_user_info_detail>(null, "dialog_body_user_info_detail", UserInfoDetail).gameObject);
+			var hall = SocialBody<UIExerciseHall, Body_ExerciseHall>(town, "parts_body_exercise_hall", ExerciseHallContent);
+			// The dojo NPC's bubble opens the hall (fukidashi_root.OpenExerciseHall).
+			town._FukidashiRoot.GetComponent<fukidashi_root>()._UIExerciseHall = hall;
+			SocialDialog("prefab/dialog_body_user_info_detail", () => SocialPart<dialog_body_user_info_detail>(null, "dialog_body_user_info_detail",
+				UserInfoDetail, dialog => dialog._PartsUserInfoDetail = dialog.GetComponentInChildren<parts_user_info_detail>(true)).gameObject);
 			// The face icons of users (parts_user_icon) are captured from a man's and a woman's skeleton by their cameras.
 			if (town.GetComponentInChildren<UserIconCaptureManager>(true) == null)
 			{
@@ -106,14 +110,20 @@ public static partial class Boot
 
 	/// <summary>A screen part under the name its parent looks it up by, its widgets and inner parts made first so that its
 	/// collected lists hold them.</summary>
-	static T SocialPart<T>(GameObject parent, string name, Action<GameObject> inner, params string[] widgets) where T : Component
+	static T SocialPart<T>(GameObject parent, string name, Action<GameObject> inner, params string[] widgets) where T : Component =>
+		SocialPart<T>(parent, name, inner, null, widgets);
+
+	/// <summary>A screen part whose references to its inner parts are set (by <paramref name="set"/>) as the prefab sets them.</summary>
+	static T SocialPart<T>(GameObject parent, string name, Action<GameObject> inner, Action<T> set, params string[] widgets) where T : Component
 	{
 		var go = new GameObject(name);
 		go.SetActive(false);
 		if (parent != null) go.transform.SetParent(parent.transform, false);
 		SocialWidgets(go, widgets);
 		inner?.Invoke(go);
-		T part = Prefab.Fill(go.AddComponent<T>());
+		T part = go.AddComponent<T>();
+		set?.Invoke(part);
+		Prefab.Fill(part);
 		go.SetActive(true);
 		return part;
 	}
@@ -165,7 +175,7 @@ public static partial class Boot
 			}
 		}, "lbl_room_num_Player", "lbl_room_num");
 		UserIcon(plate);
-	}, "spr_bg:btn", "lbl_lv_val", "lbl_comment", "lbl_user_name", "lbl_total_score_val", "lbl_quest_status", "spr_RockIcon", "swt_Online=Online|Offline").gameObject;
+	}, plate => plate.pui = plate.GetComponentInChildren<parts_user_icon>(true), "spr_bg:btn", "lbl_lv_val", "lbl_comment", "lbl_user_name", "lbl_total_score_val", "lbl_quest_status", "spr_RockIcon", "swt_Online=Online|Offline").gameObject;
 
 	/// <summary>The profile (parts_user_info_detail): the user's texts and comment, the favourite, block and chat switches,
 	/// the online and lock marks, the four worn equips and their popup, the face icon.</summary>
@@ -183,4 +193,44 @@ public static partial class Boot
 	}, "lbl_rock", "spr_RockIcon", "lbl_user_ID", "lbl_user_name", "lbl_lv_val", "lbl_total_score_val", "lbl_quest_status",
 		"swt_Favorite=btn_On_favorite|btn_Off_favorite", "swt_NG=btn_NG_SignUp|btn_NG_SignOut", "swt_Chat=btn_On_chat|btn_Off_chat",
 		"swt_Online=Online|Offline", "swt_Comment=Player_comment|Other_comment", "swt_Comment/Other_comment/lbl_comment_other");
+
+	/// <summary>The exercise hall (parts_body_exercise_hall): the top with its three buttons, the five weapons' proficiency
+	/// plates, a weapon's reward list and the title change list.</summary>
+	static GameObject ExerciseHallContent() => SocialPart<parts_body_exercise_hall>(null, "parts_body_exercise_hall", body =>
+	{
+		var titles = SocialPart<parts_exercise_hall_change_title>(body, "parts_exercise_hall_change_title", part =>
+		{
+			var view = Child(part, "scroll");
+			view.AddComponent<UIPanel>();
+			var grid = Child(view, "Grid");
+			grid.AddComponent<UIGrid>();
+			grid.AddComponent<UIScrollView>();
+		}, part => part.titlePlate = Prefab.Template("prefab/TitlePlate", () =>
+		{
+			var go = new GameObject("TitlePlate");
+			var plate = Prefab.Fill(go.AddComponent<TitlePlate>());
+			go.AddComponent<BoxCollider>();
+			go.AddComponent<UIButton>().onClick.Add(new EventDelegate(plate, "SetSelected"));
+			return go;
+		}));
+		var rewards = SocialPart<parts_exercise_hall_reward_list>(body, "parts_exercise_hall_reward_list", null, part =>
+		{
+			part.rewardGrid = Child(part.gameObject, "rewardGrid").AddComponent<UIGrid>();
+			part.rewardItem = Prefab.Template("prefab/Container_RewardPlate", () => Prefab.Fill(new GameObject("Container_RewardPlate").AddComponent<Container_RewardPlate>()).gameObject);
+		});
+		var specs = new System.Collections.Generic.List<string>();
+		for (int i = 1; i <= 5; i++)
+			specs.AddRange(new[] { "Container_WeaponListPlate" + i + ":btn", "Label_lv" + i + ":lbl", "Label_WPexp" + i + ":lbl", "lbl_Status" + i, "lbl_BonusVal" + i,
+				"lbl_Reward_Val" + i, "lbl_Reward_ValMother" + i });
+		var weapons = SocialPart<parts_exercise_hall_weapon_list>(body, "parts_exercise_hall_weapon_list", part =>
+		{
+			for (int i = 1; i <= 5; i++) Child(part, "meter_slider" + i).AddComponent<UISlider>();
+		}, part => part._PartsExerciseHallRewardList = rewards, specs.ToArray());
+		var top = SocialPart<parts_exercise_hall_top>(body, "parts_exercise_hall_top", null, part =>
+		{
+			part._PartsExerciseHallChangeTitle = titles;
+			part._PartsExerciseHallWeaponList = weapons;
+		}, "btn_check_weapon_level", "btn_check_challenge", "btn_change_title");
+		weapons.exerciseTop = top;
+	}).gameObject;
 }

@@ -21,7 +21,7 @@ public static partial class Boot
 		go.SetActive(false);
 		var title = go.AddComponent<Title>();
 		var touch = Child(go, "_TouchStartRoot");
-		TitleButton(Child(touch, "TouchStart"), title, nameof(global::Title.PushScreen));
+		Tap(Child(touch, "TouchStart"), title, nameof(global::Title.PushScreen));
 		Set(title, "_TouchStartRoot", touch);
 		Prefab.Fill(title);
 		go.SetActive(true);
@@ -36,7 +36,7 @@ public static partial class Boot
 		var go = new GameObject("parts_body_character_make");
 		go.SetActive(false);
 		foreach (string name in new[] { "btn_male", "btn_female", "btn_face_l", "btn_face_r", "btn_hair_l", "btn_hair_r", "btn_voice_l", "btn_voice_r", "btn_play_voice" })
-			TitleButton(Child(go, name));
+			Tap(Child(go, name));
 		foreach (string name in new[] { "lbl_face_type", "lbl_hair_type", "lbl_voice_type" })
 			Child(go, name).AddComponent<UILabel>();
 		var make = go.AddComponent<parts_body_character_make>();
@@ -47,9 +47,9 @@ public static partial class Boot
 		make.input_area = make._InputName = input;
 		var exec = TitleSwitcher(go, "parts_Btn_Decide", "Abled", "Disabled");
 		make.SwitcherRootExecButton = exec;
-		make._RunButton = TitleButton(Child(exec.transform.Find("Abled").gameObject, "btn_decide")).GetComponent<UIButton>();
-		make._BackButton = TitleButton(Child(go, "btn_back")).GetComponent<UIButton>();
-		make._ToTownButton = TitleButton(Child(go, "btn_town")).GetComponent<UIButton>();
+		make._RunButton = Tap(Child(exec.transform.Find("Abled").gameObject, "btn_decide")).GetComponent<UIButton>();
+		make._BackButton = Tap(Child(go, "btn_back")).GetComponent<UIButton>();
+		make._ToTownButton = Tap(Child(go, "btn_town")).GetComponent<UIButton>();
 		make._SkeletonAtlasChangerM = TitleAvatar(go, "avatar_m");
 		make._SkeletonAtlasChangerW = TitleAvatar(go, "avatar_w");
 		Prefab.Fill(make);
@@ -98,21 +98,20 @@ public static partial class Boot
 		var dialog = TitlePart<PanelDialogLoginBonus>(dispatcher, "PanelDialogLoginBonus", go =>
 		{
 			go.AddComponent<UIPanel>();
-			TitleButton(Child(go, "btn_ok"));
-			Child(go, "dialogUIGrid").AddComponent<UIGrid>();
-			Child(go, "uiScrollView").AddComponent<UIScrollView>();
+			var d = go.AddComponent<PanelDialogLoginBonus>();
+			Tap(Child(go, "btn_ok"), d, nameof(PanelDialogLoginBonus.OnOk));
+			d.dialogUIGrid = Child(go, "dialogUIGrid").AddComponent<UIGrid>();
+			d.uiScrollView = Child(go, "uiScrollView").AddComponent<UIScrollView>();
+			d.containerGiftCard = Prefab.Template("prefab/ContainerGiftCard", () => TitlePart<ContainerGiftCard>(null, "ContainerGiftCard", card =>
+			{
+				TitleAllIcon(card, "parts_all_icon");
+				var c = card.AddComponent<ContainerGiftCard>();
+				c.equipName = Child(card, "equipName").AddComponent<UILabel>();
+				c.equipNum = Child(card, "equipNum").AddComponent<UILabel>();
+				c.itemName = Child(card, "itemName").AddComponent<UILabel>();
+				c.itemNum = Child(card, "itemNum").AddComponent<UILabel>();
+			}, false).gameObject);
 		});
-		dialog.dialogUIGrid = dialog.transform.Find("dialogUIGrid").GetComponent<UIGrid>();
-		dialog.uiScrollView = dialog.transform.Find("uiScrollView").GetComponent<UIScrollView>();
-		dialog.containerGiftCard = Prefab.Template("prefab/ContainerGiftCard", () => TitlePart<ContainerGiftCard>(null, "ContainerGiftCard", go =>
-		{
-			TitleAllIcon(go, "parts_all_icon");
-			foreach (string label in new[] { "equipName", "equipNum", "itemName", "itemNum" }) Child(go, label).AddComponent<UILabel>();
-		}).gameObject);
-		var card = dialog.containerGiftCard.GetComponent<ContainerGiftCard>();
-		foreach (string label in new[] { "equipName", "equipNum", "itemName", "itemNum" })
-			typeof(ContainerGiftCard).GetField(label).SetValue(card, card.transform.Find(label).GetComponent<UILabel>());
-		dialog.transform.Find("btn_ok").GetComponent<UIButton>().onClick.Add(new EventDelegate(dialog, nameof(PanelDialogLoginBonus.OnOk)));
 		dialog.gameObject.SetActive(false);
 		dispatcher.AddComponent<DialogDispatcher>()._Dialogs = new System.Collections.Generic.List<BaseDialogEffect> { dialog };
 		dispatcher.SetActive(true);
@@ -143,14 +142,16 @@ public static partial class Boot
 		});
 	}
 
-	/// <summary>A screen part holding T: its widgets and inner parts are made first, so that its collected lists hold them.</summary>
-	static T TitlePart<T>(GameObject parent, string name, System.Action<GameObject> inner) where T : Component
+	/// <summary>A screen part holding T: its widgets and inner parts are made first, so that its collected lists hold them.
+	/// Without fill, the references it finds itself at run time (GetParts) stay unset.</summary>
+	static T TitlePart<T>(GameObject parent, string name, System.Action<GameObject> inner, bool fill = true) where T : Component
 	{
 		var go = new GameObject(name);
 		go.SetActive(false);
 		inner(go);
 		T part = go.GetComponent<T>() ?? go.AddComponent<T>();
-		Prefab.Fill(part);
+		if (fill) Prefab.Fill(part);
+		else (part as UICollecter2)?.SetList();
 		// Awake before it goes under its parent: a screen reads its parts' collected widgets in its own Awake.
 		go.SetActive(true);
 		if (parent != null) go.transform.SetParent(parent.transform, false);
@@ -161,20 +162,20 @@ public static partial class Boot
 	/// gems, points) shows parts_etc_icon.</summary>
 	static parts_all_icon TitleAllIcon(GameObject parent, string name) => TitlePart<parts_all_icon>(parent, name, go =>
 	{
-		TitleButton(Child(go, "btn_coll"));
+		Tap(Child(go, "btn_coll"));
 		var kinds = TitleSwitcher(go, "swt_icon", "etc", "equip", "skill", "material", "item");
 		TitlePart<parts_etc_icon>(kinds.transform.Find("etc").gameObject, "parts_etc_icon", etc =>
 		{
-			TitleButton(Child(etc, "btn_coll"));
+			Tap(Child(etc, "btn_coll"));
 			Child(etc, "tex_etc_icon").AddComponent<UITexture>();
 			var bottom = Child(etc, "spr_bottom");
 			bottom.AddComponent<UISprite>();
 			Child(bottom, "lbl_bottom").AddComponent<UILabel>();
-		});
+		}, false);
 		var bottomLabel = Child(go, "spr_bottom");
 		bottomLabel.AddComponent<UISprite>();
 		Child(bottomLabel, "lbl_bottom").AddComponent<UILabel>();
-	});
+	}, false);
 
 	/// <summary>The loading screen (its panel fades), whose tips panel is left unset: it loads it when it first shows.</summary>
 	static GameObject LoadingScreen()
@@ -193,13 +194,13 @@ public static partial class Boot
 	{
 		var go = Prefab.Make<dialog_body_agreement_confirm>("btn_agreement");
 		var body = go.GetComponent<dialog_body_agreement_confirm>();
-		TitleButton(go.transform.Find("btn_agreement").gameObject, body, nameof(dialog_body_agreement_confirm.OnAgreement));
-		TitleButton(Child(go, "btn_agree"), body, nameof(dialog_body_agreement_confirm.OnConfirmedOne));
+		Tap(go.transform.Find("btn_agreement").gameObject, body, nameof(dialog_body_agreement_confirm.OnAgreement));
+		Tap(Child(go, "btn_agree"), body, nameof(dialog_body_agreement_confirm.OnConfirmedOne));
 		return go;
 	}
 
 	/// <summary>A button; with a target, its inspector onClick list calls that method of the script.</summary>
-	static GameObject TitleButton(GameObject go, MonoBehaviour target = null, string method = null)
+	static GameObject Tap(GameObject go, MonoBehaviour target = null, string method = null)
 	{
 		if (go.GetComponent<BoxCollider>() == null) go.AddComponent<BoxCollider>();
 		var button = go.GetComponent<UIButton>() ?? go.AddComponent<UIButton>();

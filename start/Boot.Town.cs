@@ -4,6 +4,7 @@
 // speech-bubble root, the chat strip, the banner, the virtual pad, and the scene's managers (TownScene,
 // TownCreateNpc, TownNovelManager, TutorialTownUIManager, the character lists).
 using System;
+using System.Linq;
 using UnityEngine;
 
 public static partial class Boot
@@ -21,6 +22,9 @@ public static partial class Boot
 
 	static partial void RegisterTown()
 	{
+		TownBodies.Add(town => TownBody<UIOption, Body_Option>(town, "parts_body_option", OptionContent));
+		TownBodies.Add(town => TownBody<UIRoomChange, Body_RoomChange>(town, "parts_body_room_change_new", RoomChangeContent));
+		TownBodies.Add(town => TownBody<UINglist, Body_Nglist>(town, "parts_body_nglist", NgListContent));
 		Scene("TownScene", TownScene);
 		Scene("NewsScene", () => { Root<NewsScene>(); MainCamera(); });
 		// The town's background (BackgroundManager.CreateBackground: "Bg/bg_town/<name>" in the bundle prefab_bg_town).
@@ -58,11 +62,12 @@ public static partial class Boot
 		}
 		town.SetActive(true);
 
-		TownUI(uiRoot, menu, bubbles, header);
+		var townUI = TownUI(uiRoot, menu, bubbles, header);
+		TownBodySet(uiRoot, townUI.gameObject);
 		if (UnityEngine.Object.FindObjectOfType<parts_chat_new_ui>() == null) TownChat(uiRoot);
 		bubbles.SetActive(true);
 
-		Root<TownCreateNpc>();
+		TownNpcs();
 		Root<TownNovelManager>();
 		Root<TutorialTownUIManager>();
 		Root<BattleCharacterList>();
@@ -79,10 +84,171 @@ public static partial class Boot
 		labels.SetActive(true);
 	}
 
+	/// <summary>
+	/// A body manager under the town UI, named as its class (GetBodyManager, Open), with its default body: an object
+	/// named as its content prefab, whose _GoInstantiate is that prefab (built by content, instantiated on the first Open).
+	/// </summary>
+	public static TManager TownBody<TManager, TBody>(TownUIManager town, string contentName, Func<GameObject> content)
+		where TManager : UIBodyManager where TBody : UIBody
+	{
+		var go = Child(town.gameObject, typeof(TManager).Name);
+		go.SetActive(false);
+		var manager = go.AddComponent<TManager>();
+		var bodyGo = Child(go, contentName);
+		bodyGo.AddComponent<UIPanel>();
+		bodyGo.AddComponent<UIFade>();
+		var body = bodyGo.AddComponent<TBody>();
+		body._GoInstantiate = Prefab.Template("prefab/" + contentName, content);
+		manager._UIBodyDef = body;
+		go.SetActive(true);
+		return manager;
+	}
+
+	/// <summary>UIBodySet: the quest screens' bodies that UIBody.Open tells apart (placeholders where no area built them).</summary>
+	static void TownBodySet(GameObject uiRoot, GameObject bodies)
+	{
+		var go = Child(uiRoot, "UIBodySet");
+		go.SetActive(false);
+		var set = go.AddComponent<UIBodySet>();
+		set.Area = TownFind<Body_AreaSelect>(bodies, go);
+		set.Quest = TownFind<Body_QuestSelect>(bodies, go);
+		set.Reward = TownFind<Body_Reward>(bodies, go);
+		set.Rank = TownFind<Body_Ranking>(bodies, go);
+		go.SetActive(true);
+	}
+
+	static T TownFind<T>(GameObject bodies, GameObject parent) where T : UIBody
+	{
+		foreach (var found in bodies.GetComponentsInChildren<T>(true)) return found;
+		var go = Child(parent, typeof(T).Name);
+		go.SetActive(false);
+		return go.AddComponent<T>();
+	}
+
+	/// <summary>A slider a drag moves: its thumb's collider and the foreground sprite whose width the drag is measured on.</summary>
+	public static UISlider TownSlider(GameObject parent, string path)
+	{
+		var slider = TownAdd<UISlider>(parent, path);
+		if (slider.GetComponent<BoxCollider>() == null) slider.gameObject.AddComponent<BoxCollider>();
+		var bar = TownAdd<UISprite>(slider.gameObject, "Foreground");
+		bar.width = 200;
+		slider.foregroundWidget = bar;
+		return slider;
+	}
+
+	/// <summary>The options: the BGM, SE and shown-players sliders with their numbers, and the purchase-alert switch.</summary>
+	static GameObject OptionContent()
+	{
+		var go = new GameObject("parts_body_option");
+		var alert = TownSwitcher(go, "swt_OnOff", "btn_On", "btn_Off");
+		TownButton(alert.gameObject, "btn_On");
+		TownButton(alert.gameObject, "btn_Off");
+		foreach (string slider in new[] { "BgmSlider", "SeSlider", "PersonsSlider" }) TownSlider(go, slider);
+		TownAdd<UILabel>(go, "Label_BGM_Num");
+		TownAdd<UILabel>(go, "Label_SE_Num");
+		var part = go.AddComponent<parts_body_option>();
+		part.SetList();
+		return go;
+	}
+
+	/// <summary>The town lock: unlocked (lock, or type a password and join) and locked (the password, copy, unlock).</summary>
+	static GameObject RoomChangeContent()
+	{
+		var go = new GameObject("parts_body_room_change_new");
+		var noRock = Child(go, "NoRock");
+		TownButton(noRock, "btn_ToRock");
+		var input = TownAdd<UIInput>(noRock, "input_pass");
+		input.gameObject.AddComponent<BoxCollider>();
+		input.label = TownAdd<UILabel>(input.gameObject, "lbl_input");
+		input.label.text = input.defaultText = "ロックパスを入力して下さい";
+		TownButton(noRock, "btn_ToRockPass");
+		var rock = Child(go, "Rock");
+		TownAdd<UILabel>(rock, "lbl_RockPass");
+		TownButton(rock, "btn_ToCopy");
+		TownButton(rock, "btn_UnRock");
+		var part = go.AddComponent<parts_body_room_change_new>();
+		part._NoRock = noRock;
+		part._Rock = rock;
+		part.SetList();
+		return go;
+	}
+
+	/// <summary>The NG list: the blocked users' cards (name and remove button) in a wrapping list, and the none label.</summary>
+	static GameObject NgListContent()
+	{
+		var go = new GameObject("parts_body_nglist");
+		go.SetActive(false);
+		var view = Child(go, "view");
+		view.AddComponent<UIPanel>();
+		var list = Child(view, "ng_user_list");
+		var panel = list.AddComponent<panel_ng_user_list>();
+		panel.wrapContent = list.AddComponent<UIWrapContent>();
+		panel.scrollView = view.AddComponent<UIScrollView>();
+		panel.spr_arrow_up = TownAdd<UISprite>(go, "spr_arrow_up");
+		panel.spr_arrow_down = TownAdd<UISprite>(go, "spr_arrow_down");
+		panel.nonelbl = TownAdd<UILabel>(go, "lbl_none");
+		panel.nonelbl.text = "NG登録しているユーザーはいません";
+		panel.elementPrefab = Prefab.Template("prefab/Container_NGUser_Card", () =>
+		{
+			var card = new GameObject("Container_NGUser_Card");
+			var ng = card.AddComponent<Container_NGUser_Card>();
+			ng._label = TownAdd<UILabel>(card, "lbl_name");
+			ng._btn = TownButton(card, "btn_remove");
+			return card;
+		});
+		go.AddComponent<parts_body_nglist>().SetList();
+		go.SetActive(true);
+		return go;
+	}
+
+	/// <summary>
+	/// TownCreateNpc: one NPC prefab per prefab name the master's quest counters give (its NpcCharacter, a collider to
+	/// touch), the name plate (parts_name_npc_label: lbl_txt) and the speech bubble (a button whose switcher shows the
+	/// plain or the red bubble) that it instantiates for each counter.
+	/// </summary>
+	static void TownNpcs()
+	{
+		var go = new GameObject("TownCreateNpc");
+		go.SetActive(false);
+		var npcs = go.AddComponent<TownCreateNpc>();
+		npcs.npcCharacters = new System.Collections.Generic.List<GameObject>();
+		var names = new System.Collections.Generic.List<string>();
+		foreach (var counter in DatabaseHelper.GetQuestCounterList())
+			if (!string.IsNullOrEmpty(counter.prefab) && !names.Contains(counter.prefab)) names.Add(counter.prefab);
+		npcs.projectNpcCharacters = names.ConvertAll(name => Prefab.Template("prefab/npc/" + name, () =>
+		{
+			var npc = new GameObject(name);
+			npc.AddComponent<BoxCollider>();
+			npc.AddComponent<Animation>();
+			return Prefab.Fill(npc.AddComponent<NpcCharacter>()).gameObject;
+		})).ToArray();
+		npcs._PartsNameNpcLabel = Prefab.Template("prefab/parts_name_npc_label", () =>
+		{
+			var label = new GameObject("parts_name_npc_label");
+			TownAdd<UILabel>(label, "lbl_txt");
+			var plate = label.AddComponent<parts_name_npc_label>();
+			plate._LinkUIToWorld = label.AddComponent<LinkUIToWorld>();
+			plate.SetList();
+			return label;
+		});
+		npcs._FukidasiSurpriseRoot = Prefab.Template("prefab/fukidashi_surprise_root", () =>
+		{
+			var bubble = new GameObject("fukidashi_surprise_root");
+			bubble.AddComponent<BoxCollider>();
+			bubble.AddComponent<UIButton>();
+			bubble.AddComponent<LinkUIToWorld>();
+			foreach (Transform option in TownSwitcher(bubble, ".", "fukidashi", "fukidashi_Red").transform) option.gameObject.AddComponent<UISprite>();
+			return bubble;
+		});
+		npcs.parts_To_Quest = Prefab.Template("prefab/parts_To_Quest", () => { var arrow = new GameObject("parts_To_Quest"); arrow.AddComponent<UISprite>(); return arrow; });
+		go.SetActive(true);
+	}
+
 	/// <summary>The object at a path under the parent (each step made when missing).</summary>
 	public static GameObject TownPath(GameObject parent, string path)
 	{
 		var go = parent;
+		if (path == ".") return go;
 		foreach (string name in path.Split('/'))
 		{
 			var found = go.transform.Find(name);
@@ -212,7 +378,7 @@ public static partial class Boot
 	{
 		go.AddComponent<UITexture>();
 		var image = Prefab.Fill(go.AddComponent<BannerImage>());
-		TownAdd<UITexture>(image._Image.gameObject, ".");
+		if (image._Image.GetComponent<UIWidget>() == null) image._Image.gameObject.AddComponent<UITexture>();
 		return image;
 	}
 

@@ -18,13 +18,17 @@ public static partial class Boot
 		// The tutorial battles (SceneManager.LoadTutorialBattleScene: category "Tutorial") and the story scenarios
 		// (LoadAddScenarioScene: category "Scenario") come from the local bundle lists, as ResourceManager looks
 		// them up when no bundle is downloaded.
-		BundleList("Tutorial",
-			Chain("new_tutorial_scene_123", Speech(101, 3)),
-			Chain("new_tutorial_scene_456", Speech(111, 2)),
-			Chain("new_tutorial_scene_789", Speech(121, 2)));
-		BundleList("Scenario",
-			Chain("main_scenario_005", Speech(201, 3)),
-			Chain("main_scenario_004", Speech(211, 2)));
+		LocalBundle("Tutorial",
+			CommandChain("new_tutorial_scene_123", SpeechLines(101, 3)),
+			CommandChain("new_tutorial_scene_456", SpeechLines(111, 2)),
+			CommandChain("new_tutorial_scene_789", SpeechLines(121, 2)));
+		// The town plays the tutorial's town scenarios (TutorialTownUIManager) through the same panel.
+		TownBodies.Add(town => ScenarioPanel());
+		// The scenario manager (SceneManager.LoadAddScenarioScene) holds no scenario of its own: it loads the one named.
+		Resources.RegisterPrefab("ScenarioManager", () => new GameObject("ScenarioManager").AddComponent<ScenarioSceneManager>().gameObject);
+		ScenarioPrefabs.Add(CommandChain("main_scenario_005", SpeechLines(201, 3)));
+		ScenarioPrefabs.Add(CommandChain("main_scenario_004", SpeechLines(211, 2)));
+		LocalBundle("Scenario", ScenarioPrefabs);
 	}
 
 	/// <summary>
@@ -40,8 +44,8 @@ public static partial class Boot
 		var pinch = Child(fx, "_HpPinch");
 		pinch.AddComponent<UISprite>();
 		var cameraFx = fx.AddComponent<CameraFx>();
-		Field(cameraFx, "_HpPinch", pinch);
-		Field(cameraFx, "_BossClear", Child(fx, "_BossClear"));
+		SetPrivate(cameraFx, "_HpPinch", pinch);
+		SetPrivate(cameraFx, "_BossClear", Child(fx, "_BossClear"));
 		fx.SetActive(true);
 		new GameObject("EnemyManager").AddComponent<EnemyManager>();
 		new GameObject("BattleCharacterList").AddComponent<BattleCharacterList>();
@@ -73,19 +77,25 @@ public static partial class Boot
 	}
 
 	/// <summary>A bundle's local list (ResourceManager.getLocalAssetsPath): the prefabs it carries, by name.</summary>
-	static void BundleList(string category, params (string name, Func<GameObject> build)[] prefabs)
+	/// <summary>The story scenarios (category "Scenario"); other areas add the ones their scenes play (a town scenario's
+	/// m_town_scenario.scene) before the list is first loaded.</summary>
+	public static readonly System.Collections.Generic.List<(string name, Func<GameObject> build)> ScenarioPrefabs = new System.Collections.Generic.List<(string name, Func<GameObject> build)>();
+
+	static void LocalBundle(string category, params (string name, Func<GameObject> build)[] prefabs) => LocalBundle(category, new System.Collections.Generic.List<(string name, Func<GameObject> build)>(prefabs));
+
+	static void LocalBundle(string category, System.Collections.Generic.List<(string name, Func<GameObject> build)> prefabs)
 	{
 		Resources.RegisterPrefab("AssetBundlePrefab/" + category + "_AssetBundlePrefab", () =>
 		{
 			var go = new GameObject(category + "_AssetBundlePrefab");
 			var list = go.AddComponent<AssetBundlePrefab>();
-			list.prefabs = Array.ConvertAll(prefabs, p => (UnityEngine.Object)Prefab.Template("AssetBundle/" + category + "/" + p.name, p.build));
+			list.prefabs = prefabs.ConvertAll(p => (UnityEngine.Object)Prefab.Template("AssetBundle/" + category + "/" + p.name, p.build)).ToArray();
 			return list.gameObject;
 		});
 	}
 
 	/// <summary>A command chain: the commands in order on one object named as the prefab.</summary>
-	static (string, Func<GameObject>) Chain(string name, params Action<GameObject>[] commands) => (name, () =>
+	public static (string name, Func<GameObject> build) CommandChain(string name, params Action<GameObject>[] commands) => (name, () =>
 	{
 		var go = new GameObject(name);
 		foreach (var add in commands) add(go);
@@ -93,13 +103,13 @@ public static partial class Boot
 	});
 
 	/// <summary>Speech rows id .. id+count-1 of m_scenario_speech, shown one by one, each sent on by a tap.</summary>
-	static Action<GameObject> Speech(int id, int count) => go =>
+	public static Action<GameObject> SpeechLines(int id, int count) => go =>
 	{
 		go.AddComponent<Command_MessageID>().id = id;
 		go.AddComponent<Command_SetMessage>().speechCount = count;
 	};
 
 	/// <summary>Sets a private inspector reference.</summary>
-	static void Field(object component, string name, object value) =>
+	static void SetPrivate(object component, string name, object value) =>
 		component.GetType().GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public).SetValue(component, value);
 }

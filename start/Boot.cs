@@ -17,7 +17,6 @@ public static partial class Boot
 		Resources.RegisterPrefab("GameCoreRoot", () => CoreRoot(serverUrl));
 		Resources.RegisterPrefab("LocalData/Loading/Panel_NowLoading_Anime_Black", LoadingScreen);
 		Resources.RegisterPrefab("prefab/parts_network_access", () => Prefab.Make<parts_network_access>("lbl_CommunicatinNow", "spr_Time", "spr_Grd"));
-		Resources.RegisterPrefab("ScenarioManager", () => Prefab.Make<ScenarioSceneManager>());
 		// Each area's scenes and prefabs (start/Boot.<Area>.cs).
 		RegisterTitle();
 		RegisterTutorial();
@@ -79,8 +78,9 @@ public static partial class Boot
 		Manager<UiManager>(root)._UiCamera = camera;
 		var dialogs = Manager<DialogManager>(root);
 		UnityEngine.Object.Instantiate(Resources.Load<GameObject>("prefab/parts_network_access"), dialogs.transform.Find("_blockerObj"));
+		// The dialog frame is its own panel (a dialog opened over another is drawn above its panel).
 		dialogs._PartsDialogBasePrefab = Prefab.Template("prefab/parts_dialog_base", () => Prefab.Make<parts_dialog_base>(
-			"lbl_title", "lbl_body", "btn_yes", "btn_no", "btn_close", "lbl_btn_yes", "lbl_btn_no", "grid")).GetComponent<parts_dialog_base>();
+			"lbl_title", "lbl_body", "btn_yes", "btn_no", "btn_close", "lbl_btn_yes", "lbl_btn_no", "grid").AddComponent<UIPanel>().gameObject).GetComponent<parts_dialog_base>();
 		dialogs._GoPrefabList.Add(Prefab.Template("prefab/dialog_body_agreement_confirm", AgreementDialog));
 		dialogs._GoPrefabList.Add(Prefab.Template("prefab/dialog_body_wifi_confirm", () => Prefab.Make<dialog_body_wifi_confirm>()));
 		Manager<FadeManager>(root);

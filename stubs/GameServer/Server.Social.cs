@@ -20,6 +20,8 @@ namespace GameServer
         public const int ErrorTitleInvalid = 4130002;
         /// <summary>A ranking kind the client does not have.</summary>
         public const int ErrorRankingInvalid = 4150001;
+        /// <summary>The seeded users are SeedUserId + 1 and + 2 (below the ids devices are given).</summary>
+        public const int SeedUserId = 1000;
         /// <summary>Rows a ranking page holds.</summary>
         public const int RankingPageSize = 20;
 
@@ -101,7 +103,7 @@ namespace GameServer
             {
                 string uuid = "seed:" + n;
                 if (_users.ContainsKey(uuid)) continue;
-                var seed = new User { Id = _nextUserId++, Uuid = uuid, Token = "", Name = "Player" + n, Gender = n % 2, Hair = n, Face = n, Tutorial = 999, Exp = 0 };
+                var seed = new User { Id = SeedUserId + n, Uuid = uuid, Token = "", Name = "Player" + n, Gender = n % 2, Hair = n, Face = n, Tutorial = 999, Exp = 0 };
                 // What they have played: some points with a sword (11) or a hammer (14), and co-op contribution.
                 seed.Table("t_user_weapon_skill").Add(new Dictionary<string, object> { ["user_id"] = seed.Id, ["type"] = n == 1 ? 11 : 14, ["point"] = 150 * n, ["max_lv"] = 1, ["received_lv"] = 0 });
                 seed.Table("t_user_multi_battle_points").Add(new Dictionary<string, object> { ["user_id"] = seed.Id, ["monday_of_week"] = 0, ["week"] = 0, ["points"] = 100 * n });

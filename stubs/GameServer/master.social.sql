@@ -37,3 +37,8 @@ CREATE TABLE m_event_ranking_info (term_id INTEGER, event_id INTEGER, ranking_ty
 CREATE TABLE m_normal_rewards (id INTEGER, type INTEGER, type_param INTEGER, event_id INTEGER, no INTEGER, commodity_type INTEGER,
   commodity_id INTEGER, commodity_num INTEGER, commodity_param INTEGER);
 INSERT INTO m_normal_rewards VALUES (1, 1, 0, 0, 1, 2, 0, 1000, 0);
+
+-- The town's dojo and ranking NPCs (TownNpcType dojo = 8, ranking = 10): their bubbles open the exercise hall and the
+-- rankings (TownCreateNpc.SetNpcFukidashiButton). npc007 is the dojo NPC Panel_TownMenu walks to.
+INSERT INTO m_quest_counter VALUES (9008, 8, 'Dojo Master', 1, 0, -6.0, -1.0, 'npc007', 0, 0, '2000-01-01 00:00:00', '2099-12-31 23:59:59', 'Train your arms.', '', 1, 1);
+INSERT INTO m_quest_counter VALUES (9010, 10, 'Ranking Clerk', 1, 0, 10.0, -1.0, 'npc010', 0, 0, '2000-01-01 00:00:00', '2099-12-31 23:59:59', 'See the rankings.', '', 1, 1);

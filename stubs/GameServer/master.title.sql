@@ -4,3 +4,6 @@
 CREATE TABLE m_equip_hair (equip_id INTEGER, gender INTEGER, toggle INTEGER);
 INSERT INTO m_equip_hair VALUES (20000000, 1, 0);
 INSERT INTO m_equip_hair VALUES (20000000, 2, 0);
+-- The round rewards of the login card (LoginBonusNewUI2): the next one after 4 rounds of 7 days, then after 8.
+INSERT INTO m_login_bonus_around VALUES (4, 1, 2, 0, 5000, 'Login bonus round 4');
+INSERT INTO m_login_bonus_around VALUES (8, 2, 2, 0, 10000, 'Login bonus round 8');

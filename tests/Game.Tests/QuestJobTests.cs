@@ -113,39 +113,61 @@ public class QuestJobTests : ServerHost
 /// <summary>The quest jobs run from the start, as their own processes on one data folder.</summary>
 public class QuestStartTests : Host
 {
-	/// <summary>Sends a path to the game server of the data folder as the device of the first start does.</summary>
-	static void Post(GameServer.Server server, string uuid, string path, string body)
+	string _uuid;
+
+	/// <summary>Sends a path to the game server of the data folder as the device of the first start does; the reply.</summary>
+	string Post(params (string path, string body)[] requests)
 	{
-		using var client = new System.Net.Http.HttpClient();
-		using var request = new System.Net.Http.HttpRequestMessage(System.Net.Http.HttpMethod.Post, server.BaseUrl + path) { Content = new System.Net.Http.StringContent(body) };
-		request.Headers.Add("X-OBDEREL-UUID", uuid);
-		Assert.DoesNotContain("error_code", client.Send(request).Content.ReadAsStringAsync().Result);
+		var server = new GameServer.Server(Path.Combine(DataDir, "server"));
+		server.Start();
+		try
+		{
+			string reply = null;
+			using var client = new System.Net.Http.HttpClient();
+			foreach (var (path, body) in requests)
+			{
+				using var request = new System.Net.Http.HttpRequestMessage(System.Net.Http.HttpMethod.Post, server.BaseUrl + path) { Content = new System.Net.Http.StringContent(body) };
+				request.Headers.Add("X-OBDEREL-UUID", _uuid);
+				reply = client.Send(request).Content.ReadAsStringAsync().Result;
+				Assert.DoesNotContain("error_code", reply);
+			}
+			return reply;
+		}
+		finally { server.Stop(); }
+	}
+
+	/// <summary>What a start that ended on the map leaves: the user past the tutorial with quest 1 started and its first map
+	/// entered on the server, and the player's place on that map saved on the device (BattleMapScene.SaveResume).</summary>
+	void RunEndedOnTheMap()
+	{
+		StartProcess.Run(DataDir, "quest-first-start.txt");
+		string prefs = Path.Combine(DataDir, "playerprefs.txt");
+		_uuid = File.ReadAllLines(prefs).Select(l => l.Split('\t')).First(f => f.Length == 3 && f[1] == "uuid_rel_0")[2];
+		Post(("/tutorial/skip", "{}"), ("/quest/start", "{\"area_id\":1,\"quest_id\":1}"), ("/map/start", "{\"map_id\":1001}"));
+		File.AppendAllText(prefs, "s\tplayerPos\t0,0,0\n");
 	}
 
 	[Fact]
 	public void ARunEndedOnTheMapIsResumedFromTheTitle()
 	{
-		StartProcess.Run(DataDir, "quest-first-start.txt");
-		// What the last start left: the user past the tutorial with quest 1 started and its first map entered on the
-		// server, and the player's place on that map saved on the device (BattleMapScene.SaveResume).
-		string prefs = Path.Combine(DataDir, "playerprefs.txt");
-		string uuid = File.ReadAllLines(prefs).Select(l => l.Split('\t')).First(f => f.Length == 3 && f[1] == "uuid_rel_0")[2];
-		var server = new GameServer.Server(Path.Combine(DataDir, "server"));
-		server.Start();
-		try
-		{
-			Post(server, uuid, "/tutorial/skip", "{}");
-			Post(server, uuid, "/quest/start", "{\"area_id\":1,\"quest_id\":1}");
-			Post(server, uuid, "/map/start", "{\"map_id\":1001}");
-		}
-		finally { server.Stop(); }
-		File.AppendAllText(prefs, "s\tplayerPos\t0,0,0\n");
-
+		RunEndedOnTheMap();
 		string log = StartProcess.Run(DataDir, "quest-resume.txt");
 		Assert.Contains("lbl_body \"中断されたクエストを再開しますか？\"", log);
 		// The map of the quest in progress, from its master rows.
 		Assert.Contains("[screen] BattleMapScene", log);
 		Assert.Contains("nowMapName \"Forest entrance\"", log);
 		Assert.Contains("clearCondition \"Into the forest\"", log);
+	}
+
+	[Fact]
+	public void TheMapsMenuRetiresTheQuestAndLeavesTheMap()
+	{
+		RunEndedOnTheMap();
+		string log = StartProcess.Run(DataDir, "quest-retire.txt");
+		Assert.Contains("lbl_body \"クエストを中止してタウンへ戻ります、よろしいですか？\"", log);
+		string after = log.Substring(log.LastIndexOf("[input] tap btn_yes"));
+		Assert.True(!after.Contains("[screen] BattleMapScene"), after);
+		// The server has no quest in progress any more.
+		Assert.Contains("\"end_flag\":true", Post(("/quest/active", "{}")));
 	}
 }
