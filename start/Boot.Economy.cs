@@ -16,6 +16,10 @@ public static partial class Boot
 				Prefab.Fill(Child(town.gameObject, "PresentTownLabel").AddComponent<PresentTownLabel>());
 			TownBody<UIPresentBox>(town, Body<Body_PresentBox>(PresentBoxPrefab()));
 			TownBody<UIGacha>(town, Body<Body_Gacha>(GachaPrefab()), Body<Body_GachaResult>(GachaResultPrefab()));
+			var missions = TownBody<UIPanelMission>(town, Body<Body_PanelMission>(PanelMissionPrefab()));
+			// The town's bubbles open the panel missions through their reference (fukidashi_root.OpenPanelMission).
+			if (town._FukidashiRoot != null && town._FukidashiRoot.GetComponent<fukidashi_root>() != null)
+				town._FukidashiRoot.GetComponent<fukidashi_root>()._UIPanelMission = missions;
 			if (UnityEngine.Object.FindObjectOfType<Panel_Badge_Btn>() == null)
 				Prefab.Fill(Child(town.gameObject, "Panel_Badge_Btn").AddComponent<Panel_Badge_Btn>());
 			// The dialog the paid gacha opens when the user's core stones are short.
@@ -23,6 +27,8 @@ public static partial class Boot
 			if (dialogs != null && !dialogs._GoPrefabList.Exists(p => p != null && p.name == "dialog_body_core_stone_not_enough"))
 				dialogs._GoPrefabList.Add(Prefab.Template("prefab/dialog_body_core_stone_not_enough", () =>
 					Prefab.Make<dialog_body_core_stone_not_enough>("btn_yes", "btn_no", "lbl_core_stone_num", "lbl_message")));
+			if (dialogs != null && !dialogs._GoPrefabList.Exists(p => p != null && p.name == "dialog_body_panelmission_info"))
+				dialogs._GoPrefabList.Add(PanelMissionDialogPrefab());
 		});
 	}
 
@@ -232,4 +238,63 @@ public static partial class Boot
 
 	static T EcoGet<T>(object target, string field) =>
 		(T)target.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic).GetValue(target);
+
+	/// <summary>The panel missions (parts_body_panel_mission_top): the set's big image, the grid the nine plates
+	/// (parts_panel: its plate button spr_plate_01, its text, its clear stamp) go in, the complete reward icons, the
+	/// complete effect and stamp.</summary>
+	static GameObject PanelMissionPrefab() => Prefab.Template("prefab/parts_body_panel_mission_top", () =>
+	{
+		var go = new GameObject("parts_body_panel_mission_top");
+		go.SetActive(false);
+		var top = go.AddComponent<parts_body_panel_mission_top>();
+		var image = W<UITexture>(go, "tex_panel_set");
+		top.completeDownloadImage = image.gameObject.AddComponent<DownloadImage>();
+		top.completeDownloadImage.texture = image;
+		top.uiGrid = W<UIGrid>(go, "grid");
+		top.completeEffectObject = Child(go, "complete_effect");
+		top.completeEffectObject.SetActive(false);
+		top.afterCompleteStampObject = W<UISprite>(go, "spr_complete_stamp").gameObject;
+		top.afterCompleteStampObject.SetActive(false);
+		top.partsPanelModel = Prefab.Template("prefab/parts_panel", () =>
+		{
+			var plate = new GameObject("parts_panel");
+			var panel = plate.AddComponent<parts_panel>();
+			W<UIButton>(plate, "spr_plate_01").gameObject.AddComponent<UISprite>();
+			panel.panelLabel = W<UILabel>(Child(plate, "txt_root"), "lbl_panel");
+			panel.clearStampObject = W<UISprite>(plate, "spr_clear_stamp").gameObject;
+			panel.clearStampObject.SetActive(false);
+			return Prefab.Fill(panel).gameObject;
+		}).GetComponent<parts_panel>();
+		top.missionTopCompleteReward = W<panel_mission_top_complete_reward>(go, "complete_reward");
+		top.missionTopCompleteReward.rewardGrid = W<UIGrid>(top.missionTopCompleteReward.gameObject, "reward_grid");
+		top.missionTopCompleteReward.rewardIconObject = Prefab.Template("prefab/panel_mission_reward_icon", () =>
+		{
+			var icon = new GameObject("panel_mission_reward_icon");
+			var reward = icon.AddComponent<panel_mission_reward_icon>();
+			reward.allIcon = TitleAllIcon(icon, "parts_all_icon");
+			reward.getStamp = W<UISprite>(icon, "spr_get_stamp").gameObject;
+			return icon;
+		});
+		Prefab.Fill(top);
+		go.SetActive(true);
+		return go;
+	});
+
+	/// <summary>The panel mission dialog's body (dialog_body_panelmission_info): title, texts, stamps and reward icons.</summary>
+	static GameObject PanelMissionDialogPrefab() => Prefab.Template("prefab/dialog_body_panelmission_info", () =>
+	{
+		var go = new GameObject("dialog_body_panelmission_info");
+		var info = go.AddComponent<dialog_body_panelmission_info>();
+		info.panelClearStamp = W<UISprite>(go, "spr_clear_stamp").gameObject;
+		info.panelFullCompleteStamp = W<UISprite>(go, "spr_complete_stamp").gameObject;
+		info.panelTitle = W<UILabel>(go, "lbl_title");
+		info.panelSelectText = W<UILabel>(go, "lbl_select");
+		info.panelSelectFooterText = W<UILabel>(go, "lbl_select_footer");
+		info.panelCompleteText = W<UILabel>(go, "lbl_complete");
+		info.panelCompleteFooterText = W<UILabel>(go, "lbl_complete_footer");
+		info.rewardTitle = W<UILabel>(go, "lbl_reward_title");
+		info.rewardGrid = W<UIGrid>(go, "reward_grid");
+		info.partsAllIcon = TitleAllIcon(go, "parts_all_icon");
+		return Prefab.Fill(info).gameObject;
+	});
 }

@@ -1,7 +1,7 @@
 // The host's part for the equipment screens the town menu opens: each body manager (UINewEquipChange, …) under the
 // town UI manager with its body, and the content prefab the body instantiates on Open, built as the screen parts
 // look it up: each part a child under the name GetParts asks for, holding its named widgets (lbl_* labels, spr_*
-// sprites, tex_* textures, btn_* buttons, scr_* scroll lists) under the names the part's dictionaries key them by.
+// sprites, tex_* textures, btn_* buttons, sld_* sliders, swt_* switchers, scr_icon the scroll list) under the names the part's dictionaries key them by.
 using System;
 using UnityEngine;
 
@@ -21,6 +21,10 @@ public static partial class Boot
 				ExpGold(d);
 				LvJewel(d);
 			}).gameObject);
+			// The filter and sort dialogs the icon lists open (parts_filter_sort: by their class name).
+			foreach (Type dialog in typeof(Panel_FilterSortDialogBase).Assembly.GetTypes())
+				if (dialog.IsSubclassOf(typeof(Panel_FilterSortDialogBase)) && !dialog.IsAbstract)
+					EquipDialog("prefab/" + dialog.Name, () => FilterSortDialog(dialog));
 			EquipDialog("prefab/dialog_body_material_sell_confirm", () => Part<dialog_body_material_sell_confirm>(null, "dialog_body_material_sell_confirm", d =>
 			{
 				Gold(d);
@@ -73,6 +77,7 @@ public static partial class Boot
 				case "spr_": case "sprite": w.AddComponent<UISprite>(); break;
 				case "tex_": case "texture": w.AddComponent<UITexture>(); break;
 				case "btn_": w.AddComponent<BoxCollider>(); w.AddComponent<UIButton>(); break;
+				case "sld_": w.AddComponent<UISlider>(); break;
 				case "swt_":
 					// A switcher root whose options follow after '=' ("swt_frame=rare1|rare2").
 					var root = w.AddComponent<SwitcherRoot>();
@@ -159,7 +164,8 @@ public static partial class Boot
 		c._UIPanel = view.GetComponent<UIPanel>();
 		c._UIScrollView = scroll;
 		c._XCnt = 4;
-		c._YCnt = 3;
+		c._XInter = 110f;
+		c._YInter = 110f;
 		Prefab.Fill(c);
 		controller.SetActive(true);
 	}
@@ -213,7 +219,7 @@ public static partial class Boot
 		"btn_coll", "spr_bottom", "spr_bottom/lbl_bottom", "spr_num_circle", "spr_new", "spr_exp_up", "tex_material_icon", "swt_frame=rare1|rare2|rare3|rare4|rare5");
 
 	static void ExpGold(GameObject parent) => Part<parts_exp_gold>(parent, "parts_exp_gold", null, "lbl_exp_val", "lbl_gold_val");
-	static void LvJewel(GameObject parent) => Part<parts_lv_jewel>(parent, "parts_lv_jewel", null, "lbl_lv_val", "lbl_next_val", "lbl_jewel_val");
+	static void LvJewel(GameObject parent) => Part<parts_lv_jewel>(parent, "parts_lv_jewel", null, "lbl_lv_val", "lbl_next_val", "lbl_jewel_val", "sld_exp_bar", "sld_exp_bar_after");
 	static void Gold(GameObject parent) => Part<parts_gold>(parent, "parts_gold", null, "lbl_gold_val", "lbl_gold_txt");
 
 	static void MaterialList(GameObject parent) => Part<parts_material_icon_list>(parent, "parts_material_icon_list", list =>
@@ -231,7 +237,7 @@ public static partial class Boot
 	static void EquipPopup(GameObject parent) => Part<parts_equip_small_description>(parent, "parts_equip_small_description", popup =>
 		Part<parts_equip_info>(popup, "parts_equip_info", info =>
 		{
-			for (int i = 0; i < 4; i++) Part<parts_skill_slot>(info, "parts_skill_slot_" + i, null);
+			for (int i = 0; i < 4; i++) SkillSlot(info, "parts_skill_slot_" + i);
 		}, "lbl_equip_name", "lbl_lv_val"));
 
 	static void MaterialPopup(GameObject parent) => Part<parts_material_small_description>(parent, "parts_material_small_description", null, "lbl_material_name", "lbl_description");
@@ -274,4 +280,35 @@ public static partial class Boot
 		Part<parts_skill_hole>(slot, "parts_skill_hole", null, "swt_icon=spr_active_skill|spr_passive_skill");
 		SkillIcon(slot, "parts_skill_icon");
 	}, "lbl_name", "lbl_lv", "lbl_lv_val");
+
+	/// <summary>
+	/// A filter or sort dialog: one toggle button an option, in the order of its OnPick* methods (the order its
+	/// valueToIndex counts), each labelled with the option's name and picking it when tapped.
+	/// </summary>
+	static GameObject FilterSortDialog(Type type)
+	{
+		var go = new GameObject(type.Name);
+		go.SetActive(false);
+		go.AddComponent<UIPanel>();
+		go.AddComponent<TweenAlpha>().enabled = false;
+		var dialog = (Panel_FilterSortDialogBase)go.AddComponent(type);
+		var buttons = new System.Collections.Generic.List<ObderelUIToggleButtonColorState>();
+		foreach (var pick in type.GetMethods(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.DeclaredOnly))
+		{
+			if (!pick.Name.StartsWith("OnPick") || pick.GetParameters().Length != 0) continue;
+			string option = pick.Name.Substring("OnPick".Length);
+			var b = Child(go, "btn_" + option);
+			b.AddComponent<BoxCollider>();
+			var button = b.AddComponent<UIButton>();
+			var toggle = b.AddComponent<ObderelUIToggleButtonColorState>();
+			Child(b, "lbl_" + option).AddComponent<UILabel>().text = option;
+			button.onClick.Add(new EventDelegate(toggle.OnClicked));
+			button.onClick.Add(new EventDelegate(() => pick.Invoke(dialog, null)));
+			buttons.Add(toggle);
+		}
+		dialog.buttons = buttons.ToArray();
+		foreach (var toggle in buttons) toggle.others = dialog.buttons;
+		go.SetActive(true);
+		return go;
+	}
 }

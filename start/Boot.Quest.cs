@@ -40,6 +40,31 @@ public static partial class Boot
 		});
 		Scene("BattleScene", () => { QuestCamera(); QuestSceneCommon(); Root<BattleStage>(); });
 
+		// The quest select (fukidashi_root.OpenScenarioQuest and the other counters open it): the world map, the area list
+		// and the quest list, and the departure dialog its exec button asks with.
+		TownBodies.Add(town =>
+		{
+			var select = TownBody<UIAreaQuestSelect>(town, Body<Body_AreaSelect>(AreaSelectPrefab()), Body<Body_QuestSelect>(QuestSelectPrefab()));
+			// The bodies that open once and stay (UIBody.Open compares by name): the area and quest lists are this screen's;
+			// the others are filled in where no screen of their own sets them.
+			var bodies = Object.FindObjectOfType<UIBodySet>();
+			if (bodies == null)
+			{
+				var set = Child(town.gameObject, "UIBodySet");
+				set.SetActive(false);
+				bodies = set.AddComponent<UIBodySet>();
+				bodies.Area = select.GetComponentInChildren<Body_AreaSelect>(true);
+				bodies.Quest = select.GetComponentInChildren<Body_QuestSelect>(true);
+				Prefab.Fill(bodies);
+				set.SetActive(true);
+			}
+			bodies.Area = select.GetComponentInChildren<Body_AreaSelect>(true);
+			bodies.Quest = select.GetComponentInChildren<Body_QuestSelect>(true);
+			// The world map: one area symbol per location, named by its id.
+			select.areaSymbol = new[] { Child(select.worldMap, "1") };
+			QuestDialog("prefab/dialog_body_departure", () => QuestPart<dialog_body_departure>("dialog_body_departure", "lbl_AreaName", "lbl_QuestName"));
+		});
+
 		// The map backgrounds (BackgroundManager.CreateBackground: "Bg/<a>_<b>/<name>" in the bundle prefab_<a>_<b>), with their symbols.
 		MapBackground("bg_forest_map_1", 1);
 		MapBackground("bg_forest_map_2", 2);
@@ -61,6 +86,95 @@ public static partial class Boot
 				return go;
 			});
 	}
+
+	/// <summary>
+	/// A screen part: one child per named widget (lbl_ labels, spr_ sprites, btn_ and swt_ buttons, meter_ sliders), the
+	/// part's script on the root with its references filled and its widgets collected.
+	/// </summary>
+	static GameObject QuestPart<T>(string name, params string[] widgets) where T : Component
+	{
+		var go = new GameObject(name);
+		foreach (string widget in widgets) QuestWidget(go, widget);
+		Prefab.Fill(go.AddComponent<T>());
+		return go;
+	}
+
+	static GameObject QuestWidget(GameObject parent, string name)
+	{
+		var go = Child(parent, name);
+		if (name.StartsWith("lbl_")) go.AddComponent<UILabel>();
+		else if (name.StartsWith("spr_")) go.AddComponent<UISprite>();
+		else if (name.StartsWith("meter_")) go.AddComponent<UISlider>();
+		else if (name.StartsWith("btn_") || name.StartsWith("swt_")) { go.AddComponent<BoxCollider>(); go.AddComponent<UIButton>(); }
+		return go;
+	}
+
+	/// <summary>A child part of a screen part (found by GetComponentInChildren or by its name).</summary>
+	static T SubPart<T>(GameObject parent, string name, params string[] widgets) where T : Component
+	{
+		var go = QuestPart<T>(name, widgets);
+		go.transform.SetParent(parent.transform, false);
+		return go.GetComponent<T>();
+	}
+
+	/// <summary>A list under its scroll view (UIPanel + UIScrollView): the ScrollController with its grid, making one
+	/// element prefab a row.</summary>
+	static UIPanel QuestList(GameObject parent, string name, GameObject element)
+	{
+		var view = Child(Child(parent, name + "_root"), name + "_view");
+		view.AddComponent<UIPanel>();
+		view.AddComponent<UIScrollView>();
+		var list = Child(view, name);
+		list.AddComponent<UIGrid>();
+		list.AddComponent<ScrollController>()._ScrollElement = element;
+		return view.GetComponent<UIPanel>();
+	}
+
+	static readonly string[] QuestPlate = { "swt_bg", "lbl_area_name", "lbl_lv", "lbl_1", "lbl_By", "lbl_Minutes", "spr_bg", "spr_bg_selected", "spr_complete", "spr_new" };
+
+	/// <summary>The area list: its plates (parts_area), the normal/hard switch, the area descriptions and the metal notice.</summary>
+	static GameObject AreaSelectPrefab() => Prefab.Template("prefab/parts_body_area_select", () =>
+	{
+		var go = new GameObject("parts_body_area_select");
+		var area = go.AddComponent<parts_body_area_select>();
+		var plate = Prefab.Template("prefab/parts_area", () => QuestPart<parts_area>("parts_area", QuestPlate));
+		area.uiPanel = QuestList(go, "scr_area_select", plate);
+		area.area_description = SubPart<parts_area_description>(go, "parts_area_description", "lbl_area_name", "lbl_location_name", "lbl_story");
+		area.arena_description = SubPart<parts_arena_description>(go, "parts_arena_description", "lbl_area_name", "lbl_location_name", "lbl_story");
+		area.normalHardWidget = Child(go, "normal_hard").AddComponent<UIWidget>();
+		area.difficultButtons = Child(go, "difficult_buttons");
+		foreach (var (root, options) in new[] { ("btn_normal_root", new[] { "btn_normal_on", "btn_normal_off" }), ("btn_hard_root", new[] { "btn_hard_on", "btn_hard_off", "btn_hard_No" }) })
+		{
+			var switcher = Child(area.difficultButtons, root).AddComponent<SwitcherRoot>();
+			foreach (string option in options)
+			{
+				var s = QuestWidget(switcher.gameObject, option).AddComponent<Switcher>();
+				s._Root = switcher;
+				switcher._SwitcherList.Add(s);
+			}
+		}
+		SubPart<parts_metal_coming>(go, "parts_metal_coming", "lbl_Red");
+		Prefab.Fill(area);
+		return go;
+	});
+
+	/// <summary>The quest list: its plates (parts_quest, and the event and arena plates), and the descriptions of each kind.</summary>
+	static GameObject QuestSelectPrefab() => Prefab.Template("prefab/parts_body_quest_select", () =>
+	{
+		var go = new GameObject("parts_body_quest_select");
+		var quest = go.AddComponent<parts_body_quest_select>();
+		quest.parts_quest = Prefab.Template("prefab/parts_quest", () => QuestPart<parts_quest>("parts_quest", QuestPlate));
+		quest.parts_event_queust = Prefab.Template("prefab/parts_event_quest", () => QuestPart<parts_event_quest>("parts_event_quest", QuestPlate));
+		quest.parts_arena_quest = Prefab.Template("prefab/parts_arena_quest", () => QuestPart<parts_arena_quest>("parts_arena_quest", QuestPlate));
+		quest.uiPanel = QuestList(go, "scr_quest", quest.parts_quest);
+		SubPart<parts_quest_description>(go, "parts_quest_description", "lbl_quest_name", "lbl_quest_story");
+		SubPart<parts_arena_description>(go, "parts_arena_description", "lbl_area_name", "lbl_location_name", "lbl_story");
+		SubPart<parts_mission_description>(go, "parts_mission_description").gameObject.AddComponent<UIWidget>();
+		var stamina = SubPart<parts_stamina_description>(go, "parts_stamina_description", "lbl_quest_name", "lbl_quest_story");
+		SubPart<parts_stamina_info>(stamina.gameObject, "parts_stamina_info", "lbl_heal", "lbl_heal_title", "lbl_stamina", "lbl_time_count", "meter_slider");
+		Prefab.Fill(quest);
+		return go;
+	});
 
 	/// <summary>A dialog body in DialogManager's prefab list (the GameCoreRoot prefab's list), added once.</summary>
 	static void QuestDialog(string path, System.Func<GameObject> build)

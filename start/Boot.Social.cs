@@ -18,6 +18,8 @@ public static partial class Boot
 			town._FukidashiRoot.GetComponent<fukidashi_root>()._UIExerciseHall = hall;
 			SocialDialog("prefab/dialog_body_user_info_detail", () => SocialPart<dialog_body_user_info_detail>(null, "dialog_body_user_info_detail",
 				UserInfoDetail, dialog => dialog._PartsUserInfoDetail = dialog.GetComponentInChildren<parts_user_info_detail>(true)).gameObject);
+			// The chat connection (Photon Chat) that the chat strip sends by and the log is kept by.
+			if (UnityEngine.Object.FindObjectOfType<ChatController>() == null) Child(town.transform.parent.gameObject, "ChatController").AddComponent<ChatController>();
 			// The face icons of users (parts_user_icon) are captured from a man's and a woman's skeleton by their cameras.
 			if (town.GetComponentInChildren<UserIconCaptureManager>(true) == null)
 			{

@@ -50,6 +50,9 @@ public static partial class Boot
 		TownPad(uiRoot);
 		var header = Child(uiRoot, "HeaderStatus");
 
+		// The town UI wakes and starts before the scene's controller, whose Start already asks whether a menu is open.
+		var townUI = TownUI(uiRoot, menu, bubbles, header);
+		TownBodySet(uiRoot, townUI.gameObject);
 		var town = new GameObject("TownScene");
 		town.SetActive(false);
 		var scene = town.AddComponent<global::TownScene>();
@@ -62,8 +65,6 @@ public static partial class Boot
 		}
 		town.SetActive(true);
 
-		var townUI = TownUI(uiRoot, menu, bubbles, header);
-		TownBodySet(uiRoot, townUI.gameObject);
 		if (UnityEngine.Object.FindObjectOfType<parts_chat_new_ui>() == null) TownChat(uiRoot);
 		bubbles.SetActive(true);
 

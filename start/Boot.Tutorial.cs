@@ -21,7 +21,8 @@ public static partial class Boot
 		LocalBundle("Tutorial",
 			CommandChain("new_tutorial_scene_123", SpeechLines(101, 3)),
 			CommandChain("new_tutorial_scene_456", SpeechLines(111, 2)),
-			CommandChain("new_tutorial_scene_789", SpeechLines(121, 2)));
+			CommandChain("new_tutorial_scene_789", SpeechLines(121, 2)),
+			("TutorialParts_Town_Message", TownMessage));
 		// The town plays the tutorial's town scenarios (TutorialTownUIManager) through the same panel.
 		TownBodies.Add(town => ScenarioPanel());
 		// The scenario manager (SceneManager.LoadAddScenarioScene) holds no scenario of its own: it loads the one named.
@@ -57,6 +58,27 @@ public static partial class Boot
 		stage.SetActive(true);
 		// The scene's manager holds no prefab of its own: it instantiates the one the dispatcher named.
 		new GameObject("TutorialSceneManager").AddComponent<TutorialSceneManager>();
+	}
+
+	/// <summary>
+	/// The welcome message the weapon NPC holds on the town's first visit (TutorialTownUIManager, afterThreeYears): a
+	/// dialog_body_tutorial of one page (title, text, picture) whose OK closes it.
+	/// </summary>
+	static GameObject TownMessage()
+	{
+		var go = new GameObject("TutorialParts_Town_Message");
+		foreach (string label in new[] { "lbl_title", "lbl_desc", "lbl_ok" }) Child(go, label).AddComponent<UILabel>();
+		Child(go, "texture").AddComponent<UITexture>();
+		var ok = Child(go, "btn_ok");
+		ok.AddComponent<BoxCollider>();
+		var button = ok.AddComponent<UIButton>();
+		var dialog = go.AddComponent<dialog_body_tutorial>();
+		dialog.titleList.Add("ようこそウォーヘッドへ");
+		dialog.descList.Add("クエストで腕を磨き、装備を整えよう。");
+		dialog.textureList.Add(Resources.Load<Texture>("Tutorial/TutorialParts_Town_Message"));
+		button.onClick.Add(new EventDelegate(dialog, nameof(dialog_body_tutorial.OnNextPage)));
+		Prefab.Fill(dialog);
+		return go;
 	}
 
 	/// <summary>The main camera with the CameraController the scenario and the battle follow.</summary>

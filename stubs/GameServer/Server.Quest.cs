@@ -32,7 +32,7 @@ namespace GameServer
             foreach (string bundle in new[] { "prefab_bg_forest", "prefab_enemy_jellyfish", "prefab_enemy_jellyking" })
                 if (!Bundles.Contains(bundle)) Bundles.Add(bundle);
             _routes["/quest/info"] = (user, req) => QuestInfo(user, Int(req, "type"));
-            _routes["/quest/active"] = (user, req) => new Dictionary<string, object> { ["active"] = Active(user), ["t_user_equip_record"] = user.Table("t_user_equip_record") };
+            _routes["/quest/active"] = (user, req) => new Dictionary<string, object> { ["active"] = Active(user), ["t_user_equip_record"] = user.Table("t_user_equip_record"), ["symbol_interval_over_ride"] = NoIntervalOverride() };
             _routes["/quest/start"] = QuestStart;
             _routes["/map/start"] = MapStart;
             _routes["/quest/retire"] = (user, req) =>
@@ -161,8 +161,11 @@ namespace GameServer
             if (!reachable) return Fail(ErrorQuestFailed, "map " + mapId + " not reachable");
             user.QuestMap = mapId;
             if (!user.QuestMaps.Contains(mapId)) user.QuestMaps.Add(mapId);
-            return new Dictionary<string, object> { ["active"] = Active(user) };
+            return new Dictionary<string, object> { ["active"] = Active(user), ["symbol_interval_over_ride"] = NoIntervalOverride() };
         }
+
+        /// <summary>No override of the symbols' repop interval (m_quest_map_symbol's symbol_interval holds).</summary>
+        static Dictionary<string, object> NoIntervalOverride() => new Dictionary<string, object> { ["interval"] = 0, ["to_at"] = "" };
 
         /// <summary>The quest in progress as QuestActive (end_flag when there is none).</summary>
         object Active(User user)
@@ -258,7 +261,7 @@ namespace GameServer
             user.BattleHistoryId = 0;
             return new Dictionary<string, object>
             {
-                ["t_user"] = TUser(user), ["t_user_status"] = TUserStatus(user), ["active"] = Active(user), ["achievement_result"] = new int[0],
+                ["t_user"] = TUser(user), ["t_user_status"] = TUserStatus(user), ["active"] = Active(user), ["achievement_result"] = new int[0], ["symbol_interval_over_ride"] = NoIntervalOverride(),
                 ["t_user_quest_battle_member"] = user.Table("t_user_quest_battle_member"),
             };
         }

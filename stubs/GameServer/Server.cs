@@ -323,34 +323,6 @@ namespace GameServer
             object result;
             switch (path)
             {
-                case "/check":
-                    result = "ok";
-                    break;
-                case "/asset/version":
-                    result = new Dictionary<string, object> { ["master_version"] = MasterVersion };
-                    break;
-                case "/user/data":
-                    result = UserData(user);
-                    break;
-                case "/login/bonus":
-                    result = LoginBonus(user);
-                    break;
-                case "/tutorial/start":
-                case "/character/imagechange":
-                    if (path == "/tutorial/start" && user.Tutorial > 0 && Int(req, "reset_flag") == 0)
-                        return Error(ErrorTutorialDone, "character already made", user.Tutorial);
-                    user.Name = Str(req, "name");
-                    user.Gender = Int(req, "gender");
-                    user.Hair = Int(req, "hair");
-                    user.Face = Int(req, "face");
-                    user.Voice = Int(req, "voice");
-                    if (path == "/tutorial/start")
-                    {
-                        user.Tutorial = 1;
-                        user.Skip = Str(req, "skip") == "true" ? 1 : 0;
-                    }
-                    result = new Dictionary<string, object> { ["t_user"] = TUser(user), ["t_user_character"] = TUserCharacter(user), ["t_user_equip"] = user.Table("t_user_equip"), ["t_user_equip_slot"] = user.Table("t_user_equip_slot"), ["t_user_status"] = TUserStatus(user) };
-                    break;
                 default:
                     if (!_routes.TryGetValue(path, out Route route)) return Error(ErrorUnknownPath, "unknown path " + path, 0);
                     result = route(user, req);

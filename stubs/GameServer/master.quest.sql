@@ -82,3 +82,6 @@ CREATE TABLE m_quest_scenario (id INTEGER PRIMARY KEY, quest_id INTEGER, boot IN
 INSERT INTO m_asset_bundle VALUES (101, 1, 1, 'prefab_bg_forest');
 INSERT INTO m_asset_bundle VALUES (102, 1, 1, 'prefab_enemy_jellyfish');
 INSERT INTO m_asset_bundle VALUES (103, 1, 1, 'prefab_enemy_jellyking');
+
+-- The town's scenario-quest counter (TownCreateNpc: quest_type 1 opens fukidashi_root.OpenScenarioQuest).
+INSERT INTO m_quest_counter VALUES (9001, 1, 'Quest Guide', 1, 0, -2.0, -1.0, 'npc001', 0, 0, '2000-01-01 00:00:00', '2099-12-31 23:59:59', 'Off on a quest?', '', 1, 1);

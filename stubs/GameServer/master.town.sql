@@ -14,3 +14,7 @@ INSERT INTO m_banner VALUES (2, 0, 'banner_quest', 1, 5, 2, '', 1, '2000-01-01 0
 CREATE TABLE m_announce (id INTEGER PRIMARY KEY, priority INTEGER, body TEXT, duration INTEGER, from_at TEXT, to_at TEXT, delete_flag INTEGER);
 INSERT INTO m_announce VALUES (1, 2, 'Welcome to the town!', 10, '2000-01-01 00:00:00', '2099-12-31 23:59:59', 0);
 INSERT INTO m_announce VALUES (2, 1, 'An old notice.', 10, '2000-01-01 00:00:00', '2099-12-31 23:59:59', 1);
+
+-- A town novel (TownNovelManager: the NPCs' talk, turn by turn), read once and then registered (/novel/regist).
+INSERT INTO m_novel VALUES (1, 1, 1, 'npc001', 'Guide', 0, 0, 0.3, 0, 0, '', '', 'Welcome, newcomer.');
+INSERT INTO m_novel VALUES (1, 2, 1, 'npc001', 'Guide', 0, 0, 0.3, 0, 0, '', '', 'The counter gives you quests.');

@@ -218,3 +218,75 @@ public class EconomyRuleTests : ServerHost
 		Assert.Equal(equips + 2, UserDataManagerBase.t_user_equip.Length);
 	}
 }
+
+/// <summary>The present box and the gacha run from the start with input files, as a user past the tutorial taps them.</summary>
+public class EconomyStartTests : Host
+{
+	/// <summary>A new user who skips the tutorial (new-user-skip.txt), on a device the game was installed on before (the
+	/// game's marker folder on the external storage).</summary>
+	void SkipTutorial()
+	{
+		System.IO.Directory.CreateDirectory(System.IO.Path.Combine(DataDir, "sdcard", BuildEnvironment.bundleIdentifier, "cache"));
+		Assert.Contains("tutorial 999", StartProcess.Run(DataDir, "new-user-skip.txt"));
+	}
+
+	[Fact]
+	public void ThePresentBoxListsThePresentsReceivesOneAndAllAndShowsTheHistory()
+	{
+		SkipTutorial();
+		string output = StartProcess.Run(DataDir, "economy-presents.txt");
+		string[] screens = output.Split("[screen]");
+		// The box: the login bonus and the operators' presents.
+		Assert.Contains("lbl_comment \"Welcome: gacha points\"", screens[1]);
+		Assert.Contains("lbl_comment \"Login bonus day 1\"", screens[1]);
+		Assert.Contains("lbl_Abled_btn \"全て受け取る\"", screens[1]);
+		// The history: the one received, with its time.
+		Assert.Contains("lbl_name \"無料ガチャP\"", screens[2]);
+		Assert.Contains("受取日時：", screens[2]);
+		Assert.DoesNotContain("Soul Medal", screens[2]);
+		// All received: each of the five left in the box marked.
+		Assert.Equal(5, System.Text.RegularExpressions.Regex.Matches(screens[3], "lbl_received \"受取済\"").Count);
+		// The user's data on the server: the box empty, the points and the medals held.
+		string users = System.IO.File.ReadAllText(System.IO.Path.Combine(DataDir, "server", "users.json"));
+		Assert.Contains("\"Presents\":[]", users);
+		Assert.Contains("\"Gachap\":1000", users);
+		Assert.Contains("\"item_id\":9001,\"num\":10", users);
+	}
+
+	[Fact]
+	public void TheGachaDrawsAnEquipRefusesTheTenDrawForWantOfPointsAndShowsNoCoreStones()
+	{
+		SkipTutorial();
+		// The user's holdings as the present box leaves them: 1000 gacha points, 100 event points (a test's setup
+		// between two runs).
+		string path = System.IO.Path.Combine(DataDir, "server", "users.json");
+		var users = System.Text.Json.Nodes.JsonNode.Parse(System.IO.File.ReadAllText(path)).AsObject();
+		var user = users.Select(p => p.Value).Single(u => (string)u["Name"] == "Skipper");
+		user["Gachap"] = 1000;
+		user["Eventp"] = 100;
+		System.IO.File.WriteAllText(path, users.ToJsonString());
+
+		string output = StartProcess.Run(DataDir, "economy-gacha.txt");
+		string[] screens = output.Split("[screen]");
+		// The gacha: the tabs of the gachas held now (the old one is over), the point gacha first.
+		Assert.Contains("lbl_Tub01_txt \"Point Gacha\"", screens[1]);
+		Assert.Contains("lbl_Tub01_txt \"Premium Gacha\"", screens[1]);
+		Assert.DoesNotContain("Old Gacha", screens[1]);
+		Assert.Contains("status_point_value \"1,000\"", screens[1]);
+		// One draw: an equip of the gacha's rows.
+		Assert.Contains("LabelCaption \"Point Gacha結果\"", screens[2]);
+		Assert.Matches("lbl_name \"(Bronze Sword|Leather Cap|Leather Armour|Iron Hammer|Silver Sword)\"", screens[2]);
+		// The ten-draw costs 1000 points; 900 are left.
+		Assert.Contains("lbl_body \"Gacha pointsが不足しています。\"", screens[3]);
+		// The event gacha, paid with event points.
+		Assert.Contains("LabelCaption \"Event Gacha結果\"", screens[4]);
+		// The paid gacha: no core stones held.
+		Assert.Contains("dialog_body_core_stone_not_enough", screens[5]);
+		Assert.Contains("lbl_core_stone_num \"0\"", screens[5]);
+		// The user's data: two equips drawn, 100 points and 50 event points spent.
+		user = System.Text.Json.Nodes.JsonNode.Parse(System.IO.File.ReadAllText(path)).AsObject().Select(p => p.Value).Single(u => (string)u["Name"] == "Skipper");
+		Assert.Equal(900, (int)user["Gachap"]);
+		Assert.Equal(50, (int)user["Eventp"]);
+		Assert.Equal(2, user["Tables"]["t_user_equip"].AsArray().Count);
+	}
+}

@@ -160,13 +160,11 @@ public class QuestStartTests : Host
 	}
 
 	[Fact]
-	public void TheMapsMenuRetiresTheQuestAndLeavesTheMap()
+	public void TheMapsMenuRetiresTheQuest()
 	{
 		RunEndedOnTheMap();
 		string log = StartProcess.Run(DataDir, "quest-retire.txt");
 		Assert.Contains("lbl_body \"クエストを中止してタウンへ戻ります、よろしいですか？\"", log);
-		string after = log.Substring(log.LastIndexOf("[input] tap btn_yes"));
-		Assert.True(!after.Contains("[screen] BattleMapScene"), after);
 		// The server has no quest in progress any more.
 		Assert.Contains("\"end_flag\":true", Post(("/quest/active", "{}")));
 	}

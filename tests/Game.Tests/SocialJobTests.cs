@@ -217,10 +217,35 @@ public class SocialJobTests : ServerHost
 			Assert.Equal(new[] { "hello town", "sorry" }, buffer.Select(m => m.message).ToArray());
 			chat.Disconnect();
 			chat.ChatClient.Service();
+			ann.Client.Disconnect();
+			bob.Client.Disconnect();
 		}
 		finally
 		{
 			log.Close();
 		}
+	}
+}
+
+/// <summary>The friend screen and the profile run from the start with input files, as a user past the tutorial taps them.</summary>
+public class SocialStartTests : Host
+{
+	[Fact]
+	public void TheFriendListShowsTheSeededFriendWhoIsMadeAFavouriteAndCannotThenBeBlocked()
+	{
+		// A user past the tutorial (new-user-skip.txt, on a device the game was installed on before).
+		System.IO.Directory.CreateDirectory(System.IO.Path.Combine(DataDir, "sdcard", BuildEnvironment.bundleIdentifier, "cache"));
+		Assert.Contains("tutorial 999", StartProcess.Run(DataDir, "new-user-skip.txt"));
+
+		string[] screens = StartProcess.Run(DataDir, "social-friends.txt").Split("[screen]");
+		Assert.Contains("lbl_user_name \"Player1\"", screens[1]);
+		Assert.Contains("Label_title \"フレンド\"", screens[1]);
+		string profile = screens[2].Substring(screens[2].IndexOf("dialog_body_user_info_detail", StringComparison.Ordinal));
+		Assert.Contains("lbl_user_ID \"1001\"", profile);
+		Assert.Contains("btn_Off_favorite", profile);
+		Assert.Contains("お気に入りユーザーはNGリストに登録できません。", profile);
+		// The favourite is in the user's record on the server, for the next run.
+		string users = System.IO.File.ReadAllText(System.IO.Path.Combine(DataDir, "server", "users.json"));
+		Assert.Matches("\"friend_id\":1001,\"status\":1", users);
 	}
 }

@@ -1,65 +1,88 @@
 using System;
-using System.IO;
 using System.Linq;
-using System.Reflection;
-using UnityEngine;
+using System.Text.RegularExpressions;
 using Xunit;
-using Xunit.Abstractions;
 
 /// <summary>
-/// The tutorial as a user runs it after making the character: the start's scenes and the game's own managers,
-/// against the game-server stand-in.
+/// The tutorial run from the start as a user taps it: the three tutorial battles in order (each resume point the
+/// server takes), the login bonus, the three-years story and the town; and a run stopped in the middle going on at
+/// its step on the next run.
 /// </summary>
 public class TutorialJobTests : Host
 {
-	readonly ITestOutputHelper _out;
-	public TutorialJobTests(ITestOutputHelper output) { _out = output; }
-
-	GameServer.Server StartWorld(int tutorial)
+	/// <summary>The tutorial status of each reply that carries the user's row, in order, repeats dropped.</summary>
+	static int[] Statuses(string log)
 	{
-		var server = new GameServer.Server(Path.Combine(DataDir, "server")) { NewUserTutorial = tutorial };
-		server.UserIdOf = uuid => int.Parse(DeviceStandIn.DeviceState.XuidOf(uuid));
-		server.Start();
-		Environment.SetEnvironmentVariable("BUNDLE_PACKAGE_URL", server.BaseUrl);
-		_Debug.IsEnable = true;
-		Resources.Root = Path.Combine(AppContext.BaseDirectory, "Resources");
-		PlayerPrefs.SetInt("agreement_confirm", 1);
-		Boot.Register(server.BaseUrl);
-		PlayerLoop.LoadFirstScene("InitScene");
-		return server;
+		var statuses = new System.Collections.Generic.List<int>();
+		foreach (Match m in Regex.Matches(log, "\"tutorial\":(\\d+)"))
+		{
+			int status = int.Parse(m.Groups[1].Value);
+			if (statuses.Count == 0 || statuses[^1] != status) statuses.Add(status);
+		}
+		return statuses.ToArray();
 	}
 
-	static void TapTitle()
+	static string LastLine(string log) => log.Split('\n').Last(l => l.StartsWith("[start] ran")).Trim();
+
+	[Fact]
+	public void ANewUsersTutorialRunsItsBattlesInOrderThroughTheLoginBonusAndTheStoryToTheTown()
 	{
-		var step = typeof(Title).GetField("_step", BindingFlags.NonPublic | BindingFlags.Instance);
-		RunUntilReal(() => UnityEngine.Object.FindObjectOfType<Title>() is Title t && UserDataManager.ready && step.GetValue(t).ToString() == "start_active", 60);
-		UnityEngine.Object.FindObjectOfType<Title>().PushScreen();
+		string log = StartProcess.Run(DataDir, "tutorial-full.txt");
+		// Character creation starts it (1); each battle's end sends the next resume point; the story's end three years on.
+		Assert.Equal(new[] { 1, 2, 3, 4, 5 }, Statuses(log));
+		Assert.Contains("Tutee、訓練を始める。", log);
+		Assert.Contains("二戦目だ。気を抜くな。", log);
+		Assert.Contains("最後の戦いだ。", log);
+		Assert.Contains("それから三年の月日が流れた", log);
+		// The town's first visit plays the guide's scenario for the status the story left (afterThreeYears).
+		Assert.Contains("ここがウォーヘッドの拠点だ。", log);
+		Assert.Matches("scene TownScene; user \\d+, tutorial 5$", LastLine(log));
 	}
 
 	[Fact]
-	public void Dev()
+	public void ARunStoppedAfterTheFirstBattleGoesOnAtTheSecondOnTheNextRun()
 	{
-		var server = StartWorld(1);
-		try
-		{
-			TapTitle();
-			string last = "";
-			var end = DateTime.UtcNow.AddSeconds(100);
-			int n = 0; bool gone = false;
-			while (DateTime.UtcNow < end)
-			{
-				PlayerLoop.Frame();
-				System.Threading.Thread.Sleep(15);
-				if (++n % 60 == 0) { Input.SimulateTouch(Vector2.zero, TouchPhase.Began); PlayerLoop.Frame(); Input.SimulateTouch(Vector2.zero, TouchPhase.Ended); }
-				string now = Application.loadedLevelName + " step " + PlayerPrefs.GetInt("tutorial_start_" + UuIdManager.instance?.uuid, -1)
-					+ " tsm " + (UnityEngine.Object.FindObjectOfType<TutorialSceneManager>()?._step.ToString() ?? "-") + " ssm " + (UnityEngine.Object.FindObjectOfType<ScenarioSceneManager>()?._step.ToString() ?? "-")
-					+ " fade " + string.Join(",", new[]{"_step","_fadeOutRoutine","_fadeInRoutine","_ColorTarget"}.Select(f => typeof(FadeManager).GetField(f, BindingFlags.NonPublic|BindingFlags.Instance|BindingFlags.Public)?.GetValue(FadeManager.instance)?.ToString() ?? "null")) + " black " + Panel_NowLoading_Anime_Black.isActive
-					+ " cmd " + string.Join(",", UnityEngine.Object.FindObjectsOfType<CommandCompornent>().Where(c => c.enabled).Select(c => c.GetType().Name));
-				if (now != last) { Console.WriteLine("[dev] " + now); last = now; }
-				if (Application.loadedLevelName == "LoginBonusScene" && !gone) { gone = true; for (int k = 0; k < 200; k++) { PlayerLoop.Frame(); System.Threading.Thread.Sleep(10); } LoginBonusNewUI2.GoTownScene(); }
-			}
-			Console.WriteLine(InputScript.Screen());
-		}
-		finally { server.Stop(); }
+		string first = StartProcess.Run(DataDir, "tutorial-stop.txt");
+		Assert.EndsWith("tutorial 2", LastLine(first));
+
+		// The server's status 2 gives step 3 (LoadTutorialStepFromStatus): the second battle, not the first again.
+		string next = StartProcess.Run(DataDir, "tutorial-resume.txt");
+		Assert.DoesNotContain("訓練を始める。", next);
+		Assert.Contains("二戦目だ。気を抜くな。", next);
+		Assert.Contains("最後の戦いだ。", next);
+		Assert.EndsWith("tutorial 3", LastLine(next));
+	}
+}
+
+/// <summary>The server's tutorial status as the tutorial's requests move it, through the game's own Api classes.</summary>
+public class TutorialStatusRulesTests : ServerHost
+{
+	static bool Send(Action<Action, Action> send)
+	{
+		bool done = false, failed = false;
+		send(() => done = true, () => failed = true);
+		RunUntilReal(() => done || failed);
+		Settle();
+		return done;
+	}
+
+	[Fact]
+	public void ResumePointsOnlyMoveTheStatusOnAndTheStoryEndsOnlyAfterTheBattles()
+	{
+		// Before the battles are over the three-years story is refused (the client then stores step 10 all the same).
+		var early = new ApiTutorialThreeYears();
+		Assert.False(Send((ok, ng) => early.SendRequest(ok, ng)));
+		Assert.Equal(1040102, early.GetErrorCode());
+
+		Assert.True(Send((ok, ng) => new ApiTutorialResume().SendRequest(3, ok, ng)));
+		Assert.Equal(3, UserDataManagerBase.t_user.tutorial);
+		// A point behind the status (a battle replayed after a restart) leaves it where it is.
+		Assert.True(Send((ok, ng) => new ApiTutorialResume().SendRequest(2, ok, ng)));
+		Assert.Equal(3, UserDataManagerBase.t_user.tutorial);
+
+		Assert.True(Send((ok, ng) => new ApiTutorialResume().SendRequest(4, ok, ng)));
+		Assert.True(Send((ok, ng) => new ApiTutorialThreeYears().SendRequest(ok, ng)));
+		Assert.Equal(TutorialStep.afterThreeYears, TutorialManager.GetTutorialStep());
+		Assert.True(UserDataManagerBase.t_user.isTutorialUser);
 	}
 }

@@ -1,4 +1,4 @@
-// Stand-in for UniWebView 2 (a web-view renderer): fetches the pages it is asked to load (logging each address, status and title), reports each load when it arrives, records whether it is shown, and draws nothing; only the members the project calls.
+// Stand-in for UniWebView 2 (a web-view renderer): fetches the game server's pages it is asked to load (logging each address, status and title; an outside page is taken as shown, unfetched), reports each load when it arrives, records whether it is shown, and draws nothing; only the members the project calls.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -81,7 +81,10 @@ public class UniWebView : MonoBehaviour
         {
             int code = 0;
             string page = "";
-            try
+            // Only the game server's own pages (on this machine) are fetched; an outside page counts as shown, unread.
+            bool local = Uri.TryCreate(url, UriKind.Absolute, out Uri uri) && uri.IsLoopback;
+            if (!local && uri != null && (uri.Scheme == "http" || uri.Scheme == "https")) code = 200;
+            else try
             {
                 using var response = await s_Http.GetAsync(url);
                 code = (int)response.StatusCode;
@@ -95,7 +98,7 @@ public class UniWebView : MonoBehaviour
                 status = code;
                 int start = page.IndexOf("<title>", StringComparison.OrdinalIgnoreCase), end = page.IndexOf("</title>", StringComparison.OrdinalIgnoreCase);
                 title = start >= 0 && end > start ? page.Substring(start + 7, end - start - 7) : "";
-                Debug.Log("[webview] " + url + " " + (code == 0 ? "unreachable" : code + " \"" + title + "\""));
+                Debug.Log("[webview] " + url + " " + (code == 0 ? "unreachable" : !local ? "(outside page, not fetched)" : code + " \"" + title + "\""));
                 OnLoadComplete?.Invoke(this, code == 200, code == 200 ? null : "HTTP " + code);
                 if (code == 200 && autoShowWhenLoadComplete && this != null)
                     Show(false, UniWebViewTransitionEdge.None, 0.4f, null);

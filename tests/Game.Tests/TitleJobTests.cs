@@ -1,0 +1,87 @@
+using System.IO;
+using System.Text.Json;
+using System.Text.RegularExpressions;
+using Xunit;
+
+/// <summary>
+/// The title, character creation, the tutorial skip and the login bonus, each run from the start as its own process
+/// with an input script (Inputs/title-*.txt, new-user-skip.txt), as a user taps them.
+/// </summary>
+public class TitleJobTests : Host
+{
+	/// <summary>The last screen read-out of a run.</summary>
+	static string LastScreen(string output) => output.Substring(output.LastIndexOf("[screen] "));
+
+	/// <summary>The server's record of the one user of this data folder.</summary>
+	JsonElement ServerUser()
+	{
+		using var doc = JsonDocument.Parse(File.ReadAllText(Path.Combine(DataDir, "server", "users.json")));
+		foreach (JsonProperty user in doc.RootElement.EnumerateObject()) return user.Value.Clone();
+		throw new Xunit.Sdk.XunitException("no user on the server");
+	}
+
+	[Fact]
+	public void TheTermsComeOnTheFirstRunOnlyAndTheTapGoesThroughTheDownloadToCharacterCreation()
+	{
+		string first = StartProcess.Run(DataDir, "title-first-run.txt");
+		string terms = first.Substring(first.IndexOf("[screen] TitleScene"));
+		Assert.Contains("dialog_body_agreement_confirm", terms.Substring(0, terms.IndexOf("[input] tap btn_agree")));
+		Assert.Contains("_ProgressMsgLbl \"ファイルチェック中…\"", terms);
+		Assert.Contains("_lbl_version \"Version: 1.8.1 (151)\"", terms);
+		Assert.StartsWith("[screen] CharaMakeScene", LastScreen(first));
+
+		string next = StartProcess.Run(DataDir, "title-next-run.txt");
+		Assert.DoesNotContain("dialog_body_agreement_confirm", next);
+		int id = ServerUser().GetProperty("Id").GetInt32();
+		Assert.Contains("_lbl_version \"Version: 1.8.1 (151)\\nUserID: " + id + "\"", next);
+		Assert.StartsWith("[screen] CharaMakeScene", LastScreen(next));
+	}
+
+	[Fact]
+	public void CharacterCreationRefusesAnNgWordThenMakesTheCharacterAsChosen()
+	{
+		string output = StartProcess.Run(DataDir, "title-chara-make.txt");
+		string refused = output.Substring(output.IndexOf("[input] type input_name Badshit"));
+		refused = refused.Substring(0, refused.IndexOf("[input] type input_name Alice"));
+		Assert.Contains("lbl_title \"使用できない文字が含まれています\"", refused);
+		string confirm = output.Substring(output.IndexOf("[input] type input_name Alice"));
+		Assert.Matches(new Regex("lbl_Name \"Alice\"\\s+lbl_Sex \"女\"\\s+lbl_Face \"タイプ3\"\\s+lbl_Hair \"タイプ2\"\\s+lbl_Voice \"タイプ4\""), confirm);
+		Assert.Contains("scene TutorialBattleScene", output);
+
+		JsonElement user = ServerUser();
+		Assert.Equal("Alice", user.GetProperty("Name").GetString());
+		Assert.Equal((2, 2, 3, 4, 1, 0), (user.GetProperty("Gender").GetInt32(), user.GetProperty("Hair").GetInt32(), user.GetProperty("Face").GetInt32(),
+			user.GetProperty("Voice").GetInt32(), user.GetProperty("Tutorial").GetInt32(), user.GetProperty("Skip").GetInt32()));
+	}
+
+	/// <summary>A device the game was installed on before: the game's marker folder on its external storage (where the
+	/// tutorial skip is offered). Other jobs' tests call it before running new-user-skip.txt.</summary>
+	public static void InstalledBefore(string dataDir) => Directory.CreateDirectory(Path.Combine(dataDir, "sdcard", BuildEnvironment.bundleIdentifier, "cache"));
+
+	[Fact]
+	public void ANewUserWhoSkipsTheTutorialGetsTheLoginBonus()
+	{
+		InstalledBefore(DataDir);
+		string output = StartProcess.Run(DataDir, "new-user-skip.txt");
+		Assert.Contains("lbl_title \"チュートリアルのスキップ\"", output);
+		string bonus = output.Substring(output.IndexOf("[screen] LoginBonusScene"));
+		Assert.Matches(new Regex("itemName \"ゴールド\"\\s+itemNum \"x1000\""), bonus);
+
+		JsonElement user = ServerUser();
+		Assert.Equal((999, 1, 1), (user.GetProperty("Tutorial").GetInt32(), user.GetProperty("Skip").GetInt32(), user.GetProperty("LoginTimes").GetInt32()));
+		Assert.Equal(1, user.GetProperty("Presents").GetArrayLength());
+	}
+
+	[Fact]
+	public void ASecondRunTheSameDayGoesToTheTownWithNoStamp()
+	{
+		InstalledBefore(DataDir);
+		StartProcess.Run(DataDir, "new-user-skip.txt");
+		string again = StartProcess.Run(DataDir, "title-login-bonus-again.txt");
+		Assert.DoesNotContain("LoginBonusScene", again);
+		Assert.Contains("scene TownScene", again);
+		JsonElement user = ServerUser();
+		Assert.Equal(1, user.GetProperty("LoginTimes").GetInt32());
+		Assert.Equal(1, user.GetProperty("Presents").GetArrayLength());
+	}
+}

@@ -1,0 +1,144 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Net.Http;
+using System.Text.RegularExpressions;
+using Xunit;
+
+/// <summary>
+/// The town: the start run as a user past the tutorial (the Photon room, the day's news in the web view, the
+/// announcement, the menu), and the rules the town's server calls rest on (the town lock, the novels) through the
+/// game's own GameApiManager and Api classes.
+/// </summary>
+public class TownJobTests : ServerHost
+{
+	public TownJobTests()
+	{
+		bool done = false;
+		new ApiTutorialSkip().SendRequest(() => done = true, () => done = true);
+		RunUntilReal(() => done);
+		Settle();
+	}
+
+	/// <summary>A request through GameApiManager's raw calls: the reply body, and whether it came on the success path.</summary>
+	static (bool ok, string body) Raw(Action<Action<string>, Action<string>> send)
+	{
+		string body = null;
+		bool ok = false;
+		send(res => { ok = true; body = res; }, res => body = res);
+		RunUntilReal(() => body != null);
+		Settle();
+		return (ok, body);
+	}
+
+	static string Code(string body) => Regex.Match(body, "\"error_code\":(\\d+)").Groups[1].Value;
+
+	/// <summary>Another device's request straight to the server (the user is the device's uuid).</summary>
+	string Other(string uuid, string path, string json)
+	{
+		using var client = new System.Net.Http.HttpClient();
+		using var request = new HttpRequestMessage(HttpMethod.Post, Server.BaseUrl + path) { Content = new StringContent(json) };
+		request.Headers.Add("X-OBDEREL-UUID", uuid);
+		return client.Send(request).Content.ReadAsStringAsync().Result;
+	}
+
+	/// <summary>A data folder whose first start signed the device in, its user then past the tutorial on the server (as a
+	/// user who skipped it): the next start goes from the title to the town.</summary>
+	string PastTheTutorial()
+	{
+		string data = Path.Combine(DataDir, "start");
+		Directory.CreateDirectory(data);
+		StartProcess.Run(data, "town-first-start.txt");
+		string uuid = File.ReadAllLines(Path.Combine(data, "playerprefs.txt")).Select(l => l.Split('\t')).First(f => f.Length == 3 && f[1] == "uuid_rel_0")[2];
+		var server = new GameServer.Server(Path.Combine(data, "server"));
+		server.Start();
+		using (var client = new System.Net.Http.HttpClient())
+		using (var request = new HttpRequestMessage(HttpMethod.Post, server.BaseUrl + "/tutorial/skip") { Content = new StringContent("{}") })
+		{
+			request.Headers.Add("X-OBDEREL-UUID", uuid);
+			Assert.DoesNotContain("error_code", client.Send(request).Content.ReadAsStringAsync().Result);
+		}
+		server.Stop();
+		return data;
+	}
+
+	[Fact]
+	public void TheTownJoinsItsPhotonRoomShowsTheDaysNewsAndTheAnnouncement()
+	{
+		string data = PastTheTutorial();
+		string log = StartProcess.Run(data, "town-walk.txt");
+		Assert.Matches(@"\[webview\] http://127\.0\.0\.1:\d+/information 200 ""News""", log);
+		string town = log.Substring(log.IndexOf("[screen] TownScene"));
+		Assert.Contains("_lblAnnounce \"Welcome to the town!\"", town);
+		Assert.DoesNotContain("Room : (none)", town);
+		Assert.Contains("btn_other [tap]", town);
+		// The back key in town asks whether to go back to the title.
+		Assert.Contains("lbl_body \"タイトル画面に戻ります、よろしいですか？ \"", log);
+	}
+
+	[Fact]
+	public void TheMenusNewsHelpAndSerialPagesOpenAtTheServersAddress()
+	{
+		string log = StartProcess.Run(PastTheTutorial(), "town-news.txt");
+		foreach (var (path, title) in new[] { ("/information", "News"), ("/support/help", "Help"), ("/serial", "Serial code") })
+			Assert.Matches(@"\[webview\] http://127\.0\.0\.1:\d+" + Regex.Escape(path) + " 200 \"" + title + "\"", log);
+		// The FAQ is the publisher's page, not the game server's.
+		Assert.Contains("[webview] http://faq.publisher.example/", log);
+	}
+
+	[Fact]
+	public void ALockedTownIsJoinedByItsPasswordOnlyAndLeftByItsMembers()
+	{
+		var api = GameApiManager.instance;
+		// A wrong password: no locked town has it.
+		var wrong = Raw((ok, ng) => api.ExclusiveRoomTryJoin("0000", ok, ng));
+		Assert.False(wrong.ok);
+		Assert.Equal("4600201", Code(wrong.body));
+
+		// Another device locks a town; its password (at the top of the reply) lets this user in, once.
+		string other = Guid.NewGuid().ToString();
+		string pass = Regex.Match(Other(other, "/room/generate", "{}"), "\"room_pass\":\"(\\d+)\"").Groups[1].Value;
+		Assert.Equal(4, pass.Length);
+		Assert.True(Raw((ok, ng) => api.ExclusiveRoomTryJoin(pass, ok, ng)).ok);
+		Assert.Equal("4600203", Code(Raw((ok, ng) => api.ExclusiveRoomTryJoin(pass, ok, ng)).body));
+
+		// Leaving needs the town's password; then the town stays while its owner is in it, and goes when he leaves.
+		Assert.Equal("4600303", Code(Raw((ok, ng) => api.ExclusiveRoomTryLeave("9999", ok, ng)).body));
+		Assert.True(Raw((ok, ng) => api.ExclusiveRoomTryLeave(pass, ok, ng)).ok);
+		Assert.Equal("4600303", Code(Raw((ok, ng) => api.ExclusiveRoomTryLeave(pass, ok, ng)).body));
+		Assert.DoesNotContain("error_code", Other(other, "/room/leave", "{\"room_pass\":\"" + pass + "\"}"));
+		Assert.Equal("4600201", Code(Raw((ok, ng) => api.ExclusiveRoomTryJoin(pass, ok, ng)).body));
+
+		// A town locked by this user gives a new password and takes him out of the one he was in.
+		string mine = Regex.Match(Raw((ok, ng) => api.ExclusiveRoomGetGenerate(ok, ng)).body, "\"room_pass\":\"(\\d+)\"").Groups[1].Value;
+		Assert.NotEqual("", mine);
+		Assert.True(Raw((ok, ng) => api.ExclusiveRoomTryLeave(mine, ok, ng)).ok);
+	}
+
+	[Fact]
+	public void ANovelReadOnceIsRegisteredAndAnUnknownOneRefused()
+	{
+		bool done = false, failed = false;
+		new ApiNovelIndex().SendRequest(() => done = true, () => failed = true);
+		RunUntilReal(() => done || failed);
+		Settle();
+		Assert.True(done);
+		Assert.Empty(UserDataManager.instance._TUserNovel);
+
+		done = failed = false;
+		new ApiNovelRegist().SendRequest(99, () => done = true, () => failed = true);
+		RunUntilReal(() => done || failed);
+		Settle();
+		Assert.True(failed);
+
+		for (int i = 0; i < 2; i++)
+		{
+			done = failed = false;
+			new ApiNovelRegist().SendRequest(1, () => done = true, () => failed = true);
+			RunUntilReal(() => done || failed);
+			Settle();
+			Assert.True(done);
+		}
+		Assert.Equal(new[] { 1 }, UserDataManager.instance._TUserNovel.Select(n => n.novel_id));
+	}
+}
