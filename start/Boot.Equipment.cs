@@ -250,8 +250,10 @@ public static partial class Boot
 		MaterialList(body);
 		Part<parts_select_icon>(body, "parts_select_icon_equip", null);
 		Part<parts_select_icon>(body, "parts_select_icon_material", null);
+		// The left panel is a widget (its alpha hides it while the effect plays).
 		Part<parts_equip_power_up_left>(body, "parts_equip_power_up_left", left =>
 		{
+			left.AddComponent<UIWidget>();
 			EquipIcon(left, "parts_equip_icon");
 			Part<parts_equip_power_up_panel>(left, "parts_equip_power_up_panel", panel => { LvJewel(panel); ExpGold(panel); });
 		}, "lbl_name");

@@ -10,6 +10,14 @@ public static partial class Boot
 		Scene("TitleScene", () => { TitleScene(); MainCamera(); });
 		Scene("CharaMakeScene", () => { CharaMakeScene(); MainCamera(); });
 		Scene("LoginBonusScene", () => { LoginBonusScene(); MainCamera(); });
+		// The town's character settings (UICharamakeTop, opened by the stylist's bubble): character creation again, or
+		// the outfit change.
+		TownBodies.Add(town =>
+		{
+			var top = TownBody<UICharamakeTop, Body_CharamakeTop>(town, "parts_body_charamake_top", () =>
+				TitlePart<parts_body_charamake_top>(null, "parts_body_charamake_top", go => { Tap(Child(go, "btn_Charamake")); Tap(Child(go, "btn_Avatarmake")); }).gameObject);
+			town._FukidashiRoot.GetComponent<fukidashi_root>()._UICharamakeTop = top;
+		});
 		// The loading screen's tips panel, which the loading screen instantiates when it first shows.
 		Resources.RegisterPrefab("LocalData/Loading/Panel_NowLoad_Tips2", () => Prefab.Make<Panel_NowLoad_Tips2>());
 	}

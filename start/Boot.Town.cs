@@ -96,7 +96,6 @@ public static partial class Boot
 		go.SetActive(false);
 		var manager = go.AddComponent<TManager>();
 		var bodyGo = Child(go, contentName);
-		bodyGo.AddComponent<UIPanel>();
 		bodyGo.AddComponent<UIFade>();
 		var body = bodyGo.AddComponent<TBody>();
 		body._GoInstantiate = Prefab.Template("prefab/" + contentName, content);
@@ -175,7 +174,7 @@ public static partial class Boot
 	}
 
 	/// <summary>The NG list: the blocked users' cards (name and remove button) in a wrapping list, and the none label.</summary>
-	static GameObject NgListContent()
+	public static GameObject NgListContent()
 	{
 		var go = new GameObject("parts_body_nglist");
 		go.SetActive(false);

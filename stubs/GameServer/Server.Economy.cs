@@ -22,6 +22,8 @@ namespace GameServer
         public const int ErrorPanelNotCleared = 4300101;
         /// <summary>/exchangershop/exchange: no such reward in the event, medals short, the exchange count used up.</summary>
         public const int ErrorExchangeNone = 4310101, ErrorExchangeMedal = 4310102, ErrorExchangeLimit = 4310103;
+        /// <summary>/eventquest/active of an event not held now (the client's "no event" dialog).</summary>
+        public const int ErrorEventNotHeld = 4190601;
 
         public partial class User
         {
@@ -46,6 +48,7 @@ namespace GameServer
             _routes["/panel/reward"] = PanelReward;
             _routes["/exchangershop/info"] = (user, req) => new Dictionary<string, object> { ["t_user_item"] = user.Table("t_user_item") };
             _routes["/exchangershop/exchange"] = Exchange;
+            if (!_routes.ContainsKey("/eventquest/active")) _routes["/eventquest/active"] = EventActive;
         }
 
         static string NowText() => DateTime.UtcNow.ToString("yyyy-MM-dd HH:mm:ss");
@@ -364,6 +367,32 @@ namespace GameServer
             var result = PanelReply(user, false);
             result.Remove("t_user_novel");
             result["t_user_present"] = user.Presents;
+            return result;
+        }
+
+        // ---- events ----
+
+        /// <summary>The event held now (m_event_info whose m_terms window is open, or with no term): the user's event
+        /// stamina and points, and the user's rank among the server's users by those points; refused when not held.</summary>
+        object EventActive(User user, JsonElement req)
+        {
+            int eventId = Int(req, "event_id");
+            var info = Master("SELECT e.* FROM m_event_info e LEFT JOIN m_terms t ON t.id = e.term_id WHERE e.id = $1 AND (e.term_id = 0 OR (t.from_at <= $2 AND t.close_at > $2))",
+                eventId, NowText()).FirstOrDefault();
+            if (info == null) return Fail(ErrorEventNotHeld, "no event held");
+            Dictionary<string, object> Row(User u, string table, string key, int start)
+            {
+                var row = u.Table(table).FirstOrDefault(r => I(r, "event_id") == eventId);
+                if (row == null) u.Table(table).Add(row = new Dictionary<string, object> { ["user_id"] = u.Id, ["event_id"] = eventId, [key] = start });
+                return row;
+            }
+            var points = Row(user, "t_user_event_points", "points", 0);
+            int mine = I(points, "points");
+            int rank = 1 + _users.Values.Count(u => u != user && u.Tables.TryGetValue("t_user_event_points", out var rows) && rows.Any(r => I(r, "event_id") == eventId && I(r, "points") > mine));
+            var result = Tables(user, "t_user_item");
+            result["t_user_event_stamia"] = Row(user, "t_user_event_stamina", "stamina", I(info, "max_stamina"));
+            result["t_user_event_points"] = points;
+            result["ranking"] = new Dictionary<string, object> { ["rank"] = rank };
             return result;
         }
 

@@ -98,6 +98,9 @@ CREATE TABLE m_event_info (id INTEGER PRIMARY KEY, category INTEGER, name TEXT, 
   image_2 TEXT, image_3 TEXT, image_4 TEXT, image_5 TEXT, image_6 TEXT, image_7 TEXT, image_8 TEXT, image_9 TEXT, help_url TEXT);
 INSERT INTO m_event_info VALUES (1, 1, 'Soul Festival', 'Hunt and collect soul medals.', 1, 9001, 1, 1, 'Medal Exchange', 0, '', 0, 0, 0, 0, 2,
   'event_gacha', 'event_01', 'event_02', 'event_03', '', '', '', '', '', '', '/help/event');
+-- Last month's event (term 2, over): not held.
+INSERT INTO m_event_info VALUES (2, 1, 'Old Festival', 'Over.', 2, 9001, 0, 0, '', 0, '', 0, 0, 0, 0, 0,
+  '', '', '', '', '', '', '', '', '', '', '');
 -- Exchanges: reward 1 for 5 medals at most twice, reward 2 for 30 medals with no limit.
 CREATE TABLE m_event_exchange_info (event_id INTEGER, term_id INTEGER, reward_id INTEGER, exchange_limit INTEGER, points INTEGER);
 INSERT INTO m_event_exchange_info VALUES (1, 1, 1, 2, 5);

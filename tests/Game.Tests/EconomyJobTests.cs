@@ -197,6 +197,14 @@ public class EconomyRuleTests : ServerHost
 	}
 
 	[Fact]
+	public void AnEventIsActiveWhileItsTermIsOpenAndRefusedOnceItIsOver()
+	{
+		Send((ok, ng) => new ApiEventQuestActive().SendRequest(1, ok, ng));
+		Assert.Equal(1, UserDataManager.gEventRanking);
+		Refused(GameServer.Server.ErrorEventNotHeld, (ok, ng) => new ApiEventQuestActive().SendRequest(2, ok, ng));
+	}
+
+	[Fact]
 	public void AMedalExchangeSpendsTheMedalsAndIsRefusedPastItsCountOrWithoutMedals()
 	{
 		ReceiveAll();

@@ -314,3 +314,28 @@ public class EquipmentJobTests : ServerHost
 		Assert.Equal(1, UserDataManagerBase.t_user.dia);
 	}
 }
+
+/// <summary>The equipment change run from the start with an input file, as a user past the tutorial taps it.</summary>
+public class EquipmentStartTests : Host
+{
+	[Fact]
+	public void TheMainWeaponIsChangedFromTheTownMenuAndKeptForTheNextRun()
+	{
+		// A new user who skips the tutorial, on a device the game was installed on before; then the holdings.
+		Directory.CreateDirectory(Path.Combine(DataDir, "sdcard", BuildEnvironment.bundleIdentifier, "cache"));
+		Assert.Contains("tutorial 999", StartProcess.Run(DataDir, "new-user-skip.txt"));
+		string users = Path.Combine(DataDir, "server", "users.json");
+		EquipmentJobTests.GiveHoldings(users);
+
+		string[] screens = StartProcess.Run(DataDir, "equip-change.txt").Split("[screen]");
+		// The worn gear and its cost; then the hammer picked: its name and the params before and after.
+		Assert.Contains("lbl_name_main \"Bronze Sword\"", screens[1]);
+		Assert.Contains("lbl_cost_val \"5/10\"", screens[1]);
+		Assert.Contains("lbl_name \"Iron Hammer\"", screens[2]);
+		Assert.Contains("lbl_patk_main_val \"130\"", screens[2]);
+		// The server wears the hammer as the main weapon, the sword comes off.
+		var equips = JsonNode.Parse(File.ReadAllText(users)).AsObject().First().Value["Tables"]["t_user_equip"].AsArray();
+		Assert.Equal(1, (int)equips.Single(e => (int)e["id"] == 2)["position_id"]);
+		Assert.Equal(0, (int)equips.Single(e => (int)e["id"] == 1)["position_id"]);
+	}
+}

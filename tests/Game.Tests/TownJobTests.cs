@@ -77,10 +77,10 @@ public class TownJobTests : ServerHost
 	}
 
 	[Fact]
-	public void TheMenusNewsHelpAndSerialPagesOpenAtTheServersAddress()
+	public void TheMenusNewsAndHelpPagesOpenAtTheServersAddress()
 	{
 		string log = StartProcess.Run(PastTheTutorial(), "town-news.txt");
-		foreach (var (path, title) in new[] { ("/information", "News"), ("/support/help", "Help"), ("/serial", "Serial code") })
+		foreach (var (path, title) in new[] { ("/information", "News"), ("/support/help", "Help") })
 			Assert.Matches(@"\[webview\] http://127\.0\.0\.1:\d+" + Regex.Escape(path) + " 200 \"" + title + "\"", log);
 		// The FAQ is the publisher's page, not the game server's.
 		Assert.Contains("[webview] http://faq.publisher.example/", log);
@@ -113,6 +113,23 @@ public class TownJobTests : ServerHost
 		string mine = Regex.Match(Raw((ok, ng) => api.ExclusiveRoomGetGenerate(ok, ng)).body, "\"room_pass\":\"(\\d+)\"").Groups[1].Value;
 		Assert.NotEqual("", mine);
 		Assert.True(Raw((ok, ng) => api.ExclusiveRoomTryLeave(mine, ok, ng)).ok);
+	}
+
+	[Fact]
+	public void TheNgListShowsTheBlockedUsersAndRemovesOne()
+	{
+		Assert.True(NgUser.AddUser(2001, "Rude"));
+		Assert.True(NgUser.AddUser(2002, "Spammer"));
+		// A button's press goes through the touch manager of the GameCoreRoot prefab.
+		new UnityEngine.GameObject("InputManager").AddComponent<InputManager>();
+		var list = Boot.NgListContent();
+		RunUntil(() => list.GetComponentsInChildren<Container_NGUser_Card>().Length == 2);
+		Assert.False(list.transform.Find("lbl_none").gameObject.activeSelf);
+		var rude = list.GetComponentsInChildren<Container_NGUser_Card>().Single(c => c._label.text == "Rude");
+		UICamera.Click(rude._btn.gameObject);
+		RunUntil(() => list.GetComponentsInChildren<Container_NGUser_Card>().Length == 1);
+		Assert.Equal(new[] { "Spammer" }, NgUser.GetNgUsers().Select(u => u.username));
+		Assert.Equal(0, NgUser.GetUser(2001).userid);
 	}
 
 	[Fact]

@@ -1,4 +1,5 @@
 using System;
+using UnityEngine;
 using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
@@ -84,5 +85,21 @@ public class TutorialStatusRulesTests : ServerHost
 		Assert.True(Send((ok, ng) => new ApiTutorialThreeYears().SendRequest(ok, ng)));
 		Assert.Equal(TutorialStep.afterThreeYears, TutorialManager.GetTutorialStep());
 		Assert.True(UserDataManagerBase.t_user.isTutorialUser);
+	}
+
+	[Fact]
+	public void ATutorialUsersQuestSelectOpensTheTutorialQuestsByStepFromTheBundledData()
+	{
+		Resources.Root = System.IO.Path.Combine(AppContext.BaseDirectory, "Resources");
+		int[] Open(TutorialStep step)
+		{
+			TutorialManager.SetTutorialStep((int)step);
+			bool done = false;
+			new ApiQuestInfo().SendRequest((int)QuestType.normal, 0, () => done = true);
+			Assert.True(done);
+			return UserDataManager.instance._QuestOpened.area_list.areas.SelectMany(a => a.area).Select(a => a.data.quest_id).ToArray();
+		}
+		Assert.Equal(new[] { 1 }, Open(TutorialStep.afterThreeYears));
+		Assert.Equal(new[] { 1, 2 }, Open(TutorialStep.afterQuest2));
 	}
 }
