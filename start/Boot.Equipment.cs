@@ -11,9 +11,18 @@ public static partial class Boot
 	{
 		TownBodies.Add(ui =>
 		{
+			// The icon lists lay their elements out by the UI root's scale (UIRootScale, on the root the town UI is under).
+			var root = ui.GetComponentInParent<UIRoot>();
+			if (root != null && UnityEngine.Object.FindObjectOfType<UIRootScale>() == null) root.gameObject.AddComponent<UIRootScale>()._UIRoot = root;
 			BodyManager<UINewEquipChange, Body_NewEquipChange>(ui, "Body_NewEquipChange", EquipChangeContent);
 			BodyManager<UIEquipPowerUp, Body_EquipPowerUp>(ui, "Body_EquipPowerUp", PowerUpContent);
 			BodyManager<UINewMaterialSell, Body_NewMaterialSell>(ui, "Body_NewMaterialSell", MaterialSellContent);
+			BodyManager<UIDecomposition, Body_Decomposition>(ui, "Body_Decomposition", DecompositionContent);
+			EquipDialog("prefab/dialog_body_decomposition", () => Part<dialog_body_decomposition>(null, "dialog_body_decomposition", d => EquipIcon(d, "parts_equip_icon"), "lbl_CardName").gameObject);
+			EquipDialog("prefab/dialog_body_decomposition_result", () => Part<dialog_body_decomposition_result>(null, "dialog_body_decomposition_result", d =>
+			{
+				for (int i = 1; i <= 8; i++) MaterialOrSkill(d, "parts_material_and_skill_icon_" + i);
+			}).gameObject);
 			EquipDialog("prefab/dialog_body_equip_power_up_confirm", () => Part<dialog_body_equip_power_up_confirm>(null, "dialog_body_equip_power_up_confirm", d =>
 			{
 				EquipIcon(d, "parts_equip_icon");
@@ -313,4 +322,28 @@ public static partial class Boot
 		go.SetActive(true);
 		return go;
 	}
+
+	/// <summary>A material or skill icon (parts_material_and_skill_icon): one of each behind a switcher.</summary>
+	static void MaterialOrSkill(GameObject parent, string name) => Part<parts_material_and_skill_icon>(parent, name, icon =>
+	{
+		Widgets(icon, "swt_icon=material|skill");
+		MaterialIcon(icon.transform.Find("swt_icon/material").gameObject, "parts_material_icon");
+		SkillIcon(icon.transform.Find("swt_icon/skill").gameObject, "parts_skill_icon");
+	});
+
+	/// <summary>The resolution screen (parts_body_decomposition): the gear list, the chosen one with what it breaks into.</summary>
+	static GameObject DecompositionContent() => Part<parts_body_decomposition>(null, "parts_body_decomposition", body =>
+	{
+		Part<parts_decomposition_equip_icon_list>(body, "parts_decomposition_equip_icon_list", list =>
+		{
+			FilterSort(list);
+			IconScroll(list, "prefab/parts_equip_icon", () => EquipIcon(null, "parts_equip_icon").gameObject);
+		});
+		Part<parts_select_icon>(body, "parts_select_icon_equip", null);
+		Part<parts_decomposition_left>(body, "parts_decomposition_left", left =>
+		{
+			for (int i = 1; i <= 8; i++) MaterialOrSkill(left, "parts_material_and_skill_icon_" + i);
+		});
+		EquipPopup(body);
+	}).gameObject;
 }

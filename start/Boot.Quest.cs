@@ -1,7 +1,8 @@
 // The host's part for quests: what BattleMapScene and BattleScene hold (the scene's root controller, the
-// singletons its scripts reach, the map's camera, the UI root), and the prefabs the map and the battle load:
-// the map backgrounds (each holds the map's symbols, one EnemySymbol per m_quest_map_symbol row of the map's
-// symbol pattern), the symbols' art, the stage effects, the player seed that PUN instantiates and the player.
+// singletons its scripts reach, the map's camera, the UI root with the virtual pad), the map's menu dialog, the
+// quest select the town opens (UIAreaQuestSelect with its area and quest lists, the departure dialog), and the
+// prefabs the map loads: the map backgrounds (each holds the map's symbols, one EnemySymbol per m_quest_map_symbol
+// row of the map's symbol pattern), the symbols' art and the stage effects.
 using UnityEngine;
 
 public static partial class Boot

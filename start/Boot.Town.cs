@@ -69,13 +69,14 @@ public static partial class Boot
 		bubbles.SetActive(true);
 
 		TownNpcs();
+		TownDialog("prefab/dialog_TakeoverCode", MigrationDialog);
 		Root<TownNovelManager>();
 		Root<TutorialTownUIManager>();
 		Root<BattleCharacterList>();
 		Root<VisiblePlayerList>();
 		var labels = new GameObject("ChatLabelManager");
 		labels.SetActive(false);
-		Set(labels.AddComponent<ChatLabelManager>(), "_PartsChatLabelPrefab", Prefab.Template("prefab/parts_chat_label", () =>
+		TownSet(labels.AddComponent<ChatLabelManager>(), "_PartsChatLabelPrefab", Prefab.Template("prefab/parts_chat_label", () =>
 		{
 			var label = new GameObject("parts_chat_label");
 			TownAdd<UISprite>(label, "spr_Fukidasi");
@@ -244,6 +245,77 @@ public static partial class Boot
 		go.SetActive(true);
 	}
 
+	/// <summary>Sets an inspector reference of a script (a private [SerializeField] field, maybe of a base class).</summary>
+	public static void TownSet(object component, string field, object value)
+	{
+		for (var type = component.GetType(); type != null; type = type.BaseType)
+		{
+			var f = type.GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly);
+			if (f != null) { f.SetValue(component, value); return; }
+		}
+		throw new MissingFieldException(component.GetType().Name, field);
+	}
+
+	/// <summary>A dialog body in DialogManager's prefab list (the GameCoreRoot prefab's list), added once.</summary>
+	public static void TownDialog(string path, Func<GameObject> build)
+	{
+		var dialogs = SingletonExecInEdit<DialogManager>.instance;
+		var prefab = Prefab.Template(path, build);
+		if (!dialogs._GoPrefabList.Contains(prefab)) dialogs._GoPrefabList.Add(prefab);
+	}
+
+	/// <summary>
+	/// The user-migration dialog (UserMigrationController, opened by DialogManager.OpenTakeoverCore_Publisher): its pages
+	/// (information, the four of the new device, the three of the issuing one), each with the inputs, labels and the
+	/// buttons its inspector binds to the controller's methods.
+	/// </summary>
+	static GameObject MigrationDialog()
+	{
+		var go = new GameObject("dialog_TakeoverCode");
+		go.SetActive(false);
+		var migration = go.AddComponent<UserMigrationController>();
+		GameObject Page(string field, string name, params (string button, string method)[] buttons)
+		{
+			var page = Child(go, name);
+			foreach (var (button, method) in buttons)
+				TownButton(page, button).onClick.Add(new EventDelegate(migration, method));
+			TownSet(migration, field, page);
+			return page;
+		}
+		UIInput Input(GameObject page, string field, string name)
+		{
+			var input = TownAdd<UIInput>(page, name);
+			input.gameObject.AddComponent<BoxCollider>();
+			input.label = TownAdd<UILabel>(input.gameObject, "lbl_" + name);
+			TownSet(migration, field, input);
+			return input;
+		}
+		void Label(GameObject page, string field, string name) => TownSet(migration, field, TownAdd<UILabel>(page, name));
+		Page("_InfoPageObj", "Info_Page", ("btn_close", nameof(UserMigrationController.OnInformationClose)));
+		var pub1 = Page("_PubPage1Obj", "Publish_Page1", ("btn_publish", nameof(UserMigrationController.OnGoToPublishInput)), ("btn_close", nameof(UserMigrationController.Close)));
+		var pub2 = Page("_PubPage2Obj", "Publish_Page2", ("btn_set", nameof(UserMigrationController.OnPublishSetting)), ("btn_cancel", nameof(UserMigrationController.OnPublishCancel)));
+		Label(pub2, "_PubIdLabel", "lbl_id");
+		Input(pub2, "_PubPassInput", "input_password");
+		var pub3 = Page("_PubPage3Obj", "Publish_Page3", ("btn_ok", nameof(UserMigrationController.OnPublishCompOk)));
+		Label(pub3, "_PubCompIdLabel", "lbl_id");
+		var dist1 = Page("_DistPage1Obj", "Dist_Page1", ("btn_send", nameof(UserMigrationController.OnDistSend)), ("btn_cancel", nameof(UserMigrationController.OnDistCancel)));
+		Input(dist1, "_DistIdInput", "input_id");
+		Input(dist1, "_DistPassInput", "input_password");
+		var dist2 = Page("_DistPage2Obj", "Dist_Page2", ("btn_cancel", nameof(UserMigrationController.OnDistCancel)));
+		foreach (var (field, name) in new[] { ("_DistConfirmIdLabel", "lbl_dist_id"), ("_DistConfirmUserNameLabel", "lbl_dist_name"), ("_DistConfirmLvLabel", "lbl_dist_lv"),
+			("_DistConfirmStoneLabel", "lbl_dist_stone"), ("_CurIdLabel", "lbl_cur_id"), ("_CurUserNameLabel", "lbl_cur_name"), ("_CurLvLabel", "lbl_cur_lv"), ("_CurStoneLabel", "lbl_cur_stone") })
+			Label(dist2, field, name);
+		var ok = TownButton(dist2, "btn_ok");
+		ok.onClick.Add(new EventDelegate(migration, nameof(UserMigrationController.OnDistUserDelConfirm)));
+		TownSet(migration, "_DistUserDelConfirmOkBtn", ok);
+		var dist3 = Page("_DistPage3Obj", "Dist_Page3", ("btn_cancel", nameof(UserMigrationController.OnDistCancel)));
+		var last = TownButton(dist3, "btn_ok");
+		last.onClick.Add(new EventDelegate(migration, nameof(UserMigrationController.OnDistLastConfirm)));
+		TownSet(migration, "_DistLastConfirmOkBtn", last);
+		Page("_DistPage4Obj", "Dist_Page4", ("btn_ok", nameof(UserMigrationController.OnDistCompOk)));
+		return go;
+	}
+
 	/// <summary>The object at a path under the parent (each step made when missing).</summary>
 	public static GameObject TownPath(GameObject parent, string path)
 	{
@@ -392,16 +464,16 @@ public static partial class Boot
 		go.SetActive(false);
 		go.AddComponent<BoxCollider>();
 		var pad = go.AddComponent<VirtualPad>();
-		Set(pad, "padSprite", go.AddComponent<UISprite>());
+		TownSet(pad, "padSprite", go.AddComponent<UISprite>());
 		var stick = Child(go, "stick");
 		stick.AddComponent<UISprite>();
-		Set(pad, "stick", stick.transform);
+		TownSet(pad, "stick", stick.transform);
 		var pointerGo = Child(uiRoot, "Pointer");
 		pointerGo.SetActive(false);
 		pointerGo.AddComponent<MeshRenderer>();
 		var pointer = pointerGo.AddComponent<Pointer>();
 		pointer._joystick = pad;
-		Set(pad, "pointer", pointer);
+		TownSet(pad, "pointer", pointer);
 		go.SetActive(true);
 	}
 

@@ -34,7 +34,7 @@ public class InputScript
 		_clock.Start();
 		foreach (string raw in _lines)
 		{
-			string line = raw.Trim();
+			string line = raw.Trim(' ', '\t', '\r');
 			if (line.Length == 0 || line.StartsWith("#")) continue;
 			if (Over) return 0;
 			string[] words = line.Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
@@ -66,7 +66,9 @@ public class InputScript
 			case "type":
 			{
 				if (!Find(args[0], g => g.GetComponent<UIInput>() != null, out GameObject go, out _)) return NotFound(args[0]);
-				string text = line.Substring(line.IndexOf(args[0], line.IndexOf(' '), StringComparison.Ordinal) + args[0].Length).Trim();
+				// The text after the name, as it stands; in quotes ("…") it may be empty or hold spaces at its ends.
+				string text = line.Substring(line.IndexOf(args[0], line.IndexOf(' '), StringComparison.Ordinal) + args[0].Length).TrimStart(' ', '\t');
+				if (text.Length >= 2 && text.StartsWith("\"") && text.EndsWith("\"")) text = text.Substring(1, text.Length - 2);
 				Log("type " + args[0] + " " + text);
 				UIInput input = go.GetComponent<UIInput>();
 				UICamera.Click(go);

@@ -14,6 +14,12 @@ namespace GameServer
         public const int ErrorQuestFailed = 4190200;
         /// <summary>/quest/start of a quest whose open condition (the previous quest cleared) is not met.</summary>
         public const int ErrorQuestLocked = 4190202;
+        /// <summary>/eventquest/start of a quest costing more stamina than the user has; /eventquest/recover without what it spends.</summary>
+        public const int ErrorNoStamina = 4190901, ErrorRecoverFailed = 4190900;
+        /// <summary>/arenaquest/start without the arena tickets the quest takes ("item not held").</summary>
+        public const int ErrorNoTicket = 4190204;
+        /// <summary>What a stamina recovery spends: core stones (use_item 0) or one decontaminant (use_item 1).</summary>
+        public const int RecoverDia = 5, RecoverItemId = 700016;
 
         public partial class User
         {
@@ -34,6 +40,8 @@ namespace GameServer
             _routes["/quest/info"] = (user, req) => QuestInfo(user, Int(req, "type"));
             _routes["/quest/active"] = (user, req) => new Dictionary<string, object> { ["active"] = Active(user), ["t_user_equip_record"] = user.Table("t_user_equip_record"), ["symbol_interval_over_ride"] = NoIntervalOverride() };
             _routes["/quest/start"] = QuestStart;
+            _routes["/eventquest/start"] = EventQuestStart;
+            _routes["/eventquest/recover"] = EventQuestRecover;
             _routes["/map/start"] = MapStart;
             _routes["/quest/retire"] = (user, req) =>
             {
@@ -41,6 +49,13 @@ namespace GameServer
                 return new Dictionary<string, object> { ["t_user_quest"] = user.Table("t_user_quest"), ["popup"] = 0 };
             };
             _routes["/quest/end"] = QuestEnd;
+            _routes["/arenaquest/start"] = ArenaQuestStart;
+            _routes["/arenaquest/end"] = (user, req) =>
+            {
+                object ended = QuestEnd(user, req);
+                if (ended is Dictionary<string, object> reply) reply["t_user_item"] = user.Table("t_user_item");
+                return ended;
+            };
             _routes["/battle/start"] = BattleStart;
             _routes["/battle/entry"] = (user, req) => user.BattleHistoryId == 0 || Int(req, "user_quest_battle_history_id") != user.BattleHistoryId
                 ? Fail(ErrorQuestFailed, "no such battle") : Battle(user);
@@ -138,6 +153,71 @@ namespace GameServer
             user.SymbolClears.Clear();
             user.BattleHistoryId = 0;
             return new Dictionary<string, object> { ["t_user_quest"] = user.Table("t_user_quest"), ["t_user_equip_record"] = user.Table("t_user_equip_record"), ["t_user_item"] = user.Table("t_user_item") };
+        }
+
+        /// <summary>The user's stamina row of an event (full at first).</summary>
+        static Dictionary<string, object> Stamina(User user, int eventId, Dictionary<string, object> info)
+        {
+            var row = user.Table("t_user_event_stamina").FirstOrDefault(r => I(r, "event_id") == eventId);
+            if (row == null) user.Table("t_user_event_stamina").Add(row = new Dictionary<string, object> { ["user_id"] = user.Id, ["event_id"] = eventId, ["stamina"] = I(info, "max_stamina") });
+            row["updated_at"] = DateTime.UtcNow.ToString("yyyy-MM-dd HH:mm:ss");
+            return row;
+        }
+
+        /// <summary>/eventquest/start: a quest of an event area (its type_param the event) spends its stamina, or is refused
+        /// when the user's event stamina is short; then it starts as /quest/start does.</summary>
+        object EventQuestStart(User user, JsonElement req)
+        {
+            int areaId = Int(req, "area_id"), questId = Int(req, "quest_id");
+            var quest = MQuest(areaId, questId);
+            var area = Master("SELECT * FROM m_quest_area WHERE id = $1 AND type = 4", areaId).FirstOrDefault();
+            var info = area == null ? null : Master("SELECT * FROM m_event_info WHERE id = $1", I(area, "type_param")).FirstOrDefault();
+            if (quest == null || info == null) return Fail(ErrorQuestFailed, "no such event quest");
+            var stamina = Stamina(user, I(info, "id"), info);
+            if (I(info, "stamina_flag") == 1 && I(stamina, "stamina") < I(quest, "stamina")) return Fail(ErrorNoStamina, "stamina short");
+            var started = QuestStart(user, req);
+            if (started is ErrorReply) return started;
+            if (I(info, "stamina_flag") == 1) stamina["stamina"] = I(stamina, "stamina") - I(quest, "stamina");
+            return new Dictionary<string, object> { ["t_user_event_stamina"] = stamina, ["t_user_equip_record"] = user.Table("t_user_equip_record") };
+        }
+
+        /// <summary>/eventquest/recover: the event's stamina back to full for 5 core stones (use_item 0) or one decontaminant
+        /// (use_item 1); refused when the user lacks them.</summary>
+        object EventQuestRecover(User user, JsonElement req)
+        {
+            int eventId = Int(req, "event_id");
+            var info = Master("SELECT * FROM m_event_info WHERE id = $1 AND stamina_flag = 1", eventId).FirstOrDefault();
+            if (info == null) return Fail(ErrorRecoverFailed, "no stamina in this event");
+            if (Int(req, "use_item") == 0)
+            {
+                if (user.Dia < RecoverDia) return Fail(ErrorRecoverFailed, "core stones short");
+                user.Dia -= RecoverDia;
+            }
+            else
+            {
+                var item = user.Table("t_user_item").FirstOrDefault(r => I(r, "item_id") == RecoverItemId);
+                if (item == null || I(item, "num") < 1) return Fail(ErrorRecoverFailed, "no decontaminant");
+                item["num"] = I(item, "num") - 1;
+            }
+            var stamina = Stamina(user, eventId, info);
+            stamina["stamina"] = I(info, "max_stamina");
+            var points = user.Table("t_user_event_points").FirstOrDefault(r => I(r, "event_id") == eventId)
+                ?? new Dictionary<string, object> { ["user_id"] = user.Id, ["event_id"] = eventId, ["points"] = 0 };
+            return new Dictionary<string, object> { ["t_user"] = TUser(user), ["t_user_item"] = user.Table("t_user_item"), ["t_user_event_stamia"] = stamina, ["t_user_event_points"] = points };
+        }
+
+        /// <summary>/arenaquest/start: a quest of an arena area takes its carry_item_num tickets (item carry_item_id), refused when the
+        /// user holds fewer; then it starts as /quest/start does.</summary>
+        object ArenaQuestStart(User user, JsonElement req)
+        {
+            var quest = MQuest(Int(req, "area_id"), Int(req, "quest_id"));
+            if (quest == null || I(quest, "type") != 6) return Fail(ErrorQuestFailed, "no such arena quest");
+            var tickets = user.Table("t_user_item").FirstOrDefault(r => I(r, "item_id") == I(quest, "carry_item_id"));
+            if (I(quest, "carry_item_num") > 0 && (tickets == null || I(tickets, "num") < I(quest, "carry_item_num"))) return Fail(ErrorNoTicket, "arena tickets short");
+            var started = QuestStart(user, req);
+            if (started is ErrorReply) return started;
+            if (tickets != null) tickets["num"] = I(tickets, "num") - I(quest, "carry_item_num");
+            return started;
         }
 
         // ---- maps ----

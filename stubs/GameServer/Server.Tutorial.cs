@@ -33,8 +33,8 @@ namespace GameServer
             // The three-years story has been seen: the town part of the tutorial begins (TutorialStep.afterThreeYears).
             _routes["/tutorial/threeyears"] = (user, req) =>
             {
-                if (user.Tutorial < 4 || user.Tutorial == 999) return Fail(ErrorTutorialDone, "not at the three-years story", user.Tutorial);
-                user.Tutorial = Math.Max(user.Tutorial, 5);
+                if (user.Tutorial < 4) return Fail(ErrorTutorialDone, "not at the three-years story", user.Tutorial);
+                if (user.Tutorial != 999) user.Tutorial = Math.Max(user.Tutorial, 5);
                 return new Dictionary<string, object> { ["t_user"] = TUser(user), ["t_user_equip"] = user.Table("t_user_equip"), ["t_user_equip_slot"] = user.Table("t_user_equip_slot"), ["t_user_skill"] = user.Table("t_user_skill") };
             };
             // The town part's requests: a tutorial user's quest, map, battle, equipment, soul and gacha requests go to the

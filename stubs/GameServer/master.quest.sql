@@ -1,13 +1,14 @@
 -- Master rows of quests, maps and battles (the game-server stand-in reads them in Server.Quest.cs; the client
 -- through DatabaseHelper, BattleMapModel and StageManager). Column types follow the BaseM* fields.
 
--- Areas (parts_body_area_select: type = QuestType, type_param 0 normal / 1 hard) and their places.
+-- Areas (parts_body_area_select: type = QuestType, type_param 0 normal / 1 hard; an event area's type_param is its event) and their places.
 CREATE TABLE m_quest_location (location_id INTEGER PRIMARY KEY, location_name TEXT, about TEXT);
 INSERT INTO m_quest_location VALUES (1, 'Green Forest', 'A forest at the edge of the town.');
 CREATE TABLE m_quest_area (id INTEGER PRIMARY KEY, type INTEGER, type_param INTEGER, priority INTEGER, name TEXT, location_id INTEGER,
   location TEXT, about TEXT, quest_id INTEGER, timer_flag INTEGER, room_capacity INTEGER, from_at TEXT, to_at TEXT);
 INSERT INTO m_quest_area VALUES (1, 1, 0, 1, 'Chapter 1', 1, 'Green Forest', 'The first chapter.', 1, 0, 4, '2000-01-01 00:00:00', '2099-12-31 23:59:59');
-INSERT INTO m_quest_area VALUES (2, 4, 0, 1, 'Jelly Hunt', 1, 'Green Forest', 'A hunt that costs stamina.', 101, 0, 4, '2000-01-01 00:00:00', '2099-12-31 23:59:59');
+INSERT INTO m_quest_area VALUES (3, 6, 0, 1, 'Arena', 1, 'Green Forest', 'Strong foes for arena tickets.', 201, 0, 4, '2000-01-01 00:00:00', '2099-12-31 23:59:59');
+INSERT INTO m_quest_area VALUES (2, 4, 3, 1, 'Jelly Hunt', 1, 'Green Forest', 'A hunt that costs stamina.', 101, 0, 4, '2000-01-01 00:00:00', '2099-12-31 23:59:59');
 
 -- Quests: quest 2 opens once quest 1 is cleared (prev_area_id/prev_quest_id). stamina is what an event quest spends.
 CREATE TABLE m_quest (area_id INTEGER, quest_id INTEGER, type INTEGER, type_param INTEGER, priority INTEGER, bgm TEXT, tutorial_popup_id INTEGER,
@@ -18,6 +19,9 @@ CREATE TABLE m_quest (area_id INTEGER, quest_id INTEGER, type INTEGER, type_para
 INSERT INTO m_quest VALUES (1, 1, 1, 0, 1, '10', 0, 'Into the forest', 'Beat the jellyfish and their boss.', '', 1, 1, 100, 0, 1001, 1002, 1800, 0, 0, 2, 0, 0, 1, 2, 0, 0, 0, 0, 0, 0, 1001, 0);
 INSERT INTO m_quest VALUES (1, 2, 1, 0, 2, '10', 0, 'Deeper in the forest', 'Opens when the first quest is cleared.', '', 1, 2, 100, 0, 1001, 1002, 1800, 0, 0, 2, 1, 1, 0, 0, 0, 0, 0, 0, 0, 0, 1001, 0);
 INSERT INTO m_quest VALUES (2, 101, 4, 0, 1, '10', 0, 'Jelly hunt', 'Costs 20 stamina.', '', 1, 1, 100, 20, 1001, 1002, 1800, 0, 0, 2, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 1001, 0);
+
+-- An arena quest: it takes carry_item_num arena tickets (item carry_item_id, UserDataManager.ARENA_TICKER_ID) to enter.
+INSERT INTO m_quest VALUES (3, 201, 6, 0, 1, '10', 0, 'Arena bout', 'One ticket a bout.', '', 1, 1, 100, 0, 1001, 1002, 1800, 0, 0, 2, 0, 0, 0, 0, 0, 0, 0, 0, 700001, 1, 1001, 0);
 
 -- Maps and their order (map_id 0 marks the start map; a row map → dest_map_id is the way on).
 CREATE TABLE m_quest_map (id INTEGER PRIMARY KEY, name TEXT, background TEXT, symbol_pattern INTEGER, delete_flag INTEGER DEFAULT 0);
@@ -85,3 +89,8 @@ INSERT INTO m_asset_bundle VALUES (103, 1, 1, 'prefab_enemy_jellyking');
 
 -- The town's scenario-quest counter (TownCreateNpc: quest_type 1 opens fukidashi_root.OpenScenarioQuest).
 INSERT INTO m_quest_counter VALUES (9001, 1, 'Quest Guide', 1, 0, -2.0, -1.0, 'npc001', 0, 0, '2000-01-01 00:00:00', '2099-12-31 23:59:59', 'Off on a quest?', '', 1, 1);
+
+-- The event of the event area: its quests cost stamina (m_quest.stamina) out of max_stamina; 5 core stones or one
+-- decontaminant (item 700016, stamina_item_id) recover it (dialog_body_cure_stamina).
+INSERT INTO m_event_info VALUES (3, 1, 'Jelly Hunt', 'Hunt the jellyfish.', 0, 0, 0, 0, '', 0, '', 1, 700016, 30, 0, 0,
+  '', '', '', '', '', '', '', '', '', '', '');

@@ -38,6 +38,36 @@ public class QuestJobTests : ServerHost
 	static void EndBattle(int historyId, int status, int gold) => Send((ok, ng) => new ApiBattleEnd().SendRequest(false, historyId, status, 3, 5, gold, 100, 100, 40,
 		new Dictionary<int, List<int>>(), new Dictionary<int, int>(), new[] { UserDataManagerBase.t_user.id }, false, 0, new Dictionary<string, int>(), ok, ng));
 
+	/// <summary>The server restarted on its data folder with the user's record changed (what other jobs would have given).</summary>
+	GameServer.Server Restart(Action<System.Text.Json.Nodes.JsonNode> change)
+	{
+		Server.Stop();
+		string users = Path.Combine(DataDir, "server", "users.json");
+		var record = System.Text.Json.Nodes.JsonNode.Parse(File.ReadAllText(users)).AsObject();
+		foreach (var pair in record) change(pair.Value);
+		File.WriteAllText(users, record.ToJsonString());
+		var server = new GameServer.Server(Path.Combine(DataDir, "server")) { UserIdOf = Server.UserIdOf };
+		server.Start();
+		HttpClient.instance.SetForceDomain(server.BaseUrl);
+		return server;
+	}
+
+	[Fact]
+	public void AnArenaQuestTakesItsTicketsAndIsRefusedWithoutThem()
+	{
+		Assert.False(Try((ok, ng) => new ApiArenaQuestStart().SendRequest(3, 201, ok, ng)));
+		Assert.Equal(GameServer.Server.ErrorNoTicket.ToString(), GameApiManager.ERROR_CODE);
+		var server = Restart(user => user["Tables"]["t_user_item"] = System.Text.Json.Nodes.JsonNode.Parse(
+			"[{\"id\":1,\"user_id\":" + user["Id"] + ",\"item_id\":700001,\"num\":2}]"));
+		try
+		{
+			Send((ok, ng) => new ApiArenaQuestStart().SendRequest(3, 201, ok, ng));
+			Assert.Equal(1, UserDataManager.instance._UseArenaTicket);
+			Assert.Equal(1, UserDataManagerBase.t_user_quest.Single(q => q.quest_id == 201).plays);
+		}
+		finally { server.Stop(); }
+	}
+
 	static int[] OpenQuests() => UserDataManager.instance._QuestOpened.area_list.areas.SelectMany(a => a.area).Select(a => a.data.quest_id).ToArray();
 
 	[Fact]
@@ -75,6 +105,30 @@ public class QuestJobTests : ServerHost
 		// Now the second quest is open.
 		Send((ok, ng) => new ApiQuestInfo().SendRequest((int)QuestType.normal, 0, ok, ng));
 		Assert.Equal(new[] { 1, 2 }, OpenQuests());
+	}
+
+	[Fact]
+	public void AnEventQuestShortOfStaminaIsRefusedUntilStaminaIsRecovered()
+	{
+		// The event area's quest costs 20 of the event's 30 stamina.
+		Send((ok, ng) => new ApiEventQuestStart().SendRequest(2, 101, ok, ng));
+		Assert.Equal(10, UserDataManagerBase.t_user_event_stamina.stamina);
+		Send((ok, ng) => new ApiQuestRetire().SendRequest(0, ok, ng));
+		Assert.False(Try((ok, ng) => new ApiEventQuestStart().SendRequest(2, 101, ok, ng)));
+		Assert.Equal(GameServer.Server.ErrorNoStamina.ToString(), GameApiManager.ERROR_CODE);
+
+		// Recovering costs 5 core stones, which a new user does not have; with them, the stamina is full again.
+		Assert.False(Try((ok, ng) => new ApiEventQuestRecover().SendRequest(3, 0, ok, ng)));
+		var server = Restart(user => user["Dia"] = 7);
+		try
+		{
+			Send((ok, ng) => new ApiEventQuestRecover().SendRequest(3, 0, ok, ng));
+			Assert.Equal(30, UserDataManagerBase.t_user_event_stamina.stamina);
+			Assert.Equal(2, UserDataManagerBase.t_user.dia);
+			Send((ok, ng) => new ApiEventQuestStart().SendRequest(2, 101, ok, ng));
+			Assert.Equal(10, UserDataManagerBase.t_user_event_stamina.stamina);
+		}
+		finally { server.Stop(); }
 	}
 
 	[Fact]

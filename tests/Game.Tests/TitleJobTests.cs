@@ -38,9 +38,14 @@ public class TitleJobTests : Host
 	}
 
 	[Fact]
-	public void CharacterCreationRefusesAnNgWordThenMakesTheCharacterAsChosen()
+	public void CharacterCreationRefusesABlankNameAndAnNgWordThenMakesTheCharacterAsChosen()
 	{
 		string output = StartProcess.Run(DataDir, "title-chara-make.txt");
+		// Spaces alone are no name: the game's own dialog, before any keyword check.
+		string blank = output.Substring(output.IndexOf("[input] type input_name    "));
+		blank = blank.Substring(0, blank.IndexOf("[input] type input_name Badshit"));
+		Assert.Contains("lbl_body \"名前を入力して下さい\\n\\n\"", blank);
+		Assert.DoesNotContain(">>> Filter", blank);
 		string refused = output.Substring(output.IndexOf("[input] type input_name Badshit"));
 		refused = refused.Substring(0, refused.IndexOf("[input] type input_name Alice"));
 		Assert.Contains("lbl_title \"使用できない文字が含まれています\"", refused);
@@ -59,13 +64,16 @@ public class TitleJobTests : Host
 	public static void InstalledBefore(string dataDir) => Directory.CreateDirectory(Path.Combine(dataDir, "sdcard", BuildEnvironment.bundleIdentifier, "cache"));
 
 	[Fact]
-	public void ANewUserWhoSkipsTheTutorialGetsTheLoginBonus()
+	public void ANewUserWhoSkipsTheTutorialGetsTheLoginBonusAndReachesTheTown()
 	{
 		InstalledBefore(DataDir);
 		string output = StartProcess.Run(DataDir, "new-user-skip.txt");
 		Assert.Contains("lbl_title \"チュートリアルのスキップ\"", output);
 		string bonus = output.Substring(output.IndexOf("[screen] LoginBonusScene"));
 		Assert.Matches(new Regex("itemName \"ゴールド\"\\s+itemNum \"x1000\""), bonus);
+		// The three-years story's end keeps the skipped status; the town's menu is shown.
+		Assert.StartsWith("[screen] TownScene", LastScreen(output));
+		Assert.Contains("Panel_TownMenu", LastScreen(output));
 
 		JsonElement user = ServerUser();
 		Assert.Equal((999, 1, 1), (user.GetProperty("Tutorial").GetInt32(), user.GetProperty("Skip").GetInt32(), user.GetProperty("LoginTimes").GetInt32()));
@@ -79,7 +87,7 @@ public class TitleJobTests : Host
 		StartProcess.Run(DataDir, "new-user-skip.txt");
 		string again = StartProcess.Run(DataDir, "title-login-bonus-again.txt");
 		Assert.DoesNotContain("LoginBonusScene", again);
-		Assert.Contains("scene TownScene", again);
+		Assert.StartsWith("[screen] TownScene", LastScreen(again));
 		JsonElement user = ServerUser();
 		Assert.Equal(1, user.GetProperty("LoginTimes").GetInt32());
 		Assert.Equal(1, user.GetProperty("Presents").GetArrayLength());

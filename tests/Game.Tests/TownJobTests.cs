@@ -87,6 +87,17 @@ public class TownJobTests : ServerHost
 	}
 
 	[Fact]
+	public void TheMenuIssuesAMigrationCodeAndSetsItsPassword()
+	{
+		string log = StartProcess.Run(PastTheTutorial(), "town-migration.txt");
+		Assert.Contains("[Callback] registerMigrationPassword#onSuccess", log);
+		string code = Regex.Match(log, "\"migration_code\":\"(\\w+)\"").Groups[1].Value;
+		Assert.NotEqual("", code);
+		// The last page shows the issued code.
+		Assert.Matches("Publish_Page3\\s+btn_ok \\[tap\\]\\s+lbl_id \"" + code + "\"", log);
+	}
+
+	[Fact]
 	public void ALockedTownIsJoinedByItsPasswordOnlyAndLeftByItsMembers()
 	{
 		var api = GameApiManager.instance;
