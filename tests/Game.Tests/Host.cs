@@ -21,6 +21,8 @@ public abstract class Host : IDisposable
 		PlayerLoop.Reset();
 		PlayerLoop.DataPath = DataDir;
 		DeviceStandIn.Device.Install();
+		// The game's local SQLite files (the NG list) stay open on their first folder for the life of the process.
+		typeof(SQLiteController).GetField("sc", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
 	}
 
 	/// <summary>Runs frames until the condition holds; fails after the given number of frames.</summary>
