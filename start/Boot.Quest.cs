@@ -12,6 +12,7 @@ public static partial class Boot
 
 	static partial void RegisterQuest()
 	{
+		RegisterPlayer();
 		Scene("BattleMapScene", () =>
 		{
 			QuestCamera();
@@ -63,6 +64,12 @@ public static partial class Boot
 			bodies.Quest = select.GetComponentInChildren<Body_QuestSelect>(true);
 			// The world map: one area symbol per location, named by its id.
 			select.areaSymbol = new[] { Child(select.worldMap, "1") };
+			// The town's bubbles open this screen (their inspector reference).
+			var bubbles = town._FukidashiRoot.GetComponent<fukidashi_root>();
+			if (bubbles._UIAreaQuestSelect != null) Object.DestroyImmediate(bubbles._UIAreaQuestSelect.gameObject);
+			bubbles._UIAreaQuestSelect = select;
+			// The scenario quests' help, shown the first time the area list opens.
+			QuestDialog("prefab/dialog_body_ScenarioQuest_Help", () => QuestPart<dialog_body_ScenarioQuest_Help>("dialog_body_ScenarioQuest_Help"));
 			QuestDialog("prefab/dialog_body_departure", () => QuestPart<dialog_body_departure>("dialog_body_departure", "lbl_AreaName", "lbl_QuestName"));
 		});
 

@@ -69,7 +69,6 @@ public static partial class Boot
 		bubbles.SetActive(true);
 
 		TownNpcs();
-		TownDialog("prefab/dialog_TakeoverCode", MigrationDialog);
 		Root<TownNovelManager>();
 		Root<TutorialTownUIManager>();
 		Root<BattleCharacterList>();
@@ -256,20 +255,13 @@ public static partial class Boot
 		throw new MissingFieldException(component.GetType().Name, field);
 	}
 
-	/// <summary>A dialog body in DialogManager's prefab list (the GameCoreRoot prefab's list), added once.</summary>
-	public static void TownDialog(string path, Func<GameObject> build)
-	{
-		var dialogs = SingletonExecInEdit<DialogManager>.instance;
-		var prefab = Prefab.Template(path, build);
-		if (!dialogs._GoPrefabList.Contains(prefab)) dialogs._GoPrefabList.Add(prefab);
-	}
-
 	/// <summary>
-	/// The user-migration dialog (UserMigrationController, opened by DialogManager.OpenTakeoverCore_Publisher): its pages
+	/// The user-migration dialog of the GameCoreRoot prefab's list (UserMigrationController, opened by
+	/// DialogManager.OpenTakeoverCore_Publisher from the town menu and OpenTakeoverCore from the title's support): its pages
 	/// (information, the four of the new device, the three of the issuing one), each with the inputs, labels and the
 	/// buttons its inspector binds to the controller's methods.
 	/// </summary>
-	static GameObject MigrationDialog()
+	public static GameObject MigrationDialog()
 	{
 		var go = new GameObject("dialog_TakeoverCode");
 		go.SetActive(false);

@@ -83,6 +83,7 @@ public static partial class Boot
 			"lbl_title", "lbl_body", "btn_yes", "btn_no", "btn_close", "lbl_btn_yes", "lbl_btn_no", "grid").AddComponent<UIPanel>().gameObject).GetComponent<parts_dialog_base>();
 		dialogs._GoPrefabList.Add(Prefab.Template("prefab/dialog_body_agreement_confirm", AgreementDialog));
 		dialogs._GoPrefabList.Add(Prefab.Template("prefab/dialog_body_wifi_confirm", () => Prefab.Make<dialog_body_wifi_confirm>()));
+		dialogs._GoPrefabList.Add(Prefab.Template("prefab/dialog_TakeoverCode", MigrationDialog));
 		Manager<FadeManager>(root);
 		root.transform.Find("FadeManager/_GUILayer").gameObject.AddComponent<GUITexture>();
 		Manager<SoundManager>(root);
@@ -101,7 +102,7 @@ public static partial class Boot
 		Manager<PhotonIpAddress>(root);
 		Manager<BackgroundManager>(root);
 		Manager<NameLabelManager>(root);
-		Manager<PlayerSkeletonPool>(root);
+		PlayerPools(root);
 		Manager<EndOfFrame>(root);
 		Child(root, "FrameRate").AddComponent<BoxCollider>();
 		Prefab.Fill(root.transform.Find("FrameRate").gameObject.AddComponent<FrameRate>());
@@ -109,8 +110,12 @@ public static partial class Boot
 		Manager<FiveRocksManager>(root);
 		Manager<AdjustInitializer>(root);
 		Manager<HockeyAppLoader>(root);
-		Manager<ItemShop>(root);
-		Manager<WebView>(root);
+		// The shop stays closed until it is opened (the back key goes to the shop while its root shows).
+		Manager<ItemShop>(root).shopRoot.SetActive(false);
+		// The web view component is made by WebView.Init when a page first opens (with the game's handlers on it).
+		var web = Manager<WebView>(root);
+		UnityEngine.Object.DestroyImmediate(web.uniWebView.gameObject);
+		web.uniWebView = null;
 		Manager<UuIdManager>(root)._GoNext = userData;
 		root.AddComponent<GameCoreRoot>()._PlayerArrow = Manager<PlayerArrow>(root).gameObject;
 		return root;

@@ -99,8 +99,23 @@ namespace GameServer
 
         // ---- quest select ----
 
-        /// <summary>The areas of a quest type with the quests the user has opened there (ApiQuestInfo's area_list).</summary>
+        /// <summary>The areas of a quest type with the quests the user has opened there (ApiQuestInfo's area_list); type 0
+        /// (ApiQuestAllOpened, the town's counters) gives every type's list that has an open quest, as an array.</summary>
         object QuestInfo(User user, int type)
+        {
+            if (type == 0)
+                return new Dictionary<string, object>
+                {
+                    ["area_list"] = Master("SELECT DISTINCT type FROM m_quest_area ORDER BY type").Select(t => AreaList(user, I(t, "type"))).Where(l => l != null).ToList(),
+                    ["info"] = new object[0],
+                };
+            var list = AreaList(user, type);
+            if (list == null) return Fail(ErrorQuestFailed, "no quest open");
+            return new Dictionary<string, object> { ["area_list"] = list, ["info"] = new object[0] };
+        }
+
+        /// <summary>One quest type's areas with their open quests (null when none is open).</summary>
+        Dictionary<string, object> AreaList(User user, int type)
         {
             var areas = new List<object>();
             bool hardOpen = false;
@@ -121,12 +136,7 @@ namespace GameServer
                     }).ToList(),
                 });
             }
-            if (areas.Count == 0) return Fail(ErrorQuestFailed, "no quest open");
-            return new Dictionary<string, object>
-            {
-                ["area_list"] = new Dictionary<string, object> { ["areas"] = areas, ["area_type"] = type, ["area_type_param"] = hardOpen ? 1 : 0 },
-                ["info"] = new object[0],
-            };
+            return areas.Count == 0 ? null : new Dictionary<string, object> { ["areas"] = areas, ["area_type"] = type, ["area_type_param"] = hardOpen ? 1 : 0 };
         }
 
         object QuestStart(User user, JsonElement req)

@@ -66,9 +66,9 @@ public class ServerApiTests : ServerHost
 	[Fact]
 	public void AnErrorCodeReachesTheCallersErrorCallbackAndTheQueueGoesOn()
 	{
-		var present = new ApiPresentIndex(); // a path the server does not serve
+		var present = new ApiMemoCacheFetch(); // a path the server does not serve
 		bool done = false, failed = false;
-		present.SendRequest(() => done = true, () => failed = true);
+		present.SendRequest("key", () => done = true, () => failed = true);
 		RunUntilReal(() => done || failed);
 		Assert.True(failed);
 		Assert.Equal(GameServer.Server.ErrorUnknownPath, present.GetErrorCode());

@@ -26,12 +26,17 @@ public class TitleJobTests : Host
 		string first = StartProcess.Run(DataDir, "title-first-run.txt");
 		string terms = first.Substring(first.IndexOf("[screen] TitleScene"));
 		Assert.Contains("dialog_body_agreement_confirm", terms.Substring(0, terms.IndexOf("[input] tap btn_agree")));
+		// Once agreed, the Wi-Fi note (a picture and its OK).
+		string wifi = terms.Substring(terms.IndexOf("[input] tap btn_agree"));
+		Assert.Contains("lbl_btn_yes \"OK\"", wifi.Substring(wifi.IndexOf("dialogs:"), wifi.IndexOf("[input] tap btn_yes") - wifi.IndexOf("dialogs:")));
 		Assert.Contains("_ProgressMsgLbl \"ファイルチェック中…\"", terms);
 		Assert.Contains("_lbl_version \"Version: 1.8.1 (151)\"", terms);
 		Assert.StartsWith("[screen] CharaMakeScene", LastScreen(first));
 
 		string next = StartProcess.Run(DataDir, "title-next-run.txt");
 		Assert.DoesNotContain("dialog_body_agreement_confirm", next);
+		string title = next.Substring(next.IndexOf("[screen] TitleScene"));
+		Assert.DoesNotContain("dialogs:", title.Substring(0, title.IndexOf("[input] tap TouchStart")));
 		int id = ServerUser().GetProperty("Id").GetInt32();
 		Assert.Contains("_lbl_version \"Version: 1.8.1 (151)\\nUserID: " + id + "\"", next);
 		Assert.StartsWith("[screen] CharaMakeScene", LastScreen(next));

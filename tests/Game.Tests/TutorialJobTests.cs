@@ -87,6 +87,41 @@ public class TutorialStatusRulesTests : ServerHost
 		Assert.True(UserDataManagerBase.t_user.isTutorialUser);
 	}
 
+	/// <summary>A battle of the map begun and won (the tutorial user's /tutorial/battle/start and /tutorial/battle/end).</summary>
+	static void WinBattle(int map, int symbol)
+	{
+		string json = null;
+		GameApiManager.instance.BattleStartApi(map, symbol, res => json = res, res => json = "");
+		RunUntilReal(() => json != null);
+		Settle();
+		int history = LitJson.JsonMapper.ToObject<ApiBattleStartReceiver>(json).result.t_user_quest_battle_history_id;
+		Assert.True(Send((ok, ng) => new ApiBattleEnd().SendRequest(false, history, 1, 3, 5, 0, 100, 100, 40,
+			new System.Collections.Generic.Dictionary<int, System.Collections.Generic.List<int>>(), new System.Collections.Generic.Dictionary<int, int>(),
+			new[] { UserDataManagerBase.t_user.id }, false, 0, new System.Collections.Generic.Dictionary<string, int>(), ok, ng)));
+	}
+
+	[Fact]
+	public void TheTownsFirstTutorialQuestLeadsToTheFirstGuidedStepOnlyOnceCleared()
+	{
+		Assert.True(Send((ok, ng) => new ApiTutorialResume().SendRequest(4, ok, ng)));
+		Assert.True(Send((ok, ng) => new ApiTutorialThreeYears().SendRequest(ok, ng)));
+
+		// The tutorial paths answer as the quest's own: start, the first map and its battle.
+		Assert.True(Send((ok, ng) => new ApiQuestStart().SendRequest(1, 1, ok, ng)));
+		Assert.True(Send((ok, ng) => new ApiMapStart().SendRequest(1001, ok, ng)));
+		WinBattle(1001, 1);
+		// Its end before the boss is down is refused, and the step stays.
+		Assert.False(Send((ok, ng) => new ApiQuestEnd().SendRequest(1, 1, ok, ng)));
+		Assert.Equal(TutorialStep.afterThreeYears, TutorialManager.GetTutorialStep());
+
+		Assert.True(Send((ok, ng) => new ApiMapStart().SendRequest(1002, ok, ng)));
+		WinBattle(1002, 2);
+		Assert.True(Send((ok, ng) => new ApiQuestEnd().SendRequest(1, 1, ok, ng)));
+		// The town's guide now leads to the equipment's resolution (TutorialTownUIManager: tutorial_town_resolve).
+		Assert.Equal(TutorialStep.afterQuest1, TutorialManager.GetTutorialStep());
+		Assert.True(UserDataManagerBase.t_user.isTutorialUser);
+	}
+
 	[Fact]
 	public void ATutorialUsersQuestSelectOpensTheTutorialQuestsByStepFromTheBundledData()
 	{

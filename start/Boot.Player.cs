@@ -1,0 +1,104 @@
+// The host's part for the player character, shared by the town, the map and the battles: the PlayerSeed prefab
+// (the networked placeholder PhotonNetwork.Instantiate makes: PhotonView, NetworkCharacter, the shadow), the Player
+// prefab PlayerObjectPool spawns the body from (PlayerCharacter with its state machine and PlayerEvents, the state
+// and skill switchers, the weapon and body groups, the shaker the skeleton hangs on, the link transforms and hit
+// boxes), the skeleton PlayerSkeletonPool hands out (its Spine components and bone positions, art blank), and the
+// effect pool "EffectManager" a battle player takes its PlayerEffectManager from.
+using UnityEngine;
+
+public static partial class Boot
+{
+	static void RegisterPlayer()
+	{
+		Resources.RegisterPrefab("PlayerSeed", PlayerSeedPrefab);
+		Resources.RegisterPrefab("Player", PlayerPrefab);
+		Resources.RegisterPrefab("Player/skeleton_man", () => SkeletonPrefab("skeleton_man"));
+		Resources.RegisterPrefab("Player/skeleton_woman", () => SkeletonPrefab("skeleton_woman"));
+	}
+
+	/// <summary>The player pools of the GameCoreRoot prefab: the bodies (PlayerObjectPool loads "Player") and the skeletons.</summary>
+	static void PlayerPools(GameObject root)
+	{
+		Manager<PlayerObjectPool>(root);
+		var skeletons = Manager<PlayerSkeletonPool>(root);
+		skeletons.MalePlayerPrefab = Resources.Load<GameObject>("Player/skeleton_man");
+		skeletons.FemalePlayerPrefab = Resources.Load<GameObject>("Player/skeleton_woman");
+	}
+
+	static GameObject PlayerSeedPrefab()
+	{
+		var go = new GameObject("PlayerSeed");
+		var seed = go.AddComponent<PlayerSeed>();
+		seed._PhotonView = go.AddComponent<PhotonView>();
+		seed._NetworkCharacter = go.AddComponent<NetworkCharacter>();
+		seed._shadow = Child(go, "shadow");
+		seed._shadow.AddComponent<SpriteRenderer>();
+		return go;
+	}
+
+	static GameObject PlayerPrefab()
+	{
+		var go = new GameObject("Player");
+		go.AddComponent<Animation>();
+		go.AddComponent<Shaker>();
+		var player = go.AddComponent<PlayerCharacter>();
+		player._AvatarInfo = new AvatarInfo();
+		player.motionSpeedRatio = new CharacterComponent.MotionSpeedRatio();
+
+		// The state machine with its events (PlayerEvents, the BaseFsmEvents the character finds under its machine).
+		var fsm = Child(go, "fsm");
+		player._fsm = fsm.AddComponent<BehaviourMachine.StateMachine>();
+		var events = fsm.AddComponent<PlayerEvents>();
+		events.player = player;
+		events._fsm = player._fsm;
+		events._BattleChara = player;
+		events._JumpActionParam = new JumpActionParam();
+		player._BaseFsmEvents = player._PlayerEvents = events;
+
+		// The switchers of the weapon kind's states and of the skills.
+		var switcher = Child(go, "StateSwitcher").AddComponent<PlayerStateSwitcher>();
+		switcher._MainFsm = fsm.transform;
+		switcher._PlayerEvents = events;
+		switcher._SwordSetList = new System.Collections.Generic.List<PlayerStateMachine>();
+		switcher._LanceSetList = new System.Collections.Generic.List<PlayerStateMachine>();
+		switcher._HammerSetList = new System.Collections.Generic.List<PlayerStateMachine>();
+		switcher._KnuckleSetList = new System.Collections.Generic.List<PlayerStateMachine>();
+		switcher._WandSetList = new System.Collections.Generic.List<PlayerStateMachine>();
+		player._DefaultStateSwitcher = player._StateSwitcher = switcher;
+		var skills = Child(go, "SkillSwitcher").AddComponent<PlayerSkillSwitcher>();
+		player._SkillSwitcher = events._skillSwitcher = skills;
+		Child(go, "skill_root").SetActive(false);
+
+		// The shaker the skeleton is put under, the weapon and body hit groups, the link transforms, the hit boxes.
+		player._shakerObj = Child(go, "shaker");
+		player._MainWeaponGroup = Child(player._shakerObj, "weapon_main").AddComponent<PlayerWeaponGroup>();
+		player._MainWeaponGroup._PlayerCharacter = player;
+		player._MainBodyGroup = Child(player._shakerObj, "body").AddComponent<PlayerBodyGroup>();
+		player._MainBodyGroup._Player = player;
+		player._LinkTransformSword = Child(go, "link_sword").AddComponent<LinkTransform>();
+		player._LinkTransformLance = Child(go, "link_lance").AddComponent<LinkTransform>();
+		player._WaveHitBox = Child(go, "wave_hitbox").AddComponent<HitBox>();
+		player._WaiterHitBox = Child(go, "waiter_hitbox").AddComponent<HitBox>();
+		return go;
+	}
+
+	/// <summary>A skeleton: the Spine components the player reads, its bone positions, the atlas changer and the fades.</summary>
+	static GameObject SkeletonPrefab(string name)
+	{
+		var go = new GameObject(name);
+		go.AddComponent<MeshRenderer>();
+		go.AddComponent<SkeletonAnimation>();
+		go.AddComponent<PlayerSkeletonAtlasChanger>();
+		go.AddComponent<SlotColorController>();
+		go.AddComponent<AttachToTriangle>();
+		go.AddComponent<CoinSuction>();
+		var bones = go.AddComponent<BonePositionInfo>();
+		bones.r_hand_elbow = Child(go, "r_hand_elbow").transform;
+		bones.r_hand_tip = Child(go, "r_hand_tip").transform;
+		bones.r_weapon = Child(go, "r_weapon").transform;
+		bones.r_weapon_top = Child(go, "r_weapon_top").transform;
+		bones.l_hand_elbow = Child(go, "l_hand_elbow").transform;
+		bones.l_hand_tip = Child(go, "l_hand_tip").transform;
+		return go;
+	}
+}
