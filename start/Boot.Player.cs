@@ -23,6 +23,11 @@ public static partial class Boot
 		var skeletons = Manager<PlayerSkeletonPool>(root);
 		skeletons.MalePlayerPrefab = Resources.Load<GameObject>("Player/skeleton_man");
 		skeletons.FemalePlayerPrefab = Resources.Load<GameObject>("Player/skeleton_woman");
+		// The arrow over the local player (PointerArrowManager hands its one arrow to the player).
+		Manager<PointerArrowManager>(root);
+		// The name label over each player (NameLabelManager pools them from its prefab).
+		root.GetComponentInChildren<NameLabelManager>(true)._PartsNameLabelPrefab =
+			Prefab.Template("prefab/parts_name_label", () => Prefab.Make<parts_name_label>("lbl_txt")).GetComponent<parts_name_label>();
 	}
 
 	static GameObject PlayerSeedPrefab()
@@ -33,6 +38,7 @@ public static partial class Boot
 		seed._NetworkCharacter = go.AddComponent<NetworkCharacter>();
 		seed._shadow = Child(go, "shadow");
 		seed._shadow.AddComponent<SpriteRenderer>();
+		Prefab.Values(seed._NetworkCharacter);
 		return go;
 	}
 
@@ -42,8 +48,6 @@ public static partial class Boot
 		go.AddComponent<Animation>();
 		go.AddComponent<Shaker>();
 		var player = go.AddComponent<PlayerCharacter>();
-		player._AvatarInfo = new AvatarInfo();
-		player.motionSpeedRatio = new CharacterComponent.MotionSpeedRatio();
 
 		// The state machine with its events (PlayerEvents, the BaseFsmEvents the character finds under its machine).
 		var fsm = Child(go, "fsm");
@@ -52,18 +56,16 @@ public static partial class Boot
 		events.player = player;
 		events._fsm = player._fsm;
 		events._BattleChara = player;
-		events._JumpActionParam = new JumpActionParam();
 		player._BaseFsmEvents = player._PlayerEvents = events;
+		// The one state of the town and the map: the player moves as the virtual pad's pointer asks (the game's PlayerMoveAction).
+		var move = fsm.AddComponent<BehaviourMachine.BehaviourTree>();
+		move.stateName = "move";
+		move.AddNode<BehaviourMachine.PlayerMoveAction>();
 
 		// The switchers of the weapon kind's states and of the skills.
 		var switcher = Child(go, "StateSwitcher").AddComponent<PlayerStateSwitcher>();
 		switcher._MainFsm = fsm.transform;
 		switcher._PlayerEvents = events;
-		switcher._SwordSetList = new System.Collections.Generic.List<PlayerStateMachine>();
-		switcher._LanceSetList = new System.Collections.Generic.List<PlayerStateMachine>();
-		switcher._HammerSetList = new System.Collections.Generic.List<PlayerStateMachine>();
-		switcher._KnuckleSetList = new System.Collections.Generic.List<PlayerStateMachine>();
-		switcher._WandSetList = new System.Collections.Generic.List<PlayerStateMachine>();
 		player._DefaultStateSwitcher = player._StateSwitcher = switcher;
 		var skills = Child(go, "SkillSwitcher").AddComponent<PlayerSkillSwitcher>();
 		player._SkillSwitcher = events._skillSwitcher = skills;
@@ -79,6 +81,9 @@ public static partial class Boot
 		player._LinkTransformLance = Child(go, "link_lance").AddComponent<LinkTransform>();
 		player._WaveHitBox = Child(go, "wave_hitbox").AddComponent<HitBox>();
 		player._WaiterHitBox = Child(go, "waiter_hitbox").AddComponent<HitBox>();
+		// The skill switcher's own player (a private inspector reference).
+		typeof(PlayerSkillSwitcher).GetField("_Player", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(skills, player);
+		foreach (var component in go.GetComponentsInChildren<MonoBehaviour>(true)) Prefab.Values(component);
 		return go;
 	}
 
@@ -99,6 +104,7 @@ public static partial class Boot
 		bones.r_weapon_top = Child(go, "r_weapon_top").transform;
 		bones.l_hand_elbow = Child(go, "l_hand_elbow").transform;
 		bones.l_hand_tip = Child(go, "l_hand_tip").transform;
+		foreach (var component in go.GetComponents<MonoBehaviour>()) Prefab.Values(component);
 		return go;
 	}
 }

@@ -233,6 +233,10 @@ public static partial class Boot
 		{
 			var go = new GameObject(name);
 			Prefab.Fill(go.AddComponent<BackgroundInfo>());
+			// The ground the player walks on (PlayerMoveAction keeps the player where the GROUND layer is under it).
+			var ground = Child(go, "ground");
+			ground.layer = Constants.LAYER_GROUND;
+			ground.AddComponent<BoxCollider2D>().size = new Vector2(40f, 8f);
 			var info = Child(go, "BattleMapPosInfo");
 			for (int i = 0; i < symbols.Length; i++)
 			{

@@ -45,7 +45,7 @@ public static partial class Boot
 		var menu = TownMenuPanel(uiRoot);
 		var bubbles = Child(uiRoot, "fukidashi_root");
 		bubbles.SetActive(false);
-		Prefab.Fill(bubbles.AddComponent<fukidashi_root>());
+		var bubbleRoot = bubbles.AddComponent<fukidashi_root>();
 		TownBanner(uiRoot);
 		TownPad(uiRoot);
 		var header = Child(uiRoot, "HeaderStatus");
@@ -53,6 +53,11 @@ public static partial class Boot
 		// The town UI wakes and starts before the scene's controller, whose Start already asks whether a menu is open.
 		var townUI = TownUI(uiRoot, menu, bubbles, header);
 		TownBodySet(uiRoot, townUI.gameObject);
+		// The bubbles open the body managers of the town UI (their inspector references).
+		foreach (var field in typeof(fukidashi_root).GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic))
+			if (typeof(UIBodyManager).IsAssignableFrom(field.FieldType) && townUI.GetComponentInChildren(field.FieldType, true) is Component body)
+				field.SetValue(bubbleRoot, body);
+		Prefab.Fill(bubbleRoot);
 		var town = new GameObject("TownScene");
 		town.SetActive(false);
 		var scene = town.AddComponent<global::TownScene>();
@@ -69,6 +74,10 @@ public static partial class Boot
 		bubbles.SetActive(true);
 
 		TownNpcs();
+		// The town lock's help pages and the "town locked" notice with its password (DialogManager's list).
+		TownDialog("prefab/dialog_body_TownRock_Help1", () => Prefab.Make<dialog_body_TownRock_Help1>());
+		TownDialog("prefab/dialog_body_TownRock_Help2", () => Prefab.Make<dialog_body_TownRock_Help2>());
+		TownDialog("prefab/dialog_body_roomchage_NEW_confirm", () => Prefab.Make<dialog_body_roomchage_NEW_confirm>("lbl_Title", "lbl_YourRoomNo", "btn_GoTown"));
 		Root<TownNovelManager>();
 		Root<TutorialTownUIManager>();
 		Root<BattleCharacterList>();
@@ -253,6 +262,14 @@ public static partial class Boot
 			if (f != null) { f.SetValue(component, value); return; }
 		}
 		throw new MissingFieldException(component.GetType().Name, field);
+	}
+
+	/// <summary>A dialog body in DialogManager's prefab list (the GameCoreRoot prefab's list), added once.</summary>
+	static void TownDialog(string path, Func<GameObject> build)
+	{
+		var dialogs = SingletonExecInEdit<DialogManager>.instance;
+		var prefab = Prefab.Template(path, build);
+		if (!dialogs._GoPrefabList.Contains(prefab)) dialogs._GoPrefabList.Add(prefab);
 	}
 
 	/// <summary>

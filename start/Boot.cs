@@ -211,6 +211,16 @@ public static class Prefab
 		return component;
 	}
 
+	/// <summary>Only the serialized values a saved prefab holds (lists, arrays, [Serializable] classes), the object references left as set.</summary>
+	public static T Values<T>(T component) where T : Component
+	{
+		for (Type type = component.GetType(); type != null && type != typeof(MonoBehaviour); type = type.BaseType)
+			foreach (FieldInfo field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+				if ((field.IsPublic || field.IsDefined(typeof(SerializeField), false)) && !field.IsNotSerialized && !field.IsInitOnly && Serialized(field.FieldType))
+					field.SetValue(component, Create(field.FieldType, field.GetValue(component), 1));
+		return component;
+	}
+
 	/// <summary>A type Unity's serializer writes out: a [Serializable] class, or an array or list.</summary>
 	static bool Serialized(Type t) =>
 		t.IsArray || (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(System.Collections.Generic.List<>))

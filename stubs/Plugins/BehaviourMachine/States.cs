@@ -267,6 +267,14 @@ namespace BehaviourMachine
             get { return Time.deltaTime; }
         }
 
+        /// <summary>Adds a root node (what the editor saves into a prefab's tree; the start builds the trees it needs with it).</summary>
+        public T AddNode<T>() where T : ActionNode, new()
+        {
+            var node = new T { owner = this };
+            m_Roots.Add(node);
+            return node;
+        }
+
         /// <summary>Every node of this state, parents before their children.</summary>
         public ActionNode[] GetNodes()
         {
