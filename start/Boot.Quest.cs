@@ -232,18 +232,22 @@ public static partial class Boot
 		Resources.RegisterPrefab("Bg/" + parts[0] + "_" + parts[1] + "/" + name, () =>
 		{
 			var go = new GameObject(name);
-			Prefab.Fill(go.AddComponent<BackgroundInfo>());
-			// The ground the player walks on (PlayerMoveAction keeps the player where the GROUND layer is under it).
+			// The area the characters stay in, and the ground the player walks on (PlayerMoveAction keeps the player where the GROUND layer is under it).
 			var ground = Child(go, "ground");
 			ground.layer = Constants.LAYER_GROUND;
 			ground.AddComponent<BoxCollider2D>().size = new Vector2(40f, 8f);
+			Prefab.Fill(go.AddComponent<BackgroundInfo>())._MovableAreaCollider.size = new Vector2(40f, 8f);
 			var info = Child(go, "BattleMapPosInfo");
 			for (int i = 0; i < symbols.Length; i++)
 			{
 				var symbol = Child(info, "symbol_" + symbols[i]);
 				symbol.transform.localPosition = new Vector3(4f * (i + 1), 0f, 0f);
 				symbol.AddComponent<BoxCollider>();
-				symbol.AddComponent<EnemySymbol>()._SymbolId = symbols[i];
+				// Its hit box (one: the player is always over it) and the distance the encounter starts within.
+				Child(symbol, "hitbox").AddComponent<EnemySymbolHitBox>();
+				var enemy = symbol.AddComponent<EnemySymbol>();
+				enemy._SymbolId = symbols[i];
+				enemy._Radius = 1f;
 			}
 			info.AddComponent<BattleMapPosInfo>();
 			return go;

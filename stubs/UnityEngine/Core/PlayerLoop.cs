@@ -88,10 +88,10 @@ namespace UnityEngine
             PlayerPrefs.Save();
         }
 
-        internal static void SendToAll(string message, object arg, bool hasArg)
+        internal static void SendToAll(string message, object arg, bool hasArg, Func<GameObject, bool> where = null)
         {
             foreach (var b in Lifecycle.Behaviours())
-                if (!b.m_Destroyed && b.m_GameObject.activeInHierarchy) Messages.Call(b, message, arg, hasArg);
+                if (!b.m_Destroyed && b.m_GameObject.activeInHierarchy && (where == null || where(b.m_GameObject))) Messages.Call(b, message, arg, hasArg);
         }
 
         /// <summary>Destroys every object and clears all static engine state (for tests).</summary>

@@ -105,6 +105,10 @@ namespace UnityEngine.SceneManagement
             s_Scenes[scene.Handle] = scene;
             var old = s_Active;
             if (!additive) { s_Active = new Scene(scene.Handle); Time.LevelLoaded(); }
+            // The objects that outlive the load (DontDestroyOnLoad) hear of it before the new scene's objects wake, which
+            // then hear of it too: a manager that clears its per-scene state on the message keeps what the new scene sets up.
+            var survivors = new HashSet<GameObject>(Lifecycle.Roots());
+            if (!additive && old.m_Handle != 0) PlayerLoop.SendToAll("OnLevelWasLoaded", scene.BuildIndex, true, go => survivors.Contains(go.transform.root.gameObject));
             s_Building = scene.Handle;
             try
             {
@@ -113,7 +117,7 @@ namespace UnityEngine.SceneManagement
             }
             catch (Exception e) { Debug.LogException(e); }
             finally { s_Building = null; }
-            if (!additive && old.m_Handle != 0) PlayerLoop.SendToAll("OnLevelWasLoaded", scene.BuildIndex, true);
+            if (!additive && old.m_Handle != 0) PlayerLoop.SendToAll("OnLevelWasLoaded", scene.BuildIndex, true, go => !survivors.Contains(go.transform.root.gameObject));
             op?.Complete();
         }
 
