@@ -20,6 +20,10 @@ public static partial class Boot
 			// The town's bubbles open the panel missions through their reference (fukidashi_root.OpenPanelMission).
 			if (town._FukidashiRoot != null && town._FukidashiRoot.GetComponent<fukidashi_root>() != null)
 				town._FukidashiRoot.GetComponent<fukidashi_root>()._UIPanelMission = missions;
+			// The Event Guide's bubble opens the event (fukidashi_root.OpenEventQuest).
+			var bubbles = town._FukidashiRoot != null ? town._FukidashiRoot.GetComponent<fukidashi_root>() : null;
+			var events = SocialBody<UIEvent, Body_Event>(town, "parts_body_event_New", EventContent);
+			if (bubbles != null) bubbles._UIEvent = events;
 			if (UnityEngine.Object.FindObjectOfType<Panel_Badge_Btn>() == null)
 				Prefab.Fill(Child(town.gameObject, "Panel_Badge_Btn").AddComponent<Panel_Badge_Btn>());
 			// The dialog the paid gacha opens when the user's core stones are short.
@@ -279,6 +283,33 @@ public static partial class Boot
 		go.SetActive(true);
 		return go;
 	});
+
+	/// <summary>The event's top (parts_body_event_New): points, medals and ranking on the left, the stamina and the time left
+	/// (parts_stamina_info, parts_r_frame), the quest, lottery, ranking, exchange and help buttons, the banner and its arrows.</summary>
+	static GameObject EventContent()
+	{
+		var go = new GameObject("parts_body_event_New");
+		go.SetActive(false);
+		SocialWidgets(go, "lbl_lanking", "lbl_point", "lbl_medal_title", "lbl_medal", "tex_medal", "lbl_quest", "lbl_Lanking", "btn_Lanking",
+			"lbl_Exchenge", "btn_Exchenge", "btn_Help", "btn_L", "btn_R", "swt_Gatya=btn_Gatya|close_Gatya", "swt_Quest=btn_Quest|close_Quest");
+		SocialPart<parts_r_frame>(go, "parts_r_frame", null, "lbl_sub_title_R");
+		var stamina = SocialPart<parts_stamina_info>(go, "parts_stamina_info", inner => W<UISlider>(inner, "meter_slider"),
+			"lbl_heal_title", "lbl_heal", "lbl_stamina", "lbl_time_count");
+		var banner = W<UITexture>(go, "banner");
+		var image = banner.gameObject.AddComponent<DownloadImage>();
+		image.texture = banner;
+		var bannerImage = banner.gameObject.AddComponent<BannerImage>();
+		bannerImage._Image = image;
+		var gacha = W<UITexture>(go.transform.Find("swt_Gatya/btn_Gatya").gameObject, "tex_Gatya");
+		var part = go.AddComponent<parts_body_event_New>();
+		part._parts_stamina_info = stamina;
+		part._BannerImage = bannerImage;
+		part._GachaButtonImage = gacha.gameObject.AddComponent<DownloadImage>();
+		part._GachaButtonImage.texture = gacha;
+		Prefab.Fill(part);
+		go.SetActive(true);
+		return go;
+	}
 
 	/// <summary>The panel mission dialog's body (dialog_body_panelmission_info): title, texts, stamps and reward icons.</summary>
 	static GameObject PanelMissionDialogPrefab() => Prefab.Template("prefab/dialog_body_panelmission_info", () =>

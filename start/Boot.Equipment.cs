@@ -18,6 +18,32 @@ public static partial class Boot
 			BodyManager<UIEquipPowerUp, Body_EquipPowerUp>(ui, "Body_EquipPowerUp", PowerUpContent);
 			BodyManager<UINewMaterialSell, Body_NewMaterialSell>(ui, "Body_NewMaterialSell", MaterialSellContent);
 			BodyManager<UIDecomposition, Body_Decomposition>(ui, "Body_Decomposition", DecompositionContent);
+			BodyManager<UIEquipEvolution, Body_Evolution>(ui, "Body_Evolution", EvolutionContent);
+			EquipDialog("prefab/dialog_body_evolution", () => Part<dialog_body_evolution>(null, "dialog_body_evolution", d =>
+			{
+				EquipIcon(Child(d, "Original_Equip"), "parts_equip_icon");
+				EquipIcon(Child(d, "Evolution_Equip"), "parts_equip_icon_evo");
+			}, "GoldLabel:label", "EquipNameLabel:label", "EvoEquipNameLabel:label").gameObject);
+			// The evolved equip's detail (OpenEquipDetailWithDiff): its rarity stars, icon, skill slots and params.
+			EquipDialog("prefab/dialog_body_equip_detail", () => Part<dialog_body_equip_detail>(null, "dialog_body_equip_detail", d =>
+			{
+				Part<parts_rare>(d, "parts_rare", rare =>
+				{
+					for (int i = 1; i <= 5; i++) Widgets(rare, "swt_rare" + i + "=on|off");
+					foreach (var root in rare.GetComponentsInChildren<SwitcherRoot>(true)) root.name = root.name.Substring(4);
+				});
+				EquipIcon(d, "parts_equip_icon");
+				Part<parts_skill_plate>(d, "parts_skill_plate", plate =>
+				{
+					Part<parts_skill_small_description>(plate, "parts_skill_small_description", null);
+					for (int i = 0; i < 4; i++)
+					{
+						Part<parts_skill_hole>(plate, "parts_skill_hole_" + i, null, "swt_icon=spr_active_skill|spr_passive_skill");
+						SkillIcon(plate, "parts_skill_icon_" + i);
+					}
+				});
+				EquipStatusPlate(d);
+			}, "lbl_name", "lbl_description", "lbl_lv_val", "lbl_cost_val").gameObject);
 			EquipDialog("prefab/dialog_body_decomposition", () => Part<dialog_body_decomposition>(null, "dialog_body_decomposition", d => EquipIcon(d, "parts_equip_icon"), "lbl_CardName").gameObject);
 			EquipDialog("prefab/dialog_body_decomposition_result", () => Part<dialog_body_decomposition_result>(null, "dialog_body_decomposition_result", d =>
 			{
@@ -346,4 +372,117 @@ public static partial class Boot
 		});
 		EquipPopup(body);
 	}).gameObject;
+
+	/// <summary>An equip's params plate (parts_equip_status_plate): the title rows in grid_title, each holding its main and
+	/// sub value (the plate moves them under their row), the differences and the element pages.</summary>
+	static void EquipStatusPlate(GameObject parent)
+	{
+		GameObject titles = null, mains = null, subs = null;
+		var p = Part<parts_equip_status_plate>(parent, "parts_equip_status_plate", plate =>
+		{
+			titles = Child(plate, "grid_title");
+			titles.AddComponent<UIGrid>();
+			mains = Child(plate, "main_val");
+			subs = Child(plate, "sub_val");
+			var labels = new System.Collections.Generic.List<string>();
+			foreach (string stat in new[] { "hp", "patk", "pdef", "matk", "mdef", "spd", "cri" })
+			{
+				Child(titles, "title_" + stat);
+				Widgets(mains, "lbl_" + stat + "_main_val");
+				Widgets(subs, "lbl_" + stat + "_sub_val");
+				foreach (string hand in new[] { "main", "sub" }) labels.Add("lbl_" + stat + "_" + hand + "_diff");
+			}
+			foreach (string element in new[] { "fire", "ice", "volt", "light", "dark" })
+				foreach (string page in new[] { "atk", "def" })
+					foreach (string kind in new[] { "val", "diff" }) labels.Add("lbl_" + element + "_" + page + "_" + kind);
+			Widgets(plate, "swt_status=base_status|composition_status");
+			Widgets(plate, labels.ToArray());
+		}, "btn_arrow_l", "btn_arrow_r", "GoArrowL:sprite", "GoArrowR:sprite");
+		// The rows as the editor collects them (the copies move each value under its row on waking).
+		p._GoTitleRoot = titles;
+		p._GoMainValRoot = mains;
+		p._GoSubValRoot = subs;
+		foreach (Transform t in titles.transform) p._TraListTitle.Add(t);
+		foreach (Transform t in mains.transform) p._TraListMainVal.Add(t);
+		foreach (Transform t in subs.transform) p._TraListSubVal.Add(t);
+	}
+
+	/// <summary>
+	/// The evolution screen (Panel_Evolution): the list of the equips that evolve (a plate each: the equip and what it
+	/// becomes, what it lacks), the detail page (what it becomes, its materials and gold), the gold held, the effect.
+	/// </summary>
+	static GameObject EvolutionContent()
+	{
+		var go = new GameObject("Panel_Evolution");
+		go.SetActive(false);
+		go.AddComponent<UIPanel>();
+		var list = Child(go, "EquipList");
+		list.AddComponent<UIWidget>();
+		var listScroll = Child(list, "scroll_view");
+		listScroll.AddComponent<UIPanel>();
+		var grid = Child(listScroll, "grid").AddComponent<UIGrid>();
+
+		// The detail: what it becomes (afterDetail: icon and params), its cost and max level, the materials it takes.
+		var detail = Child(go, "SelectMaterial");
+		detail.AddComponent<UIWidget>();
+		var left = Part<UIParts2>(detail, "left", l =>
+		{
+			for (int i = 1; i <= 6; i++) MaterialIcon(l, "parts_material_icon_" + i);
+		}, "MaxLvLbl:label", "CostLbl:label", "NecessaryGoldLbl:label");
+		var right = Part<UIParts2>(detail, "right", null);
+		var after = Child(detail, "afterDetail");
+		EquipIcon(after, "parts_equip_icon");
+		EquipStatusPlate(Child(after, "Status"));
+		var detailUI = detail.AddComponent<EvolutionDetailUI>();
+		detailUI._MaxLvLbl = left.transform.Find("MaxLvLbl").GetComponent<UILabel>();
+		detailUI._CostLbl = left.transform.Find("CostLbl").GetComponent<UILabel>();
+		detailUI._NecessaryGoldLbl = left.transform.Find("NecessaryGoldLbl").GetComponent<UILabel>();
+		typeof(EvolutionDetailUI).GetField("_LeftPart", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(detailUI, left);
+		typeof(EvolutionDetailUI).GetField("_RightPart", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(detailUI, right);
+
+		var panel = go.AddComponent<Panel_Evolution>();
+		panel._EquipListObj = list;
+		panel._EquipListPanelEx = list.AddComponent<PanelTransition>();
+		panel._ListScrollView = listScroll.AddComponent<UIScrollView>();
+		panel._ListGrid = grid;
+		panel._SelectMaterialObj = detail;
+		panel._DetailPanelEx = detail.AddComponent<PanelTransition>();
+		panel._EvolutionDetailUI = detailUI;
+
+		// A plate: the equip and what it becomes (equipIconParent, an icon under each), ok/lack markers, the names; a tap opens the detail.
+		var plate = Child(grid.gameObject, "PrefPlate");
+		plate.AddComponent<BoxCollider>();
+		var plateUI = plate.AddComponent<EvolutionPlateUI>();
+		plateUI.equipIconParent = new[] { Child(plate, "before"), Child(plate, "after") };
+		foreach (var parent in plateUI.equipIconParent) EquipIcon(parent, "parts_equip_icon");
+		Prefab.Fill(plateUI);
+		plate.AddComponent<UIButton>().onClick.Add(new EventDelegate(panel, "OnPlate"));
+		plate.transform.SetParent(go.transform, false);
+		panel._PrefPlate = plate;
+
+		// The effect: the equip's card turning into what it becomes; a tap on the screen ends it.
+		var fxObject = Child(go, "Panel_Evolution_fx");
+		fxObject.SetActive(false);
+		var anim = Child(fxObject, "AnimObj01");
+		EquipIcon(Child(anim, "card_main_root"), "parts_equip_icon");
+		var fx = fxObject.AddComponent<Panel_Evolution_fx>();
+		fx._AnimObj01 = anim;
+		fx._Panel_Evolution = panel;
+		fx._Icon = anim.GetComponentInChildren<parts_equip_icon>(true);
+		Prefab.Fill(fx);
+		fx._ScreenBtnCol.gameObject.AddComponent<UIButton>().onClick.Add(new EventDelegate(fx, "OnBack"));
+		panel._EvolutionFx = fx;
+
+		MaterialPopup(go);
+		EquipPopup(go);
+		panel._PartsMaterialSmallDescription = go.GetComponentInChildren<parts_material_small_description>(true);
+		panel._PartsEquipSmallDescription = go.GetComponentInChildren<parts_equip_small_description>(true);
+		Prefab.Fill(panel);
+		// The tutorial's buttons are the dialogs' own, taken when they open.
+		foreach (var button in new[] { panel.tuDialogDoneButton, panel.tuResultDoneButton })
+			if (button != null) UnityEngine.Object.DestroyImmediate(button.gameObject);
+		panel.tuDialogDoneButton = panel.tuResultDoneButton = null;
+		go.SetActive(true);
+		return go;
+	}
 }

@@ -234,5 +234,12 @@ public static partial class Boot
 			part._PartsExerciseHallWeaponList = weapons;
 		}, "btn_check_weapon_level", "btn_check_challenge", "btn_change_title");
 		weapons.exerciseTop = top;
+	}, hall =>
+	{
+		// The body's references to its parts, set as the prefab sets them (else Fill would make empty ones).
+		hall._PartsExerciseHallTop = hall.GetComponentInChildren<parts_exercise_hall_top>(true);
+		hall._PartsExerciseHallChangeTitle = hall.GetComponentInChildren<parts_exercise_hall_change_title>(true);
+		hall._PartsExerciseHallWeaponList = hall.GetComponentInChildren<parts_exercise_hall_weapon_list>(true);
+		hall._PartsExerciseHallRewardList = hall.GetComponentInChildren<parts_exercise_hall_reward_list>(true);
 	}).gameObject;
 }

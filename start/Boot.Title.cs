@@ -30,6 +30,7 @@ public static partial class Boot
 		var title = go.AddComponent<Title>();
 		var touch = Child(go, "_TouchStartRoot");
 		Tap(Child(touch, "TouchStart"), title, nameof(global::Title.PushScreen));
+		Tap(Child(go, "btn_contact"), title, nameof(global::Title.OnContact));
 		Set(title, "_TouchStartRoot", touch);
 		Prefab.Fill(title);
 		go.SetActive(true);

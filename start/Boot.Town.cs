@@ -264,6 +264,9 @@ public static partial class Boot
 		throw new MissingFieldException(component.GetType().Name, field);
 	}
 
+	/// <summary>The title's support dialog (GameCoreRoot's list): the migration to this device, the cache clear, the contact page.</summary>
+	public static GameObject TopSupportDialog() => Prefab.Make<dialog_body_top_support>("btn_01", "btn_02", "btn_03");
+
 	/// <summary>A dialog body in DialogManager's prefab list (the GameCoreRoot prefab's list), added once.</summary>
 	static void TownDialog(string path, Func<GameObject> build)
 	{

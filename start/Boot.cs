@@ -84,6 +84,7 @@ public static partial class Boot
 		dialogs._GoPrefabList.Add(Prefab.Template("prefab/dialog_body_agreement_confirm", AgreementDialog));
 		dialogs._GoPrefabList.Add(Prefab.Template("prefab/dialog_body_wifi_confirm", () => Prefab.Make<dialog_body_wifi_confirm>()));
 		dialogs._GoPrefabList.Add(Prefab.Template("prefab/dialog_TakeoverCode", MigrationDialog));
+		dialogs._GoPrefabList.Add(Prefab.Template("prefab/dialog_body_top_support", TopSupportDialog));
 		Manager<FadeManager>(root);
 		root.transform.Find("FadeManager/_GUILayer").gameObject.AddComponent<GUITexture>();
 		Manager<SoundManager>(root);
@@ -103,6 +104,7 @@ public static partial class Boot
 		Manager<BackgroundManager>(root);
 		Manager<NameLabelManager>(root);
 		PlayerPools(root);
+		Manager<JoinBattleList>(root);
 		Manager<EndOfFrame>(root);
 		Child(root, "FrameRate").AddComponent<BoxCollider>();
 		Prefab.Fill(root.transform.Find("FrameRate").gameObject.AddComponent<FrameRate>());

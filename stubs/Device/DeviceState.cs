@@ -29,6 +29,7 @@ namespace DeviceStandIn
         public string MigrationCode { get; set; }
         public string MigrationPasswordHash { get; set; }
         public string MigrationToken { get; set; }
+        public string MigrationSource { get; set; }
         public Dictionary<string, string> MigrationAccounts { get; set; } = new Dictionary<string, string>();
         public bool AlertPurchase { get; set; }
         public double ThresholdAmount { get; set; }
@@ -88,5 +89,32 @@ namespace DeviceStandIn
 
         public static string Hash(string secret)
             => Convert.ToHexString(SHA256.HashData(Encoding.UTF8.GetBytes(secret ?? string.Empty)));
+
+        /// <summary>True when the service gave this device's account to another device (its key is no longer the account's).</summary>
+        public bool Moved => MigrationService.Load().Keys.TryGetValue(Uuid ?? string.Empty, out string key) && key != SigningKey;
+    }
+
+    /// <summary>
+    /// The payment service's migration records, which every device reaches: a file beside the data folders (the parent of
+    /// the data folder), holding each issued code with its account and password hash, and the current key of each
+    /// account that has moved.
+    /// </summary>
+    public sealed class MigrationService
+    {
+        public sealed class Record
+        {
+            public string Uuid { get; set; }
+            public string PasswordHash { get; set; }
+        }
+
+        public Dictionary<string, Record> Codes { get; set; } = new Dictionary<string, Record>();
+        public Dictionary<string, string> Keys { get; set; } = new Dictionary<string, string>();
+
+        private static string FilePath => Path.Combine(Path.GetDirectoryName(Path.GetDirectoryName(Path.GetFullPath(Application.persistentDataPath))), "gamelib_service.json");
+
+        public static MigrationService Load()
+            => File.Exists(FilePath) ? JsonSerializer.Deserialize<MigrationService>(File.ReadAllText(FilePath)) : new MigrationService();
+
+        public void Save() => File.WriteAllText(FilePath, JsonSerializer.Serialize(this, new JsonSerializerOptions { WriteIndented = true }));
     }
 }

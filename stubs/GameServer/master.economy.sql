@@ -26,6 +26,8 @@ CREATE TABLE m_item (id INTEGER PRIMARY KEY, name TEXT, about TEXT, type INTEGER
   spell_def INTEGER, avoid INTEGER, critical INTEGER, stagger_atk INTEGER, stagger_def INTEGER, down_atk INTEGER, down_def INTEGER,
   param_1 INTEGER, param_2 INTEGER, carry_flag INTEGER);
 INSERT INTO m_item VALUES (9001, 'Soul Medal', 'Exchanged for prizes at the medal exchange.', 9, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0);
+-- The event stamina's heal (parts_stamina_info shows how many the user holds).
+INSERT INTO m_item VALUES (700016, 'Stamina Drink', 'Heals the event stamina.', 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0);
 
 -- Gachas (Panel_Gacha): tab 3 the point gacha (gacha points, or a ticket when points are short), tab 2 the event
 -- gacha (event points, 3 draws a user), tab 1 the paid gacha (core stones). Tabs are laid out from the highest.

@@ -94,3 +94,9 @@ INSERT INTO m_quest_counter VALUES (9001, 1, 'Quest Guide', 1, 0, -2.0, -1.0, 'n
 -- decontaminant (item 700016, stamina_item_id) recover it (dialog_body_cure_stamina).
 INSERT INTO m_event_info VALUES (3, 1, 'Jelly Hunt', 'Hunt the jellyfish.', 0, 0, 0, 0, '', 0, '', 1, 700016, 30, 0, 0,
   '', '', '', '', '', '', '', '', '', '', '');
+-- The tips the loading screen shows on the way into a quest's battles (m_tips type 0, type_param the quest).
+INSERT INTO m_tips_group VALUES (2, 1, 'QuestTips_01', 1, 1, 'Tips', 'Beat the symbols on the map to open the way on.');
+INSERT INTO m_tips VALUES (2, 0, 1);
+INSERT INTO m_tips VALUES (2, 0, 2);
+INSERT INTO m_tips VALUES (2, 0, 101);
+INSERT INTO m_tips VALUES (2, 0, 201);

@@ -262,6 +262,26 @@ public class EconomyStartTests : Host
 	}
 
 	[Fact]
+	public void APanelMissionClearedByAPresentIsStampedAndRewardedFromItsNpcAndAnUnclearedOneOnlyShown()
+	{
+		SkipTutorial();
+		string[] screens = StartProcess.Run(DataDir, "economy-missions.txt").Split("[screen]");
+		// The plates of the set; panel 1 cleared by the present received: its clear dialog and reward.
+		Assert.Contains("lbl_panel \"[ffbe5e]Draw[-]the gacha\"", screens[1]);
+		string cleared = screens[1].Substring(screens[1].IndexOf("dialogs:", StringComparison.Ordinal));
+		Assert.Contains("lbl_complete \"Receive a present を達成しました\"", cleared);
+		Assert.Contains("lbl_bottom \"x100\"", cleared);
+		// Panel 2's plate: what it asks, no clear.
+		string uncleared = screens[2].Substring(screens[2].IndexOf("dialogs:", StringComparison.Ordinal));
+		Assert.Contains("lbl_title \"Draw the gacha once.\"", uncleared);
+		Assert.DoesNotContain("lbl_complete", uncleared);
+		// The server boxed panel 1's reward only.
+		var user = System.Text.Json.Nodes.JsonNode.Parse(System.IO.File.ReadAllText(System.IO.Path.Combine(DataDir, "server", "users.json")))
+			.AsObject().Select(p => p.Value).Single(u => (string)u["Name"] == "Skipper");
+		Assert.Equal("[1]", user["PanelsBoxed"].ToJsonString());
+	}
+
+	[Fact]
 	public void TheGachaDrawsAnEquipRefusesTheTenDrawForWantOfPointsAndShowsNoCoreStones()
 	{
 		SkipTutorial();

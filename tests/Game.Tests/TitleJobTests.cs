@@ -79,6 +79,7 @@ public class TitleJobTests : Host
 		// The three-years story's end keeps the skipped status; the town's menu is shown.
 		Assert.StartsWith("[screen] TownScene", LastScreen(output));
 		Assert.Contains("Panel_TownMenu", LastScreen(output));
+		Assert.DoesNotContain("dialogs:", LastScreen(output));
 
 		JsonElement user = ServerUser();
 		Assert.Equal((999, 1, 1), (user.GetProperty("Tutorial").GetInt32(), user.GetProperty("Skip").GetInt32(), user.GetProperty("LoginTimes").GetInt32()));
@@ -93,6 +94,7 @@ public class TitleJobTests : Host
 		string again = StartProcess.Run(DataDir, "title-login-bonus-again.txt");
 		Assert.DoesNotContain("LoginBonusScene", again);
 		Assert.StartsWith("[screen] TownScene", LastScreen(again));
+		Assert.DoesNotContain("dialogs:", LastScreen(again));
 		JsonElement user = ServerUser();
 		Assert.Equal(1, user.GetProperty("LoginTimes").GetInt32());
 		Assert.Equal(1, user.GetProperty("Presents").GetArrayLength());

@@ -87,14 +87,46 @@ public class TownJobTests : ServerHost
 	}
 
 	[Fact]
-	public void TheMenuIssuesAMigrationCodeAndSetsItsPassword()
+	public void AUserMovesToAnotherDeviceByTheCodeAndPasswordTheMenuIssued()
 	{
-		string log = StartProcess.Run(PastTheTutorial(), "town-migration.txt");
+		string old = PastTheTutorial();
+		string log = StartProcess.Run(old, "town-migration.txt");
 		Assert.Contains("[Callback] registerMigrationPassword#onSuccess", log);
 		string code = Regex.Match(log, "\"migration_code\":\"(\\w+)\"").Groups[1].Value;
 		Assert.NotEqual("", code);
 		// The last page shows the issued code.
 		Assert.Matches("Publish_Page3\\s+btn_ok \\[tap\\]\\s+lbl_id \"" + code + "\"", log);
+		string user = Regex.Match(log, @"\[start\] ran .*; user (\d+), tutorial 999").Groups[1].Value;
+		Assert.NotEqual("", user);
+
+		// A new device (another data folder beside it, reaching the same game server) enters the code.
+		string device = Path.Combine(DataDir, "new-device");
+		Directory.CreateDirectory(device);
+		Directory.CreateSymbolicLink(Path.Combine(device, "server"), Path.Combine(old, "server"));
+		string input = Path.Combine(DataDir, "receive.txt");
+		File.WriteAllLines(input, File.ReadAllLines(Path.Combine(AppContext.BaseDirectory, "Inputs", "town-migration-receive.txt"))
+			.Select(l => l == "type input_id CODE" ? "type input_id " + code : l));
+		log = StartProcess.Run(device, input);
+		// The wrong password is refused; the right one shows the user the code leads to, then moves it here.
+		Assert.Contains("lbl_body \"引き継ぎコードかパスワードが正しくありません。\"", log);
+		Assert.Contains("lbl_dist_id \"" + int.Parse(user).ToString("D10") + "\"", log);
+		Assert.Contains("lbl_title \"引き継ぎ完了\"", log);
+		Assert.Matches(@"\[start\] ran .*; user " + user + ", tutorial 999", log);
+
+		// The old device is told its play data moved.
+		Assert.Contains("lbl_title \"すでに別の端末に引き継がれています\"", StartProcess.Run(old, "town-migration-moved.txt"));
+	}
+
+	[Fact]
+	public void TheOptionsSaveTheSeVolumeOnCloseAndKeepItOnTheNextStart()
+	{
+		string data = PastTheTutorial();
+		string log = StartProcess.Run(data, "town-options.txt");
+		Assert.Contains("Label_SE_Num \"50\"", log);
+		// Closing the options saved the volume, and suspending the app from the title wrote it to the data folder.
+		string se = File.ReadAllLines(Path.Combine(data, "playerprefs.txt")).Select(l => l.Split('\t')).Single(f => f.Length == 3 && f[1] == "SE_VOLUME")[2];
+		Assert.True(float.Parse(se, System.Globalization.CultureInfo.InvariantCulture) < 0.01f, se);
+		Assert.Contains("Label_SE_Num \"0\"", StartProcess.Run(data, "town-options-kept.txt"));
 	}
 
 	[Fact]

@@ -347,6 +347,9 @@ public static class PhotonNetwork
             int sender = localPlayer.ID;
             Answer(() => { if (OnEventCall != null) OnEventCall(eventCode, eventContent, sender); });
         }
+        // The room server answers a map's battle join order (111, the symbol "si") with the tries to join its battle room ("rid"; none while the player is alone).
+        if (eventCode == 111 && eventContent is ExitGames.Client.Photon.Hashtable order && !order.ContainsKey("rid"))
+            Answer(() => { if (OnEventCall != null) OnEventCall(111, new ExitGames.Client.Photon.Hashtable { { "rid", 0 } }, 0); });
         return true;
     }
 
