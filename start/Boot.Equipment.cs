@@ -456,13 +456,20 @@ public static partial class Boot
 		plateUI.equipIconParent = new[] { Child(plate, "before"), Child(plate, "after") };
 		foreach (var parent in plateUI.equipIconParent) EquipIcon(parent, "parts_equip_icon");
 		Prefab.Fill(plateUI);
+		// The markers are art (a placeholder sprite each): can evolve, cannot, and the level, materials and gold ok or lacking.
+		// What it lacks shows on the "cannot" side.
+		foreach (var marker in new[] { plateUI._AvailableObj, plateUI._UnavailableObj, plateUI._LvOkObj, plateUI._LvLackObj, plateUI._MaterialOkObj, plateUI._MaterialLackObj, plateUI._GoldOkObj, plateUI._GoldLackObj })
+		{
+			marker.AddComponent<UISprite>();
+			if (marker != plateUI._AvailableObj && marker != plateUI._UnavailableObj) marker.transform.SetParent(plateUI._UnavailableObj.transform, false);
+		}
+		plateUI._GoldLackLbl.transform.SetParent(plateUI._GoldLackObj.transform, false);
 		plate.AddComponent<UIButton>().onClick.Add(new EventDelegate(panel, "OnPlate"));
 		plate.transform.SetParent(go.transform, false);
 		panel._PrefPlate = plate;
 
 		// The effect: the equip's card turning into what it becomes; a tap on the screen ends it.
 		var fxObject = Child(go, "Panel_Evolution_fx");
-		fxObject.SetActive(false);
 		var anim = Child(fxObject, "AnimObj01");
 		EquipIcon(Child(anim, "card_main_root"), "parts_equip_icon");
 		var fx = fxObject.AddComponent<Panel_Evolution_fx>();

@@ -16,6 +16,24 @@ public static partial class Boot
 			var hall = SocialBody<UIExerciseHall, Body_ExerciseHall>(town, "parts_body_exercise_hall", ExerciseHallContent);
 			// The dojo NPC's bubble opens the hall (fukidashi_root.OpenExerciseHall).
 			town._FukidashiRoot.GetComponent<fukidashi_root>()._UIExerciseHall = hall;
+			// The hall's two help pages, shown once before its first request.
+			SocialDialog("prefab/dialog_body_ExerciseHall_Help1", () => new GameObject("dialog_body_ExerciseHall_Help1", typeof(dialog_body_ExerciseHall_Help1)));
+			SocialDialog("prefab/dialog_body_ExerciseHall_Help2", () => new GameObject("dialog_body_ExerciseHall_Help2", typeof(dialog_body_ExerciseHall_Help2)));
+			// A title received: the weapon and level it was reached by, and the rewards of that level.
+			SocialDialog("prefab/dialog_body_exercise_hall_reward", () => SocialPart<dialog_body_exercise_hall_reward>(null, "dialog_body_exercise_hall_reward", null, dialog =>
+			{
+				dialog.headerWeaponIcon = W<UISprite>(dialog.gameObject, "spr_weapon");
+				dialog.headerWeaponTextLabel = W<UILabel>(dialog.gameObject, "lbl_weapon");
+				dialog.headerWeaponLvLabel = W<UILabel>(dialog.gameObject, "lbl_lv");
+				dialog.popUpRewardGrid = W<UIGrid>(dialog.gameObject, "grid");
+				dialog.PopUpRewardItem = Prefab.Template("prefab/PopUpRewardItem", () =>
+				{
+					var item = new GameObject("PopUpRewardItem");
+					item.AddComponent<PopUpRewardItemSet>().itemName = W<UILabel>(item, "lbl_name");
+					TitleAllIcon(item, "parts_all_icon");
+					return item;
+				});
+			}).gameObject);
 			SocialDialog("prefab/dialog_body_user_info_detail", () => SocialPart<dialog_body_user_info_detail>(null, "dialog_body_user_info_detail",
 				UserInfoDetail, dialog => dialog._PartsUserInfoDetail = dialog.GetComponentInChildren<parts_user_info_detail>(true)).gameObject);
 			// The chat connection (Photon Chat) that the chat strip sends by and the log is kept by.

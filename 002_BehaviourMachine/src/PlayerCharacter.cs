@@ -978,7 +978,6 @@ public class PlayerCharacter : BattleCharacter
 	protected override void UpdateRun()
 	{
 		base.UpdateRun();
-if (Time.frameCount % 60 == 0) System.Console.WriteLine("[pdbg] " + name + " me=" + isMe + " local=" + (LocalPlayer == this) + " pos=" + transform.position + " fsm=" + _fsm.enabled + "/" + _fsm.GetEnabledStateName() + " ready=" + IsReady + " dontMove=" + dontMove+" ign="+ignoreMovable);
 		
         // 1次対応：これなんのため..?
         if (seed && seed.transform != transform.parent)

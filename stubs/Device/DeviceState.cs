@@ -1,4 +1,5 @@
-// Stand-in for what the payment and moderation libraries keep on the device: kept in a file under Application.persistentDataPath.
+// Stand-in for what the payment and moderation libraries keep on the device: kept in a file under Application.persistentDataPath;
+// and for the payment service's migration records, which every device reaches: a file beside the data folders.
 using System;
 using System.Collections.Generic;
 using System.IO;

@@ -262,7 +262,7 @@ public class EconomyStartTests : Host
 	}
 
 	[Fact]
-	public void APanelMissionClearedByAPresentIsStampedAndRewardedFromItsNpcAndAnUnclearedOneOnlyShown()
+	public void APanelMissionClearedByAPresentIsRewardedFromItsNpcAnUnclearedOneOnlyShownAndTheEventOpens()
 	{
 		SkipTutorial();
 		string[] screens = StartProcess.Run(DataDir, "economy-missions.txt").Split("[screen]");
@@ -275,6 +275,12 @@ public class EconomyStartTests : Host
 		string uncleared = screens[2].Substring(screens[2].IndexOf("dialogs:", StringComparison.Ordinal));
 		Assert.Contains("lbl_title \"Draw the gacha once.\"", uncleared);
 		Assert.DoesNotContain("lbl_complete", uncleared);
+		// The event held now, from its NPC: its medal, the time left, its quest and exchange.
+		string eventTop = screens[3].Substring(screens[3].IndexOf("parts_body_event_New", StringComparison.Ordinal));
+		Assert.Contains("lbl_medal_title \"Soul Medal\"", eventTop);
+		Assert.Contains("lbl_quest \"Hunt and collect soul medals.\"", eventTop);
+		Assert.Contains("lbl_Exchenge \"Medal Exchange\"", eventTop);
+		Assert.Matches("lbl_sub_title_R \"残り[0-9]+日\"", eventTop);
 		// The server boxed panel 1's reward only.
 		var user = System.Text.Json.Nodes.JsonNode.Parse(System.IO.File.ReadAllText(System.IO.Path.Combine(DataDir, "server", "users.json")))
 			.AsObject().Select(p => p.Value).Single(u => (string)u["Name"] == "Skipper");

@@ -338,4 +338,34 @@ public class EquipmentStartTests : Host
 		Assert.Equal(1, (int)equips.Single(e => (int)e["id"] == 2)["position_id"]);
 		Assert.Equal(0, (int)equips.Single(e => (int)e["id"] == 1)["position_id"]);
 	}
+
+	[Fact]
+	public void AnEquipAtItsMaxLevelEvolvesAndOneBelowItGetsNoDecide()
+	{
+		Directory.CreateDirectory(Path.Combine(DataDir, "sdcard", BuildEnvironment.bundleIdentifier, "cache"));
+		Assert.Contains("tutorial 999", StartProcess.Run(DataDir, "new-user-skip.txt"));
+		string users = Path.Combine(DataDir, "server", "users.json");
+		EquipmentJobTests.GiveHoldings(users);
+		// The spare sword at its max level's exp.
+		var record = JsonNode.Parse(File.ReadAllText(users)).AsObject();
+		foreach (var user in record) user.Value["Tables"]["t_user_equip"].AsArray().Single(e => (int)e["id"] == 5)["exp"] = 200;
+		File.WriteAllText(users, record.ToJsonString());
+
+		string[] screens = StartProcess.Run(DataDir, "equip-evolution.txt").Split("[screen]");
+		// The plates: the spare sword at lv 3 can evolve; the worn one at lv 1 lacks the level.
+		Assert.Contains("_BeforeEquipLvLbl \"Lv.3\"", screens[1]);
+		Assert.Contains("_AvailableObj", screens[1]);
+		Assert.Contains("_LvLackObj", screens[1]);
+		// The worn sword's detail: the gold and materials it takes, but no decide button.
+		Assert.Contains("NecessaryGoldLbl \"300\"", screens[2]);
+		Assert.DoesNotContain("spr_Abled_btn sprite=", screens[2]);
+		// The spare sword's confirm: what it becomes and the gold.
+		Assert.Contains("EvoEquipNameLabel \"Silver Sword\"", screens[3]);
+		Assert.Contains("GoldLabel \"300\"", screens[3]);
+		var after = JsonNode.Parse(File.ReadAllText(users)).AsObject().First().Value;
+		var equips = after["Tables"]["t_user_equip"].AsArray();
+		Assert.Equal(11000002, (int)equips.Single(e => (int)e["id"] == 5)["equip_id"]);
+		Assert.Equal(11000001, (int)equips.Single(e => (int)e["id"] == 1)["equip_id"]);
+		Assert.Equal(4700, (int)after["Gold"]);
+	}
 }

@@ -213,6 +213,41 @@ public class QuestStartTests : Host
 		Assert.Contains("clearCondition \"Into the forest\"", log);
 	}
 
+	/// <summary>A user past the tutorial who holds the equipment of EquipmentJobTests (the player is built from the main
+	/// weapon) and has read the day's news (a test's setup between two runs).</summary>
+	void PastTheTutorialWithEquipment(bool onTheMap)
+	{
+		if (onTheMap) RunEndedOnTheMap();
+		else
+		{
+			StartProcess.Run(DataDir, "quest-first-start.txt");
+			_uuid = File.ReadAllLines(Path.Combine(DataDir, "playerprefs.txt")).Select(l => l.Split('\t')).First(f => f.Length == 3 && f[1] == "uuid_rel_0")[2];
+			Post(("/tutorial/skip", "{}"));
+			File.AppendAllText(Path.Combine(DataDir, "playerprefs.txt"), "i\tDAYLY_NEWS\t" + DateTime.Now.ToString("yyyyMMdd") + "\n");
+		}
+		EquipmentJobTests.GiveHoldings(Path.Combine(DataDir, "server", "users.json"));
+	}
+
+	[Fact]
+	public void TheQuestGuideOpensTheQuestSelectAndAsksTheDeparture()
+	{
+		PastTheTutorialWithEquipment(false);
+		string log = StartProcess.Run(DataDir, "quest-select.txt");
+		// The town's counters took /quest/info of every type (no "no quest open" error); the guide's list opened.
+		Assert.DoesNotContain(GameServer.Server.ErrorQuestFailed.ToString(), log);
+		Assert.Contains("Label_title \"シナリオクエスト\"", log);
+		Assert.Contains("lbl_area_name \"Chapter 1\"", log);
+		Assert.Matches("dialog_body_departure\\s+lbl_AreaName \"Green Forest\"\\s+lbl_QuestName \"Into the forest\"", log);
+	}
+
+	[Fact]
+	public void ThePlayerWalksOntoASymbolOfTheMapAndItsBattleLoads()
+	{
+		PastTheTutorialWithEquipment(true);
+		string log = StartProcess.Run(DataDir, "quest-map-walk.txt");
+		Assert.Contains("[screen] BattleScene", log);
+	}
+
 	[Fact]
 	public void TheMapsMenuRetiresTheQuest()
 	{

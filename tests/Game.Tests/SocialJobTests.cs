@@ -248,4 +248,30 @@ public class SocialStartTests : Host
 		string users = System.IO.File.ReadAllText(System.IO.Path.Combine(DataDir, "server", "users.json"));
 		Assert.Matches("\"friend_id\":1001,\"status\":1", users);
 	}
+
+	[Fact]
+	public void TheExerciseHallFromItsNpcGivesTheSwordLevelsTitleAndGold()
+	{
+		System.IO.Directory.CreateDirectory(System.IO.Path.Combine(DataDir, "sdcard", BuildEnvironment.bundleIdentifier, "cache"));
+		Assert.Contains("tutorial 999", StartProcess.Run(DataDir, "new-user-skip.txt"));
+		// The town's first area cleared and 150 sword points (level 2) held: a test's setup between two runs.
+		string path = System.IO.Path.Combine(DataDir, "server", "users.json");
+		var users = System.Text.Json.Nodes.JsonNode.Parse(System.IO.File.ReadAllText(path)).AsObject();
+		var user = users.Select(p => p.Value).Single(u => (string)u["Name"] == "Skipper");
+		int id = (int)user["Id"];
+		user["Tables"]["t_user_quest"].AsArray().Add(System.Text.Json.Nodes.JsonNode.Parse("{\"user_id\":" + id + ",\"area_id\":10,\"quest_id\":10005,\"clears\":1}"));
+		user["Tables"]["t_user_weapon_skill"].AsArray().Add(System.Text.Json.Nodes.JsonNode.Parse("{\"user_id\":" + id + ",\"type\":11,\"point\":150,\"max_lv\":1,\"received_lv\":0}"));
+		System.IO.File.WriteAllText(path, users.ToJsonString());
+
+		string[] screens = StartProcess.Run(DataDir, "social-exercise.txt").Split("[screen]");
+		Assert.Contains("lbl_btn_yes \"次へ\"", screens[1]);
+		string reward = screens[2].Substring(screens[2].IndexOf("dialog_body_exercise_hall_reward", StringComparison.Ordinal));
+		Assert.Contains("lbl_weapon \"「剣」熟練\"", reward);
+		Assert.Contains("lbl_lv \"Lv2\"", reward);
+		Assert.Contains("lbl_bottom \"x500\"", reward);
+		user = System.Text.Json.Nodes.JsonNode.Parse(System.IO.File.ReadAllText(path)).AsObject().Select(p => p.Value).Single(u => (string)u["Name"] == "Skipper");
+		Assert.Equal(500, (int)user["Gold"]);
+		Assert.Equal(1, (int)user["Tables"]["t_user_title"][0]["title_id"]);
+		Assert.Equal(2, (int)user["Tables"]["t_user_weapon_skill"][0]["received_lv"]);
+	}
 }

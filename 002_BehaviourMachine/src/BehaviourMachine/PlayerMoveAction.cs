@@ -60,7 +60,6 @@ namespace BehaviourMachine
 				return x;
 			}
 					
-if (Time.frameCount % 30 == 0) System.Console.WriteLine("[mdbg] ptr=" + (_pointer != null) + " pressed=" + (_pointer != null && _pointer.Pressed) + " input=" + InputManager.instance.isInput + " speed=" + (_pointer != null ? _pointer.Speed.ToString() : "") + " pad=" + (_pointer != null && _pointer._joystick.gameObject.activeSelf));
 			if(Bot.isEnable && Bot.moveState!=0 || (!player.dontMove && _pointer != null && _pointer.Pressed && InputManager.instance.isInput == true || _touchPointer != null))
 			{
 				Vector2 vec = Vector2.zero;
