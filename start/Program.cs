@@ -44,6 +44,9 @@ public static class Program
 			ran = script.Frames;
 		}
 		else ran = PlayerLoop.Run(frames);
+		// The player closes: the scripts hear OnApplicationQuit and PlayerPrefs are written, as when the app quits.
+		Application.Quit();
+		PlayerLoop.Run(0);
 		TUser user = UserDataManager.instance != null ? UserDataManagerBase.t_user : null;
 		UnityEngine.Debug.Log("[start] ran " + ran + " frames; scene " + Application.loadedLevelName
 			+ (user != null ? "; user " + user.id + ", tutorial " + user.tutorial : ""));

@@ -324,7 +324,7 @@ namespace GameServer
             var result = new Dictionary<string, object>
             {
                 ["t_user_panel"] = panels, ["t_user_panel_set"] = sets,
-                ["reward"] = withReward && (newPanels.Count > 0 || newSets.Count > 0) ? new Dictionary<string, object> { ["set_ids"] = newSets, ["panel_ids"] = newPanels } : null,
+                ["reward"] = withReward ? new Dictionary<string, object> { ["set_ids"] = newSets, ["panel_ids"] = newPanels } : null,
                 ["t_user_novel"] = user.Table("t_user_novel"),
             };
             return result;

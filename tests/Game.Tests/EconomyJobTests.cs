@@ -174,7 +174,8 @@ public class EconomyRuleTests : ServerHost
 	{
 		Send((ok, ng) => new ApiPanelMissionIndex().SendRequest(ok, ng));
 		Assert.Equal(9, UserDataManager.instance._TUserPanel.Count(p => p.panel_set_id == 10001));
-		Assert.Null(UserDataManager.instance._PanelReward);
+		Assert.Empty(UserDataManager.instance._PanelReward.panel_ids);
+		Assert.Empty(UserDataManager.instance._PanelReward.set_ids);
 
 		// Panel 2 (draw the gacha once) is not cleared yet.
 		Refused(GameServer.Server.ErrorPanelNotCleared, (ok, ng) => new ApiPanelMissionReward().SendRequest(new int[0], new[] { 2 }, ok, ng));

@@ -236,16 +236,17 @@ public class QuestStartTests : Host
 		// The town's counters took /quest/info of every type (no "no quest open" error); the guide's list opened.
 		Assert.DoesNotContain(GameServer.Server.ErrorQuestFailed.ToString(), log);
 		Assert.Contains("Label_title \"シナリオクエスト\"", log);
-		Assert.Contains("lbl_area_name \"Chapter 1\"", log);
+		Assert.Contains("lbl_quest_story \"Beat the jellyfish and their boss.\"", log);
 		Assert.Matches("dialog_body_departure\\s+lbl_AreaName \"Green Forest\"\\s+lbl_QuestName \"Into the forest\"", log);
 	}
 
 	[Fact]
-	public void ThePlayerWalksOntoASymbolOfTheMapAndItsBattleLoads()
+	public void ThePlayerWalksOntoASymbolOfTheMapAndItsBattleStartsLoading()
 	{
 		PastTheTutorialWithEquipment(true);
 		string log = StartProcess.Run(DataDir, "quest-map-walk.txt");
-		Assert.Contains("[screen] BattleScene", log);
+		// The encounter took the room's join answer; the battle's loading screen shows the quest's tips.
+		Assert.Matches("Panel_NowLoad_Tips2\\(Clone\\)\\s+_Template1\\s+_HeaderLabel \"Tips\"\\s+_ContentLabel \"Beat the symbols on the map to open the way on.\"", log);
 	}
 
 	[Fact]
