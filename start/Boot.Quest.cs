@@ -40,7 +40,6 @@ public static partial class Boot
 				return go;
 			});
 		});
-		Scene("BattleScene", () => { QuestCamera(); QuestSceneCommon(); Root<BattleStage>(); });
 
 		// The quest select (fukidashi_root.OpenScenarioQuest and the other counters open it): the world map, the area list
 		// and the quest list, and the departure dialog its exec button asks with.

@@ -22,6 +22,7 @@ public static partial class Boot
 		RegisterTutorial();
 		RegisterTown();
 		RegisterQuest();
+		RegisterBattle();
 		RegisterEquipment();
 		RegisterEconomy();
 		RegisterSocial();
@@ -36,6 +37,7 @@ public static partial class Boot
 	static partial void RegisterTutorial();
 	static partial void RegisterTown();
 	static partial void RegisterQuest();
+	static partial void RegisterBattle();
 	static partial void RegisterEquipment();
 	static partial void RegisterEconomy();
 	static partial void RegisterSocial();

@@ -89,6 +89,7 @@ namespace GameServer
             AddTutorialRoutes();
             AddTownRoutes();
             AddQuestRoutes();
+            AddBattleRoutes();
             AddEquipmentRoutes();
             AddEconomyRoutes();
             AddSocialRoutes();
@@ -100,6 +101,7 @@ namespace GameServer
         partial void AddTutorialRoutes();
         partial void AddTownRoutes();
         partial void AddQuestRoutes();
+        partial void AddBattleRoutes();
         partial void AddEquipmentRoutes();
         partial void AddEconomyRoutes();
         partial void AddSocialRoutes();
