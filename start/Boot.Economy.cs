@@ -24,6 +24,9 @@ public static partial class Boot
 			var bubbles = town._FukidashiRoot != null ? town._FukidashiRoot.GetComponent<fukidashi_root>() : null;
 			var events = SocialBody<UIEvent, Body_Event>(town, "parts_body_event_New", EventContent);
 			if (bubbles != null) bubbles._UIEvent = events;
+			// The event's exchange button and the Medal Trader's bubble open the medal exchange (fukidashi_root.OpenMedalChange).
+			var reward = SocialBody<UIReward, Body_Reward>(town, "parts_body_reward", RewardContent);
+			if (bubbles != null) bubbles._UIReward = reward;
 			if (UnityEngine.Object.FindObjectOfType<Panel_Badge_Btn>() == null)
 				Prefab.Fill(Child(town.gameObject, "Panel_Badge_Btn").AddComponent<Panel_Badge_Btn>());
 			// The dialog the paid gacha opens when the user's core stones are short.
@@ -33,6 +36,10 @@ public static partial class Boot
 					Prefab.Make<dialog_body_core_stone_not_enough>("btn_yes", "btn_no", "lbl_core_stone_num", "lbl_message")));
 			if (dialogs != null && !dialogs._GoPrefabList.Exists(p => p != null && p.name == "dialog_body_panelmission_info"))
 				dialogs._GoPrefabList.Add(PanelMissionDialogPrefab());
+			var more = new Dictionary<string, Func<GameObject>> { ["dialog_body_medal_exchange_confirm"] = MedalExchangeConfirm, ["dialog_body_gacha_OMAKE"] = GachaBonusDialog };
+			foreach (var dialog in more)
+				if (dialogs != null && !dialogs._GoPrefabList.Exists(p => p != null && p.name == dialog.Key))
+					dialogs._GoPrefabList.Add(Prefab.Template("prefab/" + dialog.Key, dialog.Value));
 		});
 	}
 
@@ -328,4 +335,81 @@ public static partial class Boot
 		info.partsAllIcon = TitleAllIcon(go, "parts_all_icon");
 		return Prefab.Fill(info).gameObject;
 	});
+
+	/// <summary>A commodity icon (parts_all_icon) that also shows an equip (its parts_equip_icon under the equip kind).</summary>
+	static parts_all_icon RewardIcon(GameObject parent, string name)
+	{
+		var icon = TitleAllIcon(parent, name);
+		EquipIcon(icon.transform.Find("swt_icon/equip").gameObject, "parts_equip_icon");
+		icon.SetList();
+		icon.SetDic();
+		return icon;
+	}
+
+	/// <summary>
+	/// The reward screen (parts_body_reward; the event's medal exchange in its event_medal_reward mode): the frames, the
+	/// help box, the rank/point tabs, the two info lines (the medals held), and the plate list: each plate
+	/// (parts_reward_plate) with its frame, its title (the medals it costs and the exchanges made), seven reward icons,
+	/// the exchange button and the "got" stamp.
+	/// </summary>
+	static GameObject RewardContent() => Part<parts_body_reward>(null, "parts_body_reward", body =>
+	{
+		Part<parts_r_frame>(body, "parts_r_frame", null, "lbl_sub_title_R");
+		Part<parts_l_frame>(body, "parts_l_frame", null, "lbl_sub_title_L");
+		Part<parts_box>(body, "parts_box", null, "lbl_contribute_L");
+		Part<parts_reward_l_contribute_check_button>(body, "parts_reward_l_contribute_check_button", null, "btn_lank", "btn_point");
+		for (int i = 0; i < 2; i++)
+			Part<parts_reward_l_info>(body, "parts_reward_l_info_" + i, null, "lbl_medal_title", "lbl_medal", "lbl_medal_type", "spr_medal_icon:texture");
+		Part<parts_reward_plate_list>(body, "parts_reward_plate_list", list =>
+		{
+			foreach (string popup in new[] { "equip", "item", "material", "skill" })
+				Child(list, "parts_" + popup + "_small_description");
+			list.transform.Find("parts_equip_small_description").gameObject.AddComponent<parts_equip_small_description>();
+			list.transform.Find("parts_item_small_description").gameObject.AddComponent<parts_item_small_description>();
+			list.transform.Find("parts_material_small_description").gameObject.AddComponent<parts_material_small_description>();
+			Child(list.transform.Find("parts_skill_small_description").gameObject, "parts_skill_info").AddComponent<parts_skill_info>();
+			list.transform.Find("parts_skill_small_description").gameObject.AddComponent<parts_skill_small_description>().SetList();
+			var view = Child(list, "scroll_view");
+			view.AddComponent<UIPanel>();
+			var scroll = view.AddComponent<UIScrollView>();
+			scroll.movement = UIScrollView.Movement.Vertical;
+			var controller = Child(view, "scr_reward_plate");
+			controller.SetActive(false);
+			var c = controller.AddComponent<NewScrollController>();
+			c._ScrollElement = Prefab.Template("prefab/parts_reward_plate", RewardPlate);
+			c._UIPanel = view.GetComponent<UIPanel>();
+			c._UIScrollView = scroll;
+			c._YInter = -130f;
+			Prefab.Fill(c);
+			controller.SetActive(true);
+		});
+	}).gameObject;
+
+	static GameObject RewardPlate() => Part<parts_reward_plate>(null, "parts_reward_plate", plate =>
+	{
+		Widgets(plate, "swt_flame=flame_Gold|flame_Shilver|flame_Other", "swt_title=exchange|rank|contribute", "btn_exchenge", "get_stamp:sprite");
+		var title = Part<parts_reward_plate_title_exchange>(plate.transform.Find("swt_title/exchange").gameObject, "parts_reward_plate_title_exchange", null,
+			"swt_color=flame_gold|flame_shilver|flame_bronze", "lbl_ex_gold", "lbl_ex_shilver", "lbl_ex_bronze", "swt_limit=lbl_num|lbl_no_limit");
+		foreach (string limit in new[] { "lbl_num", "lbl_no_limit" }) title.transform.Find("swt_limit/" + limit).gameObject.AddComponent<UILabel>();
+		title.SetList();
+		for (int i = 0; i < 7; i++) RewardIcon(plate, "parts_all_icon_" + i);
+	}).gameObject;
+
+	/// <summary>The medal exchange's confirmation (dialog_body_medal_exchange_confirm): the message, the exchanges left,
+	/// the grid of six reward icons.</summary>
+	static GameObject MedalExchangeConfirm() => Part<dialog_body_medal_exchange_confirm>(null, "dialog_body_medal_exchange_confirm", go =>
+	{
+		var grid = Child(go, "grid");
+		grid.AddComponent<UIGrid>();
+		for (int i = 0; i < 6; i++) RewardIcon(grid, "parts_all_icon_" + i);
+	}, "lbl_exchange_message", "lbl_exchange_remain").gameObject;
+
+	/// <summary>The gacha's bonus dialog (dialog_body_gacha_OMAKE): its text naming the gacha, eight icons in their grid.</summary>
+	static GameObject GachaBonusDialog() => Part<dialog_body_gacha_OMAKE>(null, "dialog_body_gacha_OMAKE", go =>
+	{
+		go.transform.Find("lbl_txt").GetComponent<UILabel>().text = "<gacha_thaeme>のおまけ";
+		var grid = Child(go, "W_GetOMAKE_Grid");
+		grid.AddComponent<UIGrid>();
+		for (int i = 1; i <= 8; i++) RewardIcon(grid, "parts_all_icon_" + i);
+	}, "lbl_txt").gameObject;
 }

@@ -468,9 +468,11 @@ public static partial class Boot
 		plate.transform.SetParent(go.transform, false);
 		panel._PrefPlate = plate;
 
-		// The effect: the equip's card turning into what it becomes; a tap on the screen ends it.
+		// The effect: the equip's card turning into what it becomes; a tap on the screen ends it. The card (AnimObj01)
+		// stands before the effect, so that its icon is awake when the effect's Awake hides it (the effect sets the
+		// icon before showing the card).
+		var anim = Child(go, "AnimObj01");
 		var fxObject = Child(go, "Panel_Evolution_fx");
-		var anim = Child(fxObject, "AnimObj01");
 		EquipIcon(Child(anim, "card_main_root"), "parts_equip_icon");
 		var fx = fxObject.AddComponent<Panel_Evolution_fx>();
 		fx._AnimObj01 = anim;

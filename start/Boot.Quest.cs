@@ -23,8 +23,11 @@ public static partial class Boot
 				// The symbols are the map background's; the result panel shows once the quest is cleared.
 				Object.DestroyImmediate(map.enemySymbol.gameObject);
 				map.enemySymbol = null;
-				map._ResultPanel.gameObject.SetActive(false);
+				Object.DestroyImmediate(map._ResultPanel.gameObject);
+				map._ResultPanel = QuestResultPanel(map.gameObject);
 				map.btn_menu.gameObject.AddComponent<BoxCollider>();
+				// The mark over the quest's target symbol (EnemySymbol copies it and links it to the symbol).
+				map._TargetIcon.AddComponent<LinkUIToWorld>();
 			});
 			// The map's menu (DialogManager.OpenBattleMapMenu): the shop, close and retire buttons its inspector binds.
 			QuestDialog("prefab/dialog_body_battle_map_menu", () =>
@@ -73,8 +76,7 @@ public static partial class Boot
 		});
 
 		// The map backgrounds (BackgroundManager.CreateBackground: "Bg/<a>_<b>/<name>" in the bundle prefab_<a>_<b>), with their symbols.
-		MapBackground("bg_forest_map_1", 1);
-		MapBackground("bg_forest_map_2", 2);
+		MapBackground("bg_forest_map_1", 1, 2);
 		foreach (string symbol in new[] { "jellyfish_symbol", "jellyking_symbol" })
 			Resources.RegisterPrefab(symbol, () => { var go = new GameObject(symbol); go.AddComponent<SpriteRenderer>(); return go; });
 		Resources.RegisterPrefab("LocalData/BattleMapScene/symbol_parts", () =>
@@ -88,7 +90,7 @@ public static partial class Boot
 			{
 				var go = new GameObject(effect);
 				Child(go, "label").AddComponent<UILabel>();
-				Child(go, "location").AddComponent<locationIconList>();
+				LocationIcons(go);
 				go.AddComponent<Animator>();
 				return go;
 			});
@@ -211,6 +213,61 @@ public static partial class Boot
 		TownPad(uiRoot);
 		QuestRoot<StageEffectController>(effects => effects._TextStageEffectPrefabList = new TextAsset(string.Join("\n", StageEffects)));
 		Root<BattleCharacterList>();
+	}
+
+	/// <summary>
+	/// The quest's result on the map (Panel_QuestNewResult2, shown once the quest is cleared; it wakes then): the quest's name,
+	/// the gold and exp won (normal or event status), the level and its gauge, five icons for the other rewards, the first-clear
+	/// frame with its two icons, the dropped equip's popup, and the whole panel as the button that leads back to the town.
+	/// </summary>
+	static Panel_QuestNewResult2 QuestResultPanel(GameObject parent)
+	{
+		var go = new GameObject("_ResultPanel");
+		go.SetActive(false);
+		go.transform.SetParent(parent.transform, false);
+		go.AddComponent<UIPanel>();
+		const string normal = "swt_Status/Status_Normal/", ev = "swt_Status/Status_Event/";
+		Widgets(go, "swt_Status=Status_Normal|Status_Event", "Label_QuestName:label", "Label_lvVal:label", "Result_Quest01_root:btn_");
+		foreach (string label in new[] { normal + "Label_GoldValue", normal + "Label_ExpValue", ev + "Label_GoldValue_event", ev + "Label_ExpValue_event", ev + "Label_PointValue_", ev + "Label_MedalValue" })
+			TownPath(go, label).AddComponent<UILabel>();
+		TownPath(go, ev + "icon_Medal").AddComponent<UITexture>();
+		Child(go, "meter_slider").AddComponent<UISlider>();
+		var drops = Child(go, "DropCardList");
+		drops.AddComponent<UIGrid>();
+		for (int i = 1; i <= 5; i++) ResultIcon(drops, "parts_all_icon_" + i);
+		var first = Child(go, "Panel_First_ClearFlame_Root");
+		first.SetActive(false);
+		first.AddComponent<UIPanel>();
+		first.AddComponent<Animator>();
+		for (int i = 1; i <= 2; i++) ResultIcon(first, "parts_all_icon_" + i);
+		Prefab.Fill(first.AddComponent<FirstClearEffect>());
+		first.SetActive(true);
+		Part<parts_battleresult_equip_description>(go, "parts_battleresult_equip_description", null);
+		var panel = go.AddComponent<Panel_QuestNewResult2>();
+		panel.resultPanel = go.GetComponent<UIPanel>();
+		panel.resultPanelCollider = go.transform.Find("Result_Quest01_root").GetComponent<BoxCollider>();
+		return Prefab.Fill(panel);
+	}
+
+	/// <summary>A reward icon of the result (parts_all_icon) that shows an equip or a material.</summary>
+	static parts_all_icon ResultIcon(GameObject parent, string name)
+	{
+		var icon = RewardIcon(parent, name);
+		MaterialIcon(icon.transform.Find("swt_icon/material").gameObject, "parts_material_icon");
+		icon.SetList();
+		icon.SetDic();
+		return icon;
+	}
+
+	/// <summary>The location icon (locationIconList: its switcher root of that name, one option a m_quest_location row).</summary>
+	static locationIconList LocationIcons(GameObject parent)
+	{
+		var go = Child(parent, "location");
+		var root = Child(go, "locationIconList").AddComponent<SwitcherRoot>();
+		var icon = QuestWidget(root.gameObject, "1").AddComponent<Switcher>();
+		icon._Root = root;
+		root._SwitcherList.Add(icon);
+		return Prefab.Fill(go.AddComponent<locationIconList>());
 	}
 
 	/// <summary>The main camera with the CameraController the map and the battle follow the player with.</summary>

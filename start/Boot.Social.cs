@@ -2,7 +2,8 @@
 // profile dialog (dialog_body_user_info_detail) the list, the search and the menu's profile button open, the exercise
 // hall (UIExerciseHall) and the rankings (UIRanking), each built with the children its scripts look up by name: a
 // part is a child under the name GetParts asks for, its widgets under the names its dictionaries key them by
-// (lbl_* labels, spr_* sprites, tex_* textures, btn_* buttons, swt_*=a|b switchers and their options).
+// (lbl_* labels, spr_* sprites, tex_* textures, btn_* buttons, swt_*=a|b switchers and their options). Also the chat: the
+// player's chat bubble and the chat server shared by the starts on one game server.
 using System;
 using UnityEngine;
 
@@ -10,6 +11,20 @@ public static partial class Boot
 {
 	static partial void RegisterSocial()
 	{
+		// The chat server is shared by the starts whose data folders share one game server's folder (server/), as two
+		// players on one server: a message one publishes reaches the other's chat client.
+		ExitGames.Client.Photon.Chat.ChatClient.RelayFile = System.IO.Path.Combine(PlayerLoop.DataPath, "server", "photon_chat.log");
+		// The player prefab's chat bubble (PlayerCharacter._ChatLabel, which ChatController.SayAll shows the sent text in):
+		// a child holding its sprite, shown while a message is up.
+		Resources.RegisterPrefab("Player", () =>
+		{
+			var go = PlayerPrefab();
+			var bubble = Child(go, "ChatLabel");
+			var player = go.GetComponent<PlayerCharacter>();
+			player._ChatLabel = bubble.AddComponent<ChatLabel>();
+			typeof(ChatLabel).GetField("_BubbleSp", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(player._ChatLabel, bubble.AddComponent<SpriteRenderer>());
+			return go;
+		});
 		TownBodies.Add(town =>
 		{
 			SocialBody<UIFriend, Body_Friend>(town, "parts_body_friend", FriendContent);
@@ -203,7 +218,7 @@ public static partial class Boot
 	{
 		for (int i = 1; i <= 4; i++)
 			SocialPart<parts_equip_icon>(detail, "parts_equip_icon_" + i, null, "btn_coll", "spr_bottom", "spr_bottom/lbl_bottom", "spr_icon_equipped",
-				"spr_icon_dressed", "spr_ov_cost_over", "tex_equip_icon", "spr_new", "tex_evo_icon");
+				"spr_icon_dressed", "spr_ov_cost_over", "tex_equip_icon", "spr_new", "tex_evo_icon:spr");
 		SocialPart<parts_equip_small_description>(detail, "parts_equip_small_description", null);
 		UserIcon(detail);
 		// The own comment is typed into its label (Player_comment holds the input).

@@ -29,6 +29,8 @@ public static partial class Boot
 		Scene("NewsScene", () => { Root<NewsScene>(); MainCamera(); });
 		// The town's background (BackgroundManager.CreateBackground: "Bg/bg_town/<name>" in the bundle prefab_bg_town).
 		Resources.RegisterPrefab("Bg/bg_town/bg_town_normal", () => Prefab.Fill(new GameObject("bg_town_normal").AddComponent<BackgroundInfo>()).gameObject);
+		// The town scenario (m_town_scenario.scene) the town plays after the day's news: its title shows for a pause.
+		ScenarioPrefabs.Add(CommandChain("town_scenario_001", go => go.AddComponent<Command_Wait>().time = 2f));
 	}
 
 	/// <summary>The town scene: the camera, the UI root with the town UI, and the scene's managers.</summary>
@@ -78,7 +80,7 @@ public static partial class Boot
 		TownDialog("prefab/dialog_body_TownRock_Help1", () => Prefab.Make<dialog_body_TownRock_Help1>());
 		TownDialog("prefab/dialog_body_TownRock_Help2", () => Prefab.Make<dialog_body_TownRock_Help2>());
 		TownDialog("prefab/dialog_body_roomchage_NEW_confirm", () => Prefab.Make<dialog_body_roomchage_NEW_confirm>("lbl_Title", "lbl_YourRoomNo", "btn_GoTown"));
-		Root<TownNovelManager>();
+		TownNovel();
 		Root<TutorialTownUIManager>();
 		Root<BattleCharacterList>();
 		Root<VisiblePlayerList>();
@@ -92,6 +94,39 @@ public static partial class Boot
 			return Prefab.Fill(label.AddComponent<parts_chat_label>()).gameObject;
 		}).GetComponent<parts_chat_label>());
 		labels.SetActive(true);
+	}
+
+	/// <summary>
+	/// The town novel's layer (TownNovelManager.uiRoot): the two NPCs that speak (each a picture and a speech bubble
+	/// with its tails, name and text; the bubble takes the tap that sends the speech on) and the holder of cloned objects.
+	/// </summary>
+	static void TownNovel()
+	{
+		var go = new GameObject("TownNovelManager");
+		go.SetActive(false);
+		var novel = go.AddComponent<TownNovelManager>();
+		var root = Child(go, "novel_root");
+		novel.uiRoot = root.AddComponent<UIRoot>();
+		TownNovelNpc Npc(string name)
+		{
+			var npc = Child(root, name).AddComponent<TownNovelNpc>();
+			TownAdd<UITexture>(npc.gameObject, "texture");
+			npc.townNovelTexture = TownAdd<TownNovelTexture>(npc.gameObject, "texture");
+			var talk = npc.NovelTalkMessage = TownAdd<NovelTalkMessage>(npc.gameObject, "NovelTalkMessage");
+			talk.leftTail = TownAdd<UISprite>(talk.gameObject, "fukidashi/tail_left").gameObject;
+			talk.rightTail = TownAdd<UISprite>(talk.gameObject, "fukidashi/tail_right").gameObject;
+			talk.fukidashiParent = TownPath(talk.gameObject, "fukidashi");
+			talk.serifBG = TownButton(talk.gameObject, "fukidashi/serifBG").gameObject;
+			talk.serifBG.AddComponent<UISprite>();
+			talk.npcNameLabel = TownAdd<UILabel>(talk.gameObject, "fukidashi/lbl_name");
+			talk.speechLabel = TownAdd<UILabel>(talk.gameObject, "fukidashi/serifBG/lbl_speech");
+			return npc;
+		}
+		novel.townNovelNpc1 = Npc("npc_1");
+		novel.townNovelNpc2 = Npc("npc_2");
+		novel.townNovelNpcObject = Child(root, "npc_object").AddComponent<TownNovelNpcObject>();
+		novel.townNpcObjectList = new System.Collections.Generic.List<GameObject>();
+		go.SetActive(true);
 	}
 
 	/// <summary>

@@ -25,10 +25,23 @@ public static partial class Boot
 			("TutorialParts_Town_Message", TownMessage));
 		// The town plays the tutorial's town scenarios (TutorialTownUIManager) through the same panel.
 		TownBodies.Add(town => ScenarioPanel());
+		// The tutorial's draw is paid in core stones, asked first (DialogManager.OpenCoreStoneUseConfirm).
+		TownBodies.Add(town => TownDialog("prefab/dialog_body_core_stone_use_confirm", CoreStoneUseConfirm));
+		// The news count the tutorial's end starts (TutorialTownUIManager.TutorialEndDialogCallback).
+		TownBodies.Add(town =>
+		{
+			if (UnityEngine.Object.FindObjectOfType<NewsTownLabel>() == null) Prefab.Fill(Child(town.gameObject, "NewsTownLabel").AddComponent<NewsTownLabel>());
+		});
 		// The scenario manager (SceneManager.LoadAddScenarioScene) holds no scenario of its own: it loads the one named.
 		Resources.RegisterPrefab("ScenarioManager", () => new GameObject("ScenarioManager").AddComponent<ScenarioSceneManager>().gameObject);
 		ScenarioPrefabs.Add(CommandChain("main_scenario_005", SpeechLines(201, 3)));
 		ScenarioPrefabs.Add(CommandChain("main_scenario_004", SpeechLines(211, 2)));
+		ScenarioPrefabs.Add(CommandChain("main_scenario_004_end", SpeechLines(221, 2)));
+		// The tutorial's additive scenes (SceneManager.LoadAddTutorialScene): the scene manager and the tutorial object, a
+		// command chain waiting for the taps on the buttons the code hands it (AddInstanceDistionary).
+		Resources.RegisterPrefab("Tutorial/TutorialSceneManager", () => new GameObject("TutorialSceneManager").AddComponent<TutorialSceneManager>().gameObject);
+		TutorialObject("tutorial_town_switch_gatya", Press("btn_gatya"));
+		TutorialObject("tutorial_first_gacha", Press("GachaButton"), Press("GachaButton2"));
 		LocalBundle("Scenario", ScenarioPrefabs);
 	}
 
@@ -67,6 +80,8 @@ public static partial class Boot
 	static GameObject TownMessage()
 	{
 		var go = new GameObject("TutorialParts_Town_Message");
+		// The gacha's end keeps it hidden by its panel's alpha until the entrance dialog closes (TutorialEndDialogCallback).
+		go.AddComponent<UIPanel>();
 		foreach (string label in new[] { "lbl_title", "lbl_desc", "lbl_ok" }) Child(go, label).AddComponent<UILabel>();
 		Child(go, "texture").AddComponent<UITexture>();
 		var ok = Child(go, "btn_ok");
@@ -78,6 +93,17 @@ public static partial class Boot
 		dialog.textureList.Add(Resources.Load<Texture>("Tutorial/TutorialParts_Town_Message"));
 		button.onClick.Add(new EventDelegate(dialog, nameof(dialog_body_tutorial.OnNextPage)));
 		Prefab.Fill(dialog);
+		return go;
+	}
+
+	/// <summary>The core stones' use confirm: the stones held, the message whose &lt;num&gt; it fills, the law notice's link.</summary>
+	static GameObject CoreStoneUseConfirm()
+	{
+		var go = Prefab.Make<dialog_body_core_stone_use_confirm>("lbl_core_stone_num", "lbl_message");
+		go.transform.Find("lbl_message").GetComponent<UILabel>().text = "解析ストーンを<num>個使用します。";
+		var law = Child(go, "parts_btn_law_info");
+		law.AddComponent<BoxCollider>();
+		law.AddComponent<UIButton>();
 		return go;
 	}
 
@@ -123,6 +149,18 @@ public static partial class Boot
 		foreach (var add in commands) add(go);
 		return go;
 	});
+
+	/// <summary>A tutorial object (Resources "Tutorial/TutorialObject/NAME"): its command chain.</summary>
+	static void TutorialObject(string name, params Action<GameObject>[] commands) =>
+		Resources.RegisterPrefab("Tutorial/TutorialObject/" + name, CommandChain(name, commands).build);
+
+	/// <summary>Waits for the tap on the button the code handed the tutorial under key (TutorialCommand_IfPress).</summary>
+	static Action<GameObject> Press(string key) => go =>
+	{
+		var press = go.AddComponent<TutorialCommand_IfPress>();
+		press.useInstanceDictionary = true;
+		press.instanceKey = key;
+	};
 
 	/// <summary>Speech rows id .. id+count-1 of m_scenario_speech, shown one by one, each sent on by a tap.</summary>
 	public static Action<GameObject> SpeechLines(int id, int count) => go =>

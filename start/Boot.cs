@@ -77,7 +77,12 @@ public static partial class Boot
 		Prefab.Fill(userData.AddComponent<UserDataManager>());
 
 		Manager<SceneManager>(root);
-		Manager<UiManager>(root)._UiCamera = camera;
+		var ui = Manager<UiManager>(root);
+		ui._UiCamera = camera;
+		// The blocker (UiManager.SetBlocker: a page, a load, a novel) holds the game's Blocker: while it shows, the
+		// touch manager takes no touch and no back key. It shows only when set.
+		ui._Blocker.SetActive(false);
+		ui._Blocker.AddComponent<Blocker>();
 		var dialogs = Manager<DialogManager>(root);
 		UnityEngine.Object.Instantiate(Resources.Load<GameObject>("prefab/parts_network_access"), dialogs.transform.Find("_blockerObj"));
 		// The dialog frame is its own panel (a dialog opened over another is drawn above its panel).

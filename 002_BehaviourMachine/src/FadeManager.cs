@@ -99,7 +99,17 @@ public class FadeManager : LordaVik
 				_step = Step.Ready;
 				yield break;
 			}
-			if (this._OnFadeOutEnd != null)
+			// A fade-in already reached ends as a fade-in: its own callbacks, its routine cleared (else no later fade-in starts).
+			if (step == Step.FadeIn)
+			{
+				if (this._OnFadeInEnd != null)
+				{
+					this._OnFadeInEnd();
+					this._OnFadeInEnd = null;
+				}
+				_fadeInRoutine = null;
+			}
+			else if (this._OnFadeOutEnd != null)
 			{
 				this._OnFadeOutEnd();
 				this._OnFadeOutEnd = null;

@@ -49,6 +49,7 @@ public class RegisterExceptionCallback : MonoBehaviour
 
 	private void Awake()
 	{
+		Application.logMessageReceived += HandleLog;
 	}
 
 	/// <summary>
@@ -66,6 +67,7 @@ public class RegisterExceptionCallback : MonoBehaviour
 
 	private void OnDisable()
 	{
+		Application.logMessageReceived -= HandleLog;
 	}
 
 	/// <summary>

@@ -277,7 +277,8 @@ namespace GameServer
             };
         }
 
-        /// <summary>/quest/end: a cleared quest counts a clear and gives its m_quest_reward rows (first_flag rows on the first clear only).</summary>
+        /// <summary>/quest/end: a cleared quest counts a clear and gives its m_quest_reward rows (first_flag rows on the first clear only):
+        /// exp, gold, items, materials… as a present would give them.</summary>
         object QuestEnd(User user, JsonElement req)
         {
             int areaId = Int(req, "area_id"), questId = Int(req, "quest_id");
@@ -288,14 +289,16 @@ namespace GameServer
             foreach (var reward in Master("SELECT * FROM m_quest_reward WHERE quest_id = $1 ORDER BY no", questId))
             {
                 if (I(reward, "first_flag") == 1 && !first) continue;
-                if (I(reward, "commodity_type") == 2) user.Gold += I(reward, "commodity_num");
+                // What would pass the most that may be held goes to the present box.
+                if (!Give(user, I(reward, "commodity_type"), I(reward, "commodity_id"), I(reward, "commodity_num"), out _))
+                    Box(user, I(reward, "commodity_type"), I(reward, "commodity_id"), I(reward, "commodity_num"), "Quest reward");
             }
             user.QuestArea = user.QuestId = user.QuestMap = 0;
-            return new Dictionary<string, object>
-            {
-                ["t_user"] = TUser(user), ["t_user_quest"] = user.Table("t_user_quest"), ["t_user_status"] = TUserStatus(user),
-                ["achievement_result"] = new int[0], ["popup"] = 0,
-            };
+            var result = Tables(user, "t_user_quest", "t_user_equip", "t_user_equip_slot", "t_user_material", "t_user_item", "t_user_skill", "t_user_present");
+            result["t_user_status"] = TUserStatus(user);
+            result["achievement_result"] = new int[0];
+            result["popup"] = 0;
+            return result;
         }
     }
 }

@@ -18,6 +18,7 @@ namespace GameServer
                 if (user.Tutorial > 0 && Int(req, "reset_flag") == 0) return Fail(ErrorTutorialDone, "character already made", user.Tutorial);
                 user.Tutorial = 1;
                 user.Skip = Str(req, "skip") == "true" ? 1 : 0;
+                GiveUserInit(user, 1);
                 return MakeCharacter(user, req);
             };
             _routes["/character/imagechange"] = MakeCharacter;

@@ -18,7 +18,7 @@ namespace GameServer
         public const int ErrorRoomJoined = 4600203;
         /// <summary>/room/leave: the user is not in that locked town (the client clears its lock all the same).</summary>
         public const int ErrorRoomNotJoined = 4600303;
-        /// <summary>/novel/regist, /scenario/regist: no such novel or scenario in the master.</summary>
+        /// <summary>/novel/regist, /scenario/regist: no such novel trigger or scenario in the master.</summary>
         public const int ErrorNoSuchNovel = 4300101;
         /// <summary>/user/migration: no such user.</summary>
         public const int ErrorNoSuchUser = 4010101;
@@ -27,8 +27,7 @@ namespace GameServer
         {
             /// <summary>The locked town (its password) the user is in; a locked town is the users holding its password.</summary>
             public string RoomPass = "";
-            /// <summary>Novels and town scenarios read (t_user_novel, t_user_town_scenario).</summary>
-            public List<int> Novels = new List<int>();
+            /// <summary>Town scenarios read (t_user_town_scenario); the novels read are the rows of t_user_novel.</summary>
             public List<int> Scenarios = new List<int>();
         }
 
@@ -39,15 +38,15 @@ namespace GameServer
         {
             _routes["/information/town"] = (user, req) => new Dictionary<string, object>
             {
-                ["m_announce"] = TownMaster("SELECT id, priority, body, duration, from_at, to_at FROM m_announce WHERE delete_flag = 0 ORDER BY priority DESC"),
+                ["m_announce"] = Master("SELECT id, priority, body, duration, from_at, to_at FROM m_announce WHERE delete_flag = 0 ORDER BY priority DESC"),
                 // The banners of a locked town leave out those that only the open town shows.
-                ["m_banner"] = TownMaster("SELECT id, banner_image, priority, inverval, transition, detail, exclusive_town_flag, from_at, to_at FROM m_banner"
+                ["m_banner"] = Master("SELECT id, banner_image, priority, inverval, transition, detail, exclusive_town_flag, from_at, to_at FROM m_banner"
                     + (user.RoomPass != "" ? " WHERE exclusive_town_flag = 0" : "")),
             };
             _routes["/room/generate"] = (user, req) =>
             {
                 LeaveRoom(user);
-                int length = Math.Max(1, Convert.ToInt32(TownMaster("SELECT lockcity_pass_len FROM m_photon").First()["lockcity_pass_len"]));
+                int length = Math.Max(1, Convert.ToInt32(Master("SELECT lockcity_pass_len FROM m_photon").First()["lockcity_pass_len"]));
                 string pass;
                 do pass = string.Concat(Enumerable.Range(0, length).Select(_ => (char)('0' + RandomNumberGenerator.GetInt32(10))));
                 while (pass == "5090" || RoomMembers(pass).Any());
@@ -60,7 +59,7 @@ namespace GameServer
                 var members = RoomMembers(pass).ToList();
                 if (members.Count == 0) return Fail(ErrorRoomNotFound, "no locked town " + pass);
                 if (members.Contains(user)) return Fail(ErrorRoomJoined, "already in locked town " + pass);
-                int limit = Convert.ToInt32(TownMaster("SELECT lockcity_join_limit FROM m_photon").First()["lockcity_join_limit"]);
+                int limit = Convert.ToInt32(Master("SELECT lockcity_join_limit FROM m_photon").First()["lockcity_join_limit"]);
                 if (members.Count >= limit) return Fail(ErrorRoomFull, "locked town " + pass + " is full");
                 LeaveRoom(user);
                 user.RoomPass = pass;
@@ -74,18 +73,21 @@ namespace GameServer
                 return new TopLevel { ["room_pass"] = pass };
             };
 
-            _routes["/novel/index"] = (user, req) => new Dictionary<string, object> { ["t_user_novel"] = Read(user, user.Novels, "novel_id") };
+            _routes["/novel/index"] = (user, req) => new Dictionary<string, object> { ["t_user_novel"] = user.Table("t_user_novel") };
+            // The client sends the id of the trigger that played the novel (TownNovelManager.EndNovel) and tells a novel
+            // seen by it.
             _routes["/novel/regist"] = (user, req) =>
             {
                 int id = Int(req, "novel_id");
-                if (!TownMaster("SELECT novel_id FROM m_novel WHERE novel_id = $1", id).Any()) return Fail(ErrorNoSuchNovel, "no novel " + id);
-                if (!user.Novels.Contains(id)) user.Novels.Add(id);
-                return new Dictionary<string, object> { ["t_user_novel"] = Read(user, user.Novels, "novel_id") };
+                if (!Master("SELECT trigger_id FROM m_novel_trigger WHERE trigger_id = $1", id).Any()) return Fail(ErrorNoSuchNovel, "no novel trigger " + id);
+                if (!user.Table("t_user_novel").Any(n => I(n, "novel_id") == id))
+                    user.Table("t_user_novel").Add(new Dictionary<string, object> { ["user_id"] = user.Id, ["novel_id"] = id });
+                return new Dictionary<string, object> { ["t_user_novel"] = user.Table("t_user_novel") };
             };
             _routes["/scenario/regist"] = (user, req) =>
             {
                 int id = Int(req, "scenario_id");
-                if (!TownMaster("SELECT id FROM m_town_scenario WHERE id = $1", id).Any()) return Fail(ErrorNoSuchNovel, "no scenario " + id);
+                if (!Master("SELECT id FROM m_town_scenario WHERE id = $1", id).Any()) return Fail(ErrorNoSuchNovel, "no scenario " + id);
                 if (!user.Scenarios.Contains(id)) user.Scenarios.Add(id);
                 user.Table("t_user_town_scenario").Clear();
                 user.Table("t_user_town_scenario").AddRange(Read(user, user.Scenarios, "scenario_id"));
@@ -119,7 +121,7 @@ namespace GameServer
                 ("/news/", "News", "A news article."),
             })
                 _pages[path] = p => "<html><head><title>" + title + "</title></head><body><h1>" + title + "</h1><p>" + WebUtility.HtmlEncode(body) + "</p>"
-                    + (path == "/information" ? string.Concat(TownMaster("SELECT body FROM m_announce WHERE delete_flag = 0 ORDER BY priority DESC").Select(a => "<p>" + WebUtility.HtmlEncode((string)a["body"]) + "</p>")) : "")
+                    + (path == "/information" ? string.Concat(Master("SELECT body FROM m_announce WHERE delete_flag = 0 ORDER BY priority DESC").Select(a => "<p>" + WebUtility.HtmlEncode((string)a["body"]) + "</p>")) : "")
                     + "</body></html>";
         }
 
@@ -133,26 +135,8 @@ namespace GameServer
         /// <summary>The user level of an experience total (m_user_lv).</summary>
         int Level(int exp)
         {
-            var row = TownMaster("SELECT lv FROM m_user_lv WHERE min_exp <= $1 ORDER BY lv DESC LIMIT 1", exp).FirstOrDefault();
+            var row = Master("SELECT lv FROM m_user_lv WHERE min_exp <= $1 ORDER BY lv DESC LIMIT 1", exp).FirstOrDefault();
             return row != null ? Convert.ToInt32(row["lv"]) : 1;
-        }
-
-        /// <summary>Rows of the served master database ($1, $2 … are the parameters).</summary>
-        List<Dictionary<string, object>> TownMaster(string sql, params object[] args)
-        {
-            var rows = new List<Dictionary<string, object>>();
-            using var db = Open(System.IO.Path.Combine(_dataDir, "master.sqlite3"));
-            using var cmd = db.CreateCommand();
-            cmd.CommandText = sql;
-            for (int i = 0; i < args.Length; i++) cmd.Parameters.AddWithValue("$" + (i + 1), args[i]);
-            using var reader = cmd.ExecuteReader();
-            while (reader.Read())
-            {
-                var row = new Dictionary<string, object>();
-                for (int i = 0; i < reader.FieldCount; i++) row[reader.GetName(i)] = reader.IsDBNull(i) ? null : reader.GetValue(i);
-                rows.Add(row);
-            }
-            return rows;
         }
     }
 }

@@ -1,6 +1,7 @@
 // Stand-in for the game server: the tutorial's routes.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace GameServer
 {
@@ -20,6 +21,20 @@ namespace GameServer
                 if (result is Dictionary<string, object> reply && reply.ContainsKey("t_user")) reply["t_user"] = TUser(user);
                 return result;
             };
+        }
+
+        /// <summary>What a new character starts with (m_user_init row id): its weapons and armour worn (main 1, sub 2,
+        /// head 3, body 4), its exp, gold and stones. A character that already holds equipment (one remade) keeps it.</summary>
+        public void GiveUserInit(User user, int id)
+        {
+            if (user.Table("t_user_equip").Count > 0) return;
+            var init = Master("SELECT * FROM m_user_init WHERE id = $1", id).FirstOrDefault();
+            if (init == null) return;
+            foreach (var (column, position) in new[] { ("main_equip", 1), ("sub_equip", 2), ("head_equip", 3), ("body_equip", 4) })
+                if (I(init, column) != 0) AddEquip(user, I(init, column), position);
+            user.Exp += I(init, "exp");
+            user.Gold += I(init, "gold");
+            user.Dia += I(init, "dia");
         }
 
         partial void AddTutorialRoutes()
@@ -50,7 +65,21 @@ namespace GameServer
             TutorialVariant("/tutorial/equip/evolution", "/equip/evolution", (11, 12));
             TutorialVariant("/tutorial/equip/slot", "/equip/slot", (13, 14));
             TutorialVariant("/tutorial/skill/composite", "/skill/composite", (14, 15));
-            TutorialVariant("/tutorial/epilogue", "/gacha/lot", (15, 16));
+            // The tutorial's draw (Panel_Gacha's tab 0 at TutorialStep.skillCompose, paid by the stones the town's guide gives for
+            // it): one equip of m_admin_tutorial_gacha_rand by rate, given as a gacha gives it; the tutorial's quests are then done.
+            _routes["/tutorial/epilogue"] = (user, req) =>
+            {
+                if (user.Tutorial != 15) return Fail(ErrorTutorialDone, "not at the tutorial's draw", user.Tutorial);
+                var drawn = Pick(Master("SELECT * FROM m_admin_tutorial_gacha_rand"));
+                if (drawn == null) return Fail(ErrorGachaTerm, "no tutorial draw");
+                int equipId = I(drawn, "equip_id");
+                bool boxed = !Give(user, 14, equipId, 1, out var equip);
+                if (boxed) Box(user, 14, equipId, 1, "Gacha");
+                user.Tutorial = 16;
+                var result = Tables(user, "t_user_equip", "t_user_equip_slot", "t_user_present", "t_user_gacha_ticket");
+                result["gacha_result"] = new[] { new Dictionary<string, object> { ["type"] = 14, ["id"] = equipId, ["num"] = 1, ["user_equip_id"] = equip == null ? 0L : equip["id"], ["present_box"] = boxed ? "true" : "false" } };
+                return result;
+            };
             _routes["/tutorial/index/2"] = (user, req) =>
             {
                 user.Tutorial = Math.Max(user.Tutorial, 4);

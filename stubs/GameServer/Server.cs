@@ -176,6 +176,9 @@ namespace GameServer
             foreach (string name in typeof(Server).Assembly.GetManifestResourceNames().Where(n => n.StartsWith("master")).OrderBy(n => n == "master.sql" ? "" : n, StringComparer.Ordinal))
                 using (var reader = new StreamReader(typeof(Server).Assembly.GetManifestResourceStream(name)))
                     sql.Append(reader.ReadToEnd()).Append('\n');
+            // This server's own changes to the master rows (its operators' schedule), kept in its data folder.
+            string local = Path.Combine(_dataDir, "master.local.sql");
+            if (File.Exists(local)) sql.Append(File.ReadAllText(local)).Append('\n');
             using (var db = Open(path))
             {
                 Execute(db, sql.ToString());

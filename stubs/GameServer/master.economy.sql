@@ -25,12 +25,12 @@ CREATE TABLE m_item (id INTEGER PRIMARY KEY, name TEXT, about TEXT, type INTEGER
   condition_scope INTEGER, durability INTEGER, hp INTEGER, hp_max INTEGER, atk INTEGER, def INTEGER, spell_atk INTEGER,
   spell_def INTEGER, avoid INTEGER, critical INTEGER, stagger_atk INTEGER, stagger_def INTEGER, down_atk INTEGER, down_def INTEGER,
   param_1 INTEGER, param_2 INTEGER, carry_flag INTEGER);
-INSERT INTO m_item VALUES (9001, 'Soul Medal', 'Exchanged for prizes at the medal exchange.', 9, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0);
+INSERT INTO m_item VALUES (600001, 'Soul Medal', 'Exchanged for prizes at the medal exchange.', 9, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0);
 -- The event stamina's heal (parts_stamina_info shows how many the user holds).
 INSERT INTO m_item VALUES (700016, 'Stamina Drink', 'Heals the event stamina.', 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0);
 
 -- Gachas (Panel_Gacha): tab 3 the point gacha (gacha points, or a ticket when points are short), tab 2 the event
--- gacha (event points, 3 draws a user), tab 1 the paid gacha (core stones). Tabs are laid out from the highest.
+-- gacha (event points, 3 draws a user, a gacha ticket as its bonus), tab 1 the paid gacha (core stones). Tabs are laid out from the highest.
 CREATE TABLE m_gacha (id INTEGER PRIMARY KEY, name TEXT, tab_no INTEGER, image_pattern INTEGER, term_id INTEGER);
 INSERT INTO m_gacha VALUES (1, 'Point Gacha', 3, 1, 0);
 INSERT INTO m_gacha VALUES (2, 'Event Gacha', 2, 1, 1);
@@ -44,9 +44,9 @@ CREATE TABLE m_gacha_term (gacha_id INTEGER, logic_id INTEGER, name TEXT, consec
   point_pattern INTEGER, user_max INTEGER, from_at TEXT, to_at TEXT);
 INSERT INTO m_gacha_term VALUES (1, 1, 'Point Gacha', 1, 0, 5, 0, 100, 1, 1, 0, 'icon_gachap', 'Gacha points', 0, 'Draw with gacha points.', '', '', 1, 0, 0, 0, 0, 0, '2000-01-01 00:00:00', '2099-12-31 23:59:59');
 INSERT INTO m_gacha_term VALUES (1, 2, 'Point Gacha x10', 10, 0, 5, 0, 1000, 1, 10, 0, 'icon_gachap', 'Gacha points', 0, 'Draw with gacha points.', '', '', 1, 0, 0, 0, 0, 0, '2000-01-01 00:00:00', '2099-12-31 23:59:59');
-INSERT INTO m_gacha_term VALUES (2, 3, 'Event Gacha', 1, 0, 6, 0, 50, 0, 0, 0, 'icon_eventp', 'Event points', 1, 'Draw with event points.', '', '', 1, 0, 0, 0, 0, 3, '2000-01-01 00:00:00', '2099-12-31 23:59:59');
-INSERT INTO m_gacha_term VALUES (3, 4, 'Premium Gacha', 1, 0, 3, 0, 50, 0, 0, 0, 'icon_dia', 'Core stones', 2, 'Draw with core stones.', '', '', 1, 11, 9001, 1, 0, 0, '2000-01-01 00:00:00', '2099-12-31 23:59:59');
-INSERT INTO m_gacha_term VALUES (3, 5, 'Premium Gacha x10', 10, 0, 3, 0, 500, 0, 0, 0, 'icon_dia', 'Core stones', 2, 'Draw with core stones.', '', '', 1, 11, 9001, 10, 0, 0, '2000-01-01 00:00:00', '2099-12-31 23:59:59');
+INSERT INTO m_gacha_term VALUES (2, 3, 'Event Gacha', 1, 0, 6, 0, 50, 0, 0, 0, 'icon_eventp', 'Event points', 1, 'Draw with event points.', '', '', 1, 16, 1, 1, 0, 3, '2000-01-01 00:00:00', '2099-12-31 23:59:59');
+INSERT INTO m_gacha_term VALUES (3, 4, 'Premium Gacha', 1, 0, 3, 0, 50, 0, 0, 0, 'icon_dia', 'Core stones', 2, 'Draw with core stones.', '', '', 1, 11, 600001, 1, 0, 0, '2000-01-01 00:00:00', '2099-12-31 23:59:59');
+INSERT INTO m_gacha_term VALUES (3, 5, 'Premium Gacha x10', 10, 0, 3, 0, 500, 0, 0, 0, 'icon_dia', 'Core stones', 2, 'Draw with core stones.', '', '', 1, 11, 600001, 10, 0, 0, '2000-01-01 00:00:00', '2099-12-31 23:59:59');
 INSERT INTO m_gacha_term VALUES (4, 6, 'Old Gacha', 1, 0, 5, 0, 100, 0, 0, 0, 'icon_gachap', 'Gacha points', 0, '', '', '', 1, 0, 0, 0, 0, 0, '2000-01-01 00:00:00', '2000-01-31 23:59:59');
 CREATE TABLE m_gacha_lv (gacha_id INTEGER, lv INTEGER, min_times INTEGER, max_times INTEGER);
 INSERT INTO m_gacha_lv VALUES (1, 1, 0, 2147483647);
@@ -89,19 +89,19 @@ INSERT INTO m_panel VALUES (8, 10001, 8, 1, 'Panel 8', '0', 'Exchange medals 3 t
 INSERT INTO m_panel VALUES (9, 10001, 9, 2, 'Panel 9', '0', 'Draw the gacha 30 times.', 2, 0, 30, 'Draw', '30 times', 'Draw the gacha 30 times.', '');
 CREATE TABLE m_panel_reward (id INTEGER, no INTEGER, commodity_type INTEGER, commodity_id INTEGER, commodity_num INTEGER, commodity_param INTEGER);
 INSERT INTO m_panel_reward VALUES (1, 1, 5, 0, 100, 0);
-INSERT INTO m_panel_reward VALUES (2, 1, 21, 9001, 5, 0);
+INSERT INTO m_panel_reward VALUES (2, 1, 21, 600001, 5, 0);
 INSERT INTO m_panel_reward VALUES (100, 1, 16, 1, 3, 0);
 INSERT INTO m_panel_reward VALUES (100, 2, 2, 0, 5000, 0);
 
--- The event held now (term 1): its medal 9001, its gacha 2, its medal exchange.
+-- The event held now (term 1): its medal 600001, its gacha 2, its medal exchange.
 CREATE TABLE m_event_info (id INTEGER PRIMARY KEY, category INTEGER, name TEXT, description TEXT, term_id INTEGER, event_medal_id INTEGER,
   point_shop_flag INTEGER, point_shop_id INTEGER, point_shop_name TEXT, is_ranking INTEGER, ranking_name TEXT, stamina_flag INTEGER,
   stamina_item_id INTEGER, max_stamina INTEGER, stamina_recover_rate INTEGER, gacha_id INTEGER, gacha_image TEXT, image_1 TEXT,
   image_2 TEXT, image_3 TEXT, image_4 TEXT, image_5 TEXT, image_6 TEXT, image_7 TEXT, image_8 TEXT, image_9 TEXT, help_url TEXT);
-INSERT INTO m_event_info VALUES (1, 1, 'Soul Festival', 'Hunt and collect soul medals.', 1, 9001, 1, 1, 'Medal Exchange', 0, '', 0, 0, 0, 0, 2,
+INSERT INTO m_event_info VALUES (1, 1, 'Soul Festival', 'Hunt and collect soul medals.', 1, 600001, 1, 1, 'Medal Exchange', 0, '', 0, 0, 0, 0, 2,
   'event_gacha', 'event_01', 'event_02', 'event_03', '', '', '', '', '', '', '/help/event');
 -- Last month's event (term 2, over): not held.
-INSERT INTO m_event_info VALUES (2, 1, 'Old Festival', 'Over.', 2, 9001, 0, 0, '', 0, '', 0, 0, 0, 0, 0,
+INSERT INTO m_event_info VALUES (2, 1, 'Old Festival', 'Over.', 2, 600001, 0, 0, '', 0, '', 0, 0, 0, 0, 0,
   '', '', '', '', '', '', '', '', '', '', '');
 -- Exchanges: reward 1 for 5 medals at most twice, reward 2 for 30 medals with no limit.
 CREATE TABLE m_event_exchange_info (event_id INTEGER, term_id INTEGER, reward_id INTEGER, exchange_limit INTEGER, points INTEGER);
@@ -126,5 +126,6 @@ CREATE TABLE m_present_campaign (id INTEGER PRIMARY KEY, commodity_type INTEGER,
 INSERT INTO m_present_campaign VALUES (1, 5, 0, 1000, 'Welcome: gacha points', '2000-01-01 00:00:00', '2099-12-31 23:59:59');
 INSERT INTO m_present_campaign VALUES (2, 6, 0, 100, 'Welcome: event points', '2000-01-01 00:00:00', '2099-12-31 23:59:59');
 INSERT INTO m_present_campaign VALUES (3, 16, 1, 1, 'Welcome: a gacha ticket', '2000-01-01 00:00:00', '2099-12-31 23:59:59');
-INSERT INTO m_present_campaign VALUES (4, 21, 9001, 10, 'Festival: soul medals', '2000-01-01 00:00:00', '2099-12-31 23:59:59');
+INSERT INTO m_present_campaign VALUES (4, 21, 600001, 10, 'Festival: soul medals', '2000-01-01 00:00:00', '2099-12-31 23:59:59');
 INSERT INTO m_present_campaign VALUES (5, 2, 0, 500, 'Welcome: gold', '2000-01-01 00:00:00', '2099-12-31 23:59:59');
+

@@ -10,35 +10,34 @@ INSERT INTO m_quest_area VALUES (1, 1, 0, 1, 'Chapter 1', 1, 'Green Forest', 'Th
 INSERT INTO m_quest_area VALUES (3, 6, 0, 1, 'Arena', 1, 'Green Forest', 'Strong foes for arena tickets.', 201, 0, 4, '2000-01-01 00:00:00', '2099-12-31 23:59:59');
 INSERT INTO m_quest_area VALUES (2, 4, 3, 1, 'Jelly Hunt', 1, 'Green Forest', 'A hunt that costs stamina.', 101, 0, 4, '2000-01-01 00:00:00', '2099-12-31 23:59:59');
 
--- Quests: quest 2 opens once quest 1 is cleared (prev_area_id/prev_quest_id). stamina is what an event quest spends.
+-- Quests: quest 2 opens once quest 1 is cleared (prev_area_id/prev_quest_id). stamina is what an event quest spends. A quest
+-- is played on one map (map_id; the client calls nothing that leads to another): clear_map_id is that map.
 CREATE TABLE m_quest (area_id INTEGER, quest_id INTEGER, type INTEGER, type_param INTEGER, priority INTEGER, bgm TEXT, tutorial_popup_id INTEGER,
   name TEXT, about TEXT, epilogue TEXT, map_order_pattern INTEGER, rank INTEGER, battlep_coefficient INTEGER, stamina INTEGER, start_map_id INTEGER,
   clear_map_id INTEGER, time_limit INTEGER, valuation INTEGER, scenario_id INTEGER, target_symbol_id INTEGER, prev_area_id INTEGER, prev_quest_id INTEGER,
   next_area_id INTEGER, next_quest_id INTEGER, open_term_id INTEGER, entrance_criteria_id INTEGER, clear_criteria_id INTEGER, speed_clear_id INTEGER,
   carry_item_id INTEGER, carry_item_num INTEGER, map_id INTEGER, delete_flag INTEGER DEFAULT 0);
-INSERT INTO m_quest VALUES (1, 1, 1, 0, 1, '10', 0, 'Into the forest', 'Beat the jellyfish and their boss.', '', 1, 1, 100, 0, 1001, 1002, 1800, 0, 0, 2, 0, 0, 1, 2, 0, 0, 0, 0, 0, 0, 1001, 0);
-INSERT INTO m_quest VALUES (1, 2, 1, 0, 2, '10', 0, 'Deeper in the forest', 'Opens when the first quest is cleared.', '', 1, 2, 100, 0, 1001, 1002, 1800, 0, 0, 2, 1, 1, 0, 0, 0, 0, 0, 0, 0, 0, 1001, 0);
-INSERT INTO m_quest VALUES (2, 101, 4, 0, 1, '10', 0, 'Jelly hunt', 'Costs 20 stamina.', '', 1, 1, 100, 20, 1001, 1002, 1800, 0, 0, 2, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 1001, 0);
+INSERT INTO m_quest VALUES (1, 1, 1, 0, 1, '10', 0, 'Into the forest', 'Beat the jellyfish and their boss.', '', 1, 1, 100, 0, 1001, 1001, 1800, 0, 0, 2, 0, 0, 1, 2, 0, 0, 0, 0, 0, 0, 1001, 0);
+INSERT INTO m_quest VALUES (1, 2, 1, 0, 2, '10', 0, 'Deeper in the forest', 'Opens when the first quest is cleared.', '', 1, 2, 100, 0, 1001, 1001, 1800, 0, 0, 2, 1, 1, 0, 0, 0, 0, 0, 0, 0, 0, 1001, 0);
+INSERT INTO m_quest VALUES (2, 101, 4, 0, 1, '10', 0, 'Jelly hunt', 'Costs 20 stamina.', '', 1, 1, 100, 20, 1001, 1001, 1800, 0, 0, 2, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 1001, 0);
 
 -- An arena quest: it takes carry_item_num arena tickets (item carry_item_id, UserDataManager.ARENA_TICKER_ID) to enter.
-INSERT INTO m_quest VALUES (3, 201, 6, 0, 1, '10', 0, 'Arena bout', 'One ticket a bout.', '', 1, 1, 100, 0, 1001, 1002, 1800, 0, 0, 2, 0, 0, 0, 0, 0, 0, 0, 0, 700001, 1, 1001, 0);
+INSERT INTO m_quest VALUES (3, 201, 6, 0, 1, '10', 0, 'Arena bout', 'One ticket a bout.', '', 1, 1, 100, 0, 1001, 1001, 1800, 0, 0, 2, 0, 0, 0, 0, 0, 0, 0, 0, 700001, 1, 1001, 0);
 
 -- Maps and their order (map_id 0 marks the start map; a row map → dest_map_id is the way on).
 CREATE TABLE m_quest_map (id INTEGER PRIMARY KEY, name TEXT, background TEXT, symbol_pattern INTEGER, delete_flag INTEGER DEFAULT 0);
 INSERT INTO m_quest_map VALUES (1001, 'Forest entrance', 'bg_forest_map_1', 1, 0);
-INSERT INTO m_quest_map VALUES (1002, 'Forest depths', 'bg_forest_map_2', 2, 0);
 CREATE TABLE m_quest_map_order (pattern INTEGER, map_id INTEGER, dest_map_id INTEGER, position INTEGER);
 INSERT INTO m_quest_map_order VALUES (1, 0, 1001, 1);
-INSERT INTO m_quest_map_order VALUES (1, 1001, 1002, 1);
 
 -- Symbols on the maps (symbol_no is the EnemySymbol's _SymbolId), the battle each starts, and what a map needs
 -- cleared before the way on opens.
 CREATE TABLE m_quest_map_symbol (symbol_no INTEGER PRIMARY KEY, symbol_image TEXT, symbol_interval INTEGER, battle_pattern INTEGER, pattern INTEGER, symbol_type INTEGER);
 INSERT INTO m_quest_map_symbol VALUES (1, 'jellyfish_symbol', 0, 1, 1, 1);
-INSERT INTO m_quest_map_symbol VALUES (2, 'jellyking_symbol', 0, 2, 2, 2);
+INSERT INTO m_quest_map_symbol VALUES (2, 'jellyking_symbol', 0, 2, 1, 2);
 CREATE TABLE m_quest_map_battle_clear (pattern INTEGER, map_id INTEGER, symbol_id INTEGER, clears INTEGER, about TEXT);
 INSERT INTO m_quest_map_battle_clear VALUES (1, 1001, 1, 1, 'Beat the jellyfish.');
-INSERT INTO m_quest_map_battle_clear VALUES (1, 1002, 2, 1, 'Beat the jelly king.');
+INSERT INTO m_quest_map_battle_clear VALUES (1, 1001, 2, 1, 'Beat the jelly king.');
 
 -- Battles (exp and gold won), their stages, waves and enemies.
 CREATE TABLE m_quest_map_battle (id INTEGER PRIMARY KEY, rule_id INTEGER, time_limit INTEGER, rank INTEGER, coefficient INTEGER, exp INTEGER, gold INTEGER,
@@ -72,10 +71,12 @@ CREATE TABLE m_quest_map_battle_wave_enemy_params (pattern INTEGER, "from" INTEG
 INSERT INTO m_quest_map_battle_wave_enemy_params VALUES (1, 1, 99, 120, 20, 10, 0, 10, 0, 0, 10, 10, 10, 10, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0);
 INSERT INTO m_quest_map_battle_wave_enemy_params VALUES (2, 1, 99, 300, 30, 20, 0, 20, 0, 0, 10, 10, 10, 10, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0);
 
--- What a quest gives when it is cleared (commodity_type 2 = gold; first_flag 1 only on the first clear).
+-- What a quest gives when it is cleared (CommodityType: 1 exp, 2 gold, 12 a material; first_flag 1 only on the first clear).
 CREATE TABLE m_quest_reward (quest_id INTEGER, no INTEGER, commodity_type INTEGER, commodity_id INTEGER, commodity_num INTEGER, param INTEGER, first_flag INTEGER);
 INSERT INTO m_quest_reward VALUES (1, 1, 2, 0, 500, 0, 0);
 INSERT INTO m_quest_reward VALUES (1, 2, 2, 0, 1000, 0, 1);
+INSERT INTO m_quest_reward VALUES (1, 3, 1, 0, 60, 0, 0);
+INSERT INTO m_quest_reward VALUES (1, 4, 12, 1, 2, 0, 0);
 
 -- BattleMapScene.CheckIntoScenario (GetQuestScenarioPlay): no quest scenario.
 CREATE TABLE m_quest_scenario (id INTEGER PRIMARY KEY, quest_id INTEGER, boot INTEGER, param_1 INTEGER, param_2 INTEGER, scene TEXT, scene_title TEXT);

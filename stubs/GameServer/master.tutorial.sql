@@ -14,11 +14,24 @@ INSERT INTO m_scenario_speech VALUES
   (202, '[PLAYER]', 'ここが“タウン”か。'),
   (203, '案内人', 'ようこそ。まずは装備を整えるといい。'),
   (211, '案内人', 'ここがウォーヘッドの拠点だ。'),
-  (212, '案内人', 'クエストに出て腕を磨くといい。');
--- The user's starting values by status: row 1 the new user (its comment is the default profile comment),
--- row 2 the tutorial's town part; body_equip is the body piece worn once the three-years story has run.
+  (212, '案内人', 'クエストに出て腕を磨くといい。'),
+  (221, '案内人', '仕上げに、ガチャで新しい装備を手に入れよう。'),
+  (222, '案内人', '右下のボタンからガチャを回してみよう。');
+-- The user's starting values: row 1 the new user (/tutorial/start gives its equipment worn, its exp, gold and stones;
+-- its comment is the default profile comment), row 2 the tutorial's town part (its dia + 5 pays the tutorial draw);
+-- body_equip of row 1 is the body piece worn once the three-years story has run.
 CREATE TABLE m_user_init (id INTEGER PRIMARY KEY, status INTEGER, exp INTEGER, gold INTEGER, dia INTEGER, max_lv INTEGER,
   speed INTEGER, main_equip INTEGER, sub_equip INTEGER, head_equip INTEGER, body_equip INTEGER, additional_equip INTEGER, comment TEXT);
 INSERT INTO m_user_init VALUES
-  (1, 0, 0, 1000, 0, 1, 0, 0, 0, 0, 0, 0, 'よろしくお願いします。'),
+  (1, 0, 0, 0, 0, 1, 0, 11000001, 14000001, 21000001, 31000001, 0, 'よろしくお願いします。'),
   (2, 5, 0, 1000, 0, 1, 0, 0, 0, 0, 0, 0, 'よろしくお願いします。');
+-- The starting head piece hides no hair part, for either gender (MEquip.GetHairBitList).
+INSERT INTO m_equip_hair VALUES (21000001, 1, 0);
+INSERT INTO m_equip_hair VALUES (21000001, 2, 0);
+-- The tutorial's gacha (Panel_Gacha: tab 0, which only tutorial users see): one draw for 5 core stones, the stones the
+-- town's guide gives for it (m_user_init row 2's dia + 5); what it draws is m_admin_tutorial_gacha_rand's, by rate.
+INSERT INTO m_gacha VALUES (5, 'First Gacha', 0, 1, 0);
+INSERT INTO m_gacha_term VALUES (5, 7, 'First Gacha', 1, 0, 3, 0, 5, 0, 0, 0, 'icon_dia', 'Core stones', 2, 'Your first draw.', '', '', 1, 0, 0, 0, 0, 0, '2000-01-01 00:00:00', '2099-12-31 23:59:59');
+INSERT INTO m_gacha_lv VALUES (5, 1, 0, 2147483647);
+CREATE TABLE m_admin_tutorial_gacha_rand (equip_id INTEGER, rate INTEGER);
+INSERT INTO m_admin_tutorial_gacha_rand VALUES (11000002, 1);

@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Reflection;
 using System.Text.RegularExpressions;
+using System.Threading;
 using Kayac.Lobi.SDK;
 using UnityEngine;
 using Xunit;
@@ -13,16 +14,30 @@ using Xunit;
 public class DebugJobTests : ServerHost
 {
 	[Fact]
-	public void DebugSceneSavesItsChoicesLoadsTheSceneOfAButtonAndTheDebugButtonComesBack()
+	public void DebugSceneSavesItsChoicesLoadsTheSceneOfEachButtonAndTheDebugButtonComesBack()
 	{
 		string dir = Path.Combine(DataDir, "start");
 		Directory.CreateDirectory(dir);
-		string log = StartProcess.Run(dir, "debug-scene.txt", 0, "--scene", "DebugScene");
-		Assert.Contains("[screen] DebugScene\nDebugPanel", log.Replace("\r", ""));
+		string log = StartProcess.Run(dir, "debug-scene.txt", 0, "--scene", "DebugScene").Replace("\r", "");
+		Assert.Contains("[screen] DebugScene\nDebugPanel", log);
 		// The scene button named InitScene boots the game to the title; the persistent "debug" button returns.
 		Assert.Matches(new Regex(@"tap InitScene[\s\S]*\[screen\] TitleScene[\s\S]*gui ""debug"" \[tap\][\s\S]*tap debug[\s\S]*\[screen\] DebugScene[\s\S]*Invincible toggle=on"), log);
-		Assert.Matches(new Regex(@"\[screen\] ResolutionScene[\s\S]*ResolutionSceneManager\n  _backBtn \[tap\]"), log.Replace("\r", ""));
-		Assert.Matches(new Regex(@"tap BattleSceneTest[\s\S]*\[screen\] BattleSceneTest[\s\S]*scene DebugScene"), log);
+		// Each test scene with its root controller.
+		Assert.Matches(new Regex(@"\[screen\] ResolutionScene[\s\S]*ResolutionSceneManager\n  _backBtn \[tap\]"), log);
+		Assert.Matches(new Regex(@"tap BattleSceneTest[\s\S]*\[screen\] BattleSceneTest"), log);
+		Assert.Matches(new Regex(@"tap _showBtn[\s\S]*\[screen\] GachaScene[\s\S]*ShowGachaScene\n  _showBtn \[tap\]"), log);
+		// The prototype menu opens test_option_menu under the header; its button opens the area page in its place; back hides it.
+		string[] menu = log.Split("[screen] MenuScene");
+		Assert.Contains("baseUIRoot\n    header_panel\n      btn_back [tap]\n    test_option_menu\n      btn_next [tap]\n", menu[1]);
+		Assert.Contains("header_panel\n      btn_back [tap]\n    aria_select_panel\n      btn_next [tap]\n", menu[2]);
+		Assert.DoesNotContain("aria_select_panel", menu[3].Substring(0, menu[3].IndexOf("dialogs:")));
+		// The skill-effect test's attack throws in its script: logged once, the loop and the input go on, and a release
+		// build's exception callback opens no debug dialog.
+		string effect = log.Substring(log.IndexOf("[input] tap EffectTestButton"));
+		Assert.Single(Regex.Matches(effect, @"Exception: System.NullReferenceException[^\n]*\n   at EffectTestScene\."));
+		Assert.Matches(new Regex(@"\[screen\] EffectTestScene[\s\S]*tap debug[\s\S]*\[screen\] DebugScene"), effect);
+		Assert.DoesNotContain("Dialog_DebugMessage", effect);
+		Assert.DoesNotContain("[bot]", log);
 		string prefs = File.ReadAllText(Path.Combine(dir, "playerprefs.txt"));
 		Assert.Contains("CHARA_TYPE\t" + Array.IndexOf(Enum.GetNames(typeof(TestBattleScene.WeaponType)), "hammer"), prefs);
 		Assert.Contains("INVINCIBLE_MODE\t1", prefs);
@@ -46,13 +61,28 @@ public class DebugJobTests : ServerHost
 	}
 
 	[Fact]
-	public void TheBotIsTurnedOnByItsCommandLineSwitches()
+	public void TheBotStartedByItsSwitchesPlaysFromTheTitleIntoTheBattle()
 	{
+		// A user of a first start (terms, sign-in, download), past the tutorial on the server with equipment and no core stones.
 		string dir = Path.Combine(DataDir, "start");
 		Directory.CreateDirectory(dir);
-		string log = StartProcess.Run(dir, null, 0, "--frames", "300", "-uuid=bot-0001", "-battle=true", "-chatoff=true");
-		Assert.Contains("[bot] on=True battle=True uuid=bot-0001", log);
-		Assert.DoesNotContain("[bot]", StartProcess.Run(dir, null, 0, "--frames", "120", "-battle=true"));
+		StartProcess.Run(dir, "quest-first-start.txt");
+		string users = Path.Combine(dir, "server", "users.json");
+		EquipmentJobTests.GiveHoldings(users);
+		File.WriteAllText(users, File.ReadAllText(users).Replace("\"Dia\":11", "\"Dia\":0"));
+		string prefs = Path.Combine(dir, "playerprefs.txt");
+		File.AppendAllText(prefs, "i\tDAYLY_NEWS\t" + DateTime.Now.ToString("yyyyMMdd") + "\n");
+		string device = Regex.Match(File.ReadAllText(prefs), @"uuid_rel_0\t(\S+)").Groups[1].Value;
+		// The bot goes back to the title whenever the Unix second is a multiple of 600: the run starts clear of that mark.
+		long left = 600 - DateTimeOffset.UtcNow.ToUnixTimeSeconds() % 600;
+		if (left < 70) Thread.Sleep(TimeSpan.FromSeconds(left + 1));
+
+		string log = StartProcess.Run(dir, "debug-bot.txt", 0, "-uuid=bot-0001", "-battle=true");
+		// The switches are read before the device signs in; the signed-in device keeps the payment SDK's uuid.
+		Assert.True(log.IndexOf("[bot] on=True battle=True uuid=bot-0001") < log.IndexOf(">>>> [C# layer] initialize"), log);
+		Assert.Matches(@"uuid_rel_0\t" + device + "\r?\n", File.ReadAllText(prefs));
+		// The title's tap, the town, the map, and (no core stones, yet no warning for the bot) its battle.
+		Assert.Matches(new Regex(@"tap TouchStart[\s\S]*\[bot\] playing in TownScene[\s\S]*\[bot\] playing in BattleMapScene[\s\S]*drag VirtualPad[\s\S]*\[bot\] playing in BattleScene[\s\S]*\[screen\] BattleScene"), log);
 	}
 
 	[Fact]

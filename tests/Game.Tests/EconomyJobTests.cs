@@ -81,7 +81,7 @@ public class EconomyRuleTests : ServerHost
 		Send((ok, ng) => new ApiPresentReceive().SendRequest(UserDataManagerBase.t_user_present.Select(p => p.id).ToArray(), ok, ng));
 	}
 
-	static int Medals => UserDataManagerBase.t_user_item.Where(i => i.item_id == 9001).Sum(i => i.num);
+	static int Medals => UserDataManagerBase.t_user_item.Where(i => i.item_id == 600001).Sum(i => i.num);
 
 	[Fact]
 	public void PresentsAreReceivedOneAndAllIntoTheUserDataAndKeptInTheHistory()
@@ -259,7 +259,7 @@ public class EconomyStartTests : Host
 		string users = System.IO.File.ReadAllText(System.IO.Path.Combine(DataDir, "server", "users.json"));
 		Assert.Contains("\"Presents\":[]", users);
 		Assert.Contains("\"Gachap\":1000", users);
-		Assert.Contains("\"item_id\":9001,\"num\":10", users);
+		Assert.Contains("\"item_id\":600001,\"num\":10", users);
 	}
 
 	[Fact]
@@ -288,40 +288,121 @@ public class EconomyStartTests : Host
 		Assert.Equal("[1]", user["PanelsBoxed"].ToJsonString());
 	}
 
+	static System.Text.Json.Nodes.JsonNode Skipper(string dataDir, out System.Text.Json.Nodes.JsonObject users)
+	{
+		users = System.Text.Json.Nodes.JsonNode.Parse(System.IO.File.ReadAllText(System.IO.Path.Combine(dataDir, "server", "users.json"))).AsObject();
+		return users.Select(p => p.Value).Single(u => (string)u["Name"] == "Skipper");
+	}
+
 	[Fact]
-	public void TheGachaDrawsAnEquipRefusesTheTenDrawForWantOfPointsAndShowsNoCoreStones()
+	public void TheGachaDrawsByPointsAndByTicketRefusesTheTenDrawShowsTheEventBonusAndNoCoreStones()
 	{
 		SkipTutorial();
-		// The user's holdings as the present box leaves them: 1000 gacha points, 100 event points (a test's setup
-		// between two runs).
-		string path = System.IO.Path.Combine(DataDir, "server", "users.json");
-		var users = System.Text.Json.Nodes.JsonNode.Parse(System.IO.File.ReadAllText(path)).AsObject();
-		var user = users.Select(p => p.Value).Single(u => (string)u["Name"] == "Skipper");
-		user["Gachap"] = 1000;
+		// The user's holdings: 100 gacha points, 100 event points, one gacha ticket (a test's setup between two runs).
+		var user = Skipper(DataDir, out var users);
+		user["Gachap"] = 100;
 		user["Eventp"] = 100;
-		System.IO.File.WriteAllText(path, users.ToJsonString());
+		user["Tables"]["t_user_gacha_ticket"] = System.Text.Json.Nodes.JsonNode.Parse("[{\"user_id\":" + (int)user["Id"] + ",\"ticket_id\":1,\"num\":1}]");
+		int equips = user["Tables"]["t_user_equip"].AsArray().Count;
+		System.IO.File.WriteAllText(System.IO.Path.Combine(DataDir, "server", "users.json"), users.ToJsonString());
 
-		string output = StartProcess.Run(DataDir, "economy-gacha.txt");
-		string[] screens = output.Split("[screen]");
+		string[] screens = StartProcess.Run(DataDir, "economy-gacha.txt").Split("[screen]");
 		// The gacha: the tabs of the gachas held now (the old one is over), the point gacha first.
 		Assert.Contains("lbl_Tub01_txt \"Point Gacha\"", screens[1]);
 		Assert.Contains("lbl_Tub01_txt \"Premium Gacha\"", screens[1]);
 		Assert.DoesNotContain("Old Gacha", screens[1]);
-		Assert.Contains("status_point_value \"1,000\"", screens[1]);
-		// One draw: an equip of the gacha's rows.
+		Assert.Contains("status_point_value \"100\"", screens[1]);
+		// One draw paid by the points: an equip of the gacha's rows.
 		Assert.Contains("LabelCaption \"Point Gacha結果\"", screens[2]);
 		Assert.Matches("lbl_name \"(Bronze Sword|Leather Cap|Leather Armour|Iron Hammer|Silver Sword)\"", screens[2]);
-		// The ten-draw costs 1000 points; 900 are left.
+		// No points left: the ticket is counted; the ten-draw needs ten and is refused.
+		Assert.Contains("status_point_value \"1\"", screens[3]);
 		Assert.Contains("lbl_body \"Gacha pointsが不足しています。\"", screens[3]);
-		// The event gacha, paid with event points.
-		Assert.Contains("LabelCaption \"Event Gacha結果\"", screens[4]);
+		// The single draw paid by the ticket.
+		Assert.Contains("LabelCaption \"Point Gacha結果\"", screens[4]);
+		// The event gacha, paid with event points, and its bonus dialog: a gacha ticket.
+		Assert.Contains("LabelCaption \"Event Gacha結果\"", screens[5]);
+		string bonus = screens[5].Substring(screens[5].IndexOf("dialogs:", StringComparison.Ordinal));
+		Assert.Contains("lbl_txt \"Event Gachaのおまけ\"", bonus);
+		Assert.Contains("lbl_bottom \"x1\"", bonus);
 		// The paid gacha: no core stones held.
-		Assert.Contains("dialog_body_core_stone_not_enough", screens[5]);
-		Assert.Contains("lbl_core_stone_num \"0\"", screens[5]);
-		// The user's data: two equips drawn, 100 points and 50 event points spent.
-		user = System.Text.Json.Nodes.JsonNode.Parse(System.IO.File.ReadAllText(path)).AsObject().Select(p => p.Value).Single(u => (string)u["Name"] == "Skipper");
-		Assert.Equal(900, (int)user["Gachap"]);
+		Assert.Contains("dialog_body_core_stone_not_enough", screens[6]);
+		Assert.Contains("lbl_core_stone_num \"0\"", screens[6]);
+		// The user's data: three equips drawn, the points, the ticket and 50 event points spent, the bonus boxed.
+		user = Skipper(DataDir, out _);
+		Assert.Equal(0, (int)user["Gachap"]);
 		Assert.Equal(50, (int)user["Eventp"]);
-		Assert.Equal(2, user["Tables"]["t_user_equip"].AsArray().Count);
+		Assert.Equal(equips + 3, user["Tables"]["t_user_equip"].AsArray().Count);
+		Assert.Equal(0, (int)user["Tables"]["t_user_gacha_ticket"][0]["num"]);
+		Assert.Contains(user["Presents"].AsArray(), p => (int)p["commodity_type"] == 16 && (string)p["message"] == "Gacha bonus");
+	}
+
+	[Fact]
+	public void TheMedalExchangeListsTheRewardsExchangesTwiceAndRefusesPastItsCountOrForWantOfMedals()
+	{
+		SkipTutorial();
+		string[] screens = StartProcess.Run(DataDir, "economy-exchange.txt").Split("[screen]");
+		// The list: the 10 medals held, reward 1 for 5 medals (none of 2 made yet), reward 2 for 30 with no limit.
+		string list = screens[1].Substring(screens[1].IndexOf("parts_body_reward", StringComparison.Ordinal));
+		Assert.Contains("lbl_medal_title \"Soul Medal\"", list);
+		Assert.Contains("lbl_medal \"10\"", list);
+		Assert.Contains("lbl_ex_gold \"5\"", list);
+		Assert.Contains("lbl_num \"0/2\"", list);
+		Assert.Contains("lbl_ex_shilver \"30\"", list);
+		Assert.Contains("_EquipIconUIMaskTexture texture=14000001_256", list);
+		// Reward 2's button is off: its tap opens no dialog.
+		Assert.DoesNotContain("dialogs:", screens[2]);
+		// Reward 1: its confirmation, then the exchange.
+		Assert.Contains("lbl_exchange_message \"Soul Medal5枚を景品と交換します\"", screens[3]);
+		Assert.Contains("lbl_exchange_remain \"残り2回交換可能\"", screens[3]);
+		Assert.Contains("lbl_body \"メダルを景品に交換しました。\"", screens[4]);
+		Assert.Contains("lbl_medal \"5\"", screens[4]);
+		Assert.Contains("lbl_num \"1/2\"", screens[4]);
+		// Twice: stamped, the medals spent, and its tap opens nothing more.
+		Assert.Contains("lbl_num \"2/2\"", screens[5]);
+		Assert.Contains("lbl_medal \"0\"", screens[5]);
+		Assert.Contains("get_stamp", screens[5]);
+		Assert.DoesNotContain("dialogs:", screens[5]);
+		// The user's data: no medals, two exchanges recorded, the prizes (two tickets and an equip each time) held.
+		var user = Skipper(DataDir, out _);
+		Assert.Contains(user["Tables"]["t_user_item"].AsArray(), i => (int)i["item_id"] == 600001 && (int)i["num"] == 0);
+		Assert.Equal(2, (int)user["Tables"]["t_user_reward_exchanged"][0]["times"]);
+		Assert.Equal(5, (int)user["Tables"]["t_user_gacha_ticket"][0]["num"]);
+		Assert.Equal(2, user["Tables"]["t_user_equip"].AsArray().Count(e => (int)e["equip_id"] == 11000002));
+	}
+
+	/// <summary>This data folder's server changes its master rows (its operators' schedule: DIR/server/master.local.sql).</summary>
+	void Schedule(string sql)
+	{
+		System.IO.Directory.CreateDirectory(System.IO.Path.Combine(DataDir, "server"));
+		System.IO.File.WriteAllText(System.IO.Path.Combine(DataDir, "server", "master.local.sql"), sql);
+	}
+
+	[Fact]
+	public void WithNoEventHeldTheEventGuideShowsTheNoEventDialog()
+	{
+		Schedule("UPDATE m_terms SET to_at = '2000-01-31 23:59:59', close_at = '2000-01-31 23:59:59' WHERE id = 1;");
+		SkipTutorial();
+		string[] screens = StartProcess.Run(DataDir, "economy-no-event.txt").Split("[screen]");
+		string dialog = screens[1].Substring(screens[1].IndexOf("dialogs:", StringComparison.Ordinal));
+		Assert.Contains("lbl_title \"イベント\"", dialog);
+		Assert.Contains("lbl_body \"開催中のイベントはありません。\\n次回の開催をお待ちください。\"", dialog);
+		Assert.DoesNotContain("parts_body_event_New", screens[1]);
+		Assert.DoesNotContain("dialogs:", screens[2]);
+	}
+
+	[Fact]
+	public void TheMenusShopButtonIsOffAndTheShopBannerShowsBuyingIsOffThenTheTitle()
+	{
+		Schedule("INSERT INTO m_banner VALUES (3, 0, 'banner_shop', 3, 30, 7, '8', 0, '2000-01-01 00:00:00', '2099-12-31 23:59:59');");
+		SkipTutorial();
+		string[] screens = StartProcess.Run(DataDir, "economy-shop.txt").Split("[screen]");
+		// The town menu: the other drawers take taps, the shop button is not there to tap.
+		Assert.Contains("btn_gatya [tap]", screens[1]);
+		Assert.DoesNotContain("btn_shop", screens[1]);
+		// The shop banner: this version's own dialog, then the title.
+		Assert.Contains("lbl_body \"現在コアストーンの\\n購入はできません。\"", screens[2]);
+		Assert.StartsWith(" TitleScene", screens[3]);
 	}
 }
+

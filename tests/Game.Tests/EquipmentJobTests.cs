@@ -315,42 +315,96 @@ public class EquipmentJobTests : ServerHost
 	}
 }
 
-/// <summary>The equipment change run from the start with an input file, as a user past the tutorial taps it.</summary>
+/// <summary>
+/// The equipment jobs run from the start with their input files, as a user past the tutorial taps them: a new user
+/// who skipped the tutorial (one run, copied for each test), the holdings written into the server's users.json.
+/// </summary>
 public class EquipmentStartTests : Host
 {
-	[Fact]
-	public void TheMainWeaponIsChangedFromTheTownMenuAndKeptForTheNextRun()
+	static readonly Lazy<string> Skipped = new Lazy<string>(() =>
 	{
-		// A new user who skips the tutorial, on a device the game was installed on before; then the holdings.
-		Directory.CreateDirectory(Path.Combine(DataDir, "sdcard", BuildEnvironment.bundleIdentifier, "cache"));
-		Assert.Contains("tutorial 999", StartProcess.Run(DataDir, "new-user-skip.txt"));
+		string dir = Path.Combine(Path.GetTempPath(), "game-tests-equip-skipped-" + Guid.NewGuid().ToString("N"));
+		Directory.CreateDirectory(dir);
+		AppDomain.CurrentDomain.ProcessExit += (s, e) => { try { Directory.Delete(dir, true); } catch (IOException) { } };
+		TitleJobTests.InstalledBefore(dir);
+		Assert.Contains("tutorial 999", StartProcess.Run(dir, "new-user-skip.txt"));
+		return dir;
+	});
+
+	/// <summary>The skipped user's folder with the holdings, each equip row changed as given; returns users.json.</summary>
+	string Holdings(Action<JsonObject> equip = null, int gold = 5000)
+	{
+		foreach (string file in Directory.GetFiles(Skipped.Value, "*", SearchOption.AllDirectories))
+		{
+			string to = Path.Combine(DataDir, Path.GetRelativePath(Skipped.Value, file));
+			Directory.CreateDirectory(Path.GetDirectoryName(to));
+			File.Copy(file, to, true);
+		}
 		string users = Path.Combine(DataDir, "server", "users.json");
 		EquipmentJobTests.GiveHoldings(users);
+		var record = JsonNode.Parse(File.ReadAllText(users)).AsObject();
+		foreach (var user in record)
+		{
+			user.Value["Gold"] = gold;
+			if (equip != null) foreach (var e in user.Value["Tables"]["t_user_equip"].AsArray()) equip(e.AsObject());
+		}
+		File.WriteAllText(users, record.ToJsonString());
+		return users;
+	}
 
+	static JsonNode User(string users) => JsonNode.Parse(File.ReadAllText(users)).AsObject().First().Value;
+	static JsonArray Rows(string users, string table) => User(users)["Tables"][table].AsArray();
+	static int Material(string users, int id) => Rows(users, "t_user_material").Where(m => (int)m["material_id"] == id).Sum(m => (int)m["num"]);
+
+	[Fact]
+	public void TheMainWeaponIsChangedFromTheTownMenuAndASubOverTheCostIsNotPicked()
+	{
+		// The armour worn too: sword 3 + cap 2 + armour 3 of the level's 10.
+		string users = Holdings(e => { if ((int)e["id"] == 4) e["position_id"] = 4; });
 		string[] screens = StartProcess.Run(DataDir, "equip-change.txt").Split("[screen]");
 		// The worn gear and its cost; then the hammer picked: its name and the params before and after.
 		Assert.Contains("lbl_name_main \"Bronze Sword\"", screens[1]);
-		Assert.Contains("lbl_cost_val \"5/10\"", screens[1]);
+		Assert.Contains("lbl_cost_val \"8/10\"", screens[1]);
 		Assert.Contains("lbl_name \"Iron Hammer\"", screens[2]);
 		Assert.Contains("lbl_patk_main_val \"130\"", screens[2]);
-		// The server wears the hammer as the main weapon, the sword comes off.
-		var equips = JsonNode.Parse(File.ReadAllText(users)).AsObject().First().Value["Tables"]["t_user_equip"].AsArray();
+		Assert.Contains("lbl_patk_main_diff \"+30\"", screens[2]);
+		Assert.Contains("lbl_cost_val \"9/10\"", screens[3]);
+		// A sword as sub would make 12: marked over the cost, and the tap picks nothing.
+		Assert.Contains("spr_ov_cost_over", screens[4]);
+		Assert.Contains("lbl_name \"装備を選択して下さい\"", screens[4]);
+		// The server wears the hammer as the main weapon, the sword comes off, no sub.
+		var equips = Rows(users, "t_user_equip");
 		Assert.Equal(1, (int)equips.Single(e => (int)e["id"] == 2)["position_id"]);
 		Assert.Equal(0, (int)equips.Single(e => (int)e["id"] == 1)["position_id"]);
+		Assert.DoesNotContain(equips, e => (int)e["position_id"] == 2);
 	}
 
 	[Fact]
-	public void AnEquipAtItsMaxLevelEvolvesAndOneBelowItGetsNoDecide()
+	public void APowerUpShowsItsExpAndGoldAndOneBeyondTheGoldHeldIsRefused()
 	{
-		Directory.CreateDirectory(Path.Combine(DataDir, "sdcard", BuildEnvironment.bundleIdentifier, "cache"));
-		Assert.Contains("tutorial 999", StartProcess.Run(DataDir, "new-user-skip.txt"));
-		string users = Path.Combine(DataDir, "server", "users.json");
-		EquipmentJobTests.GiveHoldings(users);
-		// The spare sword at its max level's exp.
-		var record = JsonNode.Parse(File.ReadAllText(users)).AsObject();
-		foreach (var user in record) user.Value["Tables"]["t_user_equip"].AsArray().Single(e => (int)e["id"] == 5)["exp"] = 200;
-		File.WriteAllText(users, record.ToJsonString());
+		string users = Holdings(gold: 1000);
+		string[] screens = StartProcess.Run(DataDir, "equip-powerup.txt").Split("[screen]");
+		// The sword picked, no material yet: the decide button is disabled.
+		Assert.Contains("lbl_Disabled_btn \"素材決定\"", screens[1]);
+		// One small stone: 50 exp for sword cost 3 × 5 gold, in the panel and the confirm dialog.
+		Assert.Contains("lbl_exp_val \"50\"", screens[2]);
+		Assert.Contains("lbl_gold_val \"15\"", screens[2]);
+		Assert.Contains("dialog_body_equip_power_up_confirm", screens[2]);
+		Assert.Contains("Panel_Composition_fx_02", screens[3]);
+		// The large stone's 1500 gold over the 985 left: the shortage dialog, and nothing more is sent.
+		Assert.Contains("lbl_gold_val \"1,500\"", screens[5]);
+		Assert.Contains("lbl_body \"ゴールドが不足しています。\"", screens[5]);
+		Assert.Equal(985, (int)User(users)["Gold"]);
+		Assert.Equal(50, (int)Rows(users, "t_user_equip").Single(e => (int)e["id"] == 1)["exp"]);
+		Assert.Equal(9, Material(users, 1));
+		Assert.Equal(3, Material(users, 2));
+	}
 
+	[Fact]
+	public void AnEquipAtItsMaxLevelEvolvesWithItsEffectAndOneBelowItGetsNoDecide()
+	{
+		// The spare sword at its max level's exp.
+		string users = Holdings(e => { if ((int)e["id"] == 5) e["exp"] = 200; });
 		string[] screens = StartProcess.Run(DataDir, "equip-evolution.txt").Split("[screen]");
 		// The plates: the spare sword at lv 3 can evolve; the worn one at lv 1 lacks the level.
 		Assert.Contains("_BeforeEquipLvLbl \"Lv.3\"", screens[1]);
@@ -359,13 +413,44 @@ public class EquipmentStartTests : Host
 		// The worn sword's detail: the gold and materials it takes, but no decide button.
 		Assert.Contains("NecessaryGoldLbl \"300\"", screens[2]);
 		Assert.DoesNotContain("spr_Abled_btn sprite=", screens[2]);
-		// The spare sword's confirm: what it becomes and the gold.
+		// The spare sword's confirm: what it becomes and the gold; the effect's card; the evolved sword's detail.
 		Assert.Contains("EvoEquipNameLabel \"Silver Sword\"", screens[3]);
 		Assert.Contains("GoldLabel \"300\"", screens[3]);
-		var after = JsonNode.Parse(File.ReadAllText(users)).AsObject().First().Value;
-		var equips = after["Tables"]["t_user_equip"].AsArray();
+		Assert.Contains("card_main_root", screens[4]);
+		Assert.Contains("lbl_name \"Silver Sword\"", screens[5]);
+		Assert.Contains("11000002_256", screens[5]);
+		var equips = Rows(users, "t_user_equip");
 		Assert.Equal(11000002, (int)equips.Single(e => (int)e["id"] == 5)["equip_id"]);
 		Assert.Equal(11000001, (int)equips.Single(e => (int)e["id"] == 1)["equip_id"]);
-		Assert.Equal(4700, (int)after["Gold"]);
+		Assert.Equal(4700, (int)User(users)["Gold"]);
+		Assert.Equal(1, Material(users, 3));
+	}
+
+	[Fact]
+	public void TheWornSwordIsNotResolvedAndTheSpareOneBreaksIntoItsMaterials()
+	{
+		string users = Holdings();
+		string[] screens = StartProcess.Run(DataDir, "equip-resolution.txt").Split("[screen]");
+		Assert.Contains("lbl_body \"装備中の武具は分解できません。\\n装備を外してから再度お試し下さい。\"", screens[1]);
+		// The spare sword below its max level breaks into its type 0 row: 2 small stones (10 + 2).
+		Assert.Contains("parts_decomposition_left", screens[2]);
+		Assert.Contains("lbl_bottom \"x 2\"", screens[2].Substring(screens[2].IndexOf("parts_decomposition_left")));
+		var equips = Rows(users, "t_user_equip");
+		Assert.DoesNotContain(equips, e => (int)e["id"] == 5);
+		Assert.Contains(equips, e => (int)e["id"] == 1);
+		Assert.Equal(12, Material(users, 1));
+	}
+
+	[Fact]
+	public void NothingChosenCannotBeSoldAndARubySellsForItsGold()
+	{
+		string users = Holdings();
+		string[] screens = StartProcess.Run(DataDir, "equip-material-sell.txt").Split("[screen]");
+		Assert.Contains("lbl_Disabled_btn \"売却\"", screens[1]);
+		Assert.DoesNotContain("spr_Abled_btn", screens[1]);
+		Assert.Contains("lbl_material_name \"Ruby\"", screens[2]);
+		Assert.Contains("lbl_gold_val \"300\"", screens[2]);
+		Assert.Equal(5300, (int)User(users)["Gold"]);
+		Assert.Equal(1, Material(users, 4));
 	}
 }

@@ -71,7 +71,7 @@ public class QuestJobTests : ServerHost
 	static int[] OpenQuests() => UserDataManager.instance._QuestOpened.area_list.areas.SelectMany(a => a.area).Select(a => a.data.quest_id).ToArray();
 
 	[Fact]
-	public void AQuestRunFromSelectThroughTwoMapsToItsEndPaysExpAndGold()
+	public void AQuestRunFromSelectThroughItsSymbolsToItsEndPaysExpGoldAndItems()
 	{
 		int gold = UserDataManagerBase.t_user.gold, exp = UserDataManagerBase.t_user.exp;
 
@@ -84,7 +84,7 @@ public class QuestJobTests : ServerHost
 		Send((ok, ng) => new ApiMapStart().SendRequest(1001, ok, ng));
 		Assert.Equal(1001, UserDataManager.instance._QuestActive.map_id);
 
-		// The symbol of the first map: its battle's waves come from the master rows; a clear pays the battle's exp and gold and the coins picked up.
+		// The map's first symbol: its battle's waves come from the master rows; a clear pays the battle's exp and gold and the coins picked up.
 		var start = LitJson.JsonMapper.ToObject<ApiBattleStartReceiver>(Battle(1001, 1)).result;
 		Assert.Equal(10000011, start.stage_list.Single().waves.Single().enemies.Single().enemy_id);
 		EndBattle(start.t_user_quest_battle_history_id, 1, 20);
@@ -92,14 +92,14 @@ public class QuestJobTests : ServerHost
 		Assert.Equal(exp + 40, UserDataManagerBase.t_user.exp);
 		Assert.False(UserDataManager.instance._QuestActive.quest_clear);
 
-		// The next map, its boss, and the quest cleared: the quest's rewards (the first-clear one too).
-		Send((ok, ng) => new ApiMapStart().SendRequest(1002, ok, ng));
-		var boss = LitJson.JsonMapper.ToObject<ApiBattleStartReceiver>(Battle(1002, 2)).result;
+		// Its boss on the same map, and the quest cleared: the quest's rewards (the first-clear one too), the material among them.
+		var boss = LitJson.JsonMapper.ToObject<ApiBattleStartReceiver>(Battle(1001, 2)).result;
 		EndBattle(boss.t_user_quest_battle_history_id, 1, 0);
 		Assert.True(UserDataManager.instance._QuestActive.quest_clear);
 		Send((ok, ng) => new ApiQuestEnd().SendRequest(1, 1, ok, ng));
 		Assert.Equal(gold + 120 + 300 + 500 + 1000, UserDataManagerBase.t_user.gold);
-		Assert.Equal(exp + 40 + 80, UserDataManagerBase.t_user.exp);
+		Assert.Equal(exp + 40 + 80 + 60, UserDataManagerBase.t_user.exp);
+		Assert.Equal(2, UserDataManagerBase.t_user_material.Where(m => m.material_id == 1).Sum(m => m.num));
 		Assert.Equal(1, UserDataManagerBase.t_user_quest.Single(q => q.quest_id == 1).clears);
 
 		// Now the second quest is open.
@@ -139,16 +139,15 @@ public class QuestJobTests : ServerHost
 		Assert.Equal(GameServer.Server.ErrorQuestLocked.ToString(), GameApiManager.ERROR_CODE);
 
 		Send((ok, ng) => new ApiQuestStart().SendRequest(1, 1, ok, ng));
-		// The second map stays shut until the first map's symbol is beaten.
+		// A map the quest's order does not lead to is refused.
 		Assert.False(Try((ok, ng) => new ApiMapStart().SendRequest(1002, ok, ng)));
 		Send((ok, ng) => new ApiMapStart().SendRequest(1001, ok, ng));
-		// A symbol of another map has no battle here; a lost battle counts nothing and pays nothing.
-		Assert.Equal("", Battle(1001, 2));
+		// A symbol not on the map has no battle; a lost battle counts nothing and pays nothing.
+		Assert.Equal("", Battle(1001, 3));
 		int gold = UserDataManagerBase.t_user.gold;
 		var start = LitJson.JsonMapper.ToObject<ApiBattleStartReceiver>(Battle(1001, 1)).result;
 		EndBattle(start.t_user_quest_battle_history_id, 4, 50);
 		Assert.Equal(gold, UserDataManagerBase.t_user.gold);
-		Assert.False(Try((ok, ng) => new ApiMapStart().SendRequest(1002, ok, ng)));
 		// The same battle cannot be reported twice, nor the quest ended uncleared.
 		Assert.False(Try((ok, ng) => new ApiBattleEnd().SendRequest(false, start.t_user_quest_battle_history_id, 1, 0, 0, 0, 0, 0, 0,
 			new Dictionary<int, List<int>>(), new Dictionary<int, int>(), new[] { 1 }, false, 0, new Dictionary<string, int>(), ok, ng)));
@@ -201,18 +200,6 @@ public class QuestStartTests : Host
 		File.AppendAllText(prefs, "s\tplayerPos\t0,0,0\n");
 	}
 
-	[Fact]
-	public void ARunEndedOnTheMapIsResumedFromTheTitle()
-	{
-		RunEndedOnTheMap();
-		string log = StartProcess.Run(DataDir, "quest-resume.txt");
-		Assert.Contains("lbl_body \"中断されたクエストを再開しますか？\"", log);
-		// The map of the quest in progress, from its master rows.
-		Assert.Contains("[screen] BattleMapScene", log);
-		Assert.Contains("nowMapName \"Forest entrance\"", log);
-		Assert.Contains("clearCondition \"Into the forest\"", log);
-	}
-
 	/// <summary>A user past the tutorial who holds the equipment of EquipmentJobTests (the player is built from the main
 	/// weapon) and has read the day's news (a test's setup between two runs).</summary>
 	void PastTheTutorialWithEquipment(bool onTheMap)
@@ -228,8 +215,14 @@ public class QuestStartTests : Host
 		EquipmentJobTests.GiveHoldings(Path.Combine(DataDir, "server", "users.json"));
 	}
 
+	/// <summary>The server's record of the user of the data folder (users.json).</summary>
+	System.Text.Json.Nodes.JsonNode ServerUser() => System.Text.Json.Nodes.JsonNode.Parse(File.ReadAllText(Path.Combine(DataDir, "server", "users.json")))
+		.AsObject().Select(p => p.Value).Single(u => (int)u["Id"] > 1002);
+
+	/// <summary>Departure and resume (two jobs on one folder): the guide's quest select, "はい" onto the map, the start ended there
+	/// by the user, and the next start's title offering to resume the run.</summary>
 	[Fact]
-	public void TheQuestGuideOpensTheQuestSelectAndAsksTheDeparture()
+	public void TheQuestGuideDepartsOntoTheMapAndARunEndedThereResumesFromTheTitle()
 	{
 		PastTheTutorialWithEquipment(false);
 		string log = StartProcess.Run(DataDir, "quest-select.txt");
@@ -238,6 +231,39 @@ public class QuestStartTests : Host
 		Assert.Contains("Label_title \"シナリオクエスト\"", log);
 		Assert.Contains("lbl_quest_story \"Beat the jellyfish and their boss.\"", log);
 		Assert.Matches("dialog_body_departure\\s+lbl_AreaName \"Green Forest\"\\s+lbl_QuestName \"Into the forest\"", log);
+		// "はい": /quest/start and /map/start, then the quest's map with its two symbols.
+		string map = log.Substring(log.LastIndexOf("[screen] "));
+		Assert.StartsWith("[screen] BattleMapScene", map);
+		Assert.Contains("nowMapName \"Forest entrance\"", map);
+		Assert.Matches("BattleMapPosInfo\\s+symbol_1 \\[tap\\]\\s+symbol_2 \\[tap\\]", map);
+		var user = ServerUser();
+		Assert.Equal((1, 1, 1001), ((int)user["QuestArea"], (int)user["QuestId"], (int)user["QuestMap"]));
+		Assert.Equal(1, (int)user["Tables"]["t_user_quest"].AsArray().Single(q => (int)q["quest_id"] == 1)["plays"]);
+
+		// The run ended on the map: the title offers to resume it (/quest/active), and the map comes back.
+		log = StartProcess.Run(DataDir, "quest-resume.txt");
+		Assert.Contains("lbl_body \"中断されたクエストを再開しますか？\"", log);
+		map = log.Substring(log.LastIndexOf("[screen] "));
+		Assert.StartsWith("[screen] BattleMapScene", map);
+		Assert.Contains("clearCondition \"Into the forest\"", map);
+	}
+
+	[Fact]
+	public void AClearedQuestsResultOnTheMapLeadsBackToTheTown()
+	{
+		PastTheTutorialWithEquipment(true);
+		// Both symbols of the map beaten: the server counts the quest cleared.
+		string users = Path.Combine(DataDir, "server", "users.json");
+		var record = System.Text.Json.Nodes.JsonNode.Parse(File.ReadAllText(users)).AsObject();
+		foreach (var pair in record.Where(p => (int)p.Value["QuestArea"] == 1))
+		{
+			pair.Value["QuestCleared"] = true;
+			pair.Value["SymbolClears"] = System.Text.Json.Nodes.JsonNode.Parse("{\"1001:1\":1,\"1001:2\":1}");
+		}
+		File.WriteAllText(users, record.ToJsonString());
+		string log = StartProcess.Run(DataDir, "quest-clear-result.txt");
+		Assert.Matches("_ResultPanel\\s+swt_Status\\s+Status_Normal[^\\[]+Label_QuestName \"Into the forest\"", log);
+		Assert.StartsWith("[screen] TownScene", log.Substring(log.LastIndexOf("[screen] ")));
 	}
 
 	[Fact]

@@ -227,7 +227,7 @@ public class SocialJobTests : ServerHost
 	}
 }
 
-/// <summary>The friend screen and the profile run from the start with input files, as a user past the tutorial taps them.</summary>
+/// <summary>The friend screen, the profile, the exercise hall and the chat run from the start with input files, as users past the tutorial tap them.</summary>
 public class SocialStartTests : Host
 {
 	[Fact]
@@ -247,6 +247,53 @@ public class SocialStartTests : Host
 		// The favourite is in the user's record on the server, for the next run.
 		string users = System.IO.File.ReadAllText(System.IO.Path.Combine(DataDir, "server", "users.json"));
 		Assert.Matches("\"friend_id\":1001,\"status\":1", users);
+	}
+
+	[Fact]
+	public void WorldChatBetweenTwoStartsOnOneServerRefusesAKeywordAndHidesABlockedPlayer()
+	{
+		// Two players past the tutorial whose data folders share one game server's folder (and so its chat server).
+		string a = System.IO.Path.Combine(DataDir, "a"), b = System.IO.Path.Combine(DataDir, "b");
+		foreach (string dir in new[] { a, b }) System.IO.Directory.CreateDirectory(System.IO.Path.Combine(dir, "sdcard", BuildEnvironment.bundleIdentifier, "cache"));
+		Assert.Contains("tutorial 999", StartProcess.Run(a, "new-user-skip.txt"));
+		System.IO.Directory.CreateSymbolicLink(System.IO.Path.Combine(b, "server"), System.IO.Path.Combine(a, "server"));
+		string skip = System.IO.Path.Combine(DataDir, "skip-bob.txt");
+		System.IO.File.WriteAllText(skip, System.IO.File.ReadAllText(System.IO.Path.Combine(AppContext.BaseDirectory, "Inputs", "new-user-skip.txt")).Replace("type input_name Skipper", "type input_name Bob"));
+		string bobId = System.Text.RegularExpressions.Regex.Match(StartProcess.Run(b, skip), @"\[start\] ran .*; user (\d+), tutorial 999").Groups[1].Value;
+		Assert.NotEqual("", bobId);
+		string chat = System.IO.Path.Combine(DataDir, "chat.txt");
+		System.IO.File.WriteAllText(chat, System.IO.File.ReadAllText(System.IO.Path.Combine(AppContext.BaseDirectory, "Inputs", "social-chat.txt")).Replace("BOB_ID", bobId));
+
+		// Bob starts first (his server built), then the first player.
+		var other = System.Threading.Tasks.Task.Run(() => StartProcess.Run(b, "social-chat-other.txt"));
+		System.Threading.Thread.Sleep(5000);
+		string[] screens = StartProcess.Run(a, chat).Split("[screen]");
+		string bob = other.Result;
+
+		// Sent: in the list and over the player; the keyword refused.
+		Assert.Contains("lbl_Self_txt \"hello town\"", screens[1]);
+		Assert.Contains("_UILabel \"hello town\"", screens[1]);
+		Assert.Contains("lbl_body \"不適切な言葉が含まれています。\"", screens[1]);
+		// Bob got it through the chat server, answered, and later spoke again.
+		Assert.Contains("lbl_Other_txt \"hello town\"", bob);
+		Assert.Contains("lbl_Self_txt \"hi from bob\"", bob);
+		Assert.Contains("[input] type input_chat are you there", bob);
+		// Bob's profile, found by id: on the NG list.
+		Assert.Contains("lbl_user_name \"Bob\"", screens[2]);
+		Assert.Contains("btn_NG_SignOut", screens[2]);
+
+		// The chat log: the own message and Bob's answer; neither the refused one nor what Bob said once blocked.
+		string copy = "chat-" + Guid.NewGuid().ToString("N") + ".sqlite3";
+		System.IO.File.Copy(System.IO.Path.Combine(a, "files", ChatLogger.CHAT_DB_NAME), System.IO.Path.Combine(Application.persistentDataPath, copy));
+		ChatLogger log = ChatLogger.GetInstance(copy);
+		try
+		{
+			var buffer = new List<ChatLogData>();
+			log.GetLimitLog(buffer, ChatController.CHAT_ALL, 0, 10, 0);
+			Assert.Equal(new[] { "hello town", "hi from bob" }, buffer.Select(m => m.message).ToArray());
+			Assert.Equal("Bob", buffer[1].from_user_name);
+		}
+		finally { log.Close(); }
 	}
 
 	[Fact]

@@ -77,6 +77,37 @@ public class TownJobTests : ServerHost
 	}
 
 	[Fact]
+	public void ATownScenarioAndANovelPlayOnceAndAreNotOfferedAgain()
+	{
+		// A user who has cleared the first quest (its town scenario) and received a present (panel 1's novel).
+		string data = PastTheTutorial();
+		string users = Path.Combine(data, "server", "users.json");
+		var json = System.Text.Json.Nodes.JsonNode.Parse(File.ReadAllText(users));
+		foreach (var (_, user) in json.AsObject())
+		{
+			if (string.IsNullOrEmpty((string)user["Uuid"])) continue;
+			int id = (int)user["Id"];
+			user["Tables"]["t_user_quest"] = System.Text.Json.Nodes.JsonNode.Parse("[{\"user_id\":" + id + ",\"area_id\":1,\"quest_id\":1,\"clears\":1,\"plays\":1}]");
+			user["PresentsReceived"] = System.Text.Json.Nodes.JsonNode.Parse("[{\"id\":1,\"user_id\":" + id + ",\"commodity_type\":2,\"commodity_id\":0,\"commodity_num\":1000}]");
+		}
+		File.WriteAllText(users, json.ToJsonString());
+
+		string[] screens = StartProcess.Run(data, "town-novel.txt").Split("[screen]");
+		// The back key closed only the day's news; the scenario plays with the townsfolk stepped aside, and is registered.
+		Assert.DoesNotContain("dialogs:", screens[1]);
+		Assert.DoesNotContain("TownCreateNpc", screens[1]);
+		Assert.Contains("\"t_user_town_scenario\":[{\"user_id\":", screens[1] + screens[2]);
+		// The novel's two lines, one a tap, then its trigger registered.
+		Assert.Contains("lbl_speech \"A panel cleared! Come and take its reward.\"", screens[2]);
+		Assert.Contains("lbl_name \"Panel Keeper\"", screens[2]);
+		Assert.Contains("lbl_speech \"Clear all nine for the set's prize.\"", screens[3]);
+		Assert.Contains("\"t_user_novel\":[{\"user_id\":", screens[3]);
+		// The next time in town: the townsfolk stand, and no novel plays.
+		Assert.Contains("TownCreateNpc", screens[4]);
+		Assert.DoesNotContain("lbl_speech", screens[4]);
+	}
+
+	[Fact]
 	public void TheMenusNewsAndHelpPagesOpenAtTheServersAddress()
 	{
 		string log = StartProcess.Run(PastTheTutorial(), "town-news.txt");

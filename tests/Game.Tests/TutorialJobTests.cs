@@ -40,6 +40,62 @@ public class TutorialJobTests : Host
 		Assert.Matches("scene TownScene; user \\d+, tutorial 5$", LastLine(log));
 	}
 
+	/// <summary>The user's record as the server keeps it (users.json), the one made by the start's runs.</summary>
+	System.Text.Json.Nodes.JsonNode ServerUser() =>
+		System.Text.Json.Nodes.JsonNode.Parse(System.IO.File.ReadAllText(System.IO.Path.Combine(DataDir, "server", "users.json"))).AsObject()
+			.Select(p => p.Value).Single(u => (string)u["Name"] == "Skipper");
+
+	[Fact]
+	public void AUserWhoSkipsWearsTheStartingEquipmentInTheTownAndReachesTheQuestDeparture()
+	{
+		TitleJobTests.InstalledBefore(DataDir);
+		StartProcess.Run(DataDir, "new-user-skip.txt");
+		// Character creation (/tutorial/start) gave m_user_init's set, each piece worn in its place.
+		var worn = ServerUser()["Tables"]["t_user_equip"].AsArray().Select(e => ((int)e["position_id"], (int)e["equip_id"])).ToArray();
+		Assert.Equal(new[] { (1, 11000001), (2, 14000001), (3, 21000001), (4, 31000001) }, worn);
+
+		// The next run: the town's player is dressed in it (no failure in CallOnInit), and the quest guide leads to a departure.
+		string log = StartProcess.Run(DataDir, "tutorial-skip-quest.txt");
+		Assert.DoesNotContain("CallOnInit", log);
+		Assert.DoesNotContain("no data : MEquipHair", log);
+		Assert.Matches("dialog_body_departure\\s+lbl_AreaName \"Green Forest\"\\s+lbl_QuestName \"Into the forest\"", log);
+	}
+
+	[Fact]
+	public void AUserAtTheTutorialsDrawGetsItsEquipAndTheTutorialEndsWithTheEntranceDialog()
+	{
+		TitleJobTests.InstalledBefore(DataDir);
+		StartProcess.Run(DataDir, "new-user-skip.txt");
+		// The user stands at the tutorial's draw (TutorialStep.skillCompose): a test's setup between two runs.
+		string path = System.IO.Path.Combine(DataDir, "server", "users.json");
+		var users = System.Text.Json.Nodes.JsonNode.Parse(System.IO.File.ReadAllText(path)).AsObject();
+		var user = users.Select(p => p.Value).Single(u => (string)u["Name"] == "Skipper");
+		user["Tutorial"] = 15;
+		user["Skip"] = 0;
+		System.IO.File.WriteAllText(path, users.ToJsonString());
+
+		string log = StartProcess.Run(DataDir, "tutorial-gacha.txt");
+		string[] screens = log.Split("[screen]");
+		// The guide's last lines, then the town's menu holds the gacha button alone.
+		Assert.Contains("仕上げに、ガチャで新しい装備を手に入れよう。\"", screens[1]);
+		string menu = screens[2].Substring(screens[2].IndexOf("Panel_TownMenu"), 120);
+		Assert.Contains("btn_gatya [tap]", menu);
+		Assert.DoesNotContain("btn_equip", menu);
+		// The first gacha's tab (m_gacha tab 0), its price asked in core stones, the equip drawn.
+		Assert.Contains("lbl_GacyaTitle_txt \"First Gacha\"", screens[3]);
+		Assert.Contains("lbl_message \"解析ストーンを5個使用します。\"", screens[4]);
+		Assert.Contains("lbl_name \"Silver Sword\"", screens[5]);
+		// The tutorial's end: the entrance dialog, the welcome message, the whole menu.
+		Assert.Contains("lbl_title \"ウォーヘッド入団試験が始まります\"", screens[6]);
+		Assert.Contains("lbl_title \"ようこそウォーヘッドへ\"", screens[7]);
+		Assert.Contains("btn_equip [tap]", screens[8]);
+		Assert.DoesNotContain("dialogs:", screens[8]);
+
+		user = ServerUser();
+		Assert.Equal(16, (int)user["Tutorial"]);
+		Assert.Contains(11000002, user["Tables"]["t_user_equip"].AsArray().Select(e => (int)e["equip_id"]));
+	}
+
 	[Fact]
 	public void ARunStoppedAfterTheFirstBattleGoesOnAtTheSecondOnTheNextRun()
 	{

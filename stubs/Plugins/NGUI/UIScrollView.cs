@@ -392,9 +392,10 @@ public class UIWrapContent : MonoBehaviour
         }
     }
 
+    /// <summary>The item's index along the axis: x to the right, y upwards (so rows below the first count down from 0).</summary>
     int RealIndex(Vector3 pos)
     {
-        return mHorizontal ? Mathf.RoundToInt(pos.x / itemSize) : Mathf.RoundToInt(-pos.y / itemSize);
+        return mHorizontal ? Mathf.RoundToInt(pos.x / itemSize) : Mathf.RoundToInt(pos.y / itemSize);
     }
 
     protected virtual void UpdateItem(Transform item, int index)

@@ -1,4 +1,4 @@
-// Stand-in for Photon Chat (a game's chat server, answered on this machine): channel messages go to the clients connected in this process and private messages come back to this client, through Service; only the members the project calls.
+// Stand-in for Photon Chat (a game's chat server, answered on this machine): channel messages go to the clients connected in this process and, when the host names a relay file (ChatClient.RelayFile), to those of the other processes that name the same file; private messages come back to this client, through Service; only the members the project calls.
 using System;
 using System.Collections.Generic;
 using ExitGames.Client.Photon;
@@ -88,6 +88,7 @@ namespace ExitGames.Client.Photon.Chat
         {
             if (State != ChatState.Uninitialized && State != ChatState.Disconnected) return false;
             UserId = authValues != null ? authValues.UserId : null;
+            relayRead = -1;
             SetState(ChatState.ConnectingToNameServer);
             pending.Enqueue(() =>
             {
@@ -104,7 +105,59 @@ namespace ExitGames.Client.Photon.Chat
         /// <summary>Delivers the answers that arrived since the last call.</summary>
         public void Service()
         {
+            ReadRelay();
             for (int n = pending.Count; n > 0 && pending.Count > 0; n--) pending.Dequeue()();
+        }
+
+        /// <summary>The file the chat servers of several processes on this machine share (one line a published message:
+        /// process, sender, channel, message); null keeps the messages in this process.</summary>
+        public static string RelayFile;
+        private static readonly int ProcessId = Environment.ProcessId;
+        private long relayRead = -1;
+
+        /// <summary>Hands the messages other processes published since this client connected to it, as its server would.</summary>
+        private void ReadRelay()
+        {
+            if (RelayFile == null || !CanChat) return;
+            try
+            {
+                using (var stream = new System.IO.FileStream(RelayFile, System.IO.FileMode.OpenOrCreate, System.IO.FileAccess.Read, System.IO.FileShare.ReadWrite | System.IO.FileShare.Delete))
+                {
+                    if (relayRead < 0) relayRead = stream.Length;
+                    stream.Position = relayRead;
+                    var bytes = new byte[stream.Length - relayRead];
+                    int got = 0, n;
+                    while (got < bytes.Length && (n = stream.Read(bytes, got, bytes.Length - got)) > 0) got += n;
+                    if (got == 0) return;
+                    // Whole lines only: one being written is read the next time.
+                    int end = Array.LastIndexOf(bytes, (byte)'\n', got - 1) + 1;
+                    relayRead += end;
+                    foreach (string line in System.Text.Encoding.UTF8.GetString(bytes, 0, end).Split('\n', StringSplitOptions.RemoveEmptyEntries))
+                    {
+                        var e = System.Text.Json.JsonDocument.Parse(line).RootElement;
+                        if (e.GetProperty("pid").GetInt32() == ProcessId) continue;
+                        string channelName = e.GetProperty("channel").GetString(), sender = e.GetProperty("sender").GetString();
+                        // The game's messages: tables of a kind (byte) holding a table of strings (Dictionary<byte, string>).
+                        var message = new Dictionary<byte, object>();
+                        foreach (var kind in e.GetProperty("message").EnumerateObject())
+                        {
+                            var table = new Dictionary<byte, string>();
+                            foreach (var field in kind.Value.EnumerateObject()) table[byte.Parse(field.Name)] = field.Value.GetString();
+                            message[byte.Parse(kind.Name)] = table;
+                        }
+                        pending.Enqueue(() => Deliver(this, channelName, sender, message));
+                    }
+                }
+            }
+            catch (System.IO.IOException) { }
+        }
+
+        private static void Deliver(ChatClient client, string channelName, string sender, object message)
+        {
+            ChatChannel channel;
+            if (!client.PublicChannels.TryGetValue(channelName, out channel)) return;
+            channel.Add(sender, message);
+            client.listener.OnGetMessages(channelName, new[] { sender }, new[] { message });
         }
 
         public void Disconnect()
@@ -155,13 +208,20 @@ namespace ExitGames.Client.Photon.Chat
             string sender = UserId;
             lock (Connected)
                 foreach (ChatClient client in Connected.ToArray())
-                    client.pending.Enqueue(() =>
+                    client.pending.Enqueue(() => Deliver(client, channelName, sender, message));
+            if (RelayFile != null && message is Dictionary<byte, object> tables)
+            {
+                var fields = new Dictionary<string, object>();
+                foreach (var kind in tables)
+                    if (kind.Value is Dictionary<byte, string> table)
                     {
-                        ChatChannel channel;
-                        if (!client.PublicChannels.TryGetValue(channelName, out channel)) return;
-                        channel.Add(sender, message);
-                        client.listener.OnGetMessages(channelName, new[] { sender }, new[] { message });
-                    });
+                        var strings = new Dictionary<string, string>();
+                        foreach (var field in table) strings[field.Key.ToString()] = field.Value;
+                        fields[kind.Key.ToString()] = strings;
+                    }
+                string line = System.Text.Json.JsonSerializer.Serialize(new Dictionary<string, object> { ["pid"] = ProcessId, ["sender"] = sender, ["channel"] = channelName, ["message"] = fields });
+                System.IO.File.AppendAllText(RelayFile, line + "\n");
+            }
             return true;
         }
 
