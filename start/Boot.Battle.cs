@@ -17,12 +17,77 @@ public static partial class Boot
 			EffectPools(new GameObject("EffectPools"));
 			QuestRoot<BattleStage>(stage =>
 			{
+				// The scene's view the battle's RPCs go through (BattleStage._ScenePhotonView).
+				stage.gameObject.AddComponent<PhotonView>();
 				// Set at run time (the player built when the battle starts), not in the scene.
+				Object.DestroyImmediate(stage._playerOwn.gameObject);
 				stage._playerOwn = null;
 				stage.cameraController = CameraController.instance;
+				// The pad and the attack buttons the battle shows once it starts are the UI root's.
+				Object.DestroyImmediate(stage.virtualPad);
+				stage.virtualPad = ui.transform.Find("VirtualPad").gameObject;
+				Object.DestroyImmediate(stage.atackButtons);
+				stage.atackButtons = ui.transform.Find("BattleInput").gameObject;
 				stage.mainCamera = Camera.main;
 			});
+			// The battle's menu (the back key: BattleStage.ShowMenuDialog → DialogManager.OpenBattleMenu): back to the game, or retire.
+			QuestDialog("prefab/dialog_body_battle_menu", () => QuestPart<dialog_body_battle_menu>("dialog_body_battle_menu", "btn_retire", "btn_back_to_game"));
 		});
+		// The battle backgrounds (BackgroundManager.CreateBackground) and the enemies of the stage data (PhotonManager.LoadPrefab).
+		BattleBackground("bg_forest_battle");
+		foreach (string enemy in new[] { "jellyfish", "jellyking" }) Resources.RegisterPrefab(enemy, () => EnemyPrefab(enemy));
+	}
+
+	/// <summary>A battle background: its BackgroundInfo with the area the characters move in, and the ground.</summary>
+	static void BattleBackground(string name)
+	{
+		string[] parts = name.Split('_');
+		Resources.RegisterPrefab("Bg/" + parts[0] + "_" + parts[1] + "/" + name, () =>
+		{
+			var go = new GameObject(name);
+			var ground = Child(go, "ground");
+			ground.layer = Constants.LAYER_GROUND;
+			ground.AddComponent<BoxCollider2D>().size = new Vector2(24f, 6f);
+			Prefab.Fill(go.AddComponent<BackgroundInfo>())._MovableAreaCollider.size = new Vector2(24f, 6f);
+			return go;
+		});
+	}
+
+	/// <summary>
+	/// An enemy: EnemyCharacter with its state machine and MonsterEvents, the weapon and main body groups, the hit boxes,
+	/// the networked view, the shaker and the summons record.
+	/// </summary>
+	static GameObject EnemyPrefab(string name)
+	{
+		var go = new GameObject(name);
+		go.SetActive(false);
+		go.AddComponent<PhotonView>();
+		var network = go.AddComponent<NetworkCharacter>();
+		Prefab.Values(network);
+		var enemy = go.AddComponent<EnemyCharacter>();
+		enemy.networkCharacter = network;
+		enemy.photonView = go.GetComponent<PhotonView>();
+		enemy.summons = new Summons();
+		enemy._SkillManager = go.AddComponent<EnemySkillManager>();
+		var fsm = Child(go, "fsm");
+		enemy._fsm = fsm.AddComponent<BehaviourMachine.StateMachine>();
+		var events = fsm.AddComponent<MonsterEvents>();
+		enemy._BaseFsmEvents = enemy._MonsterEvents = events;
+		enemy._shaker = Child(go, "shaker").AddComponent<Shaker>();
+		enemy._MainWeaponGroup = Child(enemy._shaker.gameObject, "weapon").AddComponent<EnemyWeaponGroup>();
+		enemy._MainBodyGroup = Child(enemy._shaker.gameObject, "body").AddComponent<EnemyBodyGroup>();
+		enemy._MainBodyGroup._Enemy = enemy;
+		enemy._MainBodyGroup._isMainBody = true;
+		// The skeleton (art blank) the character plays its animations on.
+		var skeleton = Child(enemy._shaker.gameObject, "skeleton");
+		skeleton.AddComponent<MeshRenderer>();
+		enemy.skeletonAnimation = skeleton.AddComponent<SkeletonAnimation>();
+		// The HP bar over the enemy.
+		Child(Child(skeleton, "hp_bar"), "inner_bar").AddComponent<SpriteRenderer>();
+		enemy._hitBoxes = new[] { Child(Child(go, "hitboxes"), "hitbox").AddComponent<HitBox>() };
+		foreach (var component in go.GetComponentsInChildren<MonoBehaviour>(true)) Prefab.Values(component);
+		go.SetActive(true);
+		return go;
 	}
 
 	/// <summary>The managers a battle's scripts reach as singletons, each on its own object under the UI root.</summary>
@@ -34,15 +99,43 @@ public static partial class Boot
 		{
 			var go = Child(ui, type.Name);
 			go.SetActive(false);
-			Prefab.Fill(go.AddComponent(type));
+			BattleManagerParts(go, type);
+			var manager = Prefab.Fill(go.AddComponent(type));
+			// The skill gauge's sprite (SkillMeter collects the sprites under its gauges' parent).
+			if (manager is SkillMeter meter)
+				((GameObject)typeof(SkillMeter).GetField("_GaugesParent", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(meter)).transform.GetChild(0).gameObject.AddComponent<UISprite>();
+			// The four players' rows of the battle panel (a player's row is its player number's).
+			if (manager is PanelBattleContoroller panel)
+			{
+				panel.battlePlayerUI = new BattlePlayerUI[4];
+				for (int i = 0; i < 4; i++) panel.battlePlayerUI[i] = Prefab.Fill(Child(go, "battlePlayerUI_" + (i + 1)).AddComponent<BattlePlayerUI>());
+				var bar = panel._PlayerHPBar.transform;
+				(bar.childCount > 0 ? bar.GetChild(0).gameObject : Child(bar.gameObject, "hp")).AddComponent<SwitcherRoot>();
+			}
+			// The pinch overlay is a sprite anchored to the UI camera.
+			if (manager is CameraFx fx) ((GameObject)typeof(CameraFx).GetField("_HpPinch", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(fx)).AddComponent<UISprite>();
 			go.SetActive(true);
+		}
+	}
+
+	/// <summary>The children a manager finds by path or among its children as it wakes.</summary>
+	static void BattleManagerParts(GameObject go, System.Type type)
+	{
+		if (type == typeof(ComboLabel))
+		{
+			// The combo count's label and the tweens of the count and its background.
+			var combo = Child(go, "Combo");
+			Child(combo, "Label").AddComponent<UILabel>();
+			Child(combo, "bg_parent").AddComponent<TweenScale>();
+			go.AddComponent<TweenPosition>();
+			go.AddComponent<TweenScale>();
 		}
 	}
 
 	/// <summary>
 	/// The effect pools (GameObjectPool by name) the battle's characters take their effects from: "EffectManager" (the
-	/// PlayerEffectManager each battle player carries), the damage labels, hit effects, critical/miss marks, coins and the
-	/// vanish effect. The tutorial battles use the same pools.
+	/// PlayerEffectManager each battle player carries), the damage labels, the hit effects, the critical/miss marks and the
+	/// item-get effect. The tutorial battles can build the same pools with it.
 	/// </summary>
 	internal static void EffectPools(GameObject parent)
 	{
@@ -51,7 +144,7 @@ public static partial class Boot
 		EffectPool(parent, "damage_label", () => { var go = new GameObject("damage_label"); go.AddComponent<DamageLabel>()._TextMesh = go.AddComponent<EasyFontTextMesh>(); return go; });
 		foreach (string hit in new[] { "hit_effect_slash", "hit_effect_beat", "hit_effect_magic", "hit_effect_fire", "hit_effect_ice", "hit_effect_ice_easy",
 			"hit_effect_volt", "hit_effect_light", "hit_effect_dark" })
-			EffectPool(parent, hit, () => { var go = new GameObject(hit); go.AddComponent<HitEffect>(); return go; });
+			EffectPool(parent, hit, () => { var go = new GameObject(hit); go.AddComponent<Animator>(); go.AddComponent<HitEffect>(); return go; });
 		EffectPool(parent, "critical_miss_fx", () => { var go = new GameObject("critical_miss_fx"); Prefab.Fill(go.AddComponent<CriticalMissFx>()); return go; });
 		EffectPool(parent, "item_get_fx", () => new GameObject("item_get_fx"));
 		parent.SetActive(true);
@@ -64,6 +157,8 @@ public static partial class Boot
 		BattleSet(pool, "_poolName", name);
 		BattleSet(pool, "_prefab", prefab.transform);
 		BattleSet(pool, "_initialCount", 4);
+		// Filled as soon as the battle scene is up (not a second later): the players take theirs as they spawn.
+		BattleSet(pool, "_runAfterDownload", true);
 	}
 
 	/// <summary>An inspector value a script keeps private.</summary>

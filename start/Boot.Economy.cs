@@ -357,7 +357,13 @@ public static partial class Boot
 		Part<parts_r_frame>(body, "parts_r_frame", null, "lbl_sub_title_R");
 		Part<parts_l_frame>(body, "parts_l_frame", null, "lbl_sub_title_L");
 		Part<parts_box>(body, "parts_box", null, "lbl_contribute_L");
-		Part<parts_reward_l_contribute_check_button>(body, "parts_reward_l_contribute_check_button", null, "btn_lank", "btn_point");
+		Part<parts_reward_l_contribute_check_button>(body, "parts_reward_l_contribute_check_button", tabs =>
+		{
+			// The rank and point tabs light one at a time.
+			var toggles = new[] { tabs.transform.Find("btn_lank").gameObject.AddComponent<ObderelUIToggleButtonColorState>(),
+				tabs.transform.Find("btn_point").gameObject.AddComponent<ObderelUIToggleButtonColorState>() };
+			foreach (var toggle in toggles) toggle.others = toggles;
+		}, "btn_lank", "btn_point");
 		for (int i = 0; i < 2; i++)
 			Part<parts_reward_l_info>(body, "parts_reward_l_info_" + i, null, "lbl_medal_title", "lbl_medal", "lbl_medal_type", "spr_medal_icon:texture");
 		Part<parts_reward_plate_list>(body, "parts_reward_plate_list", list =>
@@ -392,6 +398,11 @@ public static partial class Boot
 			"swt_color=flame_gold|flame_shilver|flame_bronze", "lbl_ex_gold", "lbl_ex_shilver", "lbl_ex_bronze", "swt_limit=lbl_num|lbl_no_limit");
 		foreach (string limit in new[] { "lbl_num", "lbl_no_limit" }) title.transform.Find("swt_limit/" + limit).gameObject.AddComponent<UILabel>();
 		title.SetList();
+		// The ranking screens' reward modes (parts_ranking_l_event, parts_ranking_l_contribute): the rank or points title.
+		Part<parts_reward_plate_title_rank>(plate.transform.Find("swt_title/rank").gameObject, "parts_reward_plate_title_rank", null,
+			"swt_color=flame_gold|flame_shilver|flame_bronze", "lbl_lank_gold", "lbl_lank_shilver", "lbl_lank_bronze");
+		Part<parts_reward_plate_title_contribute>(plate.transform.Find("swt_title/contribute").gameObject, "parts_reward_plate_title_contribute", null,
+			"swt_color=flame_gold|flame_shilver|flame_bronze", "lbl_cont_gold", "lbl_cont_shilver", "lbl_cont_bronze");
 		for (int i = 0; i < 7; i++) RewardIcon(plate, "parts_all_icon_" + i);
 	}).gameObject;
 

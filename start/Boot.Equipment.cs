@@ -19,6 +19,21 @@ public static partial class Boot
 			BodyManager<UINewMaterialSell, Body_NewMaterialSell>(ui, "Body_NewMaterialSell", MaterialSellContent);
 			BodyManager<UIDecomposition, Body_Decomposition>(ui, "Body_Decomposition", DecompositionContent);
 			BodyManager<UIEquipEvolution, Body_Evolution>(ui, "Body_Evolution", EvolutionContent);
+			BodyManager<UINewSkillSet, Body_NewSkillSet>(ui, "Body_NewSkillSet", SkillSetContent);
+			BodyManager<UIAvatarChange, Body_AvatarChange>(ui, "Body_AvatarChange", AvatarChangeContent);
+			// The skill set's dialogs: an empty slot's set (the skill and its set button), then the plate with the slot set.
+			EquipDialog("prefab/dialog_body_skillset_AirSlot", () => Part<dialog_body_skillset_AirSlot>(null, "dialog_body_skillset_AirSlot",
+				d => SkillIcon(d, "parts_skill_icon_1"), "btn_set_1", "btn_back", "lbl_skill_name").gameObject);
+			EquipDialog("prefab/dialog_body_skillset_override", () => Part<dialog_body_skillset_override>(null, "dialog_body_skillset_override", d =>
+			{
+				SkillIcon(d, "parts_skill_icon_1");
+				SkillIcon(d, "parts_skill_icon_2");
+			}, "lbl_skill_name_1", "lbl_skill_name_2", "btn_set_1", "btn_set_2", "btn_back").gameObject);
+			EquipDialog("prefab/dialog_body_skillset_confirm", () => Part<dialog_body_skillset_confirm>(null, "dialog_body_skillset_confirm", d =>
+			{
+				Child(d, "lightFx");
+				SkillWeaponPlate(d);
+			}).gameObject);
 			EquipDialog("prefab/dialog_body_evolution", () => Part<dialog_body_evolution>(null, "dialog_body_evolution", d =>
 			{
 				EquipIcon(Child(d, "Original_Equip"), "parts_equip_icon");
@@ -182,23 +197,23 @@ public static partial class Boot
 		"btn_coll", "spr_bottom", "spr_bottom/lbl_bottom", "spr_icon_equipped", "spr_icon_dressed", "spr_ov_cost_over", "tex_equip_icon", "spr_new", "tex_evo_icon:sprite");
 
 	/// <summary>The filter and sort buttons of an icon list (parts_filter_sort).</summary>
-	static void FilterSort(GameObject parent) => Part<parts_filter_sort>(parent, "parts_filter_sort", null,
+	static void FilterSort(GameObject parent, string name = "parts_filter_sort") => Part<parts_filter_sort>(parent, name, null,
 		"btn_filter_1", "btn_filter_1/lbl_filter_1_txt", "btn_filter_2", "btn_filter_2/lbl_filter_2_txt", "btn_sort", "btn_sort/lbl_sort_txt",
 		"btn_sort_direction", "btn_sort_direction/spr_direction");
 
 	/// <summary>A scrolled icon list: the scroll view and its NewScrollController laying out copies of the element prefab.</summary>
-	static void IconScroll(GameObject parent, string elementPath, Func<GameObject> element)
+	static void IconScroll(GameObject parent, string elementPath, Func<GameObject> element, string controllerName = "scr_icon", int columns = 4)
 	{
 		var view = Child(parent, "scroll_view");
 		view.AddComponent<UIPanel>();
 		var scroll = view.AddComponent<UIScrollView>();
-		var controller = Child(view, "scr_icon");
+		var controller = Child(view, controllerName);
 		controller.SetActive(false);
 		var c = controller.AddComponent<NewScrollController>();
 		c._ScrollElement = Prefab.Template(elementPath, element);
 		c._UIPanel = view.GetComponent<UIPanel>();
 		c._UIScrollView = scroll;
-		c._XCnt = 4;
+		c._XCnt = columns;
 		c._XInter = 110f;
 		c._YInter = 110f;
 		Prefab.Fill(c);
@@ -307,7 +322,7 @@ public static partial class Boot
 
 	/// <summary>A skill icon (parts_skill_icon): its frame, rank and weapon-type switchers, level label and icon.</summary>
 	static parts_skill_icon SkillIcon(GameObject parent, string name) => Part<parts_skill_icon>(parent, name, null,
-		"btn_coll", "spr_bottom", "spr_bottom/lbl_lv", "spr_icon_equipped", "spr_new", "tex_skill_icon",
+		"btn_coll", "spr_bottom", "spr_bottom/lbl_lv", "spr_bottom/lbl_bottom", "spr_icon_equipped", "spr_new", "tex_skill_icon",
 		"swt_frame=spr_active_skill|spr_passive_skill|spr_air_skill", "swt_rank=spr_D|spr_C|spr_B|spr_A|spr_S",
 		"swt_weapon_type=spr_common|spr_sword|spr_lance|spr_knuckle|spr_hammer|spr_wand");
 
@@ -340,7 +355,7 @@ public static partial class Boot
 			var toggle = b.AddComponent<ObderelUIToggleButtonColorState>();
 			Child(b, "lbl_" + option).AddComponent<UILabel>().text = option;
 			button.onClick.Add(new EventDelegate(toggle.OnClicked));
-			button.onClick.Add(new EventDelegate(() => pick.Invoke(dialog, null)));
+			button.onClick.Add(new EventDelegate(dialog, pick.Name));
 			buttons.Add(toggle);
 		}
 		dialog.buttons = buttons.ToArray();
@@ -494,4 +509,71 @@ public static partial class Boot
 		go.SetActive(true);
 		return go;
 	}
+
+	/// <summary>An equip's plate of skill slots (parts_skill_weapon_plate): the equip, its four slot icons, the worn/unworn ground.</summary>
+	static GameObject SkillWeaponPlate(GameObject parent) => Part<parts_skill_weapon_plate>(parent, "parts_skill_weapon_plate", plate =>
+	{
+		Widgets(plate, "swt_BG=BG_EquipSkill|BG_NoEquipSkill");
+		EquipIcon(plate, "parts_equip_icon");
+		for (int i = 1; i <= 4; i++) SkillIcon(plate, "parts_skill_icon_" + i);
+	}).gameObject;
+
+	static void SkillPopup(GameObject parent) => Part<parts_skill_small_description>(parent, "parts_skill_small_description", popup =>
+		Part<parts_skill_info>(popup, "parts_skill_info", null, "lbl_skill_name", "lbl_lv_val", "lbl_skill_type", "lbl_description"));
+
+	/// <summary>
+	/// The skill set screen (parts_body_skill_set2): a plate an equip with its slots (the filter and sort moved under
+	/// it), the held skills' list for the slot picked, the slot's skill before and the one picked after, the popups.
+	/// </summary>
+	static GameObject SkillSetContent() => Part<parts_body_skill_set2>(null, "parts_body_skill_set2", body =>
+	{
+		Part<parts_select_icon>(body, "parts_select_icon_base", null);
+		FilterSort(body, "parts_filter_sort_skill");
+		Part<parts_SkillPlate_Horizon_list>(body, "parts_SkillPlate_Horizon_list", list =>
+			IconScroll(list, "prefab/parts_skill_weapon_plate", () => SkillWeaponPlate(null), "scr_SkillPlate_Horizon", 1));
+		Part<parts_SkillSetPlate_Horizon_left>(body, "parts_SkillSetPlate_Horizon_left", left =>
+		{
+			SkillIcon(TownPath(left, "beforeObject"), "parts_skill_icon_1");
+			SkillIcon(TownPath(left, "afterObject"), "parts_skill_icon_2");
+		}, "beforeObject/lbl_basename", "afterObject/lbl_materialname");
+		Part<parts_skill_icon_list>(body, "parts_skill_icon_list", list =>
+		{
+			FilterSort(list);
+			IconScroll(list, "prefab/parts_skill_icon", () => SkillIcon(null, "parts_skill_icon").gameObject);
+		});
+		SkillPopup(body);
+		EquipPopup(body);
+	}).gameObject;
+
+	/// <summary>
+	/// The outfit change screen (parts_body_avatar_change): the worn gear on the right (the head and body buttons
+	/// showing the outfit), the from/to icons, the status plate, the release button and the character on the left,
+	/// the owned-gear list, the selection frame and the popup.
+	/// </summary>
+	static GameObject AvatarChangeContent() => Part<parts_body_avatar_change>(null, "parts_body_avatar_change", body =>
+	{
+		Part<parts_avatar_change_right>(body, "parts_avatar_change_right", right =>
+		{
+			foreach (string position in new[] { "main", "sub", "head", "body" })
+				EquipIcon(TownPath(right, "btn_" + position), "parts_equip_icon_" + position);
+		}, "btn_main", "btn_sub", "btn_head", "btn_body", "btn_skill", "lbl_name_main", "lbl_name_main_skill", "lbl_val_skill_lv_main",
+			"lbl_name_sub", "lbl_name_sub_skill", "lbl_val_skill_lv_sub", "lbl_name_head", "lbl_name_body",
+			"spr_name_plate_main", "spr_name_plate_sub", "spr_name_plate_head", "spr_name_plate_body");
+		Part<parts_avatar_change_left>(body, "parts_avatar_change_left", left =>
+		{
+			EquipIcon(TownPath(left, "equip_icon_from_to"), "parts_equip_icon_from");
+			EquipIcon(TownPath(left, "equip_icon_from_to"), "parts_equip_icon_to");
+			StatusPlate(left);
+			foreach (string skeleton in new[] { "_SkeletonMan", "_SkeletonWoman" })
+			{
+				var go = Child(left, skeleton);
+				go.AddComponent<global::SkeletonAnimation>();
+				go.AddComponent<SlotColorController>();
+				Prefab.Fill(go.AddComponent<PlayerSkeletonAtlasChanger>());
+			}
+		}, "cost_total_power/lbl_cost_val", "cost_total_power/lbl_total_power_val", "equip_icon_from_to/cost_diff/lbl_cost_diff_val", "lbl_name", "spr_name_bg", "btn_release");
+		EquipList(body);
+		Part<parts_select_icon>(body, "parts_select_icon", null);
+		EquipPopup(body);
+	}).gameObject;
 }

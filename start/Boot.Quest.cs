@@ -1,6 +1,7 @@
 // The host's part for quests: what BattleMapScene and BattleScene hold (the scene's root controller, the
-// singletons its scripts reach, the map's camera, the UI root with the virtual pad), the map's menu dialog, the
-// quest select the town opens (UIAreaQuestSelect with its area and quest lists, the departure dialog), and the
+// singletons its scripts reach, the map's camera, the UI root with the virtual pad), the map's menu dialog and the
+// quest's result, the quest select the town opens (UIAreaQuestSelect with its area and quest lists; the departure
+// dialogs of scenario, event and arena quests, the event's "no stamina" and recovery dialogs), and the
 // prefabs the map loads: the map backgrounds (each holds the map's symbols, one EnemySymbol per m_quest_map_symbol
 // row of the map's symbol pattern), the symbols' art and the stage effects.
 using UnityEngine;
@@ -73,6 +74,18 @@ public static partial class Boot
 			// The scenario quests' help, shown the first time the area list opens.
 			QuestDialog("prefab/dialog_body_ScenarioQuest_Help", () => QuestPart<dialog_body_ScenarioQuest_Help>("dialog_body_ScenarioQuest_Help"));
 			QuestDialog("prefab/dialog_body_departure", () => QuestPart<dialog_body_departure>("dialog_body_departure", "lbl_AreaName", "lbl_QuestName"));
+			// An arena quest's departure: the tickets it takes, held before and after.
+			QuestDialog("prefab/dialog_body_arena_departure", () => QuestPart<dialog_body_arena_departure>("dialog_body_arena_departure",
+				"lbl_use_ticket", "lbl_AreaName", "lbl_QuestName", "lbl_PlayerTicket", "lbl_UseTicket"));
+			// An event quest's departure (the stamina it spends), the "no stamina" choice and the recovery's confirmation, each
+			// with the event's stamina (parts_stamina_info).
+			QuestDialog("prefab/dialog_body_event_departure", () => StaminaDialog<dialog_body_event_departure>("dialog_body_event_departure", null, "lbl_use_stamina", "lbl_AreaName", "lbl_QuestName"));
+			QuestDialog("prefab/dialog_body_nostamina", () => StaminaDialog<dialog_body_nostamina>("dialog_body_nostamina", null, "btn_back", "btn_ok_self", "btn_ok_item"));
+			QuestDialog("prefab/dialog_body_cure_stamina", () => StaminaDialog<dialog_body_cure_stamina>("dialog_body_cure_stamina", go =>
+			{
+				Child(go, "Sprite").AddComponent<UISprite>();
+				TitleAllIcon(go, "parts_all_icon");
+			}, "lbl_txt", "lbl_Title_CoreStoneValue"));
 		});
 
 		// The map backgrounds (BackgroundManager.CreateBackground: "Bg/<a>_<b>/<name>" in the bundle prefab_<a>_<b>), with their symbols.
@@ -108,6 +121,37 @@ public static partial class Boot
 		return go;
 	}
 
+	/// <summary>An event or arena quest's plate: what it spends, its background a switcher (selected or not).</summary>
+	static GameObject SwitchPlate<T>(string name, string spends) where T : Component
+	{
+		var go = new GameObject(name);
+		var bg = QuestWidget(go, "swt_bg");
+		var root = bg.AddComponent<SwitcherRoot>();
+		foreach (string option in new[] { "spr_bg", "spr_bg_selected" })
+		{
+			var s = QuestWidget(bg, option).AddComponent<Switcher>();
+			s._Root = root;
+			root._SwitcherList.Add(s);
+		}
+		foreach (string widget in new[] { "lbl_area_name", "lbl_lv", spends, "spr_complete", "spr_new" }) QuestWidget(go, widget);
+		Prefab.Fill(go.AddComponent<T>());
+		return go;
+	}
+
+	/// <summary>A dialog body with the event's stamina (its parts_stamina_info part) among its widgets.</summary>
+	static GameObject StaminaDialog<T>(string name, System.Action<GameObject> more, params string[] widgets) where T : Component
+	{
+		var go = new GameObject(name);
+		foreach (string widget in widgets) QuestWidget(go, widget);
+		StaminaInfo(go);
+		more?.Invoke(go);
+		Prefab.Fill(go.AddComponent<T>());
+		return go;
+	}
+
+	static parts_stamina_info StaminaInfo(GameObject parent) =>
+		SubPart<parts_stamina_info>(parent, "parts_stamina_info", "lbl_heal", "lbl_heal_title", "lbl_stamina", "lbl_time_count", "meter_slider");
+
 	static GameObject QuestWidget(GameObject parent, string name)
 	{
 		var go = Child(parent, name);
@@ -139,6 +183,9 @@ public static partial class Boot
 		return view.GetComponent<UIPanel>();
 	}
 
+	/// <summary>An arena quest's description: its name and story, the tickets it takes.</summary>
+	static readonly string[] ArenaDescription = { "lbl_quest_name", "lbl_quest_story", "lbl_ticket" };
+
 	static readonly string[] QuestPlate = { "swt_bg", "lbl_area_name", "lbl_lv", "lbl_1", "lbl_By", "lbl_Minutes", "spr_bg", "spr_bg_selected", "spr_complete", "spr_new" };
 
 	/// <summary>The area list: its plates (parts_area), the normal/hard switch, the area descriptions and the metal notice.</summary>
@@ -149,7 +196,7 @@ public static partial class Boot
 		var plate = Prefab.Template("prefab/parts_area", () => QuestPart<parts_area>("parts_area", QuestPlate));
 		area.uiPanel = QuestList(go, "scr_area_select", plate);
 		area.area_description = SubPart<parts_area_description>(go, "parts_area_description", "lbl_area_name", "lbl_location_name", "lbl_story");
-		area.arena_description = SubPart<parts_arena_description>(go, "parts_arena_description", "lbl_area_name", "lbl_location_name", "lbl_story");
+		area.arena_description = SubPart<parts_arena_description>(go, "parts_arena_description", ArenaDescription);
 		area.normalHardWidget = Child(go, "normal_hard").AddComponent<UIWidget>();
 		area.difficultButtons = Child(go, "difficult_buttons");
 		foreach (var (root, options) in new[] { ("btn_normal_root", new[] { "btn_normal_on", "btn_normal_off" }), ("btn_hard_root", new[] { "btn_hard_on", "btn_hard_off", "btn_hard_No" }) })
@@ -173,14 +220,14 @@ public static partial class Boot
 		var go = new GameObject("parts_body_quest_select");
 		var quest = go.AddComponent<parts_body_quest_select>();
 		quest.parts_quest = Prefab.Template("prefab/parts_quest", () => QuestPart<parts_quest>("parts_quest", QuestPlate));
-		quest.parts_event_queust = Prefab.Template("prefab/parts_event_quest", () => QuestPart<parts_event_quest>("parts_event_quest", QuestPlate));
-		quest.parts_arena_quest = Prefab.Template("prefab/parts_arena_quest", () => QuestPart<parts_arena_quest>("parts_arena_quest", QuestPlate));
+		quest.parts_event_queust = Prefab.Template("prefab/parts_event_quest", () => SwitchPlate<parts_event_quest>("parts_event_quest", "lbl_stamina"));
+		quest.parts_arena_quest = Prefab.Template("prefab/parts_arena_quest", () => SwitchPlate<parts_arena_quest>("parts_arena_quest", "lbl_use_ticket"));
 		quest.uiPanel = QuestList(go, "scr_quest", quest.parts_quest);
 		SubPart<parts_quest_description>(go, "parts_quest_description", "lbl_quest_name", "lbl_quest_story");
-		SubPart<parts_arena_description>(go, "parts_arena_description", "lbl_area_name", "lbl_location_name", "lbl_story");
+		SubPart<parts_arena_description>(go, "parts_arena_description", ArenaDescription);
 		SubPart<parts_mission_description>(go, "parts_mission_description").gameObject.AddComponent<UIWidget>();
 		var stamina = SubPart<parts_stamina_description>(go, "parts_stamina_description", "lbl_quest_name", "lbl_quest_story");
-		SubPart<parts_stamina_info>(stamina.gameObject, "parts_stamina_info", "lbl_heal", "lbl_heal_title", "lbl_stamina", "lbl_time_count", "meter_slider");
+		StaminaInfo(stamina.gameObject);
 		Prefab.Fill(quest);
 		return go;
 	});

@@ -31,6 +31,11 @@ public static partial class Boot
 			var hall = SocialBody<UIExerciseHall, Body_ExerciseHall>(town, "parts_body_exercise_hall", ExerciseHallContent);
 			// The dojo NPC's bubble opens the hall (fukidashi_root.OpenExerciseHall).
 			town._FukidashiRoot.GetComponent<fukidashi_root>()._UIExerciseHall = hall;
+			// The rankings from the ranking NPC's bubble (fukidashi_root.OpenRanking opens "UIRanking"), its two help pages
+			// shown on the first visit.
+			SocialBody<UIRanking, Body_Ranking>(town, "parts_body_ranking", RankingContent);
+			SocialDialog("prefab/dialog_body_Ranking_Help1", () => new GameObject("dialog_body_Ranking_Help1", typeof(dialog_body_Ranking_Help1)));
+			SocialDialog("prefab/dialog_body_Ranking_Help2", () => new GameObject("dialog_body_Ranking_Help2", typeof(dialog_body_Ranking_Help2)));
 			// The hall's two help pages, shown once before its first request.
 			SocialDialog("prefab/dialog_body_ExerciseHall_Help1", () => new GameObject("dialog_body_ExerciseHall_Help1", typeof(dialog_body_ExerciseHall_Help1)));
 			SocialDialog("prefab/dialog_body_ExerciseHall_Help2", () => new GameObject("dialog_body_ExerciseHall_Help2", typeof(dialog_body_ExerciseHall_Help2)));
@@ -275,4 +280,82 @@ public static partial class Boot
 		hall._PartsExerciseHallWeaponList = hall.GetComponentInChildren<parts_exercise_hall_weapon_list>(true);
 		hall._PartsExerciseHallRewardList = hall.GetComponentInChildren<parts_exercise_hall_reward_list>(true);
 	}).gameObject;
+	/// <summary>The rankings (parts_body_ranking): the top with the weapon, contribution and held events' buttons and the
+	/// deadline, the user's own record with its focus switch, the left panels of each kind (the weapon kind's sword and
+	/// hammer buttons, the contribution reward, the event's buttons), the two frame titles and the plate list.</summary>
+	static GameObject RankingContent() => SocialPart<parts_body_ranking>(null, "parts_body_ranking", body =>
+	{
+		SocialPart<parts_rankng_top>(body, "parts_rankng_top", top =>
+		{
+			Child(top, "grid").AddComponent<UIGrid>();
+			Child(top, "NormalEvents");
+		}, top =>
+		{
+			top._UIGrid = top.transform.Find("grid").GetComponent<UIGrid>();
+			top._NormalEvents = top.transform.Find("NormalEvents").gameObject;
+		}, "btn_weapon_ranking", "btn_contribute_ranking", "grid/btn_event_ranking_0", "grid/btn_event_ranking_1", "grid/btn_event_ranking_2", "Count/lbl_Count");
+		SocialPart<parts_ranking_my_record>(body, "parts_ranking_my_record", record => RankingPlate(record, "parts_ranking_user_plate_User"),
+			record => record._parts_ranking_user_plate_User = record.GetComponentInChildren<parts_ranking_user_plate>(true), "btn_Focus", "tex/swt_tex=swt_top|swt_user");
+		SocialPart<parts_ranking_l>(body, "parts_ranking_l", left =>
+		{
+			SocialWidgets(left, "swt_panel=event|contribute|weapon");
+			var panels = left.transform.Find("swt_panel");
+			SocialPart<parts_ranking_l_event>(panels.Find("event").gameObject, "parts_ranking_l_event", null, "btn_total_pt", "btn_goto_reward_pt");
+			SocialPart<parts_ranking_l_weapon>(panels.Find("weapon").gameObject, "parts_ranking_l_weapon", weapon =>
+			{
+				SocialWidgets(weapon, "btnGrid/btn_sword", "btnGrid/btn_hummer");
+				// The two buttons act as one radio group.
+				var toggles = new System.Collections.Generic.List<ObderelUIToggleButtonColorState>();
+				foreach (Transform button in weapon.transform.Find("btnGrid")) toggles.Add(button.gameObject.AddComponent<ObderelUIToggleButtonColorState>());
+				foreach (var toggle in toggles) toggle.others = toggles.ToArray();
+			});
+			SocialPart<parts_ranking_l_contribute>(panels.Find("contribute").gameObject, "parts_ranking_l_contribute", contribute =>
+			{
+				TitleAllIcon(contribute, "parts_all_icon");
+				SocialPart<parts_common_label>(contribute, "parts_common_label", null, "lbl_txt");
+			}, contribute =>
+			{
+				contribute._parts_all_icon = contribute.GetComponentInChildren<parts_all_icon>(true);
+				contribute._parts_common_label = contribute.GetComponentInChildren<parts_common_label>(true);
+			}, "btn_Run");
+		}, left =>
+		{
+			left._parts_ranking_l_event = left.GetComponentInChildren<parts_ranking_l_event>(true);
+			left._parts_ranking_l_weapon = left.GetComponentInChildren<parts_ranking_l_weapon>(true);
+			left._parts_ranking_l_contribute = left.GetComponentInChildren<parts_ranking_l_contribute>(true);
+		});
+		SocialPart<parts_r_frame>(body, "parts_r_frame", null, "lbl_sub_title_R");
+		SocialPart<parts_l_frame>(body, "parts_l_frame", null, "lbl_sub_title_L");
+		Part<parts_ranking_user_plate_list>(body, "parts_ranking_user_plate_list", list =>
+		{
+			IconScroll(list, "prefab/parts_ranking_user_plate", () => RankingPlate(null, "parts_ranking_user_plate"), "scr_ranking_user_plate", 1);
+			Part<parts_equip_small_description>(list, "parts_equip_small_description", null);
+			TownAdd<UILabel>(list, "noneUser").text = "ランキングデータがありません";
+			TownAdd<UISprite>(list, "up");
+			TownAdd<UISprite>(list, "down");
+		});
+		SocialPart<parts_rankng_npc>(body, "parts_rankng_npc", null);
+	}, body =>
+	{
+		body._parts_rankng_top = body.GetComponentInChildren<parts_rankng_top>(true);
+		body._parts_ranking_my_record = body.GetComponentInChildren<parts_ranking_my_record>(true);
+		body._parts_ranking_l = body.GetComponentInChildren<parts_ranking_l>(true);
+		body._parts_r_frame = body.GetComponentInChildren<parts_r_frame>(true);
+		body._parts_ranking_user_plate_list = body.GetComponentInChildren<parts_ranking_user_plate_list>(true);
+		body._parts_l_frame = body.GetComponentInChildren<parts_l_frame>(true);
+		body._parts_rankng_npc = body.GetComponentInChildren<parts_rankng_npc>(true);
+	}).gameObject;
+
+	/// <summary>A ranking plate (parts_ranking_user_plate): the rank by medal or number, the frame, the name and score of
+	/// the ranking's kind, the face icon and the ranked weapon.</summary>
+	static GameObject RankingPlate(GameObject parent, string name) => Part<parts_ranking_user_plate>(parent, name, plate =>
+	{
+		UserIcon(plate);
+		EquipIcon(plate, "parts_equip_icon");
+	}, "swt_Lank=Lank_Gold|Lank_Shilver|Lank_Bronze|Lank_Other", "swt_Lank/Lank_Gold/lbl_Gold", "swt_Lank/Lank_Shilver/lbl_Shilver",
+		"swt_Lank/Lank_Bronze/lbl_Bronze", "swt_Lank/Lank_Other/lbl_Other",
+		"swt_flame=flame_Gold|flame_Shilver|flame_Bronze|flame_Other|flame_Player_Normal|flame_Player_Event",
+		"swt_status=status_weapon|status_contribute|status_event", "swt_status/status_weapon/lbl_UserName_weapon",
+		"swt_status/status_contribute/lbl_UserName_contribute", "swt_status/status_contribute/lbl_score_contribute",
+		"swt_status/status_event/lbl_UserName_event", "swt_status/status_event/lbl_score_event").gameObject;
 }

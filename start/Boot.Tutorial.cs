@@ -40,6 +40,18 @@ public static partial class Boot
 		// The tutorial's additive scenes (SceneManager.LoadAddTutorialScene): the scene manager and the tutorial object, a
 		// command chain waiting for the taps on the buttons the code hands it (AddInstanceDistionary).
 		Resources.RegisterPrefab("Tutorial/TutorialSceneManager", () => new GameObject("TutorialSceneManager").AddComponent<TutorialSceneManager>().gameObject);
+		// The guided town steps (TutorialTownUIManager): the menu's drawer, then its button; the screen it opens plays its own.
+		ScenarioPrefabs.Add(CommandChain("scenario_tutorial_strdec_1", SpeechLines(231, 2)));
+		ScenarioPrefabs.Add(CommandChain("scenario_tutorial_strdec_2", SpeechLines(241, 1)));
+		TutorialObject("tutorial_town_resolve", Press("btn_equip"), Press("btn_Decomposition"));
+		// The resolution (parts_body_decomposition), played over the open screen without fading: the training sword picked
+		// and decided, the request sent and answered; its end fades to the guide's next scenario.
+		TutorialObject("tutorial_decompotion", NoFade, Press("SelectEquipButton"), Press("ExecButton"), Act("executeAPI"), Act("executeAPI_OK"));
+		TutorialObject("tutorial_town_powerup", Press("btn_equip"), Press("btn_Composition"));
+		// The power-up (parts_body_power_up): the sword, then the material its list offers, the confirm, the result closed.
+		TutorialObject("tutorial_power_up", NoFade, Press("SelectEquipButton"), Press("ExecButton"), Act("SetWaitMaterialList"), Act("MaterialButtonSet"),
+			Press("SelectMaterialButton"), Press("ExecButton"), Act("SetWaitConfirmDialog"), Press("ConfirmButton"), Act("PowerUpFinish"));
+		ScenarioPrefabs.Add(CommandChain("scenario_tutorial_strdec_success", SpeechLines(251, 1)));
 		TutorialObject("tutorial_town_switch_gatya", Press("btn_gatya"));
 		TutorialObject("tutorial_first_gacha", Press("GachaButton"), Press("GachaButton2"));
 		LocalBundle("Scenario", ScenarioPrefabs);
@@ -161,6 +173,12 @@ public static partial class Boot
 		press.useInstanceDictionary = true;
 		press.instanceKey = key;
 	};
+
+	/// <summary>A tutorial object played without fading in and out (UITutorialObjectParam).</summary>
+	static readonly Action<GameObject> NoFade = go => go.AddComponent<UITutorialObjectParam>()._InOutFade = false;
+
+	/// <summary>Waits until the code offers the action under key, then runs it (TutorialCommand_ExecuteActionDictionary).</summary>
+	static Action<GameObject> Act(string key) => go => go.AddComponent<TutorialCommand_ExecuteActionDictionary>().actionKey = key;
 
 	/// <summary>Speech rows id .. id+count-1 of m_scenario_speech, shown one by one, each sent on by a tap.</summary>
 	public static Action<GameObject> SpeechLines(int id, int count) => go =>

@@ -92,6 +92,7 @@ public static partial class Boot
 		dialogs._GoPrefabList.Add(Prefab.Template("prefab/dialog_body_wifi_confirm", () => Prefab.Make<dialog_body_wifi_confirm>()));
 		dialogs._GoPrefabList.Add(Prefab.Template("prefab/dialog_TakeoverCode", MigrationDialog));
 		dialogs._GoPrefabList.Add(Prefab.Template("prefab/dialog_body_top_support", TopSupportDialog));
+		dialogs._GoPrefabList.Add(Prefab.Template("prefab/dialog_body_CacheClear", () => Prefab.Make<dialog_body_CacheClear>()));
 		Manager<FadeManager>(root);
 		root.transform.Find("FadeManager/_GUILayer").gameObject.AddComponent<GUITexture>();
 		Manager<SoundManager>(root);

@@ -260,7 +260,7 @@ public class SceneManager : SingletonExecInEdit<SceneManager>
 				Panel_NowLoad_Tips2.QuestStart();
 				FadeManager.FadeBlack(true, 0.5f,
 					()=>{
-				UnityEngine.Debug.Log("TMPDBG fade done");instance.StartCoroutine(LoadNextLevel("BattleScene"));
+				instance.StartCoroutine(LoadNextLevel("BattleScene"));
 		},true);
 
 	}
@@ -359,7 +359,7 @@ public class SceneManager : SingletonExecInEdit<SceneManager>
 
 		// バトルのシーンから抜けるとき
 		// 次のロードシーン上で GameAPI が途中だと、システムの動作を邪魔するので待つ
-		UnityEngine.Debug.Log("TMPDBG photon off");while(SingletonMonoBehaviour<GameApiManager>.instance.ApiConnectingFlag)
+		while(SingletonMonoBehaviour<GameApiManager>.instance.ApiConnectingFlag)
 		{
 			yield return null;
 		}
@@ -400,7 +400,7 @@ public class SceneManager : SingletonExecInEdit<SceneManager>
 		}
 		// The blank scene goes in between, so the outgoing scene is unloaded before the requested
 		// scene starts loading.
-		UnityEngine.Debug.Log("TMPDBG blank");AsyncOperation ao = UnityEngine.SceneManagement.SceneManager.LoadSceneAsync(_blankSceneName);
+		AsyncOperation ao = UnityEngine.SceneManagement.SceneManager.LoadSceneAsync(_blankSceneName);
 		ao.allowSceneActivation = false;
 		// While allowSceneActivation is false, Unity holds AsyncOperation.progress at 0.9, so the
 		// loop waits for 0.9 and then lets the scene activate. Waiting for 1.0 would never finish.
@@ -430,7 +430,7 @@ public class SceneManager : SingletonExecInEdit<SceneManager>
 		// Timescale操作不具合対応
 		UnityEngine.Time.timeScale = 1;
 
-		UnityEngine.Debug.Log("TMPDBG load " + SceneName);AsyncOperation ao = UnityEngine.SceneManagement.SceneManager.LoadSceneAsync(SceneName);
+		AsyncOperation ao = UnityEngine.SceneManagement.SceneManager.LoadSceneAsync(SceneName);
 		ao.allowSceneActivation = false;
 		while(ao.progress < 0.9f)
 		{

@@ -37,11 +37,22 @@ namespace GameServer
             // The bundles of m_asset_bundle in master.quest.sql (the map backgrounds, the symbols and enemies).
             foreach (string bundle in new[] { "prefab_bg_forest", "prefab_enemy_jellyfish", "prefab_enemy_jellyking" })
                 if (!Bundles.Contains(bundle)) Bundles.Add(bundle);
-            _routes["/quest/info"] = (user, req) => QuestInfo(user, Int(req, "type"));
+            _routes["/quest/info"] = (user, req) => QuestInfo(user, Int(req, "type"), Int(req, "event_id"));
             _routes["/quest/active"] = (user, req) => new Dictionary<string, object> { ["active"] = Active(user), ["t_user_equip_record"] = user.Table("t_user_equip_record"), ["symbol_interval_over_ride"] = NoIntervalOverride() };
             _routes["/quest/start"] = QuestStart;
             _routes["/eventquest/start"] = EventQuestStart;
             _routes["/eventquest/recover"] = EventQuestRecover;
+            // An event quest ends as a quest does, the reply with the user's points of the event.
+            _routes["/eventquest/end"] = (user, req) =>
+            {
+                var area = Master("SELECT * FROM m_quest_area WHERE id = $1 AND type = 4", Int(req, "area_id")).FirstOrDefault();
+                if (area == null) return Fail(ErrorQuestFailed, "no such event quest");
+                object ended = QuestEnd(user, req);
+                if (ended is Dictionary<string, object> reply)
+                    reply["t_user_event_points"] = user.Table("t_user_event_points").FirstOrDefault(r => I(r, "event_id") == I(area, "type_param"))
+                        ?? new Dictionary<string, object> { ["user_id"] = user.Id, ["event_id"] = I(area, "type_param"), ["points"] = 0 };
+                return ended;
+            };
             _routes["/map/start"] = MapStart;
             _routes["/quest/retire"] = (user, req) =>
             {
@@ -97,7 +108,7 @@ namespace GameServer
 
         /// <summary>The areas of a quest type with the quests the user has opened there (ApiQuestInfo's area_list); type 0
         /// (ApiQuestAllOpened, the town's counters) gives every type's list that has an open quest, as an array.</summary>
-        object QuestInfo(User user, int type)
+        object QuestInfo(User user, int type, int eventId = 0)
         {
             if (type == 0)
                 return new Dictionary<string, object>
@@ -105,18 +116,20 @@ namespace GameServer
                     ["area_list"] = Master("SELECT DISTINCT type FROM m_quest_area ORDER BY type").Select(t => AreaList(user, I(t, "type"))).Where(l => l != null).ToList(),
                     ["info"] = new object[0],
                 };
-            var list = AreaList(user, type);
+            var list = AreaList(user, type, eventId);
             if (list == null) return Fail(ErrorQuestFailed, "no quest open");
             return new Dictionary<string, object> { ["area_list"] = list, ["info"] = new object[0] };
         }
 
-        /// <summary>One quest type's areas with their open quests (null when none is open).</summary>
-        Dictionary<string, object> AreaList(User user, int type)
+        /// <summary>One quest type's areas with their open quests (null when none is open); an event's (event_id) only its own
+        /// (type_param the event).</summary>
+        Dictionary<string, object> AreaList(User user, int type, int eventId = 0)
         {
             var areas = new List<object>();
             bool hardOpen = false;
             foreach (var area in Master("SELECT * FROM m_quest_area WHERE type = $1 ORDER BY priority, id", type))
             {
+                if (eventId != 0 && I(area, "type_param") != eventId) continue;
                 int areaId = I(area, "id");
                 var open = Master("SELECT * FROM m_quest WHERE area_id = $1 ORDER BY priority, quest_id", areaId).Where(q => IsOpen(user, q)).ToList();
                 if (open.Count == 0) continue;
@@ -161,12 +174,16 @@ namespace GameServer
             return new Dictionary<string, object> { ["t_user_quest"] = user.Table("t_user_quest"), ["t_user_equip_record"] = user.Table("t_user_equip_record"), ["t_user_item"] = user.Table("t_user_item") };
         }
 
-        /// <summary>The user's stamina row of an event (full at first).</summary>
+        /// <summary>The user's stamina row of an event (full at first), with what has come back since it was last spent: a point
+        /// every stamina_recover_rate seconds up to max_stamina (as parts_stamina_info counts it).</summary>
         static Dictionary<string, object> Stamina(User user, int eventId, Dictionary<string, object> info)
         {
             var row = user.Table("t_user_event_stamina").FirstOrDefault(r => I(r, "event_id") == eventId);
             if (row == null) user.Table("t_user_event_stamina").Add(row = new Dictionary<string, object> { ["user_id"] = user.Id, ["event_id"] = eventId, ["stamina"] = I(info, "max_stamina") });
-            row["updated_at"] = DateTime.UtcNow.ToString("yyyy-MM-dd HH:mm:ss");
+            var now = DateTime.Parse(NowText());
+            if (I(info, "stamina_recover_rate") > 0 && I(row, "stamina") < I(info, "max_stamina") && row.TryGetValue("updated_at", out object at) && DateTime.TryParse(at?.ToString(), out DateTime updated))
+                row["stamina"] = Math.Min(I(info, "max_stamina"), I(row, "stamina") + (int)(now - updated).TotalSeconds / I(info, "stamina_recover_rate"));
+            row["updated_at"] = NowText();
             return row;
         }
 
@@ -265,7 +282,7 @@ namespace GameServer
                 ["area_id"] = user.QuestArea, ["area_type"] = area != null ? I(area, "type") : 0, ["area_type_param"] = area != null ? I(area, "type_param") : 0,
                 ["quest_id"] = user.QuestId, ["clear_map_id"] = I(quest, "clear_map_id"), ["time_limit"] = I(quest, "time_limit"), ["item_id"] = 0,
                 ["continues"] = user.QuestContinues, ["map_id"] = user.QuestMap, ["start_at"] = user.QuestStartAt, ["end_flag"] = false,
-                ["quest_clear"] = user.QuestCleared, ["life"] = 0, ["event_id"] = 0,
+                ["quest_clear"] = user.QuestCleared, ["life"] = 0, ["event_id"] = area != null && I(area, "type") == 4 ? I(area, "type_param") : 0,
                 ["map_history_list"] = user.QuestMaps.Select(m => new Dictionary<string, object>
                 {
                     ["map_id"] = m, ["cleared"] = MapCleared(user, pattern, m),

@@ -1,7 +1,7 @@
 // Stand-in for the game server: friends and profiles, the exercise hall and the rankings. Other users are the
 // server's own user records: those of other devices, and on a fresh server two plain seeded records ("seed:1", a
 // player the user has cleared a battle with and so a friend, and "seed:2", a stranger found only by id), each with
-// some weapon points and co-op contribution so that the rankings hold others.
+// a new character's equipment worn, some weapon points and co-op contribution so that the rankings hold others.
 // Rankings are computed from every record the server holds.
 using System;
 using System.Collections.Generic;
@@ -104,6 +104,8 @@ namespace GameServer
                 string uuid = "seed:" + n;
                 if (_users.ContainsKey(uuid)) continue;
                 var seed = new User { Id = SeedUserId + n, Uuid = uuid, Token = "", Name = "Player" + n, Gender = n % 2, Hair = n, Face = n, Tutorial = 999, Exp = 0 };
+                // A new character's equipment, worn.
+                GiveUserInit(seed, 1);
                 // What they have played: some points with a sword (11) or a hammer (14), and co-op contribution.
                 seed.Table("t_user_weapon_skill").Add(new Dictionary<string, object> { ["user_id"] = seed.Id, ["type"] = n == 1 ? 11 : 14, ["point"] = 150 * n, ["max_lv"] = 1, ["received_lv"] = 0 });
                 seed.Table("t_user_multi_battle_points").Add(new Dictionary<string, object> { ["user_id"] = seed.Id, ["monday_of_week"] = 0, ["week"] = 0, ["points"] = 100 * n });
@@ -236,7 +238,8 @@ namespace GameServer
             {
                 // Equal scores share a rank.
                 int rank = i > 0 && ranked[i].s == ranked[i - 1].s ? I(rows[i - 1], "rank") : i + 1;
-                var main = Worn(ranked[i].u, 1);
+                // The weapon ranked: the worn weapon of the ranking's kind (main or sub), else the main one.
+                var main = kind == 1 ? new[] { Worn(ranked[i].u, 1), Worn(ranked[i].u, 2) }.FirstOrDefault(e => e != null && Master("SELECT type FROM m_equip WHERE id = $1", I(e, "equip_id")).Select(r => I(r, "type")).FirstOrDefault() == equipType) ?? Worn(ranked[i].u, 1) : Worn(ranked[i].u, 1);
                 var row = new Dictionary<string, object> { ["rank"] = rank, ["user_id"] = ranked[i].u.Id, ["user_data"] = PublicUser(user, ranked[i].u), ["score"] = ranked[i].s };
                 if (main != null)
                 {

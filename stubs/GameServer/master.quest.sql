@@ -8,7 +8,7 @@ CREATE TABLE m_quest_area (id INTEGER PRIMARY KEY, type INTEGER, type_param INTE
   location TEXT, about TEXT, quest_id INTEGER, timer_flag INTEGER, room_capacity INTEGER, from_at TEXT, to_at TEXT);
 INSERT INTO m_quest_area VALUES (1, 1, 0, 1, 'Chapter 1', 1, 'Green Forest', 'The first chapter.', 1, 0, 4, '2000-01-01 00:00:00', '2099-12-31 23:59:59');
 INSERT INTO m_quest_area VALUES (3, 6, 0, 1, 'Arena', 1, 'Green Forest', 'Strong foes for arena tickets.', 201, 0, 4, '2000-01-01 00:00:00', '2099-12-31 23:59:59');
-INSERT INTO m_quest_area VALUES (2, 4, 3, 1, 'Jelly Hunt', 1, 'Green Forest', 'A hunt that costs stamina.', 101, 0, 4, '2000-01-01 00:00:00', '2099-12-31 23:59:59');
+INSERT INTO m_quest_area VALUES (2, 4, 1, 1, 'Jelly Hunt', 1, 'Green Forest', 'A hunt that costs stamina.', 101, 0, 4, '2000-01-01 00:00:00', '2099-12-31 23:59:59');
 
 -- Quests: quest 2 opens once quest 1 is cleared (prev_area_id/prev_quest_id). stamina is what an event quest spends. A quest
 -- is played on one map (map_id; the client calls nothing that leads to another): clear_map_id is that map.
@@ -83,21 +83,41 @@ CREATE TABLE m_quest_scenario (id INTEGER PRIMARY KEY, quest_id INTEGER, boot IN
 
 
 -- SceneManager.LoadBattleMapScene (GetAssetBundleInfoList(area, 1)): the bundles an area's map and battles load — the map
--- backgrounds (prefab_bg_forest) and the symbols and enemies (prefab_enemy_<prefab>). Server.Quest.cs serves them.
+-- backgrounds (prefab_bg_forest) and the symbols and enemies (prefab_enemy_<prefab>), by area (type_param). Server.Quest.cs serves them.
 INSERT INTO m_asset_bundle VALUES (101, 1, 1, 'prefab_bg_forest');
 INSERT INTO m_asset_bundle VALUES (102, 1, 1, 'prefab_enemy_jellyfish');
 INSERT INTO m_asset_bundle VALUES (103, 1, 1, 'prefab_enemy_jellyking');
+-- The event and arena areas play on the same forest map.
+INSERT INTO m_asset_bundle VALUES (104, 1, 2, 'prefab_bg_forest');
+INSERT INTO m_asset_bundle VALUES (105, 1, 2, 'prefab_enemy_jellyfish');
+INSERT INTO m_asset_bundle VALUES (106, 1, 2, 'prefab_enemy_jellyking');
+INSERT INTO m_asset_bundle VALUES (107, 1, 3, 'prefab_bg_forest');
+INSERT INTO m_asset_bundle VALUES (108, 1, 3, 'prefab_enemy_jellyfish');
+INSERT INTO m_asset_bundle VALUES (109, 1, 3, 'prefab_enemy_jellyking');
 
--- The town's scenario-quest counter (TownCreateNpc: quest_type 1 opens fukidashi_root.OpenScenarioQuest).
+-- The town's scenario-quest counter (TownCreateNpc: quest_type 1 opens fukidashi_root.OpenScenarioQuest) and its arena
+-- counter (quest_type 6: OpenArenaQuest).
 INSERT INTO m_quest_counter VALUES (9001, 1, 'Quest Guide', 1, 0, -2.0, -1.0, 'npc001', 0, 0, '2000-01-01 00:00:00', '2099-12-31 23:59:59', 'Off on a quest?', '', 1, 1);
+INSERT INTO m_quest_counter VALUES (9006, 6, 'Arena Master', 1, 0, 12.0, -1.0, 'npc006', 0, 0, '2000-01-01 00:00:00', '2099-12-31 23:59:59', 'Fight in the arena?', '', 1, 1);
 
--- The event of the event area: its quests cost stamina (m_quest.stamina) out of max_stamina; 5 core stones or one
+-- The event of the event area is the event held now (master.economy.sql's event 1, the Event Guide's): its quests cost
+-- stamina (m_quest.stamina) out of max_stamina, one point back every stamina_recover_rate seconds; 5 core stones or one
 -- decontaminant (item 700016, stamina_item_id) recover it (dialog_body_cure_stamina).
-INSERT INTO m_event_info VALUES (3, 1, 'Jelly Hunt', 'Hunt the jellyfish.', 0, 0, 0, 0, '', 0, '', 1, 700016, 30, 0, 0,
-  '', '', '', '', '', '', '', '', '', '', '');
+UPDATE m_event_info SET stamina_flag = 1, stamina_item_id = 700016, max_stamina = 30, stamina_recover_rate = 300 WHERE id = 1;
 -- The tips the loading screen shows on the way into a quest's battles (m_tips type 0, type_param the quest).
 INSERT INTO m_tips_group VALUES (2, 1, 'QuestTips_01', 1, 1, 'Tips', 'Beat the symbols on the map to open the way on.');
 INSERT INTO m_tips VALUES (2, 0, 1);
 INSERT INTO m_tips VALUES (2, 0, 2);
 INSERT INTO m_tips VALUES (2, 0, 101);
 INSERT INTO m_tips VALUES (2, 0, 201);
+
+-- battle
+-- The battle, stage and enemy rows the battle reads by delete_flag (BattleModel), and the enemies' bad-status resists (none set).
+ALTER TABLE m_quest_map_battle ADD COLUMN delete_flag INTEGER DEFAULT 0;
+ALTER TABLE m_quest_map_battle_stage ADD COLUMN delete_flag INTEGER DEFAULT 0;
+CREATE TABLE m_quest_map_battle_wave_enemy_resist (id INTEGER, abnormal_type INTEGER, resist_probability INTEGER);
+ALTER TABLE m_quest_map_battle_wave_enemy ADD COLUMN delete_flag INTEGER DEFAULT 0;
+-- The enemies at the stages' level (wave_enemy_level_1 = 1): EnemyUtil.GetEnemyIdByLv puts the level in the id's fourth digit.
+INSERT INTO m_quest_map_battle_wave_enemy SELECT id + 10000, prefab_name, name, about, type, enemy_breed, hp, atk, def, spell_atk, spell_def, avoid, critical,
+  stagger_atk, stagger_def, down_atk, down_def, fire_atk, ice_atk, thunder_atk, light_atk, dark_atk, fire_def, ice_def, thunder_def, light_def, dark_def, skill_id,
+  summon_id, summon_lv, position_type, abnomal_detail_id, abnormal_resist_id, stun_factor, min_damage, skill_missile_damage_rate, 0 FROM m_quest_map_battle_wave_enemy WHERE id IN (10000011, 10000021);

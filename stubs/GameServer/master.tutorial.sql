@@ -16,7 +16,11 @@ INSERT INTO m_scenario_speech VALUES
   (211, '案内人', 'ここがウォーヘッドの拠点だ。'),
   (212, '案内人', 'クエストに出て腕を磨くといい。'),
   (221, '案内人', '仕上げに、ガチャで新しい装備を手に入れよう。'),
-  (222, '案内人', '右下のボタンからガチャを回してみよう。');
+  (222, '案内人', '右下のボタンからガチャを回してみよう。'),
+  (231, '案内人', 'クエストで手に入れた訓練用の剣を分解してみよう。'),
+  (232, '案内人', '装備メニューから分解を選ぼう。'),
+  (241, '案内人', '分解で素材が手に入った。次は強化だ。'),
+  (251, '案内人', '強化できたな。次のクエストへ向かおう。');
 -- The user's starting values: row 1 the new user (/tutorial/start gives its equipment worn, its exp, gold and stones;
 -- its comment is the default profile comment), row 2 the tutorial's town part (its dia + 5 pays the tutorial draw);
 -- body_equip of row 1 is the body piece worn once the three-years story has run.
@@ -35,3 +39,10 @@ INSERT INTO m_gacha_term VALUES (5, 7, 'First Gacha', 1, 0, 3, 0, 5, 0, 0, 0, 'i
 INSERT INTO m_gacha_lv VALUES (5, 1, 0, 2147483647);
 CREATE TABLE m_admin_tutorial_gacha_rand (equip_id INTEGER, rate INTEGER);
 INSERT INTO m_admin_tutorial_gacha_rand VALUES (11000002, 1);
+-- The training sword the tutorial's first quest leaves to resolve (parts_body_decomposition picks equip 11100010): the
+-- bronze sword's values under its own id and name.
+CREATE TEMP TABLE tutorial_equip AS SELECT * FROM m_equip WHERE id = 11000001;
+UPDATE tutorial_equip SET id = 11100010, name = 'Training Sword', about = 'A sword for training.';
+INSERT INTO m_equip SELECT * FROM tutorial_equip;
+DROP TABLE tutorial_equip;
+INSERT INTO m_equip_resolution VALUES (11100010, 0, 1, 1);

@@ -13,15 +13,30 @@ using Xunit;
 /// </summary>
 public class DebugJobTests : ServerHost
 {
-	[Fact]
-	public void DebugSceneSavesItsChoicesLoadsTheSceneOfEachButtonAndTheDebugButtonComesBack()
+	/// <summary>A user of a first start (terms, sign-in, download), then past the tutorial on the server with equipment and no
+	/// core stones, the day's news read; its data folder.</summary>
+	string PastTheTutorial()
 	{
 		string dir = Path.Combine(DataDir, "start");
 		Directory.CreateDirectory(dir);
+		StartProcess.Run(dir, "quest-first-start.txt");
+		string users = Path.Combine(dir, "server", "users.json");
+		EquipmentJobTests.GiveHoldings(users);
+		File.WriteAllText(users, File.ReadAllText(users).Replace("\"Dia\":11", "\"Dia\":0"));
+		File.AppendAllText(Path.Combine(dir, "playerprefs.txt"), "i\tDAYLY_NEWS\t" + DateTime.Now.ToString("yyyyMMdd") + "\n");
+		return dir;
+	}
+
+	[Fact]
+	public void DebugSceneSavesItsChoicesLoadsTheSceneOfEachButtonAndTheDebugButtonComesBack()
+	{
+		string dir = PastTheTutorial();
 		string log = StartProcess.Run(dir, "debug-scene.txt", 0, "--scene", "DebugScene").Replace("\r", "");
 		Assert.Contains("[screen] DebugScene\nDebugPanel", log);
-		// The scene button named InitScene boots the game to the title; the persistent "debug" button returns.
+		// The scene button named InitScene boots the game to the title; the persistent "debug" button returns; then
+		// the title's and the town's buttons (the boot's managers up).
 		Assert.Matches(new Regex(@"tap InitScene[\s\S]*\[screen\] TitleScene[\s\S]*gui ""debug"" \[tap\][\s\S]*tap debug[\s\S]*\[screen\] DebugScene[\s\S]*Invincible toggle=on"), log);
+		Assert.Matches(new Regex(@"tap TitleScene\n[\s\S]*\[screen\] TitleScene\n[\s\S]*tap TownScene\n[\s\S]*\[screen\] TownScene\n[\s\S]*Panel_TownMenu\n    btn_equip \[tap\]"), log);
 		// Each test scene with its root controller.
 		Assert.Matches(new Regex(@"\[screen\] ResolutionScene[\s\S]*ResolutionSceneManager\n  _backBtn \[tap\]"), log);
 		Assert.Matches(new Regex(@"tap BattleSceneTest[\s\S]*\[screen\] BattleSceneTest"), log);
@@ -30,7 +45,7 @@ public class DebugJobTests : ServerHost
 		string[] menu = log.Split("[screen] MenuScene");
 		Assert.Contains("baseUIRoot\n    header_panel\n      btn_back [tap]\n    test_option_menu\n      btn_next [tap]\n", menu[1]);
 		Assert.Contains("header_panel\n      btn_back [tap]\n    aria_select_panel\n      btn_next [tap]\n", menu[2]);
-		Assert.DoesNotContain("aria_select_panel", menu[3].Substring(0, menu[3].IndexOf("dialogs:")));
+		Assert.DoesNotContain("aria_select_panel", menu[3].Substring(0, menu[3].IndexOf("gui ")));
 		// The skill-effect test's attack throws in its script: logged once, the loop and the input go on, and a release
 		// build's exception callback opens no debug dialog.
 		string effect = log.Substring(log.IndexOf("[input] tap EffectTestButton"));
@@ -63,15 +78,8 @@ public class DebugJobTests : ServerHost
 	[Fact]
 	public void TheBotStartedByItsSwitchesPlaysFromTheTitleIntoTheBattle()
 	{
-		// A user of a first start (terms, sign-in, download), past the tutorial on the server with equipment and no core stones.
-		string dir = Path.Combine(DataDir, "start");
-		Directory.CreateDirectory(dir);
-		StartProcess.Run(dir, "quest-first-start.txt");
-		string users = Path.Combine(dir, "server", "users.json");
-		EquipmentJobTests.GiveHoldings(users);
-		File.WriteAllText(users, File.ReadAllText(users).Replace("\"Dia\":11", "\"Dia\":0"));
+		string dir = PastTheTutorial();
 		string prefs = Path.Combine(dir, "playerprefs.txt");
-		File.AppendAllText(prefs, "i\tDAYLY_NEWS\t" + DateTime.Now.ToString("yyyyMMdd") + "\n");
 		string device = Regex.Match(File.ReadAllText(prefs), @"uuid_rel_0\t(\S+)").Groups[1].Value;
 		// The bot goes back to the title whenever the Unix second is a multiple of 600: the run starts clear of that mark.
 		long left = 600 - DateTimeOffset.UtcNow.ToUnixTimeSeconds() % 600;

@@ -365,13 +365,17 @@ public class EquipmentStartTests : Host
 		// The worn gear and its cost; then the hammer picked: its name and the params before and after.
 		Assert.Contains("lbl_name_main \"Bronze Sword\"", screens[1]);
 		Assert.Contains("lbl_cost_val \"8/10\"", screens[1]);
-		Assert.Contains("lbl_name \"Iron Hammer\"", screens[2]);
-		Assert.Contains("lbl_patk_main_val \"130\"", screens[2]);
-		Assert.Contains("lbl_patk_main_diff \"+30\"", screens[2]);
-		Assert.Contains("lbl_cost_val \"9/10\"", screens[3]);
+		// The list filtered to axes: the hammer alone.
+		string axes = screens[2].Substring(screens[2].IndexOf("parts_equip_icon_list"));
+		Assert.Contains("14000001_256", axes);
+		Assert.DoesNotContain("11000001_256", axes);
+		Assert.Contains("lbl_name \"Iron Hammer\"", screens[3]);
+		Assert.Contains("lbl_patk_main_val \"130\"", screens[3]);
+		Assert.Contains("lbl_patk_main_diff \"+30\"", screens[3]);
+		Assert.Contains("lbl_cost_val \"9/10\"", screens[4]);
 		// A sword as sub would make 12: marked over the cost, and the tap picks nothing.
-		Assert.Contains("spr_ov_cost_over", screens[4]);
-		Assert.Contains("lbl_name \"装備を選択して下さい\"", screens[4]);
+		Assert.Contains("spr_ov_cost_over", screens[5]);
+		Assert.Contains("lbl_name \"装備を選択して下さい\"", screens[5]);
 		// The server wears the hammer as the main weapon, the sword comes off, no sub.
 		var equips = Rows(users, "t_user_equip");
 		Assert.Equal(1, (int)equips.Single(e => (int)e["id"] == 2)["position_id"]);
@@ -452,5 +456,36 @@ public class EquipmentStartTests : Host
 		Assert.Contains("lbl_gold_val \"300\"", screens[2]);
 		Assert.Equal(5300, (int)User(users)["Gold"]);
 		Assert.Equal(1, Material(users, 4));
+	}
+
+	[Fact]
+	public void APassiveCrystalIsSetOverTheSpareSwordsSlotAndNoneFitsTheActiveSlot()
+	{
+		// A Guard Up crystal set in the spare sword's passive slot.
+		string users = Holdings();
+		var record = JsonNode.Parse(File.ReadAllText(users)).AsObject();
+		foreach (var user in record)
+		{
+			var slot = user.Value["Tables"]["t_user_equip_slot"].AsArray().Single(s => (int)s["user_equip_id"] == 5 && (int)s["no"] == 2);
+			slot["skill_id"] = 2001;
+			slot["lv"] = 1;
+		}
+		File.WriteAllText(users, record.ToJsonString());
+		string[] screens = StartProcess.Run(DataDir, "equip-skill-set.txt").Split("[screen]");
+		Assert.Contains("scr_SkillPlate_Horizon", screens[1]);
+		// The worn sword's active slot (Slash): the list offers none of the passive crystals.
+		Assert.Contains("lbl_basename \"Slash\"", screens[2]);
+		Assert.DoesNotContain("parts_skill_icon(Clone)", screens[2]);
+		// The spare sword's passive slot: both crystals offered with their counts; Power Up picked, the override dialog.
+		Assert.Contains("lbl_basename \"Guard Up\"", screens[3]);
+		Assert.Contains("lbl_bottom \"x 2\"", screens[3]);
+		Assert.Contains("lbl_materialname \"Power Up\"", screens[4]);
+		Assert.Contains("dialog_body_skillset_override", screens[4]);
+		Assert.Contains("dialog_body_skillset_confirm", screens[5]);
+		// Set over it: the slot holds Power Up, one Power Up crystal used, the Guard Up in the slot lost.
+		Assert.Equal(2002, (int)Rows(users, "t_user_equip_slot").Single(s => (int)s["user_equip_id"] == 5 && (int)s["no"] == 2)["skill_id"]);
+		var skills = Rows(users, "t_user_skill");
+		Assert.Equal(1, (int)skills.Single(s => (int)s["skill_id"] == 2002)["num"]);
+		Assert.Equal(3, (int)skills.Single(s => (int)s["skill_id"] == 2001)["num"]);
 	}
 }

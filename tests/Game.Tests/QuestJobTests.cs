@@ -118,11 +118,11 @@ public class QuestJobTests : ServerHost
 		Assert.Equal(GameServer.Server.ErrorNoStamina.ToString(), GameApiManager.ERROR_CODE);
 
 		// Recovering costs 5 core stones, which a new user does not have; with them, the stamina is full again.
-		Assert.False(Try((ok, ng) => new ApiEventQuestRecover().SendRequest(3, 0, ok, ng)));
+		Assert.False(Try((ok, ng) => new ApiEventQuestRecover().SendRequest(1, 0, ok, ng)));
 		var server = Restart(user => user["Dia"] = 7);
 		try
 		{
-			Send((ok, ng) => new ApiEventQuestRecover().SendRequest(3, 0, ok, ng));
+			Send((ok, ng) => new ApiEventQuestRecover().SendRequest(1, 0, ok, ng));
 			Assert.Equal(30, UserDataManagerBase.t_user_event_stamina.stamina);
 			Assert.Equal(2, UserDataManagerBase.t_user.dia);
 			Send((ok, ng) => new ApiEventQuestStart().SendRequest(2, 101, ok, ng));
@@ -264,6 +264,51 @@ public class QuestStartTests : Host
 		string log = StartProcess.Run(DataDir, "quest-clear-result.txt");
 		Assert.Matches("_ResultPanel\\s+swt_Status\\s+Status_Normal[^\\[]+Label_QuestName \"Into the forest\"", log);
 		Assert.StartsWith("[screen] TownScene", log.Substring(log.LastIndexOf("[screen] ")));
+	}
+
+	[Fact]
+	public void AnEventQuestShortOfStaminaIsRefusedWithTheGamesDialogAndDepartsOnceCoreStonesRecoverIt()
+	{
+		PastTheTutorialWithEquipment(false);
+		// The user's stamina of the event held now is 5 of 30, last spent now; the quest costs 20.
+		string users = Path.Combine(DataDir, "server", "users.json");
+		var record = System.Text.Json.Nodes.JsonNode.Parse(File.ReadAllText(users)).AsObject();
+		foreach (var pair in record.Where(p => (int)p.Value["Id"] > 1002))
+			pair.Value["Tables"]["t_user_event_stamina"] = System.Text.Json.Nodes.JsonNode.Parse("[{\"user_id\":" + pair.Value["Id"] +
+				",\"event_id\":1,\"stamina\":5,\"updated_at\":\"" + DateTime.UtcNow.ToString("yyyy-MM-dd HH:mm:ss") + "\"}]");
+		File.WriteAllText(users, record.ToJsonString());
+
+		string[] screens = StartProcess.Run(DataDir, "quest-event-stamina.txt").Split("[screen] ");
+		Assert.Matches("dialog_body_event_departure\\s+lbl_use_stamina \"20\"\\s+lbl_AreaName \"Green Forest\"\\s+lbl_QuestName \"Jelly hunt\"[^\\[]+lbl_stamina \"5/30\"", screens[2]);
+		// /eventquest/start refused: the game's "no stamina" dialog, then the core stones' recovery asked and confirmed.
+		Assert.Matches("dialog_body_nostamina\\s+btn_back \\[tap\\]\\s+btn_ok_self \\[tap\\]\\s+btn_ok_item \\[tap\\]", screens[3]);
+		Assert.Contains("lbl_txt \"コアストーンを5個使って抵抗力を回復させます。\\nよろしいですか？\"", screens[4]);
+		Assert.Contains("lbl_Title_CoreStoneValue \"11\"", screens[4]);
+		// /eventquest/recover: the departure asked again with the stamina full, then the quest's map.
+		Assert.Matches("dialog_body_event_departure[^\\[]+lbl_stamina \"30/30\"", screens[5]);
+		Assert.StartsWith("BattleMapScene", screens[6]);
+		Assert.Matches("BattleMapPosInfo\\s+symbol_1 \\[tap\\]\\s+symbol_2 \\[tap\\]", screens[6]);
+		var user = ServerUser();
+		Assert.Equal((6, 2, 101), ((int)user["Dia"], (int)user["QuestArea"], (int)user["QuestId"]));
+		Assert.Equal(10, (int)user["Tables"]["t_user_event_stamina"].AsArray().Single(r => (int)r["event_id"] == 1)["stamina"]);
+	}
+
+	[Fact]
+	public void TheArenaMasterDepartsOnAnArenaBoutForOneOfTheUsersTickets()
+	{
+		PastTheTutorialWithEquipment(false);
+		string users = Path.Combine(DataDir, "server", "users.json");
+		var record = System.Text.Json.Nodes.JsonNode.Parse(File.ReadAllText(users)).AsObject();
+		foreach (var pair in record.Where(p => (int)p.Value["Id"] > 1002))
+			pair.Value["Tables"]["t_user_item"].AsArray().Add(System.Text.Json.Nodes.JsonNode.Parse("{\"user_id\":" + pair.Value["Id"] + ",\"item_id\":700001,\"num\":2}"));
+		File.WriteAllText(users, record.ToJsonString());
+
+		string[] screens = StartProcess.Run(DataDir, "quest-arena.txt").Split("[screen] ");
+		Assert.Matches("dialog_body_arena_departure\\s+lbl_use_ticket \"1\"\\s+lbl_AreaName \"Green Forest\"\\s+lbl_QuestName \"Arena bout\"\\s+lbl_PlayerTicket \"2\"\\s+lbl_UseTicket \"1\"", screens[1]);
+		Assert.StartsWith("BattleMapScene", screens[2]);
+		var user = ServerUser();
+		Assert.Equal((3, 201), ((int)user["QuestArea"], (int)user["QuestId"]));
+		Assert.Equal(1, (int)user["Tables"]["t_user_item"].AsArray().Single(i => (int)i["item_id"] == 700001)["num"]);
 	}
 
 	[Fact]

@@ -227,7 +227,7 @@ public class SocialJobTests : ServerHost
 	}
 }
 
-/// <summary>The friend screen, the profile, the exercise hall and the chat run from the start with input files, as users past the tutorial tap them.</summary>
+/// <summary>The friend screen, the profile, the exercise hall, the rankings and the chat run from the start with input files, as users past the tutorial tap them.</summary>
 public class SocialStartTests : Host
 {
 	[Fact]
@@ -294,6 +294,39 @@ public class SocialStartTests : Host
 			Assert.Equal("Bob", buffer[1].from_user_name);
 		}
 		finally { log.Close(); }
+	}
+
+	[Fact]
+	public void TheRankingsFromTheirNpcOrderTheServersUsersWithTheUsersOwnRecord()
+	{
+		System.IO.Directory.CreateDirectory(System.IO.Path.Combine(DataDir, "sdcard", BuildEnvironment.bundleIdentifier, "cache"));
+		Assert.Contains("tutorial 999", StartProcess.Run(DataDir, "new-user-skip.txt"));
+		// 100 sword points and 250 co-op points this week (the seeded players: 150 sword, 300 hammer; 100 and 200 co-op).
+		string path = System.IO.Path.Combine(DataDir, "server", "users.json");
+		var users = System.Text.Json.Nodes.JsonNode.Parse(System.IO.File.ReadAllText(path)).AsObject();
+		var user = users.Select(p => p.Value).Single(u => (string)u["Name"] == "Skipper");
+		int id = (int)user["Id"];
+		user["Tables"]["t_user_weapon_skill"].AsArray().Add(System.Text.Json.Nodes.JsonNode.Parse("{\"user_id\":" + id + ",\"type\":11,\"point\":100,\"max_lv\":1,\"received_lv\":0}"));
+		user["Tables"]["t_user_multi_battle_points"].AsArray().Add(System.Text.Json.Nodes.JsonNode.Parse("{\"user_id\":" + id + ",\"monday_of_week\":1,\"week\":0,\"points\":250}"));
+		System.IO.File.WriteAllText(path, users.ToJsonString());
+
+		string[] screens = StartProcess.Run(DataDir, "social-ranking.txt").Split("[screen]");
+		string Ranking(int n) => System.Text.RegularExpressions.Regex.Replace(screens[n].Substring(screens[n].IndexOf("UIRanking", StringComparison.Ordinal)), @"\s+", " ");
+		Assert.Contains("btn_weapon_ranking [tap] btn_contribute_ranking [tap]", Ranking(1));
+		// Sword: Player1 first, the user second, in the list and in the own record.
+		string sword = Ranking(2);
+		Assert.Contains("lbl_Other \"2\" swt_status status_weapon lbl_UserName_weapon \"Skipper\"", sword);
+		Assert.Contains("lbl_Gold \"1\" swt_status status_weapon lbl_UserName_weapon \"Player1\"", sword);
+		Assert.Contains("lbl_Shilver \"2\" swt_status status_weapon lbl_UserName_weapon \"Skipper\"", sword);
+		// Hammer: only Player2; the user's record has no rank.
+		string hammer = Ranking(3);
+		Assert.Contains("lbl_Other \"-\"", hammer);
+		Assert.Contains("lbl_Gold \"1\" swt_status status_weapon lbl_UserName_weapon \"Player2\"", hammer);
+		Assert.DoesNotContain("lbl_Shilver", hammer);
+		// Contribution: the user's 250 first, then Player2's 200 (Player1's 100 is below the view).
+		string contribution = Ranking(4);
+		Assert.Contains("lbl_Other \"1\" swt_status status_contribute lbl_UserName_contribute \"Skipper\" lbl_score_contribute \"250\"", contribution);
+		Assert.Contains("lbl_Shilver \"2\" swt_status status_contribute lbl_UserName_contribute \"Player2\" lbl_score_contribute \"200\"", contribution);
 	}
 
 	[Fact]

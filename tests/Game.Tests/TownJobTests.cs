@@ -157,7 +157,40 @@ public class TownJobTests : ServerHost
 		// Closing the options saved the volume, and suspending the app from the title wrote it to the data folder.
 		string se = File.ReadAllLines(Path.Combine(data, "playerprefs.txt")).Select(l => l.Split('\t')).Single(f => f.Length == 3 && f[1] == "SE_VOLUME")[2];
 		Assert.True(float.Parse(se, System.Globalization.CultureInfo.InvariantCulture) < 0.01f, se);
-		Assert.Contains("Label_SE_Num \"0\"", StartProcess.Run(data, "town-options-kept.txt"));
+		string kept = StartProcess.Run(data, "town-options-kept.txt");
+		Assert.Contains("Label_SE_Num \"0\"", kept);
+		// The purchase alert switched on through the SDK is read back from it: the switch offers "off".
+		Assert.Contains("[Callback] updatePurchaseAlertSetting#onSuccess", log);
+		Assert.Matches("swt_OnOff\\s+btn_Off \\[tap\\]", kept);
+	}
+
+	[Fact]
+	public void TheTitlesCacheClearAsksFirstAndThenSaysTheDataWillBeFetchedAgain()
+	{
+		string[] screens = StartProcess.Run(DataDir, "town-cache-clear.txt").Split("[screen]");
+		// Asked over the support dialog: run or back; back closed only the question (the support's button opened it again).
+		Assert.Matches("lbl_btn_yes \"実行する\"\\s+lbl_btn_no \"戻る\"", screens[1]);
+		Assert.Contains("lbl_title \"再取得準備の完了\"", screens[2]);
+		Assert.Contains("dialog_body_top_support", screens[2]);
+		// Its OK closed every dialog, the title stays.
+		Assert.StartsWith(" TitleScene", screens[3]);
+		Assert.DoesNotContain("dialogs:", screens[3]);
+	}
+
+	[Fact]
+	public void TheGatekeeperLocksTheTownAndTheTitleOffersToReturnToIt()
+	{
+		string data = PastTheTutorial();
+		string[] screens = StartProcess.Run(data, "town-lock.txt").Split("[screen]");
+		// A password no locked town has is refused; the lock gives a new one, shown in the locked town.
+		Assert.Contains("lbl_title \"ロックされたタウンに入れません\"", screens[1]);
+		string pass = Regex.Match(screens[2], "lbl_TownPass \"(\\d{4})\"").Groups[1].Value;
+		Assert.NotEqual("", pass);
+		Assert.Contains("lbl_YourRoomNo \"" + pass + "\"", screens[2]);
+		// The next start asks at the title whether to go back into it; yes goes back with the same password.
+		screens = StartProcess.Run(data, "town-lock-return.txt").Split("[screen]");
+		Assert.Contains("lbl_title \"タウンロック中です\"", screens[1]);
+		Assert.Contains("lbl_TownPass \"" + pass + "\"", screens[2]);
 	}
 
 	[Fact]

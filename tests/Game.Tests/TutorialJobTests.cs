@@ -29,8 +29,9 @@ public class TutorialJobTests : Host
 	public void ANewUsersTutorialRunsItsBattlesInOrderThroughTheLoginBonusAndTheStoryToTheTown()
 	{
 		string log = StartProcess.Run(DataDir, "tutorial-full.txt");
-		// Character creation starts it (1); each battle's end sends the next resume point; the story's end three years on.
-		Assert.Equal(new[] { 1, 2, 3, 4, 5 }, Statuses(log));
+		// Each battle's end sends the next resume point (the game logs replies of up to 1000 characters: not character
+		// creation's nor the story's end, which carry the equipment); the last line shows the story's end three years on (5).
+		Assert.Equal(new[] { 2, 3, 4 }, Statuses(log));
 		Assert.Contains("Tutee、訓練を始める。", log);
 		Assert.Contains("二戦目だ。気を抜くな。", log);
 		Assert.Contains("最後の戦いだ。", log);
@@ -94,6 +95,49 @@ public class TutorialJobTests : Host
 		user = ServerUser();
 		Assert.Equal(16, (int)user["Tutorial"]);
 		Assert.Contains(11000002, user["Tables"]["t_user_equip"].AsArray().Select(e => (int)e["equip_id"]));
+	}
+
+	[Fact]
+	public void TheTownsFirstGuidedStepsResolveTheTrainingSwordAndPowerUpTheSwordSavingEachStep()
+	{
+		TitleJobTests.InstalledBefore(DataDir);
+		StartProcess.Run(DataDir, "new-user-skip.txt");
+		// Back from the tutorial's first quest with the training sword it left and its battles' gold (a test's setup between two runs).
+		string path = System.IO.Path.Combine(DataDir, "server", "users.json");
+		var users = System.Text.Json.Nodes.JsonNode.Parse(System.IO.File.ReadAllText(path)).AsObject();
+		var user = users.Select(p => p.Value).Single(u => (string)u["Name"] == "Skipper");
+		user["Tutorial"] = 6;
+		user["Skip"] = 0;
+		user["Gold"] = 1000;
+		var sword = user["Tables"]["t_user_equip"][0].DeepClone();
+		sword["id"] = 99;
+		sword["position_id"] = 0;
+		sword["equip_id"] = 11100010;
+		user["Tables"]["t_user_equip"].AsArray().Add(sword);
+		System.IO.File.WriteAllText(path, users.ToJsonString());
+
+		string[] screens = StartProcess.Run(DataDir, "tutorial-town-resolve.txt").Split("[screen]");
+		string Menu(string screen) => screen.Substring(screen.IndexOf("Panel_TownMenu"), 60);
+		Assert.Contains("クエストで手に入れた訓練用の剣を分解してみよう。\"", screens[1]);
+		// The menu offers the equip drawer alone; the resolution took the sword and the guide goes on to the power-up.
+		Assert.Contains("btn_equip [tap]", Menu(screens[2]));
+		Assert.DoesNotContain("btn_gatya", Menu(screens[2]));
+		Assert.Contains("分解で素材が手に入った。次は強化だ。\"", screens[3]);
+		Assert.Contains("btn_equip [tap]", Menu(screens[4]));
+		// The power-up's end: the guide's line, then the guidance towards the next quest (a dialog, the drawer still alone).
+		Assert.Contains("強化できたな。次のクエストへ向かおう。\"", screens[5]);
+		Assert.Contains("dialogs:", screens[6]);
+		Assert.DoesNotContain("btn_gatya", Menu(screens[6]));
+
+		// Each guided step's request moved the status on (6 → 7 → 8): the sword resolved into its material, which the
+		// worn sword took as exp for gold.
+		user = ServerUser();
+		Assert.Equal(8, (int)user["Tutorial"]);
+		var equips = user["Tables"]["t_user_equip"].AsArray();
+		Assert.DoesNotContain(11100010, equips.Select(e => (int)e["equip_id"]));
+		Assert.True((int)equips.Single(e => (int)e["position_id"] == 1)["exp"] > 0);
+		Assert.Empty(user["Tables"]["t_user_material"].AsArray());
+		Assert.True((int)user["Gold"] < 1000);
 	}
 
 	[Fact]
