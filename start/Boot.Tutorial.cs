@@ -74,6 +74,8 @@ public static partial class Boot
 		SetPrivate(cameraFx, "_BossClear", Child(fx, "_BossClear"));
 		fx.SetActive(true);
 		new GameObject("EnemyManager").AddComponent<EnemyManager>();
+		// The effect pools the battle's characters take their effects from ("EffectManager": each player's PlayerEffectManager).
+		EffectPools(new GameObject("EffectPools"));
 		new GameObject("BattleCharacterList").AddComponent<BattleCharacterList>();
 		var stage = new GameObject("TutorialBattleStage");
 		stage.SetActive(false);

@@ -93,12 +93,13 @@ INSERT INTO m_panel_reward VALUES (2, 1, 21, 600001, 5, 0);
 INSERT INTO m_panel_reward VALUES (100, 1, 16, 1, 3, 0);
 INSERT INTO m_panel_reward VALUES (100, 2, 2, 0, 5000, 0);
 
--- The event held now (term 1): its medal 600001, its gacha 2, its medal exchange.
+-- The event held now (term 1): its medal 600001, its gacha 2, its medal exchange; its quests (master.quest.sql's event area)
+-- cost stamina out of max_stamina 30, one point back every 300 s; 5 core stones or one decontaminant (item 700016) recover it.
 CREATE TABLE m_event_info (id INTEGER PRIMARY KEY, category INTEGER, name TEXT, description TEXT, term_id INTEGER, event_medal_id INTEGER,
   point_shop_flag INTEGER, point_shop_id INTEGER, point_shop_name TEXT, is_ranking INTEGER, ranking_name TEXT, stamina_flag INTEGER,
   stamina_item_id INTEGER, max_stamina INTEGER, stamina_recover_rate INTEGER, gacha_id INTEGER, gacha_image TEXT, image_1 TEXT,
   image_2 TEXT, image_3 TEXT, image_4 TEXT, image_5 TEXT, image_6 TEXT, image_7 TEXT, image_8 TEXT, image_9 TEXT, help_url TEXT);
-INSERT INTO m_event_info VALUES (1, 1, 'Soul Festival', 'Hunt and collect soul medals.', 1, 600001, 1, 1, 'Medal Exchange', 0, '', 0, 0, 0, 0, 2,
+INSERT INTO m_event_info VALUES (1, 1, 'Soul Festival', 'Hunt and collect soul medals.', 1, 600001, 1, 1, 'Medal Exchange', 0, '', 1, 700016, 30, 300, 2,
   'event_gacha', 'event_01', 'event_02', 'event_03', '', '', '', '', '', '', '/help/event');
 -- Last month's event (term 2, over): not held.
 INSERT INTO m_event_info VALUES (2, 1, 'Old Festival', 'Over.', 2, 600001, 0, 0, '', 0, '', 0, 0, 0, 0, 0,

@@ -98,12 +98,8 @@ INSERT INTO m_asset_bundle VALUES (109, 1, 3, 'prefab_enemy_jellyking');
 -- The town's scenario-quest counter (TownCreateNpc: quest_type 1 opens fukidashi_root.OpenScenarioQuest) and its arena
 -- counter (quest_type 6: OpenArenaQuest).
 INSERT INTO m_quest_counter VALUES (9001, 1, 'Quest Guide', 1, 0, -2.0, -1.0, 'npc001', 0, 0, '2000-01-01 00:00:00', '2099-12-31 23:59:59', 'Off on a quest?', '', 1, 1);
-INSERT INTO m_quest_counter VALUES (9006, 6, 'Arena Master', 1, 0, 12.0, -1.0, 'npc006', 0, 0, '2000-01-01 00:00:00', '2099-12-31 23:59:59', 'Fight in the arena?', '', 1, 1);
+INSERT INTO m_quest_counter VALUES (9006, 6, 'Arena Master', 1, 0, 12.0, -1.0, 'npc010', 0, 0, '2000-01-01 00:00:00', '2099-12-31 23:59:59', 'Fight in the arena?', '', 1, 1);
 
--- The event of the event area is the event held now (master.economy.sql's event 1, the Event Guide's): its quests cost
--- stamina (m_quest.stamina) out of max_stamina, one point back every stamina_recover_rate seconds; 5 core stones or one
--- decontaminant (item 700016, stamina_item_id) recover it (dialog_body_cure_stamina).
-UPDATE m_event_info SET stamina_flag = 1, stamina_item_id = 700016, max_stamina = 30, stamina_recover_rate = 300 WHERE id = 1;
 -- The tips the loading screen shows on the way into a quest's battles (m_tips type 0, type_param the quest).
 INSERT INTO m_tips_group VALUES (2, 1, 'QuestTips_01', 1, 1, 'Tips', 'Beat the symbols on the map to open the way on.');
 INSERT INTO m_tips VALUES (2, 0, 1);

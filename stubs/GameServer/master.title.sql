@@ -8,4 +8,4 @@ INSERT INTO m_equip_hair VALUES (20000000, 2, 0);
 INSERT INTO m_login_bonus_around VALUES (4, 1, 2, 0, 5000, 'Login bonus round 4');
 INSERT INTO m_login_bonus_around VALUES (8, 2, 2, 0, 10000, 'Login bonus round 8');
 -- The town NPC whose bubble opens the character settings (TownNpcType.gloria, fukidashi_root.OpenGloria).
-INSERT INTO m_quest_counter VALUES (9009, 9, 'Stylist', 1, 0, 4.0, -1.0, 'npc010', 0, 1, '2000-01-01 00:00:00', '2099-12-31 23:59:59', 'Change your look?', '', 1, 1);
+INSERT INTO m_quest_counter VALUES (9009, 9, 'Stylist', 1, 0, 4.0, -1.0, 'npc008', 0, 1, '2000-01-01 00:00:00', '2099-12-31 23:59:59', 'Change your look?', '', 1, 1);

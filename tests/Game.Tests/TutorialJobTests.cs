@@ -187,6 +187,25 @@ public class TutorialStatusRulesTests : ServerHost
 		Assert.True(UserDataManagerBase.t_user.isTutorialUser);
 	}
 
+	[Fact]
+	public void AMadeCharacterWearsTheStartingSetOnceAndTheTutorialsDrawWaitsForItsStep()
+	{
+		// Character creation (/tutorial/start) dresses the character in m_user_init's set, each piece in its place.
+		Assert.True(Send((ok, ng) => new ApiCharacterImageChange().SendRequest("Rin", 2, 1, 1, 1, ok, ng)));
+		int[] Worn() => UserDataManagerBase.t_user_equip.OrderBy(e => e.position_id).Select(e => e.position_id * 100000000 + e.equip_id).ToArray();
+		Assert.Equal(new[] { 111000001, 214000001, 321000001, 431000001 }, Worn());
+		// Remade on a device the game was on before (reset_flag): the same set, not a second one.
+		TutorialManager.RaiseTutorialReactiveFlag();
+		Assert.True(Send((ok, ng) => new ApiCharacterImageChange().SendRequest("Rin", 1, 2, 1, 1, ok, ng)));
+		Assert.Equal(new[] { 111000001, 214000001, 321000001, 431000001 }, Worn());
+
+		// The tutorial's draw (/tutorial/epilogue) before its step is refused, and nothing is drawn.
+		var draw = new ApiGachaLot();
+		Assert.False(Send((ok, ng) => draw.SendRequest(5, 7, 1, false, ok, ng)));
+		Assert.Equal(1040102, draw.GetErrorCode());
+		Assert.Equal(4, UserDataManagerBase.t_user_equip.Length);
+	}
+
 	/// <summary>A battle of the map begun and won (the tutorial user's /tutorial/battle/start and /tutorial/battle/end).</summary>
 	static void WinBattle(int map, int symbol)
 	{
@@ -206,7 +225,7 @@ public class TutorialStatusRulesTests : ServerHost
 		Assert.True(Send((ok, ng) => new ApiTutorialResume().SendRequest(4, ok, ng)));
 		Assert.True(Send((ok, ng) => new ApiTutorialThreeYears().SendRequest(ok, ng)));
 
-		// The tutorial paths answer as the quest's own: start, the first map and its battle.
+		// The tutorial paths answer as the quest's own: start, the quest's map and its battles (the jellyfish, then their boss).
 		Assert.True(Send((ok, ng) => new ApiQuestStart().SendRequest(1, 1, ok, ng)));
 		Assert.True(Send((ok, ng) => new ApiMapStart().SendRequest(1001, ok, ng)));
 		WinBattle(1001, 1);
@@ -214,8 +233,7 @@ public class TutorialStatusRulesTests : ServerHost
 		Assert.False(Send((ok, ng) => new ApiQuestEnd().SendRequest(1, 1, ok, ng)));
 		Assert.Equal(TutorialStep.afterThreeYears, TutorialManager.GetTutorialStep());
 
-		Assert.True(Send((ok, ng) => new ApiMapStart().SendRequest(1002, ok, ng)));
-		WinBattle(1002, 2);
+		WinBattle(1001, 2);
 		Assert.True(Send((ok, ng) => new ApiQuestEnd().SendRequest(1, 1, ok, ng)));
 		// The town's guide now leads to the equipment's resolution (TutorialTownUIManager: tutorial_town_resolve).
 		Assert.Equal(TutorialStep.afterQuest1, TutorialManager.GetTutorialStep());
