@@ -112,6 +112,18 @@ public static partial class Boot
 				var bar = panel._PlayerHPBar.transform;
 				(bar.childCount > 0 ? bar.GetChild(0).gameObject : Child(bar.gameObject, "hp")).AddComponent<SwitcherRoot>();
 			}
+			// The attack buttons hold their pressed state while a finger is on them (the buttons' UIEventTrigger); the
+			// state machines' input nodes find the buttons' owner by its tag.
+			if (manager is BattleInput input)
+			{
+				go.tag = "ButtonGroup";
+				var main = input._mainAtkBtn.gameObject.AddComponent<UIEventTrigger>();
+				main.onPress.Add(new EventDelegate(() => input.OnMainAtkButton(true)));
+				main.onRelease.Add(new EventDelegate(() => input.OnMainAtkButton(false)));
+				var sub = input._subAtkBtn.gameObject.AddComponent<UIEventTrigger>();
+				sub.onPress.Add(new EventDelegate(() => input.OnSubAtkButton(true)));
+				sub.onRelease.Add(new EventDelegate(() => input.OnSubAtkButton(false)));
+			}
 			// The pinch overlay is a sprite anchored to the UI camera.
 			if (manager is CameraFx fx) ((GameObject)typeof(CameraFx).GetField("_HpPinch", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(fx)).AddComponent<UISprite>();
 			go.SetActive(true);

@@ -15,7 +15,7 @@ public static partial class Boot
 		TownBodies.Add(town =>
 		{
 			var top = TownBody<UICharamakeTop, Body_CharamakeTop>(town, "parts_body_charamake_top", () =>
-				TitlePart<parts_body_charamake_top>(null, "parts_body_charamake_top", go => { Tap(Child(go, "btn_Charamake")); Tap(Child(go, "btn_Avatarmake")); }).gameObject);
+				TitlePart<parts_body_charamake_top>(null, "parts_body_charamake_top", go => { Tap(Child(go, "btn_Charamake")); Tap(Child(go, "btn_Avatarmake")); }, false).gameObject);
 			town._FukidashiRoot.GetComponent<fukidashi_root>()._UICharamakeTop = top;
 		});
 		// The loading screen's tips panel, which the loading screen instantiates when it first shows.

@@ -4,7 +4,7 @@
 -- quest_type 100 counter is cleared; quest 0 opens it from the start. Its prefab names no NPC.
 INSERT INTO m_quest_counter VALUES (9100, 100, 'Town', 0, 0, 0.0, 0.0, '', 0, 0, '2000-01-01 00:00:00', '2099-12-31 23:59:59', '', '', 0, 0);
 -- The town-lock NPC (TownNpcType.townLock): its bubble opens the room change (fukidashi_root.OpenRoomChange).
-INSERT INTO m_quest_counter VALUES (9007, 7, 'Gatekeeper', 1, 0, -4.0, -1.0, 'npc009', 0, 1, '2000-01-01 00:00:00', '2099-12-31 23:59:59', 'Lock the town?', '', 1, 1);
+INSERT INTO m_quest_counter VALUES (9007, 7, 'Gatekeeper', 1, 0, -4.0, -1.0, 'npc004', 0, 1, '2000-01-01 00:00:00', '2099-12-31 23:59:59', 'Lock the town?', '', 1, 1);
 
 -- The town's banners and announcements (/information/town; Banner, parts_chat_new_ui.PollAnnounce).
 CREATE TABLE m_banner (id INTEGER PRIMARY KEY, term_id INTEGER, banner_image TEXT, priority INTEGER, inverval INTEGER, transition INTEGER,
