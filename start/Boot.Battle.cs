@@ -95,7 +95,7 @@ public static partial class Boot
 	{
 		foreach (var type in new[] { typeof(EnemyManager), typeof(SkillManager), typeof(SkillMeter), typeof(CameraFx), typeof(PanelBattleContoroller),
 			typeof(BattleChatManager), typeof(ComboLabel), typeof(BattleInput), typeof(PanelComboGuide), typeof(SummonsManager), typeof(CoinManager),
-			typeof(DropManager), typeof(TouchPointer) })
+			typeof(DropManager), typeof(TouchPointer), typeof(BattleResultRanking) })
 		{
 			var go = Child(ui, type.Name);
 			go.SetActive(false);
@@ -109,6 +109,8 @@ public static partial class Boot
 			{
 				panel.battlePlayerUI = new BattlePlayerUI[4];
 				for (int i = 0; i < 4; i++) panel.battlePlayerUI[i] = Prefab.Fill(Child(go, "battlePlayerUI_" + (i + 1)).AddComponent<BattlePlayerUI>());
+				// The local player's HP bar follows the player on the screen.
+				panel._PlayerHPBar.gameObject.AddComponent<LinkUIToWorld>();
 				var bar = panel._PlayerHPBar.transform;
 				(bar.childCount > 0 ? bar.GetChild(0).gameObject : Child(bar.gameObject, "hp")).AddComponent<SwitcherRoot>();
 			}
@@ -117,6 +119,25 @@ public static partial class Boot
 			if (manager is BattleInput input)
 			{
 				go.tag = "ButtonGroup";
+				// The skill button is one of the element variants under its switcher, whose parent is shown and hidden
+				// with the buttons; the weapon icons and the skill icon are switchers' options.
+				var skill = Child(go, "skill");
+				input._skillElementSw.transform.SetParent(skill.transform, false);
+				Object.DestroyImmediate(input._skillBtn.gameObject);
+				foreach (string element in new[] { "01_Fire", "02_Freeze", "03_Volt", "04_Light", "05_Dark", "06_Normal" })
+				{
+					input._skillBtn = BattleSwitch(input._skillElementSw, element).AddComponent<UIButton>();
+					input._skillBtn.gameObject.AddComponent<BoxCollider>();
+				}
+				BattleSwitch(input._skillIconSw, "main").AddComponent<UITexture>();
+				BattleSwitch(input._skillIconSw, "sub").AddComponent<UITexture>();
+				foreach (string weapon in new[] { "01_Sword", "02_Hummer", "03_Lance", "04_Knuckle", "05_Wand" })
+				{
+					BattleSwitch(input._mainWeaponSw, weapon);
+					BattleSwitch(input._subWeaponSw, weapon);
+				}
+				input._mainAtkBtn.gameObject.AddComponent<BoxCollider>();
+				input._subAtkBtn.gameObject.AddComponent<BoxCollider>();
 				var main = input._mainAtkBtn.gameObject.AddComponent<UIEventTrigger>();
 				main.onPress.Add(new EventDelegate(() => input.OnMainAtkButton(true)));
 				main.onRelease.Add(new EventDelegate(() => input.OnMainAtkButton(false)));
@@ -124,10 +145,39 @@ public static partial class Boot
 				sub.onPress.Add(new EventDelegate(() => input.OnSubAtkButton(true)));
 				sub.onRelease.Add(new EventDelegate(() => input.OnSubAtkButton(false)));
 			}
+			// The four players' parts of the battle's damage ranking.
+			if (manager is BattleResultRanking ranking)
+			{
+				var parts = new BattleResultRankingPart[4];
+				for (int i = 0; i < 4; i++) parts[i] = Prefab.Fill(Child(go, "RankingPart_" + (i + 1)).AddComponent<BattleResultRankingPart>());
+				BattleSet(ranking, "RankingParts", parts);
+			}
 			// The pinch overlay is a sprite anchored to the UI camera.
 			if (manager is CameraFx fx) ((GameObject)typeof(CameraFx).GetField("_HpPinch", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(fx)).AddComponent<UISprite>();
-			go.SetActive(true);
+			// The players the touch pointer and the players' rows follow are set at run time.
+			if (manager is TouchPointer pointer)
+			{
+				Object.DestroyImmediate(pointer._player.gameObject);
+				pointer._player = null;
+				// The pointer's buttons are the battle's one BattleInput.
+				Object.DestroyImmediate(pointer._BattleInput.gameObject);
+				pointer._BattleInput = ui.transform.Find("BattleInput").GetComponent<BattleInput>();
+			}
+			if (manager is PanelBattleContoroller rows)
+				foreach (var row in rows.battlePlayerUI) { Object.DestroyImmediate(row._player.gameObject); row._player = null; }
+			// The combo guide is shown by the local player once it is in the battle.
+			go.SetActive(!(manager is PanelComboGuide));
 		}
+	}
+
+	/// <summary>An option of a switcher (SwitcherRoot shows one of its Switcher children by name).</summary>
+	static GameObject BattleSwitch(SwitcherRoot root, string name)
+	{
+		var option = Child(root.gameObject, name);
+		var switcher = option.AddComponent<Switcher>();
+		switcher._Root = root;
+		root._SwitcherList.Add(switcher);
+		return option;
 	}
 
 	/// <summary>The children a manager finds by path or among its children as it wakes.</summary>

@@ -38,6 +38,8 @@ public class BattleJobTests : Host
 		Assert.Contains("_ZanEnemyCount \"1\"", battle);
 		Assert.Matches("_Timer \"0[0-2]:[0-5][0-9]\"", battle);
 		Assert.Contains("bg_forest_battle(Clone)", battle);
+		// The player has entered the battle: the attack button is up and takes the finger.
+		Assert.Contains("[input] press _mainAtkBtn", battle);
 		// The menu's retire ends the battle and the quest: the town again, the quest no longer in progress, nothing paid.
 		Assert.Contains("[screen] TownScene", battle);
 		var user = System.Text.Json.Nodes.JsonNode.Parse(File.ReadAllText(Path.Combine(DataDir, "server", "users.json"))).AsObject().Select(p => p.Value).Single(u => (int)u["BattleSymbol"] == 1);

@@ -384,6 +384,18 @@ public class EquipmentStartTests : Host
 	}
 
 	[Fact]
+	public void TheLookIsChangedFromTheStylistThroughCharacterCreationAndKept()
+	{
+		string users = Holdings();
+		int hair = (int)User(users)["Hair"];
+		string log = StartProcess.Run(DataDir, "title-look-change.txt");
+		Assert.Contains("[screen] CharaMakeScene", log);
+		// The next hair chosen and confirmed (/character/imagechange): the server keeps it, and the town comes back.
+		Assert.NotEqual(hair, (int)User(users)["Hair"]);
+		Assert.StartsWith(" TownScene", log.Split("[screen]").Last());
+	}
+
+	[Fact]
 	public void APowerUpShowsItsExpAndGoldAndOneBeyondTheGoldHeldIsRefused()
 	{
 		string users = Holdings(gold: 1000);
