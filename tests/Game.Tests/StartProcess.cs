@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Text.Json.Nodes;
 using Xunit;
 
 /// <summary>The start run as its own process, as a user runs it: on a data folder, with an input script from Inputs/.</summary>
@@ -28,5 +29,35 @@ public static class StartProcess
 			Assert.True(expectedExit == process.ExitCode, "exit " + process.ExitCode + "\n" + all);
 			return all;
 		}
+	}
+
+	static readonly Lazy<string> SkippedUser = new Lazy<string>(() =>
+	{
+		string dir = Path.Combine(Path.GetTempPath(), "game-tests-skipped-" + Guid.NewGuid().ToString("N"));
+		TitleJobTests.InstalledBefore(dir);
+		AppDomain.CurrentDomain.ProcessExit += (s, e) => { try { Directory.Delete(dir, true); } catch (IOException) { } };
+		Assert.Contains("tutorial 999", Run(dir, "new-user-skip.txt"));
+		return dir;
+	});
+
+	/// <summary>A user past the tutorial in dataDir: the new user who skipped it on a device the game was installed on
+	/// before (new-user-skip.txt, run once and copied), then changed as given in the server's users.json (a test's setup
+	/// between two runs). Returns the users.json path.</summary>
+	public static string Skipped(string dataDir, Action<JsonObject> edit = null)
+	{
+		foreach (string file in Directory.GetFiles(SkippedUser.Value, "*", SearchOption.AllDirectories))
+		{
+			string to = Path.Combine(dataDir, Path.GetRelativePath(SkippedUser.Value, file));
+			Directory.CreateDirectory(Path.GetDirectoryName(to));
+			File.Copy(file, to, true);
+		}
+		string users = Path.Combine(dataDir, "server", "users.json");
+		if (edit != null)
+		{
+			var record = JsonNode.Parse(File.ReadAllText(users)).AsObject();
+			foreach (var user in record) edit(user.Value.AsObject());
+			File.WriteAllText(users, record.ToJsonString());
+		}
+		return users;
 	}
 }

@@ -1,0 +1,42 @@
+// The host's part for the battle's enemies: the prefabs PhotonManager.LoadPrefab loads for the stage data's enemies.
+using UnityEngine;
+
+public static partial class Boot
+{
+	/// <summary>
+	/// An enemy: EnemyCharacter with its state machine and MonsterEvents, the weapon and main body groups, the hit boxes,
+	/// the networked view, the shaker and the summons record.
+	/// </summary>
+	static GameObject EnemyPrefab(string name)
+	{
+		var go = new GameObject(name);
+		go.SetActive(false);
+		go.AddComponent<PhotonView>();
+		var network = go.AddComponent<NetworkCharacter>();
+		Prefab.Values(network);
+		var enemy = go.AddComponent<EnemyCharacter>();
+		enemy.networkCharacter = network;
+		enemy.photonView = go.GetComponent<PhotonView>();
+		enemy.summons = new Summons();
+		enemy._SkillManager = go.AddComponent<EnemySkillManager>();
+		var fsm = Child(go, "fsm");
+		enemy._fsm = fsm.AddComponent<BehaviourMachine.StateMachine>();
+		var events = fsm.AddComponent<MonsterEvents>();
+		enemy._BaseFsmEvents = enemy._MonsterEvents = events;
+		enemy._shaker = Child(go, "shaker").AddComponent<Shaker>();
+		enemy._MainWeaponGroup = Child(enemy._shaker.gameObject, "weapon").AddComponent<EnemyWeaponGroup>();
+		enemy._MainBodyGroup = Child(enemy._shaker.gameObject, "body").AddComponent<EnemyBodyGroup>();
+		enemy._MainBodyGroup._Enemy = enemy;
+		enemy._MainBodyGroup._isMainBody = true;
+		// The skeleton (art blank) the character plays its animations on.
+		var skeleton = Child(enemy._shaker.gameObject, "skeleton");
+		skeleton.AddComponent<MeshRenderer>();
+		enemy.skeletonAnimation = skeleton.AddComponent<SkeletonAnimation>();
+		// The HP bar over the enemy.
+		Child(Child(skeleton, "hp_bar"), "inner_bar").AddComponent<SpriteRenderer>();
+		enemy._hitBoxes = new[] { Child(Child(go, "hitboxes"), "hitbox").AddComponent<HitBox>() };
+		foreach (var component in go.GetComponentsInChildren<MonoBehaviour>(true)) Prefab.Values(component);
+		go.SetActive(true);
+		return go;
+	}
+}
