@@ -10,12 +10,30 @@ public static partial class Boot
 {
 	static partial void RegisterEconomy()
 	{
+		// The draw's effect prefabs Panel_GachaFx loads (category "prefab_gacha_fx"), from the local bundle list as
+		// ResourceManager looks them up when no bundle of that name is downloaded.
+		LocalBundle("prefab_gacha_fx",
+			("01_Panel_Gacha_charge_fx", () =>
+			{
+				var go = new GameObject("01_Panel_Gacha_charge_fx");
+				go.AddComponent<Animator>();
+				var fx = go.AddComponent<Panel_Gacha_charge_fx>();
+				fx._CardRoot = Child(go, "CardRoot").transform;
+				fx._CardMultiRoot = Child(go, "CardMultiRoot").transform;
+				return go;
+			}),
+			("02_Gacha_BG_charge_fx_root", () => FxRoot("02_Gacha_BG_charge_fx_root", true)),
+			("02_Gacha_BG_free_fx_root", () => FxRoot("02_Gacha_BG_free_fx_root", true)),
+			("03_water_drop_fx_root", () => new GameObject("03_water_drop_fx_root")),
+			("04_splash_fx_root", () => FxRoot("04_splash_fx_root", false)),
+			("05_card_back_bright_fx_root", () => FxRoot("05_card_back_bright_fx_root", false)));
 		TownBodies.Add(town =>
 		{
 			if (UnityEngine.Object.FindObjectOfType<PresentTownLabel>() == null)
 				Prefab.Fill(Child(town.gameObject, "PresentTownLabel").AddComponent<PresentTownLabel>());
 			TownBody<UIPresentBox>(town, Body<Body_PresentBox>(PresentBoxPrefab()));
 			TownBody<UIGacha>(town, Body<Body_Gacha>(GachaPrefab()), Body<Body_GachaResult>(GachaResultPrefab()));
+			GachaFxSwitcher(town);
 			var missions = TownBody<UIPanelMission>(town, Body<Body_PanelMission>(PanelMissionPrefab()));
 			// The town's bubbles open the panel missions through their reference (fukidashi_root.OpenPanelMission).
 			if (town._FukidashiRoot != null && town._FukidashiRoot.GetComponent<fukidashi_root>() != null)
@@ -223,6 +241,54 @@ public static partial class Boot
 		return go;
 	});
 
+	/// <summary>An effect prefab: its Animator on the root, or on its first child (the stage backgrounds).</summary>
+	static GameObject FxRoot(string name, bool inChild)
+	{
+		var go = new GameObject(name);
+		(inChild ? Child(go, name.Replace("_root", "")) : go).AddComponent<Animator>();
+		return go;
+	}
+
+	/// <summary>
+	/// The town's PanelSwitcher and its one screen, the draw's effect (Panel_GachaFx, opened by Panel_Gacha.OnGachaRun
+	/// over the result it has opened): its panel, the screen-wide collider whose tap calls OnScreenBtn, the stage root the
+	/// backgrounds go under, the card icon and the multi draw's card cover (the icon goes in its first child), and the
+	/// multi draw's ring as its inspector sets it.
+	/// </summary>
+	static void GachaFxSwitcher(TownUIManager town)
+	{
+		var root = Child(town.gameObject, "PanelSwitcher");
+		root.SetActive(false);
+		var go = Child(root, "Panel_GachaFx");
+		go.SetActive(false);
+		go.AddComponent<UIPanel>();
+		var fx = go.AddComponent<Panel_GachaFx>();
+		var screen = W<UIButton>(go, "btn_screen");
+		screen.onClick.Add(new EventDelegate(fx, nameof(Panel_GachaFx.OnScreenBtn)));
+		fx._Collider = screen.GetComponent<BoxCollider>();
+		fx._GachaStageFxRoot = Child(go, "GachaStageFxRoot");
+		fx._CellPref = Prefab.Template("prefab/parts_equip_icon", () => EquipIcon(null, "parts_equip_icon").gameObject);
+		fx._CardMultiCover = Prefab.Template("prefab/Panel_GachaFx/card_multi_cover", () =>
+		{
+			var cover = new GameObject("card_multi_cover");
+			Child(cover, "card");
+			return cover;
+		});
+		fx._MultiItemMiniScale = 0.6f;
+		fx._MultiItemFallTime = 0.3f;
+		fx._MultiItemMoveTimeSpan = 0.1f;
+		fx._MultiItemMoveTime = 0.8f;
+		fx._MultiItemFallTweenType = LeanTweenType.easeOutQuad;
+		fx._MultiItemMoveTweenType = LeanTweenType.easeInOutQuad;
+		fx._MultiItemPosRatio6More = new Vector2(300f, 150f);
+		fx._MultiItemPosRatio5Less = new Vector2(250f, 120f);
+		fx._MultiItemPosRatio2 = new Vector2(200f, 100f);
+		Prefab.Fill(fx);
+		var switcher = root.AddComponent<PanelSwitcher>();
+		switcher._ViewControllers = new List<BaseViewController> { fx };
+		root.SetActive(true);
+	}
+
 	/// <summary>The gacha result (Panel_GachaResult, body "KariUI_Panel_GachaResult"): its caption, the one-result or
 	/// the list layout, the equip count.</summary>
 	static GameObject GachaResultPrefab() => Prefab.Template("prefab/KariUI_Panel_GachaResult", () =>
@@ -236,8 +302,12 @@ public static partial class Boot
 		result._EquipNumOverLbl.text = "装備の所持数が上限を超えたため、プレゼントボックスに送りました";
 		Switch(go, "Swt_Result", root =>
 		{
-			W<UILabel>(Child(root, "One_Result"), "lbl_name");
-			W<NewScrollController>(Child(root, "scroll_view"), "scr_icon");
+			var one = Child(root, "One_Result");
+			W<UILabel>(one, "lbl_name");
+			EquipIcon(one, "parts_equip_icon");
+			IconScroll(root, "prefab/parts_equip_icon", () => EquipIcon(null, "parts_equip_icon").gameObject, columns: 5);
+			// The list's area holds a ten-draw's two rows of five.
+			root.transform.Find("scroll_view").GetComponent<UIPanel>().baseClipRegion = new Vector4(220f, 55f, 600f, 260f);
 		});
 		Prefab.Fill(result);
 		go.SetActive(true);

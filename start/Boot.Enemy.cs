@@ -28,6 +28,9 @@ public static partial class Boot
 		enemy._MainBodyGroup = Child(enemy._shaker.gameObject, "body").AddComponent<EnemyBodyGroup>();
 		enemy._MainBodyGroup._Enemy = enemy;
 		enemy._MainBodyGroup._isMainBody = true;
+		var body = Child(enemy._MainBodyGroup.gameObject, "body_coll").AddComponent<HitCollider>();
+		body._V3Size = new Vector3(1.5f, 2f, 2f);
+		enemy._MainBodyGroup._CollList.Add(body);
 		// The skeleton (art blank) the character plays its animations on.
 		var skeleton = Child(enemy._shaker.gameObject, "skeleton");
 		skeleton.AddComponent<MeshRenderer>();

@@ -21,6 +21,28 @@ public static partial class Boot
 			BodyManager<UIEquipEvolution, Body_Evolution>(ui, "Body_Evolution", EvolutionContent);
 			BodyManager<UINewSkillSet, Body_NewSkillSet>(ui, "Body_NewSkillSet", SkillSetContent);
 			BodyManager<UIAvatarChange, Body_AvatarChange>(ui, "Body_AvatarChange", AvatarChangeContent);
+			BodyManager<UISkillComposition, Body_SkillComposition>(ui, "Body_SkillComposition", SkillCompositionContent);
+			// The skill composition's dialogs: the confirm (both skills, their names and the gold), the result (the level
+			// before and after), and what the server did not use.
+			EquipDialog("prefab/dialog_body_skill_composition_confirm", () => Part<dialog_body_skill_composition_confirm>(null, "dialog_body_skill_composition_confirm", d =>
+			{
+				SkillIcon(d, "parts_skill_icon_base");
+				SkillIcon(d, "parts_skill_icon_material");
+				Gold(d);
+				CommonLabel(d, "parts_common_label_base");
+				CommonLabel(d, "parts_common_label_material");
+			}).gameObject);
+			EquipDialog("prefab/dialog_body_skill_composition_result", () => Part<dialog_body_skill_composition_result>(null, "dialog_body_skill_composition_result", d =>
+			{
+				SkillIcon(d, "parts_skill_icon");
+				CommonLabel(d, "parts_common_label");
+			}, "Label_lvVal_Before:label", "Label_lvVal_After:label").gameObject);
+			EquipDialog("prefab/dialog_body_skill_composition_didnt_use", () => Part<dialog_body_skill_composition_didnt_use>(null, "dialog_body_skill_composition_didnt_use", d =>
+			{
+				SkillIcon(d, "parts_skill_icon");
+				CommonLabel(d, "parts_common_label");
+				Gold(d);
+			}).gameObject);
 			// The skill set's dialogs: an empty slot's set (the skill and its set button), then the plate with the slot set.
 			EquipDialog("prefab/dialog_body_skillset_AirSlot", () => Part<dialog_body_skillset_AirSlot>(null, "dialog_body_skillset_AirSlot",
 				d => SkillIcon(d, "parts_skill_icon_1"), "btn_set_1", "btn_back", "lbl_skill_name").gameObject);
@@ -50,7 +72,7 @@ public static partial class Boot
 				EquipIcon(d, "parts_equip_icon");
 				Part<parts_skill_plate>(d, "parts_skill_plate", plate =>
 				{
-					Part<parts_skill_small_description>(plate, "parts_skill_small_description", null);
+					SkillPopup(plate);
 					for (int i = 0; i < 4; i++)
 					{
 						Part<parts_skill_hole>(plate, "parts_skill_hole_" + i, null, "swt_icon=spr_active_skill|spr_passive_skill");
@@ -89,6 +111,14 @@ public static partial class Boot
 			Child(Child(fx, "gauge"), "slider").AddComponent<UISlider>();
 			Part<parts_TapScreen>(fx, "parts_TapScreen", null, "btn_tap");
 		}).gameObject);
+		// The skill composition's effect (parts_body_skill_composition2 on success): both skills' cards, the success and
+		// fail art, the level-up effect and where it shows, the tap to close (any touch closes it).
+		Resources.RegisterPrefab("Panel_SkillComposition_fx", () => Part<Panel_SkillComposition_fx>(null, "Panel_SkillComposition_fx", fx =>
+		{
+			SkillIcon(fx, "parts_skill_icon_base");
+			SkillIcon(fx, "parts_skill_icon_material");
+			Part<parts_TapScreen>(fx, "parts_TapScreen", null, "btn_tap");
+		}, "swt_CardFx_base=bright_Active|bright_Passive", "swt_CardFx_material=bright_Active|bright_Passive").gameObject);
 		foreach (string fx in new[] { "Power_Up_fx", "Level_Up_fx" })
 			Resources.RegisterPrefab("LocalData/PowerUp/" + fx, () => new GameObject(fx));
 	}
@@ -143,7 +173,7 @@ public static partial class Boot
 	}
 
 	/// <summary>A screen part: a child holding T under the name its parent looks it up by, its widgets and inner parts
-	/// made first so that its collected lists hold them.</summary>
+	/// made first so that its collected lists and lookups hold them.</summary>
 	static T Part<T>(GameObject parent, string name, Action<GameObject> inner, params string[] widgets) where T : Component
 	{
 		var go = new GameObject(name);
@@ -161,6 +191,9 @@ public static partial class Boot
 				UnityEngine.Object.DestroyImmediate(made.gameObject);
 				field.SetValue(part, null);
 			}
+		// Its name-keyed lookups filled (a copy takes them over with its own objects): a screen that calls its parts from
+		// its own Awake or OnEnable finds them, though the engine wakes the screen before its parts.
+		if (part is UICollecter2 collecter) collecter.SetDic();
 		go.SetActive(true);
 		return part;
 	}
@@ -541,6 +574,34 @@ public static partial class Boot
 			FilterSort(list);
 			IconScroll(list, "prefab/parts_skill_icon", () => SkillIcon(null, "parts_skill_icon").gameObject);
 		});
+		SkillPopup(body);
+		EquipPopup(body);
+	}).gameObject;
+
+	static void CommonLabel(GameObject parent, string name) => Part<parts_common_label>(parent, name, null, "lbl_txt");
+
+	/// <summary>
+	/// The skill composition screen (parts_body_skill_composition2): the plates of the equips' slots and the held skills'
+	/// list (the tabs between them), the base and the material on the left with the gold, the filter and sort, the popups.
+	/// </summary>
+	static GameObject SkillCompositionContent() => Part<parts_body_skill_composition2>(null, "parts_body_skill_composition2", body =>
+	{
+		Part<parts_select_icon>(body, "parts_select_icon_base", null);
+		FilterSort(body, "parts_filter_sort_skill");
+		Part<parts_SkillPlate_Horizon_list>(body, "parts_SkillPlate_Horizon_list", list =>
+			IconScroll(list, "prefab/parts_skill_weapon_plate", () => SkillWeaponPlate(null), "scr_SkillPlate_Horizon", 1));
+		Part<parts_SkillCompositionPlate_Horizon_left>(body, "parts_SkillCompositionPlate_Horizon_left", left =>
+		{
+			SkillIcon(TownPath(left, "baseObject"), "parts_skill_icon_1");
+			SkillIcon(TownPath(left, "materialObject"), "parts_skill_icon_2");
+		}, "baseObject/lbl_basename", "materialObject/lbl_materialname", "materialObject/lbl_gold_val");
+		Part<parts_skill_icon_list>(body, "parts_skill_icon_list", list =>
+		{
+			FilterSort(list);
+			IconScroll(list, "prefab/parts_skill_icon", () => SkillIcon(null, "parts_skill_icon").gameObject);
+		});
+		Part<parts_SkillPlate_Horizon_Filter>(body, "parts_SkillPlate_Horizon_Filter_skill", null,
+			"swt_SkillTub_01=On|Off", "swt_SkillTub_02=On|Off", "btn_equip_off", "btn_no_equip_off");
 		SkillPopup(body);
 		EquipPopup(body);
 	}).gameObject;

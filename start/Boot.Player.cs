@@ -61,6 +61,7 @@ public static partial class Boot
 		var move = fsm.AddComponent<BehaviourMachine.BehaviourTree>();
 		move.stateName = "move";
 		move.AddNode<BehaviourMachine.PlayerMoveAction>();
+		player._ActionFactorSet = go.AddComponent<ActionFactorSet>();
 
 		// The switchers of the weapon kind's states and of the skills.
 		var switcher = Child(go, "StateSwitcher").AddComponent<PlayerStateSwitcher>();
@@ -79,6 +80,7 @@ public static partial class Boot
 		player._MainBodyGroup._Player = player;
 		player._LinkTransformSword = Child(go, "link_sword").AddComponent<LinkTransform>();
 		player._LinkTransformLance = Child(go, "link_lance").AddComponent<LinkTransform>();
+		PlayerBattleStates(player, move);
 		player._WaveHitBox = Child(go, "wave_hitbox").AddComponent<HitBox>();
 		player._WaiterHitBox = Child(go, "waiter_hitbox").AddComponent<HitBox>();
 		// The skill switcher's own player (a private inspector reference).
@@ -86,6 +88,64 @@ public static partial class Boot
 		foreach (var component in go.GetComponentsInChildren<MonoBehaviour>(true)) Prefab.Values(component);
 		return go;
 	}
+
+	/// <summary>
+	/// The battle's states of the player's machine, from the game's nodes: the battle's entry (TO_INTRUSION, sent by
+	/// StartIntrusion) leads from the town's and the map's move to "intrusion", where the player moves and the attack
+	/// button is checked (ButtonInputCheck sends TO_ATTACK); "attack" turns the weapon's hit (PlayerAtk in front of the
+	/// player, hitting the enemies' bodies by bounds through BattleCollManager) on and goes back (TO_IDLE) once the
+	/// button's window is over; a press within the window attacks again (a new hit) as it goes back.
+	/// </summary>
+	static void PlayerBattleStates(PlayerCharacter player, BehaviourMachine.BehaviourTree move)
+	{
+		var fsm = move.gameObject;
+		fsm.AddComponent<BehaviourMachine.Blackboard>();
+		var hit = Child(player._MainWeaponGroup.gameObject, "atk");
+		hit.SetActive(false);
+		hit.transform.localPosition = new Vector3(1f, 0f, 0f);
+		player._MainPlayerAtk = hit.AddComponent<PlayerAtk>();
+		player._MainPlayerAtk._DeactivateOnStart = false;
+		player._MainPlayerAtk._WeaponCollGroup = player._MainWeaponGroup;
+		var bounds = hit.AddComponent<HitCollider>();
+		bounds._V3Size = new Vector3(2f, 2f, 2f);
+		bounds._AtkComp = player._MainPlayerAtk;
+		player._MainWeaponGroup._CollList.Add(bounds);
+
+		var intrusion = fsm.AddComponent<BehaviourMachine.BehaviourTree>();
+		intrusion.stateName = "intrusion";
+		intrusion.AddNode<BehaviourMachine.PlayerMoveAction>()._onSuccess = FsmEvent(FsmEventId.NONE);
+		var sheathe = intrusion.AddNode<BehaviourMachine.SetActiveWithDelay>();
+		sheathe.gameObject = hit;
+		sheathe.waitTime = -1f;
+		var press = intrusion.AddNode<BehaviourMachine.ButtonInputCheck>();
+		press.btnType = ButtonType.mainAtk;
+		press.onPressed = FsmEvent(FsmEventId.TO_ATTACK);
+		press.onNotPressed = FsmEvent(FsmEventId.NONE);
+		press.waitTime = float.MaxValue;
+
+		var attack = fsm.AddComponent<BehaviourMachine.BehaviourTree>();
+		attack.stateName = "attack";
+		var off = attack.AddNode<BehaviourMachine.SetActiveWithDelay>();
+		off.gameObject = hit;
+		off.waitTime = -1f;
+		var swing = attack.AddNode<BehaviourMachine.SetActiveWithDelay>();
+		swing.gameObject = hit;
+		swing.newValue = true;
+		var window = attack.AddNode<BehaviourMachine.ButtonInputCheck>();
+		window.btnType = ButtonType.mainAtk;
+		window.onPressed = FsmEvent(FsmEventId.NONE);
+		window.onNotPressed = FsmEvent(FsmEventId.TO_IDLE);
+		window.waitTime = 0.35f;
+
+		move.transitions = new[] { Transition(FsmEventId.TO_INTRUSION, intrusion) };
+		intrusion.transitions = new[] { Transition(FsmEventId.TO_ATTACK, attack) };
+		attack.transitions = new[] { Transition(FsmEventId.TO_IDLE, intrusion) };
+	}
+
+	static BehaviourMachine.FsmEvent FsmEvent(FsmEventId id) => BehaviourMachine.GlobalBlackboard.Instance.GetFsmEvent((int)id);
+
+	static BehaviourMachine.StateTransition Transition(FsmEventId id, BehaviourMachine.InternalStateBehaviour to) =>
+		new BehaviourMachine.StateTransition { eventID = (int)id, destination = to };
 
 	/// <summary>A skeleton: the Spine components the player reads, its bone positions, the atlas changer and the fades.</summary>
 	static GameObject SkeletonPrefab(string name)

@@ -247,8 +247,74 @@ public static partial class Boot
 		go.SetActive(false);
 		T component = Prefab.Fill(go.AddComponent<T>());
 		mend(component);
+		// The battle's result (its inspector reference; Prefab.Fill left a blank there).
+		if (component is BattleStage stage)
+		{
+			Object.DestroyImmediate(stage.panelResultNewUI);
+			stage.panelResultNewUI = BattleResultPanel(go);
+		}
 		go.SetActive(true);
 		return component;
+	}
+
+	/// <summary>
+	/// The battle's result (PanelNewResult, shown once the battle is won): its first panel (PanelResult01: the coins, exp and
+	/// contribution won, the level and its gauge, five drop icons each over its box, the dropped equip's popup; the whole panel
+	/// the button to the next), its second (PanelResult03: each weapon kind's skill level and gauge), the damage contest's
+	/// panel and the countdown that presses on by itself.
+	/// </summary>
+	static GameObject BattleResultPanel(GameObject parent)
+	{
+		var go = new GameObject("panelResultNewUI");
+		go.SetActive(false);
+		go.transform.SetParent(parent.transform, false);
+		var result = go.AddComponent<PanelNewResult>();
+		GameObject Panel(string name)
+		{
+			var panel = Child(go, name);
+			panel.AddComponent<UIPanel>();
+			panel.AddComponent<BoxCollider>();
+			return panel;
+		}
+		result.panelResult1 = Panel("Result_Battle01_root");
+		result.panelResult1.AddComponent<UIButton>();
+		result.panel1Panel = result.panelResult1.GetComponent<UIPanel>();
+		result.panel1Widget = result.panelResult1.AddComponent<UIWidget>();
+		var first = result.panelResult1;
+		var drops = Child(first, "DropCardGrid");
+		drops.AddComponent<UIGrid>();
+		var boxes = new GameObject[5];
+		var tickets = new GameObject[5];
+		for (int i = 0; i < 5; i++)
+		{
+			var icon = ResultIcon(drops, "parts_all_icon_" + i);
+			Prefab.Fill(Child(icon.gameObject, "parts_swt_DropBoxResult").AddComponent<Parts_swt_DropBoxResult>());
+			boxes[i] = Child(first, "dropBoxEffect_" + i);
+			tickets[i] = Child(first, "ticketFxDrop_" + i);
+		}
+		Part<parts_battleresult_equip_description>(first, "parts_battleresult_equip_description", null);
+		var one = first.AddComponent<PanelResult01>();
+		one.panelNewResult = result;
+		one.panel01ButtonCollider = first.GetComponent<BoxCollider>();
+		one.DropCardGrid = drops;
+		one.dropBoxEffectList = boxes;
+		one.ticketFxDrop = tickets;
+		result.panelResult1Class = Prefab.Fill(one);
+		// Its cameras are the scene's (the main camera taken when none is set).
+		Object.DestroyImmediate(one.mainCamera.gameObject);
+		Object.DestroyImmediate(one.uiCamera.gameObject);
+		one.mainCamera = null;
+		one.uiCamera = null;
+		result.panelResult3 = Panel("panelResult3");
+		result.panel3Panel = result.panelResult3.GetComponent<UIPanel>();
+		var three = result.panelResult3.AddComponent<PanelResult03>();
+		three.panelNewResult = result;
+		Prefab.Fill(three);
+		result.panelDamageContest = Panel("panelDamageContest");
+		result.panelDamageContestPanel = result.panelDamageContest.GetComponent<UIPanel>();
+		result.timer = Child(go, "timer");
+		result.timerLabel = Child(result.timer, "timerLabel").AddComponent<UILabel>();
+		return go;
 	}
 
 	/// <summary>What the map and the battle scenes both hold: the UI root with the virtual pad (as the town holds it), the stage
@@ -299,7 +365,8 @@ public static partial class Boot
 	/// <summary>A reward icon of the result (parts_all_icon) that shows an equip or a material.</summary>
 	static parts_all_icon ResultIcon(GameObject parent, string name)
 	{
-		var icon = RewardIcon(parent, name);
+		var icon = TitleAllIcon(parent, name);
+		EquipIcon(icon.transform.Find("swt_icon/equip").gameObject, "parts_equip_icon");
 		MaterialIcon(icon.transform.Find("swt_icon/material").gameObject, "parts_material_icon");
 		icon.SetList();
 		icon.SetDic();

@@ -221,10 +221,8 @@ public static partial class Boot
 	/// the online and lock marks, the four worn equips and their popup, the face icon.</summary>
 	static void UserInfoDetail(GameObject dialog) => SocialPart<parts_user_info_detail>(dialog, "parts_user_info_detail", detail =>
 	{
-		for (int i = 1; i <= 4; i++)
-			SocialPart<parts_equip_icon>(detail, "parts_equip_icon_" + i, null, "btn_coll", "spr_bottom", "spr_bottom/lbl_bottom", "spr_icon_equipped",
-				"spr_icon_dressed", "spr_ov_cost_over", "tex_equip_icon", "spr_new", "tex_evo_icon:spr");
-		SocialPart<parts_equip_small_description>(detail, "parts_equip_small_description", null);
+		for (int i = 1; i <= 4; i++) EquipIcon(detail, "parts_equip_icon_" + i);
+		EquipPopup(detail);
 		UserIcon(detail);
 		// The own comment is typed into its label (Player_comment holds the input).
 		var input = detail.transform.Find("swt_Comment/Player_comment").gameObject;
@@ -282,9 +280,13 @@ public static partial class Boot
 	}).gameObject;
 	/// <summary>The rankings (parts_body_ranking): the top with the weapon, contribution and held events' buttons and the
 	/// deadline, the user's own record with its focus switch, the left panels of each kind (the weapon kind's sword and
-	/// hammer buttons, the contribution reward, the event's buttons), the two frame titles and the plate list.</summary>
-	static GameObject RankingContent() => SocialPart<parts_body_ranking>(null, "parts_body_ranking", body =>
+	/// hammer buttons, the contribution reward, the event's buttons), the two frame titles and the plate list. The body's
+	/// script sits after its parts (its references to them set), so that they are awake with their widgets collected when
+	/// its Awake hands the focus button its actions.</summary>
+	static GameObject RankingContent()
 	{
+		var body = new GameObject("parts_body_ranking");
+		body.SetActive(false);
 		SocialPart<parts_rankng_top>(body, "parts_rankng_top", top =>
 		{
 			Child(top, "grid").AddComponent<UIGrid>();
@@ -294,7 +296,12 @@ public static partial class Boot
 			top._UIGrid = top.transform.Find("grid").GetComponent<UIGrid>();
 			top._NormalEvents = top.transform.Find("NormalEvents").gameObject;
 		}, "btn_weapon_ranking", "btn_contribute_ranking", "grid/btn_event_ranking_0", "grid/btn_event_ranking_1", "grid/btn_event_ranking_2", "Count/lbl_Count");
-		SocialPart<parts_ranking_my_record>(body, "parts_ranking_my_record", record => RankingPlate(record, "parts_ranking_user_plate_User"),
+		// The focus switch shows which end the list is at: its two faces are images.
+		SocialPart<parts_ranking_my_record>(body, "parts_ranking_my_record", record =>
+		{
+			RankingPlate(record, "parts_ranking_user_plate_User");
+			foreach (Transform face in record.transform.Find("tex/swt_tex")) face.gameObject.AddComponent<UISprite>();
+		},
 			record => record._parts_ranking_user_plate_User = record.GetComponentInChildren<parts_ranking_user_plate>(true), "btn_Focus", "tex/swt_tex=swt_top|swt_user");
 		SocialPart<parts_ranking_l>(body, "parts_ranking_l", left =>
 		{
@@ -335,16 +342,19 @@ public static partial class Boot
 			TownAdd<UISprite>(list, "down");
 		});
 		SocialPart<parts_rankng_npc>(body, "parts_rankng_npc", null);
-	}, body =>
-	{
-		body._parts_rankng_top = body.GetComponentInChildren<parts_rankng_top>(true);
-		body._parts_ranking_my_record = body.GetComponentInChildren<parts_ranking_my_record>(true);
-		body._parts_ranking_l = body.GetComponentInChildren<parts_ranking_l>(true);
-		body._parts_r_frame = body.GetComponentInChildren<parts_r_frame>(true);
-		body._parts_ranking_user_plate_list = body.GetComponentInChildren<parts_ranking_user_plate_list>(true);
-		body._parts_l_frame = body.GetComponentInChildren<parts_l_frame>(true);
-		body._parts_rankng_npc = body.GetComponentInChildren<parts_rankng_npc>(true);
-	}).gameObject;
+		SocialPart<parts_body_ranking>(body, "parts_body_ranking", null, ranking =>
+		{
+			ranking._parts_rankng_top = body.GetComponentInChildren<parts_rankng_top>(true);
+			ranking._parts_ranking_my_record = body.GetComponentInChildren<parts_ranking_my_record>(true);
+			ranking._parts_ranking_l = body.GetComponentInChildren<parts_ranking_l>(true);
+			ranking._parts_r_frame = body.GetComponentInChildren<parts_r_frame>(true);
+			ranking._parts_ranking_user_plate_list = body.GetComponentInChildren<parts_ranking_user_plate_list>(true);
+			ranking._parts_l_frame = body.GetComponentInChildren<parts_l_frame>(true);
+			ranking._parts_rankng_npc = body.GetComponentInChildren<parts_rankng_npc>(true);
+		});
+		body.SetActive(true);
+		return body;
+	}
 
 	/// <summary>A ranking plate (parts_ranking_user_plate): the rank by medal or number, the frame, the name and score of
 	/// the ranking's kind, the face icon and the ranked weapon.</summary>

@@ -18,15 +18,19 @@ public static partial class Boot
 		// The tutorial battles (SceneManager.LoadTutorialBattleScene: category "Tutorial") and the story scenarios
 		// (LoadAddScenarioScene: category "Scenario") come from the local bundle lists, as ResourceManager looks
 		// them up when no bundle is downloaded.
+		// Each battle: the stage's background, the instructor's lines, then (the player in the stage) the enemies brought out,
+		// all of them beaten by the player's attacks, and the instructor's last line; the chain's end ends the battle.
 		LocalBundle("Tutorial",
-			CommandChain("new_tutorial_scene_123", SpeechLines(101, 3)),
-			CommandChain("new_tutorial_scene_456", SpeechLines(111, 2)),
-			CommandChain("new_tutorial_scene_789", SpeechLines(121, 2)),
+			CommandChain("new_tutorial_scene_123", Background("bg_forest_battle"), SpeechLines(101, 2), PlayerReady, Enemies(10010011, 1), AllDown, SpeechLines(103, 1)),
+			CommandChain("new_tutorial_scene_456", Background("bg_forest_battle"), SpeechLines(111, 1), PlayerReady, Enemies(10010011, 2), AllDown, SpeechLines(112, 1)),
+			CommandChain("new_tutorial_scene_789", Background("bg_forest_battle"), SpeechLines(121, 1), PlayerReady, Enemies(10010021, 1), AllDown, SpeechLines(122, 1)),
 			("TutorialParts_Town_Message", TownMessage));
 		// The town plays the tutorial's town scenarios (TutorialTownUIManager) through the same panel.
 		TownBodies.Add(town => ScenarioPanel());
 		// The tutorial's draw is paid in core stones, asked first (DialogManager.OpenCoreStoneUseConfirm).
 		TownBodies.Add(town => TownDialog("prefab/dialog_body_core_stone_use_confirm", CoreStoneUseConfirm));
+		// The guidance towards the next quest a guided step's end shows (DialogManager.OpenAfterTutorial).
+		TownBodies.Add(town => TownDialog("prefab/dialog_body_after_tutorial", AfterTutorialGuidance));
 		// The news count the tutorial's end starts (TutorialTownUIManager.TutorialEndDialogCallback).
 		TownBodies.Add(town =>
 		{
@@ -45,47 +49,83 @@ public static partial class Boot
 		ScenarioPrefabs.Add(CommandChain("scenario_tutorial_strdec_2", SpeechLines(241, 1)));
 		TutorialObject("tutorial_town_resolve", Press("btn_equip"), Press("btn_Decomposition"));
 		// The resolution (parts_body_decomposition), played over the open screen without fading: the training sword picked
-		// and decided, the request sent and answered; its end fades to the guide's next scenario.
-		TutorialObject("tutorial_decompotion", NoFade, Press("SelectEquipButton"), Press("ExecButton"), Act("executeAPI"), Act("executeAPI_OK"));
+		// and decided, the request sent and answered, its result dialog closed by itself; its end fades to the guide's next scenario.
+		TutorialObject("tutorial_decompotion", NoFade, Press("SelectEquipButton"), Press("ExecButton"), Act("executeAPI"), Act("executeAPI_OK"), Act("FinishDialog"));
 		TutorialObject("tutorial_town_powerup", Press("btn_equip"), Press("btn_Composition"));
 		// The power-up (parts_body_power_up): the sword, then the material its list offers, the confirm, the result closed.
 		TutorialObject("tutorial_power_up", NoFade, Press("SelectEquipButton"), Press("ExecButton"), Act("SetWaitMaterialList"), Act("MaterialButtonSet"),
 			Press("SelectMaterialButton"), Press("ExecButton"), Act("SetWaitConfirmDialog"), Press("ConfirmButton"), Act("PowerUpFinish"));
 		ScenarioPrefabs.Add(CommandChain("scenario_tutorial_strdec_success", SpeechLines(251, 1)));
+		// After the second quest: the guide's lines, the drawer's equip change; the change screen's own (parts_body_equip_change):
+		// its camera and the main slot opened to it, the slot, the hammer the quest left (the one icon left enabled), the
+		// change decided and sent, the screen's buttons back; its end fades to the guide's next line.
+		ScenarioPrefabs.Add(CommandChain("scenario_tutorial_equip_1", SpeechLines(261, 2)));
+		TutorialObject("tutorial_town_switch_equip", Press("btn_equip"), Press("btn_EquipChenge"));
+		TutorialObject("tutorial_first_equip_change", NoFade, Act("cameraOn"), Act("iconMainEnabled"), Press("btnMain"), Press("btnDetail"),
+			Act("enableExecBtn"), Press("btnRun"), Act("endTutorial"));
+		ScenarioPrefabs.Add(CommandChain("scenario_tutorial_equip_success", SpeechLines(271, 1)));
 		TutorialObject("tutorial_town_switch_gatya", Press("btn_gatya"));
 		TutorialObject("tutorial_first_gacha", Press("GachaButton"), Press("GachaButton2"));
 		LocalBundle("Scenario", ScenarioPrefabs);
 	}
 
 	/// <summary>
-	/// The tutorial battle scene: the tutorial scene manager (which loads the battle's prefab), the offline battle
-	/// stage, the scenario panel the commands speak through, the camera and its effects.
+	/// The tutorial battle scene: what a battle's scene holds (the camera, the UI root with the pad, the battle's singletons
+	/// with the attack buttons, the effect pools, the character list), the scenario panel the commands speak through, the
+	/// offline battle stage, and the tutorial scene manager (which loads the battle's prefab).
 	/// </summary>
 	static void TutorialBattleScene()
 	{
-		var camera = ScenarioCamera();
+		QuestCamera();
+		QuestSceneCommon();
 		ScenarioPanel();
-		var fx = new GameObject("CameraFx");
-		fx.SetActive(false);
-		var pinch = Child(fx, "_HpPinch");
-		pinch.AddComponent<UISprite>();
-		var cameraFx = fx.AddComponent<CameraFx>();
-		SetPrivate(cameraFx, "_HpPinch", pinch);
-		SetPrivate(cameraFx, "_BossClear", Child(fx, "_BossClear"));
-		fx.SetActive(true);
-		new GameObject("EnemyManager").AddComponent<EnemyManager>();
-		// The effect pools the battle's characters take their effects from ("EffectManager": each player's PlayerEffectManager).
+		BattleSingletons(GameObject.Find("UI Root"));
 		EffectPools(new GameObject("EffectPools"));
-		new GameObject("BattleCharacterList").AddComponent<BattleCharacterList>();
-		var stage = new GameObject("TutorialBattleStage");
-		stage.SetActive(false);
-		var battle = stage.AddComponent<TutorialBattleStage>();
-		battle.cameraController = camera;
-		battle.mainCamera = camera.GetComponent<Camera>();
-		stage.SetActive(true);
+		// The smoke an enemy comes out in once the battle has begun and goes in once beaten (MonsterEvents: its effects' pools).
+		var smoke = new GameObject("TutorialEffectPools");
+		smoke.SetActive(false);
+		foreach (string effect in new[] { "appearance_effect", "vanish_effect" }) EffectPool(smoke, effect, () => new GameObject(effect));
+		smoke.SetActive(true);
+		QuestRoot<TutorialBattleStage>(stage =>
+		{
+			// Shown only when the stage opens them (the result, the menu, the continue and message dialogs, the wave's UI).
+			foreach (var shown in new Component[] { stage.battleContinueDialog, stage.messageDialog, stage.waveUIController })
+				shown.gameObject.SetActive(false);
+			foreach (var shown in new[] { stage.panelResultNewUI, stage._Menu, stage.loadingDialog }) shown.SetActive(false);
+			// Set at run time (the player made when the stage is up), or the scene's own camera.
+			UnityEngine.Object.DestroyImmediate(stage._playerOwn.gameObject);
+			stage._playerOwn = null;
+			UnityEngine.Object.DestroyImmediate(stage.cameraController.gameObject);
+			stage.cameraController = CameraController.instance;
+			UnityEngine.Object.DestroyImmediate(stage.mainCamera.gameObject);
+			stage.mainCamera = Camera.main;
+		});
 		// The scene's manager holds no prefab of its own: it instantiates the one the dispatcher named.
 		new GameObject("TutorialSceneManager").AddComponent<TutorialSceneManager>();
 	}
+
+	/// <summary>Switches the stage's background (TutorialCommand_BGSet).</summary>
+	static Action<GameObject> Background(string name) => go => go.AddComponent<TutorialCommand_BGSet>().bgName = name;
+
+	/// <summary>Waits until the local player is in the stage (TutorialCommand_WaitToPlayerCreate).</summary>
+	static readonly Action<GameObject> PlayerReady = go => go.AddComponent<TutorialCommand_WaitToPlayerCreate>();
+
+	/// <summary>Brings count enemies of the id out in the stage (TutorialCommand_EnableEnemy), with their master HP.</summary>
+	static Action<GameObject> Enemies(int id, int count) => go =>
+	{
+		var enemies = go.AddComponent<TutorialCommand_EnableEnemy>();
+		enemies.enemyId = id;
+		enemies.count = count;
+		enemies.formationSize = count > 1 ? 1f : 0f;
+	};
+
+	/// <summary>Waits until none of the enemies brought out is left standing (TutorialCommand_If: fewer than one active).</summary>
+	static readonly Action<GameObject> AllDown = go =>
+	{
+		var check = go.AddComponent<TutorialCommand_If>();
+		check.ifType = TutorialCommand_If.COMMAND_IFTYPE.LOW_ACTIVE_ENEMY;
+		check.if_value = 1;
+	};
 
 	/// <summary>
 	/// The welcome message the weapon NPC holds on the town's first visit (TutorialTownUIManager, afterThreeYears): a
@@ -107,6 +147,22 @@ public static partial class Boot
 		dialog.textureList.Add(Resources.Load<Texture>("Tutorial/TutorialParts_Town_Message"));
 		button.onClick.Add(new EventDelegate(dialog, nameof(dialog_body_tutorial.OnNextPage)));
 		Prefab.Fill(dialog);
+		return go;
+	}
+
+	/// <summary>The guidance after a tutorial step: two lines for the tutorial's end (its first), two for a step's end.</summary>
+	static GameObject AfterTutorialGuidance()
+	{
+		var go = new GameObject("dialog_body_after_tutorial");
+		var guidance = go.AddComponent<dialog_body_after_tutorial>();
+		string[] lines = { "チュートリアルは終わりです。", "クエスト受付からクエストに出発しよう。", "準備ができたら、", "クエスト受付から次のクエストに出発しよう。" };
+		for (int i = 0; i < lines.Length; i++)
+		{
+			var label = Child(go, "lbl_txt_" + (i + 1));
+			label.AddComponent<UILabel>().text = lines[i];
+			guidance.labelObjs.Add(label);
+		}
+		Prefab.Fill(guidance);
 		return go;
 	}
 
@@ -189,7 +245,4 @@ public static partial class Boot
 		go.AddComponent<Command_SetMessage>().speechCount = count;
 	};
 
-	/// <summary>Sets a private inspector reference.</summary>
-	static void SetPrivate(object component, string name, object value) =>
-		component.GetType().GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public).SetValue(component, value);
 }

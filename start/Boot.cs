@@ -85,9 +85,19 @@ public static partial class Boot
 		ui._Blocker.AddComponent<Blocker>();
 		var dialogs = Manager<DialogManager>(root);
 		UnityEngine.Object.Instantiate(Resources.Load<GameObject>("prefab/parts_network_access"), dialogs.transform.Find("_blockerObj"));
-		// The dialog frame is its own panel (a dialog opened over another is drawn above its panel).
-		dialogs._PartsDialogBasePrefab = Prefab.Template("prefab/parts_dialog_base", () => Prefab.Make<parts_dialog_base>(
-			"lbl_title", "lbl_body", "btn_yes", "btn_no", "btn_close", "lbl_btn_yes", "lbl_btn_no", "grid").AddComponent<UIPanel>().gameObject).GetComponent<parts_dialog_base>();
+		// The dialog frame is its own panel (a dialog opened over another is drawn above its panel). It opens and closes by its
+		// own transition (scaled in and out, its contents faded out), whose ends call onOpen and onClose (which destroys it).
+		dialogs._PartsDialogBasePrefab = Prefab.Template("prefab/parts_dialog_base", () =>
+		{
+			var go = Prefab.Make<parts_dialog_base>("lbl_title", "lbl_body", "btn_yes", "btn_no", "btn_close", "lbl_btn_yes", "lbl_btn_no", "grid");
+			go.AddComponent<UIPanel>();
+			go.transform.Find("grid").gameObject.AddComponent<UIWidget>();
+			var frame = go.GetComponent<parts_dialog_base>();
+			frame._TransitionMode = UIParts2.TransitionMode.custom_transition;
+			foreach (string flag in new[] { "_DialogMoveInScaleFlag", "_DialogMoveOutScaleFlag" })
+				typeof(parts_dialog_base).GetField(flag, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(frame, true);
+			return go;
+		}).GetComponent<parts_dialog_base>();
 		dialogs._GoPrefabList.Add(Prefab.Template("prefab/dialog_body_agreement_confirm", AgreementDialog));
 		dialogs._GoPrefabList.Add(Prefab.Template("prefab/dialog_body_wifi_confirm", () => Prefab.Make<dialog_body_wifi_confirm>()));
 		dialogs._GoPrefabList.Add(Prefab.Template("prefab/dialog_TakeoverCode", MigrationDialog));

@@ -318,7 +318,9 @@ public class BattleMapScene : SingletonPhotonMonoBehaviour<BattleMapScene>
 				() => {
 				}, false,false
 			);
-			if (!UserDataManager.instance._QuestActive.quest_clear && UserDataManager._AreaId != 99) {
+			// A resumed run and a lost battle's return have connected in CheckIntoScenario: a second Connect would wait for the
+			// next disconnect (the one LoadNextLevel makes for the battle) and connect again, and the scene change would wait forever.
+			if (!UserDataManager.instance._QuestActive.quest_clear && UserDataManager._AreaId != 99 && playerPosMode != PlayerPosMode.resume && playerPosMode != PlayerPosMode.symbol_lose) {
 				PhotonManager.Connect ();
 			}
 		}

@@ -178,12 +178,15 @@ namespace GameServer
         static int PositionKind(int position) => position <= 2 ? 1 : position == 3 || position == 13 ? 2 : 3;
 
         /// <summary>/equip/change: each position's user equip (0 leaves 2, 3, 4, 13, 14 empty; the main weapon is
-        /// always worn), the kinds fitting, no equip twice, the worn cost within the level's m_user_lv_params.cost.</summary>
+        /// always worn), the kinds fitting, no equip twice, the worn cost within the level's m_user_lv_params.cost. A dress
+        /// (13, 14: the look worn over the head and body) equal to the worn piece is no dress, as the outfit screen's release sends it.</summary>
         object EquipChange(User user, JsonElement req)
         {
             var wanted = new Dictionary<int, long>();
             foreach (var (position, value) in Pairs(req, "equip_list"))
                 if (new[] { 1, 2, 3, 4, 13, 14 }.Contains(position)) wanted[position] = value.ValueKind == JsonValueKind.Number ? value.GetInt64() : 0;
+            foreach (int dress in new[] { 13, 14 })
+                if (wanted.TryGetValue(dress, out long d) && wanted.TryGetValue(dress - 10, out long worn) && d == worn) wanted[dress] = 0;
             if (!wanted.TryGetValue(1, out long main) || UserEquip(user, main) == null) return Fail(ErrorEquipInvalid, "no main weapon");
             int cost = 0;
             foreach (var pair in wanted.Where(p => p.Value != 0))

@@ -34,6 +34,10 @@ CREATE TABLE m_normal_ranking_info (term_id INTEGER, event_id INTEGER, ranking_t
 INSERT INTO m_normal_ranking_info VALUES (0, 0, 1, 1, 1, 10);
 INSERT INTO m_normal_ranking_info VALUES (0, 0, 2, 1, 1, 10);
 CREATE TABLE m_event_ranking_info (term_id INTEGER, event_id INTEGER, ranking_type INTEGER, reward_id INTEGER, "from" INTEGER, "to" INTEGER);
+-- The event held now (master.economy.sql's event 1) is ranked by its points: its button on the rankings' top
+-- (parts_rankng_top keeps the held events with is_ranking 1), the top ten given its reward 2.
+UPDATE m_event_info SET is_ranking = 1, ranking_name = 'Soul Festival Ranking' WHERE id = 1;
+INSERT INTO m_event_ranking_info VALUES (1, 1, 3, 2, 1, 10);
 CREATE TABLE m_normal_rewards (id INTEGER, type INTEGER, type_param INTEGER, event_id INTEGER, no INTEGER, commodity_type INTEGER,
   commodity_id INTEGER, commodity_num INTEGER, commodity_param INTEGER);
 INSERT INTO m_normal_rewards VALUES (1, 1, 0, 0, 1, 2, 0, 1000, 0);

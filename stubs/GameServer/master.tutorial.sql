@@ -4,7 +4,7 @@
 CREATE TABLE m_scenario_speech (id INTEGER PRIMARY KEY, speaker TEXT, speech TEXT);
 INSERT INTO m_scenario_speech VALUES
   (101, '教官', '[PLAYER]、訓練を始める。'),
-  (102, '教官', '敵が来るぞ。\n画面をタップして攻撃だ！'),
+  (102, '教官', '敵が来るぞ。\n攻撃ボタンで攻撃だ！'),
   (103, '教官', 'よくやった。次へ進もう。'),
   (111, '教官', '二戦目だ。気を抜くな。'),
   (112, '教官', '見事だ。'),
@@ -20,7 +20,10 @@ INSERT INTO m_scenario_speech VALUES
   (231, '案内人', 'クエストで手に入れた訓練用の剣を分解してみよう。'),
   (232, '案内人', '装備メニューから分解を選ぼう。'),
   (241, '案内人', '分解で素材が手に入った。次は強化だ。'),
-  (251, '案内人', '強化できたな。次のクエストへ向かおう。');
+  (251, '案内人', '強化できたな。次のクエストへ向かおう。'),
+  (261, '案内人', 'クエストでハンマーを手に入れたな。'),
+  (262, '案内人', '装備メニューの装備変更で、メイン武器をハンマーに替えてみよう。'),
+  (271, '案内人', '装備を替えたな。次のクエストへ向かおう。');
 -- The user's starting values: row 1 the new user (/tutorial/start gives its equipment worn, its exp, gold and stones;
 -- its comment is the default profile comment), row 2 the tutorial's town part (its dia + 5 pays the tutorial draw);
 -- body_equip of row 1 is the body piece worn once the three-years story has run.
@@ -46,3 +49,10 @@ UPDATE tutorial_equip SET id = 11100010, name = 'Training Sword', about = 'A swo
 INSERT INTO m_equip SELECT * FROM tutorial_equip;
 DROP TABLE tutorial_equip;
 INSERT INTO m_equip_resolution VALUES (11100010, 0, 1, 1);
+-- The hammer the tutorial's second quest leaves (parts_body_equip_change offers the first hammer not worn; the fourth step
+-- wears equip 14200040 if it is not yet): the iron hammer's values under its own id and name, light enough to wear in
+-- place of the starting sword within the first level's cost.
+CREATE TEMP TABLE tutorial_equip AS SELECT * FROM m_equip WHERE id = 14000001;
+UPDATE tutorial_equip SET id = 14200040, name = 'Training Hammer', about = 'A hammer for training.', cost = 1;
+INSERT INTO m_equip SELECT * FROM tutorial_equip;
+DROP TABLE tutorial_equip;

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Text.RegularExpressions;
 using System.Threading;
@@ -13,17 +14,20 @@ using Xunit;
 /// </summary>
 public class DebugJobTests : ServerHost
 {
-	/// <summary>A user of a first start (terms, sign-in, download), then past the tutorial on the server with equipment and no
-	/// core stones, the day's news read; its data folder.</summary>
+	/// <summary>A user past the tutorial (who skipped it: StartProcess.Skipped) with equipment and no core stones, whose last
+	/// play was on an earlier day (the next start gives the day's login bonus), the day's news read; its data folder.</summary>
 	string PastTheTutorial()
 	{
 		string dir = Path.Combine(DataDir, "start");
-		Directory.CreateDirectory(dir);
-		StartProcess.Run(dir, "quest-first-start.txt");
-		string users = Path.Combine(dir, "server", "users.json");
-		EquipmentJobTests.GiveHoldings(users);
-		File.WriteAllText(users, File.ReadAllText(users).Replace("\"Dia\":11", "\"Dia\":0"));
-		File.AppendAllText(Path.Combine(dir, "playerprefs.txt"), "i\tDAYLY_NEWS\t" + DateTime.Now.ToString("yyyyMMdd") + "\n");
+		StartProcess.Skipped(dir, user =>
+		{
+			EquipmentJobTests.GiveHoldings(user);
+			user["Dia"] = 0;
+			user["LastLogin"] = "2000-01-01T00:00:00";
+		});
+		string prefs = Path.Combine(dir, "playerprefs.txt");
+		File.WriteAllLines(prefs, File.ReadAllLines(prefs).Where(l => !l.Contains("\tLastLoginBonus\t") && !l.Contains("\tDAYLY_NEWS\t")));
+		File.AppendAllText(prefs, "i\tDAYLY_NEWS\t" + DateTime.Now.ToString("yyyyMMdd") + "\n");
 		return dir;
 	}
 

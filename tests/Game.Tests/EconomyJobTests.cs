@@ -231,13 +231,9 @@ public class EconomyRuleTests : ServerHost
 /// <summary>The present box and the gacha run from the start with input files, as a user past the tutorial taps them.</summary>
 public class EconomyStartTests : Host
 {
-	/// <summary>A new user who skips the tutorial (new-user-skip.txt), on a device the game was installed on before (the
-	/// game's marker folder on the external storage).</summary>
-	void SkipTutorial()
-	{
-		System.IO.Directory.CreateDirectory(System.IO.Path.Combine(DataDir, "sdcard", BuildEnvironment.bundleIdentifier, "cache"));
-		Assert.Contains("tutorial 999", StartProcess.Run(DataDir, "new-user-skip.txt"));
-	}
+	/// <summary>A new user who skipped the tutorial (new-user-skip.txt), the user's server record changed as given.</summary>
+	void SkipTutorial(Action<System.Text.Json.Nodes.JsonObject> edit = null) =>
+		StartProcess.Skipped(DataDir, user => { if ((string)user["Name"] == "Skipper") edit?.Invoke(user); });
 
 	[Fact]
 	public void ThePresentBoxListsThePresentsReceivesOneAndAllAndShowsTheHistory()
@@ -297,42 +293,55 @@ public class EconomyStartTests : Host
 	[Fact]
 	public void TheGachaDrawsByPointsAndByTicketRefusesTheTenDrawShowsTheEventBonusAndNoCoreStones()
 	{
-		SkipTutorial();
-		// The user's holdings: 100 gacha points, 100 event points, one gacha ticket (a test's setup between two runs).
-		var user = Skipper(DataDir, out var users);
-		user["Gachap"] = 100;
-		user["Eventp"] = 100;
-		user["Tables"]["t_user_gacha_ticket"] = System.Text.Json.Nodes.JsonNode.Parse("[{\"user_id\":" + (int)user["Id"] + ",\"ticket_id\":1,\"num\":1}]");
-		int equips = user["Tables"]["t_user_equip"].AsArray().Count;
-		System.IO.File.WriteAllText(System.IO.Path.Combine(DataDir, "server", "users.json"), users.ToJsonString());
+		// The user's holdings: 1100 gacha points, 100 event points, one gacha ticket.
+		int equips = 0;
+		SkipTutorial(user =>
+		{
+			user["Gachap"] = 1100;
+			user["Eventp"] = 100;
+			user["Tables"]["t_user_gacha_ticket"] = System.Text.Json.Nodes.JsonNode.Parse("[{\"user_id\":" + (int)user["Id"] + ",\"ticket_id\":1,\"num\":1}]");
+			equips = user["Tables"]["t_user_equip"].AsArray().Count;
+		});
 
 		string[] screens = StartProcess.Run(DataDir, "economy-gacha.txt").Split("[screen]");
 		// The gacha: the tabs of the gachas held now (the old one is over), the point gacha first.
 		Assert.Contains("lbl_Tub01_txt \"Point Gacha\"", screens[1]);
 		Assert.Contains("lbl_Tub01_txt \"Premium Gacha\"", screens[1]);
 		Assert.DoesNotContain("Old Gacha", screens[1]);
-		Assert.Contains("status_point_value \"100\"", screens[1]);
-		// One draw paid by the points: an equip of the gacha's rows.
-		Assert.Contains("LabelCaption \"Point Gacha結果\"", screens[2]);
-		Assert.Matches("lbl_name \"(Bronze Sword|Leather Cap|Leather Armour|Iron Hammer|Silver Sword)\"", screens[2]);
-		// No points left: the ticket is counted; the ten-draw needs ten and is refused.
-		Assert.Contains("status_point_value \"1\"", screens[3]);
-		Assert.Contains("lbl_body \"Gacha pointsが不足しています。\"", screens[3]);
-		// The single draw paid by the ticket.
+		Assert.Contains("status_point_value \"1,100\"", screens[1]);
+		// One draw paid by the points: its effect waits for the tap on the water, then shows the card drawn; its tap
+		// closes the effect over the result, an equip of the gacha's rows, the card's.
+		Assert.Matches("PanelSwitcher\\s+Panel_GachaFx\\s+btn_screen \\[tap\\]", screens[2]);
+		string card = System.Text.RegularExpressions.Regex.Match(screens[3], "CardRoot[\\s\\S]*?_EquipIconUIMaskTexture texture=(\\d+)_256").Groups[1].Value;
+		Assert.NotEqual("", card);
 		Assert.Contains("LabelCaption \"Point Gacha結果\"", screens[4]);
+		Assert.Matches("lbl_name \"(Bronze Sword|Leather Cap|Leather Armour|Iron Hammer|Silver Sword)\"", screens[4]);
+		Assert.Contains("One_Result", screens[4]);
+		Assert.Contains("_EquipIconUIMaskTexture texture=" + card + "_256", screens[4]);
+		Assert.DoesNotContain("Panel_GachaFx", screens[4]);
+		// The ten-draw paid by the other 1000 points, through its effect to the list of ten.
+		Assert.Contains("LabelCaption \"Point Gacha連続10回結果\"", screens[5]);
+		Assert.Equal(10, System.Text.RegularExpressions.Regex.Matches(screens[5], "parts_equip_icon\\(Clone\\)").Count);
+		Assert.DoesNotContain("Panel_GachaFx", screens[5]);
+		// No points left: the ticket is counted; the ten-draw needs ten and is refused.
+		Assert.Contains("status_point_value \"1\"", screens[6]);
+		Assert.Contains("lbl_body \"Gacha pointsが不足しています。\"", screens[6]);
+		// The single draw paid by the ticket, its effect skipped by the back key.
+		Assert.Contains("LabelCaption \"Point Gacha結果\"", screens[7]);
+		Assert.DoesNotContain("Panel_GachaFx", screens[7]);
 		// The event gacha, paid with event points, and its bonus dialog: a gacha ticket.
-		Assert.Contains("LabelCaption \"Event Gacha結果\"", screens[5]);
-		string bonus = screens[5].Substring(screens[5].IndexOf("dialogs:", StringComparison.Ordinal));
+		Assert.Contains("LabelCaption \"Event Gacha結果\"", screens[8]);
+		string bonus = screens[8].Substring(screens[8].IndexOf("dialogs:", StringComparison.Ordinal));
 		Assert.Contains("lbl_txt \"Event Gachaのおまけ\"", bonus);
 		Assert.Contains("lbl_bottom \"x1\"", bonus);
 		// The paid gacha: no core stones held.
-		Assert.Contains("dialog_body_core_stone_not_enough", screens[6]);
-		Assert.Contains("lbl_core_stone_num \"0\"", screens[6]);
-		// The user's data: three equips drawn, the points, the ticket and 50 event points spent, the bonus boxed.
-		user = Skipper(DataDir, out _);
+		Assert.Contains("dialog_body_core_stone_not_enough", screens[9]);
+		Assert.Contains("lbl_core_stone_num \"0\"", screens[9]);
+		// The user's data: thirteen equips drawn, the points, the ticket and 50 event points spent, the bonus boxed.
+		var user = Skipper(DataDir, out _);
 		Assert.Equal(0, (int)user["Gachap"]);
 		Assert.Equal(50, (int)user["Eventp"]);
-		Assert.Equal(equips + 3, user["Tables"]["t_user_equip"].AsArray().Count);
+		Assert.Equal(equips + 13, user["Tables"]["t_user_equip"].AsArray().Count);
 		Assert.Equal(0, (int)user["Tables"]["t_user_gacha_ticket"][0]["num"]);
 		Assert.Contains(user["Presents"].AsArray(), p => (int)p["commodity_type"] == 16 && (string)p["message"] == "Gacha bonus");
 	}
@@ -371,18 +380,19 @@ public class EconomyStartTests : Host
 		Assert.Equal(2, user["Tables"]["t_user_equip"].AsArray().Count(e => (int)e["equip_id"] == 11000002));
 	}
 
-	/// <summary>This data folder's server changes its master rows (its operators' schedule: DIR/server/master.local.sql).</summary>
+	/// <summary>This data folder's server changes its master rows (its operators' schedule: DIR/server/master.local.sql)
+	/// under a new master version, so that the game downloads them on its next start.</summary>
 	void Schedule(string sql)
 	{
 		System.IO.Directory.CreateDirectory(System.IO.Path.Combine(DataDir, "server"));
-		System.IO.File.WriteAllText(System.IO.Path.Combine(DataDir, "server", "master.local.sql"), sql);
+		System.IO.File.WriteAllText(System.IO.Path.Combine(DataDir, "server", "master.local.sql"), sql + "\nUPDATE m_version SET id = id + 1;");
 	}
 
 	[Fact]
 	public void WithNoEventHeldTheEventGuideShowsTheNoEventDialog()
 	{
-		Schedule("UPDATE m_terms SET to_at = '2000-01-31 23:59:59', close_at = '2000-01-31 23:59:59' WHERE id = 1;");
 		SkipTutorial();
+		Schedule("UPDATE m_terms SET to_at = '2000-01-31 23:59:59', close_at = '2000-01-31 23:59:59' WHERE id = 1;");
 		string[] screens = StartProcess.Run(DataDir, "economy-no-event.txt").Split("[screen]");
 		string dialog = screens[1].Substring(screens[1].IndexOf("dialogs:", StringComparison.Ordinal));
 		Assert.Contains("lbl_title \"イベント\"", dialog);
@@ -394,8 +404,8 @@ public class EconomyStartTests : Host
 	[Fact]
 	public void TheMenusShopButtonIsOffAndTheShopBannerShowsBuyingIsOffThenTheTitle()
 	{
-		Schedule("INSERT INTO m_banner VALUES (3, 0, 'banner_shop', 3, 30, 7, '8', 0, '2000-01-01 00:00:00', '2099-12-31 23:59:59');");
 		SkipTutorial();
+		Schedule("INSERT INTO m_banner VALUES (3, 0, 'banner_shop', 3, 30, 7, '8', 0, '2000-01-01 00:00:00', '2099-12-31 23:59:59');");
 		string[] screens = StartProcess.Run(DataDir, "economy-shop.txt").Split("[screen]");
 		// The town menu: the other drawers take taps, the shop button is not there to tap.
 		Assert.Contains("btn_gatya [tap]", screens[1]);

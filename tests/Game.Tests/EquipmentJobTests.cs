@@ -20,31 +20,33 @@ public class EquipmentJobTests : ServerHost
 	public static void GiveHoldings(string usersJson)
 	{
 		var users = JsonNode.Parse(File.ReadAllText(usersJson)).AsObject();
-		foreach (var pair in users)
-		{
-			var u = pair.Value.AsObject();
-			int id = (int)u["Id"];
-			u["Tutorial"] = 999;
-			u["Gold"] = 5000;
-			u["Dia"] = 11;
-			u["NextRowId"] = 20;
-			var tables = u["Tables"].AsObject();
-			const string equip = "{{\"id\":{0},\"user_id\":{3},\"position_id\":{1},\"equip_type\":{4},\"equip_id\":{2},\"exp\":0,\"durability\":{5},\"powerup_count\":0,\"powerup_hp\":0,\"powerup_atk\":0,\"powerup_def\":0,\"powerup_spell_atk\":0,\"powerup_spell_def\":0,\"powerup_avoid\":0,\"powerup_critical\":0,\"powerup_durability\":0,\"repaired_at\":\"\"}}";
-			string E(int rowId, int position, int equipId, int type, int durability) =>
-				string.Format(equip, rowId, position, equipId, id, type, durability);
-			tables["t_user_equip"] = new JsonArray(
-				JsonNode.Parse(E(1, 1, 11000001, 11, 30)), JsonNode.Parse(E(2, 0, 14000001, 14, 30)), JsonNode.Parse(E(3, 3, 21000001, 21, 30)),
-				JsonNode.Parse(E(4, 0, 31000001, 31, 12)), JsonNode.Parse(E(5, 0, 11000001, 11, 30)));
-			const string slot = "{{\"user_equip_id\":{0},\"no\":{1},\"active_flag\":{2},\"skill_id\":{3},\"lv\":{4}}}";
-			tables["t_user_equip_slot"] = new JsonArray(new[] { (1, 1, 1, 1001, 1), (1, 2, 2, 0, 0), (2, 1, 1, 1002, 1), (2, 2, 2, 0, 0), (3, 1, 2, 0, 0), (4, 1, 2, 0, 0), (5, 1, 1, 1001, 1), (5, 2, 2, 0, 0) }
-				.Select(s => JsonNode.Parse(string.Format(slot, s.Item1, s.Item2, s.Item3, s.Item4, s.Item5))).ToArray());
-			tables["t_user_skill"] = new JsonArray(new[] { (2001, 1, 3), (2002, 1, 2) }
-				.Select(s => JsonNode.Parse("{\"user_id\":" + id + ",\"skill_id\":" + s.Item1 + ",\"lv\":" + s.Item2 + ",\"num\":" + s.Item3 + "}")).ToArray());
-			tables["t_user_material"] = new JsonArray(new[] { (6, 1, 10), (7, 2, 3), (8, 3, 3), (9, 4, 2) }
-				.Select(m => JsonNode.Parse("{\"id\":" + m.Item1 + ",\"user_id\":" + id + ",\"material_id\":" + m.Item2 + ",\"num\":" + m.Item3 + ",\"created_at\":\"\",\"updated_at\":\"\"}")).ToArray());
-			tables["t_user_item"] = new JsonArray(JsonNode.Parse("{\"user_id\":" + id + ",\"item_id\":2,\"num\":1}"));
-		}
+		foreach (var pair in users) GiveHoldings(pair.Value.AsObject());
 		File.WriteAllText(usersJson, users.ToJsonString());
+	}
+
+	/// <summary>Gives one server user (its users.json record) those holdings.</summary>
+	public static void GiveHoldings(JsonObject u)
+	{
+		int id = (int)u["Id"];
+		u["Tutorial"] = 999;
+		u["Gold"] = 5000;
+		u["Dia"] = 11;
+		u["NextRowId"] = 20;
+		var tables = u["Tables"].AsObject();
+		const string equip = "{{\"id\":{0},\"user_id\":{3},\"position_id\":{1},\"equip_type\":{4},\"equip_id\":{2},\"exp\":0,\"durability\":{5},\"powerup_count\":0,\"powerup_hp\":0,\"powerup_atk\":0,\"powerup_def\":0,\"powerup_spell_atk\":0,\"powerup_spell_def\":0,\"powerup_avoid\":0,\"powerup_critical\":0,\"powerup_durability\":0,\"repaired_at\":\"\"}}";
+		string E(int rowId, int position, int equipId, int type, int durability) =>
+			string.Format(equip, rowId, position, equipId, id, type, durability);
+		tables["t_user_equip"] = new JsonArray(
+			JsonNode.Parse(E(1, 1, 11000001, 11, 30)), JsonNode.Parse(E(2, 0, 14000001, 14, 30)), JsonNode.Parse(E(3, 3, 21000001, 21, 30)),
+			JsonNode.Parse(E(4, 0, 31000001, 31, 12)), JsonNode.Parse(E(5, 0, 11000001, 11, 30)));
+		const string slot = "{{\"user_equip_id\":{0},\"no\":{1},\"active_flag\":{2},\"skill_id\":{3},\"lv\":{4}}}";
+		tables["t_user_equip_slot"] = new JsonArray(new[] { (1, 1, 1, 1001, 1), (1, 2, 2, 0, 0), (2, 1, 1, 1002, 1), (2, 2, 2, 0, 0), (3, 1, 2, 0, 0), (4, 1, 2, 0, 0), (5, 1, 1, 1001, 1), (5, 2, 2, 0, 0) }
+			.Select(s => JsonNode.Parse(string.Format(slot, s.Item1, s.Item2, s.Item3, s.Item4, s.Item5))).ToArray());
+		tables["t_user_skill"] = new JsonArray(new[] { (2001, 1, 3), (2002, 1, 2) }
+			.Select(s => JsonNode.Parse("{\"user_id\":" + id + ",\"skill_id\":" + s.Item1 + ",\"lv\":" + s.Item2 + ",\"num\":" + s.Item3 + "}")).ToArray());
+		tables["t_user_material"] = new JsonArray(new[] { (6, 1, 10), (7, 2, 3), (8, 3, 3), (9, 4, 2) }
+			.Select(m => JsonNode.Parse("{\"id\":" + m.Item1 + ",\"user_id\":" + id + ",\"material_id\":" + m.Item2 + ",\"num\":" + m.Item3 + ",\"created_at\":\"\",\"updated_at\":\"\"}")).ToArray());
+		tables["t_user_item"] = new JsonArray(JsonNode.Parse("{\"user_id\":" + id + ",\"item_id\":2,\"num\":1}"));
 	}
 
 	public EquipmentJobTests()
@@ -317,40 +319,17 @@ public class EquipmentJobTests : ServerHost
 
 /// <summary>
 /// The equipment jobs run from the start with their input files, as a user past the tutorial taps them: a new user
-/// who skipped the tutorial (one run, copied for each test), the holdings written into the server's users.json.
+/// who skipped the tutorial (StartProcess.Skipped), the holdings written into the server's users.json.
 /// </summary>
 public class EquipmentStartTests : Host
 {
-	static readonly Lazy<string> Skipped = new Lazy<string>(() =>
-	{
-		string dir = Path.Combine(Path.GetTempPath(), "game-tests-equip-skipped-" + Guid.NewGuid().ToString("N"));
-		Directory.CreateDirectory(dir);
-		AppDomain.CurrentDomain.ProcessExit += (s, e) => { try { Directory.Delete(dir, true); } catch (IOException) { } };
-		TitleJobTests.InstalledBefore(dir);
-		Assert.Contains("tutorial 999", StartProcess.Run(dir, "new-user-skip.txt"));
-		return dir;
-	});
-
 	/// <summary>The skipped user's folder with the holdings, each equip row changed as given; returns users.json.</summary>
-	string Holdings(Action<JsonObject> equip = null, int gold = 5000)
+	string Holdings(Action<JsonObject> equip = null, int gold = 5000) => StartProcess.Skipped(DataDir, user =>
 	{
-		foreach (string file in Directory.GetFiles(Skipped.Value, "*", SearchOption.AllDirectories))
-		{
-			string to = Path.Combine(DataDir, Path.GetRelativePath(Skipped.Value, file));
-			Directory.CreateDirectory(Path.GetDirectoryName(to));
-			File.Copy(file, to, true);
-		}
-		string users = Path.Combine(DataDir, "server", "users.json");
-		EquipmentJobTests.GiveHoldings(users);
-		var record = JsonNode.Parse(File.ReadAllText(users)).AsObject();
-		foreach (var user in record)
-		{
-			user.Value["Gold"] = gold;
-			if (equip != null) foreach (var e in user.Value["Tables"]["t_user_equip"].AsArray()) equip(e.AsObject());
-		}
-		File.WriteAllText(users, record.ToJsonString());
-		return users;
-	}
+		EquipmentJobTests.GiveHoldings(user);
+		user["Gold"] = gold;
+		if (equip != null) foreach (var e in user["Tables"]["t_user_equip"].AsArray()) equip(e.AsObject());
+	});
 
 	static JsonNode User(string users) => JsonNode.Parse(File.ReadAllText(users)).AsObject().First().Value;
 	static JsonArray Rows(string users, string table) => User(users)["Tables"][table].AsArray();
@@ -393,6 +372,62 @@ public class EquipmentStartTests : Host
 		// The next hair chosen and confirmed (/character/imagechange): the server keeps it, and the town comes back.
 		Assert.NotEqual(hair, (int)User(users)["Hair"]);
 		Assert.StartsWith(" TownScene", log.Split("[screen]").Last());
+	}
+
+	[Fact]
+	public void TheUnwornArmourIsPutOnAsTheLookAndTheTownCharacterIsDrawnInIt()
+	{
+		string users = Holdings();
+		string log = StartProcess.Run(DataDir, "equip-avatar.txt");
+		string[] screens = log.Split("[screen]");
+		// The outfit screen from the stylist: no look over the body yet; the armour picked shows on the left.
+		Assert.Contains("parts_avatar_change_right", screens[1]);
+		Assert.DoesNotContain("spr_icon_dressed", screens[1]);
+		Assert.Contains("lbl_name \"Leather Armour\"", screens[2]);
+		// Sent (/equip/change with the dress body): the body's icon marked as the look, the release offered, and the
+		// character drawn again in the armour's atlas.
+		string body = screens[3].Substring(screens[3].IndexOf("parts_equip_icon_body"));
+		Assert.Contains("spr_icon_dressed", body);
+		Assert.Contains("31000001_256", body);
+		Assert.Contains("btn_release [tap]", screens[3]);
+		Assert.Contains("/31000001_Atlas", log.Substring(log.LastIndexOf("[input] tap spr_Abled_btn")));
+		// The server keeps the armour as the look over the body (14), not worn; the cap stays worn.
+		var equips = Rows(users, "t_user_equip");
+		Assert.Equal(14, (int)equips.Single(e => (int)e["id"] == 4)["position_id"]);
+		Assert.Equal(3, (int)equips.Single(e => (int)e["id"] == 3)["position_id"]);
+	}
+
+	[Fact]
+	public void AGuardUpComposedOntoTheSpareSwordsSlotRaisesItsLevelAndOneBeyondTheGoldIsRefused()
+	{
+		// A Guard Up crystal set in the spare sword's passive slot; 150 gold held.
+		string users = Holdings(gold: 150);
+		var record = JsonNode.Parse(File.ReadAllText(users)).AsObject();
+		foreach (var user in record)
+		{
+			var slot = user.Value["Tables"]["t_user_equip_slot"].AsArray().Single(s => (int)s["user_equip_id"] == 5 && (int)s["no"] == 2);
+			slot["skill_id"] = 2001;
+			slot["lv"] = 1;
+		}
+		File.WriteAllText(users, record.ToJsonString());
+		string[] screens = StartProcess.Run(DataDir, "equip-skill-composition.txt").Split("[screen]");
+		Assert.Contains("scr_SkillPlate_Horizon", screens[1]);
+		// The slot's Guard Up as the base, then the held crystals as materials; one Guard Up costs lv 1 × the term's 100.
+		Assert.Contains("lbl_basename \"Guard Up\"", screens[2]);
+		Assert.Contains("lbl_bottom \"x 3\"", screens[3]);
+		string confirm = screens[4].Substring(screens[4].IndexOf("dialog_body_skill_composition_confirm"));
+		Assert.Contains("lbl_gold_val \"100\"", confirm);
+		Assert.Contains("lbl_bottom \"x 1\"", confirm);
+		// The effect, then the result: lv 1 to 2.
+		Assert.Contains("Panel_SkillComposition_fx(Clone)", screens[5]);
+		Assert.Contains("Label_lvVal_Before \"1\"", screens[6]);
+		Assert.Contains("Label_lvVal_After \"2\"", screens[6]);
+		// Back at the materials: one crystal fewer. The next one's 100 over the 50 left is refused on the client.
+		Assert.Contains("lbl_bottom \"x 2\"", screens[7]);
+		Assert.Contains("lbl_body \"ゴールドが不足しています。\"", screens[8]);
+		Assert.Equal(50, (int)User(users)["Gold"]);
+		Assert.Equal(2, (int)Rows(users, "t_user_equip_slot").Single(s => (int)s["user_equip_id"] == 5 && (int)s["no"] == 2)["lv"]);
+		Assert.Equal(2, (int)Rows(users, "t_user_skill").Single(s => (int)s["skill_id"] == 2001)["num"]);
 	}
 
 	[Fact]

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Text.Json.Nodes;
 using Xunit;
 
 /// <summary>The quest loop through the game's own Api classes against the game-server stand-in: quest select,
@@ -166,65 +167,41 @@ public class QuestJobTests : ServerHost
 /// <summary>The quest jobs run from the start, as their own processes on one data folder.</summary>
 public class QuestStartTests : Host
 {
-	string _uuid;
-
-	/// <summary>Sends a path to the game server of the data folder as the device of the first start does; the reply.</summary>
-	string Post(params (string path, string body)[] requests)
+	/// <summary>A user past the tutorial (StartProcess.Skipped) with 11 core stones, back on a later day (the login bonus due);
+	/// on the map: quest 1 started and its first map entered on the server, and the player's place on that map saved on the
+	/// device (BattleMapScene.SaveResume), as a start that ended there leaves them.</summary>
+	void PastTheTutorial(bool onTheMap, Action<JsonObject> edit = null)
 	{
-		var server = new GameServer.Server(Path.Combine(DataDir, "server"));
-		server.Start();
-		try
+		StartProcess.Skipped(DataDir, user =>
 		{
-			string reply = null;
-			using var client = new System.Net.Http.HttpClient();
-			foreach (var (path, body) in requests)
+			if ((string)user["Name"] != "Skipper") return;
+			user["Dia"] = 11;
+			user["LastLogin"] = "2000-01-01T00:00:00";
+			if (onTheMap)
 			{
-				using var request = new System.Net.Http.HttpRequestMessage(System.Net.Http.HttpMethod.Post, server.BaseUrl + path) { Content = new System.Net.Http.StringContent(body) };
-				request.Headers.Add("X-OBDEREL-UUID", _uuid);
-				reply = client.Send(request).Content.ReadAsStringAsync().Result;
-				Assert.DoesNotContain("error_code", reply);
+				user["QuestArea"] = 1;
+				user["QuestId"] = 1;
+				user["QuestMap"] = 1001;
+				user["QuestMaps"] = new JsonArray(1001);
+				user["QuestStartAt"] = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+				user["Tables"]["t_user_quest"] = JsonNode.Parse("[{\"user_id\":" + user["Id"] +
+					",\"area_id\":1,\"quest_id\":1,\"plays\":1,\"clears\":0,\"continues\":0,\"max_hits\":0,\"max_damaged\":0}]");
 			}
-			return reply;
-		}
-		finally { server.Stop(); }
-	}
-
-	/// <summary>What a start that ended on the map leaves: the user past the tutorial with quest 1 started and its first map
-	/// entered on the server, and the player's place on that map saved on the device (BattleMapScene.SaveResume).</summary>
-	void RunEndedOnTheMap()
-	{
-		StartProcess.Run(DataDir, "quest-first-start.txt");
-		string prefs = Path.Combine(DataDir, "playerprefs.txt");
-		_uuid = File.ReadAllLines(prefs).Select(l => l.Split('\t')).First(f => f.Length == 3 && f[1] == "uuid_rel_0")[2];
-		Post(("/tutorial/skip", "{}"), ("/quest/start", "{\"area_id\":1,\"quest_id\":1}"), ("/map/start", "{\"map_id\":1001}"));
-		File.AppendAllText(prefs, "s\tplayerPos\t0,0,0\n");
-	}
-
-	/// <summary>A user past the tutorial who holds the equipment of EquipmentJobTests (the player is built from the main
-	/// weapon) and has read the day's news (a test's setup between two runs).</summary>
-	void PastTheTutorialWithEquipment(bool onTheMap)
-	{
-		if (onTheMap) RunEndedOnTheMap();
-		else
-		{
-			StartProcess.Run(DataDir, "quest-first-start.txt");
-			_uuid = File.ReadAllLines(Path.Combine(DataDir, "playerprefs.txt")).Select(l => l.Split('\t')).First(f => f.Length == 3 && f[1] == "uuid_rel_0")[2];
-			Post(("/tutorial/skip", "{}"));
-			File.AppendAllText(Path.Combine(DataDir, "playerprefs.txt"), "i\tDAYLY_NEWS\t" + DateTime.Now.ToString("yyyyMMdd") + "\n");
-		}
-		EquipmentJobTests.GiveHoldings(Path.Combine(DataDir, "server", "users.json"));
+			edit?.Invoke(user);
+		});
+		if (onTheMap) File.AppendAllText(Path.Combine(DataDir, "playerprefs.txt"), "s\tplayerPos\t0,0,0\n");
 	}
 
 	/// <summary>The server's record of the user of the data folder (users.json).</summary>
-	System.Text.Json.Nodes.JsonNode ServerUser() => System.Text.Json.Nodes.JsonNode.Parse(File.ReadAllText(Path.Combine(DataDir, "server", "users.json")))
-		.AsObject().Select(p => p.Value).Single(u => (int)u["Id"] > 1002);
+	JsonNode ServerUser() => JsonNode.Parse(File.ReadAllText(Path.Combine(DataDir, "server", "users.json")))
+		.AsObject().Select(p => p.Value).Single(u => (string)u["Name"] == "Skipper");
 
 	/// <summary>Departure and resume (two jobs on one folder): the guide's quest select, "はい" onto the map, the start ended there
 	/// by the user, and the next start's title offering to resume the run.</summary>
 	[Fact]
 	public void TheQuestGuideDepartsOntoTheMapAndARunEndedThereResumesFromTheTitle()
 	{
-		PastTheTutorialWithEquipment(false);
+		PastTheTutorial(false);
 		string log = StartProcess.Run(DataDir, "quest-select.txt");
 		// The town's counters took /quest/info of every type (no "no quest open" error); the guide's list opened.
 		Assert.DoesNotContain(GameServer.Server.ErrorQuestFailed.ToString(), log);
@@ -251,16 +228,12 @@ public class QuestStartTests : Host
 	[Fact]
 	public void AClearedQuestsResultOnTheMapLeadsBackToTheTown()
 	{
-		PastTheTutorialWithEquipment(true);
 		// Both symbols of the map beaten: the server counts the quest cleared.
-		string users = Path.Combine(DataDir, "server", "users.json");
-		var record = System.Text.Json.Nodes.JsonNode.Parse(File.ReadAllText(users)).AsObject();
-		foreach (var pair in record.Where(p => (int)p.Value["QuestArea"] == 1))
+		PastTheTutorial(true, user =>
 		{
-			pair.Value["QuestCleared"] = true;
-			pair.Value["SymbolClears"] = System.Text.Json.Nodes.JsonNode.Parse("{\"1001:1\":1,\"1001:2\":1}");
-		}
-		File.WriteAllText(users, record.ToJsonString());
+			user["QuestCleared"] = true;
+			user["SymbolClears"] = JsonNode.Parse("{\"1001:1\":1,\"1001:2\":1}");
+		});
 		string log = StartProcess.Run(DataDir, "quest-clear-result.txt");
 		Assert.Matches("_ResultPanel\\s+swt_Status\\s+Status_Normal[^\\[]+Label_QuestName \"Into the forest\"", log);
 		Assert.StartsWith("[screen] TownScene", log.Substring(log.LastIndexOf("[screen] ")));
@@ -269,14 +242,9 @@ public class QuestStartTests : Host
 	[Fact]
 	public void AnEventQuestShortOfStaminaIsRefusedWithTheGamesDialogAndDepartsOnceCoreStonesRecoverIt()
 	{
-		PastTheTutorialWithEquipment(false);
 		// The user's stamina of the event held now is 5 of 30, last spent now; the quest costs 20.
-		string users = Path.Combine(DataDir, "server", "users.json");
-		var record = System.Text.Json.Nodes.JsonNode.Parse(File.ReadAllText(users)).AsObject();
-		foreach (var pair in record.Where(p => (int)p.Value["Id"] > 1002))
-			pair.Value["Tables"]["t_user_event_stamina"] = System.Text.Json.Nodes.JsonNode.Parse("[{\"user_id\":" + pair.Value["Id"] +
-				",\"event_id\":1,\"stamina\":5,\"updated_at\":\"" + DateTime.UtcNow.ToString("yyyy-MM-dd HH:mm:ss") + "\"}]");
-		File.WriteAllText(users, record.ToJsonString());
+		PastTheTutorial(false, user => user["Tables"]["t_user_event_stamina"] = JsonNode.Parse("[{\"user_id\":" + user["Id"] +
+			",\"event_id\":1,\"stamina\":5,\"updated_at\":\"" + DateTime.UtcNow.ToString("yyyy-MM-dd HH:mm:ss") + "\"}]"));
 
 		string[] screens = StartProcess.Run(DataDir, "quest-event-stamina.txt").Split("[screen] ");
 		Assert.Matches("dialog_body_event_departure\\s+lbl_use_stamina \"20\"\\s+lbl_AreaName \"Green Forest\"\\s+lbl_QuestName \"Jelly hunt\"[^\\[]+lbl_stamina \"5/30\"", screens[2]);
@@ -296,12 +264,7 @@ public class QuestStartTests : Host
 	[Fact]
 	public void TheArenaMasterDepartsOnAnArenaBoutForOneOfTheUsersTickets()
 	{
-		PastTheTutorialWithEquipment(false);
-		string users = Path.Combine(DataDir, "server", "users.json");
-		var record = System.Text.Json.Nodes.JsonNode.Parse(File.ReadAllText(users)).AsObject();
-		foreach (var pair in record.Where(p => (int)p.Value["Id"] > 1002))
-			pair.Value["Tables"]["t_user_item"].AsArray().Add(System.Text.Json.Nodes.JsonNode.Parse("{\"user_id\":" + pair.Value["Id"] + ",\"item_id\":700001,\"num\":2}"));
-		File.WriteAllText(users, record.ToJsonString());
+		PastTheTutorial(false, user => user["Tables"]["t_user_item"].AsArray().Add(JsonNode.Parse("{\"user_id\":" + user["Id"] + ",\"item_id\":700001,\"num\":2}")));
 
 		string[] screens = StartProcess.Run(DataDir, "quest-arena.txt").Split("[screen] ");
 		Assert.Matches("dialog_body_arena_departure\\s+lbl_use_ticket \"1\"\\s+lbl_AreaName \"Green Forest\"\\s+lbl_QuestName \"Arena bout\"\\s+lbl_PlayerTicket \"2\"\\s+lbl_UseTicket \"1\"", screens[1]);
@@ -312,21 +275,26 @@ public class QuestStartTests : Host
 	}
 
 	[Fact]
-	public void ThePlayerWalksOntoASymbolOfTheMapAndItsBattleStartsLoading()
+	public void ThePlayerWalksOntoASymbolOfTheResumedMapAndItsBattleLoads()
 	{
-		PastTheTutorialWithEquipment(true);
-		string log = StartProcess.Run(DataDir, "quest-map-walk.txt");
+		PastTheTutorial(true);
+		string[] screens = StartProcess.Run(DataDir, "quest-map-walk.txt").Split("[screen] ");
 		// The encounter took the room's join answer; the battle's loading screen shows the quest's tips.
-		Assert.Matches("Panel_NowLoad_Tips2\\(Clone\\)\\s+_Template1\\s+_HeaderLabel \"Tips\"\\s+_ContentLabel \"Beat the symbols on the map to open the way on.\"", log);
+		Assert.Matches("Panel_NowLoad_Tips2\\(Clone\\)\\s+_Template1\\s+_HeaderLabel \"Tips\"\\s+_ContentLabel \"Beat the symbols on the map to open the way on.\"", screens[1]);
+		// The map's scene change waits for Photon to close, which it does once (no second connect made on the resumed map):
+		// the battle comes, not the map's "could not join the battle" error.
+		Assert.StartsWith("BattleScene", screens[2]);
+		Assert.Contains("_mainAtkBtn [tap]", screens[2]);
+		Assert.DoesNotContain("バトルエラー", screens[2]);
 	}
 
 	[Fact]
 	public void TheMapsMenuRetiresTheQuest()
 	{
-		RunEndedOnTheMap();
+		PastTheTutorial(true);
 		string log = StartProcess.Run(DataDir, "quest-retire.txt");
 		Assert.Contains("lbl_body \"クエストを中止してタウンへ戻ります、よろしいですか？\"", log);
 		// The server has no quest in progress any more.
-		Assert.Contains("\"end_flag\":true", Post(("/quest/active", "{}")));
+		Assert.Equal(0, (int)ServerUser()["QuestArea"]);
 	}
 }

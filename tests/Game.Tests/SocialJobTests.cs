@@ -230,13 +230,21 @@ public class SocialJobTests : ServerHost
 /// <summary>The friend screen, the profile, the exercise hall, the rankings and the chat run from the start with input files, as users past the tutorial tap them.</summary>
 public class SocialStartTests : Host
 {
+	/// <summary>A row added to one of the test user's tables in users.json (a test's setup between two runs).</summary>
+	static void AddRow(System.Text.Json.Nodes.JsonObject user, string table, string row)
+	{
+		if ((string)user["Name"] != "Skipper") return;
+		var rows = user["Tables"][table] as System.Text.Json.Nodes.JsonArray;
+		if (rows == null) user["Tables"].AsObject()[table] = rows = new System.Text.Json.Nodes.JsonArray();
+		var added = System.Text.Json.Nodes.JsonNode.Parse(row).AsObject();
+		added["user_id"] = (int)user["Id"];
+		rows.Add(added);
+	}
+
 	[Fact]
 	public void TheFriendListShowsTheSeededFriendWhoIsMadeAFavouriteAndCannotThenBeBlocked()
 	{
-		// A user past the tutorial (new-user-skip.txt, on a device the game was installed on before).
-		System.IO.Directory.CreateDirectory(System.IO.Path.Combine(DataDir, "sdcard", BuildEnvironment.bundleIdentifier, "cache"));
-		Assert.Contains("tutorial 999", StartProcess.Run(DataDir, "new-user-skip.txt"));
-
+		string users = StartProcess.Skipped(DataDir);
 		string[] screens = StartProcess.Run(DataDir, "social-friends.txt").Split("[screen]");
 		Assert.Contains("lbl_user_name \"Player1\"", screens[1]);
 		Assert.Contains("Label_title \"フレンド\"", screens[1]);
@@ -245,17 +253,17 @@ public class SocialStartTests : Host
 		Assert.Contains("btn_Off_favorite", profile);
 		Assert.Contains("お気に入りユーザーはNGリストに登録できません。", profile);
 		// The favourite is in the user's record on the server, for the next run.
-		string users = System.IO.File.ReadAllText(System.IO.Path.Combine(DataDir, "server", "users.json"));
-		Assert.Matches("\"friend_id\":1001,\"status\":1", users);
+		Assert.Matches("\"friend_id\":1001,\"status\":1", System.IO.File.ReadAllText(users));
 	}
 
 	[Fact]
 	public void WorldChatBetweenTwoStartsOnOneServerRefusesAKeywordAndHidesABlockedPlayer()
 	{
-		// Two players past the tutorial whose data folders share one game server's folder (and so its chat server).
+		// Two players past the tutorial whose data folders share one game server's folder (and so its chat server): the
+		// first made by the shared skip, Bob by a skip of his own on a second device.
 		string a = System.IO.Path.Combine(DataDir, "a"), b = System.IO.Path.Combine(DataDir, "b");
-		foreach (string dir in new[] { a, b }) System.IO.Directory.CreateDirectory(System.IO.Path.Combine(dir, "sdcard", BuildEnvironment.bundleIdentifier, "cache"));
-		Assert.Contains("tutorial 999", StartProcess.Run(a, "new-user-skip.txt"));
+		StartProcess.Skipped(a);
+		TitleJobTests.InstalledBefore(b);
 		System.IO.Directory.CreateSymbolicLink(System.IO.Path.Combine(b, "server"), System.IO.Path.Combine(a, "server"));
 		string skip = System.IO.Path.Combine(DataDir, "skip-bob.txt");
 		System.IO.File.WriteAllText(skip, System.IO.File.ReadAllText(System.IO.Path.Combine(AppContext.BaseDirectory, "Inputs", "new-user-skip.txt")).Replace("type input_name Skipper", "type input_name Bob"));
@@ -299,20 +307,20 @@ public class SocialStartTests : Host
 	[Fact]
 	public void TheRankingsFromTheirNpcOrderTheServersUsersWithTheUsersOwnRecord()
 	{
-		System.IO.Directory.CreateDirectory(System.IO.Path.Combine(DataDir, "sdcard", BuildEnvironment.bundleIdentifier, "cache"));
-		Assert.Contains("tutorial 999", StartProcess.Run(DataDir, "new-user-skip.txt"));
-		// 100 sword points and 250 co-op points this week (the seeded players: 150 sword, 300 hammer; 100 and 200 co-op).
-		string path = System.IO.Path.Combine(DataDir, "server", "users.json");
-		var users = System.Text.Json.Nodes.JsonNode.Parse(System.IO.File.ReadAllText(path)).AsObject();
-		var user = users.Select(p => p.Value).Single(u => (string)u["Name"] == "Skipper");
-		int id = (int)user["Id"];
-		user["Tables"]["t_user_weapon_skill"].AsArray().Add(System.Text.Json.Nodes.JsonNode.Parse("{\"user_id\":" + id + ",\"type\":11,\"point\":100,\"max_lv\":1,\"received_lv\":0}"));
-		user["Tables"]["t_user_multi_battle_points"].AsArray().Add(System.Text.Json.Nodes.JsonNode.Parse("{\"user_id\":" + id + ",\"monday_of_week\":1,\"week\":0,\"points\":250}"));
-		System.IO.File.WriteAllText(path, users.ToJsonString());
+		// 100 sword points, 250 co-op points this week and 40 points of the held event (the seeded players: 150 sword, 300
+		// hammer; 100 and 200 co-op; Player1 60 event points).
+		StartProcess.Skipped(DataDir, user =>
+		{
+			AddRow(user, "t_user_weapon_skill", "{\"type\":11,\"point\":100,\"max_lv\":1,\"received_lv\":0}");
+			AddRow(user, "t_user_multi_battle_points", "{\"monday_of_week\":1,\"week\":0,\"points\":250}");
+			AddRow(user, "t_user_event_points", "{\"event_id\":1,\"points\":40}");
+			if ((string)user["Name"] == "Player1") user["Tables"].AsObject()["t_user_event_points"] = System.Text.Json.Nodes.JsonNode.Parse("[{\"user_id\":1001,\"event_id\":1,\"points\":60}]");
+		});
 
 		string[] screens = StartProcess.Run(DataDir, "social-ranking.txt").Split("[screen]");
 		string Ranking(int n) => System.Text.RegularExpressions.Regex.Replace(screens[n].Substring(screens[n].IndexOf("UIRanking", StringComparison.Ordinal)), @"\s+", " ");
-		Assert.Contains("btn_weapon_ranking [tap] btn_contribute_ranking [tap]", Ranking(1));
+		// The top: the weapon and contribution rankings and the held event's.
+		Assert.Contains("btn_weapon_ranking [tap] btn_contribute_ranking [tap] grid btn_event_ranking_0 [tap]", Ranking(1));
 		// Sword: Player1 first, the user second, in the list and in the own record.
 		string sword = Ranking(2);
 		Assert.Contains("lbl_Other \"2\" swt_status status_weapon lbl_UserName_weapon \"Skipper\"", sword);
@@ -323,25 +331,32 @@ public class SocialStartTests : Host
 		Assert.Contains("lbl_Other \"-\"", hammer);
 		Assert.Contains("lbl_Gold \"1\" swt_status status_weapon lbl_UserName_weapon \"Player2\"", hammer);
 		Assert.DoesNotContain("lbl_Shilver", hammer);
-		// Contribution: the user's 250 first, then Player2's 200 (Player1's 100 is below the view).
+		// Contribution: the user's 250 first, then Player2's 200 (Player1's 100 is below the view); the record at the top
+		// end, then focused on the user.
 		string contribution = Ranking(4);
 		Assert.Contains("lbl_Other \"1\" swt_status status_contribute lbl_UserName_contribute \"Skipper\" lbl_score_contribute \"250\"", contribution);
 		Assert.Contains("lbl_Shilver \"2\" swt_status status_contribute lbl_UserName_contribute \"Player2\" lbl_score_contribute \"200\"", contribution);
+		Assert.Contains("swt_tex swt_top", contribution);
+		Assert.Contains("swt_tex swt_user", Ranking(5));
+		// The event: Player1's 60 points, then the user's 40.
+		string festival = Ranking(6);
+		Assert.Contains("lbl_sub_title_R \"討伐Ptランキング\"", festival);
+		Assert.Contains("lbl_Other \"2\" swt_status status_event lbl_UserName_event \"Skipper\" lbl_score_event \"40\"", festival);
+		Assert.Contains("lbl_Gold \"1\" swt_status status_event lbl_UserName_event \"Player1\" lbl_score_event \"60\"", festival);
+		// Player1's profile from a long press on their face.
+		string profile = screens[7].Substring(screens[7].IndexOf("dialog_body_user_info_detail", StringComparison.Ordinal));
+		Assert.Contains("lbl_user_ID \"1001\" lbl_user_name \"Player1\"", System.Text.RegularExpressions.Regex.Replace(profile, @"\s+", " "));
 	}
 
 	[Fact]
 	public void TheExerciseHallFromItsNpcGivesTheSwordLevelsTitleAndGold()
 	{
-		System.IO.Directory.CreateDirectory(System.IO.Path.Combine(DataDir, "sdcard", BuildEnvironment.bundleIdentifier, "cache"));
-		Assert.Contains("tutorial 999", StartProcess.Run(DataDir, "new-user-skip.txt"));
-		// The town's first area cleared and 150 sword points (level 2) held: a test's setup between two runs.
-		string path = System.IO.Path.Combine(DataDir, "server", "users.json");
-		var users = System.Text.Json.Nodes.JsonNode.Parse(System.IO.File.ReadAllText(path)).AsObject();
-		var user = users.Select(p => p.Value).Single(u => (string)u["Name"] == "Skipper");
-		int id = (int)user["Id"];
-		user["Tables"]["t_user_quest"].AsArray().Add(System.Text.Json.Nodes.JsonNode.Parse("{\"user_id\":" + id + ",\"area_id\":10,\"quest_id\":10005,\"clears\":1}"));
-		user["Tables"]["t_user_weapon_skill"].AsArray().Add(System.Text.Json.Nodes.JsonNode.Parse("{\"user_id\":" + id + ",\"type\":11,\"point\":150,\"max_lv\":1,\"received_lv\":0}"));
-		System.IO.File.WriteAllText(path, users.ToJsonString());
+		// The town's first area cleared and 150 sword points (level 2) held.
+		string path = StartProcess.Skipped(DataDir, user =>
+		{
+			AddRow(user, "t_user_quest", "{\"area_id\":10,\"quest_id\":10005,\"clears\":1}");
+			AddRow(user, "t_user_weapon_skill", "{\"type\":11,\"point\":150,\"max_lv\":1,\"received_lv\":0}");
+		});
 
 		string[] screens = StartProcess.Run(DataDir, "social-exercise.txt").Split("[screen]");
 		Assert.Contains("lbl_btn_yes \"次へ\"", screens[1]);
@@ -349,7 +364,7 @@ public class SocialStartTests : Host
 		Assert.Contains("lbl_weapon \"「剣」熟練\"", reward);
 		Assert.Contains("lbl_lv \"Lv2\"", reward);
 		Assert.Contains("lbl_bottom \"x500\"", reward);
-		user = System.Text.Json.Nodes.JsonNode.Parse(System.IO.File.ReadAllText(path)).AsObject().Select(p => p.Value).Single(u => (string)u["Name"] == "Skipper");
+		var user = System.Text.Json.Nodes.JsonNode.Parse(System.IO.File.ReadAllText(path)).AsObject().Select(p => p.Value).Single(u => (string)u["Name"] == "Skipper");
 		Assert.Equal(500, (int)user["Gold"]);
 		Assert.Equal(1, (int)user["Tables"]["t_user_title"][0]["title_id"]);
 		Assert.Equal(2, (int)user["Tables"]["t_user_weapon_skill"][0]["received_lv"]);

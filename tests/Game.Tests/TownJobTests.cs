@@ -42,23 +42,14 @@ public class TownJobTests : ServerHost
 		return client.Send(request).Content.ReadAsStringAsync().Result;
 	}
 
-	/// <summary>A data folder whose first start signed the device in, its user then past the tutorial on the server (as a
-	/// user who skipped it): the next start goes from the title to the town.</summary>
-	string PastTheTutorial()
+	/// <summary>A data folder of a user past the tutorial (who skipped it: StartProcess.Skipped), the server record changed
+	/// as given, whose last play was on an earlier day: the next start is the day's first (the login bonus, the day's news).</summary>
+	string PastTheTutorial(Action<System.Text.Json.Nodes.JsonObject> edit = null)
 	{
 		string data = Path.Combine(DataDir, "start");
-		Directory.CreateDirectory(data);
-		StartProcess.Run(data, "town-first-start.txt");
-		string uuid = File.ReadAllLines(Path.Combine(data, "playerprefs.txt")).Select(l => l.Split('\t')).First(f => f.Length == 3 && f[1] == "uuid_rel_0")[2];
-		var server = new GameServer.Server(Path.Combine(data, "server"));
-		server.Start();
-		using (var client = new System.Net.Http.HttpClient())
-		using (var request = new HttpRequestMessage(HttpMethod.Post, server.BaseUrl + "/tutorial/skip") { Content = new StringContent("{}") })
-		{
-			request.Headers.Add("X-OBDEREL-UUID", uuid);
-			Assert.DoesNotContain("error_code", client.Send(request).Content.ReadAsStringAsync().Result);
-		}
-		server.Stop();
+		StartProcess.Skipped(data, user => { user["LastLogin"] = "2000-01-01T00:00:00"; edit?.Invoke(user); });
+		string prefs = Path.Combine(data, "playerprefs.txt");
+		File.WriteAllLines(prefs, File.ReadAllLines(prefs).Where(l => !l.Contains("\tLastLoginBonus\t") && !l.Contains("\tDAYLY_NEWS\t")));
 		return data;
 	}
 
@@ -80,17 +71,13 @@ public class TownJobTests : ServerHost
 	public void ATownScenarioAndANovelPlayOnceAndAreNotOfferedAgain()
 	{
 		// A user who has cleared the first quest (its town scenario) and received a present (panel 1's novel).
-		string data = PastTheTutorial();
-		string users = Path.Combine(data, "server", "users.json");
-		var json = System.Text.Json.Nodes.JsonNode.Parse(File.ReadAllText(users));
-		foreach (var (_, user) in json.AsObject())
+		string data = PastTheTutorial(user =>
 		{
-			if (string.IsNullOrEmpty((string)user["Uuid"])) continue;
+			if (string.IsNullOrEmpty((string)user["Uuid"])) return;
 			int id = (int)user["Id"];
 			user["Tables"]["t_user_quest"] = System.Text.Json.Nodes.JsonNode.Parse("[{\"user_id\":" + id + ",\"area_id\":1,\"quest_id\":1,\"clears\":1,\"plays\":1}]");
 			user["PresentsReceived"] = System.Text.Json.Nodes.JsonNode.Parse("[{\"id\":1,\"user_id\":" + id + ",\"commodity_type\":2,\"commodity_id\":0,\"commodity_num\":1000}]");
-		}
-		File.WriteAllText(users, json.ToJsonString());
+		});
 
 		string[] screens = StartProcess.Run(data, "town-novel.txt").Split("[screen]");
 		// The back key closed only the day's news; the scenario plays with the townsfolk stepped aside, and is registered.

@@ -35,6 +35,10 @@ public class TutorialJobTests : Host
 		Assert.Contains("Tutee、訓練を始める。", log);
 		Assert.Contains("二戦目だ。気を抜くな。", log);
 		Assert.Contains("最後の戦いだ。", log);
+		// Each battle's last line comes only once its enemies are all beaten (by the attack button).
+		Assert.Contains("よくやった。次へ進もう。", log);
+		Assert.Contains("見事だ。", log);
+		Assert.Contains("訓練はここまでだ。", log);
 		Assert.Contains("それから三年の月日が流れた", log);
 		// The town's first visit plays the guide's scenario for the status the story left (afterThreeYears).
 		Assert.Contains("ここがウォーヘッドの拠点だ。", log);
@@ -49,8 +53,7 @@ public class TutorialJobTests : Host
 	[Fact]
 	public void AUserWhoSkipsWearsTheStartingEquipmentInTheTownAndReachesTheQuestDeparture()
 	{
-		TitleJobTests.InstalledBefore(DataDir);
-		StartProcess.Run(DataDir, "new-user-skip.txt");
+		StartProcess.Skipped(DataDir);
 		// Character creation (/tutorial/start) gave m_user_init's set, each piece worn in its place.
 		var worn = ServerUser()["Tables"]["t_user_equip"].AsArray().Select(e => ((int)e["position_id"], (int)e["equip_id"])).ToArray();
 		Assert.Equal(new[] { (1, 11000001), (2, 14000001), (3, 21000001), (4, 31000001) }, worn);
@@ -65,15 +68,13 @@ public class TutorialJobTests : Host
 	[Fact]
 	public void AUserAtTheTutorialsDrawGetsItsEquipAndTheTutorialEndsWithTheEntranceDialog()
 	{
-		TitleJobTests.InstalledBefore(DataDir);
-		StartProcess.Run(DataDir, "new-user-skip.txt");
-		// The user stands at the tutorial's draw (TutorialStep.skillCompose): a test's setup between two runs.
-		string path = System.IO.Path.Combine(DataDir, "server", "users.json");
-		var users = System.Text.Json.Nodes.JsonNode.Parse(System.IO.File.ReadAllText(path)).AsObject();
-		var user = users.Select(p => p.Value).Single(u => (string)u["Name"] == "Skipper");
-		user["Tutorial"] = 15;
-		user["Skip"] = 0;
-		System.IO.File.WriteAllText(path, users.ToJsonString());
+		// The user stands at the tutorial's draw (TutorialStep.skillCompose).
+		StartProcess.Skipped(DataDir, skipper =>
+		{
+			if ((string)skipper["Name"] != "Skipper") return;
+			skipper["Tutorial"] = 15;
+			skipper["Skip"] = 0;
+		});
 
 		string log = StartProcess.Run(DataDir, "tutorial-gacha.txt");
 		string[] screens = log.Split("[screen]");
@@ -86,13 +87,15 @@ public class TutorialJobTests : Host
 		Assert.Contains("lbl_GacyaTitle_txt \"First Gacha\"", screens[3]);
 		Assert.Contains("lbl_message \"解析ストーンを5個使用します。\"", screens[4]);
 		Assert.Contains("lbl_name \"Silver Sword\"", screens[5]);
-		// The tutorial's end: the entrance dialog, the welcome message, the whole menu.
+		// The tutorial's end: the entrance dialog, the welcome message, the whole menu with the guidance towards the quests,
+		// which closes by itself.
 		Assert.Contains("lbl_title \"ウォーヘッド入団試験が始まります\"", screens[6]);
 		Assert.Contains("lbl_title \"ようこそウォーヘッドへ\"", screens[7]);
 		Assert.Contains("btn_equip [tap]", screens[8]);
-		Assert.DoesNotContain("dialogs:", screens[8]);
+		Assert.Contains("クエスト受付からクエストに出発しよう。", screens[8]);
+		Assert.DoesNotContain("dialogs:", screens[9]);
 
-		user = ServerUser();
+		var user = ServerUser();
 		Assert.Equal(16, (int)user["Tutorial"]);
 		Assert.Contains(11000002, user["Tables"]["t_user_equip"].AsArray().Select(e => (int)e["equip_id"]));
 	}
@@ -100,21 +103,19 @@ public class TutorialJobTests : Host
 	[Fact]
 	public void TheTownsFirstGuidedStepsResolveTheTrainingSwordAndPowerUpTheSwordSavingEachStep()
 	{
-		TitleJobTests.InstalledBefore(DataDir);
-		StartProcess.Run(DataDir, "new-user-skip.txt");
-		// Back from the tutorial's first quest with the training sword it left and its battles' gold (a test's setup between two runs).
-		string path = System.IO.Path.Combine(DataDir, "server", "users.json");
-		var users = System.Text.Json.Nodes.JsonNode.Parse(System.IO.File.ReadAllText(path)).AsObject();
-		var user = users.Select(p => p.Value).Single(u => (string)u["Name"] == "Skipper");
-		user["Tutorial"] = 6;
-		user["Skip"] = 0;
-		user["Gold"] = 1000;
-		var sword = user["Tables"]["t_user_equip"][0].DeepClone();
-		sword["id"] = 99;
-		sword["position_id"] = 0;
-		sword["equip_id"] = 11100010;
-		user["Tables"]["t_user_equip"].AsArray().Add(sword);
-		System.IO.File.WriteAllText(path, users.ToJsonString());
+		// Back from the tutorial's first quest with the training sword it left and its battles' gold.
+		StartProcess.Skipped(DataDir, skipper =>
+		{
+			if ((string)skipper["Name"] != "Skipper") return;
+			skipper["Tutorial"] = 6;
+			skipper["Skip"] = 0;
+			skipper["Gold"] = 1000;
+			var sword = skipper["Tables"]["t_user_equip"][0].DeepClone();
+			sword["id"] = 99;
+			sword["position_id"] = 0;
+			sword["equip_id"] = 11100010;
+			skipper["Tables"]["t_user_equip"].AsArray().Add(sword);
+		});
 
 		string[] screens = StartProcess.Run(DataDir, "tutorial-town-resolve.txt").Split("[screen]");
 		string Menu(string screen) => screen.Substring(screen.IndexOf("Panel_TownMenu"), 60);
@@ -126,12 +127,12 @@ public class TutorialJobTests : Host
 		Assert.Contains("btn_equip [tap]", Menu(screens[4]));
 		// The power-up's end: the guide's line, then the guidance towards the next quest (a dialog, the drawer still alone).
 		Assert.Contains("強化できたな。次のクエストへ向かおう。\"", screens[5]);
-		Assert.Contains("dialogs:", screens[6]);
+		Assert.Contains("クエスト受付から次のクエストに出発しよう。", screens[6]);
 		Assert.DoesNotContain("btn_gatya", Menu(screens[6]));
 
 		// Each guided step's request moved the status on (6 → 7 → 8): the sword resolved into its material, which the
 		// worn sword took as exp for gold.
-		user = ServerUser();
+		var user = ServerUser();
 		Assert.Equal(8, (int)user["Tutorial"]);
 		var equips = user["Tables"]["t_user_equip"].AsArray();
 		Assert.DoesNotContain(11100010, equips.Select(e => (int)e["equip_id"]));

@@ -60,6 +60,7 @@ namespace BehaviourMachine
         {
             var copy = (ActionNode)MemberwiseClone();
             copy.owner = newOwner;
+            if (owner != null) copy.RemapObjects(owner.transform, newOwner.transform);
             if (copy is CompositeNode composite && composite.children != null)
             {
                 composite.children = (ActionNode[])composite.children.Clone();
@@ -69,6 +70,31 @@ namespace BehaviourMachine
             else if (copy is DecoratorNode decorator && decorator.child != null)
                 decorator.child = decorator.child.CopyFor(newOwner);
             return copy;
+        }
+
+        /// <summary>An object of the original's hierarchy that a node field names is the copy's object at the same place (as the asset's
+        /// serialization remaps references on Instantiate); objects outside it stay shared.</summary>
+        private void RemapObjects(Transform from, Transform to)
+        {
+            for (var type = GetType(); type != null && type != typeof(ActionNode); type = type.BaseType)
+                foreach (var field in type.GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly))
+                {
+                    var value = field.GetValue(this) as Object;
+                    GameObject go = value as GameObject ?? (value as Component)?.gameObject;
+                    if (go == null) continue;
+                    // The path from the nearest object above both the node's state and the target down to the target.
+                    var path = new System.Collections.Generic.List<int>();
+                    Transform common = go.transform;
+                    for (; common != null && !from.IsChildOf(common); common = common.parent)
+                        for (int i = 0; common.parent != null && i < common.parent.childCount; i++)
+                            if (common.parent.GetChild(i) == common) path.Insert(0, i);
+                    if (common == null) continue;
+                    Transform mapped = to;
+                    for (Transform t = from; t != common && mapped != null; t = t.parent) mapped = mapped.parent;
+                    if (mapped == null) continue;
+                    foreach (int index in path) mapped = mapped.GetChild(index);
+                    field.SetValue(this, value is GameObject ? (object)mapped.gameObject : mapped.GetComponent(value.GetType()));
+                }
         }
 
         internal void Stop()

@@ -203,7 +203,7 @@ public static class PhotonNetwork
         if (!CanJoin("CreateRoom")) return false;
         string name = string.IsNullOrEmpty(roomName) ? Guid.NewGuid().ToString() : roomName;
         state = PeerState.Joining;
-        Answer(() => EnterRoom(new Room(name, roomOptions)));
+        Answer(() => { var made = new Room(name, roomOptions); PhotonRoomServer.Created(made, localPlayer); EnterRoom(made); });
         return true;
     }
 
@@ -350,6 +350,7 @@ public static class PhotonNetwork
         // The room server answers a map's battle join order (111, the symbol "si") with the tries to join its battle room ("rid"; none while the player is alone).
         if (eventCode == 111 && eventContent is ExitGames.Client.Photon.Hashtable order && !order.ContainsKey("rid"))
             Answer(() => { if (OnEventCall != null) OnEventCall(111, new ExitGames.Client.Photon.Hashtable { { "rid", 0 } }, 0); });
+        if (!offline) PhotonRoomServer.Raised(currentRoom, eventCode, eventContent);
         return true;
     }
 

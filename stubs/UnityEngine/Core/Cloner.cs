@@ -114,8 +114,14 @@ namespace UnityEngine
                 foreach (var e in (IList)v) nl.Add(CloneValue(e, map, depth + 1));
                 return nl;
             }
-            if (t.IsGenericType && (t.GetGenericTypeDefinition() == typeof(Dictionary<,>) || t.GetGenericTypeDefinition() == typeof(HashSet<>)
-                || t.GetGenericTypeDefinition() == typeof(Queue<>)))
+            if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(Dictionary<,>))
+            {
+                object comparer = t.GetProperty("Comparer").GetValue(v);
+                var nd = (IDictionary)Activator.CreateInstance(t, comparer);
+                foreach (DictionaryEntry e in (IDictionary)v) nd[CloneValue(e.Key, map, depth + 1)] = CloneValue(e.Value, map, depth + 1);
+                return nd;
+            }
+            if (t.IsGenericType && (t.GetGenericTypeDefinition() == typeof(HashSet<>) || t.GetGenericTypeDefinition() == typeof(Queue<>)))
             {
                 object comparer = t.GetProperty("Comparer")?.GetValue(v);
                 return comparer == null ? Activator.CreateInstance(t, v) : Activator.CreateInstance(t, v, comparer);
