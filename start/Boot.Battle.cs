@@ -15,9 +15,13 @@ public static partial class Boot
 			var ui = GameObject.Find("UI Root");
 			BattleSingletons(ui);
 			EffectPools(new GameObject("EffectPools"));
+			// The smoke an enemy comes out in and goes in once beaten (MonsterEvents' effects).
+			var smoke = new GameObject("SmokePools");
+			smoke.SetActive(false);
+			foreach (string effect in new[] { "appearance_effect", "vanish_effect" }) EffectPool(smoke, effect, () => new GameObject(effect));
+			smoke.SetActive(true);
 			// The hits of the weapons on the bodies, checked by their bounds each frame.
 			new GameObject("BattleCollManager").AddComponent<BattleCollManager>();
-			new GameObject("probe").AddComponent<BattleDebugProbe>();
 			QuestRoot<BattleStage>(stage =>
 			{
 				// The scene's view the battle's RPCs go through (BattleStage._ScenePhotonView).
@@ -32,6 +36,10 @@ public static partial class Boot
 				Object.DestroyImmediate(stage.atackButtons);
 				stage.atackButtons = ui.transform.Find("BattleInput").gameObject;
 				stage.mainCamera = Camera.main;
+				// The time limit's label sits on its own widget, which the battle hides once it ends.
+				var timer = Child(stage.gameObject, "timer");
+				timer.AddComponent<UIWidget>();
+				stage._Timer.transform.SetParent(timer.transform, false);
 			});
 			// The battle's menu (the back key: BattleStage.ShowMenuDialog → DialogManager.OpenBattleMenu): back to the game, or retire.
 			QuestDialog("prefab/dialog_body_battle_menu", () => QuestPart<dialog_body_battle_menu>("dialog_body_battle_menu", "btn_retire", "btn_back_to_game"));
@@ -198,22 +206,5 @@ public static partial class Boot
 			if (f != null) { f.SetValue(target, value); return; }
 		}
 		throw new System.MissingFieldException(target.GetType().Name, field);
-	}
-}
-public class BattleDebugProbe : MonoBehaviour
-{
-	float t;
-	void Update()
-	{
-		t += Time.deltaTime;
-		if (t < 0.5f) return;
-		t = 0;
-		var p = PlayerCharacter.LocalPlayer;
-		if (p == null) { System.Console.WriteLine("[probe] no local player"); return; }
-		var tp = SingletonMonoBehaviour<TouchPointer>.hasInstance ? SingletonMonoBehaviour<TouchPointer>.instance.gameObject.activeSelf.ToString() : "none";
-		System.Console.WriteLine("[probe] state " + p._fsm.GetEnabledStateName() + " child " + p._ChildFsmEnabledStateName + " tp " + tp + " dontMove " + p.dontMove + " hit " + p._MainPlayerAtk?.gameObject.activeSelf + " pos " + p.actualPosition
-			+ " enemies " + BattleCharacterList.activeEnemies.Count + (BattleCharacterList.activeEnemies.Count > 0 ? " e0 " + BattleCharacterList.activeEnemies[0].actualPosition + " hp " + BattleCharacterList.activeEnemies[0]._BattleParam.hp + " st " + BattleCharacterList.activeEnemies[0]._fsm.GetEnabledStateName() : "")
-			+ " sm " + (SingletonMonoBehaviour<StageManager>.instance == null ? "none" : SingletonMonoBehaviour<StageManager>.instance._CurrentStageKillCount + "/" + SingletonMonoBehaviour<StageManager>.instance._CurrentStageMaxEnemyCount + " last " + SingletonMonoBehaviour<StageManager>.instance._IsBattleLast + " an " + SingletonMonoBehaviour<StageManager>.instance._IsAnalysis + " st " + string.Join(",", System.Linq.Enumerable.Select(SingletonMonoBehaviour<StageManager>.instance.EnemyStatuses.Values, e => e.enemyNo + ":" + e.isDead)))
-			+ " bodies " + BattleCollManager.gEnemyBodyList.Count + " weapons " + BattleCollManager.gPlayerToEnemyList.Count);
 	}
 }

@@ -23,6 +23,7 @@ public static partial class Boot
 		enemy._fsm = fsm.AddComponent<BehaviourMachine.StateMachine>();
 		var events = fsm.AddComponent<MonsterEvents>();
 		enemy._BaseFsmEvents = enemy._MonsterEvents = events;
+		EnemyStates(fsm);
 		enemy._shaker = Child(go, "shaker").AddComponent<Shaker>();
 		enemy._MainWeaponGroup = Child(enemy._shaker.gameObject, "weapon").AddComponent<EnemyWeaponGroup>();
 		enemy._MainBodyGroup = Child(enemy._shaker.gameObject, "body").AddComponent<EnemyBodyGroup>();
@@ -41,5 +42,28 @@ public static partial class Boot
 		foreach (var component in go.GetComponentsInChildren<MonoBehaviour>(true)) Prefab.Values(component);
 		go.SetActive(true);
 		return go;
+	}
+
+	/// <summary>
+	/// The enemy's states from the game's nodes, as far as its death: waiting ("idle") until blown by a hit (TO_DMG_BLOWN,
+	/// sent by ToDmgBlown, also on the killing hit); "DmgBlown", where DmgBlownCheck tells a dead enemy (to "Die") from a
+	/// living one (back to "idle"); "Die", which hands the enemy to its MonsterEvents once (OnDieEnable: the vanish, then
+	/// EnemyManager.Death).
+	/// </summary>
+	static void EnemyStates(GameObject fsm)
+	{
+		var idle = fsm.AddComponent<BehaviourMachine.BehaviourTree>();
+		idle.stateName = "idle";
+		var blown = fsm.AddComponent<BehaviourMachine.BehaviourTree>();
+		blown.stateName = "DmgBlown";
+		var check = blown.AddNode<BehaviourMachine.DmgBlownCheck>();
+		var die = fsm.AddComponent<BehaviourMachine.BehaviourTree>();
+		die.stateName = "Die";
+		var once = die.AddNode<BehaviourMachine.OnceWaitTime>();
+		once.waitTime = 0f;
+		die.AddNode<BehaviourMachine.SendMessage>(once).methodName = new BehaviourMachine.ConcreteStringVar("OnDieEnable");
+		idle.transitions = new[] { Transition(FsmEventId.TO_DMG_BLOWN, blown), Transition(FsmEventId.TO_DIE, die) };
+		blown.transitions = new[] { new BehaviourMachine.StateTransition { eventID = check._ToDmgBlown.id, destination = die },
+			new BehaviourMachine.StateTransition { eventID = check._ToNotDmgBlown.id, destination = idle } };
 	}
 }

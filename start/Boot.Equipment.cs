@@ -184,7 +184,7 @@ public static partial class Boot
 		T part = go.AddComponent<T>();
 		var unset = Wire(part);
 		Prefab.Fill(part);
-		// A part reference that names no child of the part is set at run time (a popup, a list's owner): nothing stands there.
+		// A part reference that names no child of the part is set at run time (a popup, a list's owner, a frame's home): nothing stands there.
 		foreach (var field in unset)
 			if (field.GetValue(part) is Component made && made != null)
 			{
@@ -221,6 +221,8 @@ public static partial class Boot
 				}
 				if (found != null) field.SetValue(part, found);
 				else if (typeof(UIParts2).IsAssignableFrom(t) || typeof(NewScrollElementDummy).IsAssignableFrom(t)) unset.Add(field);
+				// Where a selection frame or a popup sits and what it follows are taken when it is first used.
+				else if (t == typeof(Transform) && (part is parts_select_icon || part is parts_popup)) unset.Add(field);
 			}
 		return unset;
 	}

@@ -250,6 +250,10 @@ public static partial class Boot
 		// The battle's result (its inspector reference; Prefab.Fill left a blank there).
 		if (component is BattleStage stage)
 		{
+			// The battle's timer and the continue countdown each sit in a frame of their own, which the report and the
+			// retire hide (their labels' parents), not the stage.
+			foreach (var label in new[] { stage._Timer, stage.continueTimerLabel })
+				if (label.transform.parent == go.transform) label.transform.SetParent(Child(go, label.name + "_frame").transform, false);
 			Object.DestroyImmediate(stage.panelResultNewUI);
 			stage.panelResultNewUI = BattleResultPanel(go);
 		}

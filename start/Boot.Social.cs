@@ -223,6 +223,10 @@ public static partial class Boot
 	{
 		for (int i = 1; i <= 4; i++) EquipIcon(detail, "parts_equip_icon_" + i);
 		EquipPopup(detail);
+		// The popup's anchors are where it is shown at run time (none in the prefab: its first toggle opens it).
+		var popup = detail.GetComponentInChildren<parts_equip_small_description>(true);
+		foreach (Transform anchor in new[] { popup._TraParent, popup._TraDefParent }) if (anchor != null) UnityEngine.Object.DestroyImmediate(anchor.gameObject);
+		popup._TraParent = popup._TraDefParent = null;
 		UserIcon(detail);
 		// The own comment is typed into its label (Player_comment holds the input).
 		var input = detail.transform.Find("swt_Comment/Player_comment").gameObject;

@@ -64,6 +64,14 @@ public static partial class Boot
 		TutorialObject("tutorial_first_equip_change", NoFade, Act("cameraOn"), Act("iconMainEnabled"), Press("btnMain"), Press("btnDetail"),
 			Act("enableExecBtn"), Press("btnRun"), Act("endTutorial"));
 		ScenarioPrefabs.Add(CommandChain("scenario_tutorial_equip_success", SpeechLines(271, 1)));
+		// After the third quest: the guide's lines, the drawer's evolution; the evolution's own (Panel_Evolution): the first
+		// plate that evolves, the decide, the confirm (/tutorial/equip/evolution), the effect's end, the evolved equip's detail
+		// closed; its end fades to the guide's next line.
+		ScenarioPrefabs.Add(CommandChain("scenario_tutorial_equipevo_1", SpeechLines(281, 2)));
+		TutorialObject("tutorial_town_evolve", Press("btn_equip"), Press("btn_Evolution"));
+		TutorialObject("tutorial_first_evolution", NoFade, Press("PlateButton"), Press("EvolutionButton"), Press("DialogDoneButton"), Act("EndFx"),
+			Press("ResultDoneButton"));
+		ScenarioPrefabs.Add(CommandChain("scenario_tutorial_equipevo_success", SpeechLines(291, 1)));
 		TutorialObject("tutorial_town_switch_gatya", Press("btn_gatya"));
 		TutorialObject("tutorial_first_gacha", Press("GachaButton"), Press("GachaButton2"));
 		LocalBundle("Scenario", ScenarioPrefabs);

@@ -87,6 +87,8 @@ namespace GameServer
             {
                 ["t_user"] = TUser(user), ["t_user_status"] = TUserStatus(user), ["active"] = Active(user), ["achievement_result"] = new int[0], ["symbol_interval_over_ride"] = NoIntervalOverride(),
                 ["t_user_quest_battle_member"] = user.Table("t_user_quest_battle_member"),
+                // No re-draw of the drops: the user holds no ticket that would give one.
+                ["relot"] = new Dictionary<string, object> { ["relot_exec_flag"] = false, ["relot_changed_flag"] = false, ["changed_drop_list"] = new object[0] },
             };
         }
     }

@@ -39,6 +39,8 @@ namespace GameServer
         byte[] _db;
         List<Dictionary<string, object>> _loginBonus = new List<Dictionary<string, object>>();
         Dictionary<string, object> _levelOneParams = new Dictionary<string, object>();
+        /// <summary>The users' level cap: the last level of m_user_lv.</summary>
+        static int MaxLv = 1;
         readonly Dictionary<string, User> _users = new Dictionary<string, User>();
         int _nextUserId = 100001;
         int _nextPresentId = 1;
@@ -185,6 +187,8 @@ namespace GameServer
                 using var cmd = db.CreateCommand();
                 cmd.CommandText = "SELECT id FROM m_version";
                 MasterVersion = Convert.ToInt32(cmd.ExecuteScalar());
+                cmd.CommandText = "SELECT MAX(lv) FROM m_user_lv";
+                MaxLv = Convert.ToInt32(cmd.ExecuteScalar());
                 cmd.CommandText = "SELECT * FROM m_user_lv_params WHERE lv = 1";
                 using (var lv = cmd.ExecuteReader())
                     while (lv.Read())
@@ -453,7 +457,7 @@ namespace GameServer
             {
                 ["id"] = u.Id, ["name"] = u.Name, ["birthday"] = "", ["invite_code"] = u.Id.ToString(), ["comment"] = u.Comment, ["exp"] = u.Exp, ["gold"] = u.Gold,
                 ["dia"] = u.Dia, ["dia_charge"] = 0, ["gachap"] = u.Gachap, ["eventp"] = u.Eventp, ["friends_charge"] = 0, ["smiths"] = u.Smiths, ["smith_lv"] = u.SmithLv, ["store_lv"] = 1,
-                ["max_lv"] = 1, ["speed"] = 0, ["world_id"] = 1, ["tutorial"] = u.Tutorial, ["skip"] = u.Skip, ["town_join_at"] = "",
+                ["max_lv"] = MaxLv, ["speed"] = 0, ["world_id"] = 1, ["tutorial"] = u.Tutorial, ["skip"] = u.Skip, ["town_join_at"] = "",
                 ["logged_at"] = DateTime.UtcNow.ToString("yyyy-MM-dd HH:mm:ss"), ["mod_delete_flag"] = 0,
             };
         }

@@ -78,6 +78,13 @@ INSERT INTO m_quest_reward VALUES (1, 2, 2, 0, 1000, 0, 1);
 INSERT INTO m_quest_reward VALUES (1, 3, 1, 0, 60, 0, 0);
 INSERT INTO m_quest_reward VALUES (1, 4, 12, 1, 2, 0, 0);
 
+-- The user's levels the quests' exp leads through (the battle's and the quest's results show a level up): level 1 ends at 99.
+UPDATE m_user_lv SET max_exp = 99 WHERE lv = 1;
+INSERT INTO m_user_lv VALUES (2, 100, 299);
+INSERT INTO m_user_lv VALUES (3, 300, 2147483647);
+INSERT INTO m_user_lv_params VALUES (2, 10, 550, 55, 55, 55, 55, 11, 11, 10, 10, 10, 10);
+INSERT INTO m_user_lv_params VALUES (3, 12, 600, 60, 60, 60, 60, 12, 12, 10, 10, 10, 10);
+
 -- BattleMapScene.CheckIntoScenario (GetQuestScenarioPlay): no quest scenario.
 CREATE TABLE m_quest_scenario (id INTEGER PRIMARY KEY, quest_id INTEGER, boot INTEGER, param_1 INTEGER, param_2 INTEGER, scene TEXT, scene_title TEXT);
 

@@ -23,7 +23,10 @@ INSERT INTO m_scenario_speech VALUES
   (251, '案内人', '強化できたな。次のクエストへ向かおう。'),
   (261, '案内人', 'クエストでハンマーを手に入れたな。'),
   (262, '案内人', '装備メニューの装備変更で、メイン武器をハンマーに替えてみよう。'),
-  (271, '案内人', '装備を替えたな。次のクエストへ向かおう。');
+  (271, '案内人', '装備を替えたな。次のクエストへ向かおう。'),
+  (281, '案内人', '剣が最大レベルまで育ったな。'),
+  (282, '案内人', '装備メニューの進化で、剣を進化させてみよう。'),
+  (291, '案内人', '進化できたな。次のクエストへ向かおう。');
 -- The user's starting values: row 1 the new user (/tutorial/start gives its equipment worn, its exp, gold and stones;
 -- its comment is the default profile comment), row 2 the tutorial's town part (its dia + 5 pays the tutorial draw);
 -- body_equip of row 1 is the body piece worn once the three-years story has run.

@@ -1,36 +1,21 @@
-using System;
 using System.IO;
 using System.Linq;
+using System.Text.Json.Nodes;
 using Xunit;
 
-/// <summary>The battle jobs run from the start, as their own processes on one data folder.</summary>
+/// <summary>The battle jobs run from the start, as their own processes, each on a user past the tutorial.</summary>
 public class BattleJobTests : Host
 {
-	/// <summary>A user past the tutorial (the skip sent to the game server of the data folder, as the device of the first start
-	/// does) who holds the equipment of EquipmentJobTests and has read the day's news.</summary>
-	void PastTheTutorialWithEquipment()
-	{
-		StartProcess.Run(DataDir, "quest-first-start.txt");
-		string prefs = Path.Combine(DataDir, "playerprefs.txt");
-		string uuid = File.ReadAllLines(prefs).Select(l => l.Split('\t')).First(f => f.Length == 3 && f[1] == "uuid_rel_0")[2];
-		var server = new GameServer.Server(Path.Combine(DataDir, "server"));
-		server.Start();
-		try
-		{
-			using var client = new System.Net.Http.HttpClient();
-			using var request = new System.Net.Http.HttpRequestMessage(System.Net.Http.HttpMethod.Post, server.BaseUrl + "/tutorial/skip") { Content = new System.Net.Http.StringContent("{}") };
-			request.Headers.Add("X-OBDEREL-UUID", uuid);
-			Assert.DoesNotContain("error_code", client.Send(request).Content.ReadAsStringAsync().Result);
-		}
-		finally { server.Stop(); }
-		File.AppendAllText(prefs, "i\tDAYLY_NEWS\t" + DateTime.Now.ToString("yyyyMMdd") + "\n");
-		EquipmentJobTests.GiveHoldings(Path.Combine(DataDir, "server", "users.json"));
-	}
+	/// <summary>A user past the tutorial holding core stones (a symbol's battle is otherwise first offered in the shop) and 5000 gold.</summary>
+	string PastTheTutorialWithCoreStones() => StartProcess.Skipped(DataDir, u => { u["Dia"] = 11; u["Gold"] = 5000; });
+
+	static JsonObject Player(string users) =>
+		JsonNode.Parse(File.ReadAllText(users)).AsObject().Select(p => p.Value.AsObject()).Single(u => ((string)u["Uuid"]).Contains('-'));
 
 	[Fact]
 	public void ASymbolsBattleComesUpFromItsBattleDataAndIsRetiredBackToTheTown()
 	{
-		PastTheTutorialWithEquipment();
+		string users = PastTheTutorialWithCoreStones();
 		string log = StartProcess.Run(DataDir, "battle-retire.txt");
 		// BattleScene is up: /battle/start's stage (its background from m_quest_map_battle_stage), the one enemy of its wave
 		// still to beat, and the battle's time limit (180 s) running down.
@@ -42,10 +27,37 @@ public class BattleJobTests : Host
 		Assert.Contains("[input] press _mainAtkBtn", battle);
 		// The menu's retire ends the battle and the quest: the town again, the quest no longer in progress, nothing paid.
 		Assert.Contains("[screen] TownScene", battle);
-		var user = System.Text.Json.Nodes.JsonNode.Parse(File.ReadAllText(Path.Combine(DataDir, "server", "users.json"))).AsObject().Select(p => p.Value).Single(u => (int)u["BattleSymbol"] == 1);
+		var user = Player(users);
+		Assert.Equal(1, (int)user["BattleSymbol"]);
 		Assert.Equal(0, (int)user["QuestArea"]);
 		Assert.Equal(0, (int)user["BattleHistoryId"]);
 		Assert.Equal(5000, (int)user["Gold"]);
 		Assert.Equal(0, (int)user["Exp"]);
+	}
+
+	[Fact]
+	public void TheEnemyBeatenByThePlayersAttacksClearsTheBattleWithItsRewardsAndTheGameGoesBackToTheMap()
+	{
+		string users = PastTheTutorialWithCoreStones();
+		string log = StartProcess.Run(DataDir, "battle-win.txt");
+		var screens = log.Split("[screen] ").Skip(1).ToArray();
+		// The battle comes up with its one enemy (the jellyfish, 120 HP) to beat.
+		Assert.StartsWith("BattleScene", screens[0]);
+		Assert.Contains("_ZanEnemyCount \"1\"", screens[0]);
+		// Walked to it by the pad and hit by the attack button's swings: no enemy left, the hits counted by the combo label,
+		// and the battle's result shows what /battle/end gave for the clear (m_quest_map_battle 1: 40 exp, 100 gold).
+		Assert.StartsWith("BattleScene", screens[1]);
+		Assert.Contains("_ZanEnemyCount \"0\"", screens[1]);
+		Assert.Matches("Combo\\s+Label \"[1-9]", screens[1]);
+		Assert.Contains("goldValue \"100\"", screens[1]);
+		Assert.Contains("expValue \"40\"", screens[1]);
+		// The quest is not cleared by this symbol alone (its boss is still to beat): the result goes back to the map.
+		Assert.Contains("_QuestActive.quest_clear = false", log);
+		var user = Player(users);
+		Assert.Equal(40, (int)user["Exp"]);
+		Assert.Equal(5100, (int)user["Gold"]);
+		Assert.Equal(1, (int)user["SymbolClears"]["1001:1"]);
+		Assert.False((bool)user["QuestCleared"]);
+		Assert.Equal(1, (int)user["QuestArea"]);
 	}
 }

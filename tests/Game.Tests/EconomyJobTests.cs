@@ -318,17 +318,17 @@ public class EconomyStartTests : Host
 		Assert.Matches("lbl_name \"(Bronze Sword|Leather Cap|Leather Armour|Iron Hammer|Silver Sword)\"", screens[4]);
 		Assert.Contains("One_Result", screens[4]);
 		Assert.Contains("_EquipIconUIMaskTexture texture=" + card + "_256", screens[4]);
-		Assert.DoesNotContain("Panel_GachaFx", screens[4]);
+		Assert.DoesNotContain("btn_screen [tap]", screens[4]);
 		// The ten-draw paid by the other 1000 points, through its effect to the list of ten.
 		Assert.Contains("LabelCaption \"Point Gacha連続10回結果\"", screens[5]);
 		Assert.Equal(10, System.Text.RegularExpressions.Regex.Matches(screens[5], "parts_equip_icon\\(Clone\\)").Count);
-		Assert.DoesNotContain("Panel_GachaFx", screens[5]);
+		Assert.DoesNotContain("btn_screen [tap]", screens[5]);
 		// No points left: the ticket is counted; the ten-draw needs ten and is refused.
 		Assert.Contains("status_point_value \"1\"", screens[6]);
 		Assert.Contains("lbl_body \"Gacha pointsが不足しています。\"", screens[6]);
 		// The single draw paid by the ticket, its effect skipped by the back key.
 		Assert.Contains("LabelCaption \"Point Gacha結果\"", screens[7]);
-		Assert.DoesNotContain("Panel_GachaFx", screens[7]);
+		Assert.DoesNotContain("btn_screen [tap]", screens[7]);
 		// The event gacha, paid with event points, and its bonus dialog: a gacha ticket.
 		Assert.Contains("LabelCaption \"Event Gacha結果\"", screens[8]);
 		string bonus = screens[8].Substring(screens[8].IndexOf("dialogs:", StringComparison.Ordinal));

@@ -167,8 +167,8 @@ public class QuestJobTests : ServerHost
 /// <summary>The quest jobs run from the start, as their own processes on one data folder.</summary>
 public class QuestStartTests : Host
 {
-	/// <summary>A user past the tutorial (StartProcess.Skipped) with 11 core stones, back on a later day (the login bonus due);
-	/// on the map: quest 1 started and its first map entered on the server, and the player's place on that map saved on the
+	/// <summary>A user past the tutorial (StartProcess.Skipped) with 11 core stones, back on a later day (the login bonus due, the
+	/// day's news read); on the map: quest 1 started and its first map entered on the server, and the player's place on that map saved on the
 	/// device (BattleMapScene.SaveResume), as a start that ended there leaves them.</summary>
 	void PastTheTutorial(bool onTheMap, Action<JsonObject> edit = null)
 	{
@@ -189,7 +189,10 @@ public class QuestStartTests : Host
 			}
 			edit?.Invoke(user);
 		});
-		if (onTheMap) File.AppendAllText(Path.Combine(DataDir, "playerprefs.txt"), "s\tplayerPos\t0,0,0\n");
+		// The day's login bonus not yet shown on the device, its news read.
+		string prefs = Path.Combine(DataDir, "playerprefs.txt");
+		File.WriteAllLines(prefs, File.ReadAllLines(prefs).Where(l => !l.Contains("\tLastLoginBonus\t") && !l.Contains("\tDAYLY_NEWS\t"))
+			.Append("i\tDAYLY_NEWS\t" + DateTime.Now.ToString("yyyyMMdd")).Concat(onTheMap ? new[] { "s\tplayerPos\t0,0,0" } : new string[0]));
 	}
 
 	/// <summary>The server's record of the user of the data folder (users.json).</summary>
@@ -235,8 +238,29 @@ public class QuestStartTests : Host
 			user["SymbolClears"] = JsonNode.Parse("{\"1001:1\":1,\"1001:2\":1}");
 		});
 		string log = StartProcess.Run(DataDir, "quest-clear-result.txt");
-		Assert.Matches("_ResultPanel\\s+swt_Status\\s+Status_Normal[^\\[]+Label_QuestName \"Into the forest\"", log);
+		// The quest's rewards as its m_quest_reward rows give them: the gold, the material (2), and on the first clear the 1000 gold.
+		Assert.Matches("_ResultPanel\\s+swt_Status\\s+Status_Normal\\s+Label_GoldValue \"500\"[^\\[]+Label_QuestName \"Into the forest\"", log);
+		Assert.Matches("DropCardList\\s+parts_all_icon_1\\s+swt_icon\\s+material[^\\[]+lbl_bottom \"x2\"", log);
+		Assert.Matches("Panel_First_ClearFlame_Root\\s+parts_all_icon_1[^\\[]+lbl_bottom \"x1000\"", log);
 		Assert.StartsWith("[screen] TownScene", log.Substring(log.LastIndexOf("[screen] ")));
+	}
+
+	/// <summary>What follows a won battle that clears the quest: the battle's result (coins and exp of the battle), /quest/end
+	/// (the quest's rewards), the quest's result on the map with the level the exp reached, and the town with it all in the
+	/// user's data.</summary>
+	[Fact(Skip = "the battle is not yet won by the player's attacks from the start, and /battle/end gives no relot (PanelResult01 reads it)")]
+	public void AWonBattleThatClearsTheQuestShowsBothResultsAndEndsTheQuestWithItsRewards()
+	{
+		PastTheTutorial(true, user => user["SymbolClears"] = JsonNode.Parse("{\"1001:2\":1}"));
+		string[] screens = StartProcess.Run(DataDir, "quest-battle-result.txt").Split("[screen] ");
+		Assert.Matches("Result_Battle01_root[^\\[]+goldValue \"\\d+\"\\s+expValue \"40\"", screens[1]);
+		Assert.Matches("_ResultPanel\\s+swt_Status\\s+Status_Normal\\s+Label_GoldValue \"500\"\\s+Label_ExpValue \"60\"\\s+Label_QuestName \"Into the forest\"\\s+Label_lvVal \"2\"", screens[2]);
+		Assert.StartsWith("TownScene", screens[4]);
+		var user = ServerUser();
+		// 40 exp of the battle and 60 of the quest; its 500 gold and the first clear's 1000 (and the battle's gold and coins).
+		Assert.Equal((100, 0, 1), ((int)user["Exp"], (int)user["QuestArea"], (int)user["Tables"]["t_user_quest"].AsArray().Single(q => (int)q["quest_id"] == 1)["clears"]));
+		Assert.True((int)user["Gold"] >= 1600);
+		Assert.Equal(2, (int)user["Tables"]["t_user_material"].AsArray().Single(m => (int)m["material_id"] == 1)["num"]);
 	}
 
 	[Fact]

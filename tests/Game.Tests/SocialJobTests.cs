@@ -158,9 +158,15 @@ public class SocialJobTests : ServerHost
 		Assert.True(Send((ok, ng) => new ApiRanking().SendRequest(ApiRanking.RankingType.contribute_ranking, 2, false, ok, ng)));
 		Assert.Empty(UserDataManager.instance.rankingDataArr);
 
-		// An event with no points yet holds nobody.
+		// An event with no points yet holds nobody; then that event's points only, not another event's.
 		Assert.True(Send((ok, ng) => new ApiRanking().SendRequest(ApiRanking.RankingType.event_ranking, 1, 1, false, ok, ng)));
 		Assert.Empty(UserDataManager.instance.rankingDataArr);
+		Server.ChangeUser(Uuid, u => u.Table("t_user_event_points").Add(new Dictionary<string, object> { ["user_id"] = u.Id, ["event_id"] = 1, ["points"] = 40 }));
+		Server.ChangeUser("seed:2", u => u.Table("t_user_event_points").Add(new Dictionary<string, object> { ["user_id"] = u.Id, ["event_id"] = 1, ["points"] = 60 }));
+		Server.ChangeUser("seed:1", u => u.Table("t_user_event_points").Add(new Dictionary<string, object> { ["user_id"] = u.Id, ["event_id"] = 2, ["points"] = 90 }));
+		Assert.True(Send((ok, ng) => new ApiRanking().SendRequest(ApiRanking.RankingType.event_ranking, 1, 1, false, ok, ng)));
+		Assert.Equal(new[] { 60, 40 }, UserDataManager.instance.rankingDataArr.Select(r => r.score).ToArray());
+		Assert.Equal(2, UserDataManager.instance.rankingDataPersonal.rank);
 	}
 
 	/// <summary>Another player's chat client on the same chat server.</summary>
@@ -248,7 +254,10 @@ public class SocialStartTests : Host
 		string[] screens = StartProcess.Run(DataDir, "social-friends.txt").Split("[screen]");
 		Assert.Contains("lbl_user_name \"Player1\"", screens[1]);
 		Assert.Contains("Label_title \"フレンド\"", screens[1]);
-		string profile = screens[2].Substring(screens[2].IndexOf("dialog_body_user_info_detail", StringComparison.Ordinal));
+		// Their weapon's card: its name and level, the skill set in its slot.
+		string card = System.Text.RegularExpressions.Regex.Replace(screens[2].Substring(screens[2].IndexOf("parts_equip_icon_1", StringComparison.Ordinal)), @"\s+", " ");
+		Assert.Contains("parts_equip_small_description parts_equip_info lbl_equip_name \"Bronze Sword\" lbl_lv_val \"1\" parts_skill_slot_0 lbl_name \"Slash crystal\"", card);
+		string profile = screens[3].Substring(screens[3].IndexOf("dialog_body_user_info_detail", StringComparison.Ordinal));
 		Assert.Contains("lbl_user_ID \"1001\"", profile);
 		Assert.Contains("btn_Off_favorite", profile);
 		Assert.Contains("お気に入りユーザーはNGリストに登録できません。", profile);
@@ -346,6 +355,11 @@ public class SocialStartTests : Host
 		// Player1's profile from a long press on their face.
 		string profile = screens[7].Substring(screens[7].IndexOf("dialog_body_user_info_detail", StringComparison.Ordinal));
 		Assert.Contains("lbl_user_ID \"1001\" lbl_user_name \"Player1\"", System.Text.RegularExpressions.Regex.Replace(profile, @"\s+", " "));
+		// The event's rank rewards: the top ten's, beside the user's rank and points.
+		string rewards = System.Text.RegularExpressions.Regex.Replace(screens[8].Substring(screens[8].IndexOf("UIReward", StringComparison.Ordinal)), @"\s+", " ");
+		Assert.Contains("lbl_medal_title \"累計討伐ポイント順位\" lbl_medal \"2\"", rewards);
+		Assert.Contains("lbl_medal_title \"累計討伐ポイント\" lbl_medal \"40\"", rewards);
+		Assert.Contains("lbl_lank_gold \"1~10\"", rewards);
 	}
 
 	[Fact]

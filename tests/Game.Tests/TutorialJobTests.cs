@@ -87,13 +87,11 @@ public class TutorialJobTests : Host
 		Assert.Contains("lbl_GacyaTitle_txt \"First Gacha\"", screens[3]);
 		Assert.Contains("lbl_message \"解析ストーンを5個使用します。\"", screens[4]);
 		Assert.Contains("lbl_name \"Silver Sword\"", screens[5]);
-		// The tutorial's end: the entrance dialog, the welcome message, the whole menu with the guidance towards the quests,
-		// which closes by itself.
+		// The tutorial's end: the entrance dialog, the welcome message, the whole menu.
 		Assert.Contains("lbl_title \"ウォーヘッド入団試験が始まります\"", screens[6]);
 		Assert.Contains("lbl_title \"ようこそウォーヘッドへ\"", screens[7]);
 		Assert.Contains("btn_equip [tap]", screens[8]);
-		Assert.Contains("クエスト受付からクエストに出発しよう。", screens[8]);
-		Assert.DoesNotContain("dialogs:", screens[9]);
+		Assert.DoesNotContain("dialogs:", screens[8]);
 
 		var user = ServerUser();
 		Assert.Equal(16, (int)user["Tutorial"]);
@@ -137,6 +135,43 @@ public class TutorialJobTests : Host
 		var equips = user["Tables"]["t_user_equip"].AsArray();
 		Assert.DoesNotContain(11100010, equips.Select(e => (int)e["equip_id"]));
 		Assert.True((int)equips.Single(e => (int)e["position_id"] == 1)["exp"] > 0);
+		Assert.Empty(user["Tables"]["t_user_material"].AsArray());
+		Assert.True((int)user["Gold"] < 1000);
+	}
+
+	[Fact]
+	public void AfterTheThirdTutorialQuestTheGuideLeadsTheSwordsEvolutionSavingTheStep()
+	{
+		// Back from the tutorial's third quest: a spare sword at its max level, the evolution's material and gold held.
+		StartProcess.Skipped(DataDir, skipper =>
+		{
+			if ((string)skipper["Name"] != "Skipper") return;
+			skipper["Tutorial"] = 11;
+			skipper["Skip"] = 0;
+			skipper["Gold"] = 1000;
+			var sword = skipper["Tables"]["t_user_equip"][0].DeepClone();
+			sword["id"] = 99;
+			sword["position_id"] = 0;
+			sword["exp"] = 200;
+			skipper["Tables"]["t_user_equip"].AsArray().Add(sword);
+			skipper["Tables"]["t_user_material"].AsArray().Add(System.Text.Json.Nodes.JsonNode.Parse(
+				"{\"id\":98,\"user_id\":" + (long)skipper["Id"] + ",\"material_id\":3,\"num\":2,\"created_at\":\"\",\"updated_at\":\"\"}"));
+		});
+
+		string[] screens = StartProcess.Run(DataDir, "tutorial-town-evolve.txt").Split("[screen]");
+		string Menu(string screen) => screen.Substring(screen.IndexOf("Panel_TownMenu"), 60);
+		Assert.Contains("剣が最大レベルまで育ったな。\"", screens[1]);
+		Assert.Contains("btn_equip [tap]", Menu(screens[2]));
+		Assert.DoesNotContain("btn_gatya", Menu(screens[2]));
+		// The evolution's end: the guide's line, then the guidance towards the next quest.
+		Assert.Contains("進化できたな。次のクエストへ向かおう。\"", screens[4]);
+		Assert.Contains("クエスト受付から次のクエストに出発しよう。", screens[5]);
+
+		// The evolution moved the status on (11 → 12, TutorialStep.equipEvolve): the spare sword is the silver one, its
+		// material and gold spent.
+		var user = ServerUser();
+		Assert.Equal(12, (int)user["Tutorial"]);
+		Assert.Equal(11000002, (int)user["Tables"]["t_user_equip"].AsArray().Single(e => (int)e["id"] == 99)["equip_id"]);
 		Assert.Empty(user["Tables"]["t_user_material"].AsArray());
 		Assert.True((int)user["Gold"] < 1000);
 	}

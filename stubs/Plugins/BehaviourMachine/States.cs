@@ -275,6 +275,14 @@ namespace BehaviourMachine
             return node;
         }
 
+        /// <summary>Adds a node under a parent node of this state (a decorator's child, a composite's next child).</summary>
+        public T AddNode<T>(ParentNode parent) where T : ActionNode, new()
+        {
+            var node = new T { owner = this };
+            parent.AddChild(node);
+            return node;
+        }
+
         /// <summary>Every node of this state, parents before their children.</summary>
         public ActionNode[] GetNodes()
         {
