@@ -1,7 +1,8 @@
 // The host's part for quests: what BattleMapScene and BattleScene hold (the scene's root controller, the
 // singletons its scripts reach, the map's camera, the UI root with the virtual pad), the map's menu dialog and the
-// quest's result, the quest select the town opens (UIAreaQuestSelect with its area and quest lists; the departure
-// dialogs of scenario, event and arena quests, the event's "no stamina" and recovery dialogs), and the
+// quest's result, the battle's result (PanelNewResult, set on BattleStage as its root is made), the quest select the
+// town opens (UIAreaQuestSelect with its area and quest lists; the departure dialogs of scenario, event and arena
+// quests, the event's "no stamina" and recovery dialogs), and the
 // prefabs the map loads: the map backgrounds (each holds the map's symbols, one EnemySymbol per m_quest_map_symbol
 // row of the map's symbol pattern), the symbols' art and the stage effects.
 using UnityEngine;

@@ -72,6 +72,15 @@ public static partial class Boot
 		TutorialObject("tutorial_first_evolution", NoFade, Press("PlateButton"), Press("EvolutionButton"), Press("DialogDoneButton"), Act("EndFx"),
 			Press("ResultDoneButton"));
 		ScenarioPrefabs.Add(CommandChain("scenario_tutorial_equipevo_success", SpeechLines(291, 1)));
+		// After the fourth quest: the guide's lines, the skill drawer's skill set; the skill set's own (parts_body_skill_set2):
+		// the first plate's empty slot, the soul the quest left, the decide, the set (/tutorial/equip/slot) and its confirm;
+		// its end fades to the guide's next line, which leads to the skill drawer's composition.
+		ScenarioPrefabs.Add(CommandChain("scenario_tutorial_soulset_1", SpeechLines(301, 2)));
+		TutorialObject("tutorial_town_skill_attach", Press("btn_skill"), Press("btn_SkillChenge"));
+		TutorialObject("tutorial_skill_set", NoFade, Act("WaitSkillSet"), Press("SelectSkillButton"), Press("ExecButton"), Act("SetWSetSkillActive"),
+			Press("SelectSetSkillButton"), Press("ExecButton"), Act("WaitConfirmButton"), Press("ConfirmButton"), Act("SetWindowActive"), Press("ConfirmButton2"));
+		ScenarioPrefabs.Add(CommandChain("scenario_tutorial_soulset_2", SpeechLines(311, 1)));
+		TutorialObject("tutorial_town_skill_compose", Press("btn_skill"), Press("btn_SkillComposition"));
 		TutorialObject("tutorial_town_switch_gatya", Press("btn_gatya"));
 		TutorialObject("tutorial_first_gacha", Press("GachaButton"), Press("GachaButton2"));
 		LocalBundle("Scenario", ScenarioPrefabs);

@@ -26,7 +26,10 @@ INSERT INTO m_scenario_speech VALUES
   (271, '案内人', '装備を替えたな。次のクエストへ向かおう。'),
   (281, '案内人', '剣が最大レベルまで育ったな。'),
   (282, '案内人', '装備メニューの進化で、剣を進化させてみよう。'),
-  (291, '案内人', '進化できたな。次のクエストへ向かおう。');
+  (291, '案内人', '進化できたな。次のクエストへ向かおう。'),
+  (301, '案内人', 'クエストでソウルを手に入れたな。'),
+  (302, '案内人', 'スキルメニューのスキルセットで、武器の空きスロットにソウルをセットしてみよう。'),
+  (311, '案内人', 'セットできたな。次はソウルの合成だ。');
 -- The user's starting values: row 1 the new user (/tutorial/start gives its equipment worn, its exp, gold and stones;
 -- its comment is the default profile comment), row 2 the tutorial's town part (its dia + 5 pays the tutorial draw);
 -- body_equip of row 1 is the body piece worn once the three-years story has run.
@@ -59,3 +62,9 @@ CREATE TEMP TABLE tutorial_equip AS SELECT * FROM m_equip WHERE id = 14000001;
 UPDATE tutorial_equip SET id = 14200040, name = 'Training Hammer', about = 'A hammer for training.', cost = 1;
 INSERT INTO m_equip SELECT * FROM tutorial_equip;
 DROP TABLE tutorial_equip;
+-- The soul the tutorial's fourth quest leaves (parts_body_skill_set2 offers skill 2100084 for a weapon's empty slot): the
+-- power-up crystal's values under its own id and name.
+CREATE TEMP TABLE tutorial_skill AS SELECT * FROM m_skill WHERE id = 2002;
+UPDATE tutorial_skill SET id = 2100084, name = 'Training Soul', crystal_name = 'Training soul';
+INSERT INTO m_skill SELECT * FROM tutorial_skill;
+DROP TABLE tutorial_skill;

@@ -238,10 +238,10 @@ public class QuestStartTests : Host
 			user["SymbolClears"] = JsonNode.Parse("{\"1001:1\":1,\"1001:2\":1}");
 		});
 		string log = StartProcess.Run(DataDir, "quest-clear-result.txt");
-		// The quest's rewards as its m_quest_reward rows give them: the gold, the material (2), and on the first clear the 1000 gold.
-		Assert.Matches("_ResultPanel\\s+swt_Status\\s+Status_Normal\\s+Label_GoldValue \"500\"[^\\[]+Label_QuestName \"Into the forest\"", log);
-		Assert.Matches("DropCardList\\s+parts_all_icon_1\\s+swt_icon\\s+material[^\\[]+lbl_bottom \"x2\"", log);
-		Assert.Matches("Panel_First_ClearFlame_Root\\s+parts_all_icon_1[^\\[]+lbl_bottom \"x1000\"", log);
+		// The quest's rewards as its m_quest_reward rows list them (the material, 2); the gold and exp it counts up are what
+		// /quest/end gave, which a run resumed after its last battle never asked (PanelNewResult asks it): none here.
+		Assert.Matches("_ResultPanel\\s+swt_Status\\s+Status_Normal[^\\[]+Label_QuestName \"Into the forest\"", log);
+		Assert.Matches("DropCardList\\s+parts_all_icon_1\\s+swt_icon\\s+material\\s+parts_material_icon[^\"]+lbl_bottom \"x2\"", log);
 		Assert.StartsWith("[screen] TownScene", log.Substring(log.LastIndexOf("[screen] ")));
 	}
 
@@ -253,8 +253,9 @@ public class QuestStartTests : Host
 	{
 		PastTheTutorial(true, user => user["SymbolClears"] = JsonNode.Parse("{\"1001:2\":1}"));
 		string[] screens = StartProcess.Run(DataDir, "quest-battle-result.txt").Split("[screen] ");
-		Assert.Matches("Result_Battle01_root[^\\[]+goldValue \"\\d+\"\\s+expValue \"40\"", screens[1]);
+		Assert.Matches("Result_Battle01_root[^\\n]*\\s+koukenPointValue \"\\d+\"\\s+goldValue \"\\d+\"\\s+expValue \"40\"", screens[1]);
 		Assert.Matches("_ResultPanel\\s+swt_Status\\s+Status_Normal\\s+Label_GoldValue \"500\"\\s+Label_ExpValue \"60\"\\s+Label_QuestName \"Into the forest\"\\s+Label_lvVal \"2\"", screens[2]);
+		Assert.Matches("Panel_First_ClearFlame_Root\\s+parts_all_icon_1\\s+swt_icon\\s+etc\\s+parts_etc_icon[^\"]+lbl_bottom \"x1000\"", screens[2]);
 		Assert.StartsWith("TownScene", screens[4]);
 		var user = ServerUser();
 		// 40 exp of the battle and 60 of the quest; its 500 gold and the first clear's 1000 (and the battle's gold and coins).
