@@ -36,10 +36,6 @@ public static partial class Boot
 				Object.DestroyImmediate(stage.atackButtons);
 				stage.atackButtons = ui.transform.Find("BattleInput").gameObject;
 				stage.mainCamera = Camera.main;
-				// The time limit's label sits on its own widget, which the battle hides once it ends.
-				var timer = Child(stage.gameObject, "timer");
-				timer.AddComponent<UIWidget>();
-				stage._Timer.transform.SetParent(timer.transform, false);
 			});
 			// The battle's menu (the back key: BattleStage.ShowMenuDialog → DialogManager.OpenBattleMenu): back to the game, or retire.
 			QuestDialog("prefab/dialog_body_battle_menu", () => QuestPart<dialog_body_battle_menu>("dialog_body_battle_menu", "btn_retire", "btn_back_to_game"));

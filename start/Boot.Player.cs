@@ -91,10 +91,11 @@ public static partial class Boot
 
 	/// <summary>
 	/// The battle's states of the player's machine, from the game's nodes: the battle's entry (TO_INTRUSION, sent by
-	/// StartIntrusion) leads from the town's and the map's move to "intrusion", where the player moves and the attack
+	/// StartIntrusion) leads from the town's and the map's move to "idle", where the player moves and the attack
 	/// button is checked (ButtonInputCheck sends TO_ATTACK); "attack" turns the weapon's hit (PlayerAtk in front of the
 	/// player, hitting the enemies' bodies by bounds through BattleCollManager) on and goes back (TO_IDLE) once the
-	/// button's window is over; a press within the window attacks again (a new hit) as it goes back.
+	/// button's window is over; a press within the window attacks again (a new hit) as it goes back. A tutorial battle
+	/// enables "idle" by name (Command_SetPlayerState, which also looks up the state's child machine "Idle").
 	/// </summary>
 	static void PlayerBattleStates(PlayerCharacter player, BehaviourMachine.BehaviourTree move)
 	{
@@ -111,13 +112,14 @@ public static partial class Boot
 		bounds._AtkComp = player._MainPlayerAtk;
 		player._MainWeaponGroup._CollList.Add(bounds);
 
-		var intrusion = fsm.AddComponent<BehaviourMachine.BehaviourTree>();
-		intrusion.stateName = "intrusion";
-		intrusion.AddNode<BehaviourMachine.PlayerMoveAction>()._onSuccess = FsmEvent(FsmEventId.NONE);
-		var sheathe = intrusion.AddNode<BehaviourMachine.SetActiveWithDelay>();
+		var idle = fsm.AddComponent<BehaviourMachine.BehaviourTree>();
+		idle.stateName = "idle";
+		Child(fsm, "Idle").AddComponent<BehaviourMachine.StateMachine>();
+		idle.AddNode<BehaviourMachine.PlayerMoveAction>()._onSuccess = FsmEvent(FsmEventId.NONE);
+		var sheathe = idle.AddNode<BehaviourMachine.SetActiveWithDelay>();
 		sheathe.gameObject = hit;
 		sheathe.waitTime = -1f;
-		var press = intrusion.AddNode<BehaviourMachine.ButtonInputCheck>();
+		var press = idle.AddNode<BehaviourMachine.ButtonInputCheck>();
 		press.btnType = ButtonType.mainAtk;
 		press.onPressed = FsmEvent(FsmEventId.TO_ATTACK);
 		press.onNotPressed = FsmEvent(FsmEventId.NONE);
@@ -137,9 +139,9 @@ public static partial class Boot
 		window.onNotPressed = FsmEvent(FsmEventId.TO_IDLE);
 		window.waitTime = 0.35f;
 
-		move.transitions = new[] { Transition(FsmEventId.TO_INTRUSION, intrusion) };
-		intrusion.transitions = new[] { Transition(FsmEventId.TO_ATTACK, attack) };
-		attack.transitions = new[] { Transition(FsmEventId.TO_IDLE, intrusion) };
+		move.transitions = new[] { Transition(FsmEventId.TO_INTRUSION, idle) };
+		idle.transitions = new[] { Transition(FsmEventId.TO_ATTACK, attack) };
+		attack.transitions = new[] { Transition(FsmEventId.TO_IDLE, idle) };
 	}
 
 	static BehaviourMachine.FsmEvent FsmEvent(FsmEventId id) => BehaviourMachine.GlobalBlackboard.Instance.GetFsmEvent((int)id);

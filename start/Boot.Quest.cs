@@ -20,6 +20,12 @@ public static partial class Boot
 			QuestCamera();
 			QuestSceneCommon();
 			Root<FreeQuestManager>();
+			// The smoke a symbol comes out in and goes in once beaten (EnemySymbol.UpdateRun/HideSymbol), each with its animator.
+			var smoke = new GameObject("SymbolEffectPools");
+			smoke.SetActive(false);
+			foreach (string effect in new[] { "appearance_effect", "vanish_effect" })
+				EffectPool(smoke, effect, () => { var go = new GameObject(effect); go.AddComponent<Animator>(); return go; });
+			smoke.SetActive(true);
 			QuestRoot<BattleMapScene>(map =>
 			{
 				// The symbols are the map background's; the result panel shows once the quest is cleared.
@@ -251,10 +257,10 @@ public static partial class Boot
 		// The battle's result (its inspector reference; Prefab.Fill left a blank there).
 		if (component is BattleStage stage)
 		{
-			// The battle's timer and the continue countdown each sit in a frame of their own, which the report and the
-			// retire hide (their labels' parents), not the stage.
+			// The battle's timer and the continue countdown each sit in a frame of their own (a widget: PlayerCharacter reads
+			// the timer's), which the report and the retire hide (their labels' parents), not the stage.
 			foreach (var label in new[] { stage._Timer, stage.continueTimerLabel })
-				if (label.transform.parent == go.transform) label.transform.SetParent(Child(go, label.name + "_frame").transform, false);
+				label.transform.SetParent(Child(go, label.name + "_frame").AddComponent<UIWidget>().transform, false);
 			Object.DestroyImmediate(stage.panelResultNewUI);
 			stage.panelResultNewUI = BattleResultPanel(go);
 		}
@@ -418,8 +424,14 @@ public static partial class Boot
 				var symbol = Child(info, "symbol_" + symbols[i]);
 				symbol.transform.localPosition = new Vector3(4f * (i + 1), 0f, 0f);
 				symbol.AddComponent<BoxCollider>();
-				// Its hit box (one: the player is always over it) and the distance the encounter starts within.
-				Child(symbol, "hitbox").AddComponent<EnemySymbolHitBox>();
+				// Its two hit boxes, one each side (the player met it from one and comes out of a won battle on the other, past
+				// the distance the encounter starts within).
+				foreach (float side in new[] { -1.5f, 1.5f })
+				{
+					var box = Child(symbol, "hitbox" + (side < 0 ? 0 : 1));
+					box.transform.localPosition = new Vector3(side, 0f, 0f);
+					box.AddComponent<EnemySymbolHitBox>()._Rect = new Rect(0f, 0f, 2f, 8f);
+				}
 				var enemy = symbol.AddComponent<EnemySymbol>();
 				enemy._SymbolId = symbols[i];
 				enemy._Radius = 1f;

@@ -18,12 +18,12 @@ public static partial class Boot
 		// The tutorial battles (SceneManager.LoadTutorialBattleScene: category "Tutorial") and the story scenarios
 		// (LoadAddScenarioScene: category "Scenario") come from the local bundle lists, as ResourceManager looks
 		// them up when no bundle is downloaded.
-		// Each battle: the stage's background, the instructor's lines, then (the player in the stage) the enemies brought out,
+		// Each battle: the stage's background, the instructor's lines, then (the player in the stage, put into its idle) the enemies brought out,
 		// all of them beaten by the player's attacks, and the instructor's last line; the chain's end ends the battle.
 		LocalBundle("Tutorial",
-			CommandChain("new_tutorial_scene_123", Background("bg_forest_battle"), SpeechLines(101, 2), PlayerReady, Enemies(10010011, 1), AllDown, SpeechLines(103, 1)),
-			CommandChain("new_tutorial_scene_456", Background("bg_forest_battle"), SpeechLines(111, 1), PlayerReady, Enemies(10010011, 2), AllDown, SpeechLines(112, 1)),
-			CommandChain("new_tutorial_scene_789", Background("bg_forest_battle"), SpeechLines(121, 1), PlayerReady, Enemies(10010021, 1), AllDown, SpeechLines(122, 1)),
+			CommandChain("new_tutorial_scene_123", Background("bg_forest_battle"), SpeechLines(101, 2), PlayerReady, PlayerIdle, Enemies(10010011, 1), AllDown, SpeechLines(103, 1)),
+			CommandChain("new_tutorial_scene_456", Background("bg_forest_battle"), SpeechLines(111, 1), PlayerReady, PlayerIdle, Enemies(10010011, 2), AllDown, SpeechLines(112, 1)),
+			CommandChain("new_tutorial_scene_789", Background("bg_forest_battle"), SpeechLines(121, 1), PlayerReady, PlayerIdle, Enemies(10010021, 1), AllDown, SpeechLines(122, 1)),
 			("TutorialParts_Town_Message", TownMessage));
 		// The town plays the tutorial's town scenarios (TutorialTownUIManager) through the same panel.
 		TownBodies.Add(town => ScenarioPanel());
@@ -103,6 +103,8 @@ public static partial class Boot
 		smoke.SetActive(false);
 		foreach (string effect in new[] { "appearance_effect", "vanish_effect" }) EffectPool(smoke, effect, () => new GameObject(effect));
 		smoke.SetActive(true);
+		// The hits of the weapons on the bodies, checked by their bounds each frame.
+		new GameObject("BattleCollManager").AddComponent<BattleCollManager>();
 		QuestRoot<TutorialBattleStage>(stage =>
 		{
 			// Shown only when the stage opens them (the result, the menu, the continue and message dialogs, the wave's UI).
@@ -126,6 +128,9 @@ public static partial class Boot
 
 	/// <summary>Waits until the local player is in the stage (TutorialCommand_WaitToPlayerCreate).</summary>
 	static readonly Action<GameObject> PlayerReady = go => go.AddComponent<TutorialCommand_WaitToPlayerCreate>();
+
+	/// <summary>Puts the local player into its machine's "idle", where it moves and attacks (Command_SetPlayerState).</summary>
+	static readonly Action<GameObject> PlayerIdle = go => go.AddComponent<Command_SetPlayerState>();
 
 	/// <summary>Brings count enemies of the id out in the stage (TutorialCommand_EnableEnemy), with their master HP.</summary>
 	static Action<GameObject> Enemies(int id, int count) => go =>

@@ -30,10 +30,10 @@ INSERT INTO m_quest_map VALUES (1001, 'Forest entrance', 'bg_forest_map_1', 1, 0
 CREATE TABLE m_quest_map_order (pattern INTEGER, map_id INTEGER, dest_map_id INTEGER, position INTEGER);
 INSERT INTO m_quest_map_order VALUES (1, 0, 1001, 1);
 
--- Symbols on the maps (symbol_no is the EnemySymbol's _SymbolId), the battle each starts, and what a map needs
+-- Symbols on the maps (symbol_no is the EnemySymbol's _SymbolId; a beaten one comes back symbol_interval seconds on), the battle each starts, and what a map needs
 -- cleared before the way on opens.
 CREATE TABLE m_quest_map_symbol (symbol_no INTEGER PRIMARY KEY, symbol_image TEXT, symbol_interval INTEGER, battle_pattern INTEGER, pattern INTEGER, symbol_type INTEGER);
-INSERT INTO m_quest_map_symbol VALUES (1, 'jellyfish_symbol', 0, 1, 1, 1);
+INSERT INTO m_quest_map_symbol VALUES (1, 'jellyfish_symbol', 600, 1, 1, 1);
 INSERT INTO m_quest_map_symbol VALUES (2, 'jellyking_symbol', 0, 2, 1, 2);
 CREATE TABLE m_quest_map_battle_clear (pattern INTEGER, map_id INTEGER, symbol_id INTEGER, clears INTEGER, about TEXT);
 INSERT INTO m_quest_map_battle_clear VALUES (1, 1001, 1, 1, 'Beat the jellyfish.');

@@ -245,22 +245,26 @@ public class QuestStartTests : Host
 		Assert.StartsWith("[screen] TownScene", log.Substring(log.LastIndexOf("[screen] ")));
 	}
 
-	/// <summary>What follows a won battle that clears the quest: the battle's result (coins and exp of the battle), /quest/end
-	/// (the quest's rewards), the quest's result on the map with the level the exp reached, and the town with it all in the
-	/// user's data.</summary>
-	[Fact(Skip = "the battle is not yet won by the player's attacks from the start, and /battle/end gives no relot (PanelResult01 reads it)")]
+	/// <summary>The whole run: the first symbol's battle won by attacks, back on the map past it, the boss's battle won, its
+	/// result (coins and exp of the battle), /quest/end (the quest's rewards), the quest's result on the map with the level
+	/// the exp reached, and the town with it all in the user's data.</summary>
+	[Fact(Skip = "the boss's battle (the run's fourth scene with a player) gets no skeleton: the players' skeletons taken from PlayerSkeletonPool are not given back on a scene change, the pool runs dry and StartIntrusion throws (no attack buttons)")]
 	public void AWonBattleThatClearsTheQuestShowsBothResultsAndEndsTheQuestWithItsRewards()
 	{
-		PastTheTutorial(true, user => user["SymbolClears"] = JsonNode.Parse("{\"1001:2\":1}"));
+		StartProcess.Skipped(DataDir, u => { u["Dia"] = 11; u["Gold"] = 5000; });
 		string[] screens = StartProcess.Run(DataDir, "quest-battle-result.txt").Split("[screen] ");
+		// The jellyfish's battle won (its exp), the map again, the player past the beaten symbol walking on into the boss's battle.
 		Assert.Matches("Result_Battle01_root[^\\n]*\\s+koukenPointValue \"\\d+\"\\s+goldValue \"\\d+\"\\s+expValue \"40\"", screens[1]);
-		Assert.Matches("_ResultPanel\\s+swt_Status\\s+Status_Normal\\s+Label_GoldValue \"500\"\\s+Label_ExpValue \"60\"\\s+Label_QuestName \"Into the forest\"\\s+Label_lvVal \"2\"", screens[2]);
-		Assert.Matches("Panel_First_ClearFlame_Root\\s+parts_all_icon_1\\s+swt_icon\\s+etc\\s+parts_etc_icon[^\"]+lbl_bottom \"x1000\"", screens[2]);
-		Assert.StartsWith("TownScene", screens[4]);
+		Assert.StartsWith("BattleMapScene", screens[2]);
+		Assert.Matches("_Timer \"0[45]:\\d\\d\"", screens[3]);
+		Assert.Matches("Result_Battle01_root[^\\n]*\\s+koukenPointValue \"\\d+\"\\s+goldValue \"\\d+\"\\s+expValue \"80\"", screens[4]);
+		Assert.Matches("_ResultPanel\\s+swt_Status\\s+Status_Normal\\s+Label_GoldValue \"500\"\\s+Label_ExpValue \"60\"\\s+Label_QuestName \"Into the forest\"\\s+Label_lvVal \"2\"", screens[5]);
+		Assert.Matches("Panel_First_ClearFlame_Root\\s+parts_all_icon_1\\s+swt_icon\\s+etc\\s+parts_etc_icon[^\"]+lbl_bottom \"x1000\"", screens[5]);
+		Assert.StartsWith("TownScene", screens[6]);
 		var user = ServerUser();
-		// 40 exp of the battle and 60 of the quest; its 500 gold and the first clear's 1000 (and the battle's gold and coins).
-		Assert.Equal((100, 0, 1), ((int)user["Exp"], (int)user["QuestArea"], (int)user["Tables"]["t_user_quest"].AsArray().Single(q => (int)q["quest_id"] == 1)["clears"]));
-		Assert.True((int)user["Gold"] >= 1600);
+		// 40 + 80 exp of the battles and 60 of the quest; its 500 gold and the first clear's 1000 (and the battles' 100 + 300).
+		Assert.Equal((180, 0, 1), ((int)user["Exp"], (int)user["QuestArea"], (int)user["Tables"]["t_user_quest"].AsArray().Single(q => (int)q["quest_id"] == 1)["clears"]));
+		Assert.True((int)user["Gold"] >= 5000 + 400 + 1500);
 		Assert.Equal(2, (int)user["Tables"]["t_user_material"].AsArray().Single(m => (int)m["material_id"] == 1)["num"]);
 	}
 
