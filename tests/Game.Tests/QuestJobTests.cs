@@ -248,7 +248,7 @@ public class QuestStartTests : Host
 	/// <summary>The whole run: the first symbol's battle won by attacks, back on the map past it, the boss's battle won, its
 	/// result (coins and exp of the battle), /quest/end (the quest's rewards), the quest's result on the map with the level
 	/// the exp reached, and the town with it all in the user's data.</summary>
-	[Fact(Skip = "the boss's battle (the run's fourth scene with a player) gets no skeleton: the players' skeletons taken from PlayerSkeletonPool are not given back on a scene change, the pool runs dry and StartIntrusion throws (no attack buttons)")]
+	[Fact]
 	public void AWonBattleThatClearsTheQuestShowsBothResultsAndEndsTheQuestWithItsRewards()
 	{
 		StartProcess.Skipped(DataDir, u => { u["Dia"] = 11; u["Gold"] = 5000; });

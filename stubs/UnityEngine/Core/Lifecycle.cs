@@ -126,10 +126,12 @@ namespace UnityEngine
             foreach (var g in tree)
                 foreach (var c in g.m_Components.ToArray())
                     if (c is MonoBehaviour mb && mb.m_On) { mb.m_On = false; Messages.Call(mb, "OnDisable"); }
+            // An object that an OnDestroy moves out of the tree (a pool taking its object back) is not destroyed with it.
             foreach (var g in tree)
                 foreach (var c in g.m_Components.ToArray())
-                    if (c is MonoBehaviour mb && mb.m_Awoken && !mb.m_Destroyed) Messages.Call(mb, "OnDestroy");
+                    if (c is MonoBehaviour mb && mb.m_Awoken && !mb.m_Destroyed && g.m_Transform.IsChildOf(go.m_Transform)) Messages.Call(mb, "OnDestroy");
             if (!go.m_Destroyed) go.m_Transform.Detach();
+            tree = go.m_Transform.AllInTree().Select(t => t.m_GameObject).ToList();
             foreach (var g in tree)
             {
                 foreach (var c in g.m_Components) Kill(c);
