@@ -1,6 +1,7 @@
 // The host's part for battles: what BattleScene holds (the quest camera, the UI root with the virtual pad, the
-// singletons the battle's scripts reach, the effect pools, the scene's root controller BattleStage with the
-// inspector references it reads), and the battle's prefabs.
+// singletons the battle's scripts reach, the effect pools, the drops' pools, the scene's root controller BattleStage with
+// the inspector references it reads), and the battle's prefabs.
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 
@@ -15,6 +16,7 @@ public static partial class Boot
 			var ui = GameObject.Find("UI Root");
 			BattleSingletons(ui);
 			EffectPools(new GameObject("EffectPools"));
+			DropPools(new GameObject("DropPools"));
 			// The smoke an enemy comes out in and goes in once beaten (MonsterEvents' effects).
 			var smoke = new GameObject("SmokePools");
 			smoke.SetActive(false);
@@ -99,6 +101,7 @@ public static partial class Boot
 					input._skillBtn = BattleSwitch(input._skillElementSw, element).AddComponent<UIButton>();
 					input._skillBtn.gameObject.AddComponent<BoxCollider>();
 				}
+				BattleSkillParts(ui, input);
 				BattleSwitch(input._skillIconSw, "main").AddComponent<UITexture>();
 				BattleSwitch(input._skillIconSw, "sub").AddComponent<UITexture>();
 				foreach (string weapon in new[] { "01_Sword", "02_Hummer", "03_Lance", "04_Knuckle", "05_Wand" })
@@ -124,6 +127,7 @@ public static partial class Boot
 			}
 			// The pinch overlay is a sprite anchored to the UI camera.
 			if (manager is CameraFx fx) ((GameObject)typeof(CameraFx).GetField("_HpPinch", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(fx)).AddComponent<UISprite>();
+			if (manager is DropManager drops) DropItems(drops);
 			// The players the touch pointer and the players' rows follow are set at run time.
 			if (manager is TouchPointer pointer)
 			{
@@ -178,11 +182,11 @@ public static partial class Boot
 			"hit_effect_volt", "hit_effect_light", "hit_effect_dark" })
 			EffectPool(parent, hit, () => { var go = new GameObject(hit); go.AddComponent<Animator>(); go.AddComponent<HitEffect>(); return go; });
 		EffectPool(parent, "critical_miss_fx", () => { var go = new GameObject("critical_miss_fx"); Prefab.Fill(go.AddComponent<CriticalMissFx>()); return go; });
-		EffectPool(parent, "item_get_fx", () => new GameObject("item_get_fx"));
+		EffectPool(parent, "item_get_fx", () => { var go = new GameObject("item_get_fx"); go.AddComponent<ItemGetFx>(); return go; });
 		parent.SetActive(true);
 	}
 
-	static void EffectPool(GameObject parent, string name, System.Func<GameObject> build)
+	static GameObjectPool EffectPool(GameObject parent, string name, System.Func<GameObject> build)
 	{
 		var prefab = Prefab.Template("prefab/pool/" + name, build);
 		var pool = Child(parent, name).AddComponent<GameObjectPool>();
@@ -191,6 +195,50 @@ public static partial class Boot
 		BattleSet(pool, "_initialCount", 4);
 		// Filled as soon as the battle scene is up (not a second later): the players take theirs as they spawn.
 		BattleSet(pool, "_runAfterDownload", true);
+		return pool;
+	}
+
+	/// <summary>
+	/// What a beaten enemy drops: the coins a combo scatters (CoinManager.Scatter takes them from the pool "coin"; the player's
+	/// CoinSuction draws them in to the coin counter) and the item boxes a stage's kills drop (BattleStage.OnShowChest →
+	/// ItemBoxManager, whose box bounces, opens and flies to the player and on to the drop counter).
+	/// </summary>
+	static void DropPools(GameObject parent)
+	{
+		parent.SetActive(false);
+		EffectPool(parent, "coin", () => { var go = new GameObject("coin"); Prefab.Fill(go.AddComponent<Coin>()); return go; });
+		var boxes = EffectPool(parent, "item_box", () =>
+		{
+			var go = new GameObject("item_box");
+			var box = go.AddComponent<ItemBoxFx>();
+			box._uiRoot = Child(go, "ui");
+			box._uiNormal = Child(box._uiRoot, "normal");
+			box._uiRare = Child(box._uiRoot, "rare");
+			box._shadow = Child(go, "shadow");
+			box._fxAnim = Child(box._uiRoot, "fx").AddComponent<Animator>();
+			box._fxAnim.GetBehaviour<ItemBoxOpening>();
+			return go;
+		});
+		parent.SetActive(true);
+		new GameObject("ItemBoxManager").AddComponent<ItemBoxManager>()._Pool = boxes;
+	}
+
+	/// <summary>The drops DropManager spawns by name (BattleModel.ExeItem: the cure and skill-gauge items a combo gives), each
+	/// picked up as the player comes near it.</summary>
+	static void DropItems(DropManager drops)
+	{
+		drops.di = new[] { "cure_lv1", "cure_lv2", "cure_lv3", "cure_lv4", "cure_lv5", "skill_lv1", "skill_lv2", "skill_lv3" }.Select(name => new dropitem
+		{
+			name = name,
+			go = Prefab.Template("prefab/drop/" + name, () =>
+			{
+				var go = new GameObject(name);
+				var item = go.AddComponent<CureDropItemFx>();
+				item._uiRoot = Child(go, "ui");
+				item._checkDistance = 1f;
+				return go;
+			}),
+		}).ToArray();
 	}
 
 	/// <summary>An inspector value a script keeps private.</summary>
@@ -202,5 +250,15 @@ public static partial class Boot
 			if (f != null) { f.SetValue(target, value); return; }
 		}
 		throw new System.MissingFieldException(target.GetType().Name, field);
+	}
+}
+
+/// <summary>The item box's open effect (its animator's states): the opening, the normal or the rare one, runs to its end and
+/// goes on to Get_itemBox02, the state ItemBoxFx waits for before it draws the box in.</summary>
+public class ItemBoxOpening : StateMachineBehaviour
+{
+	public override void OnStateUpdate(Animator animator, AnimatorStateInfo info, int layerIndex)
+	{
+		if (info.normalizedTime >= 1f && (info.IsName("Get_itemBox") || info.IsName("Get_itemBoxRare_start"))) animator.Play("Get_itemBox02");
 	}
 }

@@ -273,7 +273,9 @@ public static partial class Boot
 			}
 			Child(right, "camera").AddComponent<Camera>();
 		}, "btn_main", "btn_sub", "btn_head", "btn_body", "btn_skill", "lbl_name_main", "lbl_name_main_skill", "lbl_val_skill_lv_main",
-			"lbl_name_sub", "lbl_name_sub_skill", "lbl_val_skill_lv_sub", "lbl_name_head", "lbl_name_body");
+			"lbl_name_sub", "lbl_name_sub_skill", "lbl_val_skill_lv_sub", "lbl_name_head", "lbl_name_body")
+			// It slides in from the side (its TransitionMoveIn turns its camera on and raises the tutorial's wait).
+			._TransitionMode = UIParts2.TransitionMode.fade_and_scale_from_right;
 		Part<parts_equip_change_left>(body, "parts_equip_change_left", left =>
 		{
 			EquipIcon(TownPath(left, "equip_icon_from_to"), "parts_equip_icon_from");

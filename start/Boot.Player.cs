@@ -14,6 +14,12 @@ public static partial class Boot
 		Resources.RegisterPrefab("Player", PlayerPrefab);
 		Resources.RegisterPrefab("Player/skeleton_man", () => SkeletonPrefab("skeleton_man"));
 		Resources.RegisterPrefab("Player/skeleton_woman", () => SkeletonPrefab("skeleton_woman"));
+		// The skills' prefabs (category "prefab_skill", a served bundle whose assets are these placeholders): the start effect
+		// PlayerSkillSwitcher loads in a battle, the active skills' effects (m_skill.effect_prefab) and the passives' common one.
+		Resources.RegisterPrefab("Skill/Effect/skill_start", () => new GameObject("skill_start"));
+		Resources.RegisterPrefab("skill_slash", () => SkillPrefab<VoltSlashSkillFx>("skill_slash"));
+		Resources.RegisterPrefab("skill_smash", () => SkillPrefab<EarthQuakeSkillFx>("skill_smash"));
+		Resources.RegisterPrefab("passive_common", () => { var go = new GameObject("passive_common"); Prefab.Values(go.AddComponent<PassiveCommonSkillFx>()); return go; });
 	}
 
 	/// <summary>The player pools of the GameCoreRoot prefab: the bodies (PlayerObjectPool loads "Player") and the skeletons.</summary>
@@ -70,6 +76,8 @@ public static partial class Boot
 		player._DefaultStateSwitcher = player._StateSwitcher = switcher;
 		var skills = Child(go, "SkillSwitcher").AddComponent<PlayerSkillSwitcher>();
 		player._SkillSwitcher = events._skillSwitcher = skills;
+		SkillSwitcherSet(skills, "_PlayerEvents", events);
+		SkillSwitcherSet(skills, "_MainFsm", fsm.transform);
 		Child(go, "skill_root").SetActive(false);
 
 		// The shaker the skeleton is put under, the weapon and body hit groups, the link transforms, the hit boxes.
@@ -84,7 +92,7 @@ public static partial class Boot
 		player._WaveHitBox = Child(go, "wave_hitbox").AddComponent<HitBox>();
 		player._WaiterHitBox = Child(go, "waiter_hitbox").AddComponent<HitBox>();
 		// The skill switcher's own player (a private inspector reference).
-		typeof(PlayerSkillSwitcher).GetField("_Player", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(skills, player);
+		SkillSwitcherSet(skills, "_Player", player);
 		foreach (var component in go.GetComponentsInChildren<MonoBehaviour>(true)) Prefab.Values(component);
 		return go;
 	}
@@ -139,10 +147,96 @@ public static partial class Boot
 		window.onNotPressed = FsmEvent(FsmEventId.TO_IDLE);
 		window.waitTime = 0.35f;
 
+		// The set skill: its button in "idle" (PlayerButtonEnter sends TO_SKILL and runs the skills' on_button check), the
+		// "skill" state, and that state's child (PlayerEvents' state list "skill") the active skill's effect is put under,
+		// whose SendEventToOther the skill switcher points at the effect. Shown in "skill" only, the child starts the effect
+		// (TO_SKILL to its machine); the effect sends the player back to "idle".
+		var skillChild = Child(fsm, "skill");
+		skillChild.SetActive(false);
+		var start = skillChild.AddComponent<BehaviourMachine.ActionState>().AddNode<BehaviourMachine.SendEventToOther>();
+		start.other = new BehaviourMachine.ConcreteGameObjectVar();
+		start.eventToSend = FsmEvent(FsmEventId.TO_SKILL);
+		var skillButton = idle.AddNode<BehaviourMachine.PlayerButtonEnter>();
+		skillButton._btnType = ButtonType.skill;
+		skillButton.onSuccess = FsmEvent(FsmEventId.TO_SKILL);
+		var hide = idle.AddNode<BehaviourMachine.SetActiveWithDelay>();
+		hide.gameObject = skillChild;
+		hide.waitTime = -1f;
+		var skill = fsm.AddComponent<BehaviourMachine.BehaviourTree>();
+		skill.stateName = "skill";
+		var show = skill.AddNode<BehaviourMachine.SetActiveWithDelay>();
+		show.gameObject = skillChild;
+		show.newValue = true;
+		show.waitTime = -1f;
+		player._PlayerEvents._StateList = new System.Collections.Generic.List<StateList> { new StateList { _stateName = "skill", _tree = skill, _childObj = skillChild } };
+
 		move.transitions = new[] { Transition(FsmEventId.TO_INTRUSION, idle) };
-		idle.transitions = new[] { Transition(FsmEventId.TO_ATTACK, attack) };
+		idle.transitions = new[] { Transition(FsmEventId.TO_ATTACK, attack), Transition(FsmEventId.TO_SKILL, skill) };
 		attack.transitions = new[] { Transition(FsmEventId.TO_IDLE, idle) };
+		skill.transitions = new[] { Transition(FsmEventId.TO_IDLE, idle) };
 	}
+
+	/// <summary>
+	/// The battle's parts of the set skill (called where BattleScene builds its BattleInput): the skill button's element
+	/// variants hold their pressed state while a finger is on them (BattleInput.OnSkillButton, which takes a press only
+	/// with the skill's gauge charged), and SkillEffectUI, which pops the skill's name up as it starts.
+	/// </summary>
+	internal static void BattleSkillParts(GameObject ui, BattleInput input)
+	{
+		foreach (var button in input._skillElementSw.GetComponentsInChildren<UIButton>(true))
+		{
+			var trigger = button.gameObject.AddComponent<UIEventTrigger>();
+			trigger.onPress.Add(new EventDelegate(() => input.OnSkillButton(true)));
+			trigger.onRelease.Add(new EventDelegate(() => input.OnSkillButton(false)));
+		}
+		var popups = Child(ui, "SkillEffectUI");
+		popups.SetActive(false);
+		var effects = popups.AddComponent<SkillEffectUI>();
+		effects.setActiveSkillName = Prefab.Template("prefab/SkillEffectUI/setActiveSkillName", () => Prefab.Make<SetActiveSkillName>());
+		effects.setPassiveSkillName = Prefab.Template("prefab/SkillEffectUI/setPassiveSkillName", () => Prefab.Make<SetPassiveSkillLabel>());
+		popups.SetActive(true);
+	}
+
+	static void SkillSwitcherSet(PlayerSkillSwitcher skills, string field, object value) =>
+		typeof(PlayerSkillSwitcher).GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(skills, value);
+
+	/// <summary>
+	/// An active skill's effect: the skill (BaseSkillFx, initialised by the skill switcher from m_skill) with its action
+	/// factor, and its machine of the game's nodes: "Stay" until the player's skill state sends TO_SKILL, then "run":
+	/// SkillStart at once, SkillEnd and TO_IDLE to the player's machine (the skill's SendEventToOther, pointed there by
+	/// the skill) after a second; TO_STAY (the skill's cancel) back to "Stay". What the skill does is the skill's code.
+	/// </summary>
+	static GameObject SkillPrefab<T>(string name) where T : BaseSkillFx
+	{
+		var go = new GameObject(name);
+		var fsm = go.AddComponent<BehaviourMachine.StateMachine>();
+		var stay = go.AddComponent<BehaviourMachine.ActionState>();
+		stay.stateName = "Stay";
+		var run = go.AddComponent<BehaviourMachine.ActionState>();
+		run.stateName = "run";
+		SkillMessage(run, 0f, "SkillStart");
+		SkillMessage(run, 1f, "SkillEnd");
+		var back = run.AddNode<BehaviourMachine.SendEventToOther>(SkillWait(run, 1f));
+		back.other = new BehaviourMachine.ConcreteGameObjectVar();
+		back.eventToSend = FsmEvent(FsmEventId.TO_IDLE);
+		stay.transitions = new[] { Transition(FsmEventId.TO_SKILL, run) };
+		run.transitions = new[] { Transition(FsmEventId.TO_STAY, stay) };
+		var fx = go.AddComponent<T>();
+		Prefab.Values(fx);
+		fx._Fsm = fsm;
+		fx._ActionFactor = ActionFactor.defaultValue;
+		return go;
+	}
+
+	static BehaviourMachine.OnceWaitTime SkillWait(BehaviourMachine.InternalActionState state, float seconds)
+	{
+		var wait = state.AddNode<BehaviourMachine.OnceWaitTime>();
+		wait.waitTime = new BehaviourMachine.ConcreteFloatVar(seconds);
+		return wait;
+	}
+
+	static void SkillMessage(BehaviourMachine.InternalActionState state, float seconds, string method) =>
+		state.AddNode<BehaviourMachine.SendMessage>(SkillWait(state, seconds)).methodName = new BehaviourMachine.ConcreteStringVar(method);
 
 	static BehaviourMachine.FsmEvent FsmEvent(FsmEventId id) => BehaviourMachine.GlobalBlackboard.Instance.GetFsmEvent((int)id);
 

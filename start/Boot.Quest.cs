@@ -50,6 +50,8 @@ public static partial class Boot
 				go.SetActive(true);
 				return go;
 			});
+			// A symbol met with no core stones (DialogManager.OpenNoCoreStoneBattleAlart): the buy button and the battle's start.
+			QuestDialog("prefab/dialog_body_NoCoreStoneBattleAlart", () => QuestPart<dialog_body_NoCoreStoneBattleAlart>("dialog_body_NoCoreStoneBattleAlart", "btn_back", "btn_ok"));
 		});
 
 		// The quest select (fukidashi_root.OpenScenarioQuest and the other counters open it): the world map, the area list

@@ -57,12 +57,15 @@ public static partial class Boot
 			Press("SelectMaterialButton"), Press("ExecButton"), Act("SetWaitConfirmDialog"), Press("ConfirmButton"), Act("PowerUpFinish"));
 		ScenarioPrefabs.Add(CommandChain("scenario_tutorial_strdec_success", SpeechLines(251, 1)));
 		// After the second quest: the guide's lines, the drawer's equip change; the change screen's own (parts_body_equip_change):
-		// its camera and the main slot opened to it, the slot, the hammer the quest left (the one icon left enabled), the
-		// change decided and sent, the screen's buttons back; its end fades to the guide's next line.
+		// a pause while it slides in, its camera and the main slot opened to it, the slot, the hammer the quest left (the one
+		// icon left enabled), the change decided and sent (/tutorial/equip/change), the slots shown again once it is answered
+		// (waitGuid), the screen's buttons back; its end fades to the guide's next line.
 		ScenarioPrefabs.Add(CommandChain("scenario_tutorial_equip_1", SpeechLines(261, 2)));
-		TutorialObject("tutorial_town_switch_equip", Press("btn_equip"), Press("btn_EquipChenge"));
-		TutorialObject("tutorial_first_equip_change", NoFade, Act("cameraOn"), Act("iconMainEnabled"), Press("btnMain"), Press("btnDetail"),
-			Act("enableExecBtn"), Press("btnRun"), Act("endTutorial"));
+		// The drawer's part ends without fading: the change screen loads its own part at once, and a fade's end would run the
+		// new part's finish (TutorialSceneManager.finishAction is static) and destroy it.
+		TutorialObject("tutorial_town_switch_equip", NoFade, Press("btn_equip"), Press("btn_EquipChenge"));
+		TutorialObject("tutorial_first_equip_change", NoFade, Pause(1f), Act("cameraOn"), Act("iconMainEnabled"), Press("btnMain"), Press("btnDetail"),
+			Act("enableExecBtn"), Press("btnRun"), Act("waitGuid"), Act("endTutorial"));
 		ScenarioPrefabs.Add(CommandChain("scenario_tutorial_equip_success", SpeechLines(271, 1)));
 		// After the third quest: the guide's lines, the drawer's evolution; the evolution's own (Panel_Evolution): the first
 		// plate that evolves, the decide, the confirm (/tutorial/equip/evolution), the effect's end, the evolved equip's detail
@@ -81,6 +84,12 @@ public static partial class Boot
 			Press("SelectSetSkillButton"), Press("ExecButton"), Act("WaitConfirmButton"), Press("ConfirmButton"), Act("SetWindowActive"), Press("ConfirmButton2"));
 		ScenarioPrefabs.Add(CommandChain("scenario_tutorial_soulset_2", SpeechLines(311, 1)));
 		TutorialObject("tutorial_town_skill_compose", Press("btn_skill"), Press("btn_SkillComposition"));
+		// The composition's own (parts_body_skill_composition2), played over it without fading: the slot holding the soul
+		// set just before picked as the base and decided, the held soul as the material and decided, the confirm
+		// (/tutorial/skill/composite), the result closed; its end fades to the guide's next scenario.
+		TutorialObject("tutorial_skill_composition", NoFade, Act("WaitEquipComposition"), Press("SelectSkillButton"), Press("ExecButton"),
+			Act("WaitSetMaterialSkill"), Press("SelectMaterialSkillButton"), Press("ExecButton"), Act("WaitConfirmButton"), Press("ConfirmButton"),
+			Act("WaitSkillCompositionResult"), Press("SkillCompositionResultConfirmButton"));
 		TutorialObject("tutorial_town_switch_gatya", Press("btn_gatya"));
 		TutorialObject("tutorial_first_gacha", Press("GachaButton"), Press("GachaButton2"));
 		LocalBundle("Scenario", ScenarioPrefabs);
@@ -253,6 +262,9 @@ public static partial class Boot
 		press.useInstanceDictionary = true;
 		press.instanceKey = key;
 	};
+
+	/// <summary>Waits the seconds given (TutorialCommand_Wait).</summary>
+	static Action<GameObject> Pause(float seconds) => go => go.AddComponent<TutorialCommand_Wait>().time = seconds;
 
 	/// <summary>A tutorial object played without fading in and out (UITutorialObjectParam).</summary>
 	static readonly Action<GameObject> NoFade = go => go.AddComponent<UITutorialObjectParam>()._InOutFade = false;

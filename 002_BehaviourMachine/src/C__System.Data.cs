@@ -204,6 +204,12 @@ public class TownScene : SingletonPhotonMonoBehaviour<TownScene>
             PhotonManager.Connect();
             Invoke("ReconnectToPhoton", 3);
         }
+        else
+        {
+            // A tutorial user's town stays offline until the tutorial ends (OnTutorialEnd): its own room holds the player.
+            PhotonNetwork.offlineMode = true;
+            PhotonNetwork.JoinRoom("offline" + UnityEngine.Random.Range(1, 10000));
+        }
         this.CheckSenario();
         this._StartPos = this.GetPlayerStartPos();
 

@@ -42,7 +42,9 @@ public class parts_body_skill_composition2 : UIParts2
 
     public static bool SKILL_COMPOSITION_EQUIP_FLAG = true;
     
-    public static bool SKILL_COMPOSITION_FLAG = true;
+    // Raised while the composition screen is up (SkillCompositionInit), cleared when the menu closes: the skill set's
+    // plates leave an empty slot tappable only while it is down.
+    public static bool SKILL_COMPOSITION_FLAG = false;
 
     public int _UseSkillPredict = 0;    // 合成ソウル数
     public int _UseGoldPredict = 0;     // 消費ゴールド

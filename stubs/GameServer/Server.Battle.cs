@@ -1,5 +1,6 @@
 // Stand-in for the game server: battles. /battle/start and /battle/entry give the battle of the tapped map symbol from
-// the master rows of master.quest.sql; /battle/end pays what the battle gives and counts the symbol beaten.
+// the master rows of master.quest.sql, each stage's item box drawn from m_quest_map_battle_drop_box_rand (master.drops.sql);
+// /battle/end pays what the battle gives, the boxes the client reports taken, and counts the symbol beaten.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -9,6 +10,15 @@ namespace GameServer
 {
     public partial class Server
     {
+        /// <summary>An item box of the battle in progress: the stage and the kill (counted from 1) it drops at, the key the
+        /// client reports it by, and what it holds.</summary>
+        public class BattleDrop { public int StageNo, ReportKey, DropCnt, Type, Id, Num, Param; }
+
+        public partial class User
+        {
+            public List<BattleDrop> BattleDrops = new List<BattleDrop>();
+        }
+
         partial void AddBattleRoutes()
         {
             _routes["/battle/start"] = BattleStart;
@@ -29,7 +39,33 @@ namespace GameServer
             user.BattleSymbol = symbolNo;
             user.BattleMap = mapId;
             user.BattleStartAt = (int)Now();
+            user.BattleDrops = DrawDrops(user);
             return Battle(user);
+        }
+
+        /// <summary>A stage with a drop-box pattern drops one box at one of its kills; what it holds is drawn from the pattern's
+        /// rows by their rates.</summary>
+        List<BattleDrop> DrawDrops(User user)
+        {
+            var drops = new List<BattleDrop>();
+            var symbol = Master("SELECT * FROM m_quest_map_symbol WHERE symbol_no = $1", user.BattleSymbol).First();
+            var battle = Master("SELECT * FROM m_quest_map_battle WHERE id = $1", I(symbol, "battle_pattern")).First();
+            foreach (var stage in Master("SELECT * FROM m_quest_map_battle_stage WHERE pattern = $1 ORDER BY no", I(battle, "stage_pattern")))
+            {
+                var rows = Master("SELECT * FROM m_quest_map_battle_drop_box_rand WHERE pattern = $1 ORDER BY no", I(stage, "drop_box_pattern"));
+                int enemies = Master("SELECT p.* FROM m_quest_map_battle_wave_sequence s JOIN m_quest_map_battle_wave w ON w.pattern = s.wave_pattern " +
+                    "JOIN m_quest_map_battle_wave_enemy_pack p ON p.pattern = w.pack_pattern WHERE s.pattern = $1", I(stage, "wave_sequence_pattern_1")).Count;
+                int total = rows.Sum(r => I(r, "rate"));
+                if (total <= 0 || enemies == 0) continue;
+                int roll = Random.Shared.Next(total);
+                var row = rows.First(r => (roll -= I(r, "rate")) < 0);
+                drops.Add(new BattleDrop
+                {
+                    StageNo = I(stage, "no"), ReportKey = user.BattleHistoryId * 100 + drops.Count + 1, DropCnt = 1 + Random.Shared.Next(enemies),
+                    Type = I(row, "commodity_type"), Id = I(row, "commodity_id"), Num = I(row, "commodity_num"), Param = I(row, "param"),
+                });
+            }
+            return drops;
         }
 
         /// <summary>The battle in progress as ApiBattleStartResult: its stages, each stage's waves and their enemies.</summary>
@@ -55,7 +91,11 @@ namespace GameServer
                 }
                 stages.Add(new Dictionary<string, object>
                 {
-                    ["stage_id"] = I(stage, "pattern") * 100 + I(stage, "no"), ["stage_no"] = I(stage, "no"), ["waves"] = waves, ["drop_list"] = new object[0],
+                    ["stage_id"] = I(stage, "pattern") * 100 + I(stage, "no"), ["stage_no"] = I(stage, "no"), ["waves"] = waves,
+                    ["drop_list"] = user.BattleDrops.Where(d => d.StageNo == I(stage, "no")).Select(d => new Dictionary<string, object>
+                    {
+                        ["report_key"] = d.ReportKey, ["drop_cnt"] = d.DropCnt, ["commodity_type"] = d.Type, ["commodity_id"] = d.Id, ["commodity_num"] = d.Num, ["commodity_param"] = d.Param,
+                    }).ToList(),
                     ["background"] = stage["background"], ["bgm"] = stage["bgm"], ["alt_drop_box_info_id"] = 0,
                 });
             }
@@ -66,8 +106,9 @@ namespace GameServer
             };
         }
 
-        /// <summary>/battle/end: a clear (status 1) gives the battle's exp and gold and the coins picked up, counts the symbol
-        /// beaten on its map, and clears the quest once its clear map is cleared.</summary>
+        /// <summary>/battle/end: a clear (status 1) gives the battle's exp and gold, the coins dropped and the item boxes dropped
+        /// (stage_drop_list: their report keys by stage), counts the symbol beaten on its map, and clears the quest once its clear
+        /// map is cleared.</summary>
         object BattleEnd(User user, JsonElement req)
         {
             if (user.BattleHistoryId == 0 || Int(req, "user_quest_battle_history_id") != user.BattleHistoryId) return Fail(ErrorQuestFailed, "no such battle");
@@ -81,10 +122,23 @@ namespace GameServer
                 user.SymbolClears[key] = (user.SymbolClears.TryGetValue(key, out int n) ? n : 0) + 1;
                 var quest = MQuest(user.QuestArea, user.QuestId);
                 if (user.BattleMap == I(quest, "clear_map_id") && MapCleared(user, I(quest, "map_order_pattern"), user.BattleMap)) user.QuestCleared = true;
+                if (req.TryGetProperty("stage_drop_list", out var reported) && reported.ValueKind == JsonValueKind.Object)
+                    foreach (var stage in reported.EnumerateObject())
+                        foreach (var taken in stage.Value.EnumerateArray())
+                        {
+                            var drop = user.BattleDrops.FirstOrDefault(d => d.StageNo.ToString() == stage.Name && d.ReportKey == taken.GetInt32());
+                            if (drop == null) continue;
+                            user.BattleDrops.Remove(drop);
+                            // What would pass the most that may be held goes to the present box.
+                            if (!Give(user, drop.Type, drop.Id, drop.Num, out _)) Box(user, drop.Type, drop.Id, drop.Num, "Battle drop");
+                        }
             }
             user.BattleHistoryId = 0;
+            user.BattleDrops.Clear();
             return new Dictionary<string, object>
             {
+                ["t_user_material"] = user.Table("t_user_material"), ["t_user_item"] = user.Table("t_user_item"), ["t_user_equip"] = user.Table("t_user_equip"),
+                ["t_user_equip_slot"] = user.Table("t_user_equip_slot"), ["t_user_gacha_ticket"] = user.Table("t_user_gacha_ticket"),
                 ["t_user"] = TUser(user), ["t_user_status"] = TUserStatus(user), ["active"] = Active(user), ["achievement_result"] = new int[0], ["symbol_interval_over_ride"] = NoIntervalOverride(),
                 ["t_user_quest_battle_member"] = user.Table("t_user_quest_battle_member"),
                 // No re-draw of the drops: the user holds no ticket that would give one.

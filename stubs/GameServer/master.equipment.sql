@@ -96,8 +96,8 @@ CREATE TABLE m_skill (id INTEGER PRIMARY KEY, active_flag INTEGER, name TEXT, ma
   sub_state_condition INTEGER, sub_state_condition_target INTEGER, sub_state_condition_param INTEGER,
   sub_after_effect INTEGER, motion_set_prefab TEXT, effect_prefab TEXT, crystal_name TEXT, crystal_about TEXT,
   equip_type_id INTEGER, gold INTEGER, evaluation INTEGER, rarity INTEGER, battle_ranking INTEGER, voice_pattern INTEGER);
-INSERT INTO m_skill VALUES (1001, 1, 'Slash', 3, 0, 'A sweeping cut.', 'Cut', 0, 0, 0, 1001, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, '', '', 'Slash crystal', '', 11, 100, 1, 1, 0, 0);
-INSERT INTO m_skill VALUES (1002, 1, 'Smash', 3, 0, 'A crushing blow.', 'Smash', 0, 0, 0, 1002, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, '', '', 'Smash crystal', '', 14, 100, 1, 1, 0, 0);
+INSERT INTO m_skill VALUES (1001, 1, 'Slash', 3, 0, 'A sweeping cut.', 'Cut', 0, 0, 0, 1001, 1, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, '', 'skill_slash', 'Slash crystal', '', 11, 100, 1, 1, 0, 0);
+INSERT INTO m_skill VALUES (1002, 1, 'Smash', 3, 0, 'A crushing blow.', 'Smash', 0, 0, 0, 1002, 1, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, '', 'skill_smash', 'Smash crystal', '', 14, 100, 1, 1, 0, 0);
 INSERT INTO m_skill VALUES (2001, 2, 'Guard Up', 3, 0, 'Defence up.', 'Def+', 0, 0, 1, 2001, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, '', '', 'Guard crystal', '', 0, 50, 1, 1, 0, 0);
 INSERT INTO m_skill VALUES (2002, 2, 'Power Up', 3, 0, 'Attack up.', 'Atk+', 0, 0, 1, 2002, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, '', '', 'Power crystal', '', 0, 50, 1, 1, 0, 0);
 
@@ -107,12 +107,12 @@ CREATE TABLE m_skill_effect (id INTEGER, lv INTEGER, cool_time INTEGER, damage_t
   active_gauge_coefficient_1 INTEGER, active_gauge_coefficient_2 INTEGER, active_gauge_coefficient_3 INTEGER,
   special_target_type INTEGER, special_target_group_type INTEGER, special_condition_param INTEGER,
   special_condition_scale INTEGER, special_condition_targets INTEGER, effect_interval INTEGER, effect_time INTEGER);
-INSERT INTO m_skill_effect VALUES (1001, 1, 10, 0, 0, 0, 100, 100, 0, 0, 0, 0, 0, 0, 0, 0, 100, 100, 100, 0, 0, 0, 0, 0, 0, 0);
-INSERT INTO m_skill_effect VALUES (1001, 2, 10, 0, 0, 0, 120, 100, 0, 0, 0, 0, 0, 0, 0, 0, 100, 100, 100, 0, 0, 0, 0, 0, 0, 0);
-INSERT INTO m_skill_effect VALUES (1001, 3, 10, 0, 0, 0, 140, 100, 0, 0, 0, 0, 0, 0, 0, 0, 100, 100, 100, 0, 0, 0, 0, 0, 0, 0);
-INSERT INTO m_skill_effect VALUES (1002, 1, 12, 0, 0, 0, 150, 100, 0, 0, 0, 0, 0, 0, 0, 0, 100, 100, 100, 0, 0, 0, 0, 0, 0, 0);
-INSERT INTO m_skill_effect VALUES (1002, 2, 12, 0, 0, 0, 170, 100, 0, 0, 0, 0, 0, 0, 0, 0, 100, 100, 100, 0, 0, 0, 0, 0, 0, 0);
-INSERT INTO m_skill_effect VALUES (1002, 3, 12, 0, 0, 0, 190, 100, 0, 0, 0, 0, 0, 0, 0, 0, 100, 100, 100, 0, 0, 0, 0, 0, 0, 0);
+INSERT INTO m_skill_effect VALUES (1001, 1, 10000, 1, 0, 5, 100, 100, 100, 0, 0, 0, 0, 0, 0, 0, 100, 100, 100, 0, 0, 0, 0, 0, 0, 0);
+INSERT INTO m_skill_effect VALUES (1001, 2, 10000, 1, 0, 5, 120, 100, 100, 0, 0, 0, 0, 0, 0, 0, 100, 100, 100, 0, 0, 0, 0, 0, 0, 0);
+INSERT INTO m_skill_effect VALUES (1001, 3, 10000, 1, 0, 5, 140, 100, 100, 0, 0, 0, 0, 0, 0, 0, 100, 100, 100, 0, 0, 0, 0, 0, 0, 0);
+INSERT INTO m_skill_effect VALUES (1002, 1, 12000, 1, 0, 5, 150, 100, 100, 0, 0, 0, 0, 0, 0, 0, 100, 100, 100, 0, 0, 0, 0, 0, 0, 0);
+INSERT INTO m_skill_effect VALUES (1002, 2, 12000, 1, 0, 5, 170, 100, 100, 0, 0, 0, 0, 0, 0, 0, 100, 100, 100, 0, 0, 0, 0, 0, 0, 0);
+INSERT INTO m_skill_effect VALUES (1002, 3, 12000, 1, 0, 5, 190, 100, 100, 0, 0, 0, 0, 0, 0, 0, 100, 100, 100, 0, 0, 0, 0, 0, 0, 0);
 INSERT INTO m_skill_effect VALUES (2001, 1, 0, 0, 0, 0, 5, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0);
 INSERT INTO m_skill_effect VALUES (2001, 2, 0, 0, 0, 0, 10, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0);
 INSERT INTO m_skill_effect VALUES (2001, 3, 0, 0, 0, 0, 15, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0);

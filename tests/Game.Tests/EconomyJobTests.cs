@@ -279,15 +279,8 @@ public class EconomyStartTests : Host
 		Assert.Contains("lbl_Exchenge \"Medal Exchange\"", eventTop);
 		Assert.Matches("lbl_sub_title_R \"残り[0-9]+日\"", eventTop);
 		// The server boxed panel 1's reward only.
-		var user = System.Text.Json.Nodes.JsonNode.Parse(System.IO.File.ReadAllText(System.IO.Path.Combine(DataDir, "server", "users.json")))
-			.AsObject().Select(p => p.Value).Single(u => (string)u["Name"] == "Skipper");
+		var user = StartProcess.Skipper(DataDir);
 		Assert.Equal("[1]", user["PanelsBoxed"].ToJsonString());
-	}
-
-	static System.Text.Json.Nodes.JsonNode Skipper(string dataDir, out System.Text.Json.Nodes.JsonObject users)
-	{
-		users = System.Text.Json.Nodes.JsonNode.Parse(System.IO.File.ReadAllText(System.IO.Path.Combine(dataDir, "server", "users.json"))).AsObject();
-		return users.Select(p => p.Value).Single(u => (string)u["Name"] == "Skipper");
 	}
 
 	[Fact]
@@ -338,7 +331,7 @@ public class EconomyStartTests : Host
 		Assert.Contains("dialog_body_core_stone_not_enough", screens[9]);
 		Assert.Contains("lbl_core_stone_num \"0\"", screens[9]);
 		// The user's data: thirteen equips drawn, the points, the ticket and 50 event points spent, the bonus boxed.
-		var user = Skipper(DataDir, out _);
+		var user = StartProcess.Skipper(DataDir);
 		Assert.Equal(0, (int)user["Gachap"]);
 		Assert.Equal(50, (int)user["Eventp"]);
 		Assert.Equal(equips + 13, user["Tables"]["t_user_equip"].AsArray().Count);
@@ -373,7 +366,7 @@ public class EconomyStartTests : Host
 		Assert.Contains("get_stamp", screens[5]);
 		Assert.DoesNotContain("dialogs:", screens[5]);
 		// The user's data: no medals, two exchanges recorded, the prizes (two tickets and an equip each time) held.
-		var user = Skipper(DataDir, out _);
+		var user = StartProcess.Skipper(DataDir);
 		Assert.Contains(user["Tables"]["t_user_item"].AsArray(), i => (int)i["item_id"] == 600001 && (int)i["num"] == 0);
 		Assert.Equal(2, (int)user["Tables"]["t_user_reward_exchanged"][0]["times"]);
 		Assert.Equal(5, (int)user["Tables"]["t_user_gacha_ticket"][0]["num"]);

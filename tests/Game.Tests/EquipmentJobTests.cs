@@ -323,12 +323,17 @@ public class EquipmentJobTests : ServerHost
 /// </summary>
 public class EquipmentStartTests : Host
 {
-	/// <summary>The skipped user's folder with the holdings, each equip row changed as given; returns users.json.</summary>
-	string Holdings(Action<JsonObject> equip = null, int gold = 5000) => StartProcess.Skipped(DataDir, user =>
+	/// <summary>The skipped user's folder with the holdings, each equip row changed as given, and a Guard Up crystal set
+	/// in the spare sword's passive slot when asked; returns users.json.</summary>
+	string Holdings(Action<JsonObject> equip = null, int gold = 5000, bool guardUpSet = false) => StartProcess.Skipped(DataDir, user =>
 	{
 		EquipmentJobTests.GiveHoldings(user);
 		user["Gold"] = gold;
 		if (equip != null) foreach (var e in user["Tables"]["t_user_equip"].AsArray()) equip(e.AsObject());
+		if (!guardUpSet) return;
+		var slot = user["Tables"]["t_user_equip_slot"].AsArray().Single(s => (int)s["user_equip_id"] == 5 && (int)s["no"] == 2);
+		slot["skill_id"] = 2001;
+		slot["lv"] = 1;
 	});
 
 	static JsonNode User(string users) => JsonNode.Parse(File.ReadAllText(users)).AsObject().First().Value;
@@ -401,15 +406,7 @@ public class EquipmentStartTests : Host
 	public void AGuardUpComposedOntoTheSpareSwordsSlotRaisesItsLevelAndOneBeyondTheGoldIsRefused()
 	{
 		// A Guard Up crystal set in the spare sword's passive slot; 150 gold held.
-		string users = Holdings(gold: 150);
-		var record = JsonNode.Parse(File.ReadAllText(users)).AsObject();
-		foreach (var user in record)
-		{
-			var slot = user.Value["Tables"]["t_user_equip_slot"].AsArray().Single(s => (int)s["user_equip_id"] == 5 && (int)s["no"] == 2);
-			slot["skill_id"] = 2001;
-			slot["lv"] = 1;
-		}
-		File.WriteAllText(users, record.ToJsonString());
+		string users = Holdings(gold: 150, guardUpSet: true);
 		string[] screens = StartProcess.Run(DataDir, "equip-skill-composition.txt").Split("[screen]");
 		Assert.Contains("scr_SkillPlate_Horizon", screens[1]);
 		// The slot's Guard Up as the base, then the held crystals as materials; one Guard Up costs lv 1 × the term's 100.
@@ -509,15 +506,7 @@ public class EquipmentStartTests : Host
 	public void APassiveCrystalIsSetOverTheSpareSwordsSlotAndNoneFitsTheActiveSlot()
 	{
 		// A Guard Up crystal set in the spare sword's passive slot.
-		string users = Holdings();
-		var record = JsonNode.Parse(File.ReadAllText(users)).AsObject();
-		foreach (var user in record)
-		{
-			var slot = user.Value["Tables"]["t_user_equip_slot"].AsArray().Single(s => (int)s["user_equip_id"] == 5 && (int)s["no"] == 2);
-			slot["skill_id"] = 2001;
-			slot["lv"] = 1;
-		}
-		File.WriteAllText(users, record.ToJsonString());
+		string users = Holdings(guardUpSet: true);
 		string[] screens = StartProcess.Run(DataDir, "equip-skill-set.txt").Split("[screen]");
 		Assert.Contains("scr_SkillPlate_Horizon", screens[1]);
 		// The worn sword's active slot (Slash): the list offers none of the passive crystals.

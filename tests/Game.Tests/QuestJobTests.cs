@@ -196,8 +196,7 @@ public class QuestStartTests : Host
 	}
 
 	/// <summary>The server's record of the user of the data folder (users.json).</summary>
-	JsonNode ServerUser() => JsonNode.Parse(File.ReadAllText(Path.Combine(DataDir, "server", "users.json")))
-		.AsObject().Select(p => p.Value).Single(u => (string)u["Name"] == "Skipper");
+	JsonNode ServerUser() => StartProcess.Skipper(DataDir);
 
 	/// <summary>Departure and resume (two jobs on one folder): the guide's quest select, "はい" onto the map, the start ended there
 	/// by the user, and the next start's title offering to resume the run.</summary>
@@ -315,6 +314,21 @@ public class QuestStartTests : Host
 		Assert.StartsWith("BattleScene", screens[2]);
 		Assert.Contains("_mainAtkBtn [tap]", screens[2]);
 		Assert.DoesNotContain("バトルエラー", screens[2]);
+	}
+
+	[Fact]
+	public void ASymbolMetWithNoCoreStonesAsksFirstAndItsBattleButtonGoesOnToTheBattle()
+	{
+		PastTheTutorial(true, user => user["Dia"] = 0);
+		string[] screens = StartProcess.Run(DataDir, "quest-no-core-stone.txt").Split("[screen] ");
+		// The game's own alert (its buy button left without a collider by the dialog's code), the encounter not yet begun.
+		Assert.Matches("dialogs:\\s+parts_dialog_base\\(Clone\\)[^\\[]+_Body\\s+dialog_body_NoCoreStoneBattleAlart\\s+btn_ok \\[tap\\]", screens[1]);
+		Assert.DoesNotContain("Panel_NowLoad_Tips2", screens[1]);
+		// Its battle button: the alert closed, the encounter's loading screen, then the battle.
+		Assert.DoesNotContain("dialog_body_NoCoreStoneBattleAlart", screens[2]);
+		Assert.Contains("Panel_NowLoad_Tips2(Clone)", screens[2]);
+		Assert.StartsWith("BattleScene", screens[3]);
+		Assert.Contains("_mainAtkBtn [tap]", screens[3]);
 	}
 
 	[Fact]

@@ -366,7 +366,7 @@ public class SocialStartTests : Host
 	public void TheExerciseHallFromItsNpcGivesTheSwordLevelsTitleAndGold()
 	{
 		// The town's first area cleared and 150 sword points (level 2) held.
-		string path = StartProcess.Skipped(DataDir, user =>
+		StartProcess.Skipped(DataDir, user =>
 		{
 			AddRow(user, "t_user_quest", "{\"area_id\":10,\"quest_id\":10005,\"clears\":1}");
 			AddRow(user, "t_user_weapon_skill", "{\"type\":11,\"point\":150,\"max_lv\":1,\"received_lv\":0}");
@@ -378,7 +378,7 @@ public class SocialStartTests : Host
 		Assert.Contains("lbl_weapon \"「剣」熟練\"", reward);
 		Assert.Contains("lbl_lv \"Lv2\"", reward);
 		Assert.Contains("lbl_bottom \"x500\"", reward);
-		var user = System.Text.Json.Nodes.JsonNode.Parse(System.IO.File.ReadAllText(path)).AsObject().Select(p => p.Value).Single(u => (string)u["Name"] == "Skipper");
+		var user = StartProcess.Skipper(DataDir);
 		Assert.Equal(500, (int)user["Gold"]);
 		Assert.Equal(1, (int)user["Tables"]["t_user_title"][0]["title_id"]);
 		Assert.Equal(2, (int)user["Tables"]["t_user_weapon_skill"][0]["received_lv"]);

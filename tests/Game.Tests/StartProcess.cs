@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Text.Json.Nodes;
 using Xunit;
 
@@ -30,6 +31,10 @@ public static class StartProcess
 			return all;
 		}
 	}
+
+	/// <summary>The skipped user's record as the server keeps it now (users.json in dataDir).</summary>
+	public static JsonNode Skipper(string dataDir) => JsonNode.Parse(File.ReadAllText(Path.Combine(dataDir, "server", "users.json"))).AsObject()
+		.Select(p => p.Value).Single(u => (string)u["Name"] == "Skipper");
 
 	static readonly Lazy<string> SkippedUser = new Lazy<string>(() =>
 	{

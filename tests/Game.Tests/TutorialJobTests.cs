@@ -46,9 +46,7 @@ public class TutorialJobTests : Host
 	}
 
 	/// <summary>The user's record as the server keeps it (users.json), the one made by the start's runs.</summary>
-	System.Text.Json.Nodes.JsonNode ServerUser() =>
-		System.Text.Json.Nodes.JsonNode.Parse(System.IO.File.ReadAllText(System.IO.Path.Combine(DataDir, "server", "users.json"))).AsObject()
-			.Select(p => p.Value).Single(u => (string)u["Name"] == "Skipper");
+	System.Text.Json.Nodes.JsonNode ServerUser() => StartProcess.Skipper(DataDir);
 
 	[Fact]
 	public void AUserWhoSkipsWearsTheStartingEquipmentInTheTownAndReachesTheQuestDeparture()
@@ -137,6 +135,51 @@ public class TutorialJobTests : Host
 		Assert.True((int)equips.Single(e => (int)e["position_id"] == 1)["exp"] > 0);
 		Assert.Empty(user["Tables"]["t_user_material"].AsArray());
 		Assert.True((int)user["Gold"] < 1000);
+	}
+
+	[Fact]
+	public void AfterTheSecondTutorialQuestTheGuideLeadsTheEquipChangeToTheHammerSavingTheStep()
+	{
+		// Back from the tutorial's second quest (resumed on a new run): the hammer it left, with its slots, held.
+		StartProcess.Skipped(DataDir, skipper =>
+		{
+			if ((string)skipper["Name"] != "Skipper") return;
+			skipper["Tutorial"] = 9;
+			skipper["Skip"] = 0;
+			var hammer = skipper["Tables"]["t_user_equip"][0].DeepClone();
+			hammer["id"] = 99;
+			hammer["position_id"] = 0;
+			hammer["equip_type"] = 14;
+			hammer["equip_id"] = 14200040;
+			skipper["Tables"]["t_user_equip"].AsArray().Add(hammer);
+			var slots = skipper["Tables"]["t_user_equip_slot"].AsArray();
+			foreach (var slot in slots.Where(s => (int)s["user_equip_id"] == 2).ToArray())
+			{
+				var copy = slot.DeepClone();
+				copy["user_equip_id"] = 99;
+				slots.Add(copy);
+			}
+		});
+
+		string log = StartProcess.Run(DataDir, "tutorial-town-switch.txt");
+		string[] screens = log.Split("[screen]");
+		string Menu(string screen) => screen.Substring(screen.IndexOf("Panel_TownMenu"), 60);
+		Assert.Contains("クエストでハンマーを手に入れたな。\"", screens[1]);
+		// The town's own player stands in its offline room (its name label), and the menu offers the equip drawer alone.
+		Assert.Contains("lbl_txt \"\\nSkipper\"", screens[2]);
+		Assert.Contains("btn_equip [tap]", Menu(screens[2]));
+		Assert.DoesNotContain("btn_gatya", Menu(screens[2]));
+		Assert.DoesNotContain("CallOnInitChangeDress", log);
+		// The change's end: the guide's line, then the guidance towards the next quest.
+		Assert.Contains("装備を替えたな。次のクエストへ向かおう。\"", screens[3]);
+		Assert.Contains("クエスト受付から次のクエストに出発しよう。", screens[4]);
+
+		// The change moved the status on (9 → 10, TutorialStep.switchEquip): the hammer is worn as the main weapon.
+		var user = ServerUser();
+		Assert.Equal(10, (int)user["Tutorial"]);
+		var equips = user["Tables"]["t_user_equip"].AsArray();
+		Assert.Equal(14200040, (int)equips.Single(e => (int)e["position_id"] == 1)["equip_id"]);
+		Assert.Equal(0, (int)equips.Single(e => (int)e["equip_id"] == 11000001)["position_id"]);
 	}
 
 	[Fact]
