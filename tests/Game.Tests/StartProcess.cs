@@ -36,23 +36,37 @@ public static class StartProcess
 	public static JsonNode Skipper(string dataDir) => JsonNode.Parse(File.ReadAllText(Path.Combine(dataDir, "server", "users.json"))).AsObject()
 		.Select(p => p.Value).Single(u => (string)u["Name"] == "Skipper");
 
-	static readonly Lazy<string> SkippedUser = new Lazy<string>(() =>
+	static string s_skippedDir;
+	static DateTime s_skippedDay;
+
+	/// <summary>The folder of the skip run, made again once the server's day (UTC) has changed since: a copy of another
+	/// day's user would get the new day's login bonus and news first.</summary>
+	static string SkippedUser()
 	{
-		string dir = Path.Combine(Path.GetTempPath(), "game-tests-skipped-" + Guid.NewGuid().ToString("N"));
-		TitleJobTests.InstalledBefore(dir);
-		AppDomain.CurrentDomain.ProcessExit += (s, e) => { try { Directory.Delete(dir, true); } catch (IOException) { } };
-		Assert.Contains("tutorial 999", Run(dir, "new-user-skip.txt"));
-		return dir;
-	});
+		lock (typeof(StartProcess))
+		{
+			while (s_skippedDir == null || s_skippedDay != DateTime.UtcNow.Date)
+			{
+				DateTime day = DateTime.UtcNow.Date;
+				string dir = Path.Combine(Path.GetTempPath(), "game-tests-skipped-" + Guid.NewGuid().ToString("N"));
+				TitleJobTests.InstalledBefore(dir);
+				AppDomain.CurrentDomain.ProcessExit += (s, e) => { try { Directory.Delete(dir, true); } catch (IOException) { } };
+				Assert.Contains("tutorial 999", Run(dir, "new-user-skip.txt"));
+				(s_skippedDir, s_skippedDay) = (dir, day);
+			}
+			return s_skippedDir;
+		}
+	}
 
 	/// <summary>A user past the tutorial in dataDir: the new user who skipped it on a device the game was installed on
-	/// before (new-user-skip.txt, run once and copied), then changed as given in the server's users.json (a test's setup
+	/// before (new-user-skip.txt, run once a day and copied), then changed as given in the server's users.json (a test's setup
 	/// between two runs). Returns the users.json path.</summary>
 	public static string Skipped(string dataDir, Action<JsonObject> edit = null)
 	{
-		foreach (string file in Directory.GetFiles(SkippedUser.Value, "*", SearchOption.AllDirectories))
+		string skipped = SkippedUser();
+		foreach (string file in Directory.GetFiles(skipped, "*", SearchOption.AllDirectories))
 		{
-			string to = Path.Combine(dataDir, Path.GetRelativePath(SkippedUser.Value, file));
+			string to = Path.Combine(dataDir, Path.GetRelativePath(skipped, file));
 			Directory.CreateDirectory(Path.GetDirectoryName(to));
 			File.Copy(file, to, true);
 		}
