@@ -73,6 +73,8 @@ public static partial class Boot
 			go.SetActive(false);
 			BattleManagerParts(go, type);
 			var manager = Prefab.Fill(go.AddComponent(type));
+			// The enemies attacking at once, one player's (the inspector's value; ChangeMaxAttacker adds one a further player).
+			if (manager is EnemyManager enemies) enemies._maxAttacker = enemies._maxAttackerDef = 3;
 			// The skill gauge's sprite (SkillMeter collects the sprites under its gauges' parent).
 			if (manager is SkillMeter meter)
 				((GameObject)typeof(SkillMeter).GetField("_GaugesParent", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(meter)).transform.GetChild(0).gameObject.AddComponent<UISprite>();
@@ -80,7 +82,14 @@ public static partial class Boot
 			if (manager is PanelBattleContoroller panel)
 			{
 				panel.battlePlayerUI = new BattlePlayerUI[4];
-				for (int i = 0; i < 4; i++) panel.battlePlayerUI[i] = Prefab.Fill(Child(go, "battlePlayerUI_" + (i + 1)).AddComponent<BattlePlayerUI>());
+				for (int i = 0; i < 4; i++)
+				{
+					var row = panel.battlePlayerUI[i] = Prefab.Fill(Child(go, "battlePlayerUI_" + (i + 1)).AddComponent<BattlePlayerUI>());
+					// The row's HP labels sit in its bottom area's group, which the result's ranking hides (DeactivateBottomArea).
+					var hp = Child(Child(row.gameObject, "bottom"), "hp").transform;
+					row.transform.Find("nowHpLabel").SetParent(hp, false);
+					row.transform.Find("maxHpLabel").SetParent(hp, false);
+				}
 				// The local player's HP bar follows the player on the screen.
 				panel._PlayerHPBar.gameObject.AddComponent<LinkUIToWorld>();
 				var bar = panel._PlayerHPBar.transform;

@@ -86,11 +86,18 @@ public static partial class Boot
 		player._MainWeaponGroup._PlayerCharacter = player;
 		player._MainBodyGroup = Child(player._shakerObj, "body").AddComponent<PlayerBodyGroup>();
 		player._MainBodyGroup._Player = player;
+		// The body the enemies' attacks hit by bounds (BattleCollManager).
+		var bodyColl = Child(player._MainBodyGroup.gameObject, "body_coll").AddComponent<HitCollider>();
+		bodyColl._V3Size = new Vector3(1f, 2f, 2f);
+		player._MainBodyGroup._CollList.Add(bodyColl);
 		player._LinkTransformSword = Child(go, "link_sword").AddComponent<LinkTransform>();
 		player._LinkTransformLance = Child(go, "link_lance").AddComponent<LinkTransform>();
 		PlayerBattleStates(player, move);
 		player._WaveHitBox = Child(go, "wave_hitbox").AddComponent<HitBox>();
 		player._WaiterHitBox = Child(go, "waiter_hitbox").AddComponent<HitBox>();
+		// The grid of places around the player the enemies walk into (EnemyManager, ChaseAction).
+		player._WaiterHitBox._Rect.width = 11f;
+		player._WaiterHitBox.gameObject.AddComponent<BattleGridSystem>();
 		// The skill switcher's own player (a private inspector reference).
 		SkillSwitcherSet(skills, "_Player", player);
 		foreach (var component in go.GetComponentsInChildren<MonoBehaviour>(true)) Prefab.Values(component);

@@ -105,6 +105,8 @@ public static partial class Boot
 		QuestCamera();
 		QuestSceneCommon();
 		ScenarioPanel();
+		// The enemies beaten are counted through it (EnemyCharacter.OnDeathMoment).
+		Root<FreeQuestManager>();
 		BattleSingletons(GameObject.Find("UI Root"));
 		EffectPools(new GameObject("EffectPools"));
 		// The smoke an enemy comes out in once the battle has begun and goes in once beaten (MonsterEvents: its effects' pools).

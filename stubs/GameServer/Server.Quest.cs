@@ -307,8 +307,10 @@ namespace GameServer
             {
                 if (I(reward, "first_flag") == 1 && !first) continue;
                 // What would pass the most that may be held goes to the present box.
-                if (!Give(user, I(reward, "commodity_type"), I(reward, "commodity_id"), I(reward, "commodity_num"), out _))
+                if (!Give(user, I(reward, "commodity_type"), I(reward, "commodity_id"), I(reward, "commodity_num"), out var equip))
                     Box(user, I(reward, "commodity_type"), I(reward, "commodity_id"), I(reward, "commodity_num"), "Quest reward");
+                // An equip's param is the exp it comes with (FirstClearEffect).
+                else if (equip != null && I(reward, "param") > 0) equip["exp"] = I(reward, "param");
             }
             user.QuestArea = user.QuestId = user.QuestMap = 0;
             var result = Tables(user, "t_user_quest", "t_user_equip", "t_user_equip_slot", "t_user_material", "t_user_item", "t_user_skill", "t_user_present");

@@ -55,6 +55,9 @@ UPDATE tutorial_equip SET id = 11100010, name = 'Training Sword', about = 'A swo
 INSERT INTO m_equip SELECT * FROM tutorial_equip;
 DROP TABLE tutorial_equip;
 INSERT INTO m_equip_resolution VALUES (11100010, 0, 1, 1);
+-- The tutorial's first quest (quest 1, the one quest a user at TutorialStep.afterThreeYears is offered) leaves it: a reward of its
+-- first clear (commodity type 14, an equip).
+INSERT INTO m_quest_reward VALUES (1, 5, 14, 11100010, 1, 0, 1);
 -- The hammer the tutorial's second quest leaves (parts_body_equip_change offers the first hammer not worn; the fourth step
 -- wears equip 14200040 if it is not yet): the iron hammer's values under its own id and name, light enough to wear in
 -- place of the starting sword within the first level's cost.

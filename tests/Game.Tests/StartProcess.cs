@@ -9,7 +9,10 @@ using Xunit;
 public static class StartProcess
 {
 	/// <summary>Runs the start and returns its output; fails unless it exits with the expected code.</summary>
-	public static string Run(string dataDir, string input, int expectedExit = 0, params string[] args)
+	public static string Run(string dataDir, string input, int expectedExit = 0, params string[] args) => Run(dataDir, input, expectedExit, 300, args);
+
+	/// <summary>Runs the start as above, waiting up to timeoutSeconds for it to exit (a run longer than the usual 300 s).</summary>
+	public static string Run(string dataDir, string input, int expectedExit, int timeoutSeconds, params string[] args)
 	{
 		var info = new ProcessStartInfo("dotnet") { RedirectStandardOutput = true, RedirectStandardError = true, WorkingDirectory = dataDir };
 		info.ArgumentList.Add(Path.Combine(AppContext.BaseDirectory, "Start.dll"));
@@ -25,7 +28,7 @@ public static class StartProcess
 		{
 			var error = process.StandardError.ReadToEndAsync();
 			string output = process.StandardOutput.ReadToEnd();
-			Assert.True(process.WaitForExit(300000));
+			Assert.True(process.WaitForExit(timeoutSeconds * 1000));
 			string all = output + error.Result;
 			Assert.True(expectedExit == process.ExitCode, "exit " + process.ExitCode + "\n" + all);
 			return all;

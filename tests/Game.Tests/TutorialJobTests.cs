@@ -5,9 +5,9 @@ using System.Text.RegularExpressions;
 using Xunit;
 
 /// <summary>
-/// The tutorial run from the start as a user taps it: the three tutorial battles in order (each resume point the
-/// server takes), the login bonus, the three-years story and the town; and a run stopped in the middle going on at
-/// its step on the next run.
+/// The tutorial run from the start as a user taps it: a new user's first half in one run (the name refusals, the three
+/// tutorial battles in order, the login bonus, the three-years story, the first quest, the guided resolve and power-up);
+/// each later guided step on a user put at its step; and a run stopped in the middle going on at its step on the next run.
 /// </summary>
 public class TutorialJobTests : Host
 {
@@ -28,10 +28,14 @@ public class TutorialJobTests : Host
 	[Fact]
 	public void ANewUsersTutorialRunsItsBattlesInOrderThroughTheLoginBonusAndTheStoryToTheTown()
 	{
-		string log = StartProcess.Run(DataDir, "tutorial-full.txt");
+		string log = StartProcess.Run(DataDir, "tutorial-full.txt", 0, 600);
+		string[] screens = log.Split("[screen]");
+		// Character creation: a blank name and then a name holding a word of the moderation list, each refused with the game's dialog.
+		Assert.Contains("lbl_body \"名前を入力して下さい\\n\\n\"", screens[1]);
+		Assert.Contains("lbl_title \"使用できない文字が含まれています\"", screens[2]);
 		// Each battle's end sends the next resume point (the game logs replies of up to 1000 characters: not character
-		// creation's nor the story's end, which carry the equipment); the last line shows the story's end three years on (5).
-		Assert.Equal(new[] { 2, 3, 4 }, Statuses(log));
+		// creation's nor the story's end, which carry the equipment); the story's end three years on (5) leads to the town.
+		Assert.Equal(new[] { 2, 3, 4 }, Statuses(log).Take(3));
 		Assert.Contains("Tutee、訓練を始める。", log);
 		Assert.Contains("二戦目だ。気を抜くな。", log);
 		Assert.Contains("最後の戦いだ。", log);
@@ -42,7 +46,37 @@ public class TutorialJobTests : Host
 		Assert.Contains("それから三年の月日が流れた", log);
 		// The town's first visit plays the guide's scenario for the status the story left (afterThreeYears).
 		Assert.Contains("ここがウォーヘッドの拠点だ。", log);
-		Assert.Matches("scene TownScene; user \\d+, tutorial 5$", LastLine(log));
+
+		// The tutorial's first quest: its departure, its two battles won, its result with the first clear's training sword;
+		// /tutorial/quest/end moved the status on (5 → 6).
+		Assert.Matches("dialog_body_departure\\s+lbl_AreaName \"Green Forest\"\\s+lbl_QuestName \"Into the forest\"", log);
+		Assert.Matches("Panel_First_ClearFlame_Root\\s+parts_all_icon_1[^\"]+lbl_bottom \"x1000\"[^\"]+lbl_bottom \"\"\\s+parts_all_icon_2\\s+swt_icon\\s+equip", log);
+		Assert.Contains(6, Statuses(log));
+
+		// Back in the town, the guided resolve and power-up (the last six screens).
+		string[] town = screens[^6..];
+		string Menu(string screen) => screen.Substring(screen.IndexOf("Panel_TownMenu"), 60);
+		Assert.Contains("クエストで手に入れた訓練用の剣を分解してみよう。\"", town[0]);
+		// The menu offers the equip drawer alone; the resolution took the sword and the guide goes on to the power-up.
+		Assert.Contains("btn_equip [tap]", Menu(town[1]));
+		Assert.DoesNotContain("btn_gatya", Menu(town[1]));
+		Assert.Contains("分解で素材が手に入った。次は強化だ。\"", town[2]);
+		// The power-up's end: the guide's line, then the guidance towards the next quest (a dialog, the drawer still alone).
+		Assert.Contains("強化できたな。次のクエストへ向かおう。\"", town[4]);
+		Assert.Contains("クエスト受付から次のクエストに出発しよう。", town[5]);
+		Assert.DoesNotContain("btn_gatya", Menu(town[5]));
+		Assert.Matches("scene TownScene; user \\d+, tutorial 8$", LastLine(log));
+
+		// The quest's sword resolved into its material, which the worn sword took as exp for some of the gold the quest
+		// gave (1900 held after it): the two materials the quest gave are left.
+		var user = System.Text.Json.Nodes.JsonNode.Parse(System.IO.File.ReadAllText(System.IO.Path.Combine(DataDir, "server", "users.json")))
+			.AsObject().Select(p => p.Value).Single(u => (string)u["Name"] == "Tutee");
+		Assert.Equal(8, (int)user["Tutorial"]);
+		var equips = user["Tables"]["t_user_equip"].AsArray();
+		Assert.DoesNotContain(11100010, equips.Select(e => (int)e["equip_id"]));
+		Assert.True((int)equips.Single(e => (int)e["position_id"] == 1)["exp"] > 0);
+		Assert.Equal(2, (int)user["Tables"]["t_user_material"].AsArray().Single(m => (int)m["material_id"] == 1)["num"]);
+		Assert.InRange((int)user["Gold"], 1, 1899);
 	}
 
 	/// <summary>The user's record as the server keeps it (users.json), the one made by the start's runs.</summary>
@@ -94,47 +128,6 @@ public class TutorialJobTests : Host
 		var user = ServerUser();
 		Assert.Equal(16, (int)user["Tutorial"]);
 		Assert.Contains(11000002, user["Tables"]["t_user_equip"].AsArray().Select(e => (int)e["equip_id"]));
-	}
-
-	[Fact]
-	public void TheTownsFirstGuidedStepsResolveTheTrainingSwordAndPowerUpTheSwordSavingEachStep()
-	{
-		// Back from the tutorial's first quest with the training sword it left and its battles' gold.
-		StartProcess.Skipped(DataDir, skipper =>
-		{
-			if ((string)skipper["Name"] != "Skipper") return;
-			skipper["Tutorial"] = 6;
-			skipper["Skip"] = 0;
-			skipper["Gold"] = 1000;
-			var sword = skipper["Tables"]["t_user_equip"][0].DeepClone();
-			sword["id"] = 99;
-			sword["position_id"] = 0;
-			sword["equip_id"] = 11100010;
-			skipper["Tables"]["t_user_equip"].AsArray().Add(sword);
-		});
-
-		string[] screens = StartProcess.Run(DataDir, "tutorial-town-resolve.txt").Split("[screen]");
-		string Menu(string screen) => screen.Substring(screen.IndexOf("Panel_TownMenu"), 60);
-		Assert.Contains("クエストで手に入れた訓練用の剣を分解してみよう。\"", screens[1]);
-		// The menu offers the equip drawer alone; the resolution took the sword and the guide goes on to the power-up.
-		Assert.Contains("btn_equip [tap]", Menu(screens[2]));
-		Assert.DoesNotContain("btn_gatya", Menu(screens[2]));
-		Assert.Contains("分解で素材が手に入った。次は強化だ。\"", screens[3]);
-		Assert.Contains("btn_equip [tap]", Menu(screens[4]));
-		// The power-up's end: the guide's line, then the guidance towards the next quest (a dialog, the drawer still alone).
-		Assert.Contains("強化できたな。次のクエストへ向かおう。\"", screens[5]);
-		Assert.Contains("クエスト受付から次のクエストに出発しよう。", screens[6]);
-		Assert.DoesNotContain("btn_gatya", Menu(screens[6]));
-
-		// Each guided step's request moved the status on (6 → 7 → 8): the sword resolved into its material, which the
-		// worn sword took as exp for gold.
-		var user = ServerUser();
-		Assert.Equal(8, (int)user["Tutorial"]);
-		var equips = user["Tables"]["t_user_equip"].AsArray();
-		Assert.DoesNotContain(11100010, equips.Select(e => (int)e["equip_id"]));
-		Assert.True((int)equips.Single(e => (int)e["position_id"] == 1)["exp"] > 0);
-		Assert.Empty(user["Tables"]["t_user_material"].AsArray());
-		Assert.True((int)user["Gold"] < 1000);
 	}
 
 	[Fact]
@@ -231,6 +224,63 @@ public class TutorialJobTests : Host
 		Assert.Contains("二戦目だ。気を抜くな。", next);
 		Assert.Contains("最後の戦いだ。", next);
 		Assert.EndsWith("tutorial 3", LastLine(next));
+	}
+
+	[Fact]
+	public void AfterTheFourthTutorialQuestTheGuideLeadsTheSoulSetThenItsCompositionSavingEachStep()
+	{
+		// Back from the tutorial's fourth quest: the training hammer worn (its passive slot empty), two of the soul it left, gold.
+		StartProcess.Skipped(DataDir, skipper =>
+		{
+			if ((string)skipper["Name"] != "Skipper") return;
+			skipper["Tutorial"] = 13;
+			skipper["Skip"] = 0;
+			skipper["Gold"] = 1000;
+			var tables = skipper["Tables"].AsObject();
+			tables["t_user_equip"][0]["position_id"] = 0;
+			var hammer = tables["t_user_equip"][0].DeepClone();
+			hammer["id"] = 99;
+			hammer["position_id"] = 1;
+			hammer["equip_type"] = 14;
+			hammer["equip_id"] = 14200040;
+			tables["t_user_equip"].AsArray().Add(hammer);
+			foreach (string slot in new[] { "{\"user_equip_id\":99,\"no\":1,\"active_flag\":1,\"skill_id\":1002,\"lv\":1}", "{\"user_equip_id\":99,\"no\":2,\"active_flag\":2,\"skill_id\":0,\"lv\":0}" })
+				tables["t_user_equip_slot"].AsArray().Add(System.Text.Json.Nodes.JsonNode.Parse(slot));
+			tables["t_user_skill"] = new System.Text.Json.Nodes.JsonArray(System.Text.Json.Nodes.JsonNode.Parse(
+				"{\"user_id\":" + (long)skipper["Id"] + ",\"skill_id\":2100084,\"lv\":1,\"num\":2}"));
+		});
+
+		string[] screens = StartProcess.Run(DataDir, "tutorial-town-skill.txt").Split("[screen]");
+		string Menu(string screen) => screen.Substring(screen.IndexOf("Panel_TownMenu"), 60);
+		Assert.Contains("クエストでソウルを手に入れたな。\"", screens[1]);
+		// The menu offers the skill drawer alone; the hammer's empty slot is the one slot taken, then the soul for it.
+		Assert.Contains("btn_skill [tap]", Menu(screens[2]));
+		Assert.DoesNotContain("btn_equip", Menu(screens[2]));
+		Assert.Matches("parts_skill_icon_2\\s+btn_coll \\[tap\\]", screens[3]);
+		Assert.Contains("lbl_basename \"空きスロット\"", screens[4]);
+		Assert.Contains("lbl_skill_name \"Training Soul\"", screens[5]);
+		Assert.Contains("dialog_body_skillset_confirm", screens[6]);
+		// The set's end: the guide's line, the skill drawer alone again, now for the composition.
+		Assert.Contains("セットできたな。次はソウルの合成だ。\"", screens[7]);
+		Assert.Contains("btn_skill [tap]", Menu(screens[8]));
+		// The slot's soul as the base, the held one as the material for the term's gold, one level up.
+		Assert.Contains("lbl_basename \"Training Soul\"", screens[10]);
+		Assert.Contains("lbl_gold_val \"100\"", screens[11]);
+		Assert.Contains("Label_lvVal_Before \"1\"", screens[12]);
+		Assert.Contains("Label_lvVal_After \"2\"", screens[12]);
+		// The composition's end: the guide's lines towards the draw, and the menu holds the gacha button alone.
+		Assert.Contains("仕上げに、ガチャで新しい装備を手に入れよう。\"", screens[13]);
+		Assert.Contains("btn_gatya [tap]", Menu(screens[14]));
+		Assert.DoesNotContain("btn_skill", Menu(screens[14]));
+
+		// Each step's request moved the status on (13 → 14 → 15, TutorialStep.skillCompose): the soul set into the hammer's
+		// slot and raised by the other for its gold.
+		var user = ServerUser();
+		Assert.Equal(15, (int)user["Tutorial"]);
+		var slot = user["Tables"]["t_user_equip_slot"].AsArray().Single(s => (int)s["user_equip_id"] == 99 && (int)s["no"] == 2);
+		Assert.Equal((2100084, 2), ((int)slot["skill_id"], (int)slot["lv"]));
+		Assert.DoesNotContain(user["Tables"]["t_user_skill"].AsArray(), s => (int)s["skill_id"] == 2100084 && (int)s["num"] > 0);
+		Assert.Equal(900, (int)user["Gold"]);
 	}
 }
 

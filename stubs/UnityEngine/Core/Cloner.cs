@@ -90,11 +90,16 @@ namespace UnityEngine
         static void CopyFields(object src, object dst, Dictionary<Object, Object> map)
         {
             foreach (var f in Fields(src.GetType()))
-                f.SetValue(dst, CloneValue(f.GetValue(src), map, 0));
+                if (!NotSerialised(f.FieldType)) f.SetValue(dst, CloneValue(f.GetValue(src), map, 0));
         }
 
-        /// <summary>Unity-serialisation-like copy: engine objects inside the copy are remapped; arrays, lists, dictionaries, sets, queues and
-        /// [Serializable] classes are copied; other references are shared. Delegates and [NonSerialized] fields keep the copy's own initial value.</summary>
+        /// <summary>Dictionaries, sets and queues are not serialised: the copy's field keeps its own initial value.</summary>
+        static bool NotSerialised(Type t) =>
+            t.IsGenericType && (t.GetGenericTypeDefinition() == typeof(Dictionary<,>) || t.GetGenericTypeDefinition() == typeof(HashSet<>)
+                || t.GetGenericTypeDefinition() == typeof(Queue<>));
+
+        /// <summary>Unity-serialisation-like copy: engine objects inside the copy are remapped; arrays, lists and [Serializable] classes are
+        /// copied; other references are shared. Delegates, dictionaries, sets, queues and [NonSerialized] fields keep the copy's own initial value.</summary>
         static object CloneValue(object v, Dictionary<Object, Object> map, int depth)
         {
             if (v == null || v is string || v.GetType().IsPrimitive || v.GetType().IsEnum) return v;
@@ -114,24 +119,12 @@ namespace UnityEngine
                 foreach (var e in (IList)v) nl.Add(CloneValue(e, map, depth + 1));
                 return nl;
             }
-            if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(Dictionary<,>))
-            {
-                object comparer = t.GetProperty("Comparer").GetValue(v);
-                var nd = (IDictionary)Activator.CreateInstance(t, comparer);
-                foreach (DictionaryEntry e in (IDictionary)v) nd[CloneValue(e.Key, map, depth + 1)] = CloneValue(e.Value, map, depth + 1);
-                return nd;
-            }
-            if (t.IsGenericType && (t.GetGenericTypeDefinition() == typeof(HashSet<>) || t.GetGenericTypeDefinition() == typeof(Queue<>)))
-            {
-                object comparer = t.GetProperty("Comparer")?.GetValue(v);
-                return comparer == null ? Activator.CreateInstance(t, v) : Activator.CreateInstance(t, v, comparer);
-            }
             if (!t.IsValueType && t.IsDefined(typeof(SerializableAttribute), false) && !typeof(Delegate).IsAssignableFrom(t) && t.Namespace?.StartsWith("System") != true
                 && t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null)
             {
                 object copy = Activator.CreateInstance(t, true);
                 foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
-                    if (!typeof(Delegate).IsAssignableFrom(f.FieldType)) f.SetValue(copy, CloneValue(f.GetValue(v), map, depth + 1));
+                    if (!typeof(Delegate).IsAssignableFrom(f.FieldType) && !NotSerialised(f.FieldType)) f.SetValue(copy, CloneValue(f.GetValue(v), map, depth + 1));
                 return copy;
             }
             return v;
