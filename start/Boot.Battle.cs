@@ -9,13 +9,14 @@ public static partial class Boot
 {
 	static partial void RegisterBattle()
 	{
+		// The level-up effect a result's level-up shows on the player (PlayerCharacter.LvUpEffect).
+		LocalBundle("BattleEffect", ("LevelUp_Chara_Fx", () => new GameObject("LevelUp_Chara_Fx")));
 		Scene("BattleScene", () =>
 		{
 			QuestCamera();
 			QuestSceneCommon();
 			var ui = GameObject.Find("UI Root");
 			BattleSingletons(ui);
-			EffectPools(new GameObject("EffectPools"));
 			DropPools(new GameObject("DropPools"));
 			// The smoke an enemy comes out in and goes in once beaten (MonsterEvents' effects).
 			var smoke = new GameObject("SmokePools");
@@ -39,6 +40,8 @@ public static partial class Boot
 				stage.atackButtons = ui.transform.Find("BattleInput").gameObject;
 				stage.mainCamera = Camera.main;
 			});
+			// After the stage: on the scene's unload the players give back their effect managers before the pools go.
+			EffectPools(new GameObject("EffectPools"));
 			// The battle's menu (the back key: BattleStage.ShowMenuDialog → DialogManager.OpenBattleMenu): back to the game, or retire.
 			QuestDialog("prefab/dialog_body_battle_menu", () => QuestPart<dialog_body_battle_menu>("dialog_body_battle_menu", "btn_retire", "btn_back_to_game"));
 		});

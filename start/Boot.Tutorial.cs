@@ -108,7 +108,6 @@ public static partial class Boot
 		// The enemies beaten are counted through it (EnemyCharacter.OnDeathMoment).
 		Root<FreeQuestManager>();
 		BattleSingletons(GameObject.Find("UI Root"));
-		EffectPools(new GameObject("EffectPools"));
 		// The smoke an enemy comes out in once the battle has begun and goes in once beaten (MonsterEvents: its effects' pools).
 		var smoke = new GameObject("TutorialEffectPools");
 		smoke.SetActive(false);
@@ -130,6 +129,8 @@ public static partial class Boot
 			UnityEngine.Object.DestroyImmediate(stage.mainCamera.gameObject);
 			stage.mainCamera = Camera.main;
 		});
+		// After the stage: on the scene's unload the players give back their effect managers before the pools go.
+		EffectPools(new GameObject("EffectPools"));
 		// The scene's manager holds no prefab of its own: it instantiates the one the dispatcher named.
 		new GameObject("TutorialSceneManager").AddComponent<TutorialSceneManager>();
 	}
@@ -227,11 +228,11 @@ public static partial class Boot
 		return panel;
 	}
 
-	/// <summary>A bundle's local list (ResourceManager.getLocalAssetsPath): the prefabs it carries, by name.</summary>
 	/// <summary>The story scenarios (category "Scenario"); other areas add the ones their scenes play (a town scenario's
 	/// m_town_scenario.scene) before the list is first loaded.</summary>
 	public static readonly System.Collections.Generic.List<(string name, Func<GameObject> build)> ScenarioPrefabs = new System.Collections.Generic.List<(string name, Func<GameObject> build)>();
 
+	/// <summary>A bundle's local list (ResourceManager.getLocalAssetsPath): the prefabs it carries, by name.</summary>
 	static void LocalBundle(string category, params (string name, Func<GameObject> build)[] prefabs) => LocalBundle(category, new System.Collections.Generic.List<(string name, Func<GameObject> build)>(prefabs));
 
 	static void LocalBundle(string category, System.Collections.Generic.List<(string name, Func<GameObject> build)> prefabs)

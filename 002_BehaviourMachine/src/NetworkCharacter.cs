@@ -154,6 +154,17 @@ public class NetworkCharacter : Photon.MonoBehaviour
 		ReapplyInit();
 	}
 
+	/// <summary>The player's level-up effect, shown on every client (PanelResult01.CallLvUpEffect).</summary>
+	[PunRPC]
+	public void OnLvUpEffect()
+	{
+		PlayerCharacter player = _character as PlayerCharacter;
+		if (player != null)
+		{
+			player.LvUpEffect();
+		}
+	}
+
 	[PunRPC]
 	public void OnEndOfStageTransition()
 	{

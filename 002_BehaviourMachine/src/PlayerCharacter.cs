@@ -509,7 +509,8 @@ public class PlayerCharacter : BattleCharacter
 		_Voice = CollectionUtils.GetString(data, "voice");
 
 		// An existing child named "skeleton" is reused; only when there is none is one taken from
-		// the pool.
+		// the pool, the one held from an earlier init given back first.
+		HideSkeleton();
 		_skeleton = transform.FindChild("skeleton");
 		if (_skeleton == null)
 		{
