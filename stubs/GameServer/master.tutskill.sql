@@ -29,6 +29,8 @@ UPDATE tutorial_quest SET quest_id = 4, priority = 4, prev_quest_id = 3, name = 
   map_order_pattern = 4, start_map_id = 1004, clear_map_id = 1004, map_id = 1004;
 INSERT INTO m_quest SELECT * FROM tutorial_quest;
 DROP TABLE tutorial_quest;
+-- The loading screen's tips on the way into their battles, as quest 2's.
+INSERT INTO m_tips SELECT group_id, type_id, quest FROM m_tips, (SELECT 3 AS quest UNION SELECT 4) WHERE type_id = 0 AND type_param = 2;
 -- What each leaves on its first clear for the town's next guided step (param of an equip: its exp, FirstClearEffect): the
 -- training hammer (quest 2, for the equip change), a sword at its max level and the evolution's material ×2 (quest 3, for the
 -- evolution), two of the soul the skill set offers (quest 4).

@@ -133,7 +133,6 @@ namespace BehaviourMachine
     public class ParentBehaviour : StateBehaviour
     {
         private InternalStateBehaviour m_EnabledState;
-        private InternalStateBehaviour m_LastEnabled;
 
         public event Action<StateTransition> OnBehaviourTreeTransition;
         public event Action<StateTransition> OnActionStateTransition;
@@ -214,7 +213,6 @@ namespace BehaviourMachine
             if (state == m_EnabledState || state is InternalAnyState) return;
             InternalStateBehaviour previous = m_EnabledState;
             m_EnabledState = state;
-            m_LastEnabled = state;
             if (previous != null) previous.enabled = false;
         }
 
@@ -223,15 +221,15 @@ namespace BehaviourMachine
             if (state == m_EnabledState) m_EnabledState = null;
         }
 
-        /// <summary>On enable the state enabled last comes back (the first state, the first time).</summary>
+        /// <summary>On enable with no state enabled the machine starts at its first state (a pooled character's machine starts
+        /// afresh, not in the state it was put away in).</summary>
         public override void OnEnable()
         {
             base.OnEnable();
             if (m_EnabledState != null) return;
-            InternalStateBehaviour state = m_LastEnabled;
-            if (state == null)
-                foreach (var s in states)
-                    if (!(s is InternalAnyState)) { state = s; break; }
+            InternalStateBehaviour state = null;
+            foreach (var s in states)
+                if (!(s is InternalAnyState)) { state = s; break; }
             if (state == null) return;
             if (state.enabled) StateEnabled(state);
             else state.enabled = true;
