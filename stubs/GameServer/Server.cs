@@ -159,6 +159,8 @@ namespace GameServer
         {
             if (!_users.TryGetValue(uuid, out var user))
             {
+                // A request that names no user (the web view's GET /check) is answered for a new user that is not kept.
+                if (uuid.Length == 0) return new User { Token = "", Tutorial = NewUserTutorial, Uuid = uuid };
                 user = new User { Id = UserIdOf != null ? UserIdOf(uuid) : _nextUserId++, Token = Convert.ToHexString(RandomNumberGenerator.GetBytes(16)), Tutorial = NewUserTutorial, Uuid = uuid };
                 _users[uuid] = user;
             }

@@ -102,6 +102,8 @@ public class TownJobTests : ServerHost
 			Assert.Matches(@"\[webview\] http://127\.0\.0\.1:\d+" + Regex.Escape(path) + " 200 \"" + title + "\"", log);
 		// The FAQ is the publisher's page, not the game server's.
 		Assert.Contains("[webview] http://faq.publisher.example/", log);
+		// The web view's /check names no user: the server made no user record for it.
+		Assert.DoesNotContain("", System.Text.Json.Nodes.JsonNode.Parse(File.ReadAllText(Path.Combine(DataDir, "start", "server", "users.json"))).AsObject().Select(u => u.Key));
 	}
 
 	[Fact]
@@ -154,6 +156,11 @@ public class TownJobTests : ServerHost
 	[Fact]
 	public void TheTitlesCacheClearAsksFirstAndThenSaysTheDataWillBeFetchedAgain()
 	{
+		// A user past the tutorial: the skip's start downloaded the bundles, a second start only finds them in the data folder.
+		StartProcess.Skipped(DataDir);
+		string again = StartProcess.Run(DataDir, "town-cache-start.txt");
+		Assert.Contains("[cache] bgm_pack.unity3d#1 from the cache", again);
+		Assert.DoesNotContain(" downloaded", again);
 		string[] screens = StartProcess.Run(DataDir, "town-cache-clear.txt").Split("[screen]");
 		// Asked over the support dialog: run or back; back closed only the question (the support's button opened it again).
 		Assert.Matches("lbl_btn_yes \"実行する\"\\s+lbl_btn_no \"戻る\"", screens[1]);
@@ -162,6 +169,8 @@ public class TownJobTests : ServerHost
 		// Its OK closed every dialog, the title stays.
 		Assert.StartsWith(" TitleScene", screens[3]);
 		Assert.DoesNotContain("dialogs:", screens[3]);
+		// The cache is gone from the data folder: the title's tap downloads the bundles again.
+		Assert.Contains("[cache] bgm_pack.unity3d#1 downloaded", screens[3]);
 	}
 
 	[Fact]

@@ -1,6 +1,7 @@
 // Stand-in for Unity's asset bundles and their download cache: the bundles' art is not here, so a loaded bundle hands out the placeholders the start registers.
 using System;
-using System.Collections.Generic;
+using System.IO;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -42,45 +43,36 @@ namespace UnityEngine
         public Object asset => m_Asset;
     }
 
-    /// <summary>The bundle download cache: which url/version pairs were downloaded and how much space they take.</summary>
+    /// <summary>The bundle download cache, kept in the data folder (files/UnityCache) as on a device, so it outlives the run: a downloaded
+    /// bundle is a file named by the url's file name and the version (the cache ignores the url's host, path and query).</summary>
     public static class Caching
     {
-        private static readonly Dictionary<string, long> cached = new Dictionary<string, long>();
+        static string Folder => Path.Combine(Application.persistentDataPath, "UnityCache");
 
-        static Caching()
+        internal static string Key(string url, int version)
         {
-            PlayerLoop.OnReset += () => CleanCache();
+            string file = url ?? string.Empty;
+            int q = file.IndexOf('?');
+            if (q >= 0) file = file.Substring(0, q);
+            return file.Substring(file.LastIndexOf('/') + 1) + "#" + version;
         }
 
         public static bool ready => true;
         public static long maximumAvailableDiskSpace { get; set; } = long.MaxValue;
 
-        public static long spaceOccupied
-        {
-            get
-            {
-                lock (cached)
-                {
-                    long total = 0;
-                    foreach (long size in cached.Values) total += size;
-                    return total;
-                }
-            }
-        }
+        public static long spaceOccupied => Directory.Exists(Folder) ? new DirectoryInfo(Folder).GetFiles().Sum(f => f.Length) : 0;
 
-        public static bool IsVersionCached(string url, int version)
-        {
-            lock (cached) return cached.ContainsKey(url + "#" + version);
-        }
+        public static bool IsVersionCached(string url, int version) => File.Exists(Path.Combine(Folder, Key(url, version)));
 
-        internal static void Remember(string url, int version, long size)
+        internal static void Remember(string url, int version, byte[] data)
         {
-            lock (cached) cached.TryAdd(url + "#" + version, size);
+            Directory.CreateDirectory(Folder);
+            File.WriteAllBytes(Path.Combine(Folder, Key(url, version)), data);
         }
 
         public static bool CleanCache()
         {
-            lock (cached) cached.Clear();
+            if (Directory.Exists(Folder)) Directory.Delete(Folder, true);
             return true;
         }
     }

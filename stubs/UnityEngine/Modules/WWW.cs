@@ -43,7 +43,7 @@ namespace UnityEngine
             Task.Run(() => Fetch(postData, requestHeaders));
         }
 
-        /// <summary>Downloads a bundle (then kept as cached), or takes it from the cache when that version was downloaded before.</summary>
+        /// <summary>Downloads a bundle (then kept in the cache), or takes it from the cache when that version was downloaded before; the log tells which.</summary>
         public static WWW LoadFromCacheOrDownload(string url, int version) => new WWW(url, null, null, version);
 
         public string url { get; }
@@ -95,12 +95,14 @@ namespace UnityEngine
             byte[] body = new byte[0];
             string err = null;
             Dictionary<string, string> replyHeaders = new Dictionary<string, string>();
+            string cacheNote = null;
             try
             {
                 Uri uri = new Uri(url);
                 if (bundleVersion.HasValue && Caching.IsVersionCached(url, bundleVersion.Value))
                 {
                     replyHeaders["STATUS"] = "HTTP/1.1 200 OK";
+                    cacheNote = " from the cache";
                 }
                 else if (uri.IsFile)
                 {
@@ -146,11 +148,19 @@ namespace UnityEngine
             {
                 err = e is FileNotFoundException || e is DirectoryNotFoundException ? "Couldn't open file " + url : e.Message;
             }
-            if (bundleVersion.HasValue && err == null) Caching.Remember(url, bundleVersion.Value, body.LongLength);
+            if (bundleVersion.HasValue && err == null && cacheNote == null)
+            {
+                Caching.Remember(url, bundleVersion.Value, body);
+                cacheNote = " downloaded";
+            }
             data = body;
             failure = err;
             headers = replyHeaders;
-            PlayerLoop.Post(() => done = true);
+            PlayerLoop.Post(() =>
+            {
+                if (cacheNote != null) Debug.Log("[cache] " + Caching.Key(url, bundleVersion.Value) + cacheNote);
+                done = true;
+            });
         }
     }
 
