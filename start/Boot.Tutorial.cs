@@ -219,12 +219,17 @@ public static partial class Boot
 		return Prefab.Fill(go.AddComponent<CameraController>());
 	}
 
-	/// <summary>The scenario panel: the speech balloon and the monologue (name, text, next mark), the title and the fade.</summary>
+	/// <summary>The scenario panel: the speech balloon and the monologue (name, text, next mark), the title and the fade.
+	/// A balloon's speaker is the scenario character of the line said (Command_SetMessage): the panel holds none.</summary>
 	static Panel_Scenario ScenarioPanel()
 	{
-		var panel = Root<Panel_Scenario>();
+		var go = new GameObject(nameof(Panel_Scenario));
+		go.SetActive(false);
+		var panel = Prefab.Fill(go.AddComponent<Panel_Scenario>());
+		foreach (var talk in new[] { panel._fukidashi, panel._monolog }) { UnityEngine.Object.DestroyImmediate(talk.targetCharacter.gameObject); talk.targetCharacter = null; }
 		// The balloon takes the tap that sends the speech on (Command_SetMessage reads the touch).
 		panel._fukidashi.gameObject.AddComponent<BoxCollider>();
+		go.SetActive(true);
 		return panel;
 	}
 

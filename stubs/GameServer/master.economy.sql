@@ -116,7 +116,7 @@ INSERT INTO m_event_rewards VALUES (2, 3, 0, 1, 1, 14, 14000001, 1, 0);
 
 -- The town's event, medal exchange and panel mission NPCs (TownCreateNpc, fukidashi_root): quest_type 4 event quests,
 -- 12 the medal exchange, 11 panel missions.
-INSERT INTO m_quest_counter VALUES (9012, 4, 'Event Guide', 1, 1, 4.0, -1.0, 'npc012', 0, 0, '2000-01-01 00:00:00', '2099-12-31 23:59:59', 'The festival is on!', '', 1, 1);
+INSERT INTO m_quest_counter VALUES (12, 4, 'Event Guide', 1, 1, 4.0, -1.0, 'npc012', 0, 0, '2000-01-01 00:00:00', '2099-12-31 23:59:59', 'The festival is on!', '', 1, 1);
 INSERT INTO m_quest_counter VALUES (9005, 12, 'Medal Trader', 1, 1, 6.0, -1.0, 'npc005', 0, 0, '2000-01-01 00:00:00', '2099-12-31 23:59:59', 'Medals for prizes.', '', 1, 1);
 INSERT INTO m_quest_counter VALUES (9011, 11, 'Panel Keeper', 1, 0, 8.0, -1.0, 'npc011', 0, 0, '2000-01-01 00:00:00', '2099-12-31 23:59:59', 'Clear the panels.', '', 1, 1);
 

@@ -102,9 +102,10 @@ INSERT INTO m_asset_bundle VALUES (107, 1, 3, 'prefab_bg_forest');
 INSERT INTO m_asset_bundle VALUES (108, 1, 3, 'prefab_enemy_jellyfish');
 INSERT INTO m_asset_bundle VALUES (109, 1, 3, 'prefab_enemy_jellyking');
 
--- The town's scenario-quest counter (TownCreateNpc: quest_type 1 opens fukidashi_root.OpenScenarioQuest) and its arena
--- counter (quest_type 6: OpenArenaQuest).
-INSERT INTO m_quest_counter VALUES (9001, 1, 'Quest Guide', 1, 0, -2.0, -1.0, 'npc001', 0, 0, '2000-01-01 00:00:00', '2099-12-31 23:59:59', 'Off on a quest?', '', 1, 1);
+-- The town's scenario-quest counter (TownCreateNpc: quest_type 1 opens fukidashi_root.OpenScenarioQuest; its id, as its
+-- prefab npc001, is TownNPCType.scenarioQuest, which the town banner's quest asks for) and its arena counter (quest_type 6:
+-- OpenArenaQuest).
+INSERT INTO m_quest_counter VALUES (1, 1, 'Quest Guide', 1, 0, -2.0, -1.0, 'npc001', 0, 0, '2000-01-01 00:00:00', '2099-12-31 23:59:59', 'Off on a quest?', '', 1, 1);
 INSERT INTO m_quest_counter VALUES (9006, 6, 'Arena Master', 1, 0, 12.0, -1.0, 'npc010', 0, 0, '2000-01-01 00:00:00', '2099-12-31 23:59:59', 'Fight in the arena?', '', 1, 1);
 
 -- The tips the loading screen shows on the way into a quest's battles (m_tips type 0, type_param the quest).

@@ -44,5 +44,5 @@ INSERT INTO m_normal_rewards VALUES (1, 1, 0, 0, 1, 2, 0, 1000, 0);
 
 -- The town's dojo and ranking NPCs (TownNpcType dojo = 8, ranking = 10): their bubbles open the exercise hall and the
 -- rankings (TownCreateNpc.SetNpcFukidashiButton). npc007 is the dojo NPC Panel_TownMenu walks to.
-INSERT INTO m_quest_counter VALUES (9008, 8, 'Dojo Master', 1, 0, -6.0, -1.0, 'npc007', 0, 0, '2000-01-01 00:00:00', '2099-12-31 23:59:59', 'Train your arms.', '', 1, 1);
+INSERT INTO m_quest_counter VALUES (7, 8, 'Dojo Master', 1, 0, -6.0, -1.0, 'npc007', 0, 0, '2000-01-01 00:00:00', '2099-12-31 23:59:59', 'Train your arms.', '', 1, 1);
 INSERT INTO m_quest_counter VALUES (9010, 10, 'Ranking Clerk', 1, 0, 10.0, -1.0, 'npc013', 0, 0, '2000-01-01 00:00:00', '2099-12-31 23:59:59', 'See the rankings.', '', 1, 1);

@@ -57,14 +57,22 @@ public class TownJobTests : ServerHost
 	public void TheTownJoinsItsPhotonRoomShowsTheDaysNewsAndTheAnnouncement()
 	{
 		string data = PastTheTutorial();
+		// This folder's server shows the quest banner alone (the gacha banner's period is over).
+		File.WriteAllText(Path.Combine(data, "server", "master.local.sql"), "UPDATE m_banner SET to_at = '2000-01-31 23:59:59' WHERE id = 1;");
 		string log = StartProcess.Run(data, "town-walk.txt");
 		Assert.Matches(@"\[webview\] http://127\.0\.0\.1:\d+/information 200 ""News""", log);
+		// No character woke lacking the skeleton it looks up (the scenario panel holds no speaker).
+		Assert.DoesNotContain("IndexOutOfRangeException", log);
 		string town = log.Substring(log.IndexOf("[screen] TownScene"));
 		Assert.Contains("_lblAnnounce \"Welcome to the town!\"", town);
 		Assert.DoesNotContain("Room : (none)", town);
 		Assert.Contains("btn_other [tap]", town);
 		// The back key in town asks whether to go back to the title.
 		Assert.Contains("lbl_body \"タイトル画面に戻ります、よろしいですか？ \"", log);
+		// The quest banner opens the scenario quests, as the quest guide does.
+		string banner = log.Substring(log.LastIndexOf("[screen]"));
+		Assert.Contains("Label_title \"シナリオクエスト\"", banner);
+		Assert.Contains("lbl_area_name \"Chapter 1\"", banner);
 	}
 
 	[Fact]
