@@ -47,11 +47,15 @@ public static partial class Boot
 			if (bubbles != null) bubbles._UIReward = reward;
 			if (UnityEngine.Object.FindObjectOfType<Panel_Badge_Btn>() == null)
 				Prefab.Fill(Child(town.gameObject, "Panel_Badge_Btn").AddComponent<Panel_Badge_Btn>());
-			// The dialog the paid gacha opens when the user's core stones are short.
+			// The dialog the paid gacha opens when the user's core stones are short: its message, whose <num> it fills.
 			var dialogs = DialogManager.instance;
 			if (dialogs != null && !dialogs._GoPrefabList.Exists(p => p != null && p.name == "dialog_body_core_stone_not_enough"))
 				dialogs._GoPrefabList.Add(Prefab.Template("prefab/dialog_body_core_stone_not_enough", () =>
-					Prefab.Make<dialog_body_core_stone_not_enough>("btn_yes", "btn_no", "lbl_core_stone_num", "lbl_message")));
+				{
+					var go = Prefab.Make<dialog_body_core_stone_not_enough>("btn_yes", "btn_no", "lbl_core_stone_num", "lbl_message");
+					go.transform.Find("lbl_message").GetComponent<UILabel>().text = "コアストーンが<num>個不足しています。";
+					return go;
+				}));
 			if (dialogs != null && !dialogs._GoPrefabList.Exists(p => p != null && p.name == "dialog_body_panelmission_info"))
 				dialogs._GoPrefabList.Add(PanelMissionDialogPrefab());
 			var more = new Dictionary<string, Func<GameObject>> { ["dialog_body_medal_exchange_confirm"] = MedalExchangeConfirm, ["dialog_body_gacha_OMAKE"] = GachaBonusDialog };

@@ -159,11 +159,12 @@ public static partial class Boot
 				case "btn_": w.AddComponent<BoxCollider>(); w.AddComponent<UIButton>(); break;
 				case "sld_": w.AddComponent<UISlider>(); break;
 				case "swt_":
-					// A switcher root whose options follow after '=' ("swt_frame=rare1|rare2").
+					// A switcher root whose options follow after '=' ("swt_frame=rare1|rare2"; an spr_* option is a sprite).
 					var root = w.AddComponent<SwitcherRoot>();
 					foreach (string option in parts.Length > 1 ? parts[1].Split('|') : new string[0])
 					{
 						var switcher = Child(w, option).AddComponent<Switcher>();
+						if (option.StartsWith("spr_")) switcher.gameObject.AddComponent<UISprite>();
 						switcher._Root = root;
 						root._SwitcherList.Add(switcher);
 					}
@@ -181,6 +182,7 @@ public static partial class Boot
 		if (parent != null) go.transform.SetParent(parent.transform, false);
 		Widgets(go, widgets);
 		inner?.Invoke(go);
+		if (parent == null) go.AddComponent<PartsAwake>();
 		T part = go.AddComponent<T>();
 		var unset = Wire(part);
 		Prefab.Fill(part);
@@ -191,11 +193,22 @@ public static partial class Boot
 				UnityEngine.Object.DestroyImmediate(made.gameObject);
 				field.SetValue(part, null);
 			}
-		// Its name-keyed lookups filled (a copy takes them over with its own objects): a screen that calls its parts from
-		// its own Awake or OnEnable finds them, though the engine wakes the screen before its parts.
-		if (part is UICollecter2 collecter) collecter.SetDic();
 		go.SetActive(true);
 		return part;
+	}
+
+	/// <summary>
+	/// First on a prefab's root: on waking, fills the name-keyed lookups of the parts under it from their collected lists,
+	/// the innermost first, as they stand when the parts wake before the screen that calls them from its own Awake or
+	/// OnEnable (the engine stand-in wakes the root first), or a part that fills none itself (parts_skill_plate).
+	/// </summary>
+	class PartsAwake : MonoBehaviour
+	{
+		void Awake()
+		{
+			var parts = GetComponentsInChildren<UICollecter2>(true);
+			for (int i = parts.Length - 1; i >= 0; i--) parts[i].SetDic();
+		}
 	}
 
 	/// <summary>
@@ -444,9 +457,11 @@ public static partial class Boot
 				Widgets(subs, "lbl_" + stat + "_sub_val");
 				foreach (string hand in new[] { "main", "sub" }) labels.Add("lbl_" + stat + "_" + hand + "_diff");
 			}
+			// The element values on the composition page, a row each (a zero value hides its row).
 			foreach (string element in new[] { "fire", "ice", "volt", "light", "dark" })
 				foreach (string page in new[] { "atk", "def" })
-					foreach (string kind in new[] { "val", "diff" }) labels.Add("lbl_" + element + "_" + page + "_" + kind);
+					foreach (string kind in new[] { "val", "diff" })
+						labels.Add("swt_status/composition_status/" + element + "_" + page + "/lbl_" + element + "_" + page + "_" + kind);
 			Widgets(plate, "swt_status=base_status|composition_status");
 			Widgets(plate, labels.ToArray());
 		}, "btn_arrow_l", "btn_arrow_r", "GoArrowL:sprite", "GoArrowR:sprite");

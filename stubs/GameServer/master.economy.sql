@@ -52,6 +52,7 @@ CREATE TABLE m_gacha_lv (gacha_id INTEGER, lv INTEGER, min_times INTEGER, max_ti
 INSERT INTO m_gacha_lv VALUES (1, 1, 0, 2147483647);
 INSERT INTO m_gacha_lv VALUES (2, 1, 0, 2147483647);
 INSERT INTO m_gacha_lv VALUES (3, 1, 0, 2147483647);
+INSERT INTO m_gacha_lv VALUES (4, 1, 0, 2147483647);
 -- The draw: a group by rate (1 common 80, 2 rare 20), then an equip of the group by rate (equips of master.equipment.sql).
 CREATE TABLE m_gacha_first_rand (logic_id INTEGER, lv INTEGER, group_id INTEGER, rate INTEGER);
 CREATE TABLE m_gacha_second_rand (logic_id INTEGER, lv INTEGER, group_id INTEGER, equip_id INTEGER, rate INTEGER);
