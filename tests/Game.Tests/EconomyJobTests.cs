@@ -296,7 +296,8 @@ public class EconomyStartTests : Host
 			equips = user["Tables"]["t_user_equip"].AsArray().Count;
 		});
 
-		string[] screens = StartProcess.Run(DataDir, "economy-gacha.txt").Split("[screen]");
+		string log = StartProcess.Run(DataDir, "economy-gacha.txt");
+		string[] screens = log.Split("[screen]");
 		// The gacha: the tabs of the gachas held now (the old one is over), the point gacha first.
 		Assert.Contains("lbl_Tub01_txt \"Point Gacha\"", screens[1]);
 		Assert.Contains("lbl_Tub01_txt \"Premium Gacha\"", screens[1]);
@@ -330,6 +331,9 @@ public class EconomyStartTests : Host
 		// The paid gacha: no core stones held.
 		Assert.Contains("dialog_body_core_stone_not_enough", screens[9]);
 		Assert.Contains("lbl_core_stone_num \"0\"", screens[9]);
+		Assert.Contains("lbl_message \"コアストーンが50個不足しています。\"", screens[9]);
+		// Every gacha has its level rows, the one whose term is over too.
+		Assert.DoesNotContain("no data", log);
 		// The user's data: thirteen equips drawn, the points, the ticket and 50 event points spent, the bonus boxed.
 		var user = StartProcess.Skipper(DataDir);
 		Assert.Equal(0, (int)user["Gachap"]);

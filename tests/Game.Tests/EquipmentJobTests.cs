@@ -407,7 +407,8 @@ public class EquipmentStartTests : Host
 	{
 		// A Guard Up crystal set in the spare sword's passive slot; 150 gold held.
 		string users = Holdings(gold: 150, guardUpSet: true);
-		string[] screens = StartProcess.Run(DataDir, "equip-skill-composition.txt").Split("[screen]");
+		string log = StartProcess.Run(DataDir, "equip-skill-composition.txt");
+		string[] screens = log.Split("[screen]");
 		Assert.Contains("scr_SkillPlate_Horizon", screens[1]);
 		// The slot's Guard Up as the base, then the held crystals as materials; one Guard Up costs lv 1 × the term's 100.
 		Assert.Contains("lbl_basename \"Guard Up\"", screens[2]);
@@ -417,6 +418,7 @@ public class EquipmentStartTests : Host
 		Assert.Contains("lbl_bottom \"x 1\"", confirm);
 		// The effect, then the result: lv 1 to 2.
 		Assert.Contains("Panel_SkillComposition_fx(Clone)", screens[5]);
+		Assert.Contains("parts_skill_icon_material", screens[5]);
 		Assert.Contains("Label_lvVal_Before \"1\"", screens[6]);
 		Assert.Contains("Label_lvVal_After \"2\"", screens[6]);
 		// Back at the materials: one crystal fewer. The next one's 100 over the 50 left is refused on the client.
@@ -425,13 +427,16 @@ public class EquipmentStartTests : Host
 		Assert.Equal(50, (int)User(users)["Gold"]);
 		Assert.Equal(2, (int)Rows(users, "t_user_equip_slot").Single(s => (int)s["user_equip_id"] == 5 && (int)s["no"] == 2)["lv"]);
 		Assert.Equal(2, (int)Rows(users, "t_user_skill").Single(s => (int)s["skill_id"] == 2001)["num"]);
+		Assert.DoesNotContain("KeyNotFoundException", log);
 	}
 
 	[Fact]
 	public void APowerUpShowsItsExpAndGoldAndOneBeyondTheGoldHeldIsRefused()
 	{
-		string users = Holdings(gold: 1000);
-		string[] screens = StartProcess.Run(DataDir, "equip-powerup.txt").Split("[screen]");
+		// The worn sword at 50 exp, half way to lv 2.
+		string users = Holdings(e => { if ((int)e["id"] == 1) e["exp"] = 50; }, 1000);
+		string log = StartProcess.Run(DataDir, "equip-powerup.txt");
+		string[] screens = log.Split("[screen]");
 		// The sword picked, no material yet: the decide button is disabled.
 		Assert.Contains("lbl_Disabled_btn \"素材決定\"", screens[1]);
 		// One small stone: 50 exp for sword cost 3 × 5 gold, in the panel and the confirm dialog.
@@ -439,11 +444,18 @@ public class EquipmentStartTests : Host
 		Assert.Contains("lbl_gold_val \"15\"", screens[2]);
 		Assert.Contains("dialog_body_equip_power_up_confirm", screens[2]);
 		Assert.Contains("Panel_Composition_fx_02", screens[3]);
+		// The sword's detail after the effect: lv 2, its params and what they gained, its active and passive slots.
+		string detail = screens[4].Substring(screens[4].IndexOf("dialog_body_equip_detail"));
+		Assert.Contains("lbl_lv_val \"2\"", detail);
+		Assert.Contains("lbl_patk_main_val \"150\"", detail);
+		Assert.Contains("lbl_patk_main_diff \"+50\"", detail);
+		Assert.Matches("parts_skill_hole_0\\s+swt_icon\\s+spr_active_skill[\\s\\S]*parts_skill_hole_1\\s+swt_icon\\s+spr_passive_skill", detail);
+		Assert.DoesNotContain("KeyNotFoundException", log);
 		// The large stone's 1500 gold over the 985 left: the shortage dialog, and nothing more is sent.
 		Assert.Contains("lbl_gold_val \"1,500\"", screens[5]);
 		Assert.Contains("lbl_body \"ゴールドが不足しています。\"", screens[5]);
 		Assert.Equal(985, (int)User(users)["Gold"]);
-		Assert.Equal(50, (int)Rows(users, "t_user_equip").Single(e => (int)e["id"] == 1)["exp"]);
+		Assert.Equal(100, (int)Rows(users, "t_user_equip").Single(e => (int)e["id"] == 1)["exp"]);
 		Assert.Equal(9, Material(users, 1));
 		Assert.Equal(3, Material(users, 2));
 	}
@@ -453,7 +465,8 @@ public class EquipmentStartTests : Host
 	{
 		// The spare sword at its max level's exp.
 		string users = Holdings(e => { if ((int)e["id"] == 5) e["exp"] = 200; });
-		string[] screens = StartProcess.Run(DataDir, "equip-evolution.txt").Split("[screen]");
+		string log = StartProcess.Run(DataDir, "equip-evolution.txt");
+		string[] screens = log.Split("[screen]");
 		// The plates: the spare sword at lv 3 can evolve; the worn one at lv 1 lacks the level.
 		Assert.Contains("_BeforeEquipLvLbl \"Lv.3\"", screens[1]);
 		Assert.Contains("_AvailableObj", screens[1]);
@@ -467,6 +480,10 @@ public class EquipmentStartTests : Host
 		Assert.Contains("card_main_root", screens[4]);
 		Assert.Contains("lbl_name \"Silver Sword\"", screens[5]);
 		Assert.Contains("11000002_256", screens[5]);
+		// Its params and its three slots' holes.
+		Assert.Contains("lbl_patk_main_val \"150\"", screens[5]);
+		Assert.Contains("parts_skill_hole_2", screens[5]);
+		Assert.DoesNotContain("KeyNotFoundException", log);
 		var equips = Rows(users, "t_user_equip");
 		Assert.Equal(11000002, (int)equips.Single(e => (int)e["id"] == 5)["equip_id"]);
 		Assert.Equal(11000001, (int)equips.Single(e => (int)e["id"] == 1)["equip_id"]);
