@@ -247,33 +247,48 @@ public static partial class Boot
 			var grid = Child(view, "Grid");
 			grid.AddComponent<UIGrid>();
 			grid.AddComponent<UIScrollView>();
-		}, part => part.titlePlate = Prefab.Template("prefab/TitlePlate", () =>
+		}, part =>
 		{
-			var go = new GameObject("TitlePlate");
-			var plate = Prefab.Fill(go.AddComponent<TitlePlate>());
-			go.AddComponent<BoxCollider>();
-			go.AddComponent<UIButton>().onClick.Add(new EventDelegate(plate, "SetSelected"));
-			return go;
-		}));
+			part.grid = part.transform.Find("scroll/Grid").GetComponent<UIGrid>();
+			part.titlePlate = Prefab.Template("prefab/TitlePlate", () =>
+			{
+				var go = new GameObject("TitlePlate");
+				var plate = Prefab.Fill(go.AddComponent<TitlePlate>());
+				// The list it belongs to is set when a copy is made (no list of its own in the prefab).
+				UnityEngine.Object.DestroyImmediate(plate.changeTitleTop.gameObject);
+				plate.changeTitleTop = null;
+				go.AddComponent<BoxCollider>();
+				go.AddComponent<UIButton>().onClick.Add(new EventDelegate(plate, "SetSelected"));
+				return go;
+			});
+		});
 		var rewards = SocialPart<parts_exercise_hall_reward_list>(body, "parts_exercise_hall_reward_list", null, part =>
 		{
 			part.rewardGrid = Child(part.gameObject, "rewardGrid").AddComponent<UIGrid>();
-			part.rewardItem = Prefab.Template("prefab/Container_RewardPlate", () => Prefab.Fill(new GameObject("Container_RewardPlate").AddComponent<Container_RewardPlate>()).gameObject);
+			// A level's plate: its six reward icons (parts_all_icon_0 to _5).
+			part.rewardItem = Prefab.Template("prefab/Container_RewardPlate", () => SocialPart<Container_RewardPlate>(null, "Container_RewardPlate", plate =>
+			{
+				for (int i = 0; i < 6; i++) TitleAllIcon(plate, "parts_all_icon_" + i);
+			}).gameObject);
 		});
 		var specs = new System.Collections.Generic.List<string>();
 		for (int i = 1; i <= 5; i++)
 			specs.AddRange(new[] { "Container_WeaponListPlate" + i + ":btn", "Label_lv" + i + ":lbl", "Label_WPexp" + i + ":lbl", "lbl_Status" + i, "lbl_BonusVal" + i,
 				"lbl_Reward_Val" + i, "lbl_Reward_ValMother" + i });
-		var weapons = SocialPart<parts_exercise_hall_weapon_list>(body, "parts_exercise_hall_weapon_list", part =>
+		// The weapon list and the top refer to each other: both set before either is filled (else Fill would make each an
+		// empty part of the other's kind, which throws on its first lookup).
+		SocialPart<parts_exercise_hall_weapon_list>(body, "parts_exercise_hall_weapon_list", part =>
 		{
 			for (int i = 1; i <= 5; i++) Child(part, "meter_slider" + i).AddComponent<UISlider>();
-		}, part => part._PartsExerciseHallRewardList = rewards, specs.ToArray());
-		var top = SocialPart<parts_exercise_hall_top>(body, "parts_exercise_hall_top", null, part =>
+		}, part =>
 		{
-			part._PartsExerciseHallChangeTitle = titles;
-			part._PartsExerciseHallWeaponList = weapons;
-		}, "btn_check_weapon_level", "btn_check_challenge", "btn_change_title");
-		weapons.exerciseTop = top;
+			part._PartsExerciseHallRewardList = rewards;
+			part.exerciseTop = SocialPart<parts_exercise_hall_top>(body, "parts_exercise_hall_top", null, top =>
+			{
+				top._PartsExerciseHallChangeTitle = titles;
+				top._PartsExerciseHallWeaponList = part;
+			}, "btn_check_weapon_level", "btn_check_challenge", "btn_change_title");
+		}, specs.ToArray());
 	}, hall =>
 	{
 		// The body's references to its parts, set as the prefab sets them (else Fill would make empty ones).

@@ -372,7 +372,9 @@ public class SocialStartTests : Host
 			AddRow(user, "t_user_weapon_skill", "{\"type\":11,\"point\":150,\"max_lv\":1,\"received_lv\":0}");
 		});
 
-		string[] screens = StartProcess.Run(DataDir, "social-exercise.txt").Split("[screen]");
+		string output = StartProcess.Run(DataDir, "social-exercise.txt");
+		string[] screens = output.Split("[screen]");
+		string Hall(int n) => System.Text.RegularExpressions.Regex.Replace(screens[n].Substring(screens[n].IndexOf("UIExerciseHall", StringComparison.Ordinal)), @"\s+", " ");
 		Assert.Contains("lbl_btn_yes \"次へ\"", screens[1]);
 		string reward = screens[2].Substring(screens[2].IndexOf("dialog_body_exercise_hall_reward", StringComparison.Ordinal));
 		Assert.Contains("lbl_weapon \"「剣」熟練\"", reward);
@@ -382,5 +384,13 @@ public class SocialStartTests : Host
 		Assert.Equal(500, (int)user["Gold"]);
 		Assert.Equal(1, (int)user["Tables"]["t_user_title"][0]["title_id"]);
 		Assert.Equal(2, (int)user["Tables"]["t_user_weapon_skill"][0]["received_lv"]);
+		// The sword's level, points in it and the levels with rewards; its plates: level 3's title next, level 2's title
+		// received with its gold; the title list: the take-off plate, then the title held.
+		Assert.Contains("Label_lv1 \"2/2\" Label_WPexp1 \"50/200\"", Hall(3));
+		Assert.Contains("lbl_Reward_Val1 \"2\" lbl_Reward_ValMother1 \"/3\"", Hall(3));
+		Assert.Contains("weaponLvLabel \"3\" titleNameLabel \"称号\\n「Sword Master」\"", Hall(4));
+		Assert.Matches("parts_all_icon_0 .* lbl_bottom \"x500\" .* weaponLvLabel \"2\" titleNameLabel \"称号\\\\n「Swordsman」\"", Hall(4));
+		Assert.Contains("Grid TitlePlate(Clone) [tap] titleName \"\" titleText \"\" TitlePlate(Clone) [tap] titleName \"Swordsman\"", Hall(5));
+		Assert.DoesNotMatch(@"at (parts_exercise_hall_\w+|Container_RewardPlate)\.", output);
 	}
 }
