@@ -89,7 +89,7 @@ namespace GameServer
         /// <summary>Changes a device's user record as other jobs would (battles fought, quests cleared), under the server's lock.</summary>
         public void ChangeUser(string uuid, Action<User> change)
         {
-            lock (_users) { change(GetUser(uuid)); SaveUsers(); }
+            using (ShareUsers()) lock (_users) { change(GetUser(uuid)); SaveUsers(); }
         }
 
         // ---- other users ----

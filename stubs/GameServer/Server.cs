@@ -172,8 +172,6 @@ namespace GameServer
             SQLitePCL.Batteries_V2.Init();
             Directory.CreateDirectory(_dataDir);
             string path = Path.Combine(_dataDir, "master.sqlite3");
-            if (File.Exists(path)) File.Delete(path);
-            DbKey = Convert.ToHexString(RandomNumberGenerator.GetBytes(16));
             var sql = new StringBuilder();
             foreach (string name in typeof(Server).Assembly.GetManifestResourceNames().Where(n => n.StartsWith("master")).OrderBy(n => n == "master.sql" ? "" : n, StringComparer.Ordinal))
                 using (var reader = new StreamReader(typeof(Server).Assembly.GetManifestResourceStream(name)))
@@ -181,9 +179,16 @@ namespace GameServer
             // This server's own changes to the master rows (its operators' schedule), kept in its data folder.
             string local = Path.Combine(_dataDir, "master.local.sql");
             if (File.Exists(local)) sql.Append(File.ReadAllText(local)).Append('\n');
+            // The key names the rows, so the starts sharing this folder build the database once for the same rows (master.key
+            // holds the key it was built with) and keep each other's file.
+            using var shared = LockFolder();
+            DbKey = Convert.ToHexString(SHA256.HashData(Encoding.UTF8.GetBytes(sql.ToString())), 0, 16);
+            string keyPath = Path.Combine(_dataDir, "master.key");
+            bool built = File.Exists(path) && File.Exists(keyPath) && File.ReadAllText(keyPath) == DbKey;
+            if (!built && File.Exists(path)) File.Delete(path);
             using (var db = Open(path))
             {
-                Execute(db, sql.ToString());
+                if (!built) Execute(db, sql.ToString());
                 using var cmd = db.CreateCommand();
                 cmd.CommandText = "SELECT id FROM m_version";
                 MasterVersion = Convert.ToInt32(cmd.ExecuteScalar());
@@ -199,8 +204,29 @@ namespace GameServer
                         _loginBonus.Add(new Dictionary<string, object> { ["commodity_type"] = rows.GetInt32(1), ["commodity_id"] = rows.GetInt32(2), ["commodity_num"] = rows.GetInt32(3), ["message"] = rows.GetString(4) });
                 LoadMaster(db);
             }
+            if (!built) File.WriteAllText(keyPath, DbKey);
             LoadUsers();
             _db = File.ReadAllBytes(path);
+        }
+
+        /// <summary>The server folder's lock (server.lock, held open alone), taken while a start builds the master database or
+        /// reads and writes users.json: the starts whose data folders share one server folder take turns.</summary>
+        FileStream LockFolder()
+        {
+            while (true)
+            {
+                try { return new FileStream(Path.Combine(_dataDir, "server.lock"), FileMode.OpenOrCreate, FileAccess.ReadWrite, FileShare.None); }
+                catch (IOException) { System.Threading.Thread.Sleep(10); }
+            }
+        }
+
+        /// <summary>The folder's lock with the user records read again from users.json, as the other starts sharing the
+        /// folder left them; held until the records changed are written back.</summary>
+        FileStream ShareUsers()
+        {
+            var shared = LockFolder();
+            lock (_users) LoadUsers();
+            return shared;
         }
 
         SqliteConnection Open(string path)
@@ -268,6 +294,7 @@ namespace GameServer
                 }
 
                 string json;
+                using var shared = ShareUsers();
                 lock (_users)
                 {
                     User user = GetUser(uuid);

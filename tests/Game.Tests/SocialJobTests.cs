@@ -284,8 +284,18 @@ public class SocialStartTests : Host
 		// Bob starts first (his server built), then the first player.
 		var other = System.Threading.Tasks.Task.Run(() => StartProcess.Run(b, "social-chat-other.txt"));
 		System.Threading.Thread.Sleep(5000);
-		string[] screens = StartProcess.Run(a, chat).Split("[screen]");
+		string mine = StartProcess.Run(a, chat);
+		string[] screens = mine.Split("[screen]");
 		string bob = other.Result;
+		// Neither start's server broke the other's master database or lost its users (no server error, no error dialog).
+		foreach (string run in new[] { mine, bob })
+		{
+			Assert.DoesNotContain("GameServer:", run);
+			Assert.DoesNotContain("通信エラー", run);
+		}
+		var names = System.Text.Json.Nodes.JsonNode.Parse(System.IO.File.ReadAllText(System.IO.Path.Combine(a, "server", "users.json"))).AsObject().Select(u => (string)u.Value["Name"]);
+		Assert.Contains("Skipper", names);
+		Assert.Contains("Bob", names);
 
 		// Sent: in the list and over the player; the keyword refused.
 		Assert.Contains("lbl_Self_txt \"hello town\"", screens[1]);
