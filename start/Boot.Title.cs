@@ -142,7 +142,10 @@ public static partial class Boot
 			var stamps = new UIWidget[7];
 			for (int i = 0; i < 7; i++)
 			{
-				stamps[i] = TitleSwitcher(go, "Stamp_Root_" + (i + 1), "Stamp_Obj", "Stamp_Anime").gameObject.AddComponent<UIWidget>();
+				// A day's stamp: pressed before today (Stamp_Obj), being pressed today (Stamp_Anime), each a sprite; the root's widget fades.
+				var stamp = TitleSwitcher(go, "Stamp_Root_" + (i + 1), "Stamp_Obj", "Stamp_Anime");
+				foreach (Switcher option in stamp._SwitcherList) option.gameObject.AddComponent<UISprite>();
+				stamps[i] = stamp.gameObject.AddComponent<UIWidget>();
 				flames[i] = Child(go, "FlameLight_" + (i + 1));
 			}
 			var ui = go.AddComponent<LoginBonusNewUI2>();

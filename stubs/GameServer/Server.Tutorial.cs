@@ -66,7 +66,7 @@ namespace GameServer
             TutorialVariant("/tutorial/equip/slot", "/equip/slot", (13, 14));
             TutorialVariant("/tutorial/skill/composite", "/skill/composite", (14, 15));
             // The tutorial's draw (Panel_Gacha's tab 0 at TutorialStep.skillCompose, paid by the stones the town's guide gives for
-            // it): one equip of m_admin_tutorial_gacha_rand by rate, given as a gacha gives it; the tutorial's quests are then done.
+            // it): one equip of m_admin_tutorial_gacha_rand by rate, given as a gacha gives it; the tutorial is then over.
             _routes["/tutorial/epilogue"] = (user, req) =>
             {
                 if (user.Tutorial != 15) return Fail(ErrorTutorialDone, "not at the tutorial's draw", user.Tutorial);
@@ -77,6 +77,9 @@ namespace GameServer
                 if (boxed) Box(user, 14, equipId, 1, "Gacha");
                 user.Tutorial = 16;
                 var result = Tables(user, "t_user_equip", "t_user_equip_slot", "t_user_present", "t_user_gacha_ticket");
+                // The reply's user row shows the tutorial's last step (TutorialStep.done), on which the town closes it (the entrance
+                // dialog, the whole menu, the town's room); the user is past the tutorial from here on: a later start goes to the town.
+                user.Tutorial = 999;
                 result["gacha_result"] = new[] { new Dictionary<string, object> { ["type"] = 14, ["id"] = equipId, ["num"] = 1, ["user_equip_id"] = equip == null ? 0L : equip["id"], ["present_box"] = boxed ? "true" : "false" } };
                 return result;
             };

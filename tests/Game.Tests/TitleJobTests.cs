@@ -1,4 +1,5 @@
 using System.IO;
+using System.Linq;
 using System.Text.Json;
 using System.Text.RegularExpressions;
 using Xunit;
@@ -76,6 +77,9 @@ public class TitleJobTests : Host
 		Assert.Contains("lbl_title \"チュートリアルのスキップ\"", output);
 		string bonus = output.Substring(output.IndexOf("[screen] LoginBonusScene"));
 		Assert.Matches(new Regex("itemName \"ゴールド\"\\s+itemNum \"x1000\""), bonus);
+		// The first day's stamp pressed now, no other.
+		Assert.Matches(new Regex("Stamp_Root_1\\s+Stamp_Anime sprite="), bonus);
+		Assert.DoesNotContain("Stamp_Root_2", bonus);
 		// The three-years story's end keeps the skipped status; the town's menu is shown.
 		Assert.StartsWith("[screen] TownScene", LastScreen(output));
 		Assert.Contains("Panel_TownMenu", LastScreen(output));
@@ -87,7 +91,7 @@ public class TitleJobTests : Host
 	}
 
 	[Fact]
-	public void ASecondRunTheSameDayGoesToTheTownWithNoStamp()
+	public void ASecondRunTheSameDayGoesToTheTownWithNoStampAndALaterDayStampsTheSecondDay()
 	{
 		InstalledBefore(DataDir);
 		StartProcess.Run(DataDir, "new-user-skip.txt");
@@ -98,5 +102,17 @@ public class TitleJobTests : Host
 		JsonElement user = ServerUser();
 		Assert.Equal(1, user.GetProperty("LoginTimes").GetInt32());
 		Assert.Equal(1, user.GetProperty("Presents").GetArrayLength());
+
+		// A later day (the server's last login and the device's last bonus day set back): the first day's stamp shown as
+		// pressed before, the second day's pressed now.
+		string users = Path.Combine(DataDir, "server", "users.json");
+		File.WriteAllText(users, File.ReadAllText(users).Replace(user.GetProperty("LastLogin").GetRawText(), "\"2000-01-01T00:00:00\""));
+		string prefs = Path.Combine(DataDir, "playerprefs.txt");
+		File.WriteAllLines(prefs, File.ReadAllLines(prefs).Where(l => !l.Contains("\tLastLoginBonus\t")));
+		string later = LastScreen(StartProcess.Run(DataDir, "title-login-bonus-next-day.txt"));
+		Assert.StartsWith("[screen] LoginBonusScene", later);
+		Assert.Matches(new Regex("Stamp_Root_1\\s+Stamp_Obj sprite=\\s+Stamp_Root_2\\s+Stamp_Anime sprite="), later);
+		Assert.DoesNotContain("Stamp_Root_3", later);
+		Assert.Equal(2, ServerUser().GetProperty("LoginTimes").GetInt32());
 	}
 }

@@ -114,7 +114,8 @@ public class TutorialJobTests : Host
 		Assert.Equal(statuses.OrderBy(s => s), statuses);
 		var user = System.Text.Json.Nodes.JsonNode.Parse(System.IO.File.ReadAllText(System.IO.Path.Combine(DataDir, "server", "users.json")))
 			.AsObject().Select(p => p.Value).Single(u => (string)u["Name"] == "Tutee");
-		Assert.Equal(16, (int)user["Tutorial"]);
+		// The draw's reply showed the last step (16) to the town; the server's user is past the tutorial.
+		Assert.Equal(999, (int)user["Tutorial"]);
 		var equips = user["Tables"]["t_user_equip"].AsArray();
 		// The quest's training sword resolved into its material, which the worn sword took as exp; two of it are left.
 		Assert.DoesNotContain(11100010, equips.Select(e => (int)e["equip_id"]));
@@ -130,6 +131,17 @@ public class TutorialJobTests : Host
 		Assert.Equal(2, equips.Count(e => (int)e["equip_id"] == 11000002));
 		Assert.DoesNotContain(materials, m => (int)m["material_id"] == 3 && (int)m["num"] > 0);
 		Assert.DoesNotContain(user["Tables"]["t_user_skill"].AsArray(), s => (int)s["skill_id"] == 2100084 && (int)s["num"] > 0);
+
+		// The next start goes from the title to the town as a user past the tutorial: the day's login bonus was had, no
+		// three-years story, no entrance dialog; the whole menu in the town's room.
+		string next = StartProcess.Run(DataDir, "tutorial-next-run.txt");
+		Assert.DoesNotContain("LoginBonusScene", next);
+		string town = next.Substring(next.LastIndexOf("[screen] "));
+		Assert.StartsWith("[screen] TownScene", town);
+		Assert.Contains("btn_equip [tap]", town);
+		Assert.Contains("_UILabelRoomPlayerCount \"RoomPlayers : 1\"", town);
+		Assert.DoesNotContain("dialogs:", town);
+		Assert.Matches("scene TownScene; user \\d+, tutorial 999$", LastLine(next));
 	}
 
 	[Fact]
