@@ -11,6 +11,8 @@ public static partial class Boot
 	{
 		// The level-up effect a result's level-up shows on the player (PlayerCharacter.LvUpEffect).
 		LocalBundle("BattleEffect", ("LevelUp_Chara_Fx", () => new GameObject("LevelUp_Chara_Fx")));
+		// The mark over an enemy whose skill runs (EnemySkillManager.MakeSkillRunFxObj).
+		Resources.RegisterPrefab("BattleEffect/skill_start_boss", () => new GameObject("skill_start_boss"));
 		Scene("BattleScene", () =>
 		{
 			QuestCamera();

@@ -4,12 +4,13 @@ using UnityEngine;
 public static partial class Boot
 {
 	/// <summary>
-	/// An enemy: EnemyCharacter with its state machine and MonsterEvents, the weapon and main body groups, the hit boxes,
-	/// the networked view, the shaker and the summons record.
+	/// An enemy (tagged "Enemy", as the autoplay bot finds its targets): EnemyCharacter with its state machine and
+	/// MonsterEvents, the weapon and main body groups, the hit boxes, the networked view, the shaker and the summons record
+	/// (its skill manager the game adds for a wave enemy with a skill).
 	/// </summary>
 	static GameObject EnemyPrefab(string name)
 	{
-		var go = new GameObject(name);
+		var go = new GameObject(name) { tag = "Enemy" };
 		go.SetActive(false);
 		go.AddComponent<PhotonView>();
 		var network = go.AddComponent<NetworkCharacter>();
@@ -19,7 +20,6 @@ public static partial class Boot
 		enemy.networkCharacter = network;
 		enemy.photonView = go.GetComponent<PhotonView>();
 		enemy.summons = new Summons();
-		enemy._SkillManager = go.AddComponent<EnemySkillManager>();
 		var fsm = Child(go, "fsm");
 		enemy._fsm = fsm.AddComponent<BehaviourMachine.StateMachine>();
 		var events = fsm.AddComponent<MonsterEvents>();
@@ -68,20 +68,20 @@ public static partial class Boot
 	}
 
 	/// <summary>
-	/// The enemy's states from the game's nodes. "idle": the hit off; WaitCheck ends the stage's first wait once a player
-	/// is in sight; MonsterAI decides, as the master (it waits while the enemy is no attacker of EnemyManager's or the
-	/// stage waits, and stays idle while its attack waits): a target in the attack's area → TO_ATTACK1 (its hit
-	/// selector), else TO_WALK. "walk": ChaseAction walks to the target, on the side the enemy faces from, until it stands
-	/// in the area (TO_IDLE). "attack1": the hit on after its wind-up, EnemyAtkEnd starts the attack's wait (and may give
-	/// up the attacker's place), back to idle after a while (RandomTime, TO_IDLE). Blown by a hit (TO_DMG_BLOWN, sent by
-	/// ToDmgBlown, also on the killing hit) any of them goes to "DmgBlown", where DmgBlownCheck tells a dead enemy (to
-	/// "Die") from a living one (back to "idle"); "Die" hands the enemy to its MonsterEvents once (OnDieEnable: the
-	/// vanish, then EnemyManager.Death).
+	/// The enemy's states from the game's nodes. "Idle" (the name an enemy skill waits for): the hit off; WaitCheck ends
+	/// the stage's first wait once a player is in sight; MonsterAI decides, as the master (it waits while the enemy is no
+	/// attacker of EnemyManager's or the stage waits, and stays idle while its attack waits): a target in the attack's area
+	/// → TO_ATTACK1 (its hit selector), else TO_WALK. "walk": ChaseAction walks to the target, on the side the enemy faces
+	/// from, until it stands in the area (TO_IDLE). "attack1": the hit on after its wind-up, EnemyAtkEnd starts the
+	/// attack's wait (and may give up the attacker's place), back to idle after a while (RandomTime, TO_IDLE). Blown by a
+	/// hit (TO_DMG_BLOWN, sent by ToDmgBlown, also on the killing hit) any of them goes to "DmgBlown", where DmgBlownCheck
+	/// tells a dead enemy (to "Die") from a living one (back to "Idle"); "Die" hands the enemy to its MonsterEvents once
+	/// (OnDieEnable: the vanish, then EnemyManager.Death).
 	/// </summary>
 	static void EnemyStates(GameObject fsm, HitBox area, HitBox sight, GameObject atk)
 	{
 		var idle = fsm.AddComponent<BehaviourMachine.BehaviourTree>();
-		idle.stateName = "idle";
+		idle.stateName = "Idle";
 		var sheathe = idle.AddNode<BehaviourMachine.SetActiveWithDelay>();
 		sheathe.gameObject = atk;
 		sheathe.waitTime = -1f;

@@ -9,8 +9,9 @@ using UnityEngine;
 
 public static partial class Boot
 {
-	/// <summary>The stage effects StageEffectController plays by name (its inspector's list).</summary>
-	static readonly string[] StageEffects = { "Quest_start", "Quest_fail", "14_Panel_Quest_clear_fx_02", "parts_NextRound_fx", "Battle_start" };
+	/// <summary>The stage effects StageEffectController plays by name (its inspector's list); "BattleMessage" shows an enemy
+	/// skill's name.</summary>
+	static readonly string[] StageEffects = { "Quest_start", "Quest_fail", "14_Panel_Quest_clear_fx_02", "parts_NextRound_fx", "Battle_start", "BattleMessage" };
 
 	static partial void RegisterQuest()
 	{

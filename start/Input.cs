@@ -249,8 +249,8 @@ public class InputScript
 
 	/// <summary>
 	/// What the screen shows: each active object that shows something (a visible widget, an input, a toggle, a
-	/// slider, or a collider that takes touches) with the objects above it, indented; the open dialogs last, then the
-	/// IMGUI buttons.
+	/// slider, a popup list, a text mesh, or a collider that takes touches) with the objects above it, indented; the
+	/// open dialogs last, then the IMGUI buttons.
 	/// </summary>
 	public static string Screen()
 	{
@@ -303,6 +303,10 @@ public class InputScript
 		if (toggle != null) s.Append(" toggle=").Append(toggle.value ? "on" : "off");
 		UIProgressBar bar = go.GetComponent<UIProgressBar>();
 		if (bar != null) s.Append(" value=").Append(bar.value.ToString("0.##", CultureInfo.InvariantCulture));
+		UIPopupList popup = go.GetComponent<UIPopupList>();
+		if (popup != null) s.Append(" popup=\"").Append(popup.value).Append('"');
+		EasyFontTextMesh mesh = go.GetComponent<EasyFontTextMesh>();
+		if (mesh != null && mesh.enabled) s.Append(" \"").Append(mesh.Text.Replace("\n", "\\n")).Append('"');
 		if (TakesTouches(go)) s.Append(" [tap]");
 		return s.Length > 0 ? s.ToString() : null;
 	}

@@ -373,7 +373,8 @@ namespace GameServer
         // ---- events ----
 
         /// <summary>The event held now (m_event_info whose m_terms window is open, or with no term): the user's event
-        /// stamina and points, and the user's rank among the server's users by those points; refused when not held.</summary>
+        /// stamina (a first row full, counted from now) and points, and the user's rank among the server's users by those
+        /// points; refused when not held.</summary>
         object EventActive(User user, JsonElement req)
         {
             int eventId = Int(req, "event_id");
@@ -390,7 +391,9 @@ namespace GameServer
             int mine = I(points, "points");
             int rank = 1 + _users.Values.Count(u => u != user && u.Tables.TryGetValue("t_user_event_points", out var rows) && rows.Any(r => I(r, "event_id") == eventId && I(r, "points") > mine));
             var result = Tables(user, "t_user_item");
-            result["t_user_event_stamia"] = Row(user, "t_user_event_stamina", "stamina", I(info, "max_stamina"));
+            var stamina = Row(user, "t_user_event_stamina", "stamina", I(info, "max_stamina"));
+            if (!stamina.ContainsKey("updated_at")) stamina["updated_at"] = NowText();
+            result["t_user_event_stamia"] = stamina;
             result["t_user_event_points"] = points;
             result["ranking"] = new Dictionary<string, object> { ["rank"] = rank };
             return result;

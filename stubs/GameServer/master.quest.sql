@@ -124,3 +124,16 @@ ALTER TABLE m_quest_map_battle_wave_enemy ADD COLUMN delete_flag INTEGER DEFAULT
 INSERT INTO m_quest_map_battle_wave_enemy SELECT id + 10000, prefab_name, name, about, type, enemy_breed, hp, atk, def, spell_atk, spell_def, avoid, critical,
   stagger_atk, stagger_def, down_atk, down_def, fire_atk, ice_atk, thunder_atk, light_atk, dark_atk, fire_def, ice_def, thunder_def, light_def, dark_def, skill_id,
   summon_id, summon_lv, position_type, abnomal_detail_id, abnormal_resist_id, stun_factor, min_damage, skill_missile_damage_rate, 0 FROM m_quest_map_battle_wave_enemy WHERE id IN (10000011, 10000021);
+
+-- The jelly king's skill (its skill_id; EnemySkillManager, EnemySkill): every 3 s alive (HP within 100% to 1%), the next
+-- time it stands in "Idle", it shows its name and heals a fifth of its max HP (effect type 1, HpRecover).
+CREATE TABLE m_enemy_skill (id INTEGER, no INTEGER, about TEXT, rate INTEGER, interval INTEGER, condition_group_id INTEGER,
+  condition_group_calc_type INTEGER, effect_id INTEGER);
+INSERT INTO m_enemy_skill VALUES (1, 1, 'Jelly Heal', 100, 300, 1, 1, 1);
+CREATE TABLE m_enemy_skill_condition_group (id INTEGER, condition_group_id INTEGER);
+INSERT INTO m_enemy_skill_condition_group VALUES (1, 1);
+CREATE TABLE m_enemy_skill_condition (id INTEGER PRIMARY KEY, condition_type_id INTEGER, param TEXT);
+INSERT INTO m_enemy_skill_condition VALUES (1, 1, 'FromPercent:100|ToPercent:1');
+CREATE TABLE m_enemy_skill_effect (id INTEGER PRIMARY KEY, effect_type_id INTEGER, param TEXT);
+INSERT INTO m_enemy_skill_effect VALUES (1, 1, 'Percent:20');
+UPDATE m_quest_map_battle_wave_enemy SET skill_id = 1 WHERE prefab_name = 'jellyking';

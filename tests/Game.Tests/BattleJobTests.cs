@@ -50,13 +50,15 @@ public class BattleJobTests : Host
 		// The battle comes up with its one enemy (the jellyfish, 120 HP) to beat.
 		Assert.StartsWith("BattleScene", screens[0]);
 		Assert.Contains("_ZanEnemyCount \"1\"", screens[0]);
-		// Walked to it by the pad and hit by the attack button's swings: no enemy left, the hits counted by the combo label,
-		// and the battle's result shows what /battle/end gave for the clear (m_quest_map_battle 1: 40 exp, 100 gold).
-		Assert.StartsWith("BattleScene", screens[1]);
-		Assert.Contains("_ZanEnemyCount \"0\"", screens[1]);
-		Assert.Matches("Combo\\s+Label \"[1-9]", screens[1]);
-		Assert.Contains("goldValue \"100\"", screens[1]);
-		Assert.Contains("expValue \"40\"", screens[1]);
+		// Walked to it by the pad and hit by the attack button's swings: the first hit's damage over it (a text mesh), then no
+		// enemy left, the hits counted by the combo label, and the battle's result shows what /battle/end gave for the clear
+		// (m_quest_map_battle 1: 40 exp, 100 gold).
+		Assert.Matches("damage_label\\(Clone\\) \"[1-9]\\d*\"", screens[1]);
+		Assert.StartsWith("BattleScene", screens[2]);
+		Assert.Contains("_ZanEnemyCount \"0\"", screens[2]);
+		Assert.Matches("Combo\\s+Label \"[1-9]", screens[2]);
+		Assert.Contains("goldValue \"100\"", screens[2]);
+		Assert.Contains("expValue \"40\"", screens[2]);
 		// The quest is not cleared by this symbol alone (its boss is still to beat): the result goes back to the map.
 		Assert.Contains("_QuestActive.quest_clear = false", log);
 		var user = Player(users);
@@ -111,6 +113,25 @@ public class BattleJobTests : Host
 		Assert.Contains("expValue \"40\"", screens[3]);
 		Assert.DoesNotContain("couldnot load skill prefab", log);
 		Assert.DoesNotContain("Nothing SkillNode", log);
+	}
+
+	/// <summary>The boss's battle of a quest resumed on its map, the player standing past the first symbol: the jelly king's
+	/// skill (m_enemy_skill, HpRecover) runs through the skill manager the game adds for a wave enemy with a skill.</summary>
+	[Fact]
+	public void TheBossesSkillRunsThroughTheSkillManagerTheGameGivesIt()
+	{
+		PastTheTutorialWithCoreStones(u =>
+		{
+			(u["QuestArea"], u["QuestId"], u["QuestMap"], u["QuestMaps"]) = (1, 1, 1001, new JsonArray(1001));
+			u["QuestStartAt"] = System.DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+			u["Tables"]["t_user_quest"] = JsonNode.Parse("[{\"user_id\":" + u["Id"] + ",\"area_id\":1,\"quest_id\":1,\"plays\":1,\"clears\":0,\"continues\":0,\"max_hits\":0,\"max_damaged\":0}]");
+		});
+		File.AppendAllText(Path.Combine(DataDir, "playerprefs.txt"), "s\tplayerPos\t6,0,0\n");
+		string log = StartProcess.Run(DataDir, "battle-enemy-skill.txt");
+		// The skill's effect showed its name (the battle message) as the enemy's name and the skill's; no manager of the
+		// start's left uninitialised.
+		Assert.Matches("StageEffectController\\s+BattleMessage\\(Clone\\)\\s+label \"Jelly King : Jelly Heal\"", log.Substring(log.IndexOf("[screen] BattleScene")));
+		Assert.DoesNotContain("not initialized.", log);
 	}
 
 	/// <summary>The first symbol's stage given an item box (a material of m_quest_map_battle_drop_box_rand) and coins on a combo's

@@ -39,7 +39,7 @@ public class DebugJobTests : ServerHost
 		Assert.Contains("[screen] DebugScene\nDebugPanel", log);
 		// The scene button named InitScene boots the game to the title; the persistent "debug" button returns; then
 		// the title's and the town's buttons (the boot's managers up).
-		Assert.Matches(new Regex(@"tap InitScene[\s\S]*\[screen\] TitleScene[\s\S]*gui ""debug"" \[tap\][\s\S]*tap debug[\s\S]*\[screen\] DebugScene[\s\S]*Invincible toggle=on"), log);
+		Assert.Matches(new Regex(@"tap InitScene[\s\S]*\[screen\] TitleScene[\s\S]*gui ""debug"" \[tap\][\s\S]*tap debug[\s\S]*\[screen\] DebugScene\n[\s\S]*DebugPanel\n  CharaType popup=""hammer"" \[tap\]\n  Invincible toggle=on"), log);
 		Assert.Matches(new Regex(@"tap TitleScene\n[\s\S]*\[screen\] TitleScene\n[\s\S]*tap TownScene\n[\s\S]*\[screen\] TownScene\n[\s\S]*Panel_TownMenu\n    btn_equip \[tap\]"), log);
 		// Each test scene with its root controller.
 		Assert.Matches(new Regex(@"\[screen\] ResolutionScene[\s\S]*ResolutionSceneManager\n  _backBtn \[tap\]"), log);
@@ -95,6 +95,10 @@ public class DebugJobTests : ServerHost
 		Assert.Matches(@"uuid_rel_0\t" + device + "\r?\n", File.ReadAllText(prefs));
 		// The title's tap, the town, the map, and (no core stones, yet no warning for the bot) its battle.
 		Assert.Matches(new Regex(@"tap TouchStart[\s\S]*\[bot\] playing in TownScene[\s\S]*\[bot\] playing in BattleMapScene[\s\S]*drag VirtualPad[\s\S]*\[bot\] playing in BattleScene[\s\S]*\[screen\] BattleScene"), log);
+		// Walked into the enemy's sight, the player is met by it, and the bot (finding it by its tag) beats it with its own
+		// attacks: the symbol's battle cleared, and the map again.
+		Assert.StartsWith("BattleMapScene", log.Split("[screen] ")[^1]);
+		Assert.Equal(1, (int)StartProcess.Skipper(dir)["SymbolClears"]["1001:1"]);
 	}
 
 	[Fact]

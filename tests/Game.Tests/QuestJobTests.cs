@@ -287,6 +287,18 @@ public class QuestStartTests : Host
 		var user = ServerUser();
 		Assert.Equal((6, 2, 101), ((int)user["Dia"], (int)user["QuestArea"], (int)user["QuestId"]));
 		Assert.Equal(10, (int)user["Tables"]["t_user_event_stamina"].AsArray().Single(r => (int)r["event_id"] == 1)["stamina"]);
+
+		// The quest given up and the stamina row gone (as for a user who never opened the event): its first /event/active
+		// gives it full, and the event's stamina label shows it.
+		string users = Path.Combine(DataDir, "server", "users.json");
+		var all = JsonNode.Parse(File.ReadAllText(users)).AsObject();
+		foreach (var u in all.Where(u => (string)u.Value["Name"] == "Skipper"))
+		{
+			u.Value["QuestArea"] = 0;
+			u.Value["Tables"].AsObject().Remove("t_user_event_stamina");
+		}
+		File.WriteAllText(users, all.ToJsonString());
+		Assert.Matches("parts_stamina_info\\s+lbl_heal_title \"[^\"]*\"\\s+lbl_heal \"\\d+\"\\s+lbl_stamina \"30/30\"", StartProcess.Run(DataDir, "quest-event-stamina-first.txt"));
 	}
 
 	[Fact]
