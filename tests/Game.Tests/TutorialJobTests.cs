@@ -41,29 +41,25 @@ public class TutorialJobTests : Host
 			Assert.True(found >= 0, "not shown after " + at + ": " + text);
 			at = found + text.Length;
 		}
-		string Menu(string guide)
+		// A guide's line, then the town's menu on the next screen offering the step's button and not the hidden one.
+		void Guided(string guide, string offered, string hidden = null)
 		{
+			Next(guide);
 			string screen = screens.SkipWhile(s => !s.Contains(guide)).Skip(1).First();
-			return screen.Substring(screen.IndexOf("Panel_TownMenu"), 60);
+			string menu = screen.Substring(screen.IndexOf("Panel_TownMenu"), 60);
+			Assert.Contains(offered + " [tap]", menu);
+			if (hidden != null) Assert.DoesNotContain(hidden, menu);
 		}
 
 		// The three battles, each one's last line only once its enemies are all beaten (by the attack button); the story's end
 		// three years on; the town's first visit plays the guide's scenario for the status the story left (afterThreeYears).
-		Next("Tutee、訓練を始める。");
-		Next("よくやった。次へ進もう。");
-		Next("二戦目だ。気を抜くな。");
-		Next("見事だ。");
-		Next("最後の戦いだ。");
-		Next("訓練はここまでだ。");
-		Next("それから三年の月日が流れた");
-		Next("ここがウォーヘッドの拠点だ。");
+		foreach (string text in new[] { "Tutee、訓練を始める。", "よくやった。次へ進もう。", "二戦目だ。気を抜くな。", "見事だ。", "最後の戦いだ。",
+			"訓練はここまでだ。", "それから三年の月日が流れた", "ここがウォーヘッドの拠点だ。" }) Next(text);
 		// The first quest: its departure, its two battles won, its result with the first clear's training sword.
 		Assert.Matches("dialog_body_departure\\s+lbl_AreaName \"Green Forest\"\\s+lbl_QuestName \"Into the forest\"", log);
 		Assert.Matches("Panel_First_ClearFlame_Root\\s+parts_all_icon_1[^\"]+lbl_bottom \"x1000\"[^\"]+lbl_bottom \"\"\\s+parts_all_icon_2\\s+swt_icon\\s+equip", log);
 		// The guided resolve (the menu offers the equip drawer alone) and power-up, then the guidance towards the next quest.
-		Next("クエストで手に入れた訓練用の剣を分解してみよう。\"");
-		Assert.Contains("btn_equip [tap]", Menu("クエストで手に入れた訓練用の剣を分解してみよう。\""));
-		Assert.DoesNotContain("btn_gatya", Menu("クエストで手に入れた訓練用の剣を分解してみよう。\""));
+		Guided("クエストで手に入れた訓練用の剣を分解してみよう。\"", "btn_equip", "btn_gatya");
 		Next("分解で素材が手に入った。次は強化だ。\"");
 		Next("強化できたな。次のクエストへ向かおう。\"");
 		Next("クエスト受付から次のクエストに出発しよう。");
@@ -71,36 +67,22 @@ public class TutorialJobTests : Host
 		Next("lbl_QuestName \"Deeper in the forest\"");
 		Next("Label_QuestName \"Deeper in the forest\"");
 		Next("texture=14200040_256");
-		Next("クエストでハンマーを手に入れたな。\"");
-		Assert.Contains("btn_equip [tap]", Menu("クエストでハンマーを手に入れたな。\""));
+		Guided("クエストでハンマーを手に入れたな。\"", "btn_equip");
 		Next("装備を替えたな。次のクエストへ向かおう。\"");
 		// Quest 3: a sword at its max level and the evolution's ore; the guided evolution.
 		Next("lbl_QuestName \"Forest training\"");
 		Next("texture=11000001_256");
-		Next("剣が最大レベルまで育ったな。\"");
-		Assert.Contains("btn_equip [tap]", Menu("剣が最大レベルまで育ったな。\""));
+		Guided("剣が最大レベルまで育ったな。\"", "btn_equip");
 		Next("進化できたな。次のクエストへ向かおう。\"");
 		// Quest 4: the souls; the guided soul set into the hammer's empty slot and its composition, one level up.
 		Next("lbl_QuestName \"Forest trial\"");
-		Next("クエストでソウルを手に入れたな。\"");
-		Assert.Contains("btn_skill [tap]", Menu("クエストでソウルを手に入れたな。\""));
-		Assert.DoesNotContain("btn_equip", Menu("クエストでソウルを手に入れたな。\""));
-		Next("lbl_basename \"空きスロット\"");
-		Next("lbl_skill_name \"Training Soul\"");
-		Next("dialog_body_skillset_confirm");
-		Next("セットできたな。次はソウルの合成だ。\"");
-		Next("lbl_basename \"Training Soul\"");
-		Next("lbl_gold_val \"100\"");
-		Next("Label_lvVal_After \"2\"");
+		Guided("クエストでソウルを手に入れたな。\"", "btn_skill", "btn_equip");
+		foreach (string text in new[] { "lbl_basename \"空きスロット\"", "lbl_skill_name \"Training Soul\"", "dialog_body_skillset_confirm",
+			"セットできたな。次はソウルの合成だ。\"", "lbl_basename \"Training Soul\"", "lbl_gold_val \"100\"", "Label_lvVal_After \"2\"" }) Next(text);
 		// The draw paid in core stones, its equip, the entrance dialog, the welcome message and the whole menu.
-		Next("仕上げに、ガチャで新しい装備を手に入れよう。\"");
-		Assert.Contains("btn_gatya [tap]", Menu("仕上げに、ガチャで新しい装備を手に入れよう。\""));
-		Assert.DoesNotContain("btn_equip", Menu("仕上げに、ガチャで新しい装備を手に入れよう。\""));
-		Next("lbl_GacyaTitle_txt \"First Gacha\"");
-		Next("lbl_message \"解析ストーンを5個使用します。\"");
-		Next("lbl_name \"Silver Sword\"");
-		Next("lbl_title \"ウォーヘッド入団試験が始まります\"");
-		Next("lbl_title \"ようこそウォーヘッドへ\"");
+		Guided("仕上げに、ガチャで新しい装備を手に入れよう。\"", "btn_gatya", "btn_equip");
+		foreach (string text in new[] { "lbl_GacyaTitle_txt \"First Gacha\"", "lbl_message \"解析ストーンを5個使用します。\"", "lbl_name \"Silver Sword\"",
+			"lbl_title \"ウォーヘッド入団試験が始まります\"", "lbl_title \"ようこそウォーヘッドへ\"" }) Next(text);
 		Assert.Contains("btn_equip [tap]", screens[^1]);
 		Assert.DoesNotContain("dialogs:", screens[^1]);
 		Assert.Matches("scene TownScene; user \\d+, tutorial 16$", LastLine(log));
