@@ -263,6 +263,9 @@ namespace GameServer
         void Handle(HttpListenerContext ctx)
         {
             var res = ctx.Response;
+            // Each reply closes its connection: HttpListener drops a kept-alive connection after 15 s idle, and a client
+            // that sends on it just then gets a reset ("An error occurred while sending the request").
+            res.KeepAlive = false;
             try
             {
                 string path = ctx.Request.Url.AbsolutePath;
