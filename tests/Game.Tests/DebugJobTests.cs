@@ -85,9 +85,10 @@ public class DebugJobTests : ServerHost
 		string dir = PastTheTutorial();
 		string prefs = Path.Combine(dir, "playerprefs.txt");
 		string device = Regex.Match(File.ReadAllText(prefs), @"uuid_rel_0\t(\S+)").Groups[1].Value;
-		// The bot goes back to the title whenever the Unix second is a multiple of 600: the run starts clear of that mark.
+		// The bot goes back to the title whenever the Unix second is a multiple of 600: the run (about 90 s) starts clear
+		// of that mark.
 		long left = 600 - DateTimeOffset.UtcNow.ToUnixTimeSeconds() % 600;
-		if (left < 70) Thread.Sleep(TimeSpan.FromSeconds(left + 1));
+		if (left < 150) Thread.Sleep(TimeSpan.FromSeconds(left + 1));
 
 		string log = StartProcess.Run(dir, "debug-bot.txt", 0, "-uuid=bot-0001", "-battle=true");
 		// The switches are read before the device signs in; the signed-in device keeps the payment SDK's uuid.
