@@ -242,10 +242,11 @@ public static partial class Boot
 	{
 		var titles = SocialPart<parts_exercise_hall_change_title>(body, "parts_exercise_hall_change_title", part =>
 		{
-			var view = Child(part, "scroll");
-			view.AddComponent<UIPanel>();
-			var grid = Child(view, "Grid");
+			var grid = Child(Child(part, "scroll"), "Grid");
 			grid.AddComponent<UIGrid>();
+			// The scroll view the list takes from its Grid, on the Grid's own panel, which keeps the plates in but clips none
+			// (as NGUI's scroll view takes a panel that does not clip).
+			grid.AddComponent<UIPanel>().clipping = UIPanel.Clipping.ConstrainButDontClip;
 			grid.AddComponent<UIScrollView>();
 		}, part =>
 		{

@@ -61,6 +61,7 @@ public static partial class Boot
 		make._ToTownButton = Tap(Child(go, "btn_town")).GetComponent<UIButton>();
 		make._SkeletonAtlasChangerM = TitleAvatar(go, "avatar_m");
 		make._SkeletonAtlasChangerW = TitleAvatar(go, "avatar_w");
+		make._SkeletonAtlasChangerW.IsMan = false;
 		Prefab.Fill(make);
 		go.SetActive(true);
 		TitleDialog("prefab/dialog_body_charamake", () => Prefab.Make<dialog_body_charamake>(

@@ -560,6 +560,8 @@ public static partial class Boot
 			return Prefab.Fill(cell.AddComponent<parts_chat_direct>()).gameObject;
 		});
 		chat.chatMessageFiller = TownFiller<ChatMessageFiller, ObderelUIWrapContent>(go, "Flame/chat_list");
+		// Its rows run down the view (ChatMessageFiller's indices fall below 0).
+		chat.chatMessageFiller.transform.parent.GetComponent<UIScrollView>().movement = UIScrollView.Movement.Vertical;
 		chat.chatMessageFiller.BubblePrefab = Prefab.Template("prefab/parts_chat_message", () =>
 		{
 			var cell = new GameObject("parts_chat_message");

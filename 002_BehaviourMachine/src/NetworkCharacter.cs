@@ -165,6 +165,13 @@ public class NetworkCharacter : Photon.MonoBehaviour
 		}
 	}
 
+	/// <summary>The player's new title with its name, shown over the player on every client (parts_exercise_hall_change_title.CallTitleChange).</summary>
+	[PunRPC]
+	public void OnTitleChange(Dictionary<string, object> data)
+	{
+		GetComponent<PlayerSeed>().playerName = (string)data["name"];
+	}
+
 	[PunRPC]
 	public void OnEndOfStageTransition()
 	{

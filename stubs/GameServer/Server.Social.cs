@@ -107,7 +107,7 @@ namespace GameServer
                 // A new character's equipment, worn.
                 GiveUserInit(seed, 1);
                 // What they have played: some points with a sword (11) or a hammer (14), and co-op contribution.
-                seed.Table("t_user_weapon_skill").Add(new Dictionary<string, object> { ["user_id"] = seed.Id, ["type"] = n == 1 ? 11 : 14, ["point"] = 150 * n, ["max_lv"] = 1, ["received_lv"] = 0 });
+                seed.Table("t_user_weapon_skill").First(s => I(s, "type") == (n == 1 ? 11 : 14))["point"] = 150 * n;
                 seed.Table("t_user_multi_battle_points").Add(new Dictionary<string, object> { ["user_id"] = seed.Id, ["monday_of_week"] = 0, ["week"] = 0, ["points"] = 100 * n });
                 _users[uuid] = seed;
             }

@@ -24,10 +24,14 @@ namespace GameServer
         }
 
         /// <summary>What a new character starts with (m_user_init row id): its weapons and armour worn (main 1, sub 2,
-        /// head 3, body 4), its exp, gold and stones. A character that already holds equipment (one remade) keeps it.</summary>
+        /// head 3, body 4), its exp, gold and stones, and a weapon-skill row for each weapon type with no points yet, in the
+        /// order the exercise hall reads them (11 sword, 12 spear, 13 knuckle, 14 hammer, 15 staff). A character that already
+        /// holds equipment (one remade) keeps it.</summary>
         public void GiveUserInit(User user, int id)
         {
             if (user.Table("t_user_equip").Count > 0) return;
+            for (int type = 11; type <= 15; type++)
+                user.Table("t_user_weapon_skill").Add(new Dictionary<string, object> { ["user_id"] = user.Id, ["type"] = type, ["point"] = 0, ["max_lv"] = 1, ["received_lv"] = 0 });
             var init = Master("SELECT * FROM m_user_init WHERE id = $1", id).FirstOrDefault();
             if (init == null) return;
             foreach (var (column, position) in new[] { ("main_equip", 1), ("sub_equip", 2), ("head_equip", 3), ("body_equip", 4) })

@@ -301,10 +301,11 @@ public class SocialStartTests : Host
 		Assert.Contains("lbl_Self_txt \"hello town\"", screens[1]);
 		Assert.Contains("_UILabel \"hello town\"", screens[1]);
 		Assert.Contains("lbl_body \"不適切な言葉が含まれています。\"", screens[1]);
-		// Bob got it through the chat server, answered, and later spoke again.
+		// Bob got it through the chat server, answered, and later spoke again; the newest message shows in each list.
 		Assert.Contains("lbl_Other_txt \"hello town\"", bob);
 		Assert.Contains("lbl_Self_txt \"hi from bob\"", bob);
-		Assert.Contains("[input] type input_chat are you there", bob);
+		Assert.Contains("lbl_Self_txt \"are you there\"", bob);
+		Assert.Contains("lbl_Other_txt \"hi from bob\"", screens[2]);
 		// Bob's profile, found by id: on the NG list.
 		Assert.Contains("lbl_user_name \"Bob\"", screens[2]);
 		Assert.Contains("btn_NG_SignOut", screens[2]);
@@ -330,7 +331,7 @@ public class SocialStartTests : Host
 		// hammer; 100 and 200 co-op; Player1 60 event points).
 		StartProcess.Skipped(DataDir, user =>
 		{
-			AddRow(user, "t_user_weapon_skill", "{\"type\":11,\"point\":100,\"max_lv\":1,\"received_lv\":0}");
+			if ((string)user["Name"] == "Skipper") user["Tables"]["t_user_weapon_skill"][0]["point"] = 100;
 			AddRow(user, "t_user_multi_battle_points", "{\"monday_of_week\":1,\"week\":0,\"points\":250}");
 			AddRow(user, "t_user_event_points", "{\"event_id\":1,\"points\":40}");
 			if ((string)user["Name"] == "Player1") user["Tables"].AsObject()["t_user_event_points"] = System.Text.Json.Nodes.JsonNode.Parse("[{\"user_id\":1001,\"event_id\":1,\"points\":60}]");
@@ -375,11 +376,13 @@ public class SocialStartTests : Host
 	[Fact]
 	public void TheExerciseHallFromItsNpcGivesTheSwordLevelsTitleAndGold()
 	{
-		// The town's first area cleared and 150 sword points (level 2) held.
+		// The town's first area cleared, a title held, and in the weapon-skill rows the user is made with (one a weapon, by
+		// type) 150 sword and 100 hammer points (each level 2).
 		StartProcess.Skipped(DataDir, user =>
 		{
 			AddRow(user, "t_user_quest", "{\"area_id\":10,\"quest_id\":10005,\"clears\":1}");
-			AddRow(user, "t_user_weapon_skill", "{\"type\":11,\"point\":150,\"max_lv\":1,\"received_lv\":0}");
+			AddRow(user, "t_user_title", "{\"title_id\":2,\"selected\":0}");
+			if ((string)user["Name"] == "Skipper") (user["Tables"]["t_user_weapon_skill"][0]["point"], user["Tables"]["t_user_weapon_skill"][3]["point"]) = (150, 100);
 		});
 
 		string output = StartProcess.Run(DataDir, "social-exercise.txt");
@@ -392,15 +395,23 @@ public class SocialStartTests : Host
 		Assert.Contains("lbl_bottom \"x500\"", reward);
 		var user = StartProcess.Skipper(DataDir);
 		Assert.Equal(500, (int)user["Gold"]);
-		Assert.Equal(1, (int)user["Tables"]["t_user_title"][0]["title_id"]);
+		// The sword's and the hammer's titles received, the hammer's worn last.
+		Assert.Equal("2:0 1:0 3:1", string.Join(" ", user["Tables"]["t_user_title"].AsArray().Select(t => t["title_id"] + ":" + t["selected"])));
 		Assert.Equal(2, (int)user["Tables"]["t_user_weapon_skill"][0]["received_lv"]);
-		// The sword's level, points in it and the levels with rewards; its plates: level 3's title next, level 2's title
-		// received with its gold; the title list: the take-off plate, then the title held.
+		// The sword's level, points in it and the levels with rewards, each other weapon's level; the sword's plates: level
+		// 3's title next, level 2's title received with its gold; the hammer's; the title list: the take-off plate, then the
+		// titles held, the worn one first once the last is chosen; over the player the title sent to every client.
 		Assert.Contains("Label_lv1 \"2/2\" Label_WPexp1 \"50/200\"", Hall(3));
+		Assert.Matches("Label_lv2 \"1/1\" .* Label_lv3 \"1/1\" .* Label_lv4 \"2/2\" Label_WPexp4 \"0/200\" .* Label_lv5 \"1/1\"", Hall(3));
 		Assert.Contains("lbl_Reward_Val1 \"2\" lbl_Reward_ValMother1 \"/3\"", Hall(3));
 		Assert.Contains("weaponLvLabel \"3\" titleNameLabel \"称号\\n「Sword Master」\"", Hall(4));
 		Assert.Matches("parts_all_icon_0 .* lbl_bottom \"x500\" .* weaponLvLabel \"2\" titleNameLabel \"称号\\\\n「Swordsman」\"", Hall(4));
-		Assert.Contains("Grid TitlePlate(Clone) [tap] titleName \"\" titleText \"\" TitlePlate(Clone) [tap] titleName \"Swordsman\"", Hall(5));
+		Assert.Contains("weaponLvLabel \"2\" titleNameLabel \"称号\\n「Hammerer」\"", Hall(5));
+		Assert.Contains("Grid TitlePlate(Clone) [tap] titleName \"\" titleText \"\" TitlePlate(Clone) [tap] titleName \"Sword Master\"", Hall(6));
+		Assert.Contains("titleName \"Swordsman\" titleText \"Sword proficiency Lv2\" TitlePlate(Clone) [tap] titleName \"Hammerer\" titleText \"Hammer proficiency Lv2\"", Hall(6));
+		Assert.Contains("titleText \"\" TitlePlate(Clone) [tap] titleName \"Hammerer\" titleText \"Hammer proficiency Lv2\" TitlePlate(Clone) [tap] titleName \"Sword Master\"", Hall(7));
+		Assert.Contains("parts_name_label(Clone) lbl_txt \"Hammerer \\nSkipper\"", System.Text.RegularExpressions.Regex.Replace(screens[8], @"\s+", " "));
+		Assert.DoesNotContain("has no method", output);
 		Assert.DoesNotMatch(@"at (parts_exercise_hall_\w+|Container_RewardPlate)\.", output);
 	}
 }

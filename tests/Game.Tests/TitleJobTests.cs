@@ -47,6 +47,12 @@ public class TitleJobTests : Host
 	public void CharacterCreationRefusesABlankNameAndAnNgWordThenMakesTheCharacterAsChosen()
 	{
 		string output = StartProcess.Run(DataDir, "title-chara-make.txt");
+		// After btn_female the preview loads the woman's atlases, with the chosen hair and face.
+		string female = output.Substring(output.IndexOf("[input] tap btn_female"));
+		female = female.Substring(0, female.IndexOf("[input] type input_name"));
+		Assert.Contains("PlayerAtlas/hair/woman/h02/h02_Atlas", female);
+		Assert.Contains("PlayerAtlas/face/woman/f03/f03_Atlas", female);
+		Assert.DoesNotContain("/man/", female);
 		// Spaces alone are no name: the game's own dialog, before any keyword check.
 		string blank = output.Substring(output.IndexOf("[input] type input_name    "));
 		blank = blank.Substring(0, blank.IndexOf("[input] type input_name Badshit"));
