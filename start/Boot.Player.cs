@@ -175,12 +175,25 @@ public static partial class Boot
 		show.gameObject = skillChild;
 		show.newValue = true;
 		show.waitTime = -1f;
-		player._PlayerEvents._StateList = new System.Collections.Generic.List<StateList> { new StateList { _stateName = "skill", _tree = skill, _childObj = skillChild } };
+		// The walks the battle makes (TO_WIN: the won battle's walk of BattleStage.PlayerMoveWin, the walks between waves and a
+		// tutorial battle's dash, each back to "idle" by TO_IDLE): "win" makes its child machine the current one (the game's
+		// SendMessage to PlayerEvents.SendChildStateToStay), whose state the walk's end sends FINISHED to. The current state
+		// list starts as a saved prefab holds it (its name "", not null).
+		var winChild = Child(fsm, "win");
+		winChild.AddComponent<BehaviourMachine.StateMachine>();
+		winChild.AddComponent<BehaviourMachine.ActionState>().stateName = "run";
+		var win = fsm.AddComponent<BehaviourMachine.BehaviourTree>();
+		win.stateName = "win";
+		win.AddNode<BehaviourMachine.SendMessage>().methodName = new BehaviourMachine.ConcreteStringVar("SendChildStateToStay");
+		player._PlayerEvents._currentStateList = new StateList { _stateName = "" };
+		player._PlayerEvents._StateList = new System.Collections.Generic.List<StateList> { new StateList { _stateName = "skill", _tree = skill, _childObj = skillChild },
+			new StateList { _stateName = "win", _tree = win, _childObj = winChild } };
 
 		move.transitions = new[] { Transition(FsmEventId.TO_INTRUSION, idle) };
-		idle.transitions = new[] { Transition(FsmEventId.TO_ATTACK, attack), Transition(FsmEventId.TO_SKILL, skill) };
-		attack.transitions = new[] { Transition(FsmEventId.TO_IDLE, idle) };
-		skill.transitions = new[] { Transition(FsmEventId.TO_IDLE, idle) };
+		idle.transitions = new[] { Transition(FsmEventId.TO_ATTACK, attack), Transition(FsmEventId.TO_SKILL, skill), Transition(FsmEventId.TO_WIN, win) };
+		attack.transitions = new[] { Transition(FsmEventId.TO_IDLE, idle), Transition(FsmEventId.TO_WIN, win) };
+		skill.transitions = new[] { Transition(FsmEventId.TO_IDLE, idle), Transition(FsmEventId.TO_WIN, win) };
+		win.transitions = new[] { Transition(FsmEventId.TO_IDLE, idle) };
 	}
 
 	/// <summary>

@@ -229,10 +229,22 @@ public static partial class Boot
 	{
 		var go = new GameObject("parts_body_quest_select");
 		var quest = go.AddComponent<parts_body_quest_select>();
-		quest.parts_quest = Prefab.Template("prefab/parts_quest", () => QuestPart<parts_quest>("parts_quest", QuestPlate));
+		// A quest's plate, with three icons for the rewards parts_quest shows on it.
+		quest.parts_quest = Prefab.Template("prefab/parts_quest", () =>
+		{
+			var plate = QuestPart<parts_quest>("parts_quest", QuestPlate);
+			for (int i = 1; i <= 3; i++) ResultIcon(plate, "parts_all_icon_" + i);
+			plate.GetComponent<parts_quest>().SetList();
+			return plate;
+		});
 		quest.parts_event_queust = Prefab.Template("prefab/parts_event_quest", () => SwitchPlate<parts_event_quest>("parts_event_quest", "lbl_stamina"));
 		quest.parts_arena_quest = Prefab.Template("prefab/parts_arena_quest", () => SwitchPlate<parts_arena_quest>("parts_arena_quest", "lbl_use_ticket"));
 		quest.uiPanel = QuestList(go, "scr_quest", quest.parts_quest);
+		// A column of plates (the cell height the code sets) in a view that holds the first four (the tutorial's quests) where
+		// the grid lays them: a plate out of view is turned off (ScrollElement), which stops its reward icons' filling.
+		quest.uiPanel.baseClipRegion = new Vector4(0f, -240f, 600f, 640f);
+		quest.uiPanel.GetComponent<UIScrollView>().movement = UIScrollView.Movement.Vertical;
+		quest.uiPanel.GetComponentInChildren<UIGrid>(true).arrangement = UIGrid.Arrangement.Vertical;
 		SubPart<parts_quest_description>(go, "parts_quest_description", "lbl_quest_name", "lbl_quest_story");
 		SubPart<parts_arena_description>(go, "parts_arena_description", ArenaDescription);
 		SubPart<parts_mission_description>(go, "parts_mission_description").gameObject.AddComponent<UIWidget>();
@@ -306,7 +318,7 @@ public static partial class Boot
 			boxes[i] = Child(first, "dropBoxEffect_" + i);
 			tickets[i] = Child(first, "ticketFxDrop_" + i);
 		}
-		Part<parts_battleresult_equip_description>(first, "parts_battleresult_equip_description", null);
+		EquipPopupOfResult(first);
 		var one = first.AddComponent<PanelResult01>();
 		one.panelNewResult = result;
 		one.panel01ButtonCollider = first.GetComponent<BoxCollider>();
@@ -369,18 +381,23 @@ public static partial class Boot
 		for (int i = 1; i <= 2; i++) ResultIcon(first, "parts_all_icon_" + i);
 		Prefab.Fill(first.AddComponent<FirstClearEffect>());
 		first.SetActive(true);
-		Part<parts_battleresult_equip_description>(go, "parts_battleresult_equip_description", null);
+		EquipPopupOfResult(go);
 		var panel = go.AddComponent<Panel_QuestNewResult2>();
 		panel.resultPanel = go.GetComponent<UIPanel>();
 		panel.resultPanelCollider = go.transform.Find("Result_Quest01_root").GetComponent<BoxCollider>();
 		return Prefab.Fill(panel);
 	}
 
-	/// <summary>A reward icon of the result (parts_all_icon) that shows an equip or a material.</summary>
+	/// <summary>A result's popup of a got equip (its name, level and about).</summary>
+	static void EquipPopupOfResult(GameObject parent) => Part<parts_battleresult_equip_description>(parent, "parts_battleresult_equip_description", popup =>
+		Part<parts_battleresult_equip_info>(popup, "parts_battleresult_equip_info", null, "lbl_skill_name", "lbl_lv_val", "lbl_skill_type", "lbl_description"));
+
+	/// <summary>A reward icon (parts_all_icon) that shows an equip, a soul or a material.</summary>
 	static parts_all_icon ResultIcon(GameObject parent, string name)
 	{
 		var icon = TitleAllIcon(parent, name);
 		EquipIcon(icon.transform.Find("swt_icon/equip").gameObject, "parts_equip_icon");
+		SkillIcon(icon.transform.Find("swt_icon/skill").gameObject, "parts_skill_icon");
 		MaterialIcon(icon.transform.Find("swt_icon/material").gameObject, "parts_material_icon");
 		icon.SetList();
 		icon.SetDic();

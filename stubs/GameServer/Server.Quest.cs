@@ -38,7 +38,7 @@ namespace GameServer
             foreach (string bundle in new[] { "prefab_bg_forest", "prefab_enemy_jellyfish", "prefab_enemy_jellyking" })
                 if (!Bundles.Contains(bundle)) Bundles.Add(bundle);
             _routes["/quest/info"] = (user, req) => QuestInfo(user, Int(req, "type"), Int(req, "event_id"));
-            _routes["/quest/active"] = (user, req) => new Dictionary<string, object> { ["active"] = Active(user), ["t_user_equip_record"] = user.Table("t_user_equip_record"), ["symbol_interval_over_ride"] = NoIntervalOverride() };
+            _routes["/quest/active"] = (user, req) => new Dictionary<string, object> { ["active"] = Active(user), ["t_user_equip_record"] = EquipRecord(user), ["symbol_interval_over_ride"] = NoIntervalOverride() };
             _routes["/quest/start"] = QuestStart;
             _routes["/eventquest/start"] = EventQuestStart;
             _routes["/eventquest/recover"] = EventQuestRecover;
@@ -171,7 +171,7 @@ namespace GameServer
             user.QuestMaps.Clear();
             user.SymbolClears.Clear();
             user.BattleHistoryId = 0;
-            return new Dictionary<string, object> { ["t_user_quest"] = user.Table("t_user_quest"), ["t_user_equip_record"] = user.Table("t_user_equip_record"), ["t_user_item"] = user.Table("t_user_item") };
+            return new Dictionary<string, object> { ["t_user_quest"] = user.Table("t_user_quest"), ["t_user_equip_record"] = EquipRecord(user), ["t_user_item"] = user.Table("t_user_item") };
         }
 
         /// <summary>The user's stamina row of an event (full at first), with what has come back since it was last spent: a point
@@ -201,7 +201,7 @@ namespace GameServer
             var started = QuestStart(user, req);
             if (started is ErrorReply) return started;
             if (I(info, "stamina_flag") == 1) stamina["stamina"] = I(stamina, "stamina") - I(quest, "stamina");
-            return new Dictionary<string, object> { ["t_user_event_stamina"] = stamina, ["t_user_equip_record"] = user.Table("t_user_equip_record") };
+            return new Dictionary<string, object> { ["t_user_event_stamina"] = stamina, ["t_user_equip_record"] = EquipRecord(user) };
         }
 
         /// <summary>/eventquest/recover: the event's stamina back to full for 5 core stones (use_item 0) or one decontaminant
@@ -267,6 +267,16 @@ namespace GameServer
             return new Dictionary<string, object> { ["active"] = Active(user), ["symbol_interval_over_ride"] = NoIntervalOverride() };
         }
 
+        /// <summary>The user's equip record: a row for each equip id the user has held, added when a reply first finds it held.</summary>
+        List<Dictionary<string, object>> EquipRecord(User user)
+        {
+            var record = user.Table("t_user_equip_record");
+            foreach (var equip in user.Table("t_user_equip"))
+                if (!record.Any(r => I(r, "equip_id") == I(equip, "equip_id")))
+                    record.Add(new Dictionary<string, object> { ["user_id"] = user.Id, ["equip_type"] = I(equip, "equip_type"), ["equip_id"] = I(equip, "equip_id"), ["addition"] = 1, ["evolved"] = 0 });
+            return record;
+        }
+
         /// <summary>No override of the symbols' repop interval (m_quest_map_symbol's symbol_interval holds).</summary>
         static Dictionary<string, object> NoIntervalOverride() => new Dictionary<string, object> { ["interval"] = 0, ["to_at"] = "" };
 
@@ -314,6 +324,8 @@ namespace GameServer
             }
             user.QuestArea = user.QuestId = user.QuestMap = 0;
             var result = Tables(user, "t_user_quest", "t_user_equip", "t_user_equip_slot", "t_user_material", "t_user_item", "t_user_skill", "t_user_present");
+            // The equips first held in this run (its drops, the rewards) come as new rows of the record (FirstClearEffect's mark).
+            result["t_user_equip_record"] = EquipRecord(user);
             result["t_user_status"] = TUserStatus(user);
             result["achievement_result"] = new int[0];
             result["popup"] = 0;

@@ -61,6 +61,9 @@ public class BattleJobTests : Host
 		Assert.Contains("expValue \"40\"", screens[2]);
 		// The quest is not cleared by this symbol alone (its boss is still to beat): the result goes back to the map.
 		Assert.Contains("_QuestActive.quest_clear = false", log);
+		// The player's win walk (TO_WIN to the win state, whose child machine the walk's end tells FINISHED) runs to its end
+		// (the facing and the win voice) without an exception.
+		Assert.DoesNotContain("PlayerMoveWin", log);
 		var user = Player(users);
 		Assert.Equal(40, (int)user["Exp"]);
 		Assert.Equal(5100, (int)user["Gold"]);
@@ -128,8 +131,8 @@ public class BattleJobTests : Host
 		});
 		File.AppendAllText(Path.Combine(DataDir, "playerprefs.txt"), "s\tplayerPos\t6,0,0\n");
 		string log = StartProcess.Run(DataDir, "battle-enemy-skill.txt");
-		// The skill's effect showed its name (the battle message) as the enemy's name and the skill's; no manager of the
-		// start's left uninitialised.
+		// The skill's effect showed its name (the battle message) as the enemy's name and the skill's, in one of the read-outs
+		// over its interval; no manager of the start's left uninitialised.
 		Assert.Matches("StageEffectController\\s+BattleMessage\\(Clone\\)\\s+label \"Jelly King : Jelly Heal\"", log.Substring(log.IndexOf("[screen] BattleScene")));
 		Assert.DoesNotContain("not initialized.", log);
 	}

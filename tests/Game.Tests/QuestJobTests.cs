@@ -209,6 +209,8 @@ public class QuestStartTests : Host
 		Assert.DoesNotContain(GameServer.Server.ErrorQuestFailed.ToString(), log);
 		Assert.Contains("Label_title \"シナリオクエスト\"", log);
 		Assert.Contains("lbl_quest_story \"Beat the jellyfish and their boss.\"", log);
+		// Its plate shows the quest's rewards (m_quest_reward: the material ×2, the first clear's training sword).
+		Assert.Matches("parts_quest\\s+swt_bg \\[tap\\][^\\[]+parts_all_icon_1\\s+swt_icon\\s+material\\s+parts_material_icon[^\"]+lbl_bottom \"x2\"[^\\[]+parts_all_icon_2\\s+swt_icon\\s+equip\\s+parts_equip_icon[^\"]+lbl_bottom \"x1\"", log);
 		Assert.Matches("dialog_body_departure\\s+lbl_AreaName \"Green Forest\"\\s+lbl_QuestName \"Into the forest\"", log);
 		// "はい": /quest/start and /map/start, then the quest's map with its two symbols.
 		string map = log.Substring(log.LastIndexOf("[screen] "));
@@ -259,6 +261,8 @@ public class QuestStartTests : Host
 		Assert.Matches("Result_Battle01_root[^\\n]*\\s+koukenPointValue \"\\d+\"\\s+goldValue \"\\d+\"\\s+expValue \"80\"", screens[4]);
 		Assert.Matches("_ResultPanel\\s+swt_Status\\s+Status_Normal\\s+Label_GoldValue \"500\"\\s+Label_ExpValue \"60\"\\s+Label_QuestName \"Into the forest\"\\s+Label_lvVal \"2\"", screens[5]);
 		Assert.Matches("Panel_First_ClearFlame_Root\\s+parts_all_icon_1\\s+swt_icon\\s+etc\\s+parts_etc_icon[^\"]+lbl_bottom \"x1000\"", screens[5]);
+		// The first clear's training sword, first got: marked new, its popup shown (/quest/end's new t_user_equip_record row).
+		Assert.Matches("parts_all_icon_2\\s+swt_icon\\s+equip\\s+parts_equip_icon[^\"]+lbl_bottom \"x1\"\\s+tex_equip_icon[^\\n]+\\s+spr_new[^\"]+lbl_skill_name \"Training Sword\"", screens[5]);
 		Assert.StartsWith("TownScene", screens[6]);
 		var user = ServerUser();
 		// 40 + 80 exp of the battles and 60 of the quest; its 500 gold and the first clear's 1000 (and the battles' 100 + 300).

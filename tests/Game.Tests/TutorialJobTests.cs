@@ -74,8 +74,10 @@ public class TutorialJobTests : Host
 		Next("texture=11000001_256");
 		Guided("剣が最大レベルまで育ったな。\"", "btn_equip");
 		Next("進化できたな。次のクエストへ向かおう。\"");
-		// Quest 4: the souls; the guided soul set into the hammer's empty slot and its composition, one level up.
+		// Quest 4: its first clear's souls shown by their skill icon; the guided soul set into the hammer's empty slot and its
+		// composition, one level up.
 		Next("lbl_QuestName \"Forest trial\"");
+		Assert.Matches("Panel_First_ClearFlame_Root\\s+parts_all_icon_1\\s+swt_icon\\s+skill\\s+parts_skill_icon[^\"]+lbl_lv \"LV 1\"\\s+lbl_bottom \"x2\"", log);
 		Guided("クエストでソウルを手に入れたな。\"", "btn_skill", "btn_equip");
 		foreach (string text in new[] { "lbl_basename \"空きスロット\"", "lbl_skill_name \"Training Soul\"", "dialog_body_skillset_confirm",
 			"セットできたな。次はソウルの合成だ。\"", "lbl_basename \"Training Soul\"", "lbl_gold_val \"100\"", "Label_lvVal_After \"2\"" }) Next(text);
@@ -88,6 +90,9 @@ public class TutorialJobTests : Host
 		Assert.Matches("scene TownScene; user \\d+, tutorial 16$", LastLine(log));
 		// Every call to the player's view (a quest result's level-up effect among them) found its receiver.
 		Assert.DoesNotContain("has no method", log);
+		// The quest plates' and results' reward icons (a soul's among them), the first clear's new-equip mark and the win walk
+		// are filled without an exception.
+		foreach (string place in new[] { "parts_quest.cs:", "parts_all_icon.cs:", "FirstClearEffect.cs:", "PlayerMoveWin" }) Assert.DoesNotContain(place, log);
 
 		// Each battle's end, each quest's end and each guided step's request moved the status on, never back (the game logs
 		// replies of up to 1000 characters: not character creation's nor the story's end, which carry the equipment).
