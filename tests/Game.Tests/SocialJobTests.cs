@@ -287,6 +287,7 @@ public class SocialStartTests : Host
 		string mine = StartProcess.Run(a, chat);
 		string[] screens = mine.Split("[screen]");
 		string bob = other.Result;
+		string[] bobScreens = bob.Split("[screen]");
 		// Neither start's server broke the other's master database or lost its users (no server error, no error dialog).
 		foreach (string run in new[] { mine, bob })
 		{
@@ -297,12 +298,15 @@ public class SocialStartTests : Host
 		Assert.Contains("Skipper", names);
 		Assert.Contains("Bob", names);
 
-		// Sent: in the list and over the player; the keyword refused.
+		// Sent, the first message of the empty chat log: alone in the list (Bob answers seconds later) and over the player;
+		// the keyword refused.
 		Assert.Contains("lbl_Self_txt \"hello town\"", screens[1]);
+		Assert.DoesNotContain("hi from bob", screens[1]);
 		Assert.Contains("_UILabel \"hello town\"", screens[1]);
 		Assert.Contains("lbl_body \"不適切な言葉が含まれています。\"", screens[1]);
-		// Bob got it through the chat server, answered, and later spoke again; the newest message shows in each list.
-		Assert.Contains("lbl_Other_txt \"hello town\"", bob);
+		// Bob got it through the chat server (alone in his list a while later), answered, and later spoke again; the newest
+		// message shows in each list.
+		Assert.Contains("lbl_Other_txt \"hello town\"", bobScreens[1]);
 		Assert.Contains("lbl_Self_txt \"hi from bob\"", bob);
 		Assert.Contains("lbl_Self_txt \"are you there\"", bob);
 		Assert.Contains("lbl_Other_txt \"hi from bob\"", screens[2]);

@@ -312,7 +312,6 @@ public class UIWrapContent : MonoBehaviour
     UIPanel mPanel;
     UIScrollView mScroll;
     bool mHorizontal;
-    bool mFirstTime = true;
     readonly List<Transform> mChildren = new List<Transform>();
 
     protected virtual void Start()
@@ -337,7 +336,7 @@ public class UIWrapContent : MonoBehaviour
         return true;
     }
 
-    /// <summary>Orders the children along the scroll axis and lays them out one item apart; the next WrapContent fills every one.</summary>
+    /// <summary>Orders the children along the scroll axis, lays them out one item apart and fills each for its row.</summary>
     public virtual void SortBasedOnScrollMovement()
     {
         if (!CacheScrollView()) return;
@@ -354,8 +353,8 @@ public class UIWrapContent : MonoBehaviour
             Transform t = mChildren[i];
             float z = t.localPosition.z;
             t.localPosition = mHorizontal ? new Vector3(i * itemSize, 0f, z) : new Vector3(0f, -i * itemSize, z);
+            UpdateItem(t, i);
         }
-        mFirstTime = true;
     }
 
     /// <summary>Moves children that fell more than half the run away from the view's centre to the other end, within minIndex..maxIndex when those differ.</summary>
@@ -367,9 +366,6 @@ public class UIWrapContent : MonoBehaviour
         float extents = itemSize * count * 0.5f;
         Vector4 clip = mPanel.finalClipRegion;
         Vector3 centre = transform.InverseTransformPoint(mPanel.transform.TransformPoint(new Vector3(clip.x, clip.y, 0f)));
-        bool firstTime = mFirstTime;
-        mFirstTime = false;
-
         for (int i = 0; i < count; i++)
         {
             Transform t = mChildren[i];
@@ -388,7 +384,7 @@ public class UIWrapContent : MonoBehaviour
                 t.localPosition = pos;
                 moved = true;
             }
-            if (moved || firstTime) UpdateItem(t, i);
+            if (moved) UpdateItem(t, i);
         }
     }
 
