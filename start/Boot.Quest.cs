@@ -343,10 +343,11 @@ public static partial class Boot
 		return go;
 	}
 
-	/// <summary>What the map and the battle scenes both hold: the UI root with the virtual pad (as the town holds it), the stage
-	/// effects, the character list.</summary>
+	/// <summary>What the map and the battle scenes both hold: the Photon manager (each scene that joins a room holds its own, as
+	/// the town does), the UI root with the virtual pad (as the town holds it), the stage effects, the character list.</summary>
 	static void QuestSceneCommon()
 	{
+		Root<PhotonManager>();
 		var uiRoot = new GameObject("UI Root");
 		uiRoot.AddComponent<UIRoot>();
 		TownPad(uiRoot);

@@ -116,7 +116,6 @@ public static partial class Boot
 		Manager<BuildEnvironment>(root);
 		Manager<DebFuncManager>(root);
 		Manager<AchievementHelper>(root);
-		Manager<PhotonManager>(root);
 		Manager<PhotonStatus>(root);
 		Manager<PhotonIpAddress>(root);
 		Manager<BackgroundManager>(root);

@@ -264,6 +264,8 @@ public class QuestStartTests : Host
 		// The first clear's training sword, first got: marked new, its popup shown (/quest/end's new t_user_equip_record row).
 		Assert.Matches("parts_all_icon_2\\s+swt_icon\\s+equip\\s+parts_equip_icon[^\"]+lbl_bottom \"x1\"\\s+tex_equip_icon[^\\n]+\\s+spr_new[^\"]+lbl_skill_name \"Training Sword\"", screens[5]);
 		Assert.StartsWith("TownScene", screens[6]);
+		// The town has the player again (its name label): the battle's room is not taken for the town's.
+		Assert.Matches("parts_name_label\\(Clone\\)\\s+lbl_txt \"\\\\nSkipper\"", screens[6]);
 		var user = ServerUser();
 		// 40 + 80 exp of the battles and 60 of the quest; its 500 gold and the first clear's 1000 (and the battles' 100 + 300).
 		Assert.Equal((180, 0, 1), ((int)user["Exp"], (int)user["QuestArea"], (int)user["Tables"]["t_user_quest"].AsArray().Single(q => (int)q["quest_id"] == 1)["clears"]));
