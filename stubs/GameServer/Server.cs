@@ -424,9 +424,12 @@ namespace GameServer
             foreach (var present in _users.Values.SelectMany(u => u.Presents)) _nextPresentId = Math.Max(_nextPresentId, I(present, "id") + 1);
         }
 
+        /// <summary>Written whole, then moved over users.json: a start that exits while a reply is saved (Stop does not wait for
+        /// one) leaves the records as they were, not a cut file.</summary>
         void SaveUsers()
         {
-            File.WriteAllText(UsersPath, JsonSerializer.Serialize(_users, UserJson));
+            File.WriteAllText(UsersPath + ".new", JsonSerializer.Serialize(_users, UserJson));
+            File.Move(UsersPath + ".new", UsersPath, true);
         }
 
         /// <summary>Rows read back from users.json hold JsonElements: made plain ints, doubles, strings and bools again.</summary>
