@@ -426,6 +426,16 @@ public static partial class Boot
 		go.SetActive(true);
 	}
 
+	/// <summary>A background's BackgroundInfo with the area the characters stay in, and the ground the player walks on
+	/// (PlayerMoveAction keeps the player where the GROUND layer is under it): a map's or the town's.</summary>
+	static void Ground(GameObject background)
+	{
+		var ground = Child(background, "ground");
+		ground.layer = Constants.LAYER_GROUND;
+		ground.AddComponent<BoxCollider2D>().size = new Vector2(40f, 8f);
+		Prefab.Fill(background.AddComponent<BackgroundInfo>())._MovableAreaCollider.size = new Vector2(40f, 8f);
+	}
+
 	/// <summary>A map background: its BackgroundInfo, and a BattleMapPosInfo holding the map's symbols (EnemySymbol._SymbolId =
 	/// the row's symbol_no), placed in a row to the right of the start point.</summary>
 	static void MapBackground(string name, params int[] symbols)
@@ -434,11 +444,7 @@ public static partial class Boot
 		Resources.RegisterPrefab("Bg/" + parts[0] + "_" + parts[1] + "/" + name, () =>
 		{
 			var go = new GameObject(name);
-			// The area the characters stay in, and the ground the player walks on (PlayerMoveAction keeps the player where the GROUND layer is under it).
-			var ground = Child(go, "ground");
-			ground.layer = Constants.LAYER_GROUND;
-			ground.AddComponent<BoxCollider2D>().size = new Vector2(40f, 8f);
-			Prefab.Fill(go.AddComponent<BackgroundInfo>())._MovableAreaCollider.size = new Vector2(40f, 8f);
+			Ground(go);
 			var info = Child(go, "BattleMapPosInfo");
 			for (int i = 0; i < symbols.Length; i++)
 			{

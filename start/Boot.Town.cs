@@ -28,16 +28,7 @@ public static partial class Boot
 		Scene("TownScene", TownScene);
 		Scene("NewsScene", () => { Root<NewsScene>(); MainCamera(); });
 		// The town's background (BackgroundManager.CreateBackground: "Bg/bg_town/<name>" in the bundle prefab_bg_town).
-		Resources.RegisterPrefab("Bg/bg_town/bg_town_normal", () =>
-		{
-			var go = new GameObject("bg_town_normal");
-			// The area the player stays in, and the ground it walks on (PlayerMoveAction keeps the player where the GROUND layer is under it), as on a map.
-			var ground = Child(go, "ground");
-			ground.layer = Constants.LAYER_GROUND;
-			ground.AddComponent<BoxCollider2D>().size = new Vector2(40f, 8f);
-			Prefab.Fill(go.AddComponent<BackgroundInfo>())._MovableAreaCollider.size = new Vector2(40f, 8f);
-			return go;
-		});
+		Resources.RegisterPrefab("Bg/bg_town/bg_town_normal", () => { var go = new GameObject("bg_town_normal"); Ground(go); return go; });
 		// The town scenario (m_town_scenario.scene) the town plays after the day's news: its title shows for a pause.
 		ScenarioPrefabs.Add(CommandChain("town_scenario_001", go => go.AddComponent<Command_Wait>().time = 2f));
 	}
