@@ -188,7 +188,7 @@ namespace QuaviNex
 			// above.
 			this.mPrice = readAsDouble(KEY_PRICE);
 
-			this.mTier = 0;
+			this.mTier = readAsInt(KEY_TIER);
 			this.mDescription 	= this.mJsonData [KEY_DESCRIPTION] as string;
 			this.mThumbnail	= this.mJsonData[KEY_THUMBNAIL] as string;
 			
