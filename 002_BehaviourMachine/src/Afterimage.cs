@@ -32,7 +32,9 @@ public class Afterimage : MonoBehaviour {
             newGo.transform.position = pos;
             newGo.transform.rotation = transform.rotation;
             newGo.transform.localScale = transform.localScale;
-            newGo.GetComponent<MeshFilter>().mesh = Instantiate(meshFilter.mesh);
+            var meshCopy = Instantiate(meshFilter.mesh);
+            newGo.GetComponent<MeshFilter>().mesh = meshCopy;
+            Destroy(meshCopy, lifeTime);
             // Copies the material array, so the copy shares this renderer's materials.
             newGo.GetComponent<Renderer>().materials = GetComponent<Renderer>().materials; // 머테리얼복사
             newGo.GetComponent<DestroyAfterTime>()._Time = lifeTime;
