@@ -19,7 +19,7 @@ public class AngelBreathChildSkillFx : BaseSkillFx {
         transform.parent = _Player.transform;
         // Turns itself off after 30 seconds; OnDisable cancels this call if it is turned off
         // sooner.
-        LeanTween.delayedCall(30f, () =>
+        LeanTween.delayedCall(this.gameObject, 30f, () =>
         {
             this.transform.gameObject.SetActive(false);
         });
