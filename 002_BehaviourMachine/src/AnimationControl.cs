@@ -89,12 +89,17 @@ public class AnimationControl : DefaultManagedExecInEdit
                     lastNormalizedTimeFrac < 1f) {
                     // Deactivates or keeps the object per the flag, then runs the end callback
                     // once and clears it.
+                    var onAnimationEnd = _OnAnimationEnd;
                     gameObject.SetActive(_ActiveOnAnimationEnd);
                     _End = false;
 
-                    if (_OnAnimationEnd != null) {
-                        _OnAnimationEnd();
+                    if (onAnimationEnd != null) {
+                        onAnimationEnd();
                         _OnAnimationEnd = null;
+                    }
+
+                    if (_CurAni == null) {
+                        return;
                     }
                 }
             }
