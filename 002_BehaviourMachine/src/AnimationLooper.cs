@@ -71,6 +71,7 @@ public class AnimationLooper : MonoBehaviour {
 							}
 						}else{
 							RemoveStack(nowPlayStack);
+							nowPlayStack = null;
 						}	
 					}
 				}
@@ -97,6 +98,7 @@ public class AnimationLooper : MonoBehaviour {
 							}
 						}else{
 							RemoveStack(nowPlayStack);
+							nowPlayStack = null;
 						}	
 					}
 				}
