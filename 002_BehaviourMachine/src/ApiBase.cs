@@ -107,7 +107,7 @@ public abstract class ApiBase<T, T2>
 				_receiver = JsonMapper.ToObject<T>(_Json);
 				GlobalStopWatch.Measure(typeof(T2) + " to obj async", ColorEx.lightPurple);
 			}).ObserveOnMainThread().Subscribe(_=>ParseSuccess(), 
-				(ex) => {Debug.LogException(ex); this.ApiError(ex.Message);},
+				(ex) => {Debug.LogException(ex); GameApiManager.instance.SetBlockerActive(false); this.ApiError(ex.Message);},
 				()=>GameApiManager.instance.SetBlockerActive(false));
 		}
 	}
