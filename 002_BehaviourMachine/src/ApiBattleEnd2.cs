@@ -69,14 +69,14 @@ public class ApiBattleEnd2 : ApiBase<ApiBattleEndReceiver2,ApiBattleEnd2>
                 sb.Append(sdi.ToString());
                 sb.Append(",");
             }
-            // Drops the trailing comma after the last drop value; an empty inner array would
-            // remove the "[" instead.
-            sb.Remove(sb.Length - 1, 1);
+            // Drops the trailing comma after the last drop value; an empty inner array has
+            // no comma to drop.
+            if (sb[sb.Length - 1] == ',') sb.Remove(sb.Length - 1, 1);
             sb.Append("],");
         }
-        // Drops the comma after the last stage entry; with no stages it removes the opening "{" of
-        // stage_drop_list.
-        sb.Remove(sb.Length - 1, 1);
+        // Drops the comma after the last stage entry; with no stages there is no comma to
+        // drop.
+        if (sb[sb.Length - 1] == ',') sb.Remove(sb.Length - 1, 1);
         sb.Append("},\"enemy_list\":{");
         foreach (int enemy_id in enemy_list.Keys)
         {
@@ -88,9 +88,9 @@ public class ApiBattleEnd2 : ApiBase<ApiBattleEndReceiver2,ApiBattleEnd2>
             sb.Append(enemy_list[enemy_id]);
             sb.Append("\",");
         }
-        // Same trailing-comma removal as for the stages; an empty enemy_list loses its opening
-        // brace.
-        sb.Remove(sb.Length - 1, 1);
+        // Same trailing-comma removal as for the stages; an empty enemy_list has no comma to
+        // drop.
+        if (sb[sb.Length - 1] == ',') sb.Remove(sb.Length - 1, 1);
         sb.Append("}}");
         DebFunc.Log(sb.ToString());
         SetRequestURL(sb.ToString(), aOnSuccess, aOnError);
