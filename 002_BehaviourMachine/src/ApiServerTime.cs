@@ -136,7 +136,7 @@ public class ApiServerTime : MonoBehaviour
         DateTime dt = System.DateTime.ParseExact(
     firstdate,
     "yyyy/MM/dd HH:mm:ss",
-    null);
+    culture);
 
         // Today's midnight goes back through UnixTime, so it matches the time base that
         // ApiServerTime.Time uses.
