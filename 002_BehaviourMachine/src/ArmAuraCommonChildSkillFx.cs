@@ -115,6 +115,7 @@ public class ArmAuraCommonChildSkillFx : BaseSkillFx {
             yield return null;
         }
 
+        if (_ParticleSystems != null)
         for (int i = 0; i < _ParticleSystems.Length; i++)
         {
             ParticleSystem ps = _ParticleSystems[i];
