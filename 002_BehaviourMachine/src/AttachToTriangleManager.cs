@@ -70,9 +70,9 @@ public class AttachToTriangleManager : SingletonAutoInstance<AttachToTriangleMan
 
       if ( kv.Value._MeshFilter != null )
       {
-        _Mesh = kv.Value._Mesh;
+        _Mesh = kv.Value._MeshFilter.sharedMesh;
 
-        if ( _Mesh == kv.Key )
+        if ( _Mesh != null )
         {
           kv.Value._VtxArr = _Mesh.vertices;
         }
