@@ -89,7 +89,7 @@ public class AvoidUpSkillDetail : BaseSkillDetail
         _ChangedEnemies.Add(enemy);
 
         // 固定値
-        if (_SkillDetailData.fixed_type > 0)
+        if (_SkillDetailData.fixed_rising > 0)
         {
             var paramAdd = BattleParam.zero;
             paramAdd.avoid += _SkillDetailData.fixed_rising;
