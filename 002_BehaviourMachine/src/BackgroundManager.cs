@@ -41,8 +41,12 @@ public class BackgroundManager : SingletonExecInEdit<BackgroundManager> {
 			||
 			!backgrounds.ContainsKey(pref_name)
 		){
-			// Clearing forgets cached instances without destroying them; they stay in the scene,
-			// deactivated or not, until Clear or a level load.
+			// Cached instances other than the added background are destroyed before clearing.
+			foreach (var pair in backgrounds) {
+				if (pair.Value != null && pair.Value != _CurrentAddObj) {
+					Destroy (pair.Value);
+				}
+			}
 			backgrounds.Clear();
 			_CurrentObj = null;
 		}
