@@ -23,6 +23,7 @@ public abstract class BaseSkillDetail
     //遅延発動スキルで発動条件を満たしているかチェックする、OnUpdateを使ったオブジェクトやそのタイマー
     private IDisposable _stateChecker;
     private Coroutine _stateCheckerTimer;
+    private BodyCollGroup _stateCheckTarget;
 
     #region strage for every buff/debuff fx
     /// <summary>
@@ -167,10 +168,13 @@ public abstract class BaseSkillDetail
     /// effect_typeがselfのスキルが自身へ影響を及ぼすときはargをnullにすること</param>
     public void Apply(BodyCollGroup target = null)
     {
-		// Caster-state conditions defer the apply to a per-frame watcher, and the target argument
-		// is dropped on that path. ApplyInternal then runs with no target.
+		// Caster-state conditions defer the apply to a per-frame watcher, which keeps the target
+		// argument and passes it to ApplyInternal.
 		if (HasPlayerStateCondition())
+		{
+			_stateCheckTarget = target;
 			ApplyWithStateCheck();
+		}
 		else
 			ApplyInternal(target);
     }
@@ -431,7 +435,7 @@ public abstract class BaseSkillDetail
         {
             if (flag)
             {
-                ApplyInternal();
+                ApplyInternal(_stateCheckTarget);
             }
             else
             {
@@ -616,12 +620,11 @@ public abstract class BaseSkillDetail
                        select p;
             
             if (ss != null)
-                temp.OrderByNum(ss);
+                temp = temp.OrderByNum(ss);
             if (tn != 0)
-                temp.Take(tn);
+                temp = temp.Take(tn);
             
-            // OrderByNum and Take return new sequences whose results are not assigned. temp
-            // therefore stays the active players in list order, and no limit is applied here.
+            // OrderByNum and Take return new sequences, which are assigned back to temp.
             applyGroups = (from p in temp select p._MainBodyGroup).ToList();
         }
         else if (cs == (int)SpecialConditionScaleType.large)
@@ -631,9 +634,9 @@ public abstract class BaseSkillDetail
                        select p;
 
             if (ss != null)
-                temp.OrderByNumDescending(ss);
+                temp = temp.OrderByNumDescending(ss);
             if (tn != 0)
-                temp.Take(tn);
+                temp = temp.Take(tn);
 
             applyGroups = (from p in temp select p._MainBodyGroup).ToList();
         }
@@ -674,25 +677,24 @@ public abstract class BaseSkillDetail
 
         if (cs == (int)SpecialConditionScaleType.small)
         {
-            // Uses BattleCharacterList.activeEnemies directly, and the same unassigned OrderByNum
-            // and Take results apply as for players.
-            var temp = BattleCharacterList.activeEnemies;
+            // Uses BattleCharacterList.activeEnemies directly, sorted and limited as for players.
+            var temp = BattleCharacterList.activeEnemies.AsEnumerable();
 
             if (ss != null)
-                temp.OrderByNum(ss);
+                temp = temp.OrderByNum(ss);
             if (tn != 0)
-                temp.Take(tn);
+                temp = temp.Take(tn);
 
             applyGroups = (from t in temp select t._MainBodyGroup).ToList();
         }
         else if (cs == (int)SpecialConditionScaleType.large)
         {
-            var temp = BattleCharacterList.activeEnemies;
+            var temp = BattleCharacterList.activeEnemies.AsEnumerable();
 
             if (ss != null)
-                temp.OrderByNumDescending(ss);
+                temp = temp.OrderByNumDescending(ss);
             if (tn != 0)
-                temp.Take(tn);
+                temp = temp.Take(tn);
 
             applyGroups = (from t in temp select t._MainBodyGroup).ToList();
         }
