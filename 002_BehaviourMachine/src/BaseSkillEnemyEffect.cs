@@ -117,6 +117,7 @@ public abstract class BaseSkillEnemyEffect
 				this.BattleParamFluct();
 				break;
 		}
+		this.isAlreadyApplied = true;
 	}
 	
 	public float UpdateAppliedSpendTime(float spend_time)
