@@ -106,6 +106,7 @@ public abstract class BaseSkillFx : HitComponent {
 	/// </summary>
 	private static Stack<SeInfo> _SeStack = new Stack<SeInfo>();
 	private static Coroutine _PlaySERoutine = null;
+	private static BaseSkillFx _PlaySEOwner = null;
 	protected SoundManager.PlayHandle _CurrentPlayingSE;
 
 	protected virtual void Awake() {
@@ -297,6 +298,10 @@ public abstract class BaseSkillFx : HitComponent {
 	{
 		base.OnDisable();
 		CancelEffectAll();
+		// Deactivating the object stops the shared sound routine it started.
+		if (_PlaySEOwner == this && !gameObject.activeInHierarchy) {
+			_PlaySERoutine = null;
+		}
 	}
 
 	public virtual void CancelEffectAll() {
@@ -892,6 +897,9 @@ public abstract class BaseSkillFx : HitComponent {
 			// Sync state is reset only after every listed id is applied; an id skipped by continue
 			// does not count.
 			if (viewIds.Length == ++appliedCnt) {
+				// Let the timer coroutine read the synced time on its first frame before resetting.
+				yield return null;
+				yield return new WaitForEndOfFrame();
 				_initSymcEffectTimer = 0;
 				_initSyncTargets.Clear();	
 			}
@@ -926,6 +934,7 @@ public abstract class BaseSkillFx : HitComponent {
 		}
 		if (_PlaySERoutine == null) {
 			_PlaySERoutine = StartCoroutine(PlaySERoutine());
+			_PlaySEOwner = this;
 		}
 	}
 
@@ -990,11 +999,14 @@ public abstract class BaseSkillFx : HitComponent {
 	}
 
 	protected virtual void OnDestroy() {
-		// Only the owner clears the shared queue; the running routine belongs to this object and
-		// Unity stops it when the object is destroyed, so the static handle is reset here to let a
-		// new routine start.
+		// Only the owner clears the shared queue; the running routine belongs to the object that
+		// started it and Unity stops it when that object is destroyed, so the static handle is
+		// reset here to let a new routine start.
 		if (_isMine && _SeStack.Count > 0) {
 			_SeStack.Clear();
+			_PlaySERoutine = null;
+		}
+		if (_PlaySEOwner == this) {
 			_PlaySERoutine = null;
 		}
 		LeanTween.cancel(gameObject);
