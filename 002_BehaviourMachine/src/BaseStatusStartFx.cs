@@ -21,8 +21,8 @@ public class BaseStatusStartFx : LordaVik
 	/// </summary>
 	IEnumerator CheckPlaying()
 	{
-		// Checked before the first yield, so a system not yet playing on enable hides the object
-		// at once.
+		// Wait one frame so the system has begun playing before it is checked.
+		yield return null;
 		while (_ParticleSystem.isPlaying)
 		{
 			yield return null;
