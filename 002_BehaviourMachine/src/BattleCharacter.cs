@@ -557,7 +557,7 @@ public abstract class BattleCharacter : CharacterComponent
 
     /// <summary>
     /// Collected first and removed afterwards so the list is not changed while it is being walked.
-    /// Only one matching entry is removed from the type list, even when several statuses of that
+    /// Every matching entry is removed from the type list, even when several statuses of that
     /// type existed.
     /// </summary>
     public void RemoveBadStatus(BadStatusType type)
@@ -577,7 +577,7 @@ public abstract class BattleCharacter : CharacterComponent
         }
         for (int i = 0; i < removeeBadStatus.Count; i++)
             _BadStatusList.Remove(removeeBadStatus[i]);
-        _BadStatusTypeList.Remove(type);
+        _BadStatusTypeList.RemoveAll(t => t == type);
     }
 
     public void RemoveBadStatus(BaseBadStatus badStatus)
