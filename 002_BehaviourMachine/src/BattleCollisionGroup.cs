@@ -85,9 +85,9 @@ public abstract class BattleCollisionGroup : ExecInEditNoLateUpdate {
 		}
 	}
 	public void OnRemoveCollision(List<int> aRemovedList){
-		for(int i=0;i<aRemovedList.Count;i++){
-			// Removal goes in ascending order, so each RemoveAt shifts later entries down; with
-			// several removals, later indices land one place too far.
+		for(int i=aRemovedList.Count-1;i>=0;i--){
+			// Indices arrive in ascending order, so removal runs from the last one back and each
+			// RemoveAt leaves the earlier indices still valid.
 			_ToggleList.RemoveAt(aRemovedList[i]);
 		}
 		List<BattleCollision> nullColl = new List<BattleCollision>();
