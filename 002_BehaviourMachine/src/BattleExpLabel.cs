@@ -26,10 +26,10 @@ public class BattleExpLabel : SingletonMonoBehaviour<BattleExpLabel>
         SingletonMonoBehaviour<BattleExpLabel>.instance._Count += aAdd;
 
         // Currency format is used only for its thousands separators; with invariant culture 12345
-        // becomes "$12,345.00", then the two replaces below leave "12,345".
+        // becomes "\u00A412,345.00", then the two replaces below leave "12,345".
         string tOut = (SingletonMonoBehaviour<BattleExpLabel>.instance._Count).ToString("C", CultureInfo.InvariantCulture);
         tOut = tOut.Replace(".00", string.Empty);
-        tOut = tOut.Replace("$", string.Empty);
+        tOut = tOut.Replace("\u00A4", string.Empty);
         SingletonMonoBehaviour<BattleExpLabel>.instance._UILabel.text = tOut;
     }
 
