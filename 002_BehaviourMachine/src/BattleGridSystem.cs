@@ -239,20 +239,23 @@ public class BattleGridSystem : MonoBehaviour {
             }
         }
 
-        // The index is taken from the free list's count but used on the full group list, so a
-        // taken cell can still be chosen.
-        randNum = Random.Range(0, tempList.Count - 1);
+        // When every cell in the group is taken, all of its cells are candidates again.
+        if (tempList.Count == 0)
+            tempList.AddRange(gridLists[grid]);
+
+        // The index is taken from the free list and used on it, so a free cell is chosen.
+        randNum = Random.Range(0, tempList.Count);
 
         if (stayedGrids.ContainsKey(enemy))
         {
-            stayedGrids[enemy] = gridLists[grid][randNum];
+            stayedGrids[enemy] = tempList[randNum];
         }
         else
         {
-            stayedGrids.Add(enemy, gridLists[grid][randNum]);
+            stayedGrids.Add(enemy, tempList[randNum]);
         }
 
-        Vector3 pos = gridLists[grid][randNum].pos;
+        Vector3 pos = tempList[randNum].pos;
         // Moves to the cell's horizontal center, since pos is its left edge.
         pos.x += gridSize.x / 2;
         return pos;
