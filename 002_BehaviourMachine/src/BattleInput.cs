@@ -133,6 +133,12 @@ public class BattleInput : SingletonMonoBehaviour<BattleInput>
             SetBtnAlpha();
             SetSkillBtn();
         }
+        else
+        {
+            _subAtkBtn.gameObject.SetActive(false);
+            _spBtnA.gameObject.SetActive(false);
+            _spBtnB.gameObject.SetActive(false);
+        }
 	}
 
     private void SetAtkIcon(TUserEquip equip)
