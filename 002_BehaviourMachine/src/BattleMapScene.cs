@@ -505,6 +505,9 @@ public class BattleMapScene : SingletonPhotonMonoBehaviour<BattleMapScene>
 			return;
 		}
 
+		if (JoinTimeout != null) {
+			JoinTimeout.Cancel ();
+		}
 		JoinTimeout = this.gameObject.AddComponent<TaskEvent> ();
 		JoinTimeout.Init (10, ReConnectPhoton);
 
