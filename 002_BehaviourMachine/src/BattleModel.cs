@@ -72,11 +72,11 @@ public class BattleModel : MonoBehaviour
             {
                 // 抽選
                 System.Random rand = new System.Random();
-                // Next(n) returns 0..n-1 and the test below is >=, so the chance is
-                // (numerator+1)/denominator; with 1/10 it passes on 0 or 1, which is 2 in 10. A
-                // denominator of 0 makes Next return 0, so that row always drops.
+                // Next(n) returns 0..n-1 and the test below is >, so the chance is
+                // numerator/denominator; with 1/10 it passes only on 0, which is 1 in 10. A
+                // denominator of 0 makes Next return 0, so that row drops whenever numerator is above 0.
                 int ret = rand.Next(drop.rate_denominator);
-                if (drop.rate_numerator >= ret)
+                if (drop.rate_numerator > ret)
                 {
                     return drop;
                 }

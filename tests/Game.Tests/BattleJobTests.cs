@@ -138,13 +138,15 @@ public class BattleJobTests : Host
 	}
 
 	/// <summary>The first symbol's stage given an item box (a material of m_quest_map_battle_drop_box_rand) and coins on a combo's
-	/// first hit (m_quest_map_battle_drop_combo_rand: 200 gold, two coins) by this folder's server (its master.local.sql).</summary>
+	/// first hit (m_quest_map_battle_drop_combo_rand: 200 gold, two coins; a row of 100 gold ahead of it never drawn, its rate
+	/// 0/1) by this folder's server (its master.local.sql).</summary>
 	[Fact]
 	public void TheBeatenEnemysCoinsAndItemBoxArePickedUpAndTheBattlesEndPaysThem()
 	{
 		string users = PastTheTutorialWithCoreStones();
 		File.WriteAllText(Path.Combine(DataDir, "server", "master.local.sql"),
-			"UPDATE m_quest_map_battle_stage SET drop_box_pattern = 1, combo_drop_pattern = 1 WHERE pattern = 1 AND no = 1;\nUPDATE m_version SET id = id + 1;");
+			"UPDATE m_quest_map_battle_stage SET drop_box_pattern = 1, combo_drop_pattern = 2 WHERE pattern = 1 AND no = 1;\n" +
+			"INSERT INTO m_quest_map_battle_drop_combo_rand VALUES (2, 1, 1, 2, 0, 100, 0, 1, 1, 0, 0), (2, 1, 1, 2, 0, 200, 1, 1, 1, 0, 0);\nUPDATE m_version SET id = id + 1;");
 		var screens = StartProcess.Run(DataDir, "battle-drops.txt").Split("[screen] ").Skip(1).ToArray();
 		// The coins the first hit scattered are drawn in to the coin counter (a hundred a coin).
 		Assert.Contains("coinCountLabel \"200\"", screens[0]);
