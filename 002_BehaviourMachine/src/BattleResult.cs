@@ -111,10 +111,10 @@ public class BattleResult : MonoBehaviour
         //経験値上げちゃうよ
         int nextLevel = 1;
         long nextExp = 0;
-        float len = ExptoLevel(exp_now, out nextLevel, out nextExp);
+        float len = 1 - ExptoLevel(exp_now, out nextLevel, out nextExp);
         // Reuses the out variables, so nextLevel here is the level after the gain. Example: 0 +
-        // 5400 experience gives level 4 and 1100 left of a 2500 span, so len2 = 0.44.
-        float len2 = ExptoLevel(exp_now + exp_get, out nextLevel, out nextExp);
+        // 5400 experience gives level 4 and 1100 left of a 2500 span, so len2 = 0.56.
+        float len2 = 1 - ExptoLevel(exp_now + exp_get, out nextLevel, out nextExp);
 
         if (nextLevel > nowLevel)
         {
