@@ -183,10 +183,14 @@ public class BattleResultRankingPart : LordaVik
 
 	 
 	/// <summary>
-	/// Only turns objects on, so ranks shown in earlier steps stay active.
+	/// Turns every rank object off, then turns on the one for this rank.
 	/// </summary>
 	private void SwitchRankObj(int num)
 	{
+		_Rank1Obj.SetActive(false);
+		_Rank2Obj.SetActive(false);
+		_Rank3Obj.SetActive(false);
+		_Rank4Obj.SetActive(false);
 		switch (num) 
 		{
 			case 1:
