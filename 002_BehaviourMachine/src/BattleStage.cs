@@ -1456,6 +1456,9 @@ public class BattleStage : SingletonPhotonMonoBehaviour<BattleStage> {
             } );
             yield return null;
         }
+        else {
+            this.movedPlayer.Add( player.photonView.viewID );
+        }
     }
 
     private IEnumerator MoveCamera(float width) {
@@ -1574,15 +1577,6 @@ public class BattleStage : SingletonPhotonMonoBehaviour<BattleStage> {
               this._playerOwn.CallOnDeadFlagSync( false );
               this._playerOwn._fsm.SendEvent( (int)StateEventID.CHAR_A_DEFAULT );
               this.BroadcastBattleStatus( GAME_STSTUS.PLAYING );
-              SetMaxHp();
-              SingletonMonoBehaviour<SkillMeter>.instance.Charge( 1.0f );
-              SingletonMonoBehaviour<SkillManager>.instance.StartBattle();
-              foreach ( var player in BattleCharacterList.players ) {
-                  SingletonMonoBehaviour<SkillManager>.instance.OnPlayerJoin( player );
-              }
-
-              BattleResultRanking.instance.CountSupportScore(_playerOwn, 15);
-
               SetMaxHp();
               SingletonMonoBehaviour<SkillMeter>.instance.Charge( 1.0f );
               SingletonMonoBehaviour<SkillManager>.instance.StartBattle();
