@@ -77,7 +77,7 @@ namespace BehaviourMachine
 
             for (int i = 0; i < 8; i++)
             {
-                if (i == 4 || i == 5 || i == 6) continue;
+                if (i == 3 || i == 4 || i == 5) continue;
                 if (id1_nums[i] != id2_nums[i]) return false;
             }
 
