@@ -23,6 +23,11 @@ namespace BehaviourMachine
             dispersion = new ConcreteFloatVar();
         }
 
+        public override void OnEnable()
+        {
+            detected = false;
+        }
+
         /// <summary>
         /// Applies a random spread of ±dispersion×value once per activation. It succeeds on the
         /// first tick and returns Running after that. With value 10 and dispersion 0.2, the result
@@ -30,8 +35,8 @@ namespace BehaviourMachine
         /// </summary>
         public override Status Update()
         {
-            // detected is never cleared in the code shown, so later activations of the same node
-            // instance leave the variable untouched.
+            // detected is cleared in OnEnable, so each activation of the same node instance
+            // applies the spread once.
             if (!detected)
             {
                 detected = true;
