@@ -41,7 +41,7 @@ namespace BehaviourMachine
             tree.onEnable += OnEnable;
 
             // 親からAnimationを識別するクラスなど取得したい場合はここで
-            if (tree.transform.parent != null)
+            if (tree.transform.parent != null && tree.transform.parent.parent != null)
             {
                 // This takes the Animation from the grandparent transform. It assumes the tree
                 // sits two levels under the animated object.
