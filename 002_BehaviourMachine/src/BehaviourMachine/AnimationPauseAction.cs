@@ -34,8 +34,19 @@ namespace BehaviourMachine
 			// A delay this close to zero pauses at once on enable, without waiting a frame.
 			if (this.delay < 3E-45f)
 			{
-				this.previousSpeed = base.character.GetComponent<Animation>()[this.animationClip.name].speed;
-				base.character.GetComponent<Animation>()[this.animationClip.name].speed = 0f;
+				if (this.animationClip)
+				{
+					this.previousSpeed = base.character.GetComponent<Animation>()[this.animationClip.name].speed;
+					base.character.GetComponent<Animation>()[this.animationClip.name].speed = 0f;
+				}
+				else
+				{
+					this.previousSpeed = 1f;
+				}
+				if (base.character.skeletonAnimation)
+				{
+					base.character.skeletonAnimation.timeScale = 0f;
+				}
 				this.stopped = true;
 			}
 			this.curTime = 0f;
