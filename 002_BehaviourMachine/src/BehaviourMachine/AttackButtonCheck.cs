@@ -515,7 +515,7 @@ namespace BehaviourMachine
             foreach (var buttonData in AttackButtonList)
             {
                 var var = blackboardRef.GetIntVar(_PressedFlagKey(buttonData.buttonType));
-                if (var != null && buttonData.sendEvent != FsmEventId.NONE && OnDisableEventSend)
+                if (var != null && buttonData.sendEvent != FsmEventId.NONE && OnDisableEventSend && isButtonUpAttack && var.Value == 3)
                 {
                     if (isButtonUpAttack && var.Value == 3)
                     {
@@ -538,7 +538,7 @@ namespace BehaviourMachine
                         }
                     }
                 }
-                else if (OnDisableEventSend)
+                else if (var != null && OnDisableEventSend)
                 {
                     var.Value = 0;
                 }
