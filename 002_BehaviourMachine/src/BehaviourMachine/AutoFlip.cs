@@ -32,7 +32,7 @@ namespace BehaviourMachine
         /// <summary>
         /// Returns true when the local player should turn toward enemies. Only enemies inside a
         /// width-sized band in y and z, and strictly between minRange and maxRange, count. Each
-        /// side keeps the highest normalized distance of its enemies.
+        /// side keeps the highest normalized closeness of its enemies.
         /// </summary>
         bool needsFlip()
         {
@@ -59,9 +59,9 @@ namespace BehaviourMachine
                                             if (minRange < distance && distance < maxRange)
                                             {
                                                 // This maps distance to (0,1). With min 1 and max 5,
-                                                // an enemy at distance 3 gives 0.5. The farther
+                                                // an enemy at distance 3 gives 0.5. The nearer
                                                 // enemy therefore decides which side wins.
-                                                float value = (distance - minRange) / (maxRange - minRange);
+                                                float value = (maxRange - distance) / (maxRange - minRange);
                                                 if (enemys[i].actualPosition.x > player.actualPosition.x)
                                                 {
                                                     if (value > right)
