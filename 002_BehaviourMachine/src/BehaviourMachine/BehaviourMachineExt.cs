@@ -46,6 +46,7 @@ namespace BehaviourMachine
 			if (! this._run_already)
 			{
 				this.Jump();
+				this._run_already = true;
 			}
 			
 			return Status.Running;
@@ -112,6 +113,7 @@ namespace BehaviourMachine
 				LeanTween.cancel(this.character_gameobject);
 				this._tweening = false;
 			}
+			this._tweening = true;
 			
 			// The peak is measured from the skeleton's current local height, and the fall always
 			// ends at 0, not at that starting height.
@@ -130,6 +132,7 @@ namespace BehaviourMachine
 						.setOnComplete(() => 
 						{
 							this.character._isJump = false;
+							this._tweening = false;
 
 							// The coroutine runs on the character, so it only starts while the
 							// character object is active.
@@ -444,11 +447,14 @@ namespace BehaviourMachine
 						this._Seq = Seq.ani_start;
 						this._CurAni ++;
 						// After the last clip the index equals the array length. The next
-						// ani_start would then index past the end, so onFinish is expected to move
-						// the tree away first.
+						// ani_start would then index past the end, so onFinish moves the tree away,
+						// or with onFinish unset the last clip is kept.
 						if( this._CurAni == animationNameArr.Length ) {
 							if (!onFinish.isNone) {
 								tree.SendEvent(onFinish.id);
+							} else {
+								this._CurAni = animationNameArr.Length - 1;
+								this._Seq = Seq.ani_playing;
 							}
 						}
 					}
@@ -731,6 +737,10 @@ namespace BehaviourMachine
 
 		private void GetButtonObj()
 		{
+			if (_input == null)
+			{
+				return;
+			}
 			switch (_btnType)
 			{
 				case ButtonType.mainAtk:
@@ -802,7 +812,7 @@ namespace BehaviourMachine
 			}
 
 			// Returns Failure while the button is held, and Success with the event only on the
-			// first tick after release. _pressed is never cleared, so later ticks also succeed.
+			// first tick after release. _pressed is cleared then, so later ticks fail.
 			if (_input.pressed(_button) || _input.KeyDown(_button))
 			{
 				_pressed = true;
@@ -810,6 +820,7 @@ namespace BehaviourMachine
 			}
 			else if (_pressed)
 			{
+				_pressed = false;
 				if (onSuccess.id != 0)
 				{
 					owner.root.SendEvent(onSuccess.id);
@@ -893,10 +904,10 @@ namespace BehaviourMachine
 			}
 			
 			// The direction is updated while the joystick is pressed with input enabled, or
-			// whenever a touch pointer exists.
+			// whenever a touch pointer exists with a nonzero horizontal speed.
 			if((!this.player.dontMove
 			    && this._pointer != null && this._pointer.Pressed && SingletonMonoBehaviour<InputManager>.instance.isInput)
-			   || (this._touchPointer != null))
+			   || (this._touchPointer != null && this._touchPointer.Speed.x != 0.0f))
 			{
 				Vector2 __PointerDirection = Vector2.zero;
 				if(DefConst.usingJoystick)
@@ -1072,6 +1083,10 @@ namespace BehaviourMachine
 
 		private void GetButtonObj()
 		{
+			if (_input == null)
+			{
+				return;
+			}
 			switch (_btnType)
 			{
 				case ButtonType.mainAtk:
