@@ -64,6 +64,10 @@ namespace BehaviourMachine
 					owner.root.SendEvent(onPressed.id);
 				}
 				_isPressed.Value = false;
+				if(_input == null) {
+					_input = GameObject.FindWithTag("ButtonGroup").GetComponent<BattleInput>();
+				}
+				_button = ButtonInputListener.GetButtonObj(_input, GetButtonType());
 				return;
 
 			}
@@ -111,8 +115,10 @@ namespace BehaviourMachine
 					// The not-pressed event and Failure come only for the local player; others
 					// keep running after the window expires.
 					if(_timeCount > waitTime){
-						if(onNotPressed.id != 0 && player == PlayerCharacter.LocalPlayer) {
-							owner.root.SendEvent(onNotPressed.id);
+						if(player == PlayerCharacter.LocalPlayer) {
+							if(onNotPressed.id != 0) {
+								owner.root.SendEvent(onNotPressed.id);
+							}
 							return Status.Failure;
 						}
 					}
