@@ -56,7 +56,7 @@ namespace BehaviourMachine {
 			}
 
 			// 攻撃開始位置にランダム誤差を設定
-			int hitBoxesIndex = Random.Range(0, hitBoxes.Length-1); //ランダムでヒットボックスを取り出す
+			int hitBoxesIndex = Random.Range(0, hitBoxes.Length); //ランダムでヒットボックスを取り出す
 			HitBox _box = null;
 			if(hitBoxesIndex < hitBoxes.Length) {
 		        _box = hitBoxes[hitBoxesIndex];
