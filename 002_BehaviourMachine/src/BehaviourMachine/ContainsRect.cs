@@ -56,7 +56,7 @@ namespace BehaviourMachine
 				if (character!=null && tree.stateName.StartsWith("idle")) {
 					var stateName = character.CurrentStateName();
 					if (stateName != null && stateName != "down" && stateName != "wake") { // 仰向け状態のプレイヤーはみえない
-						children[0].Update();
+						children[0].OnTick();
 						return children[0].status;
 					}
 				}
