@@ -31,7 +31,7 @@ namespace BehaviourMachine
                 base.OnEnable();
             }
 
-            if (parent.Value != null)
+            if (parent.Value == null)
             {
                 parent.Value = tree.transform.parent.gameObject;
             }
