@@ -32,8 +32,8 @@ namespace BehaviourMachine
 		public override void Awake()
 		{
 			base.Awake();
-			storeCurrentTime = new ConcreteFloatVar();
-			timeOverEvent = new FsmEvent();
+			if (storeCurrentTime == null) storeCurrentTime = new ConcreteFloatVar();
+			if (timeOverEvent == null) timeOverEvent = new FsmEvent();
 		}
 		
 		/// <summary>
