@@ -65,7 +65,8 @@ namespace BehaviourMachine
         /// </summary>
         private void AddGravitation(BattleCharacter chara)
         {
-            GameObject seed = chara.transform.parent.GetComponent<PlayerSeed>().gameObject;
+            PlayerSeed playerSeed = chara.transform.parent.GetComponent<PlayerSeed>();
+            GameObject seed = playerSeed != null ? playerSeed.gameObject : null;
 
             if (seed == null)
             {
@@ -88,7 +89,8 @@ namespace BehaviourMachine
 
         private void AddRepulsion(BattleCharacter chara)
         {
-            GameObject seed = chara.transform.parent.GetComponent<PlayerSeed>().gameObject;
+            PlayerSeed playerSeed = chara.transform.parent.GetComponent<PlayerSeed>();
+            GameObject seed = playerSeed != null ? playerSeed.gameObject : null;
 
             if (seed == null)
             {
