@@ -106,12 +106,12 @@ namespace BehaviourMachine
                 int randZ;
 
                 // Picks a random cell up to range away, excluding the current cell; range.x of 2
-                // around x 5 gives 3 to 7. With a range of 0,0 this loop never exits.
+                // around x 5 gives 3 to 7. With a range of 0,0 the current cell is kept.
                 do
                 {
                     randX = UnityEngine.Random.Range(x - (int)range.x, x + (int)range.x + 1);
                     randZ = UnityEngine.Random.Range(z - (int)range.y, z + (int)range.y + 1);
-                } while (x == randX && z == randZ);
+                } while (x == randX && z == randZ && ((int)range.x != 0 || (int)range.y != 0));
 
                 // Clamps after choosing, so near an edge the clamped cell can equal the current
                 // one.
@@ -138,14 +138,14 @@ namespace BehaviourMachine
             else
             {
                 // Without a stage grid, the offset is counted in cells around the origin and
-                // multiplied by gridSize.
+                // multiplied by gridSize. With a range of 0,0 the offset is 0.
                 int randX;
                 int randZ;
                 do
                 {
                     randX = UnityEngine.Random.Range(0 - (int)range.x, 0 + (int)range.x + 1);
                     randZ = UnityEngine.Random.Range(0 - (int)range.y, 0 + (int)range.y + 1);
-                } while (randX == 0 && randZ == 0);
+                } while (randX == 0 && randZ == 0 && ((int)range.x != 0 || (int)range.y != 0));
 
                 waitPoint = new Vector3(randX * gridSize.x, randZ * gridSize.y);
             }
