@@ -43,6 +43,8 @@ public class HarpyRiseAction : CharacterAction
 
 	public override void OnDisable ()
 	{
+		if (isRunAlready)
+			LeanTween.cancel (enemy.gameObject);
 		// Upward rises leave _isJump set on exit; a rise with move.y at or below 0 clears it.
 		if (move.y <= 0)
 			enemy._isJump = false;
