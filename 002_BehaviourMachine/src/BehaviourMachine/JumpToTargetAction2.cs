@@ -39,9 +39,14 @@ namespace BehaviourMachine
 				SelectRangePlayer();
 			else
 			{
-				// Returning early leaves the previous start, target and timer values in place.
+				// Returning early keeps the character at its current position for this activation.
 				if (enemy._target == null)
+				{
+					this._V3Start = character.transform.position;
+					this._V3Target = this._V3Start;
+					this._CurTime = 0;
 					return;
+				}
 				_target = enemy._target.transform;
 			}
 			if(_target == null)
