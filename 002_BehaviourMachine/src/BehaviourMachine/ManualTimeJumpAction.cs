@@ -203,7 +203,10 @@ namespace BehaviourMachine {
 	       {
 		       yield return null;
 	       }
-	       tree.fsm.SendEvent(onSuccess.id);
+	       if (onSuccess != null)
+	       {
+		       tree.fsm.SendEvent(onSuccess.id);
+	       }
        }
 }
 }
