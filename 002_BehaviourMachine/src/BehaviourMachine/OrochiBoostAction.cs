@@ -57,18 +57,18 @@ namespace BehaviourMachine
             // of the movable rect edges.
             if (move > 0)
             {
-                // Example: with xMin = -5 the limit is -6 when moving right.
-                if (enemy.transform.position.x > enemyMovableRect.xMin * 6/5 && enemy._direction == 1)
+                // Example: with xMax = 5 the limit is 6 when moving right.
+                if (enemy.transform.position.x > enemyMovableRect.xMax * 6/5 && enemy._direction == 1)
                {
-                    enemy.transform.SetPositionX(enemyMovableRect.xMin * 6 / 5);
+                    enemy.transform.SetPositionX(enemyMovableRect.xMax * 6 / 5);
                     if(onSuccess.id != 0)
 				    {
 					owner.root.SendEvent(onSuccess.id);
 				    }
                 }
-                else if (enemy.transform.position.x < enemyMovableRect.xMax * 6/5 && enemy._direction == -1)
+                else if (enemy.transform.position.x < enemyMovableRect.xMin * 6/5 && enemy._direction == -1)
                 {
-                    enemy.transform.SetPositionX(enemyMovableRect.xMax * 6/5);
+                    enemy.transform.SetPositionX(enemyMovableRect.xMin * 6/5);
                     if(onSuccess.id != 0)
 				    {
 					owner.root.SendEvent(onSuccess.id);
