@@ -154,10 +154,15 @@ namespace BehaviourMachine
                 return Status.Running;
             }
 
+            if (_target == null)
+            {
+                return Status.Failure;
+            }
+
 
             // When locked on, the target must stay inside the hit box longer than the enemy's
             // reaction time before hitsuccess fires.
-            if (_RockOnTheTarget == true && _hitBox.HitCheck(enemy._target.transform.position))
+            if (_RockOnTheTarget == true && enemy._target != null && _hitBox.HitCheck(enemy._target.transform.position))
             {
                 if (onHitBoxstoper == true) { return Status.Running; }
 
