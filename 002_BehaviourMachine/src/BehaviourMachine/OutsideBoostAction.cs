@@ -209,9 +209,11 @@ namespace BehaviourMachine
             }
 
             _events._BoostActionParam.Update();
-            // MoveTowards never overshoots curTargetPos, so the success test can rely on reaching
-            // it.
-            character.transform.position =  Vector3.MoveTowards(character.transform.position, curTargetPos, _events.CharacterSpeed * Time.deltaTime);
+            // MoveTowards never overshoots the end point, which lies on the finish line, so the
+            // success test can rely on reaching it.
+            Vector3 endPos = curTargetPos;
+            endPos.x += character._direction < 0 ? -X_EndLineOffset : X_EndLineOffset;
+            character.transform.position =  Vector3.MoveTowards(character.transform.position, endPos, _events.CharacterSpeed * Time.deltaTime);
 
 			_events.SpeedCountUpdate(character.transform.position - oldCharaPos);
 
@@ -272,7 +274,7 @@ namespace BehaviourMachine
             }
             else
             {
-                hyperscale = Mathf.Abs((adjustPoint - character.transform.position.y) / (moveVector.y - character.transform.position.x));
+                hyperscale = Mathf.Abs((adjustPoint - character.transform.position.y) / (moveVector.y - character.transform.position.y));
                 hyperscale2 = Mathf.Abs(curTargetPos.y - adjustPoint) / Mathf.Abs(moveVector.y);
             }
 
