@@ -90,7 +90,7 @@ namespace BehaviourMachine
 				}
 
 				// When the joystick or touch pad object is inactive, the player instead walks
-				// toward the pointer's world position.
+				// toward the joystick pointer's world position when one is set.
 				if(Bot.isEnable && Bot.moveState!=0 || ( (_pointer != null && _pointer._joystick.gameObject.activeSelf) || (_touchPointer!=null && _touchPointer.gameObject.activeSelf )))
 				{
 					if (vec.x != 0) 
@@ -117,7 +117,7 @@ namespace BehaviourMachine
 						TouchMove();
 					}
 				}
-				else
+				else if (_pointer != null)
 				{
 					// A dead zone of 0.2 horizontally and 0.4 vertically keeps the player from
 					// jittering around the pointer.
