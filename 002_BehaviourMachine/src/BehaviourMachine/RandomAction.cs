@@ -70,7 +70,9 @@ namespace BehaviourMachine
 		private void RandomSelect()
 		{
 			// Range with int bounds excludes the maximum, so the index is always valid for a
-			// non-empty list. An empty list makes it 0 and fails on access.
+			// non-empty list. An empty list keeps the current target.
+			if(BattleCharacterList.players.Count == 0)
+				return;
 			int index = UnityEngine.Random.Range(0, BattleCharacterList.players.Count);
 			if(BattleCharacterList.players[index] != null)
 			{
