@@ -48,13 +48,13 @@ namespace BehaviourMachine
                 return Status.Error;
             }
 
-            float num = 0, pumNum = 0;
+            float num = 0, pumNum = 0, addX = _addX.Value;
 
             // With the target on the positive side, the upper x bound drops to zero and _addX has
             // its sign flipped. With min -10 and max 10, the raw x lies in [-10, 0).
             if (_target.Value.transform.position.x > 0)
             {
-                _addX = -_addX;
+                addX = -addX;
                 pumNum = -_maximun.Value.x;
             }
             else
@@ -66,7 +66,7 @@ namespace BehaviourMachine
 
             //勇者とドラゴンの間にスポーンされないように考慮する必要がある？
             
-            Vector3 _pos = new Vector3(UnityEngine.Random.Range(_minimum.Value.x + num , _maximun.Value.x + pumNum) + _addX,
+            Vector3 _pos = new Vector3(UnityEngine.Random.Range(_minimum.Value.x + num , _maximun.Value.x + pumNum) + addX,
                                        _target.Value.transform.position.y,
                                        UnityEngine.Random.Range(_minimum.Value.z, _maximun.Value.z));
             
