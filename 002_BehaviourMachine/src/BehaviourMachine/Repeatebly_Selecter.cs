@@ -46,8 +46,8 @@ namespace BehaviourMachine
 				}
 				// Each repeatable attack is added at most once, with a coin flip per pass. The
 				// loop ends after two passes that meet already-chosen attacks, so at least two get
-				// picked. It never ends if _repeatebly_fsm is empty.
-				while(_finish_count < 2)
+				// picked. It is skipped if _repeatebly_fsm is empty.
+				while(_finish_count < 2 && _repeatebly_fsm.Length > 0)
 				{
 					for(int i = 0; i < _repeatebly_fsm.Length; i++)
 					{
