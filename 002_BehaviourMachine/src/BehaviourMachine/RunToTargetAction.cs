@@ -123,9 +123,13 @@ namespace BehaviourMachine
             {
                 return Status.Running;
             }
+            if (_target == null)
+            {
+                return Status.Failure;
+            }
             // The hit-success event fires only after the player has stayed inside the hit box for
             // longer than the enemy's reaction time.
-            if (_RockOnTheTarget && _hitBox.HitCheck(enemy._target.transform.position))
+            if (_RockOnTheTarget && enemy._target != null && _hitBox.HitCheck(enemy._target.transform.position))
             {
                 _reactionTimer += Time.deltaTime;
                 if (_reactionTimer > enemy._reactionTime)
