@@ -70,7 +70,7 @@ namespace BehaviourMachine
                     if (Min <= random && random < Max)
                     {
                         // An empty hit box array, or a null first entry, skips the hit test for
-                        // every entry.
+                        // every entry. A missing target counts as outside the hit box.
                         if (hitBoxArr.Length == 0 || hitBoxArr[0] == null)
                         {
                             DebFunc.Log("event selected = " + eventArr[i].name);
@@ -78,7 +78,7 @@ namespace BehaviourMachine
                         }
                         else
                         {
-                            if (hitBoxArr[i].HitCheck(target.transform.position))
+                            if (target != null && hitBoxArr[i].HitCheck(target.transform.position))
                             {
                                 if (OnHitBoolArr[i])
                                 {
