@@ -45,9 +45,9 @@ namespace BehaviourMachine
 			    var infos = SummonsManager.instance.summonedInfos[summonIndex];
 			    foreach (var info in infos) {
 			        var summonEnemyId = info.enemy_id;
-                    // The return value is discarded, so the id passed to AddSummons stays the one
-                    // from the summon table.
-                    EnemyUtil.GetEnemyIdByLv(summonEnemyId, enemy);
+                    // The id from the summon table is replaced by the one adjusted to this enemy's
+                    // level before it is passed to AddSummons.
+                    summonEnemyId = EnemyUtil.GetEnemyIdByLv(summonEnemyId, enemy);
 
 			        var position = GetPosition((SuPosType)info.position_id);
 
