@@ -99,12 +99,13 @@ public class Bot : MonoBehaviour
         } else {
             player = GameObject.FindWithTag("Player");
         }
-        // player is not null-checked here; if enemies were found before the Player tag object
-        // exists, Vector3.Distance gets a null transform.
+        // Targets are skipped while the Player tag object is missing or once an enemy has been
+        // destroyed before the next refresh.
         if(enemys!=null && enemys.Length!=0){
             // An enemy within 3 units triggers an attack and the loop moves on; the first enemy
             // out of range sets a direction and ends the loop.
             foreach(GameObject target in enemys){
+                if(player==null || target==null) continue;
                 float distance = Vector3.Distance(player.transform.position,target.transform.position);
                 if(distance<3f){
                     if(instance!=null){
@@ -310,8 +311,11 @@ public class Bot : MonoBehaviour
         Panel_NowLoad_Tips2.QuestStart ();
         FadeManager.FadeBlack (true, 0.5f, () => {
             TownUIManager.instance.SetBlocker (gameObject, true);
-            // Event quests skip the request, so the screen stays faded with the blocker on.
-            if (parts_body_area_select.SELECT_QUEST_TYPE != QuestType.eventQuest) {
+            // Event quests skip the request, so the screen fades back in and the blocker is removed.
+            if (parts_body_area_select.SELECT_QUEST_TYPE == QuestType.eventQuest) {
+                FadeManager.FadeBlack (false, 0.5f);
+                TownUIManager.instance.SetBlocker (gameObject, false);
+            } else {
                 var api = new ApiQuestStart ();
                 var grindPhase = 0;
 
@@ -419,7 +423,7 @@ public class Bot : MonoBehaviour
                     // Dashes become spaces, so "-starttime=2000/01/02-03:04:05" parses as
                     // "2000/01/02 03:04:05"; any other shape throws FormatException.
                     string dateString = tmp [1].Replace ('-', ' ');
-                    DateTime time = DateTime.ParseExact (dateString, "yyyy/MM/dd HH:mm:ss", null);
+                    DateTime time = DateTime.ParseExact (dateString, "yyyy/MM/dd HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture);
                     startTime = UnixTime.FromDateTime (time);
                 }
                 if (tmp [0] == "-chatoff") {
