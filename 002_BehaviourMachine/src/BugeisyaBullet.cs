@@ -94,6 +94,7 @@ public class BugeisyaBullet : MonoBehaviour
             _atkhit_playercheck = new EnemyAtk();
         }
         this._finishing = false;
+        distance = 8f;
     }
 
     void OnDisable()
@@ -185,7 +186,7 @@ public class BugeisyaBullet : MonoBehaviour
             gravity = 0;
             TargetHoming();
             Search = false;
-            if (endHoming > Homing_waitCount)
+            if (endHoming < Homing_waitCount)
             {
                 homing = false;
             }
@@ -204,14 +205,14 @@ public class BugeisyaBullet : MonoBehaviour
 
         // While searching, this scale is 1 minus (elapsed + 1/6) clamped at 0, so the bullet slows
         // down and stops about 0.83 seconds into the search.
-        timeDistance = (Search == true) ? (1 - (Search_waitCount + Search_wait / 6 / Search_wait)) < 0 ? 0 : 1 - (Search_waitCount + Search_wait / 6 / Search_wait) : 1;
+        timeDistance = (Search == true) ? (1 - (Search_waitCount + 1f / 6f)) < 0 ? 0 : 1 - (Search_waitCount + 1f / 6f) : 1;
 
 		float offset = Time.deltaTime * speed * vec3.x * direction * timeDistance;
 
         if (this.explosion != null)
 		{
 			// With an explosion set, the bullet bursts after 8 units of horizontal travel;
-			// distance is never reset on reuse.
+			// distance is reset on each activation.
 			distance -= Mathf.Abs( offset );
 			if ( distance < 0 )
 			{
@@ -269,13 +270,13 @@ public class BugeisyaBullet : MonoBehaviour
 
 
         Vector3 dis = _target.transform.position - transform.position;
-        if (dis.x < _target.transform.position.x + 1)
+        if (dis.x < 1)
         {
-            if (dis.y < _target.transform.position.y + 1)
+            if (dis.y < 1)
             {
-                if (dis.x > _target.transform.position.x - 1)
+                if (dis.x > -1)
                 {
-                    if (dis.y > _target.transform.position.y - 1)
+                    if (dis.y > -1)
                     {
                         if (Search == false)
                         {
