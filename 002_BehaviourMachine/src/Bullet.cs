@@ -56,6 +56,7 @@ public class Bullet : MonoBehaviour
         }
 
         this._finishing = false;
+        this.distance = 8f;
     }
 
     void OnDisable()
