@@ -81,6 +81,7 @@ public class Bullet2 : MonoBehaviour
 
 		Search_waitCount = 0;
 		Homing_waitCount = 0;
+		distance = 8f;
 
 		_stay_time_Count = 0;
 		_NextStayTime = false;
@@ -203,9 +204,9 @@ public class Bullet2 : MonoBehaviour
 			TargetHoming();
 			Search = false;
 
-			// homing is cleared while the count is still below endHoming, so in effect tracking
-			// runs for a single frame.
-			if( endHoming > Homing_waitCount)
+			// homing is cleared once the count passes endHoming, so tracking runs until the end
+			// time.
+			if( endHoming < Homing_waitCount)
 			{
 				homing = false;
 			}
@@ -224,16 +225,15 @@ public class Bullet2 : MonoBehaviour
 		}
 		
 		// With Search set, the factor is 1 - (count + 1/6) clamped at 0, e.g. 5/6 at start and 0
-		// from about 0.83 s. This slows the shot to a stop before tracking begins. Search_wait
-		// cancels out, but a zero value gives 0/0.
-		timeDistance = Search ? ( 1f-(Search_waitCount + (Search_wait / 6f) / Search_wait))<0f?0f : ( 1f-(Search_waitCount + (Search_wait / 6f) / Search_wait)) : 1f;
+		// from about 0.83 s. This slows the shot to a stop before tracking begins.
+		timeDistance = Search ? ( 1f-(Search_waitCount + 1f / 6f))<0f?0f : ( 1f-(Search_waitCount + 1f / 6f)) : 1f;
 		
 		float vx = Time.deltaTime*speed*vec3.x *direction*timeDistance;
 		
 		//ビームみたいに爆発する処理	
 		if( explosion != null )
 		{
-			// Beam-type shots explode after 8 units of horizontal travel; the budget is not reset
+			// Beam-type shots explode after 8 units of horizontal travel; the budget is reset
 			// on re-enable.
 			distance -= Mathf.Abs(vx);
 			if( distance < 0.0f)
@@ -314,10 +314,10 @@ public class Bullet2 : MonoBehaviour
 		// Requires _target to be set whenever Search or homing is on.
 		Vector3 tempDistance = _target.transform.position - this.transform.position;
 		
-		if(tempDistance.x < _target.transform.position.x + 1f &&
-		   tempDistance.y < _target.transform.position.y + 1f &&
-		   tempDistance.x > _target.transform.position.x - 1f &&
-		   tempDistance.y > _target.transform.position.y - 1f && !Search)
+		if(tempDistance.x < 1f &&
+		   tempDistance.y < 1f &&
+		   tempDistance.x > -1f &&
+		   tempDistance.y > -1f && !Search)
 		{//追尾し終わったら直進させる。
 			homing = false;
 			
