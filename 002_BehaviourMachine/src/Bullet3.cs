@@ -199,7 +199,7 @@ public class Bullet3 : MonoBehaviour
             TargetHoming();
             Search = false;
 
-            if ( endHoming > Homing_waitCount )
+            if ( endHoming < Homing_waitCount )
             {
                 homing = false;
             }
@@ -218,7 +218,7 @@ public class Bullet3 : MonoBehaviour
         }
 
         // The same ramp-down as in Bullet2: 1 - (count + 1/6), clamped at 0.
-        timeDistance = Search ? ( 1f - ( Search_waitCount + ( Search_wait / 6f ) / Search_wait ) ) < 0f ? 0f : ( 1f - ( Search_waitCount + ( Search_wait / 6f ) / Search_wait ) ) : 1f;
+        timeDistance = Search ? ( 1f - ( Search_waitCount + ( 1f / 6f ) ) ) < 0f ? 0f : ( 1f - ( Search_waitCount + ( 1f / 6f ) ) ) : 1f;
 
         float vx = Time.deltaTime * speed * vec3.x * direction * timeDistance;
 
@@ -285,10 +285,10 @@ public class Bullet3 : MonoBehaviour
         Vector3 tempDistance = _target.transform.position - this.transform.position;
 
 
-        if ( tempDistance.x < _target.transform.position.x + 1f &&
-            tempDistance.y < _target.transform.position.y + 1f &&
-            tempDistance.x > _target.transform.position.x - 1f &&
-            tempDistance.y > _target.transform.position.y - 1f && !Search )
+        if ( tempDistance.x < 1f &&
+            tempDistance.y < 1f &&
+            tempDistance.x > -1f &&
+            tempDistance.y > -1f && !Search )
         {//追尾し終わったら直進させる。
             homing = false;
 
