@@ -13,7 +13,7 @@ public class ButtonPrefabStorage : PrefabStorage
 		get
 		{
 			// 通常はこっち
-			if( _KeyBind != null && Input.GetKey( _KeyBind ) )
+			if( !string.IsNullOrEmpty( _KeyBind ) && Input.GetKey( _KeyBind ) )
 			{
 				return true;
 			}
