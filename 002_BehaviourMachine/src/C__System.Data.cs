@@ -637,6 +637,10 @@ public class TownScene : SingletonPhotonMonoBehaviour<TownScene>
             return;
         }
 
+        if (this.JoinTimeout != null)
+        {
+            this.JoinTimeout.Cancel();
+        }
         this.JoinTimeout = gameObject.AddComponent<TaskEvent>();
         this.JoinTimeout.Init(10, ReConnectPhoton);
 
@@ -707,6 +711,14 @@ public class TownScene : SingletonPhotonMonoBehaviour<TownScene>
                             PhotonNetwork.JoinRandomRoom(expectedCustomRoomProperties, (byte)this._Photon.city_join_limit);
                         }
                     );
+                }
+                else
+                {
+                    UserDataManager._ExclusivePassword = string.Empty;
+                    expectedCustomRoomProperties["ps"] = "5090";
+                    _isRockMsg = false;
+                    PlayerPrefsEx.SetString("EXCLUSIVE_ROOM", string.Empty);
+                    PhotonNetwork.JoinRandomRoom(expectedCustomRoomProperties, (byte)this._Photon.city_join_limit);
                 }
             });
         }
