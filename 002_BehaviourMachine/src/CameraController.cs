@@ -151,7 +151,7 @@ public class CameraController : SingletonExecInEditNoLateUpdate<CameraController
         } else if(cameraMoveTime <= 1.0f){
             // After battle the camera eases from the target to the world origin over one second,
             // then stays put.
-            Vector2 a = _target.transform.position;
+            Vector2 a = _target ? (Vector2)_target.transform.position : (Vector2)transform.position;
             Vector2 b = new Vector2(0.0f, 0.0f);
             transform.SetPositionXY(Vector2.Lerp(a, b, cameraMoveTime)+ new Vector2(_shakeOffset.x, _shakeOffset.y));
             cameraMoveTime += Time.deltaTime;
