@@ -75,6 +75,7 @@ public class CharacterAlphaController : MonoBehaviour
 
         easingAlpha = Easing.create(easingType, animTime, alpha);
         spendTime = 0.0f;
+        if(animTime <= 0.0f){ OnFinish(); }
 
         return true;
     }
