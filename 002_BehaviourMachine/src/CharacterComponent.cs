@@ -310,7 +310,7 @@ public class CharacterComponent : DefaultManagedExecInEdit
 
         if (param.Length > 1)
         {
-            startTime = float.Parse(param[1]);
+            startTime = float.Parse(param[1], System.Globalization.CultureInfo.InvariantCulture);
         }
 
         StartMotionWithOffset(motionName, startTime);
