@@ -49,7 +49,7 @@ public class ChatMessageFiller : MonoBehaviour
 			// Rounds down to a page boundary plus one, so pages start at 1, 11, 21 and so on; e.g.
 			// 23 gives 21, and a non-positive index steps one more page back, so -3 gives -9.
 			primaryHeadIndex = realIndex > 0
-				? (realIndex / PAGE_SIZE) * PAGE_SIZE + 1
+				? ((realIndex - 1) / PAGE_SIZE) * PAGE_SIZE + 1
 				: (realIndex / PAGE_SIZE) * PAGE_SIZE - PAGE_SIZE + 1;
 			// The offset is measured from minIndex, so the head index is converted back to a
 			// position counted from the oldest row.
