@@ -68,6 +68,10 @@ public static class CollectionUtils
         {
             return System.Byte.Parse((string)val);
         }
+        if (val is long)
+        {
+            return (byte)(long)val;
+        }
         // The final cast only unboxes an exact byte. Other boxed numeric types throw
         // InvalidCastException.
         return (byte)val;
@@ -114,8 +118,8 @@ public static class CollectionUtils
         }
         if (val is string)
         {
-            // float.Parse follows the current culture's decimal separator.
-            return float.Parse((string)val);
+            // Parsed with the invariant culture, so "1.5" reads the same on every device locale.
+            return float.Parse((string)val, System.Globalization.CultureInfo.InvariantCulture);
         }
         if (val is long)
         {
