@@ -63,6 +63,7 @@ public class Command_CameraTarget : CommandCompornent
             if (useLocalPlayer )
             {
                 target = PlayerCharacter.LocalPlayer.gameObject;
+                CameraController.instance.target = target;
             }
             else
             {
