@@ -123,12 +123,12 @@ public class Command_Move : CommandCompornent
 			_characterMover.to = to;
 		}
 
-		// When aiming at another object, the destination is offset by that object's and the
-		// parent's world positions, and time becomes distance over moveSpeed, so moving 6 units at
+		// When aiming at another object, the destination is offset by that object's world position
+		// less the parent's, and time becomes distance over moveSpeed, so moving 6 units at
 		// speed 3 takes 2 seconds.
 		if (moveToTarget.target != null)
 		{
-			_characterMover.to += moveToTarget.target.transform.position + target.transform.parent.position;
+			_characterMover.to += moveToTarget.target.transform.position - target.transform.parent.position;
 			if (freezeX)
 			{
 				_characterMover.to.x = from.x;
