@@ -15,8 +15,8 @@ public class Command_Movie : CommandCompornent
 	{
 		IsDownloadFile = false;
 		IsMoviePlayEnd = false;
-		// The command stays active until the download coroutine sets IsDownloadFile, and a
-		// download error throws inside that coroutine, so the command never completes.
+		// The command stays active until the download coroutine sets IsDownloadFile, or until
+		// a download error marks the command as ended.
 		StartCoroutine(DownloadMovie(FileName));
 		return false;
 	}
@@ -38,10 +38,13 @@ public class Command_Movie : CommandCompornent
 		}
 		else if(IsMoviePlayEnd)
 		{
-			//ファイルを削除
-			System.IO.File.Delete(save_path);
-			//指定されたパスの Directory 型オブジェクトを削除
-			System.IO.Directory.Delete(save_dir);
+			if (System.IO.Directory.Exists(save_dir))
+			{
+				//ファイルを削除
+				System.IO.File.Delete(save_path);
+				//指定されたパスの Directory 型オブジェクトを削除
+				System.IO.Directory.Delete(save_dir);
+			}
 			return true;
 		}
 		return false;
@@ -68,7 +71,9 @@ public class Command_Movie : CommandCompornent
 			yield return www;
 			if (www.error != null) 
 			{
-				throw new System.Exception("WWW download had an error:" + www.error);
+				Debug.LogError("WWW download had an error:" + www.error);
+				IsMoviePlayEnd = true;
+				yield break;
 			}
 			
 			//保存ディレクトリを設定
