@@ -76,7 +76,7 @@ public class Command_PlayMotion : CommandCompornent
 
 		// Characters with a CharacterComponent are polled through the legacy Animation clip, and
 		// others through skeleton-animation state.
-		if (wait && target.character != null)
+		if (wait && target.character != null && _anim_looper != null)
 		{
 			if (afterReset)
 			{
