@@ -19,8 +19,7 @@ public class Command_SetMessage : CommandCompornent
 
 	bool reading;
 	/// <summary>
-	/// Persists across runs of this component, so a second OnInit appends to the lines already
-	/// loaded.
+	/// Emptied at the start of each OnInit, so a second run shows only the lines it loads.
 	/// </summary>
 	List<MScenarioSpeech> speechs = new List<MScenarioSpeech>();
 	int currentIndex;
@@ -36,6 +35,7 @@ public class Command_SetMessage : CommandCompornent
 
 	public override bool OnInit()
 	{
+		speechs.Clear();
 		if (SingletonMonoBehaviour<ScenarioSceneManager>.instance != null)
 		{
 			// Takes speechCount consecutive database speeches starting at the scene manager's
