@@ -65,12 +65,12 @@ public class DarkMatterChildSkillFx : BaseSkillFx {
         _BallAnim.SetTrigger("go_next");
 
         // Emitters stop after 1s so existing particles fade out before the object is hidden at 3s.
-        LeanTween.delayedCall(1.0f, () => {
+        LeanTween.delayedCall(gameObject, 1.0f, () => {
             foreach (var particle in _ParticleSystems) {
                 particle.Stop();
             }
         });
-        LeanTween.delayedCall(3.0f, () => {
+        LeanTween.delayedCall(gameObject, 3.0f, () => {
             Deactivate();
         });
     }
