@@ -28,6 +28,11 @@ public class DataSerializer
         foreach (PropertyInfo pi in properties)
         {
             int indexLen = pi.GetIndexParameters().Length;
+            if (indexLen > 0)
+            {
+                // Indexed properties have no single value to write.
+                continue;
+            }
             object[] indexVals = new object[] { indexLen };
             if (indexLen == 0)
             {
@@ -43,6 +48,10 @@ public class DataSerializer
     public static Dictionary<string, object> Deserialize(object data)
     {
         object id = (object)Json.Deserialize(data.ToString());
+        if (id == null)
+        {
+            return null;
+        }
         Type type = id.GetType();
         if (typeof(IDictionary).IsAssignableFrom(type))
         {
@@ -62,7 +71,7 @@ public class DataSerializer
                 if (d.GetType().Equals(typeof(string)))
                 {
                     object e = Json.Deserialize(d.ToString());
-                    if (typeof(IDictionary).IsAssignableFrom(e.GetType()))
+                    if (e != null && typeof(IDictionary).IsAssignableFrom(e.GetType()))
                     {
                         return (Dictionary<string, object>)e;
                     }
