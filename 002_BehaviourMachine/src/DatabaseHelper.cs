@@ -80,7 +80,7 @@ public static class DatabaseHelper {
     /// </summary>
     public static IList<MEventRewards> GetMEventRewards(int aEventId, int aRewardId)
     {
-        return DatabaseManager.ExecuteQuery<MEventRewards>("SELECT * FROM m_event_rewards WHERE id = " + aRewardId, " AND event_id = ", aEventId.ToString());
+        return DatabaseManager.ExecuteQuery<MEventRewards>("SELECT * FROM m_event_rewards WHERE id = {0} AND event_id = {1}", aRewardId, aEventId);
     }
 
     public static IList<MNormalRewards> GetMNormalRewards(int aRewardId)
@@ -717,7 +717,7 @@ public static class DatabaseHelper {
 
     public static IDictionary GetQuestMapBattleDropComboRand(int segment, int no)
     {
-        IDictionary temp = DatabaseManager.ExecuteQueryFirst("SELECT * FROM m_quest_map_battle_drop_combo_rand = " + segment + " AND type = " + no);
+        IDictionary temp = DatabaseManager.ExecuteQueryFirst("SELECT * FROM m_quest_map_battle_drop_combo_rand WHERE segment = {0} AND type = {1}", segment, no);
         return temp;
     }
 
@@ -1385,7 +1385,7 @@ public static class DatabaseHelper {
         {
             sql = string.Join(",", colmuns);
         }
-        return DatabaseManager.ExecuteQueryFirst("SELECT " + sql, " FROM ", table, " WHERE id = ", id);
+        return DatabaseManager.ExecuteQueryFirst("SELECT " + sql + " FROM " + table + " WHERE id = {0}", id);
     }
 
     public static IDictionary Select(string table, string where, string id, params string[] colmuns)

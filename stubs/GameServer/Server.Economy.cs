@@ -415,7 +415,7 @@ namespace GameServer
             var medals = CountRow(user, "t_user_item", "item_id", I(info, "event_medal_id"));
             if (I(medals, "num") < I(offer, "points")) return Fail(ErrorExchangeMedal, "medals short");
             medals["num"] = I(medals, "num") - I(offer, "points");
-            foreach (var reward in Master("SELECT * FROM m_event_rewards WHERE id = $1 ORDER BY no", rewardId))
+            foreach (var reward in Master("SELECT * FROM m_event_rewards WHERE id = $1 AND event_id = $2 ORDER BY no", rewardId, eventId))
                 if (!Give(user, I(reward, "commodity_type"), I(reward, "commodity_id"), I(reward, "commodity_num"), out _))
                     Box(user, I(reward, "commodity_type"), I(reward, "commodity_id"), I(reward, "commodity_num"), "Medal exchange");
             if (done == null) user.Table("t_user_reward_exchanged").Add(done = new Dictionary<string, object> { ["user_id"] = user.Id, ["event_id"] = eventId, ["reward_id"] = rewardId, ["times"] = 0 });

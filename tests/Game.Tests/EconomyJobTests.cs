@@ -347,8 +347,10 @@ public class EconomyStartTests : Host
 	public void TheMedalExchangeListsTheRewardsExchangesTwiceAndRefusesPastItsCountOrForWantOfMedals()
 	{
 		SkipTutorial();
+		Schedule("INSERT INTO m_event_rewards VALUES (2, 3, 0, 2, 2, 14, 31000001, 1, 0);");
 		string[] screens = StartProcess.Run(DataDir, "economy-exchange.txt").Split("[screen]");
-		// The list: the 10 medals held, reward 1 for 5 medals (none of 2 made yet), reward 2 for 30 with no limit.
+		// The list: the 10 medals held, reward 1 for 5 medals (none of 2 made yet), reward 2 for 30 with no limit (not the
+		// other event's reward 2).
 		string list = screens[1].Substring(screens[1].IndexOf("parts_body_reward", StringComparison.Ordinal));
 		Assert.Contains("lbl_medal_title \"Soul Medal\"", list);
 		Assert.Contains("lbl_medal \"10\"", list);
@@ -356,6 +358,7 @@ public class EconomyStartTests : Host
 		Assert.Contains("lbl_num \"0/2\"", list);
 		Assert.Contains("lbl_ex_shilver \"30\"", list);
 		Assert.Contains("_EquipIconUIMaskTexture texture=14000001_256", list);
+		Assert.DoesNotContain("texture=31000001_256", list);
 		// Reward 2's button is off: its tap opens no dialog.
 		Assert.DoesNotContain("dialogs:", screens[2]);
 		// Reward 1: its confirmation, then the exchange.
