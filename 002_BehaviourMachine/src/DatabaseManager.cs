@@ -137,19 +137,21 @@ public static class DatabaseManager
             if (DatabaseManager._DB == null)
             {
                 // オープン
-                DatabaseManager._DB = new SQLiteDB();
-                DatabaseManager._DB.Open(DatabasePath);
+                SQLiteDB db = new SQLiteDB();
+                db.Open(DatabasePath);
 
                 //暗号化対応
                 if(MasterDB.gEncrypted == true && string.IsNullOrEmpty(DB_KEY) == false)
                 {
-                    DatabaseManager._DB.Key(DB_KEY);
+                    db.Key(DB_KEY);
                 }
                 else if (MasterDB.gEncrypted == true && string.IsNullOrEmpty(DB_KEY) == true)
                 {
+                    db.Close();
                     Debug.LogError("UNABLE TO DECODE DB KEY");
                     throw new UnityException("UNABLE TO DECODE DB KEY");
                 }
+                DatabaseManager._DB = db;
             }
 
             return DatabaseManager._DB;
