@@ -263,9 +263,9 @@ public static class DebFunc
     /// </summary>
     public static void StopWatch(string aKey)
     {
-        // One shared flag toggles start and end for every key, so calls must alternate start/end
-        // even when the keys differ. Two starts in a row with different keys swap the roles.
-        if (SingletonExecInEditNoLateUpdate<DebFuncManager>.instance._StopWatchEnd == true)
+        // A key that is already running is ended; otherwise it is started, so different keys
+        // may nest.
+        if (SingletonExecInEditNoLateUpdate<DebFuncManager>.instance._StopWatchDic.ContainsKey(aKey))
         {
             StopWatchEnd(aKey);
 
