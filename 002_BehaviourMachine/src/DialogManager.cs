@@ -320,11 +320,11 @@ public class DialogManager : SingletonExecInEdit<DialogManager>
 		SplashManager.CloseSplash();
 
 		parts_dialog_base partsDialogBase = GetDialogBase();
-		partsDialogBase._PrefabName = aCustomDialogPrefab;
 		if(partsDialogBase == null)
 		{
 			return null;
 		}
+		partsDialogBase._PrefabName = aCustomDialogPrefab;
 
 		GameObject goCustomDialog = GetCostomDialog(aCustomDialogPrefab) as GameObject;
 		// The custom prefab is placed inside the frame's body; the T returned below is looked up
@@ -1371,7 +1371,7 @@ public class DialogManager : SingletonExecInEdit<DialogManager>
 	{
 		ChatLabelManager.instance.gameObject.SetActive(false);
 		dialog_body_popup_image dialogBodyPopUpImage = OpenDialogNoButton<dialog_body_popup_image>("dialog_body_popup_image", string.Empty, string.Empty, null);
-		dialogBodyPopUpImage.SetBody(type, category, path, () => { if (OnClose != null) OnClose(); Close(); ChatLabelManager.instance.gameObject.SetActive(false); } );
+		dialogBodyPopUpImage.SetBody(type, category, path, () => { if (OnClose != null) OnClose(); Close(); ChatLabelManager.instance.gameObject.SetActive(true); } );
 	}
 
 	/// <summary>
