@@ -46,9 +46,9 @@ public class DownValueSkillDetail : BaseSkillDetail
 	public override void CancelEffectAll()
 	{
 		base.CancelEffectAll();
-		// CancelEffect removes from _ChangedPlayers while this loop moves forward, so consecutive
-		// entries can be skipped.
-		for (int i = 0; i < this._ChangedPlayers.Count; i++)
+		// CancelEffect removes from _ChangedPlayers, so this loop walks backwards to visit every
+		// entry.
+		for (int i = this._ChangedPlayers.Count - 1; i >= 0; i--)
 		{
 			this.CancelEffect(this._ChangedPlayers[i]);
 		}
