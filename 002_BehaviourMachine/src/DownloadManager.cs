@@ -996,7 +996,7 @@ public class DownloadManager : LordaVik
                         }
                     }, () =>
                     {
-                        RetryDialog("ApiUserData failed.");
+                        RetryDialog("ApiUserData failed.", TutorialCheck);
                     });
                 }
                 else
@@ -1011,7 +1011,7 @@ public class DownloadManager : LordaVik
             }
             else
             {
-                RetryDialog("MasterDB.instance.RefleshDownloadDB failed.");
+                RetryDialog("MasterDB.instance.RefleshDownloadDB failed.", TutorialCheck);
             }
         });
     }
