@@ -33,6 +33,7 @@ public class DrawerFade : MonoBehaviour
 		if( _Seq == Seq.opening || _Seq == Seq.open )
 			return;
 
+		LeanTween.cancel( gameObject );
 		gameObject.SetActive( true );
 		_Seq = Seq.opening;
 
@@ -52,14 +53,15 @@ public class DrawerFade : MonoBehaviour
 	}
 
 	/// <summary>
-	/// _Seq never becomes closing, so a second Close during the fade starts another tween. A Close
-	/// while opening runs alongside the open tween.
+	/// While closing or closed, further calls are ignored. A Close while opening stops the open tween.
 	/// </summary>
 	public void Close()
 	{
 		if( _Seq == Seq.closing || _Seq == Seq.close )
 			return;
 
+		LeanTween.cancel( gameObject );
+		_Seq = Seq.closing;
 		LeanTween.value( gameObject, ( float val ) =>
 		                {
 							_UIPanel.alpha = val;
