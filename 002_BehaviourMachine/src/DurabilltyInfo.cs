@@ -19,12 +19,12 @@ public class DurabilltyInfo : MonoBehaviour
         // An id of 0 stands for an empty slot, so the row is hidden.
         if(user_equip.id == 0)
         {
-            equipIcon.SetActive(false);
+            if(equipIcon != null) equipIcon.SetActive(false);
             this.gameObject.SetActive(false);
             return;
         }
 
-        equipIcon.SetActive(true);
+        if(equipIcon != null) equipIcon.SetActive(true);
         this.gameObject.SetActive(true);
 
         var equip_info = user_equip.Equip;
@@ -36,8 +36,8 @@ public class DurabilltyInfo : MonoBehaviour
 		{
 			if(user_equip.id == userEquips[i].id)
 			{
-				// The value read from _UserDataUp is the amount of durability lost, not what
-				// remains.
+				// The value read from _UserDataUp is the change in durability (after minus
+				// before, so negative when lost), not what remains.
 				down_point = userEquips[i].durability;
 			}
 		}
@@ -67,7 +67,7 @@ public class DurabilltyInfo : MonoBehaviour
 		_TotalPointLabel.text = current_point.ToString() + "/" + max_point.ToString();
 		
 		float beforeFillAmount = 1f;
-		// For example, with current 80, down 5 and max 100, the slider tweens from 0.75 to 0.8. A
+		// For example, with current 80, down -5 and max 100, the slider tweens from 0.85 to 0.8. A
 		// max of 0 would make this divide by zero.
 		float tmp_from = ((float)(current_point + (down_point * -1)) / (float)max_point);
 		float tmp_to = ((float)(current_point) / (float)max_point);
