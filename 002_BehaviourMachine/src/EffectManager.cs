@@ -41,6 +41,16 @@ public class EffectManager : MonoBehaviour
         }
 
         _timer = 0f;
+
+        if (_once) {
+            _animTime = 0f;
+            Animator animator = GetComponent<Animator>();
+            if (animator != null && animator.runtimeAnimatorController != null) {
+                foreach (AnimationClip clip in animator.runtimeAnimatorController.animationClips) {
+                    _animTime = Mathf.Max(_animTime, clip.length);
+                }
+            }
+        }
     }
 
     /// <summary>

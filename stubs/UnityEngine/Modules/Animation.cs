@@ -234,6 +234,12 @@ namespace UnityEngine
         public virtual void OnStateExit(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
     }
 
+    /// <summary>An animator controller asset: the clips its states play.</summary>
+    public class RuntimeAnimatorController : Object
+    {
+        public AnimationClip[] animationClips = new AnimationClip[0];
+    }
+
     /// <summary>
     /// The Animator with no controller asset behind it: parameters are held, the state played runs by time (placeholder
     /// length, normalizedTime growing past 1 as Unity does for a state that does not loop); triggers stay set until reset.
@@ -249,6 +255,7 @@ namespace UnityEngine
         private float stateTime;
 
         public float speed = 1f;
+        public RuntimeAnimatorController runtimeAnimatorController;
 
         public Animator()
         {
