@@ -96,6 +96,8 @@ public class EffectTestScene : ExecInEdit
 			// The weapon reports its own trigger contacts as hits.
 			_Player.transform.Find ("weapon").gameObject.AddComponent<EffectTestHit> ();
 
+			character = _Player.GetComponent<CharacterComponent> ();
+
 			GetAnimations();
 		}
 
