@@ -115,6 +115,11 @@ public class EmbededParts : Instantiater
 
 				_WidgetOffsetList.Add(vecOffset);
 			}
+#if UNITY_EDITOR
+			EditorApplication.delayCall += () => { if(goTmp) DestroyImmediate(goTmp); };
+#else
+			DestroyImmediate(goTmp);
+#endif
 			_GetSize = false;
 		}
 	}
