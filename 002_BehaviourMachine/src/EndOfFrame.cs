@@ -12,10 +12,11 @@ public class EndOfFrame : SingletonExecInEdit<EndOfFrame>
 		base.LateUpdateRun();
 
 		if (_OnLateUpdate != null) {
-			// Cleared after invoking, so each subscriber runs only once; subscribe again for the
+			// Cleared before invoking, so each subscriber runs only once; subscribe again for the
 			// next frame.
-			_OnLateUpdate();
+			System.Action onLateUpdate = _OnLateUpdate;
 			_OnLateUpdate = null;
+			onLateUpdate();
 		}
 	}
 }
