@@ -128,8 +128,8 @@ public class EnemyAtk : HitComponent
 			float defRate = player._BattleParam.badstatus_ratio.GetDefRate(badStatusType);
 			if (abnomalRate + (atkRate - defRate) >= num)
 			{
-				float atkTime = player._BattleParam.badstatus_ratio.GetAtkTime(badStatusType);
-				float defTime = enemyCharacter._BattleParam.badstatus_ratio.GetDefTime(badStatusType);
+				float atkTime = enemyCharacter._BattleParam.badstatus_ratio.GetAtkTime(badStatusType);
+				float defTime = player._BattleParam.badstatus_ratio.GetDefTime(badStatusType);
 				float num2 = atkTime - defTime;
 				global::BaseBadStatus.factory(player, badStatusAtkType, num2);
 				player.CallOnBadStatusApplySync(badStatusAtkType, num2);
