@@ -168,7 +168,7 @@ public class EnemyManager : SingletonMonoBehaviour<EnemyManager>
 			}
 			else
 			{
-				int index = UnityEngine.Random.Range(0, list.Count - 1);
+				int index = UnityEngine.Random.Range(0, list.Count);
 				if (list[index] != enemy)
 				{
 					this.ActiveAttacker(list[index]);
@@ -187,7 +187,7 @@ public class EnemyManager : SingletonMonoBehaviour<EnemyManager>
 
 	public void ActiveCounterAttacker(EnemyCharacter enemy)
 	{
-		if (enemy.isAttacker || this._counterAttackers.Count == 0)
+		if (enemy.isAttacker)
 		{
 			return;
 		}
@@ -195,9 +195,9 @@ public class EnemyManager : SingletonMonoBehaviour<EnemyManager>
 		// Combined limit is twice the default plus one per extra player, e.g. 3 and 2 players
 		// gives 7. At or above it, one existing counter-attacker may be dropped.
 		int num2 = this._maxAttackerDef * 2 + BattleCharacterList.players.Count - 1;
-		if (num >= num2)
+		if (num >= num2 && this._counterAttackers.Count > 0)
 		{
-			int index = UnityEngine.Random.Range(0, this._counterAttackers.Count - 1);
+			int index = UnityEngine.Random.Range(0, this._counterAttackers.Count);
 			if (this._counterAttackers[index] != enemy)
 			{
 				this.InActiveCounterAttacker(this._counterAttackers[index]);
@@ -369,7 +369,7 @@ public class EnemyManager : SingletonMonoBehaviour<EnemyManager>
 		{
 			if (!this._activeEnemies[i].isAttacker)
 			{
-				this.InActiveAttacker(this._activeEnemies[i]);
+				this.ActiveAttacker(this._activeEnemies[i]);
 			}
 		}
 	}
