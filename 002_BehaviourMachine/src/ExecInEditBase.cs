@@ -9,12 +9,12 @@ public class ExecInEditBase : MonoBehaviour  {
 		
 	#region BaseKeywordCalls
 	/// <summary>
-	/// Each engine callback calls its Both hook first, then its Run hook, so overrides can rely on
-	/// that order.
+	/// Each engine callback calls its Both hook first, then its Run hook in play mode or its Edit hook
+	/// in the editor, so overrides can rely on that order.
 	/// </summary>
 	void Awake(){
 		AwakeBoth ();
-		AwakeRun ();
+		if (Application.isPlaying) AwakeRun (); else AwakeEdit ();
 	}
 	/// <summary>
 	/// The flag is set before the hooks run, so hooks already see it as true.
@@ -22,27 +22,27 @@ public class ExecInEditBase : MonoBehaviour  {
 	void OnEnable(){
 		enabledOnLastFrame = true;
 		OnEnableBoth ();
-		OnEnableRun ();
+		if (Application.isPlaying) OnEnableRun (); else OnEnableEdit ();
 	}
 	void Start(){
 		StartBoth ();
-		StartRun ();
+		if (Application.isPlaying) StartRun (); else StartEdit ();
 	}
 	void OnDisable(){
 		OnDisableBoth ();
-		OnDisableRun ();
+		if (Application.isPlaying) OnDisableRun (); else OnDisableEdit ();
 	}
 	void OnDestroy(){
 		OnDestroyBoth ();
-		OnDestroyRun ();
+		if (Application.isPlaying) OnDestroyRun (); else OnDestroyEdit ();
 	}
 	void OnValidate(){
 		OnValidateBoth ();
-		OnValidateRun ();
+		if (Application.isPlaying) OnValidateRun (); else OnValidateEdit ();
 	}
 	void OnApplicationQuit(){
 		OnApplicationQuitBoth ();
-		OnApplicationQuitRun ();
+		if (Application.isPlaying) OnApplicationQuitRun (); else OnApplicationQuitEdit ();
 	}
 	#endregion
 	#region CreatedKeywords
