@@ -47,6 +47,7 @@ public class FadeOut : MonoBehaviour
             // The first renderer to reach zero ends the fade for the whole object.
             if (sr.color.a <= 0)
             {
+                enabled = false;
                 OnDone();
                 break;
             }
