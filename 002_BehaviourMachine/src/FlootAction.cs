@@ -43,6 +43,11 @@ public class FlootAction : CharacterAction
 		// every later tick.
 		if(delay < _timer)
 		{
+			if(_target == null)
+			{
+				if(enemy._target == null){ return Status.Running; }
+				_target = enemy._target.transform;
+			}
 			var pos_x = _target.position.x;
 			var pos_y = _target.position.y;
 			var pos_z = _target.position.z;
