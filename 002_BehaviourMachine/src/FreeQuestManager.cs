@@ -241,6 +241,7 @@ public class FreeQuestManager : LordaVik {
 			// Only a new maximum can set the flag, so once reached it stays true for the rest of
 			// the quest.
 			_limitConditionOk = (_maxHitCnt >= _clearHitCnt);
+			CheckQuestClear();
 		}
 	}
 	
