@@ -71,14 +71,17 @@ public class FreezingStatus : BaseBadStatus
 		
 		SkeletonRenderer boneRenderer = _battleChara.skeletonRenderer;
 
-		// Followers are added only once per pooled object; the first character type fixes which
-		// list they sit on.
-		if (_bones.Count == 0)
+		// Followers are added only once per fx object; the list in use follows the current
+		// character type.
+		_bones.Clear();
+		for (int i = 0; i < tmpList.Length; i++)
 		{
-			for (int i = 0; i < tmpList.Length; i++)
+			BoneFollower follower = tmpList[i].GetComponent<BoneFollower>();
+			if (follower == null)
 			{
-				_bones.Add(tmpList[i].AddComponent<BoneFollower>());
+				follower = tmpList[i].AddComponent<BoneFollower>();
 			}
+			_bones.Add(follower);
 		}
 
 		for (int i = 0; i < tmpList.Length; i ++) {
