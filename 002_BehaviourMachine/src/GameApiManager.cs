@@ -447,9 +447,9 @@ public class GameApiManager : SingletonMonoBehaviour<GameApiManager> {
             .Timeout(TimeSpan.FromSeconds(timeOutTime))
             .Subscribe(
                 res => {
-					// Deserialize yields null for a body that is not JSON. IsLatestMasterVersion
-					// then calls into the null dictionary once the local database file exists.
-					var dict = Json.Deserialize(res.text) as Dictionary<string, object>;
+					// Deserialize yields null for a body that is not JSON. Such a body is checked
+					// against an empty dictionary instead.
+					var dict = Json.Deserialize(res.text) as Dictionary<string, object> ?? new Dictionary<string, object>();
 
 					// These version checks run before the status and signature checks. When either
 					// one fails, the handler returns without changing _step and without calling
@@ -754,13 +754,13 @@ public class GameApiManager : SingletonMonoBehaviour<GameApiManager> {
 					_step = GameApiManager.STEP.none;
 				} else {
 					PopUpErrorDialog (_wwwError);
-					// If the body holds no error_code at all, _step stays at none.
+					// A body with no error_code at all also goes back to ready, further below.
 					_step = GameApiManager.STEP.ready;
 				}
 				Debug.LogError (RichText.Red("予期せぬエラー : " + _wwwError));
 			} else if (!string.IsNullOrEmpty (_wwwText)) {
 				IDictionary wwwTextJson = Json.Deserialize (_wwwText) as IDictionary;
-				if (wwwTextJson.Contains ("error_code")) {
+				if (wwwTextJson != null && wwwTextJson.Contains ("error_code")) {
 					ERROR_CODE = wwwTextJson ["error_code"].ToString ();
 
 					// This code is retried silently after 0.5 s through wait_then_retry, with no
@@ -867,6 +867,9 @@ public class GameApiManager : SingletonMonoBehaviour<GameApiManager> {
 						_currentRequest.error (_wwwText);
 						_step = GameApiManager.STEP.ready;
 					}
+				} else {
+					_currentRequest.error (_wwwText);
+					_step = GameApiManager.STEP.ready;
 				}
 			} else {
 				// An error with neither transport text nor a body is treated as a retryable
