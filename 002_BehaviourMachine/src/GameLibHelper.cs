@@ -44,7 +44,12 @@ public class GameLibHelper : SingletonAutoInstance<GameLibHelper> {
 		if (Service.isAuthorized()) {
 			Service.SetCacheEnabled (true);
 			Service.UpdateKeywordList (() => {onSucceeded();}, (code, error) => {onFailed(code,error);});
-		}	
+		} else {
+			AuthorizeModeration (() => {
+				Service.SetCacheEnabled (true);
+				Service.UpdateKeywordList (() => {onSucceeded();}, (code, error) => {onFailed(code,error);});
+			}, (code, error) => {onFailed(code,error);});
+		}
 	}
 
 	public static void UpdateDevice(System.Action success = null, System.Action<int,string> failed = null, System.Action<int,string> accountBang = null) {
@@ -175,7 +180,9 @@ public class GameLibHelper : SingletonAutoInstance<GameLibHelper> {
 			if(!CheckUpdateDevice()){
 				checkUpdate=true;
 			}else{
-				OnAccountChanged();
+				if (OnAccountChanged != null) {
+					OnAccountChanged();
+				}
 				return;
 			}
 			if(checkUpdate){
@@ -194,6 +201,8 @@ public class GameLibHelper : SingletonAutoInstance<GameLibHelper> {
 								}, (code, error) => {
 									OnInitError(code, error);
 								});
+							}, (code, error) => {
+								OnInitError(code, error);
 							});
 						}, (code, error) => {
 							if ((code == (int)ErrorCodeEnum.ANOTHER_USER_HAS_BANNED_THIS_DEVICE) && (OnAccountBung!=null)) {
