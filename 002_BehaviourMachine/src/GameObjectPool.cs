@@ -25,6 +25,8 @@ public class GameObjectPool : LordaVik
     [SerializeField]
     private PoolStoreType _poolStoreType = PoolStoreType.in_pool_container;
 
+    private List<GameObject> _pooledObjs = new List<GameObject>();
+
     public GameObjectPool()
     { }
 
@@ -289,7 +291,10 @@ public class GameObjectPool : LordaVik
     private void ResetInstance(GameObject obj, bool addPool = false)
     {
         if (addPool)
+        {
             poolStackDic[_poolName].Add(obj);
+            _pooledObjs.Add(obj);
+        }
         SetParentInPool(obj);
         obj.SetActive(true);
     }
@@ -342,7 +347,7 @@ public class GameObjectPool : LordaVik
     }
 
     /// <summary>
-    /// Removes the oldest _initialCount entries from the shared stack, and the stack itself once it
+    /// Removes the entries this pool added from the shared stack, and the stack itself once it
     /// is empty.
     /// </summary>
     void OnDestroy()
@@ -354,7 +359,9 @@ public class GameObjectPool : LordaVik
             return;
         }
 
-        poolStackDic[_poolName].RemoveOld(this._initialCount);
+        foreach (GameObject obj in _pooledObjs)
+            poolStackDic[_poolName].Remove(obj);
+        poolStackDic[_poolName].RemoveOld(0);
         if (poolStackDic[_poolName].Count() == 0)
         {
             poolStackDic.Remove(_poolName);
