@@ -323,6 +323,8 @@ public class HttpClient : SingletonMonoBehaviour<HttpClient>
 						throw new UnityException ( "RESPONSE DATA VALIDATION FAILED" );
 					}
 				}
+			} else {
+				throw new UnityException ( "RESPONSE DATA VALIDATION FAILED" );
 			}
 
 			// デシリアライズ Library:MiniJson.cs
