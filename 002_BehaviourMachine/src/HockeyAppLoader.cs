@@ -37,6 +37,13 @@ public class HockeyAppLoader : MonoBehaviour
 		obj.SetActive(true);
 		
 		obj.ResetTransform(gameObject, false);
+
+		Application.logMessageReceived += SendCustomReport;
+	}
+
+	void OnDestroy()
+	{
+		Application.logMessageReceived -= SendCustomReport;
 	}
 
 	private void SendCustomReport(string condition, string stackTrace, LogType type)
