@@ -113,6 +113,8 @@ public class HomingIceSkillFx : BaseSkillFx
     {
         base.ReceiveCurrentFxSync(data);
 
+        if (!data.ContainsKey("child_fx_index")) return;
+
         int childFxIdx = (int) data["child_fx_index"];
         int targetViewId = (int) data["target_view_id"];
         float curAngle = (float) data["cur_angle"];
