@@ -6,6 +6,8 @@ public class HttpRetryDialog : SingletonMonoBehaviour<HttpRetryDialog>
 	public UILabel label;
 	public UIButton retry;
 
+	private EventDelegate.Callback mRetryCallback;
+
 	protected override void Awake() {
 		base.Awake();
 
@@ -31,7 +33,11 @@ public class HttpRetryDialog : SingletonMonoBehaviour<HttpRetryDialog>
 		if (label && message != null) label.text = message;
 
 		// コールバック登録
-		if (onRetry != null) EventDelegate.Add(retry.onClick, onRetry);
+		if (onRetry != null) {
+			if (mRetryCallback != null) EventDelegate.Remove(retry.onClick, mRetryCallback);
+			mRetryCallback = onRetry;
+			EventDelegate.Add(retry.onClick, onRetry);
+		}
 	}
 
 	public void Hide() {
