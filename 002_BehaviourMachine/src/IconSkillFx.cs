@@ -23,6 +23,7 @@ public abstract class IconSkillFx : BaseSkillFx
     public static Dictionary<PlayerCharacter, List<Transform>> _IconLinkTraDic = new Dictionary<PlayerCharacter, List<Transform>>();
     public static Dictionary<PlayerCharacter, Transform> _RotaionTraDic = new Dictionary<PlayerCharacter, Transform>();
     public static Dictionary<PlayerCharacter, Coroutine> _RotaionAnimDic = new Dictionary<PlayerCharacter, Coroutine>();
+    private static Dictionary<PlayerCharacter, MonoBehaviour> _RotaionOwnerDic = new Dictionary<PlayerCharacter, MonoBehaviour>();
 
     public override void Init(PlayerCharacter player, int skillId, string slot_no, int lv)
     {
@@ -88,6 +89,7 @@ public abstract class IconSkillFx : BaseSkillFx
         {
             var routine = StartCoroutine(RotationAnim());
             _RotaionAnimDic.Add(_Player, routine);
+            _RotaionOwnerDic[_Player] = this;
         }
     }
 
@@ -155,7 +157,10 @@ public abstract class IconSkillFx : BaseSkillFx
         {
             if (_RotaionAnimDic.ContainsKey(_Player))
             {
-                StopCoroutine(_RotaionAnimDic[_Player]);
+                MonoBehaviour owner;
+                if (_RotaionOwnerDic.TryGetValue(_Player, out owner) && owner != null)
+                    owner.StopCoroutine(_RotaionAnimDic[_Player]);
+                _RotaionOwnerDic.Remove(_Player);
                 _RotaionAnimDic.Remove(_Player);
             }
         }
@@ -171,6 +176,7 @@ public abstract class IconSkillFx : BaseSkillFx
             _IconLinkTraDic.Clear();
             _RotaionTraDic.Clear();
             _RotaionAnimDic.Clear();
+            _RotaionOwnerDic.Clear();
         }
     }
 
