@@ -40,6 +40,7 @@ public class InformationManager : MonoBehaviour
 			// exist.
 			Destroy(lbl);
 			GetInstance()._IsPlay = false;
+			GetInstance().CallNextMessage();
 		}
 	}
 
