@@ -56,6 +56,8 @@ public class LightChainChildSkillFx : BaseSkillFx
     LTDescr _matAlphaTween;
     
     bool _fxEnding = false;
+
+    IDisposable _hitInterval;
     
     [SerializeField]
     private float _deactiveDelay; // 모든 chain이 다 안보이면 SetActive(false) 시켜줌
@@ -103,8 +105,9 @@ public class LightChainChildSkillFx : BaseSkillFx
         // This ticks once a second while the collider group is active, so a target still inside
         // can be hit again. When FxEnd turns the group off, the next tick disposes the
         // subscription.
+        _hitInterval?.Dispose();
         IDisposable disposable = null;
-        disposable = Observable.Interval(TimeSpan.FromSeconds(1)).Subscribe(_ => {
+        _hitInterval = disposable = Observable.Interval(TimeSpan.FromSeconds(1)).Subscribe(_ => {
             if (_WeaponCollGroup.gameObject.activeSelf)
             {
                 HitActivate();
