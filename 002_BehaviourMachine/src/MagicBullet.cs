@@ -38,6 +38,11 @@ public class MagicBullet : MonoBehaviour {
         }
     }
 
+    void OnEnable()
+    {
+        distance = 8;
+    }
+
     void Start()
     {
         if (direction < 0)
@@ -79,11 +84,13 @@ public class MagicBullet : MonoBehaviour {
 
             }
 
-            // Assumes startEffect is set once time has passed; a null startEffect gives a 0
-            // threshold here.
+            // A null startEffect gives a 0 threshold here.
             if (isStartEffectTime && time > startEffectTime)
             {
-                startEffect.SetActive(false);
+                if (startEffect != null)
+                {
+                    startEffect.SetActive(false);
+                }
                 roopEffect.SetActive(true);
             }
 
