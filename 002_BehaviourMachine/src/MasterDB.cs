@@ -170,12 +170,11 @@ public class MasterDB : SingletonExecInEdit<MasterDB>
     //------------マスターデータのダウンロード
     void Download(Action<bool, bool> OnFinish)
     {
-        // OnFinish is not stored on this path, so only a handler left from an earlier call is
-        // invoked.
+        // OnFinish is not stored on this path; it is invoked directly.
         if (_DontDownload)
         {
             _downloadStep = Step.sucess;
-            if (OnDownloadFinish != null) OnDownloadFinish(true, false);
+            if (OnFinish != null) OnFinish(true, false);
             return;
         }
         // Stored so Success and Error can reach the caller; a later call replaces it.
@@ -193,7 +192,7 @@ public class MasterDB : SingletonExecInEdit<MasterDB>
     }
 
     /// <summary>
-    /// Step becomes success even when writing the file fails, and the callback still reports true.
+    /// Step becomes error when writing the file fails, and the callback then reports false.
     /// </summary>
     void Success(object responce)
     {
@@ -229,14 +228,15 @@ public class MasterDB : SingletonExecInEdit<MasterDB>
         else
         {
             ret_str = "Sqlite Master DownLoad Error:" + DatabaseHelper.GetDatabaseVersion();
+            _downloadStep = Step.error;
         }
 
         DebFuncManager.instance.GUILabelAdd("MasterDB Download Done");
 
         transform.GetChild(0).gameObject.SetActive(true);
 
-        // Called with (true, true) even when ToFile failed.
-        if(OnDownloadFinish != null) OnDownloadFinish(true, true);
+        // Called with (false, false) when ToFile failed.
+        if(OnDownloadFinish != null) OnDownloadFinish(_downloadStep == Step.sucess, _downloadStep == Step.sucess);
     }
 
     /// <summary>
