@@ -20,6 +20,7 @@ public class MaterialListAdapter : MonoBehaviour
     public void LoadData( IList<TUserMaterial> list )
     {
         _Grid.transform.RemoveChildren();
+        _MaterialCells.Clear();
         GameObject go = null;
         foreach( TUserMaterial userMaterial in list )
         {
