@@ -134,7 +134,7 @@ public class MenuSceneManager : MonoBehaviour
                 activeMenu.SetActive(false);
 
                 // プレビューメニューが存在するならば
-                if(beforeMenuIndex > 0)
+                if(beforeMenuIndex >= 0)
                 {
                     GameObject beforeMenu = back_history[beforeMenuIndex];
                     beforeMenu.SetActive(true);

@@ -45,11 +45,13 @@ public class DebugJobTests : ServerHost
 		Assert.Matches(new Regex(@"\[screen\] ResolutionScene[\s\S]*ResolutionSceneManager\n  _backBtn \[tap\]"), log);
 		Assert.Matches(new Regex(@"tap BattleSceneTest[\s\S]*\[screen\] BattleSceneTest"), log);
 		Assert.Matches(new Regex(@"tap _showBtn[\s\S]*\[screen\] GachaScene[\s\S]*ShowGachaScene\n  _showBtn \[tap\]"), log);
-		// The prototype menu opens test_option_menu under the header; its button opens the area page in its place; back hides it.
+		// The prototype menu opens test_option_menu under the header; its button opens the area page in its place; back shows
+		// test_option_menu again.
 		string[] menu = log.Split("[screen] MenuScene");
 		Assert.Contains("baseUIRoot\n    header_panel\n      btn_back [tap]\n    test_option_menu\n      btn_next [tap]\n", menu[1]);
 		Assert.Contains("header_panel\n      btn_back [tap]\n    aria_select_panel\n      btn_next [tap]\n", menu[2]);
 		Assert.DoesNotContain("aria_select_panel", menu[3].Substring(0, menu[3].IndexOf("gui ")));
+		Assert.Contains("header_panel\n      btn_back [tap]\n    test_option_menu\n      btn_next [tap]\n", menu[3]);
 		// The skill-effect test's attack throws in its script: logged once, the loop and the input go on, and a release
 		// build's exception callback opens no debug dialog.
 		string effect = log.Substring(log.IndexOf("[input] tap EffectTestButton"));
