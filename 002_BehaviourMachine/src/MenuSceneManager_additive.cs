@@ -64,8 +64,8 @@ public class MenuSceneManager_additive : MonoBehaviour
             scene.setUIRoot(root);
         }
 
-        // The first page opens from Update while no page is active. It relies on aria_select_panel
-        // already sitting under _base.
+        // The first page opens from Update while no page is active; until aria_select_panel sits
+        // under _base, OnMenuChange does nothing and the next frame tries again.
         if(activePage == null)
         {
             OnMenuChange("aria_select_panel");
@@ -76,7 +76,8 @@ public class MenuSceneManager_additive : MonoBehaviour
     {
         GameObject root = GameObject.Find("_base").transform.gameObject;
         // FindChild searches direct children only.
-        GameObject menu = root.transform.FindChild(menuName).gameObject;
+        Transform menuTransform = root.transform.FindChild(menuName);
+        GameObject menu = menuTransform != null ? menuTransform.gameObject : null;
 
         if(menu)
         {
