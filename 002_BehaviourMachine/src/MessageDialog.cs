@@ -5,6 +5,7 @@ public class MessageDialog : SingletonMonoBehaviour<MessageDialog>
 	public GameObject dialog;
 	public UILabel label;
 	public UIButton button;
+	private EventDelegate.Callback lastCallback;
 
 	protected override void Awake() {
 		base.Awake();
@@ -28,6 +29,8 @@ public class MessageDialog : SingletonMonoBehaviour<MessageDialog>
 		dialog.GetComponent<UIPanel>().alpha = 0.0f;
 		TweenAlpha.Begin(dialog, 0.50f, 1.0f);
 		if (label) this.label.text = message;
+		if (lastCallback != null) EventDelegate.Remove(this.button.onClick, lastCallback);
+		lastCallback = onclick;
 		if (onclick != null) EventDelegate.Add(this.button.onClick, onclick);
 	}
 
