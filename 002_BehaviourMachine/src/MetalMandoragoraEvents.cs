@@ -101,6 +101,7 @@ public class MetalMandoragoraEvents : MonsterEvents
     {
         base.OnDisable();
         HideMode = false;
+        EndWarpPattern();
     }
     protected override void Update()
     {
@@ -122,9 +123,9 @@ public class MetalMandoragoraEvents : MonsterEvents
     }
     void OnDestroy()
     {
-        // Destroying any instance clears the shared list for all of them. GetWarpPattern refills
-        // it on its next call.
-        if (statAlreadyInit) {
+        // Destroying an instance clears the shared list once no instance holds a pattern.
+        // GetWarpPattern refills it on its next call.
+        if (statAlreadyInit && !HidePattern.Contains(true)) {
             HidePattern.Clear();
             statAlreadyInit = false;
         }
@@ -182,7 +183,7 @@ public class MetalMandoragoraEvents : MonsterEvents
     public void EndWarpPattern()
     {
         // Nothing is held, so no shared flag is released.
-        if (use_warpPattern == HidePattern.Count)
+        if (use_warpPattern >= HidePattern.Count)
             return;
         HidePattern[use_warpPattern] = false;
         use_warpPattern = HidePattern.Count;
