@@ -147,9 +147,9 @@ public class MonsterEvents : BaseFsmEvents
             set
             {
                 angle = Mathf.Atan2(value.y, value.x);
-                // x / cos(angle) gives the vector's length in the x-y plane. For (3,4), cos is 0.6
-                // and speed is 5. For (-3,4), cos is -0.6 and speed is still 5. z is ignored.
-                speed = 1 / Mathf.Cos(angle) * value.x;
+                // The speed is the vector's length in the x-y plane: 5 for (3,4) and (-3,4), 4 for
+                // (0,4). z is ignored.
+                speed = new Vector2(value.x, value.y).magnitude;
                 mVec3 = value;
             }
         }
@@ -522,6 +522,20 @@ public class MonsterEvents : BaseFsmEvents
         }
     }
 
+    /// <summary>
+    /// Returns the smoke at once when the enemy is disabled, as the coroutine stops with it; the
+    /// pool may already be gone while the scene unloads.
+    /// </summary>
+    private void ReleaseApearanceNow()
+    {
+        if (_InOutEffect.appearanceObj != null) {
+            GameObjectPool pool = GameObjectPool.GetPool(_InOutEffect.appearName);
+            if (pool != null) pool.ReleaseInstance(_InOutEffect.appearanceObj);
+            _InOutEffect.appearanceObj = null;
+        }
+        _playingAppearance = false;
+    }
+
     public void InitEnemyWeaponGroup()
     {
         for (int i = 0; i < _attackCalls.Length; ++i)
@@ -535,7 +549,7 @@ public class MonsterEvents : BaseFsmEvents
         base.OnDisable();
         OffAttackCall();
         // 強制ぱな
-        ReleaseApearance(); ;
+        ReleaseApearanceNow();
         // Each disable starts the next spawn with fresh jump parameters.
         _JumpActionParam = new JumpActionParam();
         dieroutine = null;
