@@ -11,7 +11,7 @@ public class NetworkInfo : MonoBehaviour {
 	static bool _enable = false;
 	void Start(){
 		Instance = this;
-		Destroy(this.gameObject);
+		DontDestroyOnLoad(this.gameObject);
 	}
 	
 	public static void Enable(){
