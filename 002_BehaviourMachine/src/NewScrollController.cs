@@ -405,6 +405,7 @@ public class NewScrollController : EarlyManagedExecInEdit
 				_V2ElementSize.y = uiWidgetList[i].height * goObj.transform.localScale.y;
 			}
 		}
+		DestroyImmediate(goObj);
 	}
 	/// <summary>
 	/// この関数は外から呼ばれるもの。
