@@ -191,6 +191,8 @@ public class NewScrollElementDummy : ExecInEditNoLateUpdate {
 			return;
 		}
 
+		_UINewScrollElementParts.transform.parent = transform.parent;
+
 		_NewScrollController._ActiveList.Remove(_UINewScrollElementParts);
 		_NewScrollController._InactiveList.Add(_UINewScrollElementParts);
 
