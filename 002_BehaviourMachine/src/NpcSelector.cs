@@ -16,7 +16,7 @@ public class NpcSelector : MonoBehaviour {
 		if( npc != null ) {
 			Transform fukidashi = npc.transform.Find("fukidashi");
 			if( fukidashi != null ) {
-				fukidashi.gameObject.SetActive(is_active);
+				fukidashi.gameObject.SetActive(is_active && npc == new_npc);
 			}
 		}
 		npc = new_npc;
