@@ -319,7 +319,15 @@ public class ObderelPhotonMonoBehaviour : Photon.MonoBehaviour
             }
 
 
-            var tcp = new System.Net.Sockets.TcpClient(Address, 4520);
+            System.Net.Sockets.TcpClient tcp = null;
+            try
+            {
+                tcp = new System.Net.Sockets.TcpClient(Address, 4520);
+            }
+            catch (Exception ex)
+            {
+                continue;
+            }
             // Photonに接続できる時
             if (tcp.Connected)
             {
@@ -382,10 +390,18 @@ public class ObderelPhotonMonoBehaviour : Photon.MonoBehaviour
                 yield break;
             }
 
-            var tcp = new System.Net.Sockets.TcpClient(Address, 4520);
+            System.Net.Sockets.TcpClient tcp = null;
+            try
+            {
+                tcp = new System.Net.Sockets.TcpClient(Address, 4520);
+            }
+            catch (Exception ex)
+            {
+                tcp = null;
+            }
             // Photonに接続できる時
             yield return new WaitForSeconds(waitTime);
-            if (tcp.Connected)
+            if (tcp != null && tcp.Connected)
             {
                 tcp.Close();
                 // 再接続処理。
