@@ -81,6 +81,7 @@ public class OrochiBullet : MonoBehaviour
 		Homing_waitCount = 0;
 		_stay_time_Count = 0;
 		_NextStayTime = false;
+		distance = 8f;
 		if (_atkhit_playercheck == null)
 		{
 			_atkhit_playercheck = new EnemyAtk();
@@ -178,7 +179,7 @@ public class OrochiBullet : MonoBehaviour
 			gravity = 0;
 			TargetHoming();
 			Search = false;
-			if (endHoming > Homing_waitCount)
+			if (endHoming < Homing_waitCount)
 			{
 				homing = false;
 			}
@@ -196,9 +197,9 @@ public class OrochiBullet : MonoBehaviour
 			Shooting();
 		}
 
-		// Search_wait/6/Search_wait is 1/6 for a nonzero wait, so while searching the factor is 1
-		// - (elapsed + 1/6), clamped at 0. At 0.3 s it is 0.533, and at 5/6 s the shot stops.
-		timeDistance = Search ? 1 - (Search_waitCount + Search_wait / 6 / Search_wait) < 0 ? 0 : 1 - (Search_waitCount + Search_wait / 6 / Search_wait) : 1;
+		// While searching the factor is 1 - (elapsed + 1/6), clamped at 0. At 0.3 s it is 0.533,
+		// and at 5/6 s the shot stops.
+		timeDistance = Search ? 1 - (Search_waitCount + 1f / 6f) < 0 ? 0 : 1 - (Search_waitCount + 1f / 6f) : 1;
 		float posX = Time.deltaTime * speed * vec3.x * direction * timeDistance;
 		if (explosion != null)
 		{
@@ -259,13 +260,13 @@ public class OrochiBullet : MonoBehaviour
 		// _target must be assigned.
 		Vector3 distance = _target.transform.position - this.transform.position;
 
-		if (distance.x < _target.transform.position.x + 1f)
+		if (distance.x < 1f)
 		{
-			if(distance.y < _target.transform.position.y + 1f)
+			if(distance.y < 1f)
 			{
-				if (distance.x > _target.transform.position.x - 1f)
+				if (distance.x > -1f)
 				{
-					if (distance.y > _target.transform.position.y - 1f && !Search)
+					if (distance.y > -1f && !Search)
 					{
 						// When all four checks pass and no search is running, homing ends and the
 						// course stays unchanged.
