@@ -126,7 +126,8 @@ public class PanelSwitcher : SingletonMonoBehaviour<PanelSwitcher>
 		// pushed, so going back cannot be undone.
 		if( _pageStack.Count > 0 )
 		{
-			ClosingEffect(_currentPage.panel_obj);
+			if( _currentPage != null )
+				ClosingEffect(_currentPage.panel_obj);
 			IsBack = true;
 			SetSceneOnCurrent( _pageStack.Pop() );
 			IsBack = false;
@@ -134,8 +135,9 @@ public class PanelSwitcher : SingletonMonoBehaviour<PanelSwitcher>
 		else
 		{
 			// With no history the screen is closed and _currentPage becomes null, so a later
-			// BackScenes or OnBack throws a null reference.
-			ClosingEffect(_currentPage.panel_obj);
+			// OnBack throws a null reference.
+			if( _currentPage != null )
+				ClosingEffect(_currentPage.panel_obj);
 			_currentPage = null;
 		}
 	}
