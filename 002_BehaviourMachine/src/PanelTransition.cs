@@ -136,12 +136,12 @@ public class PanelTransition : MonoBehaviour
 			LTDescr descr = null;
 			float x = transform.localPosition.x;
 
-			// Only LEFT and RIGHT start a move tween; with NONE descr stays null and the setEase
-			// call below throws.
+			// Only LEFT and RIGHT slide the panel; with NONE the tween keeps X where it is.
 			switch(_Direction)
 			{
 			case Direction.LEFT:descr = LeanTween.moveLocalX(gameObject, x-_MoveX, 0.6f);break;
 			case Direction.RIGHT:descr = LeanTween.moveLocalX(gameObject, x+_MoveX, 0.6f);break;
+			default:descr = LeanTween.moveLocalX(gameObject, x, 0.6f);break;
 
 			}
 
@@ -186,11 +186,12 @@ public class PanelTransition : MonoBehaviour
 			LTDescr descr = null;
 
 
-			// As in MoveOut, Direction.NONE leaves descr null.
+			// As in MoveOut, Direction.NONE does not offset the panel before the tween.
 			switch(_Direction)
 			{
 			case Direction.LEFT:transform.AddLocalPositionX(-_MoveX);descr = LeanTween.moveLocalX(gameObject, _defaultLocalPos.x, 0.3f);break;
 			case Direction.RIGHT:transform.AddLocalPositionX(_MoveX);descr = LeanTween.moveLocalX(gameObject, _defaultLocalPos.x, 0.3f);break;
+			default:descr = LeanTween.moveLocalX(gameObject, _defaultLocalPos.x, 0.3f);break;
 			}
 
 
