@@ -363,7 +363,7 @@ public class Panel_Gacha : UIParts2
 
 		// _NowSelectInfoSet is static, so it can be non-null here from an earlier visit even when
 		// Init applied no tab this time.
-		if( _NowSelectInfoSet.GachaTerm != null ) {
+		if( _NowSelectInfoSet != null && _NowSelectInfoSet.GachaTerm != null ) {
 			ApplyGachaInfo( _NowSelectInfoSet );
 
 			string bgName = (_NowSelectInfoSet.GachaTerm.commodity_type == 5) ? ("BG_GatyaNormal") : ("BG_GatyaCharge");
