@@ -102,19 +102,23 @@ public class Panel_NowLoad_Tips2 : LordaVik
 	
 	void	SetCurrentTemplate(int templateId)
 	{
+		if(_currentTemplate != null) _currentTemplate.gameObject.SetActive(false);
 		switch(templateId)
 		{
 			case 0:
 			case 1:
 				_currentTemplate	= _Template1;
+				_NormalFrameObj.SetActive(false);
 				_SpecialFrameObj.SetActive(true);
 				break;
 			case 2:
 				_currentTemplate	= _Template2;
+				_SpecialFrameObj.SetActive(false);
 				_NormalFrameObj.SetActive(true);
 				break;
 			case 3:
 				_currentTemplate	= _Template3;
+				_SpecialFrameObj.SetActive(false);
 				_NormalFrameObj.SetActive(true);
 				break;
 		}
