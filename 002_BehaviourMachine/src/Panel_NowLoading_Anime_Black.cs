@@ -93,9 +93,9 @@ public class Panel_NowLoading_Anime_Black : SingletonMonoBehaviour<Panel_NowLoad
 	///----------------------------------------------------------------
 	public static void SetFadeIn(System.Action aOnFadeout = null, float aDelay = 0)
 	{
-		// Fading in is skipped when the overlay is already hidden; the callback is then never
-		// called.
-		if(SingletonMonoBehaviour<Panel_NowLoading_Anime_Black>.instance != null && SingletonMonoBehaviour<Panel_NowLoading_Anime_Black>.instance.gameObject.activeSelf == false)	return;
+		// Fading in is skipped when there is no overlay or it is already hidden; the callback is
+		// then never called.
+		if(SingletonMonoBehaviour<Panel_NowLoading_Anime_Black>.instance == null || SingletonMonoBehaviour<Panel_NowLoading_Anime_Black>.instance.gameObject.activeSelf == false)	return;
 		
 		// Mode and callback are set only after aDelay, so Update keeps its current state until
 		// then.
