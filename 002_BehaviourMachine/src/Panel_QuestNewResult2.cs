@@ -832,14 +832,14 @@ public class Panel_QuestNewResult2 : UIParts2
 						//MEquip情報から装備のダミーを作成して
 						TUserEquip tUserEquip = mEquip.GetDummyTUserEquip( otchgetedCardDatas[num].param );
 						
-						// The New mark and popup queue entry are given only while no reward id is
-						// already recorded in checkIdList.
+						// The New mark and popup queue entry are given only while this reward's id
+						// is not already recorded in checkIdList.
 						bool getedNewCardFlag = false;
 						foreach( MQuestReward m in otchgetedCardDatas )
 						{
 							foreach( int id in checkIdList )
 							{
-								if( id == m.commodity_id )
+								if( id == otchgetedCardDatas[num].commodity_id )
 								{
 									getedNewCardFlag = true;
 									break;
