@@ -210,11 +210,11 @@ public class Panel_Scenario : SingletonMonoBehaviour<Panel_Scenario>
     {
         if (_monolog != null)
         {
-            // The follow target is set directly, because SetVisible(true) without a follow would
-            // clear it to null.
+            // The follow target is also passed to SetVisible, because SetVisible(true) without a
+            // follow would clear it to null.
             _monolog._follow = follow;
             _monolog.StartMessage(message, 0.05f, callback);
-            _monolog.SetVisible(true);
+            _monolog.SetVisible(true, follow);
         }
 
 		// フェードアウトしないとこっちのフラグ立ってないという不具合
