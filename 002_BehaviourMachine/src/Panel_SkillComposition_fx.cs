@@ -156,10 +156,10 @@ public class Panel_SkillComposition_fx : UIParts2
 			if(attUserEquipSlot != null && attUserEquipSlot.Length > 0)
 			{
 				_GoSuccess.SetActive(true);
-				// For an equip slot every level of the returned slot counts as gained, without
-				// subtracting _BeforeLv.
+				// For an equip slot only the levels of the returned slot above _BeforeLv
+				// count as gained.
 				_LvUpCount = attUserEquipSlot[0].lv;
-				for( int i = 0; i < attUserEquipSlot[0].lv; i ++ )
+				for( int i = 0; i < attUserEquipSlot[0].lv - _BeforeLv; i ++ )
 				{
 					_LvUp++;
 				}
