@@ -60,12 +60,12 @@ public class PartyMemberSet : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Starts like the empty state but ends with member active, so both member and none stay shown.
+	/// Shows the member card in its logged-out state; the empty slot is hidden.
 	/// </summary>
 	public void SetOfflineMember (string screenShot, int userLv, string userName, int scouter, bool isQuest, string loginTime)
 	{
-		member.SetActive (false);
-		none.SetActive (true);
+		member.SetActive (true);
+		none.SetActive (false);
 		this.lvVal.text = userLv.ToString ();
 		this.userName.text = userName;
 		this.scouterVal.text = scouter.ToString ();
