@@ -108,7 +108,7 @@ namespace PhotonChatApi
 				_Instance._dicSelfOnlineStatus[ ( byte )254 ] = UserId.ToString();
 			}
 
-			isTryConnect	=	true;
+			isTryConnect	=	isSuccess;
 			return isSuccess;
 		}
 		
@@ -225,7 +225,7 @@ namespace PhotonChatApi
 		}
 		public string SubscribeP( string target )
 		{
-			int[]	keyValues = { UserName.ToInt(), target.ToInt() };
+			int[]	keyValues = { UserId, target.ToInt() };
 			Array.Sort< int >( keyValues );
 
 			string	subsVal = keyValues[ 0 ].ToString() + ":" + keyValues[ 1 ].ToString();
