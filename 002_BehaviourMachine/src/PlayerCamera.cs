@@ -57,6 +57,8 @@ public class PlayerCamera : SingletonMonoBehaviour<PlayerCamera>
         {
             if (bottom < worldRect.yMin)
                 transform.SetPositionY(height / 2 + worldRect.yMin);
+            else if (top > worldRect.yMax)
+                transform.SetPositionY(worldRect.yMax - height / 2);
         }
         else
         {
