@@ -41,6 +41,8 @@ public class PlayerEffectManager : MonoBehaviour
 		if (this.effects.ContainsKey(name))
 		{
 			StageEffect stageEffect = this.effects[name];
+			if (stageEffect == null)
+				return null;
 			stageEffect.gameObject.SetActive(true);
 			stageEffect.transform.parent.localPosition = Vector3.zero;
 			// For example, pos (1, 2, 0) with isRootFlip gives (-1, 2, 0).
@@ -160,7 +162,7 @@ public class PlayerEffectManager : MonoBehaviour
 		StageEffect stageEffect = null;
 		if (this.effects.ContainsKey(name))
 		{
-			if (this.effects[name].gameObject.activeSelf == true)
+			if (this.effects[name] != null && this.effects[name].gameObject.activeSelf == true)
 			{
 				stageEffect = this.effects[name];
 			}
@@ -188,7 +190,7 @@ public class PlayerEffectManager : MonoBehaviour
         {
             StageEffect stageEffect = this.effects[name];
 
-            if (stageEffect.isSetEffectMode)
+            if (stageEffect != null && stageEffect.isSetEffectMode)
             {
                 // A set effect still counts while _nowSetCount is positive, even when it is
                 // inactive.
@@ -210,7 +212,7 @@ public class PlayerEffectManager : MonoBehaviour
         if (this.effects.ContainsKey(name))
         {
             StageEffect stageEffect = this.effects[name];
-            if (stageEffect.gameObject.activeSelf)
+            if (stageEffect != null && stageEffect.gameObject.activeSelf)
             {
                 stageEffect.Unset();
             }
@@ -224,7 +226,7 @@ public class PlayerEffectManager : MonoBehaviour
     {
         if (this.effects.ContainsKey(name))
         {
-            if (!this.effects[name].isSetEffectMode)
+            if (this.effects[name] != null && !this.effects[name].isSetEffectMode)
             {
                 if (this.effects[name].gameObject.activeSelf)
                 {
@@ -239,7 +241,7 @@ public class PlayerEffectManager : MonoBehaviour
         if (this.effects.ContainsKey(name))
         {
             StageEffect stageEffect = this.effects[name];
-            if (stageEffect.gameObject.activeSelf)
+            if (stageEffect != null && stageEffect.gameObject.activeSelf)
             {
                 stageEffect.Deactivate();
             }
