@@ -605,6 +605,14 @@ public class PlayerEvents : BaseFsmEvents
 					Debug.LogError("effect not found");
 				}
 			}
+			else
+			{
+				_hRangeHitGroup.transform.localScale = Vector3.one;
+				if (_hSwingdownFx != null)
+				{
+					_hSwingdownFx.localScale = Vector3.one;
+				}
+			}
 		}
 	}
 	#endregion
