@@ -117,7 +117,10 @@ public class PlayerSeed : DefaultManagedExecInEdit
     {
 		// Guards against spawning a second body if the seed is queued twice.
 		if(_Player == null) {
-            _waitPlayerInitRoutine = StartCoroutine(InitPlayerRoutine());
+            Coroutine routine = StartCoroutine(InitPlayerRoutine());
+            // The routine only yields while init data is missing; if it already finished, keep the handle cleared.
+            if(_NetworkCharacter._InitData == null)
+                _waitPlayerInitRoutine = routine;
 
         }
         return;
