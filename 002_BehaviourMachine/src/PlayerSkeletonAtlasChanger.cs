@@ -217,7 +217,8 @@ public class PlayerSkeletonAtlasChanger : DefaultManagedExecInEdit
             List<AtlasRegion> regions = wholeBodyAtlas.GetRegions();
             if (regions.Count > 0)
             {
-                UnityEngine.RenderTexture tex = regions[0].page.rendererObject as UnityEngine.RenderTexture;
+                Material pageMat = regions[0].page.rendererObject as Material;
+                UnityEngine.RenderTexture tex = pageMat != null ? pageMat.mainTexture as UnityEngine.RenderTexture : null;
                 if (tex != null && tex.IsCreated() == false)
                 {
                     // Clearing the atlas marks the state dirty inside ChangeAtlas, so the
@@ -344,7 +345,7 @@ public class PlayerSkeletonAtlasChanger : DefaultManagedExecInEdit
             faceAtlasInfo = null;
         }
 
-        if (wholeBodyAtlas != null)
+        if (wholeBodyAtlas != null && !(allowTextureSynthesize && PlayerTextureSynthesizer.isActive))
         {
             foreach (AtlasRegion region in wholeBodyAtlas.GetRegions())
             {
@@ -444,6 +445,18 @@ public class PlayerSkeletonAtlasChanger : DefaultManagedExecInEdit
                 ++_Load;
                 currentRequest = PlayerTextureSynthesizer.instance.RequestAtlas(info, (Atlas atlas) =>
                 {
+                    // The merged atlas it replaces stays shown until now; its materials are released here.
+                    if (wholeBodyAtlas != null && wholeBodyAtlas != atlas)
+                    {
+                        foreach (AtlasRegion region in wholeBodyAtlas.GetRegions())
+                        {
+                            if (region.page.rendererObject != null)
+                            {
+                                Destroy((Material)region.page.rendererObject);
+                                region.page.rendererObject = null;
+                            }
+                        }
+                    }
                     wholeBodyAtlas = atlas;
 
                     isLatestHairMan = IsMan;
