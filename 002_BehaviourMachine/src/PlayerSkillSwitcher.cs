@@ -328,6 +328,9 @@ public class PlayerSkillSwitcher : LordaVik {
 			_StoredSkillFxList.Clear();
 		}
 
+		_StoredActiveSkillFxDic.Clear();
+		_StoredPassiveSkillFxDic.Clear();
+
 		if(_SkillStartFxObj != null)
 		{
 			Destroy(_SkillStartFxObj);
