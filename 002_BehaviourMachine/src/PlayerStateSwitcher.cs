@@ -197,8 +197,9 @@ public class PlayerStateSwitcher : LordaVik {
 		if(_CurrentStateList.ContainsKey(type)){
 			foreach(PlayerStateMachine p in _CurrentStateList[type]){
 				// Name matching here and below compares string hash codes, so it relies on exact
-				// full names, not substrings.
-				if(StateName.GetHashCode() == p.name.GetHashCode()){
+				// full names; a shared "any_attack" state also accepts any attack state name.
+				if(StateName.GetHashCode() == p.name.GetHashCode() ||
+				   StateName.Contains("attack") && p.name.Contains("any_attack")){
 					p.machine.SendEvent(EventId);
 					return;
 				}
