@@ -144,8 +144,8 @@ public class Pointer : SingletonMonoBehaviour<Pointer>
         {
             EventDelegate.Add(toggle.onChange, OnCheckChangePointer);
             // The listener is added before the value is set, so the saved mode reapplies the
-            // joystick's active state through OnCheckChangePointer. That call needs _joystick to
-            // be assigned, so this can run before line 680 only when the value actually changes.
+            // joystick's active state through OnCheckChangePointer. That call skips the joystick
+            // while _joystick is not yet assigned.
             toggle.value = mode;
         }
 
@@ -354,7 +354,10 @@ public class Pointer : SingletonMonoBehaviour<Pointer>
         PlayerPrefs.SetInt("MODE", toggle.value ? 1 : 0);
 
         // チェック状態でポインタ操作を有効化
-        _joystick.gameObject.SetActive(toggle.value);
+        if (_joystick != null)
+        {
+            _joystick.gameObject.SetActive(toggle.value);
+        }
     }
 
     /// <summary>
