@@ -15,8 +15,8 @@ public abstract class PrefabStorage : MonoBehaviour {
 	protected virtual void Awake() {
 		string name = base.gameObject.name;
 		string type = GetType().ToString();
+		map.Add( name + ":" + type, base.gameObject );
 		key = name + ":" + type;
-		map.Add( key, base.gameObject );
 		instance = base.gameObject.GetComponent( GetType() );
 	}
      
