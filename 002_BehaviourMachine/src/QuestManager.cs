@@ -32,10 +32,10 @@ public class QuestManager
     {
         get
         {
-            instance = new QuestManager();  //always update
             if( instance == null )
             {
-                instance.Init (1);    //not used
+                instance = new QuestManager();
+                instance.Init (1);
             }
 
             return instance;
