@@ -13,6 +13,7 @@ public class RegenerationSkillDetail : BaseSkillDetail {
   private int _changedFixedValue;
   private AttachedFx _attachedFx;
   private List<PlayerCharacter> _changedPlayer = new List<PlayerCharacter>();
+  private Dictionary<PlayerCharacter, AttachedFx> _playerFx = new Dictionary<PlayerCharacter, AttachedFx>();
 
   public RegenerationSkillDetail( BaseSkillFx skillFx ) : base( skillFx ) {}
   
@@ -25,6 +26,7 @@ public class RegenerationSkillDetail : BaseSkillDetail {
     public float ratio;
     public int fixedValue;
     public int count;
+    public BaseSkillFx starter;
     public AttachedFx( BattleCharacter chara,
         float interval, float ratio, int fixedValue ) {
       attached_chara = chara;
@@ -76,26 +78,29 @@ public class RegenerationSkillDetail : BaseSkillDetail {
       _attachedFxList.Add( _attachedFx );
     }
     
+    _playerFx[player] = _attachedFx;
     // At most one coroutine per record; stacking skills only raise ratio and fixed value.
     if ( !_coroutineList.ContainsKey( _attachedFx ) ) {
       var coroutine = _SkillFx.StartCoroutine(
           RegenerationRoutine() );
+      _attachedFx.starter = _SkillFx;
       _coroutineList.Add( _attachedFx, coroutine );
     }
   }
 
   private IEnumerator RegenerationRoutine() {
     // The interval is in milliseconds: 2000 gives a tick every 2 seconds.
-    var span = _attachedFx.interval * 0.001f;
-    var player = _attachedFx.player;
+    var fx = _attachedFx;
+    var span = fx.interval * 0.001f;
+    var player = fx.player;
     // Ends only when CancelEffect stops it; the first tick runs at once.
     while ( true ) {
 
       // 回復計算はホストがやる
       if ( PhotonNetwork.isMasterClient )
       {
-          player.HpRecovery( _attachedFx.ratio,
-              _attachedFx.fixedValue );
+          player.HpRecovery( fx.ratio,
+              fx.fixedValue );
       }
 
       // The effect plays on every client; only the host changes hit points.
@@ -121,18 +126,20 @@ public class RegenerationSkillDetail : BaseSkillDetail {
     var player = chara as PlayerCharacter;
   if ( !_changedPlayer.Contains( player ) ) return;
     _changedPlayer.Remove( player );
+    var fx = _playerFx[player];
+    _playerFx.Remove( player );
     // Takes off only this skill's share, so the others on the record keep healing.
-    if ( _attachedFx.count > 1 ) {
-      _attachedFx.ratio -= _changedRatio;
-      _attachedFx.fixedValue -= _changedFixedValue;
-      _attachedFx.count--;
+    if ( fx.count > 1 ) {
+      fx.ratio -= _changedRatio;
+      fx.fixedValue -= _changedFixedValue;
+      fx.count--;
     }
     else {
-      _attachedFxList.Remove( _attachedFx );
-      if ( _coroutineList.ContainsKey( _attachedFx ) ) {
+      _attachedFxList.Remove( fx );
+      if ( _coroutineList.ContainsKey( fx ) ) {
         // The coroutine is stopped on the skill object that started it.
-        _SkillFx.StopCoroutine( _coroutineList[_attachedFx] );
-        _coroutineList.Remove( _attachedFx );
+        fx.starter.StopCoroutine( _coroutineList[fx] );
+        _coroutineList.Remove( fx );
       }
     }
   }
