@@ -145,6 +145,8 @@ public class ResolutionSceneManager : SingletonMonoBehaviour<ResolutionSceneMana
 			// On success the selection list is replaced, then both grids are cleared and the main
 			// grid reloaded, because the broken-down items no longer exist.
 			this._selectEquipList = new List<GameObject>();
+			this._selectLabel.text = " 0/10";
+			((BoxCollider)_resolutionBtn.gameObject.GetComponent<BoxCollider>()).enabled = false;
 			this._resolutionDialog.SetActive(false);
 			this._resolutionAnim.SetActive(true);
 			// The breakdown animation plays for the fixed wait in ShowResult before the result
