@@ -25,6 +25,10 @@ public class ResolutionSelectInfoIcon : MonoBehaviour
 		// Running total for one material id; the label shows the combined amount from every
 		// selected item.
 		_count += num;
+		if(_count > 0)
+		{
+			StopCoroutine("DestroyWait");
+		}
 		_countLabel.text = _count.ToString();
 	}
 	public void MinusMatelialCount(int num)
