@@ -612,6 +612,7 @@ public class ResourceManager : SingletonMonoBehaviour<ResourceManager>
                 {
                     Debug.LogError(url + "が無い 1");
                 }
+                if (OnLoadFinish != null) OnLoadFinish(null);
                 yield break;
             }
             if (www.bytes.Length > 0)
@@ -640,6 +641,7 @@ public class ResourceManager : SingletonMonoBehaviour<ResourceManager>
             else
             {
                 Debug.LogError(url + "が無い 2");
+                if (OnLoadFinish != null) OnLoadFinish(null);
                 yield break;
             }
         }
@@ -674,6 +676,11 @@ public class ResourceManager : SingletonMonoBehaviour<ResourceManager>
                 if (OnLoadFinish != null) OnLoadFinish(www.texture);
             }
         }
+        else
+        {
+            // Still downloading, or the cache file is gone: StartDownloadImage joins the running download or fetches it again.
+            StartCoroutine(this.StartDownloadImage(image, OnLoadFinish));
+        }
     }
 
     private IEnumerator StartDownloadImage(DownloadImage image, System.Action<Texture> OnLoadFinish)
@@ -687,9 +694,10 @@ public class ResourceManager : SingletonMonoBehaviour<ResourceManager>
 
         if (nowDownloadStackImages.ContainsKey(image))
         {
-            if (nowDownloadStackImages[image].url.Contains(url))
+            if (nowDownloadStackImages[image].url.StartsWith(HttpClient.imageUrl + image.GetServerDirectory() + image.fileName))
             {
                 nowDownloadStackImages[image].actions.Add(OnLoadFinish);
+                yield break;
             }
             else
             {
@@ -713,17 +721,17 @@ public class ResourceManager : SingletonMonoBehaviour<ResourceManager>
                 if (BuildEnvironment.buildType != BuildType.release)
                 {
                     Debug.LogError("PlayerDownloadIcon Error:" + www.error + " => " + www.url);
-                    if (nowDownloadStackImages.ContainsKey(image))
+                }
+                if (nowDownloadStackImages.ContainsKey(image))
+                {
+                    foreach (var action in nowDownloadStackImages[image].actions)
                     {
-                        foreach (var action in nowDownloadStackImages[image].actions)
+                        if (action != null)
                         {
-                            if (action != null)
-                            {
-                                action(null);
-                            }
+                            action(null);
                         }
-                        nowDownloadStackImages.Remove(image);
                     }
+                    nowDownloadStackImages.Remove(image);
                 }
                 yield break;
             }
