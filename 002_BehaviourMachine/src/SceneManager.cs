@@ -209,8 +209,8 @@ public class SceneManager : SingletonExecInEdit<SceneManager>
 	/// </summary>
 	public static void LoadBattleMapScene()
 	{	
-		// Repeated calls are ignored until execloadflg is cleared. Only LoadNextLevelDirectly
-		// clears it, after the target scene is allowed to activate.
+		// Repeated calls are ignored until execloadflg is cleared. LoadNextLevelDirectly
+		// clears it after the target scene is allowed to activate, and an area id of 0 clears it before throwing.
 		if (instance.execloadflg)
 			return;
 		
@@ -229,6 +229,7 @@ public class SceneManager : SingletonExecInEdit<SceneManager>
 				// An area id of 0 stops the load before any bundle download is registered.
 				if (UserDataManager._AreaId == 0)
 				{
+				    instance.execloadflg = false;
 				    throw new UnityException("UserDataManager._AreaId is 0.");
 				}
 				
