@@ -184,7 +184,9 @@ public class ScrollController : ExecInEdit
 
     public GameObject GetElement(int aId)
     {
-        // Entries stored as a GameObject are not MonoBehaviours, so this cast throws for them.
+        // Entries stored as a GameObject are returned directly; the rest are MonoBehaviours.
+        if (_ElemntList[aId] is GameObject)
+            return (GameObject)_ElemntList[aId];
         return ((MonoBehaviour)_ElemntList[aId]).gameObject;
     }
 
