@@ -47,10 +47,9 @@ public class AccretionDiskChildSkillFx : BaseSkillFx
             StartCoroutine(StartGravity());
         }
 
-        // This call is not tied to gameObject, so the LeanTween.cancel in StartBomb and Deactivate
-        // does not remove it; the activeSelf check keeps it from exploding after an early
-        // deactivate.
-        LeanTween.delayedCall(_time, () =>
+        // This call is tied to gameObject, so the LeanTween.cancel in Deactivate removes it and it
+        // cannot explode after an early deactivate.
+        LeanTween.delayedCall(gameObject, _time, () =>
         {
             if (gameObject.activeSelf)
             {
@@ -75,7 +74,7 @@ public class AccretionDiskChildSkillFx : BaseSkillFx
 
         GravityEnd();
 
-        LeanTween.delayedCall(2f, () =>
+        LeanTween.delayedCall(gameObject, 2f, () =>
         {
             Deactivate();
         });
