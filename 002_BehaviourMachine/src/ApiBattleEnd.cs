@@ -217,7 +217,7 @@ public class ApiBattleEnd : ApiBase<ApiBattleEndReceiver, ApiBattleEnd>
 			json.Append (playerIdList [i].ToString ());
 			json.Append (",");
 		}
-		json.Remove (json.Length - 1, 1);
+		if (json[json.Length - 1] == ',') json.Remove (json.Length - 1, 1);
 		json.Append ("]}");
 
 		SetRequestURL(json.ToString(), aOnSuccess, aOnError, retry);
