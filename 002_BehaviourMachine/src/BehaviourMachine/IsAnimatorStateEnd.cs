@@ -33,8 +33,8 @@ public class IsAnimatorStateEnd : ConditionNode
 	public float endNormalizedTime=1.0f;
 	public override void Awake()
 	{
-		// gameObject is always reset to self here, overriding any Inspector value.
-		gameObject = new ConcreteGameObjectVar(self);
+		// gameObject falls back to self only when the Inspector leaves it unset.
+		if (gameObject == null || gameObject.isNone) gameObject = new ConcreteGameObjectVar(self);
 		// Get the Animation if the game object was set. This avoids a call to GetComponent at every frame.
 		if (animator == null)
 			animator = (gameObject.Value != null)? gameObject.Value.GetComponent<Animator>():null;
