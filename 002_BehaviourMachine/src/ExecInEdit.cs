@@ -2,21 +2,21 @@ using UnityEngine;
 
 
 /// <summary>
-/// Unity's own Update and LateUpdate call Both, then Run. This class never calls UpdateEdit,
-/// LateUpdateEdit or OnUpdateFirstRun, and has no FixedUpdate hook.
+/// Unity's own Update and LateUpdate call Both, then Run in play mode or Edit in the editor. This
+/// class never calls OnUpdateFirstRun, and has no FixedUpdate hook.
 /// </summary>
 public class ExecInEdit : ExecInEditBase
 {
     private void Update()
     {
         UpdateBoth();
-        UpdateRun();
+        if (Application.isPlaying) UpdateRun(); else UpdateEdit();
     }
 
     private void LateUpdate()
     {
         LateUpdateBoth();
-        LateUpdateRun();
+        if (Application.isPlaying) LateUpdateRun(); else LateUpdateEdit();
     }
     
         /* Mono Messages ExecInEdit */
