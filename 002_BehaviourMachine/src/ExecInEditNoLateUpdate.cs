@@ -2,11 +2,11 @@ using UnityEngine;
 
 public class ExecInEditNoLateUpdate : ExecInEditBase {
 	/// <summary>
-	/// UpdateBoth runs before UpdateRun every frame.
+	/// UpdateBoth runs before UpdateRun (play mode) or UpdateEdit (editor) every frame.
 	/// </summary>
 	void Update(){
 		UpdateBoth ();
-		UpdateRun ();
+		if (Application.isPlaying) UpdateRun (); else UpdateEdit ();
 	}
 	protected virtual void UpdateRun(){
 
