@@ -2,11 +2,11 @@ using UnityEngine;
 
 public class ExecInEditNoUpdate : ExecInEditBase {
 	/// <summary>
-	/// LateUpdateBoth runs before LateUpdateRun every frame.
+	/// LateUpdateBoth runs before LateUpdateRun (play mode) or LateUpdateEdit (editor) every frame.
 	/// </summary>
 	void LateUpdate(){
 		LateUpdateBoth ();
-		LateUpdateRun ();
+		if (Application.isPlaying) LateUpdateRun (); else LateUpdateEdit ();
 	}
 	protected virtual void LateUpdateRun(){
 		
