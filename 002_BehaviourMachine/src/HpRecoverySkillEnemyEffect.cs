@@ -8,7 +8,7 @@ public class HpRecoverySkillEnemyEffect : BaseSkillEnemyEffect
 		: base(skill)
 	{
 		// The Percent param is a percentage, e.g. "25" gives a ratio of 0.25.
-		_ratio = float.Parse(_data.paramDic["Percent"])* 0.01f;
+		_ratio = float.Parse(_data.paramDic["Percent"], System.Globalization.CultureInfo.InvariantCulture)* 0.01f;
 	}
 	
 	//ディスプレイ表示省略
