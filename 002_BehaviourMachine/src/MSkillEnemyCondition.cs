@@ -45,7 +45,7 @@ public class MSkillEnemyCondition : BaseMSkillEnemyCondition
 	{
 		// A missing key yields 0. A value that is not a number makes float.Parse throw.
 		if(this.paramDic.ContainsKey("TimeElapsed")) {
-			return float.Parse(this.paramDic["TimeElapsed"]);	
+			return float.Parse(this.paramDic["TimeElapsed"], System.Globalization.CultureInfo.InvariantCulture);	
 		}
 		return 0.0f;
 	}
