@@ -17,7 +17,7 @@ public class TimeElapsedNotStateAbnormalConditionDetail : BaseSkillEnemyConditio
 	{
 		// float.Parse throws on a missing or non-numeric TimeElapsed, so a bad row fails at
 		// construction.
-		_elapsedTime = float.Parse(_Data.paramDic["TimeElapsed"]);
+		_elapsedTime = float.Parse(_Data.paramDic["TimeElapsed"], System.Globalization.CultureInfo.InvariantCulture);
 		
 		// Enum.Parse ignores case here and throws for names that are not BadStatusType members.
 		_badStatusType = (BadStatusType)Enum.Parse(typeof(BadStatusType), _Data.paramDic["BadStatusType"], true);
