@@ -2105,12 +2105,12 @@ public class PlayerCharacter : BattleCharacter
 
             if (splitAnimData.Length >= 3)
             {
-                effectPos.x = float.Parse(splitAnimData[1]);
-                effectPos.y = float.Parse(splitAnimData[2]);
+                effectPos.x = float.Parse(splitAnimData[1], System.Globalization.CultureInfo.InvariantCulture);
+                effectPos.y = float.Parse(splitAnimData[2], System.Globalization.CultureInfo.InvariantCulture);
 
                 if (splitAnimData.Length >= 9)
                 {
-                    effectPos.z = float.Parse(splitAnimData[8]);
+                    effectPos.z = float.Parse(splitAnimData[8], System.Globalization.CultureInfo.InvariantCulture);
                 }
             }
             
@@ -2126,7 +2126,7 @@ public class PlayerCharacter : BattleCharacter
             
             if (splitAnimData.Length >= 6)
             {
-                effect_fps = float.Parse(splitAnimData[5]);
+                effect_fps = float.Parse(splitAnimData[5], System.Globalization.CultureInfo.InvariantCulture);
             }
 
             if (splitAnimData.Length >= 7)
