@@ -111,7 +111,7 @@ public class StockSlashChildRootSkillFx : BaseSkillFx
 			{
 				var slashPos	= slash.transform.position;
 				// Format is "x:y:remainingTime", read back by ReceiveCurrentFxSync.
-				var state			= slashPos.x + ":" + slashPos.y + ":" + slash.FxTimer;
+				var state			= slashPos.x.ToString(System.Globalization.CultureInfo.InvariantCulture) + ":" + slashPos.y.ToString(System.Globalization.CultureInfo.InvariantCulture) + ":" + slash.FxTimer.ToString(System.Globalization.CultureInfo.InvariantCulture);
 				result.Add(state);
 			}
 		}
@@ -144,8 +144,8 @@ public class StockSlashChildRootSkillFx : BaseSkillFx
 			var key			= "slash_state_" + i;
 			var sashState		= (string) data[key];
 			var stateData		= sashState.Split(':');
-			var pos			= new Vector3(float.Parse(stateData[0]), float.Parse(stateData[1]), float.Parse(stateData[1]));
-			var timer			= float.Parse(stateData[2]);
+			var pos			= new Vector3(float.Parse(stateData[0], System.Globalization.CultureInfo.InvariantCulture), float.Parse(stateData[1], System.Globalization.CultureInfo.InvariantCulture), float.Parse(stateData[1], System.Globalization.CultureInfo.InvariantCulture));
+			var timer			= float.Parse(stateData[2], System.Globalization.CultureInfo.InvariantCulture);
 
 			_slashes[i].ActivateForFirstSync(timer, pos);
 		}
