@@ -52,9 +52,8 @@ public class ShadowStitchSkillFx : BaseSkillFx
 		ShadowStitchChildSkillFx[] array = _Stitches;
 		foreach (ShadowStitchChildSkillFx stitch in array)
 		{
-			// The upper bound of the integer Range is exclusive, so the last remaining cell is
-			// never picked. When a single cell remains, the index is 0.
-			int rand = Random.Range(0, gridList.Count - 1);
+			// The upper bound of the integer Range is exclusive, so any remaining cell may be picked.
+			int rand = Random.Range(0, gridList.Count);
 			stitch.gameObject.SetActive(value: true);
 			stitch.SetPositionAndRotation(player_pos, gridList[rand], dir);
 			gridList.RemoveAt(rand);
