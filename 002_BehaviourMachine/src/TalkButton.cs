@@ -14,7 +14,7 @@ public class TalkButton : SingletonMonoBehaviour<TalkButton>
 	{
 		get
 		{
-			if (keyBind != null && Input.GetKey(keyBind))
+			if (!string.IsNullOrEmpty(keyBind) && Input.GetKey(keyBind))
 			{
 				return true;
 			}
