@@ -66,6 +66,7 @@ public class MagicBullet2 : MonoBehaviour
     {
         // Detached while active so the shot moves in world space and no longer follows its holder.
         transform.parent = null;
+        distance = 8f;
     }
 
     // Update is called once per frame
