@@ -195,8 +195,14 @@ public class parts_body_quest_select : UIParts2
             UiManager.instance.SetBlocker(true);
 
             // Event quests start through EventExecButton, so this path only sends the start
-            // request for other quest types; for an event quest the screen only fades to black.
-            if (parts_body_area_select.SELECT_QUEST_TYPE != QuestType.eventQuest)
+            // request for other quest types; for an event quest the screen fades back in and the
+            // blocker is removed.
+            if (parts_body_area_select.SELECT_QUEST_TYPE == QuestType.eventQuest)
+            {
+                FadeManager.FadeBlack(false, 0.5f);
+                UiManager.instance.SetBlocker(false);
+            }
+            else
             {
                 ApiQuestStart apiQuestStart = new ApiQuestStart();
                 int preStamina = 0;
