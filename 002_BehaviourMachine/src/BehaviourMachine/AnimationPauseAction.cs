@@ -34,22 +34,31 @@ namespace BehaviourMachine
 			// A delay this close to zero pauses at once on enable, without waiting a frame.
 			if (this.delay < 3E-45f)
 			{
-				if (this.animationClip)
-				{
-					this.previousSpeed = base.character.GetComponent<Animation>()[this.animationClip.name].speed;
-					base.character.GetComponent<Animation>()[this.animationClip.name].speed = 0f;
-				}
-				else
-				{
-					this.previousSpeed = 1f;
-				}
-				if (base.character.skeletonAnimation)
-				{
-					base.character.skeletonAnimation.timeScale = 0f;
-				}
-				this.stopped = true;
+				this.Pause();
 			}
 			this.curTime = 0f;
+		}
+
+		/// <summary>
+		/// Saves the clip's speed and stops the clip and the skeleton.
+		/// </summary>
+		private void Pause()
+		{
+			if (this.animationClip)
+			{
+				this.previousSpeed = base.character.GetComponent<Animation>()[this.animationClip.name].speed;
+				base.character.GetComponent<Animation>()[this.animationClip.name].speed = 0f;
+			}
+			else
+			{
+				// With no clip, the speed restored later on the skeleton falls back to 1.
+				this.previousSpeed = 1f;
+			}
+			if (base.character.skeletonAnimation)
+			{
+				base.character.skeletonAnimation.timeScale = 0f;
+			}
+			this.stopped = true;
 		}
 
 		public override Status Update()
@@ -59,21 +68,7 @@ namespace BehaviourMachine
 			{
 				if (!this.stopped && this.curTime >= this.delay)
 				{
-					if (this.animationClip)
-					{
-						this.previousSpeed = base.character.GetComponent<Animation>()[this.animationClip.name].speed;
-						base.character.GetComponent<Animation>()[this.animationClip.name].speed = 0f;
-					}
-					else
-					{
-						// With no clip, the speed restored later on the skeleton falls back to 1.
-						this.previousSpeed = 1f;
-					}
-					if (base.character.skeletonAnimation)
-					{
-						base.character.skeletonAnimation.timeScale = 0f;
-					}
-					this.stopped = true;
+					this.Pause();
 				}
 				if (this.curTime >= this.time)
 				{
