@@ -347,15 +347,23 @@ public class PlayerSkeletonAtlasChanger : DefaultManagedExecInEdit
 
         if (wholeBodyAtlas != null && !(allowTextureSynthesize && PlayerTextureSynthesizer.isActive))
         {
-            foreach (AtlasRegion region in wholeBodyAtlas.GetRegions())
-            {
-                if (region.page.rendererObject != null)
-                {
-                    Destroy((Material)region.page.rendererObject);
-                    region.page.rendererObject = null;
-                }
-            }
+            DestroyPageMaterials(wholeBodyAtlas);
             wholeBodyAtlas = null;
+        }
+    }
+
+    /// <summary>
+    /// Destroys the materials of a merged atlas's pages.
+    /// </summary>
+    void DestroyPageMaterials(Atlas atlas)
+    {
+        foreach (AtlasRegion region in atlas.GetRegions())
+        {
+            if (region.page.rendererObject != null)
+            {
+                Destroy((Material)region.page.rendererObject);
+                region.page.rendererObject = null;
+            }
         }
     }
 
@@ -448,14 +456,7 @@ public class PlayerSkeletonAtlasChanger : DefaultManagedExecInEdit
                     // The merged atlas it replaces stays shown until now; its materials are released here.
                     if (wholeBodyAtlas != null && wholeBodyAtlas != atlas)
                     {
-                        foreach (AtlasRegion region in wholeBodyAtlas.GetRegions())
-                        {
-                            if (region.page.rendererObject != null)
-                            {
-                                Destroy((Material)region.page.rendererObject);
-                                region.page.rendererObject = null;
-                            }
-                        }
+                        DestroyPageMaterials(wholeBodyAtlas);
                     }
                     wholeBodyAtlas = atlas;
 
