@@ -31,13 +31,16 @@ public class SelectorChanger : MonoBehaviour {
     /// </summary>
     public void OnEnable() {
         if (!SceneManager._isBattleScene) return;
-        // A later entry for the same event overrides an earlier one, so list order matters when
+        // Non-matching entries are cleared first, so a matching entry keeps its ratio when
         // event ids repeat.
+        foreach (var settings in this.settingsList) {
+            if (settings.enemyId != this.enemy._EnemyMasterId) {
+                this.SetEvent(settings, false);
+            }
+        }
         foreach (var settings in this.settingsList) {
             if (settings.enemyId == this.enemy._EnemyMasterId) {
                 this.SetEvent(settings, true);
-            } else {
-                this.SetEvent(settings, false);
             }
         }
     }
