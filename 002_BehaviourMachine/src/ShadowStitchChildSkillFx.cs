@@ -28,7 +28,7 @@ public class ShadowStitchChildSkillFx : BaseSkillFx
 		_StitchObj.SetActive(value: false);
 		base._WeaponCollGroup.gameObject.SetActive(value: false);
 		_StitchObj.SetActive(value: true);
-		LeanTween.delayedCall(_moveTime, (System.Action)delegate
+		LeanTween.delayedCall(base.gameObject, _moveTime, (System.Action)delegate
 		{
 			base._WeaponCollGroup.gameObject.SetActive(value: true);
 			PlaySE(2, 23);
