@@ -29,6 +29,7 @@ public class ShootingSwordChildSkillFx : BaseSkillFx
     
     private Transform _defaultParent;
     private bool _fxEnding = false;
+    private IDisposable _followDisposable;
     
     public override void Init(PlayerCharacter player, int skillId, string slot_no, int lv)
     {
@@ -62,10 +63,11 @@ public class ShootingSwordChildSkillFx : BaseSkillFx
         transform.parent = null;
         CoroutineExtensions.WaitThenCallbackRoutine(this, effectTime, FxEnd);
 
+        _followDisposable?.Dispose();
         IDisposable disposable = null;
         // This runs every physics step, so the eased follow uses fixedDeltaTime. The subscription
         // disposes itself once the object has been deactivated.
-        disposable = Observable.EveryFixedUpdate().Subscribe(_ => {
+        _followDisposable = disposable = Observable.EveryFixedUpdate().Subscribe(_ => {
             if (!gameObject.activeSelf)
             {
                 disposable.Dispose();
