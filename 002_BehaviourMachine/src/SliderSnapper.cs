@@ -72,15 +72,16 @@ public class SliderSnapper : MonoBehaviour
 
     void Update()
     {
-        // The step count ignores _Min, so this gives 0.._Diff, not _Min.._Max, unless _Min is 0.
+        // The step count is offset by _Min, so this gives _Min.._Max.
         float CurValue = _UISlider.value / _Inter;
-        _Value = Mathf.RoundToInt(CurValue);
+        _Value = Mathf.RoundToInt(CurValue) + _Min;
 
-        // Fires every frame while the handle sits off its last snapped step, not once per change.
+        // Fires once per change of the step value.
         if (_Value != _ValueLast || _IsChange)
         {
             if (_OnSliderChanged != null)
                 _OnSliderChanged();
+            _ValueLast = _Value;
         }
 
         if (Input.touchCount == 1)
@@ -98,10 +99,8 @@ public class SliderSnapper : MonoBehaviour
     {
         if (_UISlider != null)
         {
-            // _IsChange is set only by the value setter, so a touch release alone records
-            // _ValueLast without moving the handle.
-            if (_Value != _ValueLast && _IsChange)
-                _UISlider.value = _Value * _Inter;
+            // Moves the handle onto the current step.
+            _UISlider.value = (_Value - _Min) * _Inter;
 
             _ValueLast = _Value;
         }
