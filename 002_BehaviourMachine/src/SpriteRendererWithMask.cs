@@ -53,10 +53,10 @@ public class SpriteRendererWithMask : MonoBehaviour
 		spr.sharedMaterial = _MaskedMaterial;
 		
 		if(_TextureStack){
-			if(!StaticHolder<Texture>.instance.Contains(_Base.texture.name)){
+			if(_Base != null && !StaticHolder<Texture>.instance.Contains(_Base.texture.name)){
 				StaticHolder<Texture>.instance.Add(_Base.texture);
 			}
-			if(!StaticHolder<Texture>.instance.Contains(_Mask.texture.name))
+			if(_Mask != null && !StaticHolder<Texture>.instance.Contains(_Mask.texture.name))
 			{
 				StaticHolder<Texture>.instance.Add(_Mask.texture);
 			}
