@@ -548,7 +548,7 @@ public class TUserEquip : BaseTUserEquip
 			return p;
 		}
 		// 存在しない武器IDかどうかを取得したいときに使ってください。
-		if (TUserEquip.IsEmptyId (this.Equip.id)) {
+		if (this.Equip == null || TUserEquip.IsEmptyId (this.Equip.id)) {
 			return p;
 		}
 			
