@@ -25,13 +25,12 @@ public static class TUserNormalAchievementsDiff
 	/** 主キー文字列生成 */
 	public static string PrimaryKey(this TUserNormalAchievements aThis)
 	{
-		// Five fields are joined with no separator, so collisions between distinct records are
-		// possible.
+		// Five fields are joined with a separator so that distinct records give distinct keys.
 		return  aThis.user_id.ToString()
-			+ aThis.term_id.ToString()
-			+ aThis.monday_of_week.ToString()
-			+ aThis.week.ToString()
-			+ aThis.no.ToString()
+			+ "|" + aThis.term_id.ToString()
+			+ "|" + aThis.monday_of_week.ToString()
+			+ "|" + aThis.week.ToString()
+			+ "|" + aThis.no.ToString()
 		;
 	}
 
