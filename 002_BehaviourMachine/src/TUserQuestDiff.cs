@@ -13,9 +13,9 @@ public static class TUserQuestDiff
 
 	public static string PrimaryKey(this TUserQuest aThis)
 	{
-		// Parts are joined without a separator, so user 1, area 23 and user 12, area 3 give the
-		// same key "123..." and would collide.
-		return aThis.user_id.ToString() + aThis.area_id.ToString() + aThis.quest_id.ToString();
+		// Parts are joined with a separator so that ids of different lengths cannot produce the
+		// same key.
+		return aThis.user_id.ToString() + "_" + aThis.area_id.ToString() + "_" + aThis.quest_id.ToString();
 	}
 
 	//ブラウザのプライマリキーを比較して上がり値のみのオブジェクトを返す
@@ -86,8 +86,7 @@ public static class TUserQuestDiff
 		//比較前をキーに代入
 		for(int i = 0; i < aBeforeArr.Length; ++i)
 		{
-			// Dictionary.Add throws if two earlier records produce the same key, including keys
-			// that collide through concatenation.
+			// Dictionary.Add throws if two earlier records produce the same key.
 			gPrimaryKeyDicBefore.Add(aBeforeArr[i].PrimaryKey(), aBeforeArr[i]);
 		}
 		
