@@ -13,9 +13,8 @@ public static class TUserRankingStatusDiff
 
 	public static string PrimaryKey(this TUserRankingStatus aThis)
 	{
-		// The key puts type first and user_id last, with no separators, so different field values
-		// can join into the same string.
-		return aThis.type.ToString() + aThis.type_param.ToString() + aThis.user_id.ToString();
+		// The key puts type first and user_id last, with separators between the fields.
+		return aThis.type.ToString() + "_" + aThis.type_param.ToString() + "_" + aThis.user_id.ToString();
 	}
 
 	//ブラウザのプライマリキーを比較して上がり値のみのオブジェクトを返す
