@@ -12,7 +12,7 @@ public static class TUserRewardExchangedDiff
 
 	public static string PrimaryKey(this TUserRewardExchanged aThis)
 	{
-		return aThis.user_id.ToString() + aThis.event_id.ToString() + aThis.reward_id.ToString();
+		return aThis.user_id.ToString() + "_" + aThis.event_id.ToString() + "_" + aThis.reward_id.ToString();
 	}
 
 	//ブラウザのプライマリキーを比較して上がり値のみのオブジェクトを返す
@@ -56,8 +56,7 @@ public static class TUserRewardExchangedDiff
 		//比較前をキーに代入
 		for(int i = 0; i < aBeforeArr.Length; ++i)
 		{
-			// Keys are built by concatenation, so user, event and reward ids that run together in
-			// the same digits share a key and make Add throw.
+			// Keys join user, event and reward ids with a separator, so each id triple has its own key.
 			gPrimaryKeyDicBefore.Add(aBeforeArr[i].PrimaryKey(), aBeforeArr[i]);
 		}
 		
