@@ -14,7 +14,7 @@ public static class TUserSkillDiff
 	{
 		// Because lv is in the key, a level change shows up as an addition of the new level, and
 		// the old level is never reported.
-		return aThis.user_id.ToString() + aThis.skill_id.ToString() + aThis.lv.ToString();
+		return aThis.user_id.ToString() + "_" + aThis.skill_id.ToString() + "_" + aThis.lv.ToString();
 	}
 
 	//ブラウザのプライマリキーを比較して上がり値のみのオブジェクトを返す
