@@ -23,7 +23,9 @@ public class TouchPointer_bk : SingletonMonoBehaviour<TouchPointer_bk>
 		void Update ()
 		{
 				if (player == null) {
-						player = GameObject.FindWithTag ("Player").GetComponent<CharacterComponent> ();
+						GameObject found = GameObject.FindWithTag ("Player");
+						if (found != null)
+								player = found.GetComponent<CharacterComponent> ();
 				} else {
 						if (moving) {
 								// The player is moved to follow the navigation agent, and the
@@ -82,11 +84,12 @@ public class TouchPointer_bk : SingletonMonoBehaviour<TouchPointer_bk>
 						if (hit.transform.gameObject.layer == Constants.LAYER_TERRAIN) {
 								if (navi.pathStatus != NavMeshPathStatus.PathInvalid) {
 										navi.SetDestination (new Vector3 (hit.point.x, navi.transform.position.y, hit.point.z));
+										return true;
 								}
 						}
-						// Any hit returns true, but only a hit on the terrain layer sets a
-						// destination.
-						return true;
+						// Only a hit on the terrain layer with a valid path sets a
+						// destination and returns true.
+						return false;
 				} else
 						return false;
 
