@@ -189,6 +189,9 @@ public class TownNovelManager : SingletonMonoBehaviour<TownNovelManager>{
     /// destroy the cloned objects, let the player move, then call onComplete once.
     /// </summary>
     private void EndNovel() {
+        if( playMNovelTrigger == null ) {
+            return;
+        }
         var apiNovelRegist = new ApiNovelRegist();
           apiNovelRegist.SendRequest( playMNovelTrigger.trigger_id,()=> {
             playMNovelTrigger = null;
