@@ -405,7 +405,8 @@ public class TutorialBattleStage : MonoBehaviour
         else
         {
             AddPool(enemyId, 1);
-            EnableEnemy(enemyId, position, false, -1);
+            EnemyActiveList.RemoveAt(EnemyActiveList.Count - 1);
+            EnableEnemy(enemyId, position, AiDisable, hp);
         }
     }
 
