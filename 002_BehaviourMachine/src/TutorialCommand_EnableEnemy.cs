@@ -14,8 +14,8 @@ public class TutorialCommand_EnableEnemy : TutorialCommandCompornent
 	/// </summary>
 	public override bool OnInit()
 	{
-		// This runs before the null check, so it needs a live TutorialBattleStage.
-		TutorialBattleStage.instance.mute_appearance = mute;
+		// This is skipped when no TutorialBattleStage is live.
+		if(TutorialBattleStage.instance != null) TutorialBattleStage.instance.mute_appearance = mute;
 		// チュートリアルの場合
 		if(TutorialBattleStage.instance != null && count > 0)
 		{
@@ -39,7 +39,7 @@ public class TutorialCommand_EnableEnemy : TutorialCommandCompornent
 			}
 		}
 		// The appearance mute only lasts for this batch of spawns.
-		TutorialBattleStage.instance.mute_appearance = false;
+		if(TutorialBattleStage.instance != null) TutorialBattleStage.instance.mute_appearance = false;
 		return true;
 	}
 
