@@ -33,7 +33,7 @@ public class TutorialCommand_PlayerMotion : TutorialCommandCompornent
 
         _backweaponAtlasId = null;
 
-        playerAnimation = PlayerCharacter.LocalPlayer.GetComponent<Animation>();
+        playerAnimation = null;
 
         StartCoroutine(SetPlayerPos());
 
@@ -48,6 +48,8 @@ public class TutorialCommand_PlayerMotion : TutorialCommandCompornent
         // state's animation.
         while (PlayerCharacter.LocalPlayer == null || PlayerCharacter.LocalPlayer._fsm.enabledState.stateName.ToLower() != "idle")
             yield return null;
+
+        playerAnimation = PlayerCharacter.LocalPlayer.GetComponent<Animation>();
 
 
         if (!string.IsNullOrEmpty(weaponAtlasId))
