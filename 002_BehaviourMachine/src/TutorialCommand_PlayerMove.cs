@@ -45,8 +45,9 @@ public class TutorialCommand_PlayerMove : TutorialCommandCompornent
 
         _finish = false;
         player = PlayerCharacter.LocalPlayer;
-        // Input movement is blocked before the idle wait. Because of this, afterDontMoveReset
-        // below always evaluates to false.
+        // Input movement is blocked before the idle wait. The previous value is kept so that
+        // afterDontMoveReset below reflects the state before blocking.
+        bool prevDontMove = player.dontMove;
         player.dontMove = true;
 
         //最低限の移動用処理
@@ -60,7 +61,7 @@ public class TutorialCommand_PlayerMove : TutorialCommandCompornent
 
             () =>
             {
-                bool afterDontMoveReset = !player.dontMove;
+                bool afterDontMoveReset = !prevDontMove;
                 Vector3 startpos = player.actualTransform.position;
 
                 Vector3 endpos = target.transform.position;
