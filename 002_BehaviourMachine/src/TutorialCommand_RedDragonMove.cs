@@ -83,7 +83,7 @@ public class TutorialCommand_RedDragonMove : TutorialCommandCompornent
             () =>
             {
                 _finish = true;
-                if (enemyAnimation[playMotionName].enabled)
+                if (string.IsNullOrEmpty(playMotionName) || enemyAnimation[playMotionName].enabled)
                 {
                     if (!motionStatus.nonAfterIdle)
                     {
