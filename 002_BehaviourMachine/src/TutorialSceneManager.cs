@@ -89,7 +89,7 @@ public class TutorialSceneManager : SingletonMonoBehaviour<TutorialSceneManager>
 				}
 				// The camera target is kept only if it was the local player, so finishing points
 				// it back to the player.
-				if( SingletonExecInEditNoLateUpdate<CameraController>.instance.target == PlayerCharacter.LocalPlayer )
+				if( PlayerCharacter.LocalPlayer != null && SingletonExecInEditNoLateUpdate<CameraController>.instance.target == PlayerCharacter.LocalPlayer.gameObject )
 				{
 					isCameraTargetPlayer = SingletonExecInEditNoLateUpdate<CameraController>.instance.target ;
 				}
