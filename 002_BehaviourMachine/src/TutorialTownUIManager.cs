@@ -343,6 +343,7 @@ public class TutorialTownUIManager : SingletonMonoBehaviour<TutorialTownUIManage
 	}
 
 	private List<BoxCollider> disabled_collider = new List<BoxCollider>();
+	private bool welcomeMessageClosed = false;
 
 	/// <summary>
 	/// Runs when the entrance dialog closes. It shows the speech bubbles, locks movement after a
@@ -357,10 +358,11 @@ public class TutorialTownUIManager : SingletonMonoBehaviour<TutorialTownUIManage
 			SingletonPhotonMonoBehaviour<TownScene>.instance.fukidashiRoot.gameObject.transform.GetChild(i).gameObject.SetActive(true); 
 		}
 		DialogManager.Close();
+		welcomeMessageClosed = false;
 
 		CoroutineExtensions.WaitThenCallbackRoutine(this, 1, () => {
 			CoroutineExtensions.WaitThenCallbackRoutine(this, () => PlayerCharacter.LocalPlayer, () => {
-				PlayerCharacter.LocalPlayer.dontMove = true;
+				if (!welcomeMessageClosed) PlayerCharacter.LocalPlayer.dontMove = true;
 			});
 		});
 
@@ -383,6 +385,7 @@ public class TutorialTownUIManager : SingletonMonoBehaviour<TutorialTownUIManage
 				dg.Open(
 					() => {
 						PlayerCharacter.willShowVirtualPadOnDontMove = true;
+						welcomeMessageClosed = true;
 						// The player lock is lifted through the same wait so it still works if the
 						// player object is being rebuilt.
 						CoroutineExtensions.WaitThenCallbackRoutine(this, () => PlayerCharacter.LocalPlayer, () => {
