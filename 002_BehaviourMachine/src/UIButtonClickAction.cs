@@ -20,6 +20,7 @@ public class UIButtonClickAction : ActionNode {
 	}
 	public override void OnDisable() {
 		if (button != null) {
+			EventDelegate.Remove (button.onClick, OnClick);
 		}
 	}
 	public override Status Update() {
