@@ -85,12 +85,12 @@ public class UIConnecter : EarlyManagedExecInEdit
 	
 	/// <summary>
 	/// Detaches every follower. Each null assignment calls RemoveRef on this connecter, which
-	/// shrinks the list while the loop is indexing it. After removing index 0, the old index 1
-	/// becomes 0 and the loop moves on to 1, so every second follower keeps its link.
+	/// shrinks the list while the loop is indexing it. The loop runs from the end, so removing the
+	/// current entry does not shift any follower that is still to be visited.
 	/// </summary>
 	public void ReleaseRef()
 	{
-		for(int i=0; i<_UIConnecterRefList.Count; i++)
+		for(int i=_UIConnecterRefList.Count-1; i>=0; i--)
 		{
 			_UIConnecterRefList[i].uiConnecterPrev = null;
 		}
