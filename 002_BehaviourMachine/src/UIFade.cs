@@ -145,6 +145,8 @@ public class UIFade : MonoBehaviour
 						aOnDone = null ;
 					}
 					gameObject.SetActive(false);
+					
+					_LTDescr = null;
 				});
 		}
 		else
