@@ -493,6 +493,10 @@ public class UIParts2 : UIBtnJack2
 			this._WidgetInfoList[i]._UIWidget.depth = this._WidgetInfoList[i]._Depth + this._DepthOffset;
 		}
 		this.UpdateMaxDepth();
+		if (this._WidgetInfoList.Count != 0)
+		{
+			this._MaxDepth += this._DepthOffset;
+		}
 	}
 
 	/// <summary>
