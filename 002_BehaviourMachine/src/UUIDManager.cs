@@ -367,8 +367,7 @@ public class UuIdManager : SingletonExecInEditNoLateUpdate<UuIdManager>
         TownScene.gOpenCharaMakeWhenLoad = true;
 
 
-        // Unlike StartGame, a closed API with no network does nothing here and never reaches
-        // GoNext.
+        // As in StartGame, a closed API with no network goes straight to GoNext.
         if (Application.internetReachability == NetworkReachability.NotReachable)
         {
             if (!SingletonMonoBehaviour<GameApiManager>.instance.isClose)
@@ -379,6 +378,10 @@ public class UuIdManager : SingletonExecInEditNoLateUpdate<UuIdManager>
                         Application.Quit();
                     }
                );
+            }
+            else
+            {
+                GoNext();
             }
         }
         else
@@ -421,6 +424,10 @@ public class UuIdManager : SingletonExecInEditNoLateUpdate<UuIdManager>
                         }
                    );
 
+                }
+                else
+                {
+                    GoNext();
                 }
             },
             delegate()
