@@ -12,6 +12,7 @@ public class UiControlLabelIntDiff : UiControlLabelInt
 
 	int _Before = 0;
 	int _Diff = 0;
+	string _Wrapped = string.Empty;
 
 	int _LastFrame = 0;
 
@@ -61,17 +62,18 @@ public class UiControlLabelIntDiff : UiControlLabelInt
 			if(_Value > 0)
 			{
 				
-				text = "(+"+text+")";
+				if(text != _Wrapped) text = "(+"+text+")";
 				
 				uiLabel.color = _ColorPlus;
 			}
 			else
 			{
 				// A zero difference also falls here and gets the minus color.
-				text = "("+text+")";
+				if(text != _Wrapped) text = "("+text+")";
 				
 				uiLabel.color = _ColorMinus;
 			}
+			_Wrapped = text;
 		}
 
 
