@@ -66,22 +66,21 @@ public class Util
 		//絵文字チェック
 		UILabel uiLabel = uiInput.label;
 
-		// Only the end of the text is checked, and at most one UTF-16 unit is cut per call.
+		// Only the end of the text is checked, and at most one text element is cut per call.
 		string inputStr = uiLabel.text;
 		if(!string.IsNullOrEmpty(inputStr))
 		{
-			// Any surrogate pair or combining mark makes LengthInTextElements smaller than Length.
+			// A last text element made of a surrogate pair or combining mark is longer than one unit.
 			// Example: "a" plus one surrogate-pair emoji has Length 3 but 2 elements, so the last
-			// unit is cut.
+			// element is cut.
 			StringInfo countStr = new StringInfo(inputStr);
 
 			//入力した文字が絵文字リストの末尾に含まれていたら
-			string temp = inputStr.Substring(inputStr.Length - 1, 1);
-			// temp is a single UTF-16 unit, so it also matches a unit found inside a longer entry
-			// of the list.
-			if(countStr.LengthInTextElements != inputStr.Length || "❥❤ღ💛💙💜💚💔💗💓💕💖💞💘💌😄😃😊😉😍😘😚😜😝😳😁😔😌😒😞😣😢😂😭😪😥😰😅😓😩😫😨😱😠😡😤😖😆😋😷😎😵😲😈👿😐😶😇😏👲👳👮👷💂👶👦👧👨👩👴👵👱👸☭♚♔♛♕☠❧❦⁂☏☎✆➷☺☻☹✉❀✿☸✞✟✄✃✂✖☀☂💧☁☃❅❆❄♜♝♞♟♖♗♘♙♭♮♯♨☑☒∮☝☞☜☛☚✐✏✎✒✑✍☪☽☤☣✰✯✡✩✪✫✱✲✢☄❢❣⇒⇐⇑⇓⇨⇦⇧⇩⇢⇠⇡⇣↗↘↖↙⇛⇚↕↔⇕⇔↷↺↶↻↱↰↳↲↴↵↪↩⇇⇉⇈⇊⇄⇆⇅⤵⤴✨✊✌️✋☝️❤️⭐️☀️⛅️☁️⚡️☔️❄️⛄️✂️✒️✏️⚽️⚾️⛳️☕️⛪️⛺️⛵️⚓️✈️⛲️⚠️⛽️♨️⬆️⬇️⬅️➡️↗️↖️↪️↘️ℹ️↙️⏪↔️⏩↕️⏫⏬◀️⤵️▶️⤴️↩️♿️㊙️㊗️Ⓜ️✅✴️⛔️✳️❇️❎➿♑️♻️♒️♈️♓️♉️⛎♊️♋️♌️♍️♎️♏️♐️❌‼️⁉️❗️❓❕❔⭕️✖️➕➖➗️〽️◼️◻️◾️◽️▪️▫️✔️☑️➰〰⚫️⚪️⬜️⬛️".IndexOf(temp) != -1)
+			string temp = countStr.SubstringByTextElements(countStr.LengthInTextElements - 1);
+			// A single-unit temp also matches a unit found inside a longer entry of the list.
+			if(temp.Length > 1 || "❥❤ღ💛💙💜💚💔💗💓💕💖💞💘💌😄😃😊😉😍😘😚😜😝😳😁😔😌😒😞😣😢😂😭😪😥😰😅😓😩😫😨😱😠😡😤😖😆😋😷😎😵😲😈👿😐😶😇😏👲👳👮👷💂👶👦👧👨👩👴👵👱👸☭♚♔♛♕☠❧❦⁂☏☎✆➷☺☻☹✉❀✿☸✞✟✄✃✂✖☀☂💧☁☃❅❆❄♜♝♞♟♖♗♘♙♭♮♯♨☑☒∮☝☞☜☛☚✐✏✎✒✑✍☪☽☤☣✰✯✡✩✪✫✱✲✢☄❢❣⇒⇐⇑⇓⇨⇦⇧⇩⇢⇠⇡⇣↗↘↖↙⇛⇚↕↔⇕⇔↷↺↶↻↱↰↳↲↴↵↪↩⇇⇉⇈⇊⇄⇆⇅⤵⤴✨✊✌️✋☝️❤️⭐️☀️⛅️☁️⚡️☔️❄️⛄️✂️✒️✏️⚽️⚾️⛳️☕️⛪️⛺️⛵️⚓️✈️⛲️⚠️⛽️♨️⬆️⬇️⬅️➡️↗️↖️↪️↘️ℹ️↙️⏪↔️⏩↕️⏫⏬◀️⤵️▶️⤴️↩️♿️㊙️㊗️Ⓜ️✅✴️⛔️✳️❇️❎➿♑️♻️♒️♈️♓️♉️⛎♊️♋️♌️♍️♎️♏️♐️❌‼️⁉️❗️❓❕❔⭕️✖️➕➖➗️〽️◼️◻️◾️◽️▪️▫️✔️☑️➰〰⚫️⚪️⬜️⬛️".IndexOf(temp) != -1)
 			{
-				inputStr = inputStr.Substring(0, inputStr.Length - 1);
+				inputStr = inputStr.Substring(0, inputStr.Length - temp.Length);
 				uiLabel.text = inputStr;
 				// Label and input value are both set so they stay in step.
 				uiInput.value = inputStr;
