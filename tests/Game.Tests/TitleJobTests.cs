@@ -32,6 +32,9 @@ public class TitleJobTests : Host
 		Assert.Contains("lbl_btn_yes \"OK\"", wifi.Substring(wifi.IndexOf("dialogs:"), wifi.IndexOf("[input] tap btn_yes") - wifi.IndexOf("dialogs:")));
 		Assert.Contains("_ProgressMsgLbl \"ファイルチェック中…\"", terms);
 		Assert.Contains("_lbl_version \"Version: 1.8.1 (151)\"", terms);
+		// The Wi-Fi note's timer closes the note alone, not the blank name's dialog opened after it.
+		string blank = first.Substring(first.IndexOf("[input] tap btn_decide"));
+		Assert.Contains("lbl_body \"名前を入力して下さい\\n\\n\"", blank.Substring(0, blank.IndexOf("[input] tap btn_yes")));
 		Assert.StartsWith("[screen] CharaMakeScene", LastScreen(first));
 
 		string next = StartProcess.Run(DataDir, "title-next-run.txt");
