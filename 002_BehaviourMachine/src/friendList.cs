@@ -36,8 +36,8 @@ public class friendList : MonoBehaviour
 	}
 
 	/// <summary>
-	/// The list is built right away from cached data, not from this request's reply, so new results
-	/// only show on the next enable.
+	/// The list is built right away from cached data, then rebuilt when this request's reply
+	/// arrives.
 	/// </summary>
 	void OnEnable()
 	{
@@ -47,6 +47,11 @@ public class friendList : MonoBehaviour
 		api.SendRequest(mode, () =>
 		{
 			_isGetFriendList = true;
+			// The list may have been destroyed before the reply came.
+			if (this != null)
+			{
+				SetFriendList();
+			}
 		}, () =>
 		{
 		});
