@@ -90,12 +90,14 @@ public class parts_Mission_Drawer : LordaVik {
 	float _moveDownLocalY = -246.6f;
 	float _panelDefaultY = 328f;
 	Vector3 _defaultLPos;
+	Vector3[] _labelDefaultLPos;
 	Coroutine _showfirstcoroutine;
 	
 	void Awake() {
 		_FreeQuestManager = FreeQuestManager.instance;
 		transform.SetLocalPositionY(_panelDefaultY); 
 		_defaultLPos = _ContentsRoot.transform.localPosition;
+		_labelDefaultLPos = _ConditionLabels.Select(lbl => lbl.transform.localPosition).ToArray();
 	}
 	
 	void Start() {
@@ -112,6 +114,9 @@ public class parts_Mission_Drawer : LordaVik {
 		_ConditionLabels.Each(lbl => {
 			lbl.transform.parent.gameObject.SetActive(false);
 		});
+		for(int i = 0; i < _ConditionLabels.Length; i++) {
+			_ConditionLabels[i].transform.localPosition = _labelDefaultLPos[i];
+		}
 		_ClearLabelObjs.Each(obj => {
 			obj.SetActive(false);
 		});
@@ -143,6 +148,7 @@ public class parts_Mission_Drawer : LordaVik {
 			var label = _ConditionLabels[_enemyInfoDic.Count];
 			var texture = _EnemyIcon[_enemyInfoDic.Count];
 			
+			label.transform.localPosition = _labelDefaultLPos[_enemyInfoDic.Count];
 			label.transform.parent.gameObject.SetActive(true);			
 			Texture2D tmp = null;
 			
@@ -182,6 +188,7 @@ public class parts_Mission_Drawer : LordaVik {
 		
 		var label = _ConditionLabels[0];
 		label.transform.parent.gameObject.SetActive(true);
+		label.transform.localPosition = _labelDefaultLPos[0];
 		// Uses the icon width at the current slot count, which is slot 0 unless defeat targets
 		// were set first.
 		label.transform.AddLocalPositionX(-(_EnemyIcon[_enemyInfoDic.Count].localSize.x / 3f * 2f));
@@ -230,10 +237,11 @@ public class parts_Mission_Drawer : LordaVik {
 			// slots 0 to 2 shown.
 			for(int i = 0; i < _DmgCntHartOnObjs.Length; i++) {
 				_DmgCntHartOnObjs[i].transform.parent.gameObject.SetActive(i < num);
+				_DmgCntHartOffObjs[i].SetActive(false);
 			}
 		}
-		// On and off objects are only switched on here, never off, so each slot's off object is
-		// expected to draw over its on object.
+		// After first setup, on and off objects are only switched on here, never off, so each
+		// slot's off object is expected to draw over its on object.
 		for(int i = 0; i < _DmgCntHartOnObjs.Length; i++) {
 			if(i < num) {
 				_DmgCntHartOnObjs[i].SetActive(true);
