@@ -350,7 +350,7 @@ public class parts_Rengeki_Tuto : UIParts2
 					}
 					else if (j == matchCount - 1)
 					{
-						if (j == this._checkmarks.Length - 1 && parts_Rengeki_Tuto._circle.gameObject.activeSelf)
+						if (j == this._checkmarks.Length - 1 && parts_Rengeki_Tuto._circle != null && parts_Rengeki_Tuto._circle.gameObject.activeSelf)
 						{
 							// After the last step the ring is parked off screen rather than
 							// hidden.
@@ -359,7 +359,10 @@ public class parts_Rengeki_Tuto : UIParts2
 						// The particle burst fires once per step reached, not every frame.
 						if (this._currentStateIndex != matchCount)
 						{
-							parts_Rengeki_Tuto._circle.ParticlePop(this._btns[j].transform.position);
+							if (parts_Rengeki_Tuto._circle != null)
+							{
+								parts_Rengeki_Tuto._circle.ParticlePop(this._btns[j].transform.position);
+							}
 							this._currentStateIndex = matchCount;
 						}
 						this._checkmarks[j].gameObject.SetActive(true);
