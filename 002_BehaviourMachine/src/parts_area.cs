@@ -80,6 +80,7 @@ public class parts_area : UIParts2 {
     public void SetNoSelectBg()
     {
         _UISpriteDic["spr_bg"].gameObject.SetActive(true);
+        _UISpriteDic["spr_bg_selected"].gameObject.SetActive(false);
     }
 
     public void SetYesSelectBg()
