@@ -155,7 +155,7 @@ public class parts_avatar_change_left : UIParts2
 
 		/// <summary>
 		/// Picks the idle animation for the equipped weapon. The error and common types leave the
-		/// name null, and that null is still passed to SetAnimation.
+		/// name null, and then no animation is set.
 		/// </summary>
 		public void SetEquipChangeAni()
 		{
@@ -183,6 +183,9 @@ public class parts_avatar_change_left : UIParts2
 						case EquipWeaponType.common:
 						break;
 				}
+
+				if( aniName == null )
+						return;
 
 				if( PlayerCharacter.LocalPlayer.isMan.Value )
 				{
