@@ -561,6 +561,7 @@ public class parts_body_area_select : UIParts2
 		}
 
 		firstAreaParts = null;
+		firstMQuestArea = null;
 		Boolean firstCheck = false;
 		
 		// Weekly areas are matched by comparing type_param with the DayOfWeek value from server
@@ -913,6 +914,10 @@ public class parts_body_area_select : UIParts2
 		}
 		else
 		{
+			SingletonExecInEdit<UiManager>.instance.SetBlocker(false, false);
+
+			SingletonMonoBehaviour<TownUIManager>.instance.SetBlocker(this.gameObject, false);
+
 			yield break;
 		}
 	}
