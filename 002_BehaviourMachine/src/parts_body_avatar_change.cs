@@ -932,6 +932,7 @@ public class parts_body_avatar_change : UIParts2
 
 		if (TutorialManager.IsTutorial())
 		{
+			tuDetailEquipIcon = null;
 			foreach (parts_equip_icon icon in _PartsEquipIconList._NewScrollController._ActiveList)
 			{
 				EquipWeaponType weaponType = icon._TUserEquip.GetEquipWeaponType();
