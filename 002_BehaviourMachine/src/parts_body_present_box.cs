@@ -311,6 +311,7 @@ public class parts_body_present_box : UIParts2
                         },
                         () =>
                         {
+                            SetErrorPresentAPI();
 #if _DEBUGLOGFATAL
                             Debug.LogError("ApiPresentIndex err.");
 #endif
