@@ -1013,7 +1013,7 @@ public class parts_body_quest_select : UIParts2
     private IEnumerator InPlatePositionX(Action action = null)
     {
         // Input is blocked for the whole slide; it is released only after the last plate has
-        // moved, and not at all when the list is empty.
+        // moved, or at once when the list is empty.
         UiManager.instance.SetBlocker(true);
         
         yield return null;
@@ -1054,6 +1054,7 @@ public class parts_body_quest_select : UIParts2
             }
             else
             {
+                UiManager.instance.SetBlocker(false);
                 yield break;
             }
                     // 動かせるように
@@ -1096,6 +1097,7 @@ public class parts_body_quest_select : UIParts2
             }
             else
             {
+                UiManager.instance.SetBlocker(false);
                 yield break;
             }
                     // 動かせるように
@@ -1142,6 +1144,7 @@ public class parts_body_quest_select : UIParts2
             }
             else
             {
+                UiManager.instance.SetBlocker(false);
                 yield break;
             }
         }
