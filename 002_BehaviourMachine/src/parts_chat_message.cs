@@ -133,7 +133,7 @@ public class parts_chat_message : MonoBehaviour
 			{
 				w = lbl_Self_txt.width + MAX_LETTER_PER_LINE;
 			}
-			h = 27 + 35 + 25 + 5; //27[使われていない部分], 35[吹き出し部分], 25[da-righ部分], 5[吹き出し拡張]
+			h = 27 + 35 + 25 + 5 + (lbl_Self_txt.text.Split('\n').Length - 1) * 18; //27[使われていない部分], 35[吹き出し部分], 25[da-righ部分], 5[吹き出し拡張]
 
 			// The background is never narrower than 220, but the button below uses the raw width
 			// w, so short messages get a tap area narrower than the bubble.
@@ -157,7 +157,7 @@ public class parts_chat_message : MonoBehaviour
 			{
 				w = lbl_Other_txt.width + MAX_LETTER_PER_LINE;
 			}
-			h = 27 + 35 + 25 + 5; //27[使われていない部分], 35[吹き出し部分], 25[da-righ部分], 5[吹き出し拡張]
+			h = 27 + 35 + 25 + 5 + (lbl_Other_txt.text.Split('\n').Length - 1) * 18; //27[使われていない部分], 35[吹き出し部分], 25[da-righ部分], 5[吹き出し拡張]
 
 			spr_OtherBG.width  = Math.Max(220, w);
 			spr_OtherBG.height = h;
