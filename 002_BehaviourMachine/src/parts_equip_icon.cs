@@ -241,7 +241,7 @@ public class parts_equip_icon : parts_icon<parts_equip_icon>
 		SetLabel("LV " + _TUserEquip.EquipLv.lv.ToString());
 		// The evolve badge needs all three: materials, max level and enough gold.
 		_UISpriteDic["tex_evo_icon"].gameObject.SetActive(_TUserEquip.HasAllEvolutionMaterials() && _TUserEquip.IsMaxLv() && _TUserEquip.HasEvolvableGold());
-		_UISpriteDic["spr_new"].gameObject.SetActive(_TUserEquip._NewFlag);
+		if (_UISpriteDic.ContainsKey("spr_new")) _UISpriteDic["spr_new"].gameObject.SetActive(_TUserEquip._NewFlag);
 	}
 
 	private void SetMEquipInternal()
