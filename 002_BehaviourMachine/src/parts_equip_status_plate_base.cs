@@ -127,7 +127,7 @@ public class parts_equip_status_plate_base : UIParts2
 		SetDiff("lbl_mdef_main_diff",_BattleParamMainDiff.spell_def);
 		SetDiff("lbl_spd_main_diff",	_BattleParamMainDiff.avoid);
 		SetDiff("lbl_cri_main_diff",	_BattleParamMainDiff.critical);
-		SetDiff("lbl_hp_sub_diff",	_BattleParamSubDiff.hp_max);
+		SetDiff("lbl_hp_sub_diff",	_BattleParamSubDiff.hp);
 		SetDiff("lbl_patk_sub_diff",	_BattleParamSubDiff.atk);
 		SetDiff("lbl_pdef_sub_diff",	_BattleParamSubDiff.def);
 		SetDiff("lbl_matk_sub_diff",_BattleParamSubDiff.spell_atk);
