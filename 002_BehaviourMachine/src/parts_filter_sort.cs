@@ -474,8 +474,8 @@ public class parts_filter_sort
 
         if ( filter2Type != FilterDialogType.None ) {       //  フィルタ01無し  フィルタ02あり
 
-            // When only filter2 is set, the mode reports one filter button, but the layout in
-            // InitSortFilter shows and places btn_filter_1, not btn_filter_2, so the mode name
+            // When only filter2 is set, the mode reports one filter button, and the layout in
+            // InitSortFilter shows and places btn_filter_2 in that slot, so the mode name
             // reflects the count of filters, not which one.
             if ( sortType != SortDialogType.None ) {
 			    return FilterSortMode.filter_sort_1_button;              // フィルタ01側をボタンにする ソード有り
@@ -511,6 +511,10 @@ public class parts_filter_sort
         _FilterSortMode = GetSortFilterMode();
 
 
+        //  フィルタが1つの場合に表示するボタン
+        string oneFilter = ( filter1Type != FilterDialogType.None ) ? "btn_filter_1" : "btn_filter_2";
+        string otherFilter = ( filter1Type != FilterDialogType.None ) ? "btn_filter_2" : "btn_filter_1";
+
         //  呼び出し元より指定された、表示状態を選択
         switch ( _FilterSortMode ) {
 
@@ -519,12 +523,12 @@ public class parts_filter_sort
             case FilterSortMode.filter_only_1_button :              
 
                     //  ★　Transform　エディターで位置情報を指定
-                    _UIButtonDic[ "btn_filter_1" ].transform.position = _TraPosFilterWithoutSort2.position;   //  エディター作成位置に変更
+                    _UIButtonDic[ oneFilter ].transform.position = _TraPosFilterWithoutSort2.position;   //  エディター作成位置に変更
                     // Uses the "without sort 2" anchor for the single filter, so it sits where the
                     // second filter would be in the two-filter layout.
-                    _UIButtonDic[ "btn_filter_1" ].gameObject.SetActive(true);              // フィルタ01表示
+                    _UIButtonDic[ oneFilter ].gameObject.SetActive(true);              // フィルタ01表示
 
-                    _UIButtonDic[ "btn_filter_2" ].gameObject.SetActive(false);             // フィルタ02非表示
+                    _UIButtonDic[ otherFilter ].gameObject.SetActive(false);             // フィルタ02非表示
                     _UIButtonDic[ "btn_sort" ].gameObject.SetActive(false);             // ソート非表示
                     _UIButtonDic[ "btn_sort_direction" ].gameObject.SetActive(false);
 
@@ -567,12 +571,12 @@ public class parts_filter_sort
             case FilterSortMode.filter_sort_1_button :
 
                     //  ★　Transform　エディターで位置情報を指定
-                    _UIButtonDic[ "btn_filter_1" ].transform.position = _TraPosFilterWithSort2.position;
+                    _UIButtonDic[ oneFilter ].transform.position = _TraPosFilterWithSort2.position;
                     _UIButtonDic[ "btn_sort" ].transform.position = _TraPosSort.position;             //  エディター作成位置に変更
                     _UIButtonDic[ "btn_sort_direction" ].transform.position = _TraPosSortDirection.position;
 
-                    _UIButtonDic[ "btn_filter_1" ].gameObject.SetActive(true);              // フィルタ01表示
-                    _UIButtonDic[ "btn_filter_2" ].gameObject.SetActive(false);              // フィルタ02非表示
+                    _UIButtonDic[ oneFilter ].gameObject.SetActive(true);              // フィルタ01表示
+                    _UIButtonDic[ otherFilter ].gameObject.SetActive(false);              // フィルタ02非表示
                     _UIButtonDic[ "btn_sort" ].gameObject.SetActive(true);              // ソート表示
                     _UIButtonDic[ "btn_sort_direction" ].gameObject.SetActive(true);
 
