@@ -153,6 +153,7 @@ public class parts_quest : UIParts2
 	public	void	SetNoSelectBg()
 	{
 		_UISpriteDic["spr_bg"].gameObject.SetActive(true);
+		_UISpriteDic["spr_bg_selected"].gameObject.SetActive(false);
 	}
 
 	/// <summary>
