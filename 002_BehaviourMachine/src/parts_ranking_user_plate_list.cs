@@ -77,6 +77,7 @@ public void Reload(){
 		_NewScrollControllerDic["scr_ranking_user_plate"].Clear();
 		// Hidden until a request succeeds, so stale rows are not shown while loading.
 		_NewScrollController.gameObject.SetActive(false);
+		_ApiRanking = null;
 		GetPage();
 	}
 
@@ -93,10 +94,14 @@ public void Reload(){
 	}
 
 	/// <summary>
-	/// The page counter rises even when GetPage drops the call because a request is still pending.
+	/// The page counter only rises when no request is pending, since GetPage would drop the call.
 	/// </summary>
 	public void GetNextPage()
 	{
+		if (_ApiRanking != null)
+		{
+			return;
+		}
 		_CurPage++;
 
 		GetPage();
@@ -116,13 +121,14 @@ public void Reload(){
 		
 		_NewScrollControllerDic["scr_ranking_user_plate"].Clear();
 
+		_ApiRanking = null;
 		GetPage (true);
 	}
 
 	private void GetPage (bool aSelf = false)
 	{
 		// A non-null _ApiRanking means a request is still pending, so further calls are ignored
-		// until a callback resets it.
+		// until a callback resets it or Reload/GetMyRanking discard it.
 		if (_ApiRanking == null)
 		{
 			_ApiRanking = new ApiRanking();
@@ -131,6 +137,8 @@ public void Reload(){
 		{
 			return;
 		}
+
+		ApiRanking request = _ApiRanking;
 
 		switch (gMode)
 		{
@@ -157,6 +165,7 @@ public void Reload(){
 				_ApiRanking.SendRequest(ApiRanking.RankingType.weapon_ranking, rankingType, _CurPage, aSelf
 					, () =>
 					{
+						if (_ApiRanking != request) return;
 						_NewScrollController.gameObject.SetActive(true);
 		                
                     	for (int i = 0; i < UserDataManager.instance.rankingDataArr.Length; i++)
@@ -190,6 +199,7 @@ public void Reload(){
                     	NoneUser(false);
 					}, () =>
 					{
+						if (_ApiRanking != request) return;
 						_ApiRanking = null;
                     	
          				// Any failure shows the "no user" label and hides the paging arrows and
@@ -205,6 +215,7 @@ public void Reload(){
 				_ApiRanking.SendRequest(ApiRanking.RankingType.contribute_ranking, _CurPage, aSelf
 					, () =>
 					{
+						if (_ApiRanking != request) return;
 						_NewScrollController.gameObject.SetActive(true);
 		                
                     	for (int i = 0; i < UserDataManager.instance.rankingDataArr.Length; i++)
@@ -232,6 +243,7 @@ public void Reload(){
                     	NoneUser(false);
 					}, () =>
 					{
+						if (_ApiRanking != request) return;
 						_ApiRanking = null;
 						NoneUser(true);
 					}
@@ -244,6 +256,7 @@ public void Reload(){
 				_ApiRanking.SendRequest(ApiRanking.RankingType.event_ranking, UserDataManager.gEventId, _CurPage, aSelf
 					, () =>
 					{
+						if (_ApiRanking != request) return;
 						_NewScrollController.gameObject.SetActive(true);
 		                
                     	for (int i = 0; i < UserDataManager.instance.rankingDataArr.Length; i++)
@@ -271,6 +284,7 @@ public void Reload(){
                     	NoneUser(false);
 					}, () =>
 					{
+						if (_ApiRanking != request) return;
 						_ApiRanking = null;
 						NoneUser(true);
 					}
