@@ -71,10 +71,10 @@ public class parts_rankng_top : UIParts2
 		int count = 0;
 		_MEventInfoList_ID.Clear ();
 		// Only events with is_ranking == 1 get a button, numbered in order, so
-		// _MEventInfoList_ID[n] matches button n. More than three such events would index past
-		// onClickEvents.
+		// _MEventInfoList_ID[n] matches button n. Such events beyond the available buttons
+		// get no button.
 		foreach (MEventInfo mEventInfo in _MEventInfoList) {
-			if (mEventInfo.is_ranking == 1) {
+			if (mEventInfo.is_ranking == 1 && count < onClickEvents.Length) {
 				//各ボタン登録、検索結果数だけ表示
 				_UIButtonDic["btn_event_ranking_" + count].SetOnClick(onClickEvents[count]);
 				_UIButtonDic["btn_event_ranking_" + count].gameObject.SetActive (true);
