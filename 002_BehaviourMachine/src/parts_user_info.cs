@@ -38,9 +38,8 @@ public class parts_user_info : UIParts2
 		{
 			this._UILabelDic["lbl_total_score_val"].text = friend.parameter.overall.ToString();
 		}
-		// Here a nonzero main_equip_id marks the quest as accepted, unlike parts_user_info_2,
-		// which uses quest_id.
-		if (friend.main_equip_id != 0)
+		// A positive quest_id marks the quest as accepted, as in parts_user_info_2.
+		if (friend.quest_id > 0)
 		{
 			this._UILabelDic["lbl_quest_status"].text = "受託";
 			return;
