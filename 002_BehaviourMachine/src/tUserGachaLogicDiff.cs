@@ -12,8 +12,8 @@ public static class TUserGachaLogicDiff{
 	static Dictionary<string,TUserGachaLogic> gPrimaryKeyDicBefore = new Dictionary<string, TUserGachaLogic>();
 	public static string PrimaryKey(this TUserGachaLogic aThis)
 	{
-	// The key is the three ids' text joined in that order with no separator.
-	return aThis.user_id.ToString()+aThis.gacha_id.ToString()+aThis.logic_id.ToString();
+	// The key is the three ids' text joined in that order with a "_" separator.
+	return aThis.user_id.ToString()+"_"+aThis.gacha_id.ToString()+"_"+aThis.logic_id.ToString();
 	}
 	/// <summary>
 	/// times is the only compared field. For example, 0 going to 2 gives 2. Equal counts give false
