@@ -37,9 +37,7 @@ public class SaintBrightChildSkillFx : BaseSkillFx
 		base.transform.position = base._Player.transform.position + new Vector3((float)base._Player._direction * 4f, 2f, 0f);
 		base.transform.rotation = base._Player.transform.rotation;
 		base._WeaponCollGroup.gameObject.SetActive(value: false);
-		// Not tied to this object, so Deactivate does not cancel it; the collider can still be
-		// switched back on after an early stop.
-		LeanTween.delayedCall(_delay, (System.Action)delegate
+		LeanTween.delayedCall(base.gameObject, _delay, (System.Action)delegate
 		{
 			base._WeaponCollGroup.gameObject.SetActive(value: true);
 		});
