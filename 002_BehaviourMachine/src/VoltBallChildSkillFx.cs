@@ -35,7 +35,7 @@ public class VoltBallChildSkillFx : BaseSkillFx
 		base.transform.position = base._Player.transform.position + new Vector3((float)base._Player._direction * 3f, 2f, 0f);
 		base.transform.rotation = base._Player.transform.rotation;
 		base._WeaponCollGroup.gameObject.SetActive(value: false);
-		LeanTween.delayedCall(_delay, (System.Action)delegate
+		LeanTween.delayedCall(base.gameObject, _delay, (System.Action)delegate
 		{
 			base._WeaponCollGroup.gameObject.SetActive(value: true);
 		});
