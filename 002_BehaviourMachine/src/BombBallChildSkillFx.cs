@@ -37,7 +37,7 @@ public class BombBallChildSkillFx : BaseSkillFx {
 		
 		_WeaponCollGroup.gameObject.SetActive(false);
 
-		LeanTween.delayedCall(_delay, () =>
+		LeanTween.delayedCall(gameObject, _delay, () =>
 		{
 			_WeaponCollGroup.gameObject.SetActive(true);
 		});
