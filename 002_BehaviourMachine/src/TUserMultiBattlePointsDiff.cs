@@ -25,11 +25,10 @@ public static class TUserMultiBattlePointsDiff
 	/** 主キー文字列生成 */
 	public static string PrimaryKey(this TUserMultiBattlePoints aThis)
 	{
-		// Three fields are joined without separators, so different combinations can produce the
-		// same key string. The result also depends on how monday_of_week formats through ToString.
+		// Three fields are joined with a separator so that distinct records give distinct keys.
 		return  aThis.user_id.ToString()
-			+ aThis.monday_of_week.ToString()
-			+ aThis.week.ToString()
+			+ "_" + aThis.monday_of_week.ToString()
+			+ "_" + aThis.week.ToString()
 		;
 	}
 
