@@ -142,6 +142,9 @@ public class parts_equip_change_right : UIParts2
     		case EquipWeaponType.wand:		l_AniName = "w_idle"; break;
     	}
     	
+    	if( l_AniName == null )
+    		return;
+    	
     	// This reads isMan.Value directly, so it relies on isMan having been set first, as the
     	// wait in OnUpdateFirstRun ensures.
     	if( PlayerCharacter.LocalPlayer.isMan.Value )
