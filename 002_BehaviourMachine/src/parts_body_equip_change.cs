@@ -720,6 +720,7 @@ public class parts_body_equip_change : UIParts2 {
 			// clickable, and it becomes tuDetailEquipIcon. Every other icon's collider is switched
 			// off.
 			if(TutorialManager.IsTutorial()){
+				tuDetailEquipIcon = null;
 				foreach(parts_equip_icon _Icon in _PartsEquipIconList._NewScrollController._ActiveList){
 					EquipWeaponType type =_Icon._TUserEquip.GetEquipWeaponType();
 					if(type == EquipWeaponType.hammer && tuDetailEquipIcon == null && !_Icon._TUserEquip.isEquipped){
