@@ -1,29 +1,51 @@
-using UnityEngine;
 using System;
-using LitJson;
+using System.Collections.Generic;
+using UnityEngine;
 
-//************************************************
-//ApiResult
 
-[Serializable()]
-public class ApiEquipEvolutionReceiver
+public class ApiEquipEvolution : ApiBase<ApiEquipEvolutionReceiver, ApiEquipEvolution>
 {
-	public int master_version;
-	public PhotonData photon;
-	public int user_id;
-	public ApiEquipEvolutionResult result;
-}
+	public ApiEquipEvolution()
+	{
+	}
 
-[Serializable()]
-public class ApiEquipEvolutionResult
-{
+	protected override string GetApiPath()
+	{
+		if(UserDataManager.t_user.isTutorialUser)
+		{
+			return "/tutorial/equip/evolution";
+		}
+		return "/equip/evolution";
+	}
+
 	/// <summary>
-	/// Result of an equip evolution: materials and skills are returned alongside the equip tables.
+	/// Sends the id of one piece of equipment. The path is chosen when it is built: tutorial users
+	/// get the tutorial endpoint.
 	/// </summary>
-	public TUser t_user;
-	public TUserEquip[] t_user_equip;
-	public TUserEquipSlot[] t_user_equip_slot;
-	public TUserMaterial[] t_user_material;
-    public TUserSkill[] t_user_skill;
-    public int[] achievement_result;
+	public void SendRequest(long user_equip_id , Action aOnSuccess = null , Action aOnError = null )
+	{
+		Dictionary<string, object> data = new Dictionary<string, object>();
+
+		data.Add("user_equip_id", user_equip_id);	// 強化する装備のID
+
+		SetRequestURL( data, aOnSuccess, aOnError , true);
+	}
+
+	/// <summary>
+	/// Copies the returned rows into local state. The achievement result is stored first and then
+	/// reported, so the report uses this response's values.
+	/// </summary>
+	protected override void ApplyToUserData()
+	{
+		ApiEquipEvolutionResult result = GetReceiver().result;
+		UserDataManager.UpdateTUser( result.t_user );
+		UserDataManager.UpdateTUserEquip( result.t_user_equip );
+		UserDataManager.UpdateTUserEquipSlot( result.t_user_equip_slot );
+		UserDataManager.UpdateTUserSkill( result.t_user_skill );
+		UserDataManager.UpdateTUserMaterial( result.t_user_material );
+
+		UserDataManager.instance._AchievementResult = result.achievement_result;
+		AchievementHelper.instance.Report( UserDataManager.instance._AchievementResult );
+	}
+
 }
