@@ -105,11 +105,11 @@ public class GGLReceiver : MonoBehaviour {
 
 		// Anything that is not a JSON object decodes to null here, including an array or malformed
 		// text, and the reply is dropped.
-		Hashtable obj = MiniJSON.JsonDecode(json) as Hashtable;
-		if (obj != null) {
-			if (obj.Contains(keyResult)) {
+		Hashtable replyData = MiniJSON.JsonDecode(json) as Hashtable;
+		if (replyData != null) {
+			if (replyData.Contains(keyResult)) {
 				// A RESULT that is not a string becomes null and is treated as unexpected.
-				string res =  obj[keyResult] as string;
+				string res =  replyData[keyResult] as string;
 				if (IS_DEBUG) {
 					Debug.Log(">>>> [C# layer] GetResultAndMessage res: " + res);
 				}
@@ -128,10 +128,10 @@ public class GGLReceiver : MonoBehaviour {
 				GGLLog.e("no result found.");
 			}
 			
-			if (obj.Contains(keyMessage)) {
+			if (replyData.Contains(keyMessage)) {
 				// DATA is encoded back to a string, so callbacks get JSON text rather than the
 				// decoded table.
-				Hashtable messageData = obj[keyMessage] as Hashtable;
+				Hashtable messageData = replyData[keyMessage] as Hashtable;
 				message = MiniJSON.JsonEncode(messageData);
 
 				if (IS_DEBUG) {
@@ -185,8 +185,8 @@ public class GGLReceiver : MonoBehaviour {
 		// A reply without a recognised result never reaches any callback, so the caller gets no
 		// answer for that request.
 		if (GetResultAndMessage(type, response, out result, out message)) {
-			bool rs = ExecCallback(type, message, result);
-			if(!rs) {
+			bool called = ExecCallback(type, message, result);
+			if(!called) {
 				GGLLog.e("failed to call callback.");
 			}
 		}
@@ -435,9 +435,9 @@ public class GGLReceiver : MonoBehaviour {
 			if (_instance == null) {
 				GGLLog.d ("Create GGLReceiver");
 				// GameObject にスクリプトコンポーネントを追加して返す
-				GameObject obj = new GameObject ("GGLReceiver");
-				DontDestroyOnLoad (obj);		//Sceneを跨いでもオブジェクト保持を保証
-				_instance = obj.AddComponent<GGLReceiver> ();
+				GameObject receiverObject = new GameObject ("GGLReceiver");
+				DontDestroyOnLoad (receiverObject);		//Sceneを跨いでもオブジェクト保持を保証
+				_instance = receiverObject.AddComponent<GGLReceiver> ();
 				return _instance;
 			}
 			return _instance;

@@ -120,8 +120,7 @@ namespace QuaviNex
         {
             var ht = MiniJSON.JsonDecode(error) as Hashtable;
             var strCode = ht["code"] as string;
-            int code = Convert.ToInt32(strCode);
-            return code;
+            return Convert.ToInt32(strCode);
         }
 
         /// <summary>

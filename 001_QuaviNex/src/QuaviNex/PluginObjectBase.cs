@@ -29,8 +29,7 @@ namespace QuaviNex
 
         public string toJsonString()
         {
-            var json = GGLVendor.MiniJSON.JsonEncode(mJsonData);
-            return json;
+            return GGLVendor.MiniJSON.JsonEncode(mJsonData);
         }
 
         protected int readAsInt(string str)
@@ -67,15 +66,15 @@ namespace QuaviNex
 
         protected int convertToInt(string str)
         {
-            int num;
+            int parsed;
             // Parsing uses the current culture. Unparsable or out-of-range text gives 0.
-            return Int32.TryParse(str, out num) ? num : 0;
+            return Int32.TryParse(str, out parsed) ? parsed : 0;
         }
 
         protected double convertToDouble(string str)
         {
-            double num;
-            return Double.TryParse(str, out num) ? num : 0D;
+            double parsed;
+            return Double.TryParse(str, out parsed) ? parsed : 0D;
         }
 
         protected string optString(string key, string defaultValue="")

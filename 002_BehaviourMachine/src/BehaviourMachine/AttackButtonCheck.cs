@@ -59,16 +59,16 @@ namespace BehaviourMachine
             // for common state init.
             foreach (var buttonData in AttackButtonList)
             {
-                var var = blackboardRef.GetIntVar(_PressedFlagKey(buttonData.buttonType));
-                if (var == null)
+                var pressedFlag = blackboardRef.GetIntVar(_PressedFlagKey(buttonData.buttonType));
+                if (pressedFlag == null)
                 {
-                    var = blackboardRef.AddIntVar();
-                    var.name = _PressedFlagKey(buttonData.buttonType);
-                    var.Value = 0;
+                    pressedFlag = blackboardRef.AddIntVar();
+                    pressedFlag.name = _PressedFlagKey(buttonData.buttonType);
+                    pressedFlag.Value = 0;
                 }
                 else if (isClear)
                 {
-                    var.Value = 0;
+                    pressedFlag.Value = 0;
                 }
             }
         }
@@ -114,8 +114,8 @@ namespace BehaviourMachine
                 {
                     continue;
                 }
-                var var = blackboardRef.GetIntVar(_PressedFlagKey(buttonData.buttonType));
-                if (var != null)
+                var pressedFlag = blackboardRef.GetIntVar(_PressedFlagKey(buttonData.buttonType));
+                if (pressedFlag != null)
                 {
                     if (buttonData.sendEvent != FsmEventId.NONE)
                     {
@@ -124,21 +124,21 @@ namespace BehaviourMachine
                         // reported on the first Update.
                         if ( EventSend == true && isButtonUpAttack == false)
                         {
-                            if (var.Value == 1
-                                || var.Value == 2
-                                || var.Value == 3)
+                            if (pressedFlag.Value == 1
+                                || pressedFlag.Value == 2
+                                || pressedFlag.Value == 3)
                             {
                                 if ( EventSend == false )
                                     continue;
 
                                 // already pressed or imtermediate state.
                                 if ( pressedEnable == false &&
-                                    var.Value == 1 )
+                                    pressedFlag.Value == 1 )
                                     continue;
 
                                 if (player == PlayerCharacter.LocalPlayer)
                                 {
-                                    if (CheckTransition(var, buttonData) == true)
+                                    if (CheckTransition(pressedFlag, buttonData) == true)
                                     {
                                         _alreadySucceeded = true;
                                         return;
@@ -153,11 +153,11 @@ namespace BehaviourMachine
                             // count as a new press.
                             if (_input.pressed(buttonData.button))
                             {
-                                var.Value = 1;
+                                pressedFlag.Value = 1;
                             }
                             else
                             {
-                                var.Value = 0;
+                                pressedFlag.Value = 0;
                             }
                         }
                     }
@@ -196,8 +196,8 @@ namespace BehaviourMachine
                 // The buttons are visited in list order, using i, so the index swap computed above
                 // has no effect here.
                 var buttonData = AttackButtonList[i];
-                var var = blackboardRef.GetIntVar(_PressedFlagKey(buttonData.buttonType));
-                if (var == null || buttonData.sendEvent == FsmEventId.NONE)
+                var pressedFlag = blackboardRef.GetIntVar(_PressedFlagKey(buttonData.buttonType));
+                if (pressedFlag == null || buttonData.sendEvent == FsmEventId.NONE)
                 {
                     continue;
                 }
@@ -222,43 +222,43 @@ namespace BehaviourMachine
                 }
                 // While not in button-up mode, state 3 stays where it is whatever the input, so a
                 // pending press is kept until it is consumed below.
-                if (var.Value == 3 && !isButtonUpAttack)
+                if (pressedFlag.Value == 3 && !isButtonUpAttack)
                 {
                 }
-                else if (var.Value == 1)
+                else if (pressedFlag.Value == 1)
                 {
                     // transit from pressed to none.
                     if (!isPressed)
                     {
-                        var.Value = 0;
+                        pressedFlag.Value = 0;
                     }
                 }
-                else if (var.Value == 2)
+                else if (pressedFlag.Value == 2)
                 {
                     if (isPressed)
                     {
                         // set pressed;
-                        var.Value = 1;
+                        pressedFlag.Value = 1;
                     }
                     else
                     {
-                        var.Value = 0;
+                        pressedFlag.Value = 0;
                     }
                 }
 				else if (isPressed)
 				{
 					// A new press is stored as 2, just pressed. The next tick turns it into 1
 					// while still held, or 0 if released.
-					var.Value = 2;
+					pressedFlag.Value = 2;
 				}
                 else
                 {
-                    var.Value = 0;
+                    pressedFlag.Value = 0;
                 }
                 // pressed restriction.
-                if (input.IsPressedRestrict && var.Value > 1)
+                if (input.IsPressedRestrict && pressedFlag.Value > 1)
                 {
-                    var.Value = 1;
+                    pressedFlag.Value = 1;
                 }
 
                 // detect event transition
@@ -266,7 +266,7 @@ namespace BehaviourMachine
                 {
                     // In button-up mode, the event fires on release, when the flag returns to 0. A
                     // press first raises the flag 2→3, and releasing 3 falls through to 0.
-                    if (EventSend == true && var.Value == 0)
+                    if (EventSend == true && pressedFlag.Value == 0)
                     {
                         if ((int)buttonData.buttonType == (int)ButtonType.mainAtk && player._PlayerEvents._isMainEquiped ||
                             buttonData.buttonType == ButtonType.subAtk && player._PlayerEvents._isMainEquiped == false)
@@ -297,37 +297,37 @@ namespace BehaviourMachine
                                     buttonFsmEventId = FsmEventId.TO_CHANGE_WEAPON;
                                 }
                                 owner.root.SendEvent((int)buttonFsmEventId);
-                                var.Value = 0;
+                                pressedFlag.Value = 0;
                                 //ボタンの状態をリセットしないと遷移から戻ってきたままだとボタンのステートがおかしくなる
                                 ResetButtonState();
                                 return Status.Success;
                             }
                         }
                     }
-                    else if (EventSend == true && var.Value == 2)
+                    else if (EventSend == true && pressedFlag.Value == 2)
                     {
-                        var.Value = 3;
+                        pressedFlag.Value = 3;
                     }
-                    else if (EventSend == false && var.Value == 0)
+                    else if (EventSend == false && pressedFlag.Value == 0)
                     {
-                        var.Value = 3;
+                        pressedFlag.Value = 3;
                     }
                 }
-                else if (var.Value == 1
-                     || var.Value == 2
-                        || var.Value == 3)
+                else if (pressedFlag.Value == 1
+                     || pressedFlag.Value == 2
+                        || pressedFlag.Value == 3)
                 {
                     // When events are not sent, a fresh press is parked as 3 so it can be consumed
                     // after the node switches to sending.
                     if ( EventSend == false )
                     {
-                        if ( var.Value == 2 )
-                            var.Value = 3;
+                        if ( pressedFlag.Value == 2 )
+                            pressedFlag.Value = 3;
                         continue;
                     }
                     // already pressed or imtermediate state.
                     if ( pressedEnable == false &&
-                        var.Value == 1 )
+                        pressedFlag.Value == 1 )
                         continue;
 
                     bool isActiveCheck = false;
@@ -341,7 +341,7 @@ namespace BehaviourMachine
                     {
                         isActiveCheck = true;
                     }
-                    if (isActiveCheck == true && CheckTransition(var, buttonData) == true)
+                    if (isActiveCheck == true && CheckTransition(pressedFlag, buttonData) == true)
                     {
                         return Status.Success;
                     }
@@ -514,10 +514,10 @@ namespace BehaviourMachine
             }
             foreach (var buttonData in AttackButtonList)
             {
-                var var = blackboardRef.GetIntVar(_PressedFlagKey(buttonData.buttonType));
-                if (var != null && buttonData.sendEvent != FsmEventId.NONE && OnDisableEventSend && isButtonUpAttack && var.Value == 3)
+                var pressedFlag = blackboardRef.GetIntVar(_PressedFlagKey(buttonData.buttonType));
+                if (pressedFlag != null && buttonData.sendEvent != FsmEventId.NONE && OnDisableEventSend && isButtonUpAttack && pressedFlag.Value == 3)
                 {
-                    if (isButtonUpAttack && var.Value == 3)
+                    if (isButtonUpAttack && pressedFlag.Value == 3)
                     {
                         if ((int)buttonData.buttonType == (int)ButtonType.mainAtk && player._PlayerEvents._isMainEquiped ||
                             buttonData.buttonType == ButtonType.subAtk && player._PlayerEvents._isMainEquiped == false)
@@ -530,7 +530,7 @@ namespace BehaviourMachine
                                     if (transit.eventID == (int)buttonFsmEventId)
                                     {
                                         owner.root.SendEvent((int)buttonFsmEventId);
-                                        var.Value = 0;
+                                        pressedFlag.Value = 0;
                                         return;
                                     }
                                 }
@@ -538,9 +538,9 @@ namespace BehaviourMachine
                         }
                     }
                 }
-                else if (var != null && OnDisableEventSend)
+                else if (pressedFlag != null && OnDisableEventSend)
                 {
-                    var.Value = 0;
+                    pressedFlag.Value = 0;
                 }
             }
         }
@@ -549,12 +549,12 @@ namespace BehaviourMachine
         {
             foreach (var buttonData in AttackButtonList)
             {
-                var var = blackboardRef.GetIntVar(_PressedFlagKey(buttonData.buttonType));
-                if (var != null)
+                var pressedFlag = blackboardRef.GetIntVar(_PressedFlagKey(buttonData.buttonType));
+                if (pressedFlag != null)
                 {
                     if (buttonData.sendEvent != FsmEventId.NONE)
                     {
-                        var.Value = 0;
+                        pressedFlag.Value = 0;
                     }
                 }
             }

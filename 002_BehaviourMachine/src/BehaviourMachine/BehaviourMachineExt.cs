@@ -315,8 +315,8 @@ namespace BehaviourMachine
 
 				if(isPlayer)
 				{
-					TUserEquip ue = UserDataManager.equipMain;
-					EquipWeaponType e_weapon_type = ue.GetEquipWeaponType();
+					TUserEquip mainEquip = UserDataManager.equipMain;
+					EquipWeaponType e_weapon_type = mainEquip.GetEquipWeaponType();
 
 					// ナックルなら走りアニメに特殊アニメ「k_xxx」を使う
 					if (e_weapon_type == EquipWeaponType.knuckle && this.GetAnimationName().Contains("run"))
@@ -711,10 +711,10 @@ namespace BehaviourMachine
 					// These event ids are routed to one shared event depending on whether the main
 					// weapon is equipped. The ids are compared as raw values, so renaming those
 					// events breaks this mapping.
-					if(onSuccess.id == -109278783 && !player._PlayerEvents._isMainEquiped || // スライディング
-						onSuccess.id == -828334715 && player._PlayerEvents._isMainEquiped) // スライディング
+					if(onSuccess.id == (int)FsmEventId.TO_ATTACK && !player._PlayerEvents._isMainEquiped || // スライディング
+						onSuccess.id == (int)FsmEventId.TO_SUB_ATTACK && player._PlayerEvents._isMainEquiped) // スライディング
 					{
-						owner.root.SendEvent(-256616905);	// スライディング
+						owner.root.SendEvent((int)FsmEventId.TO_CHANGE_WEAPON);	// スライディング
 					}
 					else
 					{

@@ -142,38 +142,38 @@ namespace BehaviourMachine {
               if (i < set_attackcall) {
                   attack_call[i].SetActive (true);
               }
-				Bullet3 item1 = objlist[i].GetComponent<Bullet3>();
-				if (item1 != null) {
-					item1.Initialize();
-					item1.bulletBody.transform.SetLocalPositionY((_skeleton.transform.localPosition.y+_height));
-					item1.direction = character._direction;
-					item1.speed = _speed;
-					item1.angle = _angle+add_rand_angle;
+				Bullet3 bullet = objlist[i].GetComponent<Bullet3>();
+				if (bullet != null) {
+					bullet.Initialize();
+					bullet.bulletBody.transform.SetLocalPositionY((_skeleton.transform.localPosition.y+_height));
+					bullet.direction = character._direction;
+					bullet.speed = _speed;
+					bullet.angle = _angle+add_rand_angle;
 					// Shot i gets the base curve plus i steps of the spread, so shot 0 always sits
 					// at _curve plus the random offset.
-					item1.curve = (_curve+every_direction_curve*i+add_rand_curve);
-					item1.gravity = _gravity;
+					bullet.curve = (_curve+every_direction_curve*i+add_rand_curve);
+					bullet.gravity = _gravity;
 					// The origin is the local position, while the bullet was placed using the
 					// world position above.
-					item1.origin = character.transform.localPosition;
+					bullet.origin = character.transform.localPosition;
 					if (stay_time>0) {
-						item1._NextStayTime = true;
-						item1._stay_time = stay_time;
+						bullet._NextStayTime = true;
+						bullet._stay_time = stay_time;
 					}
-                    item1._target = enemy._target;
-					item1.Search_wait = wait_Time;
-					item1.startHoming = wait_Time;
-					item1.endHoming = wait_Time+_homing_Time;
-					item1.Search = _Search;
-					item1.homing = _Homing;
+                    bullet._target = enemy._target;
+					bullet.Search_wait = wait_Time;
+					bullet.startHoming = wait_Time;
+					bullet.endHoming = wait_Time+_homing_Time;
+					bullet.Search = _Search;
+					bullet.homing = _Homing;
 				}else {
-					MagicBullet item2 = objlist[i].GetComponent<MagicBullet>();
-					if (item2 != null) {
-						item2.direction = character._direction;
-						item2.speed = _speed;
-						item2.angle = _angle;
-						item2.gravity = _gravity;
-		                item2.origin = character.transform.localPosition;
+					MagicBullet magicBullet = objlist[i].GetComponent<MagicBullet>();
+					if (magicBullet != null) {
+						magicBullet.direction = character._direction;
+						magicBullet.speed = _speed;
+						magicBullet.angle = _angle;
+						magicBullet.gravity = _gravity;
+		                magicBullet.origin = character.transform.localPosition;
 					}
 
 				}
@@ -193,9 +193,9 @@ namespace BehaviourMachine {
 					p_atk._BodyCollGroupHitList.Clear ();
 				}
 
-                Animator item3 = objlist[i].GetComponentInChildren<Animator>();
-                if (item3 != null) {
-                    item3.SetTrigger ("start");
+                Animator animator = objlist[i].GetComponentInChildren<Animator>();
+                if (animator != null) {
+                    animator.SetTrigger ("start");
                 }
 
 

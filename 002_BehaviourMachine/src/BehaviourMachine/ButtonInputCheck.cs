@@ -101,8 +101,8 @@ namespace BehaviourMachine
 				if(player == PlayerCharacter.LocalPlayer) {
 					// These event ids are remapped to a shared event depending on whether the main
 					// weapon is equipped.
-					if((onPressed.id == -109278783 && !player._PlayerEvents._isMainEquiped) || (onPressed.id == -828334715 && player._PlayerEvents._isMainEquiped)) {
-						owner.root.SendEvent(-256616905);
+					if((onPressed.id == (int)FsmEventId.TO_ATTACK && !player._PlayerEvents._isMainEquiped) || (onPressed.id == (int)FsmEventId.TO_SUB_ATTACK && player._PlayerEvents._isMainEquiped)) {
+						owner.root.SendEvent((int)FsmEventId.TO_CHANGE_WEAPON);
 					} else {
 						owner.root.SendEvent(onPressed.id);
 					}

@@ -26,10 +26,10 @@ namespace BehaviourMachine
 			{
 				// With no CameraShaker on the camera, no shake happens, but the node is still
 				// marked done.
-				CameraShaker component = SingletonExecInEditNoLateUpdate<CameraController>.instance.GetComponent<CameraShaker>();
-				if (component != null)
+				CameraShaker shaker = SingletonExecInEditNoLateUpdate<CameraController>.instance.GetComponent<CameraShaker>();
+				if (shaker != null)
 				{
-					component.DoShake(this._time, this._decay);
+					shaker.DoShake(this._time, this._decay);
 				}
 				this._end = true;
 			}

@@ -37,7 +37,7 @@ namespace BehaviourMachine {
             // stay at their old values.
             if (PhotonNetwork.isMasterClient && enemy.networkCharacter.enabled && (enemy._target == null)) {
                 //targetいなければ.
-                character._fsm.SendEvent(-3704526);
+                character._fsm.SendEvent((int)FsmEventId.TO_IDLE);
                 return;
             }
 

@@ -81,8 +81,8 @@ namespace BehaviourMachine
 			// The random curve and angle are drawn here and handed to ChimeraEvents.CallOnFire,
 			// which is expected to call Fire with them; drawing once keeps every receiver on the
 			// same values.
-			var ce = enemy._MonsterEvents as ChimeraEvents;
-			ce.CallOnFire( this  ,UnityEngine.Random.Range(0,MAX_random_curve) , UnityEngine.Random.Range(0,MAX_random_angle) , warpVector());
+			var chimeraEvents = enemy._MonsterEvents as ChimeraEvents;
+			chimeraEvents.CallOnFire( this  ,UnityEngine.Random.Range(0,MAX_random_curve) , UnityEngine.Random.Range(0,MAX_random_angle) , warpVector());
 
 			return Status.Success;
 		}

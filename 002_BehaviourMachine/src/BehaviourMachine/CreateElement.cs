@@ -36,23 +36,23 @@ namespace BehaviourMachine
                 parent.Value = tree.transform.parent.gameObject;
             }
             
-            List<GameObject> gs = parent.Value.GetComponent<PlayerEvents>()._elementsList;
-            foreach (GameObject g in gs)
+            List<GameObject> elements = parent.Value.GetComponent<PlayerEvents>()._elementsList;
+            foreach (GameObject element in elements)
             {
-                if (g.activeSelf)
+                if (element.activeSelf)
                 {
                     // すでにアクティブな場合はスキップ
                     continue;
                 }
 
                 // 発射時に処理するBehaviorMachineActionを止める
-                MagicBullet mag = g.GetComponent<MagicBullet>();
-                mag.useScript = false;
+                MagicBullet bullet = element.GetComponent<MagicBullet>();
+                bullet.useScript = false;
 
 	            // エレメントに初期値を設定
                 Vector3 temp = new Vector3(-(1f * player._eCount), 3.5f, 0f);
-                g.transform.localPosition = temp;
-	            g.SetActive(true);
+                element.transform.localPosition = temp;
+	            element.SetActive(true);
                 player._eCount++;
                 // Only one element is created per enable. If every element is already active,
                 // nothing changes.

@@ -23,11 +23,11 @@ namespace BehaviourMachine
 				return Status.Running;
 			}
 
-			Status re = base.Update();
+			Status baseStatus = base.Update();
 			// A dead or airborne enemy counts as blown away.
 			if( enemy._isDead || enemy._isJump ) { tree.SendEvent( _ToDmgBlown.id ); }else { tree.SendEvent( _ToNotDmgBlown.id ); }
 
-			return re;
+			return baseStatus;
 		}
 	}
 }

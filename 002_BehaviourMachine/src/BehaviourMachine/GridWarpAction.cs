@@ -101,10 +101,10 @@ namespace BehaviourMachine
 		}
 		public override Status Update()
 		{
-			Status re = base.Update();
+			Status baseStatus = base.Update();
 			
 			//ホストがいなければ何もしない。
-			if(!PhotonNetwork.isMasterClient)  return re;
+			if(!PhotonNetwork.isMasterClient)  return baseStatus;
 
 			if (!endwarp) {
 				if (delayTimeCount > delay) {
@@ -131,7 +131,7 @@ namespace BehaviourMachine
 				}
 			}
 
-			return re;
+			return baseStatus;
 		}
 	}//GridWarpAction class
 }//BehaviourMachine namespace

@@ -67,13 +67,13 @@ namespace BehaviourMachine
             }
 
             Vector3 targetPosition = enemy._target.transform.position;
-            Vector3 temp = enemy.transform.position;
+            Vector3 enemyPosition = enemy.transform.position;
 
             // 既定位置を超えたかどうか
-            isHarfOver = HarfOver(targetPosition, temp);
+            isHarfOver = HarfOver(targetPosition, enemyPosition);
 
             // y座標を決定
-            direction.y = (targetPosition.y < temp.y) ? 1 : -1;
+            direction.y = (targetPosition.y < enemyPosition.y) ? 1 : -1;
 
             // Before the pass, the aim stays offset.y above or below the target. After the pass,
             // it matches the target's height; an offset of (3, 1) aims 3 units beyond and 1 unit
@@ -81,7 +81,7 @@ namespace BehaviourMachine
             if (isHarfOver)
             {
                 // 既定位置を超えたらプレイヤーの高さに合わせる
-                if (Mathf.Abs(targetPosition.y - temp.y) < SNEAK_ACTION_END_Y_POSITION)
+                if (Mathf.Abs(targetPosition.y - enemyPosition.y) < SNEAK_ACTION_END_Y_POSITION)
                 {
                     // プレイヤーと同じ高さになったらアクション終了
                     tree.fsm.SendEvent(trueEvent.id);
@@ -96,7 +96,7 @@ namespace BehaviourMachine
             targetPosition.x += offset.x * direction.x;
 
             // 敵をプレイヤーの方に動かす
-            enemy.transform.position = Vector3.MoveTowards(temp, targetPosition, speed * Time.deltaTime);
+            enemy.transform.position = Vector3.MoveTowards(enemyPosition, targetPosition, speed * Time.deltaTime);
 
             return base_status;
         }

@@ -26,8 +26,7 @@ public class HeishiPlayAnimationClip : PlayAnimationClip
 	/// </summary>
 	public override Status Update()
 	{
-		Status ret = base.Update();
-		return ret;
+		return base.Update();
 	}
 	
 	/// <summary>

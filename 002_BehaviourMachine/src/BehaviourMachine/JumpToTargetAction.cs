@@ -35,11 +35,11 @@ namespace BehaviourMachine
 			if (character.skeletonAnimation != null) _GoSkeleton = character.skeletonAnimation.gameObject;
 			if(_target == null) _target = enemy._target.transform;
 			this._V3Target = _target.position;
-            Vector3 vec = this._V3Target - character.transform.position;
+            Vector3 toTarget = this._V3Target - character.transform.position;
             // When _maxMoveX is non-zero and the target is farther than it on x, the landing x is
             // clamped to _maxMoveX along the facing direction, e.g. start 2, facing -1, _maxMoveX
             // 3 gives x -1; y and z still come from the target.
-            if (_maxMoveX != 0 && _maxMoveX < Math.Abs(vec.x))
+            if (_maxMoveX != 0 && _maxMoveX < Math.Abs(toTarget.x))
                 this._V3Target.x = (character.transform.position.x + _maxMoveX * character._direction);
 
             this._V3Start = character.transform.position;
@@ -55,9 +55,9 @@ namespace BehaviourMachine
 			// equality test below can fire.
 			if (_CurTime > _time) _CurTime = _time;
 
-			Vector3 vec = Vector3.zero;
-			vec = Vector3.Lerp(this._V3Start, this._V3Target, this._CurTime / this._time);
-			character.transform.position = vec;
+			Vector3 position = Vector3.zero;
+			position = Vector3.Lerp(this._V3Start, this._V3Target, this._CurTime / this._time);
+			character.transform.position = position;
 			character._height = _aniCurve._Curve.Evaluate(this._CurTime / this._time) * _height;
 			character._isJump = true;
 

@@ -65,9 +65,9 @@ namespace BehaviourMachine
 			// sent.
 			if (_CurTime > _time) _CurTime = _time;
 
-			Vector3 vec = Vector3.zero;
-			vec = Vector3.Lerp(this._V3Start, this._V3Target, this._CurTime / this._time);
-			character.transform.position = vec;
+			Vector3 position = Vector3.zero;
+			position = Vector3.Lerp(this._V3Start, this._V3Target, this._CurTime / this._time);
+			character.transform.position = position;
 			character._height = _aniCurve._Curve.Evaluate(this._CurTime / this._time) * _height;
 			character._isJump = true;
 
@@ -123,10 +123,10 @@ namespace BehaviourMachine
 			// stays null if none exists.
 			if (_target == null)
 			{
-				GameObject g = GameObject.FindWithTag("Player");
-				if (g != null)
+				GameObject playerObject = GameObject.FindWithTag("Player");
+				if (playerObject != null)
 				{
-					_target = g.gameObject.transform;
+					_target = playerObject.gameObject.transform;
 				}
 			}
 		}

@@ -80,14 +80,14 @@ namespace BehaviourMachine
             }
             else 
             {
-                MagicBullet Magic2 = _shotObj.GetComponent<MagicBullet>();
-                if (Magic2 != null)
+                MagicBullet magicBullet = _shotObj.GetComponent<MagicBullet>();
+                if (magicBullet != null)
                 {
-                    Magic2.direction = character._direction;
-                    Magic2.speed = _speed;
-                    Magic2.angle = _angle;
-                    Magic2.gravity = _gravity;
-                    Magic2.origin = character.transform.localPosition;
+                    magicBullet.direction = character._direction;
+                    magicBullet.speed = _speed;
+                    magicBullet.angle = _angle;
+                    magicBullet.gravity = _gravity;
+                    magicBullet.origin = character.transform.localPosition;
                 }
             }
 			_shotObj.SetActive(true);

@@ -71,11 +71,11 @@ namespace BehaviourMachine {
                               }
                        }
        		       if ((skeleton_gameobject == null || skeleton_transform == null)) { 
-			       var sk = character.gameObject.GetComponentInChildren<SkeletonAnimation>();
-                               if (sk)
+			       var skeleton = character.gameObject.GetComponentInChildren<SkeletonAnimation>();
+                               if (skeleton)
 			       {
-				       skeleton_gameobject = sk.gameObject;
-				       skeleton_transform = sk.transform;
+				       skeleton_gameobject = skeleton.gameObject;
+				       skeleton_transform = skeleton.transform;
        			       }
 		       }   
                        // Cancels any tween still running on this object so two jumps do not drive

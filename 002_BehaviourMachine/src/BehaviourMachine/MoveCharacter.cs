@@ -93,28 +93,28 @@ namespace BehaviourMachine
                 return Status.Error;  
             }
 		
-			Vector3 vec = m_Position;
+			Vector3 destination = m_Position;
 			// An ignored axis keeps the mover's current value, so it never moves on that axis.
 			if (ignoreXAxis)
 			{
-				vec.x = m_TransformToMove.position.x;
+				destination.x = m_TransformToMove.position.x;
 			}
 			
 			if (ignoreYAxis)
 			{
-				vec.y = m_TransformToMove.position.y;
+				destination.y = m_TransformToMove.position.y;
 			}
 			
 			if (ignoreZAxis)
 			{
-				vec.z = m_TransformToMove.position.z;
+				destination.z = m_TransformToMove.position.z;
 			}
 			
 			// Step length is speed times the owner's delta time, so the target is never overshot.
-			Vector3 vecTemp = Vector3.MoveTowards(m_TransformToMove.position, vec, speed * owner.deltaTime);
+			Vector3 nextPosition = Vector3.MoveTowards(m_TransformToMove.position, destination, speed * owner.deltaTime);
 
 			// Moving left or standing still turns the character to face left.
-			if (m_TransformToMove.position.x < vecTemp.x)
+			if (m_TransformToMove.position.x < nextPosition.x)
 			{
 				if (character as PlayerCharacter)
 				{
@@ -137,11 +137,11 @@ namespace BehaviourMachine
 				}
 			}
 			
-			m_TransformToMove.position = vecTemp;
+			m_TransformToMove.position = nextPosition;
 
 			// Arrival is judged on x only and is sent to the root of the tree each frame x
 			// matches.
-			if (arrivalEvent.id != 0 && m_Position.x == vecTemp.x)
+			if (arrivalEvent.id != 0 && m_Position.x == nextPosition.x)
             {
                 owner.root.SendEvent(arrivalEvent.id);
             }

@@ -211,14 +211,14 @@ namespace BehaviourMachine
                 }
                 else
                 {
-                    MagicBullet Magic2 = objlist[i].GetComponent<MagicBullet>();
-                    if (Magic2 != null)
+                    MagicBullet magicBullet = objlist[i].GetComponent<MagicBullet>();
+                    if (magicBullet != null)
                     {
-                        Magic2.direction = character._direction;
-                        Magic2.speed = _speed;
-                        Magic2.angle = _angle;
-                        Magic2.gravity = _gravity;
-                        Magic2.origin = character.transform.localPosition;
+                        magicBullet.direction = character._direction;
+                        magicBullet.speed = _speed;
+                        magicBullet.angle = _angle;
+                        magicBullet.gravity = _gravity;
+                        magicBullet.origin = character.transform.localPosition;
                     }
                 }
 

@@ -33,11 +33,11 @@ namespace BehaviourMachine
         }
         public override Status Update()
         {
-			Status st = base.Update();
+			Status baseStatus = base.Update();
 
 			if(character.IsPausing())
 			{
-				return st;
+				return baseStatus;
 			}
 
 			// While time remains the eased step is applied; once it runs out onSuccess is sent
@@ -98,7 +98,7 @@ namespace BehaviourMachine
             }
 
 
-            return st;
+            return baseStatus;
         }
     }
 }

@@ -235,13 +235,12 @@ namespace BehaviourMachine
             return Status.Success;
         }
         /// <summary>
-        /// Despite the nearest-character variable name, this keeps the player farthest from the
-        /// enemy.
+        /// Keeps the player farthest from the enemy.
         /// </summary>
         protected void SelectRangePlayer()
         {
             float dis = 0;
-            var nearChar = (GameObject)null;
+            var farthestPlayer = (GameObject)null;
             var pos = enemy.transform.position;
             if (BattleCharacterList.players.Count > 0)
             {
@@ -251,23 +250,23 @@ namespace BehaviourMachine
                     {
                         continue;
                     }
-                    else if (nearChar == null)
+                    else if (farthestPlayer == null)
                     {
-                        nearChar = p.gameObject;
-                        dis = Vector3.Distance(pos, nearChar.transform.position);
+                        farthestPlayer = p.gameObject;
+                        dis = Vector3.Distance(pos, farthestPlayer.transform.position);
                     }
                     else
                     {
                         var target_dis = Vector3.Distance(pos, p.gameObject.transform.position);
                         if (target_dis > dis)
                         {
-                            nearChar = p.gameObject;
-                            dis = Vector3.Distance(pos, nearChar.transform.position);
+                            farthestPlayer = p.gameObject;
+                            dis = Vector3.Distance(pos, farthestPlayer.transform.position);
                         }
                     }
                 }
             }
-            _target = nearChar != null ? nearChar.transform : null;
+            _target = farthestPlayer != null ? farthestPlayer.transform : null;
 
             if (_target == null)
             {

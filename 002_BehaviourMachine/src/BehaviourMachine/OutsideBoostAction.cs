@@ -202,10 +202,10 @@ namespace BehaviourMachine
 			    return Status.Success;
 		    }
 
-            Status st = base.Update();
+            Status baseStatus = base.Update();
             if(character.IsPausing())
             {
-                return st;
+                return baseStatus;
             }
 
             _events._BoostActionParam.Update();
@@ -226,7 +226,7 @@ namespace BehaviourMachine
 
             oldCharaPos = character.transform.position;
 
-            return st;
+            return baseStatus;
         }
 
         protected virtual bool CheckSuccess()

@@ -20,7 +20,7 @@ namespace BehaviourMachine
             // walking and idling.
             if (_events.HPRage)
             {
-                character._fsm.SendEvent(-1490561464);
+                character._fsm.SendEvent((int)FsmEventId.TO_ATTACK2);
                 return false;
             }
             if (!base.AfterCheck())

@@ -56,19 +56,19 @@ namespace BehaviourMachine
             //魔法のオブジェクトを取得
             List<GameObject> _elist = _parent.Value.GetComponent<PlayerEvents>()._elementsList;
 
-            foreach (GameObject obj in _elist)
+            foreach (GameObject element in _elist)
             {
 
                 // Only active elements are fired; inactive ones are unused slots.
-                if (!obj.activeSelf)
+                if (!element.activeSelf)
                 {
                     continue;
                 }
 
                 
-                obj.GetComponent<MagicBullet>().UseScript();
+                element.GetComponent<MagicBullet>().UseScript();
 
-                MagicBullet _bullet = obj.GetComponent<MagicBullet>();
+                MagicBullet _bullet = element.GetComponent<MagicBullet>();
                 if (_bullet != null)
                 {
                     _bullet.direction = player._direction;

@@ -53,22 +53,22 @@ namespace BehaviourMachine
             //魔法のオブジェクトを取得
             List<GameObject> _elist = player._PlayerEvents._elementsList;
             
-            foreach (GameObject obj in _elist)
+            foreach (GameObject element in _elist)
             {
-                if (obj.activeSelf)
+                if (element.activeSelf)
                 {
                     continue;
                 }
 
                 // The shot starts at the player, raised by the skeleton's local y plus _height.
                 // Its z is set from the player's local y, so depth follows the vertical lane.
-                obj.transform.position = player.transform.position;
-                obj.transform.AddLocalPositionY(_skeleton.transform.localPosition.y + _height);
-                obj.transform.SetLocalPositionZ(player.transform.localPosition.y);
+                element.transform.position = player.transform.position;
+                element.transform.AddLocalPositionY(_skeleton.transform.localPosition.y + _height);
+                element.transform.SetLocalPositionZ(player.transform.localPosition.y);
                 // The element is activated before its bullet values are set.
-                obj.SetActive(true);
+                element.SetActive(true);
 
-                MagicBullet _bullet = obj.GetComponent<MagicBullet>();
+                MagicBullet _bullet = element.GetComponent<MagicBullet>();
                 if (_bullet != null)
                 {
                     _bullet.direction = player._direction;

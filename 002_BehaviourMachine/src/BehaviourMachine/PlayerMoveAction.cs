@@ -62,19 +62,19 @@ namespace BehaviourMachine
 					
 			if(Bot.isEnable && Bot.moveState!=0 || (!player.dontMove && _pointer != null && _pointer.Pressed && InputManager.instance.isInput == true || _touchPointer != null))
 			{
-				Vector2 vec = Vector2.zero;
+				Vector2 inputSpeed = Vector2.zero;
 				if(DefConst.usingJoystick == true)
 				{
-					vec = _pointer.Speed;
+					inputSpeed = _pointer.Speed;
 				}
 				else
 				{	
-					vec = _touchPointer.Speed;
+					inputSpeed = _touchPointer.Speed;
 				}
 
 				if (player._Arrow != null && player.ignoreMovable == false) 
 				{
-					if (vec.sqrMagnitude > 0) 
+					if (inputSpeed.sqrMagnitude > 0) 
 					{
 						player._Arrow.SetActive (true);
 
@@ -93,24 +93,24 @@ namespace BehaviourMachine
 				// toward the joystick pointer's world position when one is set.
 				if(Bot.isEnable && Bot.moveState!=0 || ( (_pointer != null && _pointer._joystick.gameObject.activeSelf) || (_touchPointer!=null && _touchPointer.gameObject.activeSelf )))
 				{
-					if (vec.x != 0) 
-						player._direction = vec.x>0 ? 1 : -1;
+					if (inputSpeed.x != 0) 
+						player._direction = inputSpeed.x>0 ? 1 : -1;
 
 					if (SceneManager._isTownScene == true || (SceneManager._isBattleMapScene == true && BackgroundInfo.gNewMove == true))
 					{
 						if(DefConst.usingJoystick == true)
 						{
-							Move(vec);
+							Move(inputSpeed);
 						}
 						else
 						{
 							TouchMove();
 						}
-						Block(vec);
+						Block(inputSpeed);
 					}
 					else if(DefConst.usingJoystick == true)
 					{
-						Move(vec);
+						Move(inputSpeed);
 					}
 					else
 					{
@@ -128,7 +128,7 @@ namespace BehaviourMachine
 						
 						// The 0.05 factor and the multiplication by 60 make the step frame-rate
 						// independent: at 60 fps and a speed of 6, each frame moves 0.3 units.
-						float tempMoveSpeed = _speed * Mathf.Sign(vec.x) * 0.05f;
+						float tempMoveSpeed = _speed * Mathf.Sign(inputSpeed.x) * 0.05f;
 						player.actualTransform.AddPositionX(tempMoveSpeed * Time.deltaTime *60);
 						if (player._direction == -1) {
 							player._Arrow.transform.SetLocalEulerAnglesY (180f);
@@ -137,7 +137,7 @@ namespace BehaviourMachine
 						}
 					}
 					if (Mathf.Abs(_pointer.transform.position.y - player.actualPosition.y) > 0.4f)
-						player.actualTransform.AddPositionY((_speed * 0.025f * Mathf.Sign(vec.y)) * Time.deltaTime *60);
+						player.actualTransform.AddPositionY((_speed * 0.025f * Mathf.Sign(inputSpeed.y)) * Time.deltaTime *60);
 				}
 			}
 			else
@@ -148,7 +148,7 @@ namespace BehaviourMachine
 					_pointer._speed = Vector2.zero;
 				//walk 상태로 되돌린다. 
 				if (player._fsm.GetEnabledStateName().Equals ("move"))
-					player._fsm.SendEvent(-3704526);
+					player._fsm.SendEvent((int)FsmEventId.TO_IDLE);
 				else
 					tree.root.SendEvent(_onSuccess.id);
 			}
@@ -164,14 +164,14 @@ namespace BehaviourMachine
 		{
 			bool _Block = false;
 			int layerMask = 1 << Constants.LAYER_OBSTACLE;
-			RaycastHit2D _ro = Physics2D.Raycast( new Vector2(aPos.x,aPos.y), Vector2.zero, 100f, layerMask);
-			if(_ro.collider != null)
+			RaycastHit2D hit = Physics2D.Raycast( new Vector2(aPos.x,aPos.y), Vector2.zero, 100f, layerMask);
+			if(hit.collider != null)
 			{
 				_Block = true;
 			}
 			layerMask = 1 << Constants.LAYER_GROUND;
-			_ro = Physics2D.Raycast( new Vector2(aPos.x,aPos.y), Vector2.zero, 100f, layerMask);
-			if(_ro.collider == null)
+			hit = Physics2D.Raycast( new Vector2(aPos.x,aPos.y), Vector2.zero, 100f, layerMask);
+			if(hit.collider == null)
 			{
 				_Block = true;
 			}

@@ -29,16 +29,16 @@ namespace BehaviourMachine
 			if( _pointer == null)
 				_pointer = player._Pointer;
 
-			Vector2 vec = Vector2.zero;
+			Vector2 pointerSpeed = Vector2.zero;
 			if(_pointer != null)
 			{
-				vec = _pointer.Speed;
+				pointerSpeed = _pointer.Speed;
 			}
 			
 			// This fires only for the own, movable player while the pointer is pressed with
 			// non-zero speed. When dontMove is set, it still succeeds but sends no event.
 			if ( player.ignoreMovable == false && (character as PlayerCharacter).isMe == true &&
-			    (_pointer != null && _pointer.Pressed == true && vec.sqrMagnitude > 0) )
+			    (_pointer != null && _pointer.Pressed == true && pointerSpeed.sqrMagnitude > 0) )
 			{
 				if(_onSuccess.id != 0 && player.dontMove == false)
 					owner.root.SendEvent(_onSuccess.id);

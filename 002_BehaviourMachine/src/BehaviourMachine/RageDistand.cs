@@ -27,7 +27,7 @@ namespace BehaviourMachine
         {
             float mapos = 0;
 
-            GameObject obj = null;
+            GameObject farthestPlayer = null;
 
             Vector3 enePos = enemy.transform.position;
 
@@ -40,19 +40,19 @@ namespace BehaviourMachine
                         continue;
                     }
 
-                    if (obj == null)
+                    if (farthestPlayer == null)
                     {
-                        obj = character.gameObject;
-                        mapos = Vector3.Distance(enePos, obj.transform.position);
+                        farthestPlayer = character.gameObject;
+                        mapos = Vector3.Distance(enePos, farthestPlayer.transform.position);
                     }
                     else if (Vector3.Distance(enePos, character.gameObject.transform.position) > mapos)
                     {
-                        obj = character.gameObject;
-                        mapos = Vector3.Distance(enePos, obj.transform.position);
+                        farthestPlayer = character.gameObject;
+                        mapos = Vector3.Distance(enePos, farthestPlayer.transform.position);
                     }
                 }
             }
-            enemy._target = obj;
+            enemy._target = farthestPlayer;
 
             if (enemy._target == null)
             {

@@ -48,25 +48,25 @@ namespace BehaviourMachine
                 return Status.Error;
             }
 
-            float num = 0, pumNum = 0, addX = _addX.Value;
+            float minOffset = 0, maxOffset = 0, addX = _addX.Value;
 
             // With the target on the positive side, the upper x bound drops to zero and _addX has
             // its sign flipped. With min -10 and max 10, the raw x lies in [-10, 0).
             if (_target.Value.transform.position.x > 0)
             {
                 addX = -addX;
-                pumNum = -_maximun.Value.x;
+                maxOffset = -_maximun.Value.x;
             }
             else
             {
                 // Otherwise the lower x bound rises to zero. With min -10 and max 10, the raw x
                 // lies in [0, 10) before _addX is added.
-                num = -_minimum.Value.x;
+                minOffset = -_minimum.Value.x;
             }
 
             //勇者とドラゴンの間にスポーンされないように考慮する必要がある？
             
-            Vector3 _pos = new Vector3(UnityEngine.Random.Range(_minimum.Value.x + num , _maximun.Value.x + pumNum) + addX,
+            Vector3 _pos = new Vector3(UnityEngine.Random.Range(_minimum.Value.x + minOffset , _maximun.Value.x + maxOffset) + addX,
                                        _target.Value.transform.position.y,
                                        UnityEngine.Random.Range(_minimum.Value.z, _maximun.Value.z));
             

@@ -132,9 +132,9 @@ namespace BehaviourMachine
                 return Vector3.zero;
             }
 
-            var gs = target._GridSystem.gridSize;
-            var partialX = gs.x * 2;
-            var partialY = gs.y * 2;
+            var gridSize = target._GridSystem.gridSize;
+            var partialX = gridSize.x * 2;
+            var partialY = gridSize.y * 2;
             var center = (Vector2)enemy.actualTransform.position;
 
             switch (posType) {
@@ -155,8 +155,8 @@ namespace BehaviourMachine
                     randY = UnityEngine.Random.Range(center.y - partialY, center.y + partialY);
                     break;
                 case SuPosType.center:
-                    randX = UnityEngine.Random.Range(center.x - gs.x, center.x + gs.x);
-                    randY = UnityEngine.Random.Range(center.y - gs.y, center.y + gs.y);
+                    randX = UnityEngine.Random.Range(center.x - gridSize.x, center.x + gridSize.x);
+                    randY = UnityEngine.Random.Range(center.y - gridSize.y, center.y + gridSize.y);
                     break;
             }
 

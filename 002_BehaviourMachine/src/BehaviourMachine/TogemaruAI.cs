@@ -25,11 +25,11 @@ namespace BehaviourMachine
         /// </summary>
         protected override bool AfterCheck() {
 	        if (_events.HPRage) {
-	            character._fsm.SendEvent(-1490561464);
+	            character._fsm.SendEvent((int)FsmEventId.TO_ATTACK2);
                 return false;
 	        }
 	        if (_events._counter) {
-	            character._fsm.SendEvent(-334498039);
+	            character._fsm.SendEvent((int)FsmEventId.TO_ATTACK1);
                 return false;
 	        }
 

@@ -87,12 +87,12 @@ namespace FiveRocksEvent
 		
 		public void SendCustomEvent()
 		{
-			foreach (var s in paramaters) {
+			foreach (var record in paramaters) {
 				// "[param1]" and "[param2]" in the name take the record's first two strings, e.g.
 				// "skillset_type_[param1]" with paramater1 "12" gives "skillset_type_12". Category
 				// and name are read at send time, not when the record was added.
-				Tapjoy.TrackEvent(category, eventName.Replace("[param1]", s.paramater1).Replace("[param2]", s.paramater2), 
-					s.paramater1, s.paramater2, s.paramName1, s.param1, s.paramName2, s.param2, s.paramName3, s.param3);
+				Tapjoy.TrackEvent(category, eventName.Replace("[param1]", record.paramater1).Replace("[param2]", record.paramater2), 
+					record.paramater1, record.paramater2, record.paramName1, record.param1, record.paramName2, record.param2, record.paramName3, record.param3);
 			}
 			// After clearing, a second send does nothing until new records are added.
 			paramaters.Clear();

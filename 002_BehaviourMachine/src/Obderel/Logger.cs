@@ -107,8 +107,8 @@ namespace Obderel
 			bool write = false; 
 			// Drains the whole queue each pass and flushes only when something was written.
 			while(_LogQueue.Count > 0) {
-				string str = _LogQueue.Dequeue();
-				_LogSW.WriteLine(str);
+				string line = _LogQueue.Dequeue();
+				_LogSW.WriteLine(line);
 				
 				write = true;
 			}

@@ -133,8 +133,8 @@ namespace PhotonChatApi
 			{
 				var chatLogger = ChatLogger.GetInstance(ChatLogger.CHAT_DB_NAME);
 
-				var list = chatLogger.GetUniqUser(UserDataManagerBase.t_user.id);
-				foreach (var user in list)
+				var chatUsers = chatLogger.GetUniqUser(UserDataManagerBase.t_user.id);
+				foreach (var user in chatUsers)
 				{
 					addFriend(user.userid.ToString());
 				}
@@ -200,10 +200,10 @@ namespace PhotonChatApi
                 { (byte)3, message},
                 { (byte)5, UserDataManager._ExclusivePassword },
             };
-            var table303 = new TableBase();
-			table303[ type ] = item;
+            var messageTable = new TableBase();
+			messageTable[ type ] = item;
 
-			ChatClient.SendPrivateMessage( target, table303 );
+			ChatClient.SendPrivateMessage( target, messageTable );
 		}
 
 		public void OnStatusUpdate( string user, int status, bool gotMessage, object message )
@@ -254,19 +254,19 @@ namespace PhotonChatApi
 
 			foreach (var chat in channel.Messages)
 			{
-				TableBase table310;
+				TableBase messageTable;
 				Hashtable properties;
 
 				if (!(chat is TableBase))	{ continue; }
 
-				table310 = (TableBase)chat;
-				if (!table310.ContainsKey((byte)110)) {	continue; }
+				messageTable = (TableBase)chat;
+				if (!messageTable.ContainsKey((byte)110)) {	continue; }
 
-				properties = ( Hashtable )table310[ ( byte )110 ];
+				properties = ( Hashtable )messageTable[ ( byte )110 ];
 				int 			user_id	= properties[ ( byte )2].ToInt();
-				NgUser.userinfo	moto	= NgUser.GetUser(user_id);
+				NgUser.userinfo	ngUser	= NgUser.GetUser(user_id);
 
-                if (moto.userid == user_id) { continue; }
+                if (ngUser.userid == user_id) { continue; }
 
                 var user_nm = properties[(byte)1];
                 var _message = properties[ ( byte )3];
@@ -314,17 +314,17 @@ namespace PhotonChatApi
 			string user_nm		= string.Empty;
 			string chat_message	= string.Empty;
 			String	ExclusivePassword	=	string.Empty;
-			TableBase table320;
+			TableBase messageTable;
 			Hashtable properties;
 
 			for ( int i = 0; i < messages.Length; i++ )
 			{
 				string result = string.Empty;
 
-				table320 = (TableBase)messages[ i ];
-				if (table320.ContainsKey((byte)112))
+				messageTable = (TableBase)messages[ i ];
+				if (messageTable.ContainsKey((byte)112))
 				{
-					properties = ( Hashtable )table320[ ( byte )112 ];
+					properties = ( Hashtable )messageTable[ ( byte )112 ];
                     result += " " + properties[( byte )2];
                     result += " / " + properties[ ( byte )1];
                     result += " / " + properties[ ( byte )3];
@@ -338,16 +338,16 @@ namespace PhotonChatApi
 
                     if (messages[i] is TableBase)
                     {
-                        table320 = (TableBase)messages[ i ];
+                        messageTable = (TableBase)messages[ i ];
                         string chat_type = string.Empty;
                         Hashtable chatTable = new Hashtable();
 
-                        if (table320.ContainsKey((byte)112))
+                        if (messageTable.ContainsKey((byte)112))
 						{
-                            chatTable = (Hashtable)table320[(byte)112];
+                            chatTable = (Hashtable)messageTable[(byte)112];
 							user_id = chatTable[ ( byte )2].ToInt();
-							NgUser.userinfo	moto = NgUser.GetUser(user_id);
-							if ( moto.userid == user_id )	{ continue; }
+							NgUser.userinfo	ngUser = NgUser.GetUser(user_id);
+							if ( ngUser.userid == user_id )	{ continue; }
 							if ( UserId == user_id )	{ continue; }
 							user_nm = chatTable[ ( byte )1];
 							chat_message = chatTable[ ( byte )3];
@@ -369,15 +369,15 @@ namespace PhotonChatApi
 							SetOnline( user_id, user_nm, "0", ExclusivePassword );
 							{
 								chat_type = ChatController.CHAT_ALL;
-								var chat140 = ChatLogger.GetInstance(ChatLogger.CHAT_DB_NAME);
-								chat140.Addlog(chat_type, chat_message, user_id, user_nm, string.Empty, UserId, UserName);
+								var chatLogger = ChatLogger.GetInstance(ChatLogger.CHAT_DB_NAME);
+								chatLogger.Addlog(chat_type, chat_message, user_id, user_nm, string.Empty, UserId, UserName);
 
 								VisiblePlayerList.ShowMessage( user_id, chat_message, Constants.CHAT_WORLD_COLOR );
 							}
 							if ( parts_chat_new_ui.instance != null )
 							{
 								if ( parts_chat_new_ui.instance.hasOpened && parts_chat_new_ui.instance.currentChannel != null
-									&& parts_chat_new_ui.instance.currentChannel.userId == -2 ) 	// -2 world
+									&& parts_chat_new_ui.instance.currentChannel.userId == DefConst.ALL_USER_ID ) 	// -2 world
 								{
 									ChatLogData	chatLogData		= new ChatLogData();
 									chatLogData.from_user_id	= user_id;
@@ -386,13 +386,13 @@ namespace PhotonChatApi
 									parts_chat_new_ui.instance.AddChatMsg( chatLogData );
 								}
 
-								parts_chat_new_ui.instance.chatChannels[ -2 ].hasRead = false;
+								parts_chat_new_ui.instance.chatChannels[ DefConst.ALL_USER_ID ].hasRead = false;
 								parts_chat_new_ui.instance.updateBadge.Invoke();
 							}
 						}
-						if ( table320.ContainsKey( ( byte )113 ) )
+						if ( messageTable.ContainsKey( ( byte )113 ) )
 						{
-							chatTable = (Hashtable)table320[ ( byte )113 ];
+							chatTable = (Hashtable)messageTable[ ( byte )113 ];
 							int mute_user_id = chatTable[ ( byte )2 ].ToInt();
 							chat_message = chatTable[ ( byte )3 ];
 							if ( UserId != mute_user_id )

@@ -564,8 +564,7 @@ namespace QuaviNex.KeywordFilter
         private static int getErrorCode(string error) {
             Hashtable errorInfo = MiniJSON.JsonDecode(error) as Hashtable;
             string strCode = errorInfo["code"] as string;
-            int code = Convert.ToInt32(strCode);
-            return code;
+            return Convert.ToInt32(strCode);
         }
 
         private static string getErrorDescription(string error) {
