@@ -67,21 +67,21 @@ public class CheckSufferCollision : DefaultManagedExecInEdit {
     /// <returns></returns>
     bool OutCheck(Vector2 aPos)
     {
-        bool ret = false;
+        bool isOut = false;
 
         var enebit = 1 << Constants.LAYER_OBSTACLE;
         if (Physics2D.Raycast(new Vector2(aPos.x, aPos.y),Vector2.zero, 100f, enebit).collider != null)
         {
-            ret = true;
+            isOut = true;
         }
 
         enebit = 1 << Constants.LAYER_GROUND;
         if (Physics2D.Raycast(new Vector2(aPos.x, aPos.y), Vector2.zero, 100f, enebit).collider == null)
         {
-            ret = true;
+            isOut = true;
         }
 
-        return ret;
+        return isOut;
     }
 
     protected void GetHitBox(EnemySymbol _ene) {

@@ -19,15 +19,15 @@ public class ClearEnemy : MonoBehaviour
 			i++;
 		}
 		int j = 0;
-		int count2 = BattleCharacterList.activeEnemies.Count;
-		while (j < count2)
+		int activeEnemyCount = BattleCharacterList.activeEnemies.Count;
+		while (j < activeEnemyCount)
 		{
 			UnityEngine.Object.Destroy(BattleCharacterList.activeEnemies[j].gameObject);
 			j++;
 		}
 		int k = 0;
-		int count3 = BattleCharacterList.enemies.Count;
-		while (k < count3)
+		int enemyCount = BattleCharacterList.enemies.Count;
+		while (k < enemyCount)
 		{
 			UnityEngine.Object.Destroy(BattleCharacterList.enemies[k].gameObject);
 			k++;

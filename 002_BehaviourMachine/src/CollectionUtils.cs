@@ -55,26 +55,26 @@ public static class CollectionUtils
         {
             return 0;
         }
-        var val = dict[key];
-        if (val == null)
+        var value = dict[key];
+        if (value == null)
         {
             return 0;
         }
-        if (val is byte)
+        if (value is byte)
         {
-            return (byte)val;
+            return (byte)value;
         }
-        if (val is string)
+        if (value is string)
         {
-            return System.Byte.Parse((string)val);
+            return System.Byte.Parse((string)value);
         }
-        if (val is long)
+        if (value is long)
         {
-            return (byte)(long)val;
+            return (byte)(long)value;
         }
         // The final cast only unboxes an exact byte. Other boxed numeric types throw
         // InvalidCastException.
-        return (byte)val;
+        return (byte)value;
     }
 
     public static int GetInt(this IDictionary dict, object key)
@@ -83,26 +83,26 @@ public static class CollectionUtils
         {
             return 0;
         }
-        var val = dict[key];
-        if (val == null)
+        var value = dict[key];
+        if (value == null)
         {
             return 0;
         }
-        if (val is string)
+        if (value is string)
         {
-            return System.Int32.Parse((string)val);
+            return System.Int32.Parse((string)value);
         }
         // MiniJSON gives integers as long. Narrowing is unchecked, so values outside the int range
         // wrap.
-        if (val is long)
+        if (value is long)
         {
-            return (int)(long)val;
+            return (int)(long)value;
         }
-        if (val is byte)
+        if (value is byte)
         {
-            return (byte)val;
+            return (byte)value;
         }
-        return (int)val;
+        return (int)value;
     }
 
     public static float GetFloat(this IDictionary dict, object key)
@@ -111,29 +111,29 @@ public static class CollectionUtils
         {
             return 0f;
         }
-        var val = dict[key];
-        if (val == null)
+        var value = dict[key];
+        if (value == null)
         {
             return 0f;
         }
-        if (val is string)
+        if (value is string)
         {
             // Parsed with the invariant culture, so "1.5" reads the same on every device locale.
-            return float.Parse((string)val, System.Globalization.CultureInfo.InvariantCulture);
+            return float.Parse((string)value, System.Globalization.CultureInfo.InvariantCulture);
         }
-        if (val is long)
+        if (value is long)
         {
-            return (long)val;
+            return (long)value;
         }
-        if (val is double)
+        if (value is double)
         {
-            return (float)((double)val);
+            return (float)((double)value);
         }
-        if (val is byte)
+        if (value is byte)
         {
-            return (byte)val;
+            return (byte)value;
         }
-        return (float)val;
+        return (float)value;
     }
 
     public static bool GetBool(this IDictionary dict, object key)
@@ -142,10 +142,10 @@ public static class CollectionUtils
         {
             return false;
         }
-        var val = dict[key];
-        if (val is bool)
+        var value = dict[key];
+        if (value is bool)
         {
-            return (bool)val;
+            return (bool)value;
         }
         // Any value that is not a bool gives true, including a null value.
         return true;

@@ -6,7 +6,6 @@ public static class ColorExtension
     {
         Color32 color32 = (Color32)color;
         // Gives six lowercase hex digits with no '#' and no alpha, e.g. Color.red gives "ff0000".
-        string clrStr = color32.r.ToString("x2") + color32.g.ToString("x2") + color32.b.ToString("x2");
-        return clrStr;
+        return color32.r.ToString("x2") + color32.g.ToString("x2") + color32.b.ToString("x2");
     }
 }

@@ -18,13 +18,13 @@ public class Config
             StreamReader sr = new StreamReader(filename, Encoding.Default);
             while (sr.Peek() >= 0)
             {
-                string str = sr.ReadLine();
-                if (str != string.Empty)
+                string line = sr.ReadLine();
+                if (line != string.Empty)
                 {
                     // Only lines with exactly one '=' are kept, with no trimming, so "a=b=c" is
                     // dropped. '#' lines are skipped. A repeated key keeps the last value.
-                    string[] split = str.Split(new char[] { '=' });
-                    if ((str.Substring(0, 1) != "#") && split.Length == 2)
+                    string[] split = line.Split(new char[] { '=' });
+                    if ((line.Substring(0, 1) != "#") && split.Length == 2)
                         buff[split[0]] = split[1];
                 }
             }

@@ -22,22 +22,22 @@ public class ContainerGiftCard : UIParts2
     	// Types 1, 2, 5 and 6 use the item labels and show the count; every other type uses the
     	// equipment labels.
     	switch (commodity_type) {
-    		case 1:
+    		case (int)CommodityType.exp:
 				itemName.text = GetIconAndName.GetItemName(commodity_type, commodity_id);
     			itemNum.text = commodity_num;
     			itemNum.gameObject.SetActive(true);
     			break;
-    		case 2:
+    		case (int)CommodityType.gold:
     			itemName.text = GetIconAndName.GetItemName(commodity_type, commodity_id);
 				itemNum.text = commodity_num;
 				itemNum.gameObject.SetActive(true);
     			break;
-	    	case 5:
+	    	case (int)CommodityType.gachap:
 				itemName.text = GetIconAndName.GetItemName(commodity_type, commodity_id);
 				itemNum.text = commodity_num;
 				itemNum.gameObject.SetActive(true);
 	    		break;
-    		case 6:
+    		case (int)CommodityType.eventp:
     			itemName.text = GetIconAndName.GetItemName(commodity_type, commodity_id);
 				itemNum.text = commodity_num;
  				itemNum.gameObject.SetActive(true);

@@ -49,19 +49,19 @@ public class Container_RewardPlate : UIParts2
 		// here.
 		switch(parts_exercise_hall_reward_list.WEAPON_ID)
 		{
-		case 11:
+		case (int)EquipType.SWORD:
             swordIcon.SetActive(true);
 			break;
-		case 12:
+		case (int)EquipType.LANCE:
             lanceIcon.SetActive(true);
 			break;
-		case 13:
+		case (int)EquipType.KNUCKLE:
             knuckleIcon.SetActive(true);
 			break;
-		case 14:
+		case (int)EquipType.HAMMER:
             hammerIcon.SetActive(true);
 			break;
-		case 15:
+		case (int)EquipType.WAND:
 			wandIcon.SetActive(true);
 			break;
 		default:

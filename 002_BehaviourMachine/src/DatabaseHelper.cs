@@ -16,8 +16,7 @@ public static class DatabaseHelper {
         // already inactive. The bounds are compared as text, which orders correctly only when
         // TimeString and the columns share one fixed-width, most-significant-first format.
         string sql = "SELECT * FROM m_terms WHERE from_at <= '" + ApiServerTime.TimeString + "' and to_at > '" + ApiServerTime.TimeString + "'";
-        IList<MTerms> terms = DatabaseManager.ExecuteQuery<MTerms>(sql);
-        return terms;
+        return DatabaseManager.ExecuteQuery<MTerms>(sql);
     }
 
     /// <summary>
@@ -26,13 +25,11 @@ public static class DatabaseHelper {
     /// </summary>
     public static IList<MTerms> GetMTermsCloseAt() {
         string sql = "SELECT * FROM m_terms WHERE from_at <= '" + ApiServerTime.TimeString + "' and close_at > '" + ApiServerTime.TimeString + "'";
-        IList<MTerms> terms = DatabaseManager.ExecuteQuery<MTerms>(sql);
-        return terms;
+        return DatabaseManager.ExecuteQuery<MTerms>(sql);
     }
 
     public static MTerms GetMTermsById(int aId) {
-        MTerms terms = DatabaseManager.ExecuteQueryFirst<MTerms>("SELECT * FROM m_terms WHERE id = " + aId);
-        return terms;
+        return DatabaseManager.ExecuteQueryFirst<MTerms>("SELECT * FROM m_terms WHERE id = " + aId);
     }
 
     public static MCommodityType GetCommodityType(int id) {
@@ -314,8 +311,7 @@ public static class DatabaseHelper {
     /// </summary>
     public static MEquipEvolutionMaterial GetEquipEvolutionMaterial(int pattern, int material_id)
     {
-        MEquipEvolutionMaterial e = DatabaseManager.ExecuteQueryFirst<MEquipEvolutionMaterial>("SELECT * FROM m_equip_evolution_material WHERE pattern = " + pattern + " AND material_id =" + material_id);
-        return e;
+        return DatabaseManager.ExecuteQueryFirst<MEquipEvolutionMaterial>("SELECT * FROM m_equip_evolution_material WHERE pattern = " + pattern + " AND material_id =" + material_id);
     }
     public static MEquipLv GetMEquipLevelByLVPattern(int lv_pattern, int exp , bool getLimit = true)
     {
@@ -359,8 +355,7 @@ public static class DatabaseHelper {
 
     public static MEquipPowerupTerm GetMEquipPowerupTerm()
     {
-        MEquipPowerupTerm term = DatabaseManager.ExecuteQueryFirst<MEquipPowerupTerm>("SELECT * FROM m_equip_powerup_term WHERE id = 1");
-        return term;
+        return DatabaseManager.ExecuteQueryFirst<MEquipPowerupTerm>("SELECT * FROM m_equip_powerup_term WHERE id = 1");
     }
 
     //分解情報
@@ -386,8 +381,7 @@ public static class DatabaseHelper {
 
     public static MEquipSkillPassiveFixed GetEquipSkillPassiveFixed(int equip_id, int crystal_id)
     {
-        MEquipSkillPassiveFixed e = DatabaseManager.ExecuteQueryFirst<MEquipSkillPassiveFixed>("SELECT * FROM m_equip_skill_passive_fixed WHERE equip_id = " + equip_id + " AND crystal_id = " + crystal_id);
-        return e;
+        return DatabaseManager.ExecuteQueryFirst<MEquipSkillPassiveFixed>("SELECT * FROM m_equip_skill_passive_fixed WHERE equip_id = " + equip_id + " AND crystal_id = " + crystal_id);
     }
 
     //武器進化資材
@@ -419,8 +413,7 @@ public static class DatabaseHelper {
 
     public static IList<MEquipOverwrite> GetEquipOverwrite(int QuestId)
     {
-        IList<MEquipOverwrite> equip = DatabaseManager.ExecuteQuery<MEquipOverwrite>("SELECT * FROM m_equip_overwrite WHERE quest_id = {0}", QuestId);
-        return equip;
+        return DatabaseManager.ExecuteQuery<MEquipOverwrite>("SELECT * FROM m_equip_overwrite WHERE quest_id = {0}", QuestId);
     }
 
     /// <summary>
@@ -434,8 +427,7 @@ public static class DatabaseHelper {
 
     public static MEquipSlotDefault GetEquipSlotDefault(int equip_id, int no)
     {
-        MEquipSlotDefault temp = DatabaseManager.ExecuteQueryFirst<MEquipSlotDefault>("SELECT * FROM m_equip_slot_default WHERE equip_id = " + equip_id + " AND no = " + no);
-        return temp;
+        return DatabaseManager.ExecuteQueryFirst<MEquipSlotDefault>("SELECT * FROM m_equip_slot_default WHERE equip_id = " + equip_id + " AND no = " + no);
     }
 
     public static IList<MEquipSlotDefault> GetEquipSlotDefault(int equip_id)
@@ -445,14 +437,12 @@ public static class DatabaseHelper {
 
     public static MEquipSlotDrop GetEquipSlotDrop(int pattern, int no)
     {
-        MEquipSlotDrop temp = DatabaseManager.ExecuteQueryFirst<MEquipSlotDrop>("SELECT * FROM m_equip_slot_drop WHERE pattern = " + pattern + " AND no = " + no);
-        return temp;
+        return DatabaseManager.ExecuteQueryFirst<MEquipSlotDrop>("SELECT * FROM m_equip_slot_drop WHERE pattern = " + pattern + " AND no = " + no);
     }
 
     public static MEquipSlotDropCandidate GetEquipSlotDropCandidate(int pattern, int rand_pattern)
     {
-        MEquipSlotDropCandidate temp = DatabaseManager.ExecuteQueryFirst<MEquipSlotDropCandidate>("SELECT * FROM m_equip_slot_drop_candidate WHERE pattern = " + pattern + " AND rand_pattern = " + rand_pattern);
-        return temp;
+        return DatabaseManager.ExecuteQueryFirst<MEquipSlotDropCandidate>("SELECT * FROM m_equip_slot_drop_candidate WHERE pattern = " + pattern + " AND rand_pattern = " + rand_pattern);
     }
 
     public static IDictionary GetEquipSlotDropRand(int pattern, int drop_pattern)
@@ -463,20 +453,17 @@ public static class DatabaseHelper {
 
     public static MEquipSlotDropTerm GetEquipSlotDropTerm(int id, int coefficient)
     {
-        MEquipSlotDropTerm temp = DatabaseManager.ExecuteQueryFirst<MEquipSlotDropTerm>("SELECT * FROM m_equip_slot_drop_term WHERE id = " + id + " AND coefficient = " + coefficient);
-        return temp;
+        return DatabaseManager.ExecuteQueryFirst<MEquipSlotDropTerm>("SELECT * FROM m_equip_slot_drop_term WHERE id = " + id + " AND coefficient = " + coefficient);
     }
 
     public static MEquipSlotGacha GetEquipSlotGacha(int pattern, int no)
     {
-        MEquipSlotGacha temp = DatabaseManager.ExecuteQueryFirst<MEquipSlotGacha>("SELECT * FROM m_equip_slot_gacha WHERE pattern = " + pattern + " AND no = " + no);
-        return temp;
+        return DatabaseManager.ExecuteQueryFirst<MEquipSlotGacha>("SELECT * FROM m_equip_slot_gacha WHERE pattern = " + pattern + " AND no = " + no);
     }
 
     public static MEquipSlotDropCandidate GetEquipSlotGachaCandidate(int pattern, int term_pattern)
     {
-        MEquipSlotDropCandidate temp = DatabaseManager.ExecuteQueryFirst<MEquipSlotDropCandidate>("SELECT * FROM m_equip_slot_gacha_candidate WHERE pattern = " + pattern + " AND term_pattern = " + term_pattern);
-        return temp;
+        return DatabaseManager.ExecuteQueryFirst<MEquipSlotDropCandidate>("SELECT * FROM m_equip_slot_gacha_candidate WHERE pattern = " + pattern + " AND term_pattern = " + term_pattern);
     }
 
     public static IDictionary GetEquipSlotGachaRand(int pattern, int drop_pattern)
@@ -513,8 +500,7 @@ public static class DatabaseHelper {
     /// </summary>
     public static MGachaLv GetGachaLvByTimes(int gacha_id, int times)
     {
-        MGachaLv result = DatabaseManager.ExecuteQueryFirst<MGachaLv>("SELECT * FROM m_gacha_lv WHERE gacha_id = " + gacha_id + " AND min_times <= " + times + " AND max_times >= " + times);
-        return result;
+        return DatabaseManager.ExecuteQueryFirst<MGachaLv>("SELECT * FROM m_gacha_lv WHERE gacha_id = " + gacha_id + " AND min_times <= " + times + " AND max_times >= " + times);
     }
 
     /// <summary>
@@ -531,8 +517,7 @@ public static class DatabaseHelper {
     /// </summary>
     public static MGachaTerm GetGachaTerm(int gacha_id)
     {
-        MGachaTerm result = DatabaseManager.ExecuteQueryFirst<MGachaTerm>("SELECT * FROM m_gacha_term WHERE gacha_id = " + gacha_id);
-        return result;
+        return DatabaseManager.ExecuteQueryFirst<MGachaTerm>("SELECT * FROM m_gacha_term WHERE gacha_id = " + gacha_id);
     }
 
     /// <summary>
@@ -540,38 +525,32 @@ public static class DatabaseHelper {
     /// </summary>
     public static MGachaTicket GetGachaTicket(int ticket_id)
     {
-        MGachaTicket result = DatabaseManager.ExecuteQueryFirst<MGachaTicket>("SELECT * FROM m_gacha_ticket WHERE id = " + ticket_id);
-        return result;
+        return DatabaseManager.ExecuteQueryFirst<MGachaTicket>("SELECT * FROM m_gacha_ticket WHERE id = " + ticket_id);
     }
 
     public static IList<MGachaSecondRand> GetGachaSecondRandList(int logic_id)
     {
-        IList<MGachaSecondRand> result = DatabaseManager.ExecuteQuery<MGachaSecondRand>("SELECT * FROM m_gacha_second_rand WHERE logic_id = " + logic_id);
-        return result;
+        return DatabaseManager.ExecuteQuery<MGachaSecondRand>("SELECT * FROM m_gacha_second_rand WHERE logic_id = " + logic_id);
     }
 
     public static MLoginBonus GetLoginBonus(int times, int no)
     {
-        MLoginBonus local = DatabaseManager.ExecuteQueryFirst<MLoginBonus>("SELECT * FROM m_login_bonus WHERE times = " + times + " AND no = " + no);
-        return local;
+        return DatabaseManager.ExecuteQueryFirst<MLoginBonus>("SELECT * FROM m_login_bonus WHERE times = " + times + " AND no = " + no);
     }
 
     public static IList<MLoginBonus> GetLoginBonusList()
     {
-        IList<MLoginBonus> list = DatabaseManager.ExecuteQuery<MLoginBonus>("SELECT * FROM m_login_bonus");
-        return list;
+        return DatabaseManager.ExecuteQuery<MLoginBonus>("SELECT * FROM m_login_bonus");
     }
 
     public static MLoginBonusAround GetLoginBonusAround(int times, int no)
     {
-        MLoginBonusAround around = DatabaseManager.ExecuteQueryFirst<MLoginBonusAround>("SELECT * FROM m_login_bonus_around WHERE times = " + times + " AND no = " + no);
-        return around;
+        return DatabaseManager.ExecuteQueryFirst<MLoginBonusAround>("SELECT * FROM m_login_bonus_around WHERE times = " + times + " AND no = " + no);
     }
 
     public static IList<MLoginBonusAround> GetLoginBonusAroundList()
     {
-        IList<MLoginBonusAround> list = DatabaseManager.ExecuteQuery<MLoginBonusAround>("SELECT * FROM m_login_bonus_around");
-        return list;
+        return DatabaseManager.ExecuteQuery<MLoginBonusAround>("SELECT * FROM m_login_bonus_around");
     }
 
     public static List<MBanner> GetMBannerList()
@@ -611,14 +590,12 @@ public static class DatabaseHelper {
 
     public static MMaterialCompositeSkill GetMaterialCompositeSkill(int base_skill_id, int base_skill_lv, int skill_id, int lv)
     {
-        MMaterialCompositeSkill temp = DatabaseManager.ExecuteQueryFirst<MMaterialCompositeSkill>("SELECT * FROM m_material_composite_skill WHERE base_skill_id = " + base_skill_id + " AND base_skill_lv = " + base_skill_lv + " AND skill_id = " + skill_id + " AND lv = " + lv);
-        return temp;
+        return DatabaseManager.ExecuteQueryFirst<MMaterialCompositeSkill>("SELECT * FROM m_material_composite_skill WHERE base_skill_id = " + base_skill_id + " AND base_skill_lv = " + base_skill_lv + " AND skill_id = " + skill_id + " AND lv = " + lv);
     }
 
     public static MMaterialCompositeJewel GetMaterialCompositeJewel(int base_materila_id, int material_id)
     {
-        MMaterialCompositeJewel temp = DatabaseManager.ExecuteQueryFirst<MMaterialCompositeJewel>("SELECT * FROM m_material_composite_jewel WHERE base_materila_id = " + base_materila_id + " AND material_id = " + material_id);
-        return temp;
+        return DatabaseManager.ExecuteQueryFirst<MMaterialCompositeJewel>("SELECT * FROM m_material_composite_jewel WHERE base_materila_id = " + base_materila_id + " AND material_id = " + material_id);
     }
 
     public static MMaterialCompositeTerm GetMaterialCompositeTermById(string id)
@@ -643,8 +620,7 @@ public static class DatabaseHelper {
 
     public static IList<MMaterialCompositeTerm> GetMaterialCompositeTermAll()
     {
-        IList<MMaterialCompositeTerm> temp = DatabaseManager.ExecuteQuery<MMaterialCompositeTerm>("SELECT * FROM m_material_composite_term");
-        return temp;
+        return DatabaseManager.ExecuteQuery<MMaterialCompositeTerm>("SELECT * FROM m_material_composite_term");
     }
 
     public static IList<MMaterialCompositeJewel> GetMMaterialCompositeJewelAll()
@@ -659,14 +635,12 @@ public static class DatabaseHelper {
 
     public static MQuest GetQuest(int area_id, int quest_id)
     {
-        MQuest temp = DatabaseManager.ExecuteQueryFirst<MQuest>("SELECT * FROM m_quest WHERE area_id = " + area_id + " AND quest_id = " + quest_id);
-        return temp;
+        return DatabaseManager.ExecuteQueryFirst<MQuest>("SELECT * FROM m_quest WHERE area_id = " + area_id + " AND quest_id = " + quest_id);
     }
 
     public static MQuest GetQuest(int quest_id)
     {
-        MQuest temp = DatabaseManager.ExecuteQueryFirst<MQuest>("SELECT * FROM m_quest WHERE quest_id = " + quest_id);
-        return temp;
+        return DatabaseManager.ExecuteQueryFirst<MQuest>("SELECT * FROM m_quest WHERE quest_id = " + quest_id);
     }
 
     public static IList<MQuest> GetQuestTypeAreaId(int area_id, int type)
@@ -729,8 +703,7 @@ public static class DatabaseHelper {
 
     public static MQuestMapSymbol GetQuestMapSymbol(int symbol_no)
     {
-        MQuestMapSymbol temp = DatabaseManager.ExecuteQueryFirst<MQuestMapSymbol>("SELECT * FROM m_quest_map_symbol WHERE symbol_no = " + symbol_no);
-        return temp;
+        return DatabaseManager.ExecuteQueryFirst<MQuestMapSymbol>("SELECT * FROM m_quest_map_symbol WHERE symbol_no = " + symbol_no);
     }
 
     public static IList<MQuestMapSymbol> GetAllQuestMapSymbol()
@@ -741,20 +714,17 @@ public static class DatabaseHelper {
     //防衛戦情報
     public static MQuestMapBattle GetMQuestMapBattleById(int battle_id)
     {
-        MQuestMapBattle temp = DatabaseManager.ExecuteQueryFirst<MQuestMapBattle>("SELECT * FROM m_quest_map_battle WHERE id = " + battle_id);
-        return temp;
+        return DatabaseManager.ExecuteQueryFirst<MQuestMapBattle>("SELECT * FROM m_quest_map_battle WHERE id = " + battle_id);
     }
 
     public static MQuestMapBattleStage GetQuestMapBattleStage(int pattern, int no)
     {
-        MQuestMapBattleStage temp = DatabaseManager.ExecuteQueryFirst<MQuestMapBattleStage>("SELECT * FROM m_quest_map_battle_stage WHERE pattern = " + pattern + " AND no = " + no);
-        return temp;
+        return DatabaseManager.ExecuteQueryFirst<MQuestMapBattleStage>("SELECT * FROM m_quest_map_battle_stage WHERE pattern = " + pattern + " AND no = " + no);
     }
 
     public static MQuestReward GetQuestReward(int quest_id, int no)
     {
-        MQuestReward temp = DatabaseManager.ExecuteQueryFirst<MQuestReward>("SELECT * FROM m_quest_reward WHERE quest_id = " + quest_id + " AND no = " + no);
-        return temp;
+        return DatabaseManager.ExecuteQueryFirst<MQuestReward>("SELECT * FROM m_quest_reward WHERE quest_id = " + quest_id + " AND no = " + no);
     }
 
     public static IList<MQuestReward> GetQuestRewardList(string quest_id)
@@ -1007,8 +977,7 @@ public static class DatabaseHelper {
     /// //フォトン設定情報
     /// </summary>
     public static MPhoton GetPhotonSetting() {
-        MPhoton result = DatabaseManager.ExecuteQueryFirst<MPhoton>("SELECT * FROM m_photon");
-        return result;
+        return DatabaseManager.ExecuteQueryFirst<MPhoton>("SELECT * FROM m_photon");
     }
 
     /// <summary>
@@ -1016,14 +985,12 @@ public static class DatabaseHelper {
     /// </summary>
     public static MStoreInvest GetStoreInvest(int lv)
     {
-        MStoreInvest result = DatabaseManager.ExecuteQueryFirst<MStoreInvest>("SELECT * FROM m_store_invest WHERE lv = " + lv);
-        return result;
+        return DatabaseManager.ExecuteQueryFirst<MStoreInvest>("SELECT * FROM m_store_invest WHERE lv = " + lv);
     }
 
     public static MSmithInvest GetSmithInvest(int lv)
     {
-        MSmithInvest result = DatabaseManager.ExecuteQueryFirst<MSmithInvest>("SELECT * FROM m_smith_invest WHERE lv = " + lv);
-        return result;
+        return DatabaseManager.ExecuteQueryFirst<MSmithInvest>("SELECT * FROM m_smith_invest WHERE lv = " + lv);
     }
 
     /// <summary>
@@ -1031,8 +998,7 @@ public static class DatabaseHelper {
     /// </summary>
     public static MSmithEmploy GetSmithCost(int persons)
     {
-        MSmithEmploy result = DatabaseManager.ExecuteQueryFirst<MSmithEmploy>("SELECT * FROM m_smith_employ WHERE persons = " + persons);
-        return result;
+        return DatabaseManager.ExecuteQueryFirst<MSmithEmploy>("SELECT * FROM m_smith_employ WHERE persons = " + persons);
     }
 
     /// <summary>
@@ -1042,8 +1008,7 @@ public static class DatabaseHelper {
     {
         // Takes the closest row at or below the player's level. For example, with rows for lv 1, 5
         // and 10, player level 7 gets the lv 5 row.
-        MSmithProductTerm result = DatabaseManager.ExecuteQueryFirst<MSmithProductTerm>("select * from m_smith_product_term WHERE lv <= " + player_smith_lv + " order by lv desc limit 1");
-        return result;
+        return DatabaseManager.ExecuteQueryFirst<MSmithProductTerm>("select * from m_smith_product_term WHERE lv <= " + player_smith_lv + " order by lv desc limit 1");
     }
 
 
@@ -1092,8 +1057,7 @@ public static class DatabaseHelper {
     /// </summary>
     public static MTutorialUIPopup GetTutorialUIPopup(int id)
     {
-        MTutorialUIPopup result = DatabaseManager.ExecuteQueryFirst<MTutorialUIPopup>("SELECT * FROM m_tutorial_ui_popup WHERE id = " + id);
-        return result;
+        return DatabaseManager.ExecuteQueryFirst<MTutorialUIPopup>("SELECT * FROM m_tutorial_ui_popup WHERE id = " + id);
     }
 
     /// <summary>
@@ -1222,15 +1186,15 @@ public static class DatabaseHelper {
                 continue;
             bool isStart = false;
             switch (boot) {
-                case 200:
+                case ScenarioFlag.QuestStart:
                     if (scenario.param_1 == value) {
                         isStart = true;
                     }
                     break;
-                case 201:
+                case ScenarioFlag.QuestClear:
                     isStart = true;
                     break;
-                case 202:
+                case ScenarioFlag.SpotQuestStart:
                     // Boot 202 needs both the current map to equal param_1 and value to equal
                     // param_2.
                     if (scenario.param_1 == UserDataManager._MapId) {
@@ -1238,13 +1202,13 @@ public static class DatabaseHelper {
                         break;
                     }
                     break;
-                case 203:
+                case ScenarioFlag.SymbolBattle:
                     if (scenario.param_1 == value) {
                         isStart = true;
                         break;
                     }
                     break;
-                case 204:
+                case ScenarioFlag.MidBossEncount:
                     if (scenario.param_1 == value) {
                         isStart = true;
                     }

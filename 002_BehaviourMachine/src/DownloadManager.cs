@@ -375,8 +375,7 @@ public class DownloadManager : LordaVik
             return (float)current_file_size / (float)total_size;
         }
 
-        float running_file_size = (float)current_file_size / (float)total_size;
-        return running_file_size;
+        return (float)current_file_size / (float)total_size;
     }
 
     private void ClearDownloadedFileRate()
@@ -940,18 +939,18 @@ public class DownloadManager : LordaVik
 
     private void Downloading()
     {
-        float ret = GetDownloadedFileRate();
+        float rate = GetDownloadedFileRate();
         // The bar stops at 99% and never shows 100% here. Completion is shown by the panel closing
         // at END.
-        if(ret >= maxRate)
+        if(rate >= maxRate)
         {
-            ret = maxRate;
+            rate = maxRate;
         }
 
         if (_checkCount < requiredPackageData.Count)
         {
-            _ProgressNumLbl.text = ret.ToString("0.0%");
-            _ProgressBar.fillAmount = ret;
+            _ProgressNumLbl.text = rate.ToString("0.0%");
+            _ProgressBar.fillAmount = rate;
             if(_ProgressBar.enabled == false)
             {
                 _ProgressBar.enabled = true;

@@ -123,16 +123,16 @@ public class EnemyAtk : HitComponent
 		{
 			// Roll from 0 to 100. The ailment applies when abnomalRate + (atkRate - defRate) >=
 			// roll. For example, 30 + (10 - 5) = 35 applies on rolls of 35 or less.
-			float num = UnityEngine.Random.Range(0f, 100f);
+			float roll = UnityEngine.Random.Range(0f, 100f);
 			float atkRate = enemyCharacter._BattleParam.badstatus_ratio.GetAtkRate(badStatusType);
 			float defRate = player._BattleParam.badstatus_ratio.GetDefRate(badStatusType);
-			if (abnomalRate + (atkRate - defRate) >= num)
+			if (abnomalRate + (atkRate - defRate) >= roll)
 			{
 				float atkTime = enemyCharacter._BattleParam.badstatus_ratio.GetAtkTime(badStatusType);
 				float defTime = player._BattleParam.badstatus_ratio.GetDefTime(badStatusType);
-				float num2 = atkTime - defTime;
-				global::BaseBadStatus.factory(player, badStatusAtkType, num2);
-				player.CallOnBadStatusApplySync(badStatusAtkType, num2);
+				float timeOffset = atkTime - defTime;
+				global::BaseBadStatus.factory(player, badStatusAtkType, timeOffset);
+				player.CallOnBadStatusApplySync(badStatusAtkType, timeOffset);
 			}
 		}
 		BattleParam battleParam = enemyCharacter._BattleParam;

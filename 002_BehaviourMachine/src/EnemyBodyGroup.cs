@@ -51,7 +51,7 @@ public class EnemyBodyGroup : BodyCollGroup
 		PlayerCharacter playerCharacter = playerWeaponGroup._PlayerCharacter;
 		playerCharacter.OnEnemyDamageEvents.RunModifyParameters(ref attackValues, ref this._Enemy._BattleParam, playerCharacter, this._Enemy, false);
 		SkillElementType skillElementType = SkillElementType.None;
-		float num = this._Enemy._BattleParam.GetDamage(attackValues, ref skillElementType, 1f);
+		float damage = this._Enemy._BattleParam.GetDamage(attackValues, ref skillElementType, 1f);
 		BattleDamageType damageType = this.CheckHitEffect(skillElementType, weaponCollGroup._HitEffect);
 		BattleHitType hitType = BattleHitType.none;
 		System.Collections.Generic.List<SkillElementType> weakDefTypes = this._Enemy._BattleParam.element.GetWeakDefTypes(false);
@@ -61,46 +61,46 @@ public class EnemyBodyGroup : BodyCollGroup
 		}
 		// Critical rate is read per 1000 and capped at 1000, which is a certain crit. A crit
 		// doubles the damage.
-		float num2 = playerCharacter._BattleParam.critical;
-		if (num2 > 1000f)
+		float criticalRate = playerCharacter._BattleParam.critical;
+		if (criticalRate > 1000f)
 		{
-			num2 = 1000f;
+			criticalRate = 1000f;
 		}
-		if ((float)UnityEngine.Random.Range(0, 1000) < num2)
+		if ((float)UnityEngine.Random.Range(0, 1000) < criticalRate)
 		{
 			hitType = BattleHitType.critical;
-			num *= 2f;
+			damage *= 2f;
 		}
-		num = this.OtherDamageProcess(num);
+		damage = this.OtherDamageProcess(damage);
 		// Avoid rate is read per 1000 and capped at 300, so the miss chance is at most 30%. A miss
 		// is rolled after a crit, so it overrides the crit and sets damage to 0.
-		float num3 = this._Enemy._BattleParam.avoid;
-		bool flag = true;
-		if (num3 > 300f)
+		float avoidRate = this._Enemy._BattleParam.avoid;
+		bool isHit = true;
+		if (avoidRate > 300f)
 		{
-			num3 = 300f;
+			avoidRate = 300f;
 		}
-		if ((float)UnityEngine.Random.Range(0, 1000) < num3)
+		if ((float)UnityEngine.Random.Range(0, 1000) < avoidRate)
 		{
 			hitType = BattleHitType.miss;
-			num = 0f;
-			flag = false;
+			damage = 0f;
+			isHit = false;
 		}
 		if (this._Enemy._SkillRelatedInfo.received_damage_0)
 		{
-			num = 0f;
+			damage = 0f;
 		}
-		playerCharacter.OnEnemyDamageEvents.RunModifyDamageValue(ref num, playerCharacter, this._Enemy, false);
+		playerCharacter.OnEnemyDamageEvents.RunModifyDamageValue(ref damage, playerCharacter, this._Enemy, false);
 		UnityEngine.Vector3 hitPos = weaponCollGroup._HitPos;
 		// Life is checked before the damage is applied, so the killing blow still counts for the
 		// skill hit.
-		bool flag2 = !this._Enemy._isDead;
+		bool wasAlive = !this._Enemy._isDead;
 		if (this._OnDamage != null)
 		{
 			this._OnDamage();
 		}
-		this._Enemy.SetLastDamageAndTarget((int)num, playerCharacter, false);
-		this._Enemy.CallOnDamage((int)num, hitPos, damageType, hitType);
+		this._Enemy.SetLastDamageAndTarget((int)damage, playerCharacter, false);
+		this._Enemy.CallOnDamage((int)damage, hitPos, damageType, hitType);
 		// Boss hate is added directly on the master client, or when network sync is off. Any other
 		// client sends the hate to the master.
 		if (PhotonNetwork.isMasterClient || !this._Enemy.networkCharacter.enabled)
@@ -115,7 +115,7 @@ public class EnemyBodyGroup : BodyCollGroup
 			this._Enemy.CallOnSubClientHateToMaster(playerCharacter.playerNumber, this.hateValue);
 		}
 		// A miss gives no reaction. Damage nulled by received_damage_0 still gives one.
-		if (flag)
+		if (isHit)
 		{
 			if (!factor.isValid)
 			{
@@ -132,29 +132,29 @@ public class EnemyBodyGroup : BodyCollGroup
 		}
 		if (playerCharacter == PlayerCharacter.LocalPlayer && !SceneManager._isTutorialScene)
 		{
-			BattleResultRanking.instance.AddDamageNum(playerCharacter, this._Enemy, (int)num);
+			BattleResultRanking.instance.AddDamageNum(playerCharacter, this._Enemy, (int)damage);
 		}
 		if (this.OnAtkHitAction != null)
 		{
 			this.OnAtkHitAction();
 		}
-		if (num > 0f && hitType != BattleHitType.miss && flag2)
+		if (damage > 0f && hitType != BattleHitType.miss && wasAlive)
 		{
 			SingletonMonoBehaviour<SkillManager>.instance.OnHit(playerCharacter);
 		}
 		if (this._Enemy._breakManager != null)
 		{
-			this._Enemy._breakManager.OnDamage(this, (int)num);
+			this._Enemy._breakManager.OnDamage(this, (int)damage);
 		}
 		if (hitType == BattleHitType.critical && playerCharacter.isMe)
 		{
 			this._CameraController._CameraShaker.DoZoomShake(0.5f, 0.2f, 0.05f);
 		}
 		playerCharacter.HitStopFx(hitType);
-		playerCharacter._TotalAttackDamage += (ulong)num;
-		if ((float)playerCharacter._MaxAttackDamage < num)
+		playerCharacter._TotalAttackDamage += (ulong)damage;
+		if ((float)playerCharacter._MaxAttackDamage < damage)
 		{
-			playerCharacter._MaxAttackDamage = (ulong)num;
+			playerCharacter._MaxAttackDamage = (ulong)damage;
 		}
 	}
 

@@ -191,11 +191,11 @@ public class EnemyManager : SingletonMonoBehaviour<EnemyManager>
 		{
 			return;
 		}
-		int num = this._attackers.Count + this._counterAttackers.Count;
+		int attackerCount = this._attackers.Count + this._counterAttackers.Count;
 		// Combined limit is twice the default plus one per extra player, e.g. 3 and 2 players
 		// gives 7. At or above it, one existing counter-attacker may be dropped.
-		int num2 = this._maxAttackerDef * 2 + BattleCharacterList.players.Count - 1;
-		if (num >= num2 && this._counterAttackers.Count > 0)
+		int attackerLimit = this._maxAttackerDef * 2 + BattleCharacterList.players.Count - 1;
+		if (attackerCount >= attackerLimit && this._counterAttackers.Count > 0)
 		{
 			int index = UnityEngine.Random.Range(0, this._counterAttackers.Count);
 			if (this._counterAttackers[index] != enemy)
@@ -348,7 +348,7 @@ public class EnemyManager : SingletonMonoBehaviour<EnemyManager>
 	/// </summary>
 	public int GetWillDeadCount()
 	{
-		int num = 0;
+		int willDeadCount = 0;
 		int i = 0;
 		int count = this._activeEnemies.Count;
 		while (i < count)
@@ -356,11 +356,11 @@ public class EnemyManager : SingletonMonoBehaviour<EnemyManager>
 			EnemyCharacter enemyCharacter = this._activeEnemies[i];
 			if (enemyCharacter._isDead && !enemyCharacter.isDeadEnd)
 			{
-				num++;
+				willDeadCount++;
 			}
 			i++;
 		}
-		return num;
+		return willDeadCount;
 	}
 
 	public void ToAttackerAllEnemy()

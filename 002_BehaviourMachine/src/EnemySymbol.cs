@@ -765,7 +765,7 @@ public class EnemySymbol : DefaultManagedExecInEdit
 		SingletonPhotonMonoBehaviour<BattleMapScene>.instance.enemySymbol = this;
 		
 		var questType = SingletonPhotonMonoBehaviour<BattleMapScene>.instance.GetQuestType();
-		if (questType == 5) {
+		if (questType == (int)QuestType.mission) {
 			FreeQuestManager.instance.StopTimer();
 		}
 		
@@ -889,8 +889,8 @@ public class EnemySymbol : DefaultManagedExecInEdit
 		else
 		{
 			SingletonMonoBehaviour<SoundManager>.instance.PlaySE(1, 13);
-			var temp = GameObject.Instantiate(SingletonPhotonMonoBehaviour<BattleMapScene>.instance._EncountFx) as GameObject;
-			temp.transform.position = this.transform.position;
+			var encountFx = GameObject.Instantiate(SingletonPhotonMonoBehaviour<BattleMapScene>.instance._EncountFx) as GameObject;
+			encountFx.transform.position = this.transform.position;
 		}
 		
 		/*

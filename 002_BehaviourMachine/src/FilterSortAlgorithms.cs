@@ -229,17 +229,17 @@ public static class FilterSortAlgorithms
 		switch (mode)
 		{
 		case MaterialFilterMode.COMB_ALL:
-			return source.Where(item => item.num > 0 && (item.Material.type == 1 || item.Material.type == 3 || item.Material.type == 5));
+			return source.Where(item => item.num > 0 && (item.Material.type == (int)MaterialType.stone || item.Material.type == (int)MaterialType.jewel || item.Material.type == (int)MaterialType.silver));
 		case MaterialFilterMode.STONE:
-			return source.Where(item => item.num > 0 && item.Material.type == 1);
+			return source.Where(item => item.num > 0 && item.Material.type == (int)MaterialType.stone);
 		case MaterialFilterMode.JEWEL:
-			return source.Where(item => item.num > 0 && item.Material.type == 3);
+			return source.Where(item => item.num > 0 && item.Material.type == (int)MaterialType.jewel);
 		case MaterialFilterMode.GOLD:
-			return source.Where(item => item.num > 0 && item.Material.type == 4);
+			return source.Where(item => item.num > 0 && item.Material.type == (int)MaterialType.gold);
 		case MaterialFilterMode.SILVER:
-			return source.Where(item => item.num > 0 && item.Material.type == 5);
+			return source.Where(item => item.num > 0 && item.Material.type == (int)MaterialType.silver);
 		case MaterialFilterMode.ORB:
-			return source.Where(item => item.num > 0 && item.Material.type == 6);
+			return source.Where(item => item.num > 0 && item.Material.type == (int)MaterialType.orb);
 		default:
 			return source.Where(item => item.num > 0);
 		}

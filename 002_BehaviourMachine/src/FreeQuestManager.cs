@@ -90,13 +90,13 @@ public class FreeQuestManager : LordaVik {
 		foreach(MQuestClearCriteria c in _QuestClearDataList) {
 			switch(c.type) {
 				// none condition
-				case 0:
+				case (int)LimitConditionType.none:
 					_limitConditionType = LimitConditionType.none;
 					_limitConditionOk = true;
 					_parts_Mission_Drawer.ShowNoLimit();
 					break;
 				// limit
-				case 1:
+				case (int)LimitConditionType.time_limit:
 					_limitConditionType = LimitConditionType.time_limit;
 					_limitConditionOk = true;
 					// The timer begins paused. StartTimer only creates the coroutine, and the flag
@@ -110,7 +110,7 @@ public class FreeQuestManager : LordaVik {
 					Panel_NowLoading_Anime_Black._FadeOutStartAction += StopTimer;
 					Panel_NowLoading_Anime_Black._FadeInEndAction += StartTimer;
 					break;
-				case 2:
+				case (int)LimitConditionType.hit_num:
 					_limitConditionType = LimitConditionType.hit_num;
 					// The clear flag stays false until CheckHitNum reports a combo at least this
 					// high.
@@ -118,7 +118,7 @@ public class FreeQuestManager : LordaVik {
 					_maxHitCnt = 0;
 					_parts_Mission_Drawer.ShowMaxHitNumCond();
 					break;
-				case 3:
+				case (int)LimitConditionType.damage_cnt:
 					_limitConditionType = LimitConditionType.damage_cnt;
 					_limitConditionOk = true;
 					_maxDamageCnt = c.type_param;
@@ -134,13 +134,13 @@ public class FreeQuestManager : LordaVik {
 					break;
 				
 				// clear
-				case 4:
+				case (int)ClearConditionType.defeat_enemy:
 					_clearConditionType = ClearConditionType.defeat_enemy;
 					// Dictionary.Add throws if two criteria rows share an enemy_id.
 					_enemyIdNumSet.Add(c.enemy_id, c.type_param);
 					_parts_Mission_Drawer.SetEnemyDefeatedNum(c.enemy_id, c.type_param);
 					break;
-				case 5:
+				case (int)ClearConditionType.target_clear:
 					_clearConditionType = ClearConditionType.target_clear;
 					_parts_Mission_Drawer.SetTargetClearWords();
 					break;

@@ -90,20 +90,20 @@ public class GachaConfirmDialog : BaseDialogEffect
         // and 16 is the held count of this term's ticket. Any other type throws.
         switch (gacha_term.commodity_type)
         {
-            case 5:
+            case (int)GachaCommodityType.GACHA_POINT:
                 currentCommodityNum = UserDataManagerBase.t_user.gachap;
                 _CommoditySp.spriteName = "icon_coin";
                 break;
-            case 6:
+            case (int)GachaCommodityType.EVENT_POINT:
                 currentCommodityNum = UserDataManagerBase.t_user.eventp;
                 _CommoditySp.spriteName = "icon_coin2";
                 break;
-            case 3:
-            case 4:
+            case (int)GachaCommodityType.DIAMOND:
+            case (int)GachaCommodityType.COUPON:
                 currentCommodityNum = UserDataManagerBase.t_user.dia_all;
                 _CommoditySp.spriteName = "icon_coin2";
                 break;
-            case 16:
+            case (int)GachaCommodityType.GACHA_TICKET:
                 currentCommodityNum = 0;
                 // A missing ticket list or no matching ticket leaves the balance at 0, so the draw
                 // count becomes 0.
@@ -170,21 +170,21 @@ public class GachaConfirmDialog : BaseDialogEffect
         // 0.
         switch (gacha_term.commodity_type)
         {
-            case 5:
+            case (int)GachaCommodityType.GACHA_POINT:
                 gachableNum = UserDataManagerBase.t_user.gachap / gacha_term.commodity_num;
                 _PossessNumLbl.text = UserDataManagerBase.t_user.gachap.ToString("N0");
                 _GachableNumLbl.text = (10 > gachableNum) ? gachableNum.ToString() : "10";
                 _ByTicket = false;
                 _CommoditySp.spriteName = "icon_coin3large";
                 break;
-            case 6:
+            case (int)GachaCommodityType.EVENT_POINT:
                 gachableNum = UserDataManagerBase.t_user.eventp / gacha_term.commodity_num;
                 _PossessNumLbl.text = UserDataManagerBase.t_user.eventp.ToString("N0");
                 _GachableNumLbl.text = (10 > gachableNum) ? gachableNum.ToString() : "10";
                 _ByTicket = false;
                 _CommoditySp.spriteName = "icon_coin3large";
                 break;
-            case 3:
+            case (int)GachaCommodityType.DIAMOND:
                 _GachableNumLbl.text = "10";
                 _ByTicket = false;
                 _CommoditySp.spriteName = "icon_coin3large";
@@ -222,16 +222,16 @@ public class GachaConfirmDialog : BaseDialogEffect
         int lackNum = 0;
         switch (_GachaTermData.commodity_type)
         {
-            case 3:
+            case (int)GachaCommodityType.DIAMOND:
                 // Cost minus balance, e.g. a price of 300 with 120 diamonds gives "180".
                 lackNum = gacha.commodity_num - user.dia_all;
                 message = "ダイヤがあと" + lackNum.ToString() + "個必要です";
                 break;
-            case 5:
+            case (int)GachaCommodityType.GACHA_POINT:
                 lackNum = gacha.commodity_num - user.gachap;
                 message = "ガチャポイントがあと" + lackNum.ToString() + "Pt必要です";
                 break;
-            case 6:
+            case (int)GachaCommodityType.EVENT_POINT:
                 lackNum = gacha.commodity_num - user.eventp;
                 message = "討伐ポイントがあと" + lackNum.ToString() + "Pt必要です";
                 break;

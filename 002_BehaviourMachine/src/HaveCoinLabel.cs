@@ -57,11 +57,11 @@ public class HaveCoinLabel : MonoBehaviour
     {
         // Invariant "C" gives a form like "¤12,345.00"; the replaces strip the sign and cents, so
         // 12345 shows "12,345" and -5 shows "(5)".
-        string str = _value.ToString( "C", CultureInfo.InvariantCulture );
-        str = str.Replace( ".00", string.Empty );
-        str = str.Replace( "$", string.Empty );
-        str = str.Replace( "\u00A4", string.Empty );
-        label.text = str;
+        string text = _value.ToString( "C", CultureInfo.InvariantCulture );
+        text = text.Replace( ".00", string.Empty );
+        text = text.Replace( "$", string.Empty );
+        text = text.Replace( "\u00A4", string.Empty );
+        label.text = text;
     }
 
     // Use this for initialization

@@ -43,20 +43,20 @@ public abstract class HitComponent : LordaVik
 	/// </summary>
 	public virtual void OnHit(BodyCollGroup aBodyCollGroup)
 	{
-		bool flag = aBodyCollGroup.BattleCharacter._isJump;
+		bool isJumping = aBodyCollGroup.BattleCharacter._isJump;
 		AtkTargetType atkTargetType = this._WeaponCollGroup._AtkTargetType;
 		AtkTargetType bodyTargetType = aBodyCollGroup._BodyTargetType;
 		switch (atkTargetType)
 		{
 		case AtkTargetType.GROUND_ONLY:
-			if (flag)
+			if (isJumping)
 			{
 				this._isAtkTarget = false;
 				return;
 			}
 			break;
 		case AtkTargetType.JUMP_ONLY:
-			if (!flag)
+			if (!isJumping)
 			{
 				this._isAtkTarget = false;
 				return;

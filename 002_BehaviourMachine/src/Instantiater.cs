@@ -73,8 +73,7 @@ public class Instantiater : ExecInEditNoLateUpdate
 
 	protected virtual GameObject GetNewObject()
 	{
-		GameObject goObj = (GameObject)GameObject.Instantiate(_GoInstantiate);
-		return goObj;
+		return (GameObject)GameObject.Instantiate(_GoInstantiate);
 	}
 	protected override void OnEnableRun()
 	{

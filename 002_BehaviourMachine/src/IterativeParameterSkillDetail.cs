@@ -26,7 +26,7 @@ public class IterativeParameterSkillDetail : BaseSkillDetail {
         if ( player._isDead ) return;
         // A coefficient of 20 gives 0.2 per application, so three stacks add 0.6 to each chosen
         // stat.
-        float val = _SkillDetailData.coefficient / 100f;
+        float increment = _SkillDetailData.coefficient / 100f;
         var stuck_param = BattleParam.zero;
         // The dictionary key is this skill object, so each skill instance keeps one entry per
         // target however many times it stacks.
@@ -44,30 +44,30 @@ public class IterativeParameterSkillDetail : BaseSkillDetail {
         switch ( _ChangedParamType )
         {
           case BattleParameterType.PhyAtk:
-            stuck_param.atk += val;
+            stuck_param.atk += increment;
             break;
           case BattleParameterType.PhyDef:
-            stuck_param.def += val;
+            stuck_param.def += increment;
             break;
           case BattleParameterType.MagAtk:
-            stuck_param.spell_atk += val;
+            stuck_param.spell_atk += increment;
             break;
           case BattleParameterType.MagDef:
-            stuck_param.spell_def += val;
+            stuck_param.spell_def += increment;
             break;
           case BattleParameterType.PhyAtkDef:
-            stuck_param.atk += val;
-            stuck_param.def += val;
+            stuck_param.atk += increment;
+            stuck_param.def += increment;
             break;
           case BattleParameterType.MagAtkDef:
-            stuck_param.spell_atk += val;
-            stuck_param.spell_def += val;
+            stuck_param.spell_atk += increment;
+            stuck_param.spell_def += increment;
             break;
           case BattleParameterType.PhyMagAtkDef:
-            stuck_param.atk += val;
-            stuck_param.def += val;
-            stuck_param.spell_atk += val;
-            stuck_param.spell_def += val;
+            stuck_param.atk += increment;
+            stuck_param.def += increment;
+            stuck_param.spell_atk += increment;
+            stuck_param.spell_def += increment;
             break;
         }
 
@@ -83,7 +83,7 @@ public class IterativeParameterSkillDetail : BaseSkillDetail {
         }
         player.UpdateBattleParam();
         ApplyStatusUpFx( player,
-                _ChangedParamType, val);
+                _ChangedParamType, increment);
         // Cleared after every application and set again by CancelEffect.
         _fxListCountUpFlag = false;
     }
@@ -101,7 +101,7 @@ public class IterativeParameterSkillDetail : BaseSkillDetail {
 
       base.ApplyToEnemy( enemyBody );
       var enemy = enemyBody._Enemy;
-      float val = _SkillDetailData.coefficient / 100f;
+      float increment = _SkillDetailData.coefficient / 100f;
       var stuck_param = BattleParam.zero;
       if ( !enemy._BattleParamMulDic.ContainsKey( this ) )
       {
@@ -115,30 +115,30 @@ public class IterativeParameterSkillDetail : BaseSkillDetail {
       switch ( _ChangedParamType )
       {
         case BattleParameterType.PhyAtk:
-          stuck_param.atk += val;
+          stuck_param.atk += increment;
           break;
         case BattleParameterType.PhyDef:
-          stuck_param.def += val;
+          stuck_param.def += increment;
           break;
         case BattleParameterType.MagAtk:
-          stuck_param.spell_atk += val;
+          stuck_param.spell_atk += increment;
           break;
         case BattleParameterType.MagDef:
-          stuck_param.spell_def += val;
+          stuck_param.spell_def += increment;
           break;
         case BattleParameterType.PhyAtkDef:
-          stuck_param.atk += val;
-          stuck_param.def += val;
+          stuck_param.atk += increment;
+          stuck_param.def += increment;
           break;
         case BattleParameterType.MagAtkDef:
-          stuck_param.spell_atk += val;
-          stuck_param.spell_def += val;
+          stuck_param.spell_atk += increment;
+          stuck_param.spell_def += increment;
           break;
         case BattleParameterType.PhyMagAtkDef:
-          stuck_param.atk += val;
-          stuck_param.def += val;
-          stuck_param.spell_atk += val;
-          stuck_param.spell_def += val;
+          stuck_param.atk += increment;
+          stuck_param.def += increment;
+          stuck_param.spell_atk += increment;
+          stuck_param.spell_def += increment;
           break;
       }
 
@@ -152,7 +152,7 @@ public class IterativeParameterSkillDetail : BaseSkillDetail {
       }
       enemy.UpdateBattleParam();
       ApplyStatusUpFx( enemy,
-          _ChangedParamType, val);
+          _ChangedParamType, increment);
       _fxListCountUpFlag = false;
     }
     

@@ -39,8 +39,8 @@ public class LizardmanBodyGroup : EnemyBodyGroup
 		if (stateName.ToUpper().Contains("IDLE") || stateName.ToUpper().Contains("RUN") || stateName.ToUpper().Contains("WALK") || stateName.ToUpper().Contains("SNEAK"))
 		{
 			// Guard chance is guardPercent in 100. At 60, rolls from 0 to 59 return true.
-			int num = UnityEngine.Random.Range(0, 100);
-			if (num < this.guardPercent)
+			int roll = UnityEngine.Random.Range(0, 100);
+			if (roll < this.guardPercent)
 			{
 				return true;
 			}

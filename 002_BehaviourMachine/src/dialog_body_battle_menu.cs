@@ -91,14 +91,14 @@ public class dialog_body_battle_menu : UIParts2
 		DialogManager.Close();
 	}
 
-	void SetBtnActive(bool flag)
+	void SetBtnActive(bool active)
 	{
 		// All six debug button fields must be assigned in the inspector, or this throws.
-		_GoBtnChain.SetActive(flag);
-		_GoBtnSmokeFx.SetActive(flag);
-		_GoBtnHitFx.SetActive(flag);
-		_GoBtnForceClear.SetActive(flag);
-		_GoBtnGoToMap.SetActive(flag);
-		_GoBtnHitBox.SetActive(flag);
+		_GoBtnChain.SetActive(active);
+		_GoBtnSmokeFx.SetActive(active);
+		_GoBtnHitFx.SetActive(active);
+		_GoBtnForceClear.SetActive(active);
+		_GoBtnGoToMap.SetActive(active);
+		_GoBtnHitBox.SetActive(active);
 	}
 }

@@ -44,23 +44,23 @@ public class dialog_body_cure_stamina : UIParts2
 		{
 			if (coreStoneFlag)
 			{
-				parts_all_icon componentInChildren = base.GetComponentInChildren<parts_all_icon>();
-				componentInChildren.SetEtcIcon(3, 0, string.Empty);
-				componentInChildren.SetLabel("x" + UserDataManager.instance._UserDataCur.t_user.dia.ToString());
+				parts_all_icon icon = base.GetComponentInChildren<parts_all_icon>();
+				icon.SetEtcIcon(3, 0, string.Empty);
+				icon.SetLabel("x" + UserDataManager.instance._UserDataCur.t_user.dia.ToString());
 			}
 			else
 			{
-				parts_all_icon componentInChildren2 = base.GetComponentInChildren<parts_all_icon>();
-				componentInChildren2.SetCommodity(20, 700016, string.Empty, 0, false);
+				parts_all_icon icon = base.GetComponentInChildren<parts_all_icon>();
+				icon.SetCommodity(20, 700016, string.Empty, 0, false);
 				TUserItem[] t_user_item = UserDataManager.instance._UserDataCur.t_user_item;
 				// Starts at x0 so a user with none of item 700016 still gets a label. If several
 				// entries match, the last one wins.
-				componentInChildren2.SetLabel("x" + 0.ToString());
+				icon.SetLabel("x" + 0.ToString());
 				foreach (TUserItem tUserItem in t_user_item)
 				{
 					if (tUserItem.item_id == 700016)
 					{
-						componentInChildren2.SetLabel("x" + tUserItem.num.ToString());
+						icon.SetLabel("x" + tUserItem.num.ToString());
 					}
 				}
 			}

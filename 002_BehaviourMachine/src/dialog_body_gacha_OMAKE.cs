@@ -77,7 +77,7 @@ public class dialog_body_gacha_OMAKE : UIParts2
 				materialAndSkillCount++;
 			}
 			// 遺志の結晶ガチャの場合
-			else if(bonus.bonus_commodity_type ==16)
+			else if(bonus.bonus_commodity_type == (int)CommodityType.m_gacha_ticket)
 			{
 				Debug.LogError ("commodityType = " +16 + " commodityId = " +bonus.bonus_commodity_id);
 				partsAllIcon[materialAndSkillCount].SetLabel("x" + bonus.bonus_commodity_num);

@@ -79,15 +79,15 @@ public class friendList : MonoBehaviour
 		foreach (var id in _testDicFriendList)
 		{
 			// ボタンの子供にラベル持たせてるから、ボタン生成したらラベルの名前変える
-			var temp = (GameObject)Instantiate(_status);
-			temp.transform.parent = _container.transform;
-			temp.transform.Find("Label_UserName").GetComponent<UILabel>().text = id.Value;
-			temp.transform.localScale = new Vector3(1, 1, 1);
+			var friendButton = (GameObject)Instantiate(_status);
+			friendButton.transform.parent = _container.transform;
+			friendButton.transform.Find("Label_UserName").GetComponent<UILabel>().text = id.Value;
+			friendButton.transform.localScale = new Vector3(1, 1, 1);
 
 			// タッチするとこのユーザー（失念IDとid.Valueが渡る。
-			temp.GetComponent<frendElement>()._friendName = id.Value;
-			temp.GetComponent<frendElement>()._fiendUserId = id.Key;
-			temp.GetComponent<frendElement>()._FriendList = this;
+			friendButton.GetComponent<frendElement>()._friendName = id.Value;
+			friendButton.GetComponent<frendElement>()._fiendUserId = id.Key;
+			friendButton.GetComponent<frendElement>()._FriendList = this;
 		}
 
 		// Repositions the grid after the children are added.

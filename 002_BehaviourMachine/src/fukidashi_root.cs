@@ -540,7 +540,7 @@ public class fukidashi_root : UIParts2 {
 					default:
 						// Fallback for area type 2 when no weekly entry was handled earlier in the
 						// list; spuFlg stops the weekly ids being added twice when both arrive.
-						if( spuFlg == false && q.area_type == 2 ){
+						if( spuFlg == false && q.area_type == (int)TownNpcType.weekly ){
 							questOpenWeeklyList = GetQuestList( q.areas );
 							for(int i = 0; i < questOpenWeeklyList.Count; i++) {
 								isLimitedClear = false;
