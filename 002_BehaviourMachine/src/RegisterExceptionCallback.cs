@@ -137,10 +137,10 @@ public class RegisterExceptionCallback : MonoBehaviour
 	/// <returns><c>true</c>, if level loading was checked, <c>false</c> otherwise.</returns>
 	private bool CheckLevelLoading()
 	{
-		string s = Application.loadedLevelName;
-		if(!current_scene_name.Equals(s))
+		string sceneName = Application.loadedLevelName;
+		if(!current_scene_name.Equals(sceneName))
 		{
-			current_scene_name = s;
+			current_scene_name = sceneName;
 			return false;
 		}
 

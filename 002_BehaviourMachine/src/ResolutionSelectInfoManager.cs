@@ -23,9 +23,9 @@ public class ResolutionSelectInfoManager : SingletonMonoBehaviour<ResolutionSele
 		{
 			// One icon per material id is kept; an id that is already shown has its count raised
 			// instead of getting a second icon.
-			var num = element.num;
+			var count = element.num;
 			if(isMaxPowerUp)
-				num *= 2;
+				count *= 2;
 
 			//すでに登録されていたら、二重に登録しない
 			bool isRegistered = false;
@@ -36,7 +36,7 @@ public class ResolutionSelectInfoManager : SingletonMonoBehaviour<ResolutionSele
 				var childGameObejct = child.gameObject;
 				if(element.material_id.ToString() == childGameObejct.name)
 				{
-					childGameObejct.GetComponent<ResolutionSelectInfoIcon>().AddMatelialCount(num);
+					childGameObejct.GetComponent<ResolutionSelectInfoIcon>().AddMatelialCount(count);
 					isRegistered = true;
 					break;
 				}
@@ -50,7 +50,7 @@ public class ResolutionSelectInfoManager : SingletonMonoBehaviour<ResolutionSele
 			grid.transform.parent		= _grid.transform;
 			grid.transform.localScale	= new Vector3(1.0f, 1.0f, 1.0f);
 			grid.GetComponent<ResolutionSelectInfoIcon>().SetIconImage();
-			grid.GetComponent<ResolutionSelectInfoIcon>().AddMatelialCount(num);
+			grid.GetComponent<ResolutionSelectInfoIcon>().AddMatelialCount(count);
 		}
 
 		// Reposition runs right away so new icons are laid out before the next frame.
@@ -63,9 +63,9 @@ public class ResolutionSelectInfoManager : SingletonMonoBehaviour<ResolutionSele
 		//レアリティ最大のものを素材にする場合はこのフラグを立てて、表示する素材の2倍の数とする
 		foreach(var element in materials)
 		{
-			var num = element.num;
+			var count = element.num;
 			if(isMaxPowerUp)
-				num *= 2;
+				count *= 2;
 
 			//登録されていたら数を減らす
 			foreach(Transform child in _grid.GetComponentInChildren<Transform>())
@@ -75,7 +75,7 @@ public class ResolutionSelectInfoManager : SingletonMonoBehaviour<ResolutionSele
 				{
 					// Materials without an icon are skipped, and the icon handles its own removal
 					// when its count reaches zero.
-					childGameObejct.GetComponent<ResolutionSelectInfoIcon>().MinusMatelialCount(num);
+					childGameObejct.GetComponent<ResolutionSelectInfoIcon>().MinusMatelialCount(count);
 					break;
 				}
 			}

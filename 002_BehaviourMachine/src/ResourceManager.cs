@@ -429,14 +429,12 @@ public class ResourceManager : SingletonMonoBehaviour<ResourceManager>
 
     public static string getStreamingAssetsBundleUrl(string categoryName)
     {
-        string url = "jar:file://" + Application.dataPath + "/assets/" + categoryName + ".unity3d";
-        return url;
+        return "jar:file://" + Application.dataPath + "/assets/" + categoryName + ".unity3d";
     }
 
     public static string getLocalAssetsBundleUrl(string categoryName)
     {
-        string url = "file://" + getLocalAssetsBundlePath(categoryName);
-        return url;
+        return "file://" + getLocalAssetsBundlePath(categoryName);
     }
 
     public static string getLocalAssetsBundlePath(string categoryName)

@@ -38,12 +38,12 @@ public class RewardDialog : SingletonMonoBehaviour<RewardDialog>
 	}
 
 	/// <summary>
-	/// If no reward has commodity_id equal to titleId, lv and wepName stay 0, the grid keeps its
+	/// If no reward has commodity_id equal to titleId, lv and weaponType stay 0, the grid keeps its
 	/// old children, and only rows with lv 0 and type 0 are added.
 	/// </summary>
 	public void SetItem(int titleId)
 	{
-		int wepName = 0;				// デフォルト値を設定
+		int weaponType = 0;				// デフォルト値を設定
 		int lv = 0;
 		// Every match clears the grid again and overwrites the header, so the last match wins.
 		foreach(var titleData in mWeaponSkillReward)
@@ -59,28 +59,28 @@ public class RewardDialog : SingletonMonoBehaviour<RewardDialog>
 
 				switch(titleData.type)
 				{
-				case 11:wepName = (int)EquipType.SWORD;
+				case (int)EquipType.SWORD:weaponType = (int)EquipType.SWORD;
 					headerWeaponIcon.spriteName = "icon_wp_sword";
 					headerWeaponTextLabel.text = "「剣」熟練";
 					headerWeaponLvLabel.text = "Lv" + lv.ToString();
 
 					break;
-				case 12:wepName = (int)EquipType.LANCE;
+				case (int)EquipType.LANCE:weaponType = (int)EquipType.LANCE;
 					headerWeaponIcon.spriteName = "icon_wp_spear";
 					headerWeaponTextLabel.text = "「槍」熟練";
 					headerWeaponLvLabel.text = "Lv" + lv.ToString();
 					break;
-				case 13:wepName = (int)EquipType.KNUCKLE;	
+				case (int)EquipType.KNUCKLE:weaponType = (int)EquipType.KNUCKLE;	
 					headerWeaponIcon.spriteName = "icon_wp_knuckle";
 					headerWeaponTextLabel.text = "「拳」熟練";
 					headerWeaponLvLabel.text = "Lv" + lv.ToString();
 					break;
-					case 14:wepName = (int)EquipType.HAMMER;	
+					case (int)EquipType.HAMMER:weaponType = (int)EquipType.HAMMER;	
 					headerWeaponIcon.spriteName = "icon_wp_hammer";
 					headerWeaponTextLabel.text = "「ハンマー」熟練";
 					headerWeaponLvLabel.text = "Lv" + lv.ToString();
 					break;
-				case 15:wepName = (int)EquipType.WAND;	
+				case (int)EquipType.WAND:weaponType = (int)EquipType.WAND;	
 					headerWeaponIcon.spriteName = "icon_wp_staff";
 					headerWeaponTextLabel.text = "「杖」熟練";
 					headerWeaponLvLabel.text = "Lv" + lv.ToString();
@@ -93,7 +93,7 @@ public class RewardDialog : SingletonMonoBehaviour<RewardDialog>
 		foreach(var titleData in mWeaponSkillReward)
 		{
 			// Lists every reward at the same level and weapon type, not only the title.
-			if(titleData.lv == lv && titleData.type == wepName)
+			if(titleData.lv == lv && titleData.type == weaponType)
 			{
 				var rewardObj = GameObject.Instantiate(PopUpRewardItem)as GameObject;
 				var setObj = rewardObj.GetComponent<PopUpRewardItemSet>();

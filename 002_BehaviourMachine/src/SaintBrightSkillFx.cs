@@ -16,8 +16,7 @@ public class SaintBrightSkillFx : BaseSkillFx
 	public override void Init(PlayerCharacter player, int skillId, string slot_no, int lv)
 	{
 		base.Init(player, skillId, slot_no, lv);
-		SaintBrightChildSkillFx[] shotFxList = _shotFxList;
-		foreach (SaintBrightChildSkillFx saintBrightChildSkillFx in shotFxList)
+		foreach (SaintBrightChildSkillFx saintBrightChildSkillFx in _shotFxList)
 		{
 			saintBrightChildSkillFx.Init(player, skillId, slot_no, lv);
 		}
@@ -35,8 +34,7 @@ public class SaintBrightSkillFx : BaseSkillFx
 
 	public void StopShot()
 	{
-		SaintBrightChildSkillFx[] shotFxList = _shotFxList;
-		foreach (SaintBrightChildSkillFx saintBrightChildSkillFx in shotFxList)
+		foreach (SaintBrightChildSkillFx saintBrightChildSkillFx in _shotFxList)
 		{
 			saintBrightChildSkillFx.Deactivate();
 		}

@@ -154,21 +154,21 @@ public class ScenarioCharacter : MonoBehaviour
 				transform.SetLocalScaleX((StartFlip?1:-1));
 			}
 			List<GameObject> ls = new List<GameObject> ();
-			foreach (GameObject o in effectPrefab) {
-				if (o == null) {
+			foreach (GameObject prefab in effectPrefab) {
+				if (prefab == null) {
 					// Throwing here leaves Inited false, so setup is retried and the character is
 					// recreated on every following frame.
 					throw new UnityException ("prefab reference is null.");
 				}
-				GameObject go = GameObject.Instantiate (o) as GameObject;
+				GameObject go = GameObject.Instantiate (prefab) as GameObject;
 				ls.Add (go);
 			}
 			foreach (BundleInfo info in effectPrefabInfo) {
-				GameObject o = SingletonMonoBehaviour<ResourceManager>.instance.getResource<GameObject> (info.category, info.path);
-				if (o == null) {
+				GameObject prefab = SingletonMonoBehaviour<ResourceManager>.instance.getResource<GameObject> (info.category, info.path);
+				if (prefab == null) {
 					throw new UnityException ("cannot load prefab : category : " + info.category + " : path : " + info.path);
 				}
-				GameObject go = Instantiate (o) as GameObject;
+				GameObject go = Instantiate (prefab) as GameObject;
 				ls.Add (go);
 			}
 			foreach (GameObject go in ls) {

@@ -48,10 +48,10 @@ public class SceneManager : SingletonExecInEdit<SceneManager>
 
 	FadeControl CreateFade()
 	{
-		GameObject i_obj = new GameObject("_fade");
-		FadeControl i = i_obj.AddComponent<FadeControl>();
-		i_obj.transform.parent = this.transform;
-		return i;
+		GameObject fadeObject = new GameObject("_fade");
+		FadeControl fade = fadeObject.AddComponent<FadeControl>();
+		fadeObject.transform.parent = this.transform;
+		return fade;
 	}
 
 
@@ -449,19 +449,19 @@ public class SceneManager : SingletonExecInEdit<SceneManager>
 		UnityEngine.Time.timeScale = 1;
 
 		GameObject go = (GameObject)GameObject.Instantiate(Resources.Load("ScenarioManager"));
-		ScenarioSceneManager component = go.GetComponent<ScenarioSceneManager>();
-		if(component != null)
+		ScenarioSceneManager scenarioManager = go.GetComponent<ScenarioSceneManager>();
+		if(scenarioManager != null)
 		{
 			// isRunning is set only when the loaded prefab has a ScenarioSceneManager. Otherwise
 			// null is returned and nothing is configured.
 			ScenarioSceneManager.isRunning = true;
-			component.AssetCategory = "Scenario";
-			component.PrefabName = name;
-			component.Title = title;
-			component.finishAction = onFinish;
-			component.isResumeMusic = isResumeBGM;
+			scenarioManager.AssetCategory = "Scenario";
+			scenarioManager.PrefabName = name;
+			scenarioManager.Title = title;
+			scenarioManager.finishAction = onFinish;
+			scenarioManager.isResumeMusic = isResumeBGM;
 		}
-		return component;
+		return scenarioManager;
 	}
 	
 	public static TutorialSceneManager LoadAddTutorialScene(string prefabName, System.Action onFinish = null)
@@ -479,23 +479,23 @@ public class SceneManager : SingletonExecInEdit<SceneManager>
 		if(obj != null)
 		{
 			GameObject go = (GameObject)GameObject.Instantiate(Resources.Load("Tutorial/TutorialSceneManager"));
-			TutorialSceneManager component = go.GetComponent<TutorialSceneManager>();
-			if(component != null)
+			TutorialSceneManager tutorialManager = go.GetComponent<TutorialSceneManager>();
+			if(tutorialManager != null)
 			{
-				component.TutorialObject = obj;
+				tutorialManager.TutorialObject = obj;
 		
 				TutorialSceneManager.finishAction = onFinish;
 				
-				component.TutorialObject.transform.parent = component.transform;
+				tutorialManager.TutorialObject.transform.parent = tutorialManager.transform;
 				
-				component._currentUITutorialObjectParam = component.TutorialObject.GetComponent<UITutorialObjectParam>();
+				tutorialManager._currentUITutorialObjectParam = tutorialManager.TutorialObject.GetComponent<UITutorialObjectParam>();
 				
-				if(component._currentUITutorialObjectParam != null)
+				if(tutorialManager._currentUITutorialObjectParam != null)
 				{
-					component.isInOutFade = component._currentUITutorialObjectParam._InOutFade;		
+					tutorialManager.isInOutFade = tutorialManager._currentUITutorialObjectParam._InOutFade;		
 				}
 				
-				return component;
+				return tutorialManager;
 			}
 		}else{
 			Debug.LogError("SceneManager.LoadAddTutorialScene : Prefab Load Error => " + prefabName);
@@ -507,21 +507,21 @@ public class SceneManager : SingletonExecInEdit<SceneManager>
 	private void OnLevelWasLoaded(int level)
 	{
 
-		Scene a = UnityEngine.SceneManagement.SceneManager.GetActiveScene();
+		Scene activeScene = UnityEngine.SceneManagement.SceneManager.GetActiveScene();
 
 		// These checks match substrings. For example, TutorialBattleScene sets both _isBattleScene
 		// and _isTutorialScene. Loading BlankScene also runs this, which clears every flag except
 		// _isBlankScene.
-		_isBattleScene      = a.name.Contains("BattleScene");
-		_isBattleMapScene   = a.name.Contains("BattleMapScene");
-		_isTownScene        = a.name.Contains("TownScene");
-		_isDownloadScene    = a.name.Contains("DownLoadScene");
-		_isInitScene        = a.name.Contains("InitScene");
-		_isLoginBonusScene  = a.name.Contains("LoginBonusScene");
-		_isTitleScene       = a.name.Contains("TitleScene");
-		_isBlankScene       = a.name.Contains("BlankScene");
-		_isTutorialScene    = a.name.Contains("Tutorial");
-		_isCharaMakeScene   = a.name.Contains("CharaMake");
+		_isBattleScene      = activeScene.name.Contains("BattleScene");
+		_isBattleMapScene   = activeScene.name.Contains("BattleMapScene");
+		_isTownScene        = activeScene.name.Contains("TownScene");
+		_isDownloadScene    = activeScene.name.Contains("DownLoadScene");
+		_isInitScene        = activeScene.name.Contains("InitScene");
+		_isLoginBonusScene  = activeScene.name.Contains("LoginBonusScene");
+		_isTitleScene       = activeScene.name.Contains("TitleScene");
+		_isBlankScene       = activeScene.name.Contains("BlankScene");
+		_isTutorialScene    = activeScene.name.Contains("Tutorial");
+		_isCharaMakeScene   = activeScene.name.Contains("CharaMake");
 
 	}
 

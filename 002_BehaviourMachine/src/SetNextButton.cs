@@ -15,8 +15,7 @@ public class SetNextButton : MonoBehaviour {
 	public void PushNextButton() {
 		// Every collider under the parent is turned off so the next map cannot be requested twice
 		// while a request is pending.
-		BoxCollider[] obj = gameObject.transform.parent.gameObject.GetComponentsInChildren<BoxCollider> ();
-		foreach (BoxCollider c in obj) {
+		foreach (BoxCollider c in gameObject.transform.parent.gameObject.GetComponentsInChildren<BoxCollider> ()) {
 			c.enabled = false;
 		}
 
@@ -25,8 +24,7 @@ public class SetNextButton : MonoBehaviour {
 			UserDataManager._MapId = mapId;
 			SceneManager.LoadBattleMapScene ();
 		},() => {
-			BoxCollider[] ob = gameObject.transform.parent.gameObject.GetComponentsInChildren<BoxCollider> ();
-			foreach (BoxCollider c in ob) {
+			foreach (BoxCollider c in gameObject.transform.parent.gameObject.GetComponentsInChildren<BoxCollider> ()) {
 				c.enabled = true;
 			}
 		});

@@ -46,12 +46,12 @@ public class ShadowStitchChildSkillFx : BaseSkillFx
 		float y = player_pos.y + randpos.y / 2f - 0.5f;
 		Vector3 position = new Vector3(x, y, y);
 		base.transform.position = position;
-		float num = 0f;
+		float yAngle = 0f;
 		if (direction < 0f)
 		{
-			num = 180f;
+			yAngle = 180f;
 		}
-		base.transform.SetEulerAngles(0f, num, 0f);
+		base.transform.SetEulerAngles(0f, yAngle, 0f);
 	}
 
 	public void Deactivate()

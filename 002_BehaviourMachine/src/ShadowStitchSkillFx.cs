@@ -17,8 +17,7 @@ public class ShadowStitchSkillFx : BaseSkillFx
 	public override void Init(PlayerCharacter player, int skillId, string slot_no, int lv)
 	{
 		base.Init(player, skillId, slot_no, lv);
-		ShadowStitchChildSkillFx[] stitches = _Stitches;
-		foreach (ShadowStitchChildSkillFx shadowStitchChildSkillFx in stitches)
+		foreach (ShadowStitchChildSkillFx shadowStitchChildSkillFx in _Stitches)
 		{
 			shadowStitchChildSkillFx.Init(player, skillId, slot_no, lv);
 		}
@@ -49,8 +48,7 @@ public class ShadowStitchSkillFx : BaseSkillFx
 		Vector3 player_pos = base._Player.transform.position;
 		float dir = base._Player._direction;
 		List<Vector3> gridList = new List<Vector3>(_gridPosList);
-		ShadowStitchChildSkillFx[] array = _Stitches;
-		foreach (ShadowStitchChildSkillFx stitch in array)
+		foreach (ShadowStitchChildSkillFx stitch in _Stitches)
 		{
 			// The upper bound of the integer Range is exclusive, so any remaining cell may be picked.
 			int rand = Random.Range(0, gridList.Count);
@@ -63,8 +61,7 @@ public class ShadowStitchSkillFx : BaseSkillFx
 
 	public void StopFallingStitches()
 	{
-		ShadowStitchChildSkillFx[] stitches = _Stitches;
-		foreach (ShadowStitchChildSkillFx shadowStitchChildSkillFx in stitches)
+		foreach (ShadowStitchChildSkillFx shadowStitchChildSkillFx in _Stitches)
 		{
 			shadowStitchChildSkillFx.Deactivate();
 		}

@@ -29,10 +29,9 @@ public class ShockStingerChildSkillFx : BaseSkillFx
 	{
 		base.transform.position = base._Player.transform.position;
 		_HeadBlastTra.localPosition = Vector3.zero;
-		Transform[] shockWaveTraList = _ShockWaveTraList;
-		foreach (Transform transform in shockWaveTraList)
+		foreach (Transform shockWave in _ShockWaveTraList)
 		{
-			transform.localPosition = Vector3.zero;
+			shockWave.localPosition = Vector3.zero;
 		}
 	}
 
@@ -80,10 +79,9 @@ public class ShockStingerChildSkillFx : BaseSkillFx
 		// callback.
 		this.WaitThenCallbackRoutine(0, delegate
 		{
-			Transform[] shockWaveTraList = _ShockWaveTraList;
-			foreach (Transform transform in shockWaveTraList)
+			foreach (Transform shockWave in _ShockWaveTraList)
 			{
-				transform.gameObject.SetActive(value: false);
+				shockWave.gameObject.SetActive(value: false);
 			}
 			base.gameObject.SetActive(value: false);
 		});

@@ -17,8 +17,7 @@ public class ShockStingerSkillFx : BaseSkillFx
 	public override void Init(PlayerCharacter player, int skillId, string slot_no, int lv)
 	{
 		base.Init(player, skillId, slot_no, lv);
-		ShockStingerChildSkillFx[] shots = _Shots;
-		foreach (ShockStingerChildSkillFx shockStingerChildSkillFx in shots)
+		foreach (ShockStingerChildSkillFx shockStingerChildSkillFx in _Shots)
 		{
 			shockStingerChildSkillFx.Init(player, skillId, slot_no, lv);
 		}
@@ -32,8 +31,7 @@ public class ShockStingerSkillFx : BaseSkillFx
 		});
 		LeanTween.delayedCall(base.gameObject, _shotDelayTime, (System.Action)delegate
 		{
-			ShockStingerChildSkillFx[] shots = _Shots;
-			foreach (ShockStingerChildSkillFx shockStingerChildSkillFx in shots)
+			foreach (ShockStingerChildSkillFx shockStingerChildSkillFx in _Shots)
 			{
 				shockStingerChildSkillFx.gameObject.SetActive(value: true);
 			}
@@ -46,8 +44,7 @@ public class ShockStingerSkillFx : BaseSkillFx
 		// This FSM event ends all shots early.
 		if (transition.eventID == -2104700841)
 		{
-			ShockStingerChildSkillFx[] shots = _Shots;
-			foreach (ShockStingerChildSkillFx shockStingerChildSkillFx in shots)
+			foreach (ShockStingerChildSkillFx shockStingerChildSkillFx in _Shots)
 			{
 				if (shockStingerChildSkillFx.gameObject != null)
 				{
@@ -62,8 +59,7 @@ public class ShockStingerSkillFx : BaseSkillFx
 	/// </summary>
 	protected override void OnDestroy()
 	{
-		ShockStingerChildSkillFx[] shots = _Shots;
-		foreach (ShockStingerChildSkillFx shockStingerChildSkillFx in shots)
+		foreach (ShockStingerChildSkillFx shockStingerChildSkillFx in _Shots)
 		{
 			if (shockStingerChildSkillFx.gameObject != null)
 			{

@@ -174,36 +174,36 @@ public class SoundManager : SingletonMonoBehaviour<SoundManager>
 				}
                 if (prefab != null)
                 {
-                    var list = new AudioClip[prefab.dataList.Length];
+                    var clips = new AudioClip[prefab.dataList.Length];
                     for (int i = 0; i < prefab.dataList.Length; i++)
                     {
-                        list[i] = prefab.dataList[i];
+                        clips[i] = prefab.dataList[i];
                     }
 
                     // The clip array is copied onto a component on this object, so the lists no
                     // longer depend on the loaded prefab.
                     SoundListPrefab prefabInAssets = gameObject.AddComponent<SoundListPrefab>();
-                    prefabInAssets.dataList = list;
+                    prefabInAssets.dataList = clips;
                     SE.Add(seId, prefabInAssets);
                 }
             }
         }
 
-		UnityEngine.Object ob2 = ResourceManager.instance.getResource ("jingle_pack", "jingle_list");
-		SoundListPrefab prefab2 = null; 
-		if (ob2 != null) {
-			prefab2 = ((GameObject)ob2).GetComponent<SoundListPrefab> ();
+		UnityEngine.Object jingleResource = ResourceManager.instance.getResource ("jingle_pack", "jingle_list");
+		SoundListPrefab jinglePrefab = null; 
+		if (jingleResource != null) {
+			jinglePrefab = ((GameObject)jingleResource).GetComponent<SoundListPrefab> ();
 		}
-        if (prefab2 != null)
+        if (jinglePrefab != null)
         {
-            var list = new AudioClip[prefab2.dataList.Length];
-            for (int i = 0; i < prefab2.dataList.Length; i++)
+            var clips = new AudioClip[jinglePrefab.dataList.Length];
+            for (int i = 0; i < jinglePrefab.dataList.Length; i++)
             {
-                list[i] = prefab2.dataList[i];
+                clips[i] = jinglePrefab.dataList[i];
             }
 
             Jingle = gameObject.AddComponent<SoundListPrefab>();
-            Jingle.dataList = list;
+            Jingle.dataList = clips;
         }
 
         Voice.Clear();

@@ -71,10 +71,10 @@ public class TUser : BaseTUser
 		{
 			if( 1 ==t.selected)
 			{
-				var m = DatabaseHelper.GetMTitle(t.title_id);
+				var mTitle = DatabaseHelper.GetMTitle(t.title_id);
 				// If several titles are selected, the last one wins. The trailing space separates
 				// the title from the name.
-				titleName = m.name + " ";
+				titleName = mTitle.name + " ";
 			}
 		}
 		return titleName;

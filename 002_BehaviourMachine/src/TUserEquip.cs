@@ -127,14 +127,14 @@ public class TUserEquip : BaseTUserEquip
 	// 装備ポジションタイプ (装備ポジションとは異なる）
 	public EquipPositionType GetEquipPositionType ()
 	{
-		string str = equip_id.ToString ();
+		string idText = equip_id.ToString ();
 		// The leading digits of equip_id encode the category: ids starting "30" are none, then 1
 		// weapon, 2 head, 3 body. The two-character check must come before the switch, or "30" ids
 		// would read as body.
-		if (str [0] == '3' && str [1] == '0') {
+		if (idText [0] == '3' && idText [1] == '0') {
 			return EquipPositionType.none;
 		} else {
-			switch (str [0]) {
+			switch (idText [0]) {
 			case '1':
 				return EquipPositionType.weapon;
 			case '2':
@@ -149,12 +149,12 @@ public class TUserEquip : BaseTUserEquip
 	// 武器独自の情報
 	public EquipWeaponType GetEquipWeaponType ()
 	{
-		string str = equip_id.ToString ();
+		string idText = equip_id.ToString ();
 		if (GetEquipPositionType () != EquipPositionType.weapon) {
 			return EquipWeaponType.error;
 		}
 		// The second digit of a weapon id selects the weapon kind.
-		switch (str [1]) {
+		switch (idText [1]) {
 		case '1':
 			return EquipWeaponType.sword;
 		case '2':
@@ -224,8 +224,7 @@ public class TUserEquip : BaseTUserEquip
 
 	public TUserEquip ReloadEquipData ()
 	{
-		TUserEquip tUserEquip = new TUserEquip ();
-		return tUserEquip;
+		return new TUserEquip ();
 	}
 
 	public List<TUserEquipSlot> SetSlotListAll ()
@@ -311,7 +310,7 @@ public class TUserEquip : BaseTUserEquip
 	// 装備適正の計算に利用するスキルファクター
 	public int GetSkillElementFixedVal (SkillElementParamType elementType)
 	{
-		int r = 0;
+		int total = 0;
 		foreach (var slot in GetEquipSlotListAll()) {
 			var skill = slot.Skill;
 			if (skill == null) {
@@ -320,14 +319,14 @@ public class TUserEquip : BaseTUserEquip
 
 			// スロットのスキルレベルを加味したものを計算
 			var skillEffect = skill.GetMainSkillEffect(slot.lv);
-	        r += skillEffect.GetElementVal(elementType);
+	        total += skillEffect.GetElementVal(elementType);
 
 	        if (skill.effect_sub_id > 0) {
 	            var skillEffectSub = skill.GetSubSkillEffect(slot.lv);
-	            r += skillEffectSub.GetElementVal(elementType);
+	            total += skillEffectSub.GetElementVal(elementType);
 	        }
 		}
-		return r;
+		return total;
 	}
 
 	public bool IsRepairing ()
@@ -351,11 +350,11 @@ public class TUserEquip : BaseTUserEquip
 			}
 			// The "minutes:00" text treats each missing point as one minute; for max 30, current
 			// 10 and 5 recovered minutes it returns "15:00".
-			int r = durability - this.durability - (int)recovery;
-			return r + ":00";
+			int remainingMinutes = durability - this.durability - (int)recovery;
+			return remainingMinutes + ":00";
 		} else {
-			int r = durability - this.durability;
-			return r + ":00";
+			int remainingMinutes = durability - this.durability;
+			return remainingMinutes + ":00";
 		}
 	}
 
@@ -368,8 +367,7 @@ public class TUserEquip : BaseTUserEquip
 		// repaired_at must match "yyyy-MM-dd HH:mm:ss" exactly, or ParseExact throws. The time is
 		// compared with local DateTime.Now.
 		DateTime repairedAt = System.DateTime.ParseExact (this.repaired_at, "yyyy-MM-dd HH:mm:ss", null);
-		var recovery = (int)now.Subtract (repairedAt).TotalMinutes;
-		return recovery;
+		return (int)now.Subtract (repairedAt).TotalMinutes;
 	}
 
 	public bool IsMaxLv ()
@@ -494,12 +492,12 @@ public class TUserEquip : BaseTUserEquip
 
 	private List<TUserEquipSlot> GetEquipSlotListInternal ()
 	{
-		List<TUserEquipSlot> r = new List<TUserEquipSlot> ();
+		List<TUserEquipSlot> slots = new List<TUserEquipSlot> ();
 
 		// Positive ids are owned equipment and use the stored slots; otherwise slots come from
 		// master defaults.
 		if (id > 0) {
-			r = UserDataManagerBase.t_user_equip_slot.Where (obj => {
+			slots = UserDataManagerBase.t_user_equip_slot.Where (obj => {
 				return obj.user_equip_id == id;
 			}).ToList ();
 		} else {
@@ -516,10 +514,10 @@ public class TUserEquip : BaseTUserEquip
 				add_slot.skill_id = slot.skill_id;
 				add_slot.lv = slot.lv;
 
-				r.Add (add_slot);
+				slots.Add (add_slot);
 			}
 		}
-		return r;
+		return slots;
 	}
 
 	private MEquipLv _equip_lv = null;
@@ -543,26 +541,26 @@ public class TUserEquip : BaseTUserEquip
 
 	private BattleParam GetEquipParamsInternal (int addExp)
 	{
-		var p = new BattleParam ();
+		var equipParams = new BattleParam ();
 		if (this.equip_id == 0) {
-			return p;
+			return equipParams;
 		}
 		// 存在しない武器IDかどうかを取得したいときに使ってください。
 		if (this.Equip == null || TUserEquip.IsEmptyId (this.Equip.id)) {
-			return p;
+			return equipParams;
 		}
 			
 		// Powerup bonuses go on top of the level stats for exp plus addExp.
-		p = Equip.GetEquipParams (this.exp + addExp);
-		p.hp_max	+= this.powerup_hp;
-		p.atk		+= this.powerup_atk;
-		p.def		+= this.powerup_def;
-		p.spell_atk	+= this.powerup_spell_atk;
-		p.spell_def	+= this.powerup_spell_def;
-		p.avoid		+= this.powerup_avoid;
-		p.critical	+= this.powerup_critical;
+		equipParams = Equip.GetEquipParams (this.exp + addExp);
+		equipParams.hp_max	+= this.powerup_hp;
+		equipParams.atk		+= this.powerup_atk;
+		equipParams.def		+= this.powerup_def;
+		equipParams.spell_atk	+= this.powerup_spell_atk;
+		equipParams.spell_def	+= this.powerup_spell_def;
+		equipParams.avoid		+= this.powerup_avoid;
+		equipParams.critical	+= this.powerup_critical;
 			
-		return p;
+		return equipParams;
 	}
 
 	// 武術に対応する武器の得意度により、武器ステータスに補正をかける
@@ -594,17 +592,17 @@ public class TUserEquip : BaseTUserEquip
 	public bool IsDressEquip ()
 	{
 		// Positions 13 and 14 are dress slots; the reset maps them back to 3 and 4.
-		return position_id == 13 || position_id == 14;
+		return position_id == (int)EquipPosition.dressHead || position_id == (int)EquipPosition.dressBody;
 	}
 
 	public void ResetDressEquipPosition ()
 	{
-		if (position_id == 13) {
-			position_id = 3;
+		if (position_id == (int)EquipPosition.dressHead) {
+			position_id = (int)EquipPosition.head;
 		}
 
-		if (position_id == 14) {
-			position_id = 4;
+		if (position_id == (int)EquipPosition.dressBody) {
+			position_id = (int)EquipPosition.body;
 		}
 	}
 }

@@ -56,13 +56,13 @@ public class Test_Charge : MonoBehaviour
 				// The item is activated before this check, so the check does not guard that call.
 				if (obj != null)
 				{
-					ChargeItemButton component = obj.GetComponent<ChargeItemButton>();
+					ChargeItemButton itemButton = obj.GetComponent<ChargeItemButton>();
 					// This sets the GameObject name, which Reset shows as the label.
-					component.name = product.getName();
-					component.price = product.getPrice();
-					component.description = product.getDescription();
-					component.productId = product.getProductId();
-					component.Reset();
+					itemButton.name = product.getName();
+					itemButton.price = product.getPrice();
+					itemButton.description = product.getDescription();
+					itemButton.productId = product.getProductId();
+					itemButton.Reset();
 				}
 			}
 			productList_grid.Reposition();

@@ -48,12 +48,12 @@ public class TouchPointer_bk : SingletonMonoBehaviour<TouchPointer_bk>
 		void OnPress (bool pressed)
 		{
 				if (pressed) {
-						Vector3 s = GetTouchPoint (UICamera.currentTouch);
-						if (Ray (s)) {
+						Vector3 touchPoint = GetTouchPoint (UICamera.currentTouch);
+						if (Ray (touchPoint)) {
 								moving = true;
-								transform.position = s;
+								transform.position = touchPoint;
 								pointer.SetActive (true);
-								changeDirection (s);
+								changeDirection (touchPoint);
 						}
 				}
 		}

@@ -85,10 +85,10 @@ public class TouchPointer_nm2d : SingletonMonoBehaviour<TouchPointer_nm2d> {
 	
 	private void ChangeDirection(Vector2 pos) {
 		if (player) {
-			float sa;
-			sa = pos.x - player.transform.position.x;
+			float deltaX;
+			deltaX = pos.x - player.transform.position.x;
 
-			if (sa == 0) {
+			if (deltaX == 0) {
 				return;
 			}
 		}

@@ -21,10 +21,10 @@ public class TownDialogHistory {
 
 		// Checked before Open. The table is created only for a file that did not exist, and CREATE
 		// TABLE IF NOT EXISTS keeps a repeat harmless.
-		bool b=System.IO.File.Exists(_filepath);
+		bool fileExists=System.IO.File.Exists(_filepath);
 
 		Open ();
-		if( b==false){
+		if( fileExists==false){
 			CreateTable();
 		}
 	}

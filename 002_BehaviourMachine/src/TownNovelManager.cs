@@ -162,15 +162,15 @@ public class TownNovelManager : SingletonMonoBehaviour<TownNovelManager>{
                 Debug.LogError( "SetNovelNpcObject " + mTownNovel.npc_texture_name + " は存在しないオブジェクト" );
                 ErrorNovel();
             } else {
-                var gameObject = GameObject.Instantiate( nowObjectList[0] );
+                var npcObject = GameObject.Instantiate( nowObjectList[0] );
 
-                gameObject.transform.parent = this.townNovelNpcObject.transform;
-                gameObject.transform.localScale = Vector3.one;
+                npcObject.transform.parent = this.townNovelNpcObject.transform;
+                npcObject.transform.localScale = Vector3.one;
                 // The "(Clone)" suffix is removed so the instance has the same name as its prefab.
-                gameObject.name = gameObject.name.Replace( "(Clone)", string.Empty );
+                npcObject.name = npcObject.name.Replace( "(Clone)", string.Empty );
 
                 // This expects a TownNovelTexture somewhere under the prefab.
-                var townNovelTexture = gameObject.GetComponentInChildren<TownNovelTexture>();
+                var townNovelTexture = npcObject.GetComponentInChildren<TownNovelTexture>();
                 townNovelTexture.SetNPCTexture( mTownNovel.npc_texture_name );
 
 
@@ -415,12 +415,12 @@ public class TownNovelManager : SingletonMonoBehaviour<TownNovelManager>{
 
         // パネルセットが消化されているかチェック
         foreach( var tUserPanelSet in userPanelSetList ) {
-            var userPanelList2 = userPanelList.Where( a => a.panel_set_id == tUserPanelSet.panel_set_id ).ToList();
+            var panelsInSet = userPanelList.Where( a => a.panel_set_id == tUserPanelSet.panel_set_id ).ToList();
             bool allPlayedFlag = true;
 
             // A panel set counts as finished only when every one of its panels has cleared equal
             // to 0; an empty set also counts as finished.
-            foreach( var userPanel in userPanelList2 ) {
+            foreach( var userPanel in panelsInSet ) {
                 if( userPanel.cleared != 0 ) {
                     allPlayedFlag = false;
                     break;
@@ -428,20 +428,20 @@ public class TownNovelManager : SingletonMonoBehaviour<TownNovelManager>{
             }
 
             if( allPlayedFlag) {
-                var mNovelTriggerList2 = mNovelTriggerList.Where( a => a.novel_trigger == (int)NovelTrigger.getPanelSet && a.trigger_param_1 == tUserPanelSet.panel_set_id ).ToList();
+                var panelTriggers = mNovelTriggerList.Where( a => a.novel_trigger == (int)NovelTrigger.getPanelSet && a.trigger_param_1 == tUserPanelSet.panel_set_id ).ToList();
 
-                foreach( var mNovelTrigger2 in mNovelTriggerList2 ) {
+                foreach( var mNovelTrigger in panelTriggers ) {
                     bool existsNovel = false;
 
                     foreach( var tUserNovel in UserDataManager.instance._TUserNovel ) {
-                        if( tUserNovel.novel_id == mNovelTrigger2.trigger_id ) {
+                        if( tUserNovel.novel_id == mNovelTrigger.trigger_id ) {
                             existsNovel = true;
                             break;
                         }
                     }
 
                     if( !existsNovel ) {
-                        this.runPanelTriggerQueue.Enqueue( mNovelTrigger2 );
+                        this.runPanelTriggerQueue.Enqueue( mNovelTrigger );
 
                       // Each new trigger also sets the surprise marker on the first MISSION quest
                       // counter.
@@ -462,22 +462,22 @@ public class TownNovelManager : SingletonMonoBehaviour<TownNovelManager>{
 
 
         if( gotPanelIdsList.Count >= 1 ) {
-            var mNovelTriggerList2 = DatabaseHelper.GetMNovelTriggerByTrigger( NovelTrigger.panelSetGet );
+            var panelTriggers = DatabaseHelper.GetMNovelTriggerByTrigger( NovelTrigger.panelSetGet );
 
-            foreach( var mNovelTrigger2 in mNovelTriggerList2 ) {
+            foreach( var mNovelTrigger in panelTriggers ) {
                 foreach( var gotPanelIds in gotPanelIdsList ) {
-                    if( gotPanelIds.panel_id == mNovelTrigger2.trigger_param_1 ) {
+                    if( gotPanelIds.panel_id == mNovelTrigger.trigger_param_1 ) {
                         bool existsNovel = false;
 
                         foreach( var tUserNovel in UserDataManager.instance._TUserNovel ) {
-                            if( tUserNovel.novel_id == mNovelTrigger2.trigger_id ) {
+                            if( tUserNovel.novel_id == mNovelTrigger.trigger_id ) {
                                 existsNovel = true;
                                 break;
                             }
                         }
 
                         if( !existsNovel ) {
-                            this.runPanelTriggerQueue.Enqueue( mNovelTrigger2 );
+                            this.runPanelTriggerQueue.Enqueue( mNovelTrigger );
                         }
 
                         // Only the first matching panel is checked for each trigger, so one
@@ -492,12 +492,12 @@ public class TownNovelManager : SingletonMonoBehaviour<TownNovelManager>{
         // The set_ids list only decides whether this block runs; matching uses gotPanelIdsList,
         // and no already-seen check is done.
         if( completePanelSetIdList.Count >= 1 ) {
-            var mNovelTriggerList2 = DatabaseHelper.GetMNovelTriggerByTrigger( NovelTrigger.panelComplete );
+            var panelTriggers = DatabaseHelper.GetMNovelTriggerByTrigger( NovelTrigger.panelComplete );
 
-            foreach( var mNovelTrigger2 in mNovelTriggerList2 ) {
+            foreach( var mNovelTrigger in panelTriggers ) {
                 foreach( var gotPanelIds in gotPanelIdsList ) {
-                    if( gotPanelIds.panel_id == mNovelTrigger2.trigger_param_1 ) {
-                        this.runPanelTriggerQueue.Enqueue( mNovelTrigger2 );
+                    if( gotPanelIds.panel_id == mNovelTrigger.trigger_param_1 ) {
+                        this.runPanelTriggerQueue.Enqueue( mNovelTrigger );
                         break;
                     }
                 }

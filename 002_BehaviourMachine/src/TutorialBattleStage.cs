@@ -696,7 +696,7 @@ public class TutorialBattleStage : MonoBehaviour
         DialogManager.Close();
         // The local player always takes win slot 1; the other players take slots 2 to 4 in list
         // order.
-        int num = 2;
+        int nextPlayerNumber = 2;
 
         for (int i = 0; i < BattleCharacterList.players.Count; i++)
         {
@@ -708,8 +708,8 @@ public class TutorialBattleStage : MonoBehaviour
             }
             else
             {
-                StartCoroutine(PlayerMoveWin(BattleCharacterList.players[i], num));
-                num++;
+                StartCoroutine(PlayerMoveWin(BattleCharacterList.players[i], nextPlayerNumber));
+                nextPlayerNumber++;
             }
         }
 

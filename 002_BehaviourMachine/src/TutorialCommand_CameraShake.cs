@@ -7,8 +7,8 @@ public class TutorialCommand_CameraShake : TutorialCommandCompornent
 	/// </summary>
 	public override bool OnInit()
 	{
-		CameraShaker Shaker = SingletonExecInEditNoLateUpdate<CameraController>.instance.GetComponent<CameraShaker>();
-		Shaker.DoShake (initialPower,decay);
+		CameraShaker shaker = SingletonExecInEditNoLateUpdate<CameraController>.instance.GetComponent<CameraShaker>();
+		shaker.DoShake (initialPower,decay);
 		return true;
 	}
 }

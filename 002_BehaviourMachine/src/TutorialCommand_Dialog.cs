@@ -15,8 +15,8 @@ public class TutorialCommand_Dialog : TutorialCommandCompornent
 		isFinish = false;
 
 		// This cleaned copy is never passed on; the dialog shows D_message unchanged.
-		string str = D_message;
-		str = str.Replace("\n\n", "\n");
+		string cleanedMessage = D_message;
+		cleanedMessage = cleanedMessage.Replace("\n\n", "\n");
 
         DialogManager.OpenDialogOneButton(D_title, D_message, "OK",
 			() =>

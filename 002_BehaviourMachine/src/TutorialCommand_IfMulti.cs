@@ -84,8 +84,7 @@ public class TutorialCommand_IfMulti : TutorialCommandCompornent
 			if(_nextToIdleAfter)
 			{
 				// idle状態の時のみ次へ進む
-				bool ret = PlayerCharacter.LocalPlayer._fsm.enabledState.stateName.Contains("idle");
-				return ret;
+				return PlayerCharacter.LocalPlayer._fsm.enabledState.stateName.Contains("idle");
 			}
 			else
 			{

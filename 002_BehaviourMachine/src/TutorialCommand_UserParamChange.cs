@@ -19,11 +19,11 @@ public class TutorialCommand_UserParamChange : TutorialCommandCompornent
 		{
 		case TutorialCommand_UserParamChange.USER_PARAM_TYPE.LV_FIX:
 			// An unknown level leaves the user data untouched.
-			MUserLv lv1 = DatabaseHelper.GetUserLvByLv(value);
-			if(lv1 != null)
+			MUserLv targetLv = DatabaseHelper.GetUserLvByLv(value);
+			if(targetLv != null)
 			{
-				UserDataManager.instance._UserDataCur.t_user.exp = lv1.min_exp;
-				UserDataManager.instance._UserDataCur.t_user.exp = lv1.min_exp;
+				UserDataManager.instance._UserDataCur.t_user.exp = targetLv.min_exp;
+				UserDataManager.instance._UserDataCur.t_user.exp = targetLv.min_exp;
 				UserDataManagerBase.UpdateTUser(UserDataManager.instance._UserDataCur.t_user);
 			}
 			break;
@@ -31,10 +31,10 @@ public class TutorialCommand_UserParamChange : TutorialCommandCompornent
 		case TutorialCommand_UserParamChange.USER_PARAM_TYPE.LV_ADD:
 			// The current level is derived from exp. For example, level 5 with value 2 looks up
 			// level 7's minimum exp.
-			MUserLv lv2 = DatabaseHelper.GetUserLvByPoint(UserDataManager.instance._UserDataCur.t_user.exp);
-			if(lv2 != null)
+			MUserLv currentLv = DatabaseHelper.GetUserLvByPoint(UserDataManager.instance._UserDataCur.t_user.exp);
+			if(currentLv != null)
 			{
-				MUserLv nextLv = DatabaseHelper.GetUserLvByLv(lv2.lv + value);
+				MUserLv nextLv = DatabaseHelper.GetUserLvByLv(currentLv.lv + value);
 				if(nextLv != null)
 				{
 					// The Up record is created on demand, copying the current user's name.
@@ -46,7 +46,7 @@ public class TutorialCommand_UserParamChange : TutorialCommandCompornent
 					UserDataManager.instance._UserDataUp.t_user.exp = nextLv.min_exp;
 					UserDataManagerBase.UpdateTUser(UserDataManager.instance._UserDataUp.t_user);
 					// _Level receives the level before the increase.
-					UserDataManager.instance._Level = lv2.lv;
+					UserDataManager.instance._Level = currentLv.lv;
 				}
 			}
 			break;

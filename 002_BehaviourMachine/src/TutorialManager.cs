@@ -219,8 +219,7 @@ public class TutorialManager : MonoBehaviour
 
 	public static void SetTutorialStartStep(int step)
 	{
-		int tutorialStartStep = step;
-		PlayerPrefs.SetInt("tutorial_start_"+UuIdManager.instance.uuid,tutorialStartStep);
+		PlayerPrefs.SetInt("tutorial_start_"+UuIdManager.instance.uuid,step);
 		PlayerPrefs.Save();
 	}
 	
@@ -403,8 +402,7 @@ public class TutorialManager : MonoBehaviour
 	
 	public static bool GetAfterTutorialFlag()
 	{
-		int flag = PlayerPrefs.GetInt("after_tutorial_"+UuIdManager.instance.uuid,0);
-		return flag != 0;
+		return PlayerPrefs.GetInt("after_tutorial_"+UuIdManager.instance.uuid,0) != 0;
 	}
 
 	public static void SetTutorialCicleFlag(bool set)
@@ -415,8 +413,7 @@ public class TutorialManager : MonoBehaviour
 	
 	public static bool GetTutorialCicleFlag()
 	{
-		int flag = PlayerPrefs.GetInt("tutorial_cicle_"+UuIdManager.instance.uuid,0);
-		return flag != 0;
+		return PlayerPrefs.GetInt("tutorial_cicle_"+UuIdManager.instance.uuid,0) != 0;
 	}
 	
 
@@ -464,8 +461,7 @@ public class TutorialManager : MonoBehaviour
 	/// </summary>
 	public static TutorialStep GetTutorialStep()
 	{
-		int tu = UserDataManagerBase.t_user.tutorial;
-		return (TutorialStep) tu;
+		return (TutorialStep) UserDataManagerBase.t_user.tutorial;
 	}
 	
 	public static string GetTuStepToString()
@@ -544,8 +540,7 @@ public class TutorialManager : MonoBehaviour
 							using(AndroidJavaObject file = new AndroidJavaObject("java.io.File",debugPath))
 							{
 								if(file != null){
-									bool isExename = file.Call<bool>("exists");
-									return isExename;
+									return file.Call<bool>("exists");
 								}
 								return false;
 							}

@@ -147,10 +147,10 @@ public class Tutorial_Panel_GachaFx : BaseViewController
 		_MaxRareVal = 1;
 		foreach(var x in gachaResult)
 		{
-			int r = x.GetRareValue();
-			if(_MaxRareVal < r)
+			int rareValue = x.GetRareValue();
+			if(_MaxRareVal < rareValue)
 			{
-				_MaxRareVal = r;
+				_MaxRareVal = rareValue;
 			}
 		}
 		_ExpectationLv = TGachaResult.GetExpectetionLv(_MaxRareVal);

@@ -603,9 +603,9 @@ public class UIParts2 : UIBtnJack2
 					this._WidgetInfoList[i]._OriColor = uITexture.color;
 					this._WidgetInfoList[i]._OriColorSet = true;
 				}
-				Color color2 = this._WidgetInfoList[i]._OriColor;
-				color2.a = aAlphaRatio;
-				uITexture.color = color2;
+				Color textureColor = this._WidgetInfoList[i]._OriColor;
+				textureColor.a = aAlphaRatio;
+				uITexture.color = textureColor;
 			}
 			UILabel uILabel = uIWidget as UILabel;
 			if (uILabel != null)
@@ -615,9 +615,9 @@ public class UIParts2 : UIBtnJack2
 					this._WidgetInfoList[i]._OriColor = uILabel.color;
 					this._WidgetInfoList[i]._OriColorSet = true;
 				}
-				Color color3 = this._WidgetInfoList[i]._OriColor;
-				color3.a = aAlphaRatio;
-				uILabel.color = color3;
+				Color labelColor = this._WidgetInfoList[i]._OriColor;
+				labelColor.a = aAlphaRatio;
+				uILabel.color = labelColor;
 			}
 		}
 	}

@@ -528,25 +528,25 @@ public class UserDataManager : UserDataManagerBase
     public static string hair
     {
         get {
-            var u = instance._UserDataCur.t_user_character;
+            var userCharacter = instance._UserDataCur.t_user_character;
             // "D2" zero-pads to two digits, for example 5 becomes "05".
-            return u.hair.ToString( "D2" );
+            return userCharacter.hair.ToString( "D2" );
         }
     }
 
     public static string face
     {
         get {
-            var u = instance._UserDataCur.t_user_character;
-            return u.face.ToString( "D2" );
+            var userCharacter = instance._UserDataCur.t_user_character;
+            return userCharacter.face.ToString( "D2" );
         }
     }
 
     public static string voice
     {
         get {
-            var u = instance._UserDataCur.t_user_character;
-            return u.voice.ToString( "D2" );
+            var userCharacter = instance._UserDataCur.t_user_character;
+            return userCharacter.voice.ToString( "D2" );
         }
     }
 
@@ -989,7 +989,7 @@ public class UserDataManager : UserDataManagerBase
     public static int GetEquipDressHeadId()
     {
         // An equip_id of 20000000 makes this return the worn head's id instead.
-        if (equipDressHead.equip_id == 20000000)
+        if (equipDressHead.equip_id == (int)TUserEquip.eEmptyId.HEAD)
         {
             return equipHead.equip_id;
         }
@@ -999,7 +999,7 @@ public class UserDataManager : UserDataManagerBase
     public static int GetEquipDressBodyId()
     {
         // An equip_id of 30000000 makes this return the worn body's id instead.
-        if (equipDressBody.equip_id == 30000000)
+        if (equipDressBody.equip_id == (int)TUserEquip.eEmptyId.BODY)
         {
             return equipBody.equip_id;
         }

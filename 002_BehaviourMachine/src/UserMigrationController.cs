@@ -558,8 +558,8 @@ public class UserMigrationController : LordaVik
                                                                                               // An id of 0 or less means this device has no
                                                                                               // account yet, so the delete-confirm page (2) is
                                                                                               // skipped.
-                                                                                              bool flag = local_user != null && local_user.id > 0;
-                                                                                              if(flag)
+                                                                                              bool hasAccount = local_user != null && local_user.id > 0;
+                                                                                              if(hasAccount)
                                                                                               {
                                                                                                 UIButtonExtension.SetOnClick(_DistUserDelConfirmOkBtn, OnDistUserDelConfirm);
                                                                                                 UIButtonExtension.SetOnClick(_DistLastConfirmOkBtn, OnDistLastConfirm);

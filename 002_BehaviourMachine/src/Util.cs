@@ -163,7 +163,6 @@ public class Util
             return null;
         }
         string headBoneName = Util.GetHeadBoneName(chara);
-        Bone b = chara.skeletonAnimation.skeleton.FindBone(headBoneName);
-        return b;
+        return chara.skeletonAnimation.skeleton.FindBone(headBoneName);
     }
 }

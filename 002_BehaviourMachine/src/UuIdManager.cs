@@ -480,29 +480,29 @@ public class UuIdManager : SingletonExecInEditNoLateUpdate<UuIdManager>
         {
             UserDataManager.gTrueDeviceEntry = true;
             SingletonExecInEditNoLateUpdate<UuIdManager>.instance._TrueDeviceEntry = false;
-            Action<string> action1 = delegate(string aJson)
+            Action<string> onSuccess = delegate(string aJson)
             {
                 OnDeviceEntrySuccess(aJson);
             };
-            Action<string> action2 = delegate(string aJson)
+            Action<string> onFail = delegate(string aJson)
             {
                 OnDeviceEntryFail(aJson);
             };
 
-            SingletonMonoBehaviour<GameApiManager>.instance.TrueDeviceEntryApi(action1, action2);
+            SingletonMonoBehaviour<GameApiManager>.instance.TrueDeviceEntryApi(onSuccess, onFail);
         }
         else
         {
-            Action<string> action1 = delegate(string aJson)
+            Action<string> onSuccess = delegate(string aJson)
             {
                 OnDeviceEntrySuccess(aJson);
             };
-            Action<string> action2 = delegate(string aJson)
+            Action<string> onFail = delegate(string aJson)
             {
                 OnDeviceEntryFail(aJson);
             };
 
-            SingletonMonoBehaviour<GameApiManager>.instance.ToppaDeviceEntryApi(action1, action2);
+            SingletonMonoBehaviour<GameApiManager>.instance.ToppaDeviceEntryApi(onSuccess, onFail);
         }
     }
 

@@ -46,12 +46,12 @@ public class VisiblePlayerList : SingletonExecInEditNoLateUpdate<VisiblePlayerLi
 		foreach (PlayerDist p in _PlayerDistList)
 		{
 			PlayerSeed seed = p._PlayerSeed;
-			Vector3 v1 = ownPlayerSeed.transform.position;
-			Vector3 v2 = seed.transform.position;
+			Vector3 ownPos = ownPlayerSeed.transform.position;
+			Vector3 seedPos = seed.transform.position;
 			// Distance is measured in the x-y plane only; z is ignored.
-			v1.z = 0;
-			v2.z = 0;
-			float dist = Vector3.Distance(v1, v2);
+			ownPos.z = 0;
+			seedPos.z = 0;
+			float dist = Vector3.Distance(ownPos, seedPos);
 			p._Dist = dist;
 		}
 		_PlayerDistList.Sort (Compare);
@@ -64,21 +64,21 @@ public class VisiblePlayerList : SingletonExecInEditNoLateUpdate<VisiblePlayerLi
 		}
 		_PlayerSeedAddList.Clear ();
 		_PlayerSeedRemoveList.Clear ();
-		int num = 0;
+		int shownCount = 0;
 		for (int i = 0; i < _PlayerDistList.Count; i++)
 		{
 			PlayerSeed seed = _PlayerDistList[i]._PlayerSeed;
 			// Players whose gender is not yet known are neither shown nor removed.
 			if (seed.isMan != null && seed.isMan==aMan)
 			{
-				if(num<aMax)
+				if(shownCount<aMax)
 				{
 					if (!aPlayerSeedList.Contains (seed))
 					{
 						aPlayerSeedList.Add (seed);
 						_PlayerSeedAddList.Add (seed);
 					}
-					num++;
+					shownCount++;
 				}else
 				{
 					// Every player past the limit is removed and notified again on each call, even
@@ -132,8 +132,8 @@ public class VisiblePlayerList : SingletonExecInEditNoLateUpdate<VisiblePlayerLi
 	{
 		if (instance && !aPlayerSeed._PhotonView.isMine && instance._PlayerDistDic.ContainsKey (aPlayerSeed))
 		{
-			PlayerDist taget = instance._PlayerDistDic [aPlayerSeed];
-			instance._PlayerDistList.Remove (taget);
+			PlayerDist target = instance._PlayerDistDic [aPlayerSeed];
+			instance._PlayerDistList.Remove (target);
 			instance._PlayerDistDic.Remove (aPlayerSeed);
 		}
 	}

@@ -133,17 +133,17 @@ public abstract class Weapon : BattleCollision
 	{
 		for(int i = 0;i < group._ActiveAttackList.Count; i++)
 		{
-			AttackComponent component = group._ActiveAttackList[i];
+			AttackComponent activeAttack = group._ActiveAttackList[i];
 
 			BodyGroup check = aBody.group;
 
 			// Checks by BodyGroup, not by Body, so several bodies of one target count as one hit
 			// per attack.
-			if(!component._HitBodyGroupList.Contains(check))
+			if(!activeAttack._HitBodyGroupList.Contains(check))
 			{
-				component.OnHit(aBody);
+				activeAttack.OnHit(aBody);
 
-				component._HitBodyGroupList.Add(check);
+				activeAttack._HitBodyGroupList.Add(check);
 			}
 		}
 	}
