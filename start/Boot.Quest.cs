@@ -262,13 +262,13 @@ public static partial class Boot
 		if (!dialogs._GoPrefabList.Contains(prefab)) dialogs._GoPrefabList.Add(prefab);
 	}
 
-	/// <summary>A scene root whose references are filled, then mended before it wakes.</summary>
-	static T QuestRoot<T>(System.Action<T> mend) where T : Component
+	/// <summary>A scene root whose references are filled, then set up before it wakes.</summary>
+	static T QuestRoot<T>(System.Action<T> setUp) where T : Component
 	{
 		var go = new GameObject(typeof(T).Name);
 		go.SetActive(false);
 		T component = Prefab.Fill(go.AddComponent<T>());
-		mend(component);
+		setUp(component);
 		// The battle's result (its inspector reference; Prefab.Fill left a blank there).
 		if (component is BattleStage stage)
 		{

@@ -351,7 +351,7 @@ namespace GameServer
             var slot = Slots(user, equipId).FirstOrDefault(s => I(s, "no") == pair.key);
             if (slot == null) return Fail(ErrorNoSuchSlot, "the equip has no slot " + pair.key);
             var set = pair.value.EnumerateObject().FirstOrDefault();
-            int skillId = int.TryParse(set.Name, out int s1) ? s1 : 0, lv = Num(set.Value);
+            int skillId = int.TryParse(set.Name, out int parsedId) ? parsedId : 0, lv = Num(set.Value);
             bool swap = Str(req, "swap") == "true";
             if (skillId != 0)
             {
