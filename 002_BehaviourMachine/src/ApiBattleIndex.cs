@@ -35,7 +35,6 @@ public class ApiBattleIndex
     public static ApiBattleIndexResult GetResult(string aJson)
     {
         DebFunc.Log(aJson);
-        ApiBattleIndexReceiver ret = JsonMapper.ToObject<ApiBattleIndexReceiver>(aJson);
-        return ret.result;
+        return JsonMapper.ToObject<ApiBattleIndexReceiver>(aJson).result;
     }
 }

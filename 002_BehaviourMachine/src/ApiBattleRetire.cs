@@ -23,7 +23,6 @@ public class ApiBattleRetire
     public static ApiBattleRetireResult GetResult(string aJson)
     {
         DebFunc.Log(aJson);
-        ApiBattleRetireReceiver ret = JsonMapper.ToObject<ApiBattleRetireReceiver>(aJson);
-        return ret.result;
+        return JsonMapper.ToObject<ApiBattleRetireReceiver>(aJson).result;
     }
 }

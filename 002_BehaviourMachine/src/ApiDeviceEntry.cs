@@ -26,7 +26,6 @@ public class ApiDeviceEntry
 	/// </summary>
 	public static ApiDeviceEntryResult GetResult(string aJson)
     {
-        ApiDeviceEntryReceiver ret = JsonMapper.ToObject<ApiDeviceEntryReceiver>(aJson);
-		return ret.result;
+        return JsonMapper.ToObject<ApiDeviceEntryReceiver>(aJson).result;
 	}
 }

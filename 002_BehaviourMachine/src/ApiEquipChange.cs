@@ -53,10 +53,10 @@ public class ApiEquipChange : ApiBase<ApiEquipChangeReceiver, ApiEquipChange>
     {
         this.tutorialFlag = tutorialFlag;
         DebFunc.Log();
-        StringBuilder b = new StringBuilder();
+        StringBuilder builder = new StringBuilder();
         // The ids are written as bare JSON numbers, e.g. {"equip_list":{"1":5,"2":0,...}}.
-        b.Append("{\"equip_list\":{\"1\":"+ position_id1.ToString() +",\"2\":"+ position_id2.ToString() +",\"3\":"+ position_id3.ToString() +",\"4\":"+ position_id4.ToString() +",\"13\":"+ position_id13.ToString() +",\"14\":"+ position_id14.ToString() +"}}");
-        SetRequestURL(b.ToString(), aOnSuccess, aOnError);
+        builder.Append("{\"equip_list\":{\"1\":"+ position_id1.ToString() +",\"2\":"+ position_id2.ToString() +",\"3\":"+ position_id3.ToString() +",\"4\":"+ position_id4.ToString() +",\"13\":"+ position_id13.ToString() +",\"14\":"+ position_id14.ToString() +"}}");
+        SetRequestURL(builder.ToString(), aOnSuccess, aOnError);
     }
 
     protected override void ApplyToUserData()
@@ -65,7 +65,7 @@ public class ApiEquipChange : ApiBase<ApiEquipChangeReceiver, ApiEquipChange>
         
         // Moves tutorial step 9 to 10 locally before UpdateTUser runs, so if the reply carries a
         // tutorial value it overrides this.
-        if (UserDataManagerBase.t_user.isTutorialUser && UserDataManagerBase.t_user.tutorial == 9)
+        if (UserDataManagerBase.t_user.isTutorialUser && UserDataManagerBase.t_user.tutorial == (int)TutorialStep.afterQuest2)
         {
             UserDataManagerBase.t_user.tutorial++;
         }

@@ -72,7 +72,7 @@ public class ApiGachaLot : ApiBase<ApiGachaLotReceiver, ApiGachaLot>
 		// result.gacha_result.
 		if(isTutorial)
 		{
-			var temp = new List<TGachaResult>();
+			var tutorialResults = new List<TGachaResult>();
 
 			TUserEquip[] userEquips = null;
 
@@ -91,15 +91,15 @@ public class ApiGachaLot : ApiBase<ApiGachaLotReceiver, ApiGachaLot>
 
 			foreach(var userEquip in userEquips)
 			{
-				TGachaResult tempWk = new TGachaResult();
+				TGachaResult gachaResult = new TGachaResult();
 
-				tempWk.type = 14;											/// 装備はタイプ(14)固定
-				tempWk.id = userEquip.equip_id;	/// 装備ID
-				tempWk.present_box = "false";								/// チュートリアルでは必要ないはず
+				gachaResult.type = (int)CommodityType.m_equip;											/// 装備はタイプ(14)固定
+				gachaResult.id = userEquip.equip_id;	/// 装備ID
+				gachaResult.present_box = "false";								/// チュートリアルでは必要ないはず
 
-				temp.Add(tempWk);
+				tutorialResults.Add(gachaResult);
 			}
-			UserDataManager.LastGachaResult = temp.ToArray();
+			UserDataManager.LastGachaResult = tutorialResults.ToArray();
 
 			// Tutorial draws never carry a bonus.
 			UserDataManager.LastGachaBonus = null;

@@ -22,8 +22,7 @@ public class ApiIconExist : ApiBase<ApiIconExistReceiver, ApiIconExist>
 	{
 		DebFunc.Log(aJson);
 		
-		ApiIconExistReceiver receiver = JsonMapper.ToObject<ApiIconExistReceiver>(aJson);
-		return receiver;
+		return JsonMapper.ToObject<ApiIconExistReceiver>(aJson);
 	}
 	
 	protected override string GetApiPath()

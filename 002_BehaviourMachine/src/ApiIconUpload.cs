@@ -19,8 +19,7 @@ public class ApiIconUpload : ApiBase<ApiIconUploadReceiver, ApiIconUpload>
 	{
 		DebFunc.Log(aJson);
 		
-		ApiIconUploadReceiver receiver = JsonMapper.ToObject<ApiIconUploadReceiver>(aJson);
-		return receiver;
+		return JsonMapper.ToObject<ApiIconUploadReceiver>(aJson);
 	}
 	
 	protected override string GetApiPath()

@@ -26,8 +26,7 @@ public class ApiNovelRegist : ApiBase<ApiNovelRegistReceiver, ApiNovelRegist>
 	{
 		DebFunc.Log(aJson);
 		
-		ApiNovelRegistReceiver receiver = JsonMapper.ToObject<ApiNovelRegistReceiver>(aJson);
-		return receiver;
+		return JsonMapper.ToObject<ApiNovelRegistReceiver>(aJson);
 	}
 	
 	protected override string GetApiPath()

@@ -21,8 +21,7 @@ public class ApiScenarioRegist : ApiBase<ApiScenarioRegistReceiver, ApiScenarioR
 	// 結果JSONから結果クラスにパース
 	public static ApiScenarioRegistReceiver GetResult(string aJson){
 		DebFunc.Log(aJson);
-		ApiScenarioRegistReceiver res = JsonMapper.ToObject<ApiScenarioRegistReceiver>(aJson);
-		return res;
+		return JsonMapper.ToObject<ApiScenarioRegistReceiver>(aJson);
 	}
 	
 	protected override string GetApiPath()

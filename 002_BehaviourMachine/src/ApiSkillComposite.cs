@@ -40,8 +40,7 @@ public class ApiSkillComposite : ApiBase<ApiSkillCompositeReceiver, ApiSkillComp
 	/// </summary>
 	public override ApiSkillCompositeReceiver GetReceiver()
 	{
-		ApiSkillCompositeReceiver receiver = JsonMapper.ToObject<ApiSkillCompositeReceiver>(_Json);
-		return receiver;
+		return JsonMapper.ToObject<ApiSkillCompositeReceiver>(_Json);
 	}
 	protected override string GetApiPath()
 	{

@@ -33,7 +33,6 @@ public class ApiUserIndex {
 	public static ApiUserIndexResult GetResult( string aJson )
 	{
 		// Throws if the JSON is malformed; returns null when the response has no result.
-		ApiUserIndexReceiver receiver = JsonMapper.ToObject<ApiUserIndexReceiver>( aJson );
-		return receiver.result;
+		return JsonMapper.ToObject<ApiUserIndexReceiver>( aJson ).result;
 	}
 }

@@ -26,9 +26,9 @@ public class AreaSelectMarker : MonoBehaviour
 
     public void AddMove(Vector3 point)
     {
-        iTween component = this.GetComponent<iTween>();
+        iTween tween = this.GetComponent<iTween>();
 
-        bool isMove = component && component.isRunning;
+        bool isMove = tween && tween.isRunning;
         
         // With nothing queued and no iTween running, the move starts at once. Otherwise, earlier
         // queued points are dropped in favour of this one.

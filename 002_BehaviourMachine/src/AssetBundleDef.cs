@@ -26,8 +26,7 @@ public class AssetBundleDef : MonoBehaviour{
         dt2 = dt2.ToUniversalTime();
         TimeSpan span = (dt2 - basetime);
         // Fractional seconds are cut toward zero, so 1.9 s after the epoch gives 1.
-        Int64 epoch = (Int64)span.TotalSeconds;
-        return epoch;
+        return (Int64)span.TotalSeconds;
     }
 
     public static string GetDownloadURL( string fileName , string verParam = null )

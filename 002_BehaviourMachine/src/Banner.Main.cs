@@ -172,9 +172,9 @@ public class Banner : SingletonExecInEditNoUpdate<Banner>
         if (_Seq == Seq.hidden)
         {
             _Seq = Seq.show;
-            LeanTween.value(gameObject, (float val) =>
+            LeanTween.value(gameObject, (float showRatio) =>
             {
-                _ShowRatio = val;
+                _ShowRatio = showRatio;
             }, 0f, 1f, _MoveTime).setOnComplete(() =>
             {
                 _Seq = Seq.shown;
@@ -187,9 +187,9 @@ public class Banner : SingletonExecInEditNoUpdate<Banner>
         if (_Seq == Seq.shown || _Seq == Seq.show)
         {
             _Seq = Seq.hide;
-            LeanTween.value(gameObject, (float val) =>
+            LeanTween.value(gameObject, (float showRatio) =>
             {
-                _ShowRatio = val;
+                _ShowRatio = showRatio;
             }, _ShowRatio, 0f, _MoveTime * _ShowRatio).setOnComplete(() =>
             {
                 _Seq = Seq.hidden;

@@ -190,9 +190,9 @@ public class BannerImage : LateManagedExecInEdit
         var uiWidget = obj.GetComponent<UIWidget>();
 
         LeanTween.cancel(obj.gameObject);
-        LeanTween.value(obj.gameObject, (val) =>
+        LeanTween.value(obj.gameObject, (alpha) =>
         {
-            uiWidget.alpha = val;
+            uiWidget.alpha = alpha;
         }, fadeIn ? 0 : 1, fadeIn ? 1 : 0, 0.2f).setEase(easeType);
 
         obj.transform.SetLocalPositionX(sPos.x + value);

@@ -112,8 +112,7 @@ public abstract class BaseBadStatus : LordaVik
 			pool_instance.ResetTransform( battleChara.gameObject );
 
 			// initialize.
-			BaseBadStatus component = pool_instance.GetComponent<BaseBadStatus>();
-			component.Init(battleChara, abnomalData, timeOffset);
+			pool_instance.GetComponent<BaseBadStatus>().Init(battleChara, abnomalData, timeOffset);
 		}
 	}
 	
@@ -159,11 +158,11 @@ public abstract class BaseBadStatus : LordaVik
 	protected int GetRandomIndex(int min, int max, params int[] without_num)
 	{
 		// Range on ints excludes max, so the result lies in min..max-1.
-		int num = UnityEngine.Random.Range(min, max);
+		int index = UnityEngine.Random.Range(min, max);
 		
 		foreach (int no_num in without_num)
 		{
-			if (num == no_num)
+			if (index == no_num)
 			{
 				// Retries until the draw avoids every excluded value; loops forever if all values
 				// in range are excluded.
@@ -171,7 +170,7 @@ public abstract class BaseBadStatus : LordaVik
 			}
 		}
 		
-		return num;
+		return index;
 	}
 
 	public virtual float GetRemainingTime()

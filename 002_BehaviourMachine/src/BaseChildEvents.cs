@@ -53,8 +53,8 @@ public class BaseChildEvents : BaseFsmEvents {
 	//	自分以下のFSMで使用するイベントの親を設定する
 	private void SetSendEventParent()
 	{
-		var nodes0 = GetComponents<BehaviourTree>();
-		foreach(var tree in nodes0)
+		var trees = GetComponents<BehaviourTree>();
+		foreach(var tree in trees)
 		{
 			var sendMessageList = tree.GetNodes().Where (n => n.GetType() == typeof(SendMessage)).ToList();
 			foreach(SendMessage msg in sendMessageList)
@@ -63,8 +63,8 @@ public class BaseChildEvents : BaseFsmEvents {
 			}
 		}
 		
-		var nodes1 = GetComponents<ActionState>();
-		foreach(var state in nodes1)
+		var states = GetComponents<ActionState>();
+		foreach(var state in states)
 		{
 			var sendMessageList = state.GetNodes().Where (n => n.GetType() == typeof(SendMessage)).ToList();
 			foreach(SendMessage msg in sendMessageList)

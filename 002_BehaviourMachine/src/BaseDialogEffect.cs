@@ -60,7 +60,7 @@ public class BaseDialogEffect : MonoBehaviour
 		if(_DialogMoveInAlphaFlag)
 		{
             _UIPanelAlpha.alpha = gAlphaOut;
-            LeanTween.value(gameObject, (val) => { _UIPanelAlpha.alpha = val; }, gAlphaOut, 1f, gAlphaTime);
+            LeanTween.value(gameObject, (alpha) => { _UIPanelAlpha.alpha = alpha; }, gAlphaOut, 1f, gAlphaTime);
 		}
 		
 		if(_DialogMoveInScaleFlag)
@@ -76,7 +76,7 @@ public class BaseDialogEffect : MonoBehaviour
 		if(_DialogMoveOutAlphaFlag)
 		{
 			_UIPanelAlpha.alpha = 1f;
-            LeanTween.value(gameObject, (val) => { _UIPanelAlpha.alpha = val; }, 1f, gAlphaOut, gAlphaTime);
+            LeanTween.value(gameObject, (alpha) => { _UIPanelAlpha.alpha = alpha; }, 1f, gAlphaOut, gAlphaTime);
 		}
 		
 		if(_DialogMoveOutScaleFlag)

@@ -312,9 +312,9 @@ public abstract class BaseSkillDetail
         for (int i = 0; i < conditions.Length; i++)
         {
             if(targets[i] != (int)SkillCharaStateConditionTarget.own) continue;
-            var t = conditions[i];
+            var conditionType = conditions[i];
             var param = ps[i];
-            switch (t)
+            switch (conditionType)
             {
                 case SkillCharaStateConditionType.bad_status:
                     stateConditions[i] = (sd) =>
@@ -495,9 +495,9 @@ public abstract class BaseSkillDetail
             if (targets[i] != (int)SkillCharaStateConditionTarget.enemy)
                 continue;
 
-            var t = conditions[i];
+            var conditionType = conditions[i];
             var param = ps[i];
-            switch (t)
+            switch (conditionType)
             {
                 // Condition types not handled in this switch leave false, so the enemy is
                 // rejected.
@@ -588,57 +588,57 @@ public abstract class BaseSkillDetail
     {
         List<PlayerBodyGroup> applyGroups = null;
 
-        var cs = _SkillDetailData.special_condition_scale;
-        var tn = _SkillDetailData.special_condition_targets;
-        Func<PlayerCharacter, object> ss = null;
+        var scale = _SkillDetailData.special_condition_scale;
+        var targetCount = _SkillDetailData.special_condition_targets;
+        Func<PlayerCharacter, object> sortKey = null;
         switch (_SkillDetailData.special_condition_param)
         {
             case (int)SpecialConditionParameterType.hp:
-                ss = (p) => p._BattleParam.hp;
+                sortKey = (p) => p._BattleParam.hp;
                 break;
             case (int)SpecialConditionParameterType.atk:
-                ss = (p) => p._BattleParam.atk;
+                sortKey = (p) => p._BattleParam.atk;
                 break;
             case (int)SpecialConditionParameterType.def:
-                ss = (p) => p._BattleParam.def;
+                sortKey = (p) => p._BattleParam.def;
                 break;
             case (int)SpecialConditionParameterType.spl_atk:
-                ss = (p) => p._BattleParam.spell_atk;
+                sortKey = (p) => p._BattleParam.spell_atk;
                 break;
             case (int)SpecialConditionParameterType.spl_def:
-                ss = (p) => p._BattleParam.spell_def;
+                sortKey = (p) => p._BattleParam.spell_def;
                 break;
             case (int)SpecialConditionParameterType.spl_atk_def:
-                ss = (p) => p._BattleParam.SumPhyMagParams();
+                sortKey = (p) => p._BattleParam.SumPhyMagParams();
                 break;
         }
 
-        if (cs == (int)SpecialConditionScaleType.small)
+        if (scale == (int)SpecialConditionScaleType.small)
         {
-            var temp = from p in BattleCharacterList.players
+            var candidates = from p in BattleCharacterList.players
                        where p.gameObject.activeSelf
                        select p;
             
-            if (ss != null)
-                temp = temp.OrderByNum(ss);
-            if (tn != 0)
-                temp = temp.Take(tn);
+            if (sortKey != null)
+                candidates = candidates.OrderByNum(sortKey);
+            if (targetCount != 0)
+                candidates = candidates.Take(targetCount);
             
-            // OrderByNum and Take return new sequences, which are assigned back to temp.
-            applyGroups = (from p in temp select p._MainBodyGroup).ToList();
+            // OrderByNum and Take return new sequences, which are assigned back to candidates.
+            applyGroups = (from p in candidates select p._MainBodyGroup).ToList();
         }
-        else if (cs == (int)SpecialConditionScaleType.large)
+        else if (scale == (int)SpecialConditionScaleType.large)
         {
-            var temp = from p in BattleCharacterList.players
+            var candidates = from p in BattleCharacterList.players
                        where p.gameObject.activeSelf
                        select p;
 
-            if (ss != null)
-                temp = temp.OrderByNumDescending(ss);
-            if (tn != 0)
-                temp = temp.Take(tn);
+            if (sortKey != null)
+                candidates = candidates.OrderByNumDescending(sortKey);
+            if (targetCount != 0)
+                candidates = candidates.Take(targetCount);
 
-            applyGroups = (from p in temp select p._MainBodyGroup).ToList();
+            applyGroups = (from p in candidates select p._MainBodyGroup).ToList();
         }
 
         // Returns null when the scale is neither small nor large, and the foreach in
@@ -650,53 +650,53 @@ public abstract class BaseSkillDetail
     {
         List<EnemyBodyGroup> applyGroups = null;
 
-        var cs = _SkillDetailData.special_condition_scale;
-        var tn = _SkillDetailData.special_condition_targets;
-        Func<EnemyCharacter, object> ss = null;
+        var scale = _SkillDetailData.special_condition_scale;
+        var targetCount = _SkillDetailData.special_condition_targets;
+        Func<EnemyCharacter, object> sortKey = null;
         switch (_SkillDetailData.special_condition_param)
         {
             case (int)SpecialConditionParameterType.hp:
-                ss = (p) => p._BattleParam.hp;
+                sortKey = (p) => p._BattleParam.hp;
                 break;
             case (int)SpecialConditionParameterType.atk:
-                ss = (p) => p._BattleParam.atk;
+                sortKey = (p) => p._BattleParam.atk;
                 break;
             case (int)SpecialConditionParameterType.def:
-                ss = (p) => p._BattleParam.def;
+                sortKey = (p) => p._BattleParam.def;
                 break;
             case (int)SpecialConditionParameterType.spl_atk:
-                ss = (p) => p._BattleParam.spell_atk;
+                sortKey = (p) => p._BattleParam.spell_atk;
                 break;
             case (int)SpecialConditionParameterType.spl_def:
-                ss = (p) => p._BattleParam.spell_def;
+                sortKey = (p) => p._BattleParam.spell_def;
                 break;
             case (int)SpecialConditionParameterType.spl_atk_def:
-                ss = (p) => p._BattleParam.SumPhyMagParams();
+                sortKey = (p) => p._BattleParam.SumPhyMagParams();
                 break;
         }
 
-        if (cs == (int)SpecialConditionScaleType.small)
+        if (scale == (int)SpecialConditionScaleType.small)
         {
             // Uses BattleCharacterList.activeEnemies directly, sorted and limited as for players.
-            var temp = BattleCharacterList.activeEnemies.AsEnumerable();
+            var candidates = BattleCharacterList.activeEnemies.AsEnumerable();
 
-            if (ss != null)
-                temp = temp.OrderByNum(ss);
-            if (tn != 0)
-                temp = temp.Take(tn);
+            if (sortKey != null)
+                candidates = candidates.OrderByNum(sortKey);
+            if (targetCount != 0)
+                candidates = candidates.Take(targetCount);
 
-            applyGroups = (from t in temp select t._MainBodyGroup).ToList();
+            applyGroups = (from t in candidates select t._MainBodyGroup).ToList();
         }
-        else if (cs == (int)SpecialConditionScaleType.large)
+        else if (scale == (int)SpecialConditionScaleType.large)
         {
-            var temp = BattleCharacterList.activeEnemies.AsEnumerable();
+            var candidates = BattleCharacterList.activeEnemies.AsEnumerable();
 
-            if (ss != null)
-                temp = temp.OrderByNumDescending(ss);
-            if (tn != 0)
-                temp = temp.Take(tn);
+            if (sortKey != null)
+                candidates = candidates.OrderByNumDescending(sortKey);
+            if (targetCount != 0)
+                candidates = candidates.Take(targetCount);
 
-            applyGroups = (from t in temp select t._MainBodyGroup).ToList();
+            applyGroups = (from t in candidates select t._MainBodyGroup).ToList();
         }
 
         return applyGroups;

@@ -61,8 +61,7 @@ public abstract class BaseSkillEnemyEffect
 	{
 		get
 		{
-			bool b = this.isEnabled && this.isAlreadyApplied;
-			return b;
+			return this.isEnabled && this.isAlreadyApplied;
 		}
 	}
 	

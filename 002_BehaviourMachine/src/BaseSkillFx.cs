@@ -29,7 +29,7 @@ public abstract class BaseSkillFx : HitComponent {
 	/// Duration is only reported for timed skills (effect_type 1); every other skill reports 0 even
 	/// if _effectTime is set.
 	/// </summary>
-	public float effectTime { get { return _SkillData.effect_type == 1 ? this._effectTime : 0f; } }
+	public float effectTime { get { return _SkillData.effect_type == (int)SkillEffectType.every ? this._effectTime : 0f; } }
 	protected float _delayTimeForOnButton;
 	protected BaseSkillDetail _SkillDetail1;
 	protected BaseSkillDetail _SkillDetail2;
@@ -166,14 +166,14 @@ public abstract class BaseSkillFx : HitComponent {
 		// players' skills do not alter this screen.
 		if (_Player.isMe) {
 			// Fades the backdrop from white to 0.7 grey over 0.3 s; SkillEnd fades it back.
-			LeanTween.value(this.gameObject, val => { 
-				BackgroundManager.instance.SetBgColor(new Color(val, val, val));
+			LeanTween.value(this.gameObject, brightness => { 
+				BackgroundManager.instance.SetBgColor(new Color(brightness, brightness, brightness));
 			}, 1f, 0.7f, 0.3f);
 
 			CameraController.instance.SetCameraZoomRatio(1.1f);
 			// Holds the 1.1 zoom for 1 s, then eases back to 1 over 0.2 s.
 			LeanTween.delayedCall(this.gameObject, 1f, () => {
-				LeanTween.value(this.gameObject, val => { CameraController.instance.SetCameraZoomRatio(val); }, 1.1f, 1f, 0.2f);
+				LeanTween.value(this.gameObject, zoomRatio => { CameraController.instance.SetCameraZoomRatio(zoomRatio); }, 1.1f, 1f, 0.2f);
 			});
 			if (_SkillData.battle_ranking > 0)
 				BattleResultRanking.instance.CountSupportScore(_Player, _SkillData.battle_ranking);
@@ -191,8 +191,8 @@ public abstract class BaseSkillFx : HitComponent {
 		if (_Player.isMe) {
 			if (BackgroundManager.hasInstance) {
 				Color targetColor = BackgroundManager.instance.GetBgColorFirst();
-				LeanTween.value(this.gameObject, val => { 
-					BackgroundManager.instance.SetBgColor(new Color(val, val, val));
+				LeanTween.value(this.gameObject, brightness => { 
+					BackgroundManager.instance.SetBgColor(new Color(brightness, brightness, brightness));
 				}, targetColor.r, 1f, 0.3f);
 			} else {
 				Debug.LogError("BackgroundManager.instance is null.");
@@ -518,14 +518,14 @@ public abstract class BaseSkillFx : HitComponent {
 		// start end watchers and record the target. One-shot skills with player-state conditions
 		// are cancelled at end of frame.
 		if(!this.IsAttackActiveSkill()) {
-			if(RangeConds.ContainsTarget(cond_type) || _SkillData.effect_type == 1) {
+			if(RangeConds.ContainsTarget(cond_type) || _SkillData.effect_type == (int)SkillEffectType.every) {
 				StartCheckSkillEnd(_SkillDetailData1, target);
 				if(_SkillDetail2 != null) {
 					StartCheckSkillEnd(_SkillDetailData2, target);
 				}
 				_AppliedViewIds.Add(targetId);
 			} else if (_SkillDetail1.HasPlayerStateCondition() || _SkillDetail2 != null && _SkillDetail2.HasPlayerStateCondition()) {
-				if (!RangeConds.ContainsTarget(cond_type) && _SkillData.effect_type != 1) {
+				if (!RangeConds.ContainsTarget(cond_type) && _SkillData.effect_type != (int)SkillEffectType.every) {
 					this.WaitEndOfFrame(CancelEffectAll);
 				}
 			}
@@ -622,7 +622,7 @@ public abstract class BaseSkillFx : HitComponent {
 			resetProc = chara.StartCoroutine(CheckSkillEnd_Charge(chara));
 			break;
 		default:
-			if (_SkillData.effect_type == 1) {
+			if (_SkillData.effect_type == (int)SkillEffectType.every) {
 				resetProc = chara.StartCoroutine(CheckSkillEnd_Timer(chara));
 			}
 			break;
@@ -797,7 +797,7 @@ public abstract class BaseSkillFx : HitComponent {
 				data["combo"] = _Player._CurrentComboCnt;
 				break;
 			default:
-				if (_SkillData.effect_type == 1) {
+				if (_SkillData.effect_type == (int)SkillEffectType.every) {
 					data["sync_timer"] = _effectTimeTimer;
 					if (_SkillDetail1._TargetsInFxApply.Count > 0) {
 						data["sync_targets1"] = _SkillDetail1._TargetsInFxApply.Select(c => c.photonView.viewID.ToString()).Aggregate((a, b) => a + ":" + b);
@@ -838,20 +838,20 @@ public abstract class BaseSkillFx : HitComponent {
 			hasToCallRoutine = true;
 			break;
 		default:
-			if (_SkillData.effect_type == 1) {
+			if (_SkillData.effect_type == (int)SkillEffectType.every) {
 				if (data.ContainsKey("sync_timer")) {
 					_initSymcEffectTimer = (float)data["sync_timer"];
 
 					if (data.ContainsKey("sync_targets1")) {
-						var array = ((string)data["sync_targets1"]).Split(':');
-						for (int i = 0; i < array.Length; ++i) {
-							_initSyncTargets.Add(int.Parse(array[i]));
+						var targetIds = ((string)data["sync_targets1"]).Split(':');
+						for (int i = 0; i < targetIds.Length; ++i) {
+							_initSyncTargets.Add(int.Parse(targetIds[i]));
 						}
 					}
 					if (data.ContainsKey("sync_targets2")) {
-						var array = ((string)data["sync_targets2"]).Split(':');
-						for (int i = 0; i < array.Length; ++i) {
-							_initSyncTargets.Add(int.Parse(array[i]));
+						var targetIds = ((string)data["sync_targets2"]).Split(':');
+						for (int i = 0; i < targetIds.Length; ++i) {
+							_initSyncTargets.Add(int.Parse(targetIds[i]));
 						}
 					}
 					hasToCallRoutine = true;

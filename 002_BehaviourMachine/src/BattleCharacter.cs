@@ -471,10 +471,10 @@ public abstract class BattleCharacter : CharacterComponent
 
     public void CallOnUpdateBattleParamSync()
     {
-        string json1 = _BattleParamAdd.ToJson();
-        string json2 = _BattleParamMul.ToJson();
+        string addJson = _BattleParamAdd.ToJson();
+        string mulJson = _BattleParamMul.ToJson();
 
-        photonView.RPC( "OnUpdateBattleParamSync" , PhotonTargets.Others , json1, json2);
+        photonView.RPC( "OnUpdateBattleParamSync" , PhotonTargets.Others , addJson, mulJson);
     }
 
 

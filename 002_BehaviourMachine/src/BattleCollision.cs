@@ -57,11 +57,11 @@ public abstract class BattleCollision : MonoBehaviour
 	/// Returns null when no ancestor has one; aGo must have a parent.
 	/// </summary>
 	public static CharacterComponent GetCharacterComponent(GameObject aGo){
-		CharacterComponent ret = null;
+		CharacterComponent component = null;
 		Transform t = aGo.transform.parent;
 		while(true){
-			ret = t.GetComponent<CharacterComponent>();
-			if( ret != null ){
+			component = t.GetComponent<CharacterComponent>();
+			if( component != null ){
 				break;
 			}
 			t = t.parent;
@@ -69,7 +69,7 @@ public abstract class BattleCollision : MonoBehaviour
 				break;
 			}
 		}
-		return ret;
+		return component;
 	}
 	
 	/// <summary>

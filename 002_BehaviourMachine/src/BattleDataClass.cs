@@ -123,8 +123,7 @@ public class StData
             case CommodityType.m_title:
                 break;
             case CommodityType.m_gacha_ticket:
-                MEtcIcon eticon = new MEtcIcon(stData);
-                return eticon;
+                return new MEtcIcon(stData);
             // Stamina refills and medals are both looked up as MItem.
             case CommodityType.m_staminafull:
             case CommodityType.m_medal:

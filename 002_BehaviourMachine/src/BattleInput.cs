@@ -118,7 +118,7 @@ public class BattleInput : SingletonMonoBehaviour<BattleInput>
         {
             SetAtkIcon(UserDataManager.equipMain);
             // An equip_id of 10000000 is handled the same as an unequipped sub slot.
-            if (UserDataManager.equipSub.isEquipped && UserDataManager.equipSub.equip_id != 10000000)
+            if (UserDataManager.equipSub.isEquipped && UserDataManager.equipSub.equip_id != (int)TUserEquip.eEmptyId.SUB)
             {
                 _subAtkBtn.gameObject.SetActive(true);
                 _spBtnB.gameObject.SetActive(true);
@@ -171,13 +171,13 @@ public class BattleInput : SingletonMonoBehaviour<BattleInput>
 
         // position_id 1 drives the main button and 2 the sub button. Any other id changes nothing.
         // Unknown weapon types pass null to Activate.
-        if (equip.position_id == 1)
+        if (equip.position_id == (int)EquipPosition.main)
         {
             _mainWeaponSw.Activate(switchName);
             _mainAtkBtn.gameObject.SetActive(true);
             _spBtnA.gameObject.SetActive(true);
         }
-        else if (equip.position_id == 2)
+        else if (equip.position_id == (int)EquipPosition.sub)
         {
             _subWeaponSw.Activate(switchName);
             _subAtkBtn.gameObject.SetActive(true);

@@ -471,8 +471,7 @@ public class BattleMapScene : SingletonPhotonMonoBehaviour<BattleMapScene>
 
 	bool BattleHistoryListCheck()//カウンターと同時に行われることは無いからここに
 	{
-		bool exsistBattleHistory = false;
-		return exsistBattleHistory;
+		return false;
 	}
 
 	private void ReConnectPhoton()
@@ -709,7 +708,7 @@ public class BattleMapScene : SingletonPhotonMonoBehaviour<BattleMapScene>
 
 	private void OnEventCall (byte eventCode, object content, int senderId)
 	{
-		if (eventCode == 112) {
+		if (eventCode == (byte)PhotonEventCodes.Mentenance) {
 			//メンテ判定
 			if (!UserDataManager._Allowed) {
 				if (!UserDataManager._Allowed) {
@@ -725,7 +724,7 @@ public class BattleMapScene : SingletonPhotonMonoBehaviour<BattleMapScene>
 					});
 				}
 			}
-		} else if (eventCode == 100) {
+		} else if (eventCode == (byte)PhotonEventCodes.ChatMessageEvent) {
 			//チャットがMasterClientから送られてきました
 			if (ChatController.instance._Enable) {
 				Hashtable commandData = (Hashtable)content;
@@ -857,18 +856,18 @@ public class BattleMapScene : SingletonPhotonMonoBehaviour<BattleMapScene>
 
 	IEnumerator CreatePlayer ()
 	{
-		GameObject obj;
+		GameObject seedObj;
 		if (UserDataManager._AreaId == 99) {
-			obj = GameObject.Instantiate (Resources.Load<GameObject> ("PlayerSeed"), Vector3.zero, Quaternion.identity) as GameObject;
+			seedObj = GameObject.Instantiate (Resources.Load<GameObject> ("PlayerSeed"), Vector3.zero, Quaternion.identity) as GameObject;
 		} else if (PhotonNetwork.connected && PhotonNetwork.inRoom) {
-			obj = PhotonNetwork.Instantiate ("PlayerSeed", Vector3.zero, Quaternion.identity, 0);
+			seedObj = PhotonNetwork.Instantiate ("PlayerSeed", Vector3.zero, Quaternion.identity, 0);
 		} else {
 			//NotConnect
 			yield break;
 		}
 
-		PlayerSeed seed = obj.GetComponent<PlayerSeed> ();
-		obj.transform.parent = transform;
+		PlayerSeed seed = seedObj.GetComponent<PlayerSeed> ();
+		seedObj.transform.parent = transform;
 		if (UserDataManager._AreaId == 99) {
 			seed.LoadPlayerPrefabFromPool();
 		}
@@ -890,7 +889,7 @@ public class BattleMapScene : SingletonPhotonMonoBehaviour<BattleMapScene>
 		}
 
 		//プレイヤー開始位置をセット
-		obj.transform.position = playerStartPos;
+		seedObj.transform.position = playerStartPos;
 		//シードにポジション設定完了を伝える
 		seed._PositionSet = true;
 		
@@ -902,7 +901,7 @@ public class BattleMapScene : SingletonPhotonMonoBehaviour<BattleMapScene>
 			case PlayerPosMode.quest_start:
 				//最初のシンボル接触フラグを消す
 				UserDataManager._LookedSymbolIdList.Clear ();
-				SaveResume (obj);
+				SaveResume (seedObj);
 				break;
 			case PlayerPosMode.symbol_win:
 				BattleStage.WIN_LAST_BATTLE_FLAG = false;
@@ -923,7 +922,7 @@ public class BattleMapScene : SingletonPhotonMonoBehaviour<BattleMapScene>
 				}
 				break;
 			case PlayerPosMode.resume:
-				LoadResume (obj);
+				LoadResume (seedObj);
 				SingletonMonoBehaviour<VirtualPad>.instance.SetPadActive (true, true);
 				break;
 		}
@@ -1137,8 +1136,8 @@ public class BattleMapScene : SingletonPhotonMonoBehaviour<BattleMapScene>
 						GameObject dialog = Instantiate (prefab) as GameObject;
 						if (dialog != null) {
 							PlayerCharacter.willDisableVirtualPadOnDontMove = true;
-							dialog_body_tutorial d = dialog.GetComponent<dialog_body_tutorial> ();
-							d.Open (() => {
+							dialog_body_tutorial tutorialDialog = dialog.GetComponent<dialog_body_tutorial> ();
+							tutorialDialog.Open (() => {
 								SingletonMonoBehaviour<VirtualPad>.instance.SetPadActive (true, true);
 							});
 						}
@@ -1380,9 +1379,9 @@ public class BattleMapScene : SingletonPhotonMonoBehaviour<BattleMapScene>
 	}
 
 	#region シンボル座標セーブ・ロード
-	private void SaveResume (GameObject obj)
+	private void SaveResume (GameObject seedObj)
 	{
-		PlayerPrefsX.SetVector3 ("playerPos", obj.transform.position);
+		PlayerPrefsX.SetVector3 ("playerPos", seedObj.transform.position);
 	}
 
 	public void LoadResume (GameObject seedObj)

@@ -89,11 +89,11 @@ public class BattleMenuDialog : MonoBehaviour
         gameObject.SetActive(true);
     }
 
-    private void SetBtnActive(bool flag)
+    private void SetBtnActive(bool active)
     {
-        _GoBtnChain.SetActive(flag);
-        _GoBtnSmokeFx.SetActive(flag);
-        _GoBtnHitFx.SetActive(flag);
-        _GoBtnForceClear.SetActive(flag);
+        _GoBtnChain.SetActive(active);
+        _GoBtnSmokeFx.SetActive(active);
+        _GoBtnHitFx.SetActive(active);
+        _GoBtnForceClear.SetActive(active);
     }
 }

@@ -75,8 +75,8 @@ public class BattleModel : MonoBehaviour
                 // Next(n) returns 0..n-1 and the test below is >, so the chance is
                 // numerator/denominator; with 1/10 it passes only on 0, which is 1 in 10. A
                 // denominator of 0 makes Next return 0, so that row drops whenever numerator is above 0.
-                int ret = rand.Next(drop.rate_denominator);
-                if (drop.rate_numerator > ret)
+                int roll = rand.Next(drop.rate_denominator);
+                if (drop.rate_numerator > roll)
                 {
                     return drop;
                 }
@@ -92,7 +92,7 @@ public class BattleModel : MonoBehaviour
         int Money = 0;
 
         // Types 2, 5 and 11 are checked on their own; other types drop nothing and return 0.
-        if (DropItem.commodity_type == 2)
+        if (DropItem.commodity_type == (int)CommodityType.gold)
         {
             // dorozenはx100の値で返してくるので100で除算
             Money = commodity_num;
@@ -103,7 +103,7 @@ public class BattleModel : MonoBehaviour
             CoinManager.instance.Scatter(enemy.transform.position, playerCenterY, commodity_num);
         }
 
-        if (DropItem.commodity_type == 5)
+        if (DropItem.commodity_type == (int)CommodityType.gachap)
         {
             // Type 5 drops the "gatha" object with no pickup callback, and commodity_id and
             // commodity_num are not used.
@@ -111,7 +111,7 @@ public class BattleModel : MonoBehaviour
 
         }
 
-        if (DropItem.commodity_type == 11)
+        if (DropItem.commodity_type == (int)CommodityType.m_item)
         {
             MItem item = LoadMItem(commodity_id);
             ExeItem(item , character , enemy);

@@ -140,9 +140,9 @@ public class BattleResult : MonoBehaviour
     /// <summary>
     /// Duration equals the distance in bar units, so a full 0-to-1 fill takes one second.
     /// </summary>
-    static float _expsliderDuration(float s, float e)
+    static float _expsliderDuration(float start, float end)
     {
-        return (e - s);
+        return (end - start);
     }
 
     private void createTweenSlider(float from, float to, EventDelegate.Callback callback = null )
@@ -239,10 +239,10 @@ public class BattleResult : MonoBehaviour
         }
     }
 
-    private void createItemOpenAnimation( GameObject obj, EventDelegate.Callback callback = null )
+    private void createItemOpenAnimation( GameObject itemObj, EventDelegate.Callback callback = null )
     {
-        obj.SetActive(true);
-        TweenScale tween = obj.AddComponent<TweenScale>();
+        itemObj.SetActive(true);
+        TweenScale tween = itemObj.AddComponent<TweenScale>();
         tween.from = new Vector3(0,0,0);
         tween.to = new Vector3(1,1,1);
         tween.duration = 0.25f;

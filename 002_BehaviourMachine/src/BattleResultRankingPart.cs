@@ -172,12 +172,12 @@ public class BattleResultRankingPart : LordaVik
 	}
 
 
-	private void SetPetitLankObjActive(bool flag)
+	private void SetPetitLankObjActive(bool active)
 	{
 		// The animator runs only while the small rank is visible; the intro clip is started either
 		// way.
-		_Anim.enabled = flag;
-		_PetitLankObj.SetActive (flag);
+		_Anim.enabled = active;
+		_PetitLankObj.SetActive (active);
 		_Anim.Play ("PetitLank_In");
 	}
 
@@ -185,13 +185,13 @@ public class BattleResultRankingPart : LordaVik
 	/// <summary>
 	/// Turns every rank object off, then turns on the one for this rank.
 	/// </summary>
-	private void SwitchRankObj(int num)
+	private void SwitchRankObj(int rank)
 	{
 		_Rank1Obj.SetActive(false);
 		_Rank2Obj.SetActive(false);
 		_Rank3Obj.SetActive(false);
 		_Rank4Obj.SetActive(false);
-		switch (num) 
+		switch (rank) 
 		{
 			case 1:
 				_Rank1Obj.SetActive(true);

@@ -355,12 +355,12 @@ public class BattleStage : SingletonPhotonMonoBehaviour<BattleStage> {
     private void Start() {
         // About 5 MB of 1 KB arrays is allocated and released right away. The reference is dropped
         // so it can be collected.
-        object[] aaa = new object[5120];
-        for( int i = 0; i < aaa.Length; i++ )
+        object[] blocks = new object[5120];
+        for( int i = 0; i < blocks.Length; i++ )
         {
-            aaa[i] = new byte[1024];
+            blocks[i] = new byte[1024];
         }
-        aaa = null;
+        blocks = null;
 
         this._TaskActiveEnemyAdjustment = gameObject.AddComponent<IntervalEvents>();
         // The enemy attacker check runs every 5 seconds.
@@ -456,14 +456,14 @@ public class BattleStage : SingletonPhotonMonoBehaviour<BattleStage> {
             int ping = PhotonNetwork.GetPing();
             // A reading of exactly 300 is left out of the maximum, the same value the offline
             // check below treats as the threshold.
-            if (maxPing < ping && ping != 300)
+            if (maxPing < ping && ping != DefConst.PING_LIMIT)
             {
                 maxPing = ping;
             }
-            int ping_limit = 10;
+            int ping_limit = DefConst.PING_OVER_TIME;
             // Time is added up only while the ping is at or above 300 and is never reset. Ten
             // seconds in total, not in a row, disconnect the client.
-            if( 300 <= ping )
+            if( DefConst.PING_LIMIT <= ping )
             {
                 totalPing += Time.deltaTime;
                 if (ping_limit <= totalPing)
@@ -1235,8 +1235,8 @@ public class BattleStage : SingletonPhotonMonoBehaviour<BattleStage> {
     /// </summary>
     private void SetStartPos() {
         this.SetUpPlayerInitialPositions();
-        int _num = this.PlayerPosSelecter(_playerOwn);
-        switch (_num) {
+        int position = this.PlayerPosSelecter(_playerOwn);
+        switch (position) {
             case 1: this._playerOwn.actualPosition = this._PlayerPos1; break;
             case 2: this._playerOwn.actualPosition = this._PlayerPos2; break;
             case 3: this._playerOwn.actualPosition = this._PlayerPos3; break;

@@ -14,8 +14,7 @@ public abstract class BodyCollGroup : CollGroup
 
 	protected BattleDamageType CheckHitEffect(SkillElementType element_type, BattleDamageType default_type = BattleDamageType.beated)
 	{
-		BattleDamageType result = default_type;
-		return result;
+		return default_type;
 	}
 
 	protected abstract List<BodyCollGroup> managedList { get; }

@@ -405,29 +405,29 @@ public class Bot : MonoBehaviour
 
         string[] args = System.Environment.GetCommandLineArgs ();
         foreach (string arg in args) {
-            string[] tmp = arg.Split ('=');
+            string[] keyValue = arg.Split ('=');
 
-            if (tmp.Length == 2) {
-                if (tmp [0] == "-uuid") {
-                    SingletonExecInEditNoLateUpdate<UuIdManager>.instance.uuid = tmp [1];
+            if (keyValue.Length == 2) {
+                if (keyValue [0] == "-uuid") {
+                    SingletonExecInEditNoLateUpdate<UuIdManager>.instance.uuid = keyValue [1];
                     // Giving a uuid is what turns the bot on.
                     isEnable = true;
                 }
-                if (tmp [0] == "-battle" && tmp [1] == "true") {
+                if (keyValue [0] == "-battle" && keyValue [1] == "true") {
                     isBattle = true;
                 }
-                if (tmp [0] == "-env") {
-                    env = tmp [1];
+                if (keyValue [0] == "-env") {
+                    env = keyValue [1];
                 }
-                if (tmp [0] == "-starttime") {
+                if (keyValue [0] == "-starttime") {
                     // Dashes become spaces, so "-starttime=2000/01/02-03:04:05" parses as
                     // "2000/01/02 03:04:05"; any other shape throws FormatException.
-                    string dateString = tmp [1].Replace ('-', ' ');
+                    string dateString = keyValue [1].Replace ('-', ' ');
                     DateTime time = DateTime.ParseExact (dateString, "yyyy/MM/dd HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture);
                     startTime = UnixTime.FromDateTime (time);
                 }
-                if (tmp [0] == "-chatoff") {
-                    if (tmp [1] == "true") {
+                if (keyValue [0] == "-chatoff") {
+                    if (keyValue [1] == "true") {
                         isChatOff = true;
                     } else {
                         isChatOff = false;

@@ -252,9 +252,9 @@ public class Bullet3 : MonoBehaviour
 
 
         //画面の範囲外に出たら親の場所に戻して、弾を非アクティブ化
-        Vector3 temp = Camera.main.WorldToViewportPoint( transform.position );
+        Vector3 viewportPos = Camera.main.WorldToViewportPoint( transform.position );
 
-        if ( -0.5f > temp.x || 1.5f < temp.x || -0.5f > temp.y )
+        if ( -0.5f > viewportPos.x || 1.5f < viewportPos.x || -0.5f > viewportPos.y )
         {
 
             Search_waitCount = 0;
@@ -282,13 +282,13 @@ public class Bullet3 : MonoBehaviour
 
     private void TargetHoming()
     {
-        Vector3 tempDistance = _target.transform.position - this.transform.position;
+        Vector3 toTarget = _target.transform.position - this.transform.position;
 
 
-        if ( tempDistance.x < 1f &&
-            tempDistance.y < 1f &&
-            tempDistance.x > -1f &&
-            tempDistance.y > -1f && !Search )
+        if ( toTarget.x < 1f &&
+            toTarget.y < 1f &&
+            toTarget.x > -1f &&
+            toTarget.y > -1f && !Search )
         {//追尾し終わったら直進させる。
             homing = false;
 
