@@ -17,20 +17,17 @@ public class MItem : BaseMItem
 	/// </summary>
 	public UnityEngine.Texture2D LoadIconImage48()
 	{
-		var img = SingletonMonoBehaviour<ResourceManager>.instance.getResource("item_icon", this.id.ToString()+"_48") as UnityEngine.Texture2D;
-		return img;
+		return SingletonMonoBehaviour<ResourceManager>.instance.getResource("item_icon", this.id.ToString()+"_48") as UnityEngine.Texture2D;
 	}
 	
 	public UnityEngine.Texture2D LoadIconImage128()
     {
-		var img = SingletonMonoBehaviour<ResourceManager>.instance.getResource("item_icon", this.id.ToString()+"_128") as UnityEngine.Texture2D;
-		return img;
+		return SingletonMonoBehaviour<ResourceManager>.instance.getResource("item_icon", this.id.ToString()+"_128") as UnityEngine.Texture2D;
 	}
 	
 	public UnityEngine.Texture2D LoadIconImage256()
     {
-		var img = SingletonMonoBehaviour<ResourceManager>.instance.getResource("item_icon", this.id.ToString()+"_128") as UnityEngine.Texture2D;
-		return img;
+		return SingletonMonoBehaviour<ResourceManager>.instance.getResource("item_icon", this.id.ToString()+"_128") as UnityEngine.Texture2D;
 	}
 	
 	/// <summary>

@@ -14,8 +14,7 @@ public class MMaterial : BaseMMaterial
 	/// </summary>
 	public UnityEngine.Texture2D LoadIconImage128()
     {
-		var img = SingletonMonoBehaviour<ResourceManager>.instance.getResource("material_icon", this.id.ToString()+"_128") as UnityEngine.Texture2D;
-		return img;
+		return SingletonMonoBehaviour<ResourceManager>.instance.getResource("material_icon", this.id.ToString()+"_128") as UnityEngine.Texture2D;
 	}
 	public string GetPathLoadIconImage128()
     {
@@ -28,8 +27,7 @@ public class MMaterial : BaseMMaterial
 	/// </summary>
 	public UnityEngine.Texture2D LoadIconImage256()
     {
-		var img = SingletonMonoBehaviour<ResourceManager>.instance.getResource("material_icon", this.id.ToString()+"_256") as UnityEngine.Texture2D;
-		return img;
+		return SingletonMonoBehaviour<ResourceManager>.instance.getResource("material_icon", this.id.ToString()+"_256") as UnityEngine.Texture2D;
 	}
 	public string GetPathLoadIconImage256()
     {

@@ -25,14 +25,14 @@ public class MoveSpeedSkillDetail : BaseSkillDetail {
       CancelEffect( player );
     }
 
-    float val = _SkillDetailData.coefficient / 100f;
+    float ratio = _SkillDetailData.coefficient / 100f;
     // One value is shared by every target, so cancel divides by the value from the last
     // application.
-    _ChangedValue = val;
+    _ChangedValue = ratio;
     _ChangedPlayers.Add( player );
     // A coefficient of 150 gives 1.5×, so a speed of 4 becomes 6, and cancel divides it back to 4.
-    player._MoveSpeed *= val;
-    player.motionSpeedRatio.Move *= val;
+    player._MoveSpeed *= ratio;
+    player.motionSpeedRatio.Move *= ratio;
 	
 }
 

@@ -60,9 +60,9 @@ public class NekoRushChildSkillFx : BaseSkillFx
 	public void StartFx()
 	{
 		base.transform.parent = null;
-		float num = ((base._Player._direction <= 0) ? (0f - _moveX) : _moveX);
+		float offsetX = ((base._Player._direction <= 0) ? (0f - _moveX) : _moveX);
 		Vector3 position = base._Player.transform.position;
-		base.transform.position = new Vector3(position.x + num, position.y, position.z);
+		base.transform.position = new Vector3(position.x + offsetX, position.y, position.z);
 		// The weapon group stays off until RushStart, so the decoy deals no damage while it is
 		// only luring.
 		base._WeaponCollGroup.gameObject.SetActive(value: false);

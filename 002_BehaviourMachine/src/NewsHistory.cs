@@ -23,10 +23,10 @@ public class NewsHistory  {
 
 		// Must be checked before Open. The table is created only when the file did not exist
 		// beforehand.
-		bool b=System.IO.File.Exists(_filepath);
+		bool fileExisted=System.IO.File.Exists(_filepath);
 
 		Open ();
-		if( b==false){
+		if( fileExisted==false){
 			CreateTable();
 		}
 	}

@@ -15,11 +15,11 @@ public class NewsTownLabel : SingletonMonoBehaviour<NewsTownLabel>
 	public void Init()
 	{
 		int count = 0;
-		InformationList[] list = UserDataManager.instance._InformationList;
-		if (list != null)
+		InformationList[] infoList = UserDataManager.instance._InformationList;
+		if (infoList != null)
 		{
 			List<int> readIds = NewsHistory.instance.TakeHistoryList();
-			foreach (InformationList information in list)
+			foreach (InformationList information in infoList)
 			{
 				if (information != null && !information.is_read && !readIds.Contains(information.id))
 				{

@@ -128,13 +128,13 @@ public class ObderelPhotonMonoBehaviour : Photon.MonoBehaviour
         }
         if (_IsJoinRoom)
         {
-            string str = string.Empty;
+            string errorCodeText = string.Empty;
             if (errs.Count != 0)
             {
-                str = "Code:" + CollectionUtils.ToJson(errs);
+                errorCodeText = "Code:" + CollectionUtils.ToJson(errs);
             }
 
-            DialogManager.OpenDialog("通信エラー", "サーバーとの接続が切れました。" + str, "OK", string.Empty, () =>
+            DialogManager.OpenDialog("通信エラー", "サーバーとの接続が切れました。" + errorCodeText, "OK", string.Empty, () =>
             {
                 SceneManager.LoadTitleScene();
             }

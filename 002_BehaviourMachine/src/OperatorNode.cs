@@ -19,11 +19,11 @@ public class OperatorNode : ValueNode
 		_ValueNodeList.Clear ();
 		_Value = 0;
 
-		foreach(Transform t in this.transform){
-			ValueNode v = t.GetComponent<ValueNode>();
+		foreach(Transform child in this.transform){
+			ValueNode valueNode = child.GetComponent<ValueNode>();
 			// Children lacking a ValueNode are skipped.
-			if(v && v.transform != transform){
-				_ValueNodeList.Add(v);
+			if(valueNode && valueNode.transform != transform){
+				_ValueNodeList.Add(valueNode);
 			}
 		}
 	}

@@ -201,7 +201,7 @@ public class PanelComboGuide : SingletonMonoBehaviour<PanelComboGuide>
     /// <summary>
     /// The queues are fresh copies, so dequeuing only tracks which Transforms this pattern has used
     /// and leaves the serialized lists intact. A repeated key takes the next unused Transform of
-    /// that kind. A key other than the four known ones leaves t null.
+    /// that kind. A key other than the four known ones leaves keyIcon null.
     /// </summary>
     private void SetCommandInfo(ComboPattern pattern)
     {
@@ -214,25 +214,25 @@ public class PanelComboGuide : SingletonMonoBehaviour<PanelComboGuide>
 
         foreach (var key in pattern.comboPattern)
         {
-            Transform t = null;
+            Transform keyIcon = null;
             switch (key)
             {
                 case "AS":
-                    t = cloneASwordQueue.Dequeue();
+                    keyIcon = cloneASwordQueue.Dequeue();
                     break;
                 case "BS":
-                    t = cloneBSwordQueue.Dequeue();
+                    keyIcon = cloneBSwordQueue.Dequeue();
                     break;
                 case "AH":
-                    t = cloneAHammerQueue.Dequeue();
+                    keyIcon = cloneAHammerQueue.Dequeue();
                     break;
                 case "BH":
-                    t = cloneBHammerQueue.Dequeue();
+                    keyIcon = cloneBHammerQueue.Dequeue();
                     break;
             }
 
-            t.parent = _comboUiGrid.transform;
-            t.gameObject.SetActive(true);
+            keyIcon.parent = _comboUiGrid.transform;
+            keyIcon.gameObject.SetActive(true);
         }
 
         // The grid is laid out after every key is parented, so the items are positioned in pattern

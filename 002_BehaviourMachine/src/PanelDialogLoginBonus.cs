@@ -24,8 +24,7 @@ public class PanelDialogLoginBonus : BaseDialogEffect
     {
     	// Each call adds a card to the grid; SetUIGrid must run afterwards to lay them out.
     	GameObject cGg = UnityEngine.Object.Instantiate(containerGiftCard) as GameObject;
-    	ContainerGiftCard c = cGg.GetComponent<ContainerGiftCard>() ;
-    	c.SetContainerGiftCard(commodity_type, commodity_id, "x" + commodity_num.ToString());
+    	cGg.GetComponent<ContainerGiftCard>().SetContainerGiftCard(commodity_type, commodity_id, "x" + commodity_num.ToString());
         cGg.transform.parent = dialogUIGrid.transform;
         cGg.transform.localScale = new Vector3(1f, 1f, 1f);
     }

@@ -22,20 +22,20 @@ public class PanelPosController : ExecInEditNoLateUpdate
 	}
 	
 	/// <summary>
-	/// Lays children out row by row, _CntX per row. For example, with _CntX 3 the fifth child (w 4)
+	/// Lays children out row by row, _CntX per row. For example, with _CntX 3 the fifth child (childIndex 4)
 	/// goes to column 1, row 1. _CntX of 0 throws a divide-by-zero error. _CntY is not used.
 	/// </summary>
 	protected override void UpdateEdit()
 	{
-		int w = 0;
+		int childIndex = 0;
 		foreach (Transform child in transform)
 		{
 			if (child != transform)
 			{
 				child.localPosition = Vector3.zero
-					+ Vector3.right * _InterX * (w % _CntX)
-					+ Vector3.up * _InterY * (w / _CntX);
-				w++;
+					+ Vector3.right * _InterX * (childIndex % _CntX)
+					+ Vector3.up * _InterY * (childIndex / _CntX);
+				childIndex++;
 			}
 		}
 	}

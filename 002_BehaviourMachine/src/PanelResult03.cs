@@ -114,7 +114,7 @@ public class PanelResult03 : MonoBehaviour
 			{
 				foreach ( TUserWeaponSkill weaponSkill in oldWeaponSkill )
 				{
-					if ( weaponSkill.type == 11 )
+					if ( weaponSkill.type == (int)EquipType.SWORD )
 					{
 						// The level and points come from a fixed index, so the snapshot must hold
 						// sword, spear, knuckle, hammer and staff at indices 0 to 4 in that order.
@@ -127,28 +127,28 @@ public class PanelResult03 : MonoBehaviour
 						// fill is 50/100 = 0.5, and it stays below 1 inside a level.
 						swordSlider.value = (float)(weaponSkill.point - weaponSkill.min_point) / (float)(weaponSkill.max_point + 1 - weaponSkill.min_point);
 					}
-					else if ( weaponSkill.type == 12 )
+					else if ( weaponSkill.type == (int)EquipType.LANCE )
 					{
 						oldSpearLv = oldWeaponSkill[1].level;
 						oldSpearExp = oldWeaponSkill[1].point;
 						spearLvLabel.text = oldSpearLv.ToString();
 						spearSlider.value = (float)(weaponSkill.point - weaponSkill.min_point) / (float)(weaponSkill.max_point + 1 - weaponSkill.min_point);
 					}
-					else if ( weaponSkill.type == 13 )
+					else if ( weaponSkill.type == (int)EquipType.KNUCKLE )
 					{
 						oldKnuckleLv = oldWeaponSkill[2].level;
 						oldKnuckleExp = oldWeaponSkill[2].point;
 						knuckleLvLabel.text = oldKnuckleLv.ToString();
 						knuckleSlider.value = (float)(weaponSkill.point - weaponSkill.min_point) / (float)(weaponSkill.max_point + 1 - weaponSkill.min_point);
 					}
-					else if ( weaponSkill.type == 14 )
+					else if ( weaponSkill.type == (int)EquipType.HAMMER )
 					{
 						oldHammerLv = oldWeaponSkill[3].level;
 						oldHammerExp = oldWeaponSkill[3].point;
 						hammerLvLabel.text = oldHammerLv.ToString();
 						hammerSlider.value = (float)(weaponSkill.point - weaponSkill.min_point) / (float)(weaponSkill.max_point + 1 - weaponSkill.min_point);
 					}
-					else if ( weaponSkill.type == 15 )
+					else if ( weaponSkill.type == (int)EquipType.WAND )
 					{
 						oldStaffLv = oldWeaponSkill[4].level;
 						oldStaffExp = oldWeaponSkill[4].point;
@@ -166,7 +166,7 @@ public class PanelResult03 : MonoBehaviour
 				{
 					switch ( weaponPerformance.type )
 					{
-					case 11:
+					case (int)EquipType.SWORD:
 						swordPowerLabel.text = GetUpParamType( weaponPerformance.up_param_type );
 						if ( weaponPerformance.lv == oldSwordLv )
 						{
@@ -175,28 +175,28 @@ public class PanelResult03 : MonoBehaviour
 							swordPowerNumLabel.text = "+" + ( ( weaponPerformance.correction - 1000f ) / 10f ).ToString();
 						}
 						break;
-					case 12:
+					case (int)EquipType.LANCE:
 						spearPowerLabel.text = GetUpParamType( weaponPerformance.up_param_type );
 						if ( weaponPerformance.lv == oldSpearLv )
 						{
 							spearPowerNumLabel.text = "+" + ( ( weaponPerformance.correction - 1000f ) / 10f ).ToString();
 						}
 						break;
-					case 13:
+					case (int)EquipType.KNUCKLE:
 						knucklePowerLabel.text = GetUpParamType( weaponPerformance.up_param_type );
 						if ( weaponPerformance.lv == oldKnuckleLv )
 						{
 							knucklePowerNumLabel.text = "+" + ( ( weaponPerformance.correction - 1000f ) / 10f ).ToString();
 						}
 						break;
-					case 14:
+					case (int)EquipType.HAMMER:
 						hammerPowerLabel.text = GetUpParamType( weaponPerformance.up_param_type );
 						if ( weaponPerformance.lv == oldHammerLv )
 						{
 							hammerPowerNumLabel.text = "+" + ( ( weaponPerformance.correction - 1000f ) / 10f ).ToString();
 						}
 						break;
-					case 15:
+					case (int)EquipType.WAND:
 						staffPowerLabel.text = GetUpParamType( weaponPerformance.up_param_type );
 						if ( weaponPerformance.lv == oldStaffLv )
 						{
@@ -229,23 +229,23 @@ public class PanelResult03 : MonoBehaviour
 		// 新規ポイントの取得
 		foreach ( TUserWeaponSkill weaponSkill in UserDataManager.instance._UserDataCur.t_user_weapon_skill )
 		{
-			if ( weaponSkill.type == 11 )
+			if ( weaponSkill.type == (int)EquipType.SWORD )
 			{
 				nowSwordExp = weaponSkill.point;
 			}
-			else if ( weaponSkill.type == 12 )
+			else if ( weaponSkill.type == (int)EquipType.LANCE )
 			{
 				nowSpearExp = weaponSkill.point;
 			}
-			else if ( weaponSkill.type == 13 )
+			else if ( weaponSkill.type == (int)EquipType.KNUCKLE )
 			{
 				nowKnuckleExp = weaponSkill.point;
 			}
-			else if ( weaponSkill.type == 14 )
+			else if ( weaponSkill.type == (int)EquipType.HAMMER )
 			{
 				nowHammerExp = weaponSkill.point;
 			}
-			else if ( weaponSkill.type == 15 )
+			else if ( weaponSkill.type == (int)EquipType.WAND )
 			{
 				nowStaffExp = weaponSkill.point;
 			}
@@ -265,23 +265,23 @@ public class PanelResult03 : MonoBehaviour
 		}
 		foreach ( TUserWeaponSkill weaponSkill in tUserWeaponSkill )
 		{
-			if ( weaponSkill.type == 11 )
+			if ( weaponSkill.type == (int)EquipType.SWORD )
 			{
 				StartCoroutine( SetPointSlider( weaponSkill ) );
 			}
-			else if ( weaponSkill.type == 12 )
+			else if ( weaponSkill.type == (int)EquipType.LANCE )
 			{
 				StartCoroutine( SetPointSlider( weaponSkill ) );
 			}
-			else if ( weaponSkill.type == 13 )
+			else if ( weaponSkill.type == (int)EquipType.KNUCKLE )
 			{
 				StartCoroutine( SetPointSlider( weaponSkill ) );
 			}
-			else if ( weaponSkill.type == 14 )
+			else if ( weaponSkill.type == (int)EquipType.HAMMER )
 			{
 				StartCoroutine( SetPointSlider( weaponSkill ) );
 			}
-			else if ( weaponSkill.type == 15 )
+			else if ( weaponSkill.type == (int)EquipType.WAND )
 			{
 				StartCoroutine( SetPointSlider( weaponSkill ) );
 			}
@@ -300,7 +300,7 @@ public class PanelResult03 : MonoBehaviour
 
 		yield return new WaitForSeconds( 0.5f );
 		
-		if ( weaponSkill.type == 11 )
+		if ( weaponSkill.type == (int)EquipType.SWORD )
 		{
 			// Steps one point per tick and looks up the level for each point, so a single tick
 			// that crosses a threshold fires the level-up sound, effect and new bonus. Per-weapon
@@ -337,7 +337,7 @@ public class PanelResult03 : MonoBehaviour
 				yield return new WaitForSeconds( 0.02f );
 			}
 		}
-		else if ( weaponSkill.type == 12 )
+		else if ( weaponSkill.type == (int)EquipType.LANCE )
 		{
 			while( oldSpearExp < nowSpearExp )
 			{
@@ -368,7 +368,7 @@ public class PanelResult03 : MonoBehaviour
 				yield return null;
 			}
 		}
-		else if ( weaponSkill.type == 13 )
+		else if ( weaponSkill.type == (int)EquipType.KNUCKLE )
 		{
 			while( oldKnuckleExp < nowKnuckleExp )
 			{
@@ -399,7 +399,7 @@ public class PanelResult03 : MonoBehaviour
 				yield return null;
 			}
 		}
-		else if ( weaponSkill.type == 14 )
+		else if ( weaponSkill.type == (int)EquipType.HAMMER )
 		{
 			while( oldHammerExp < nowHammerExp )
 			{
@@ -430,7 +430,7 @@ public class PanelResult03 : MonoBehaviour
 				yield return new WaitForSeconds( 0.05f );
 			}
 		}
-		else if ( weaponSkill.type == 15 )
+		else if ( weaponSkill.type == (int)EquipType.WAND )
 		{
 			while( oldStaffExp < nowStaffExp )
 			{

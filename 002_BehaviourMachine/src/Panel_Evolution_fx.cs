@@ -216,8 +216,7 @@ public class Panel_Evolution_fx : BaseViewController
 
 		SingletonExecInEditNoUpdate<GameCoreRoot>.instance.WaitThenCallbackRoutine(1, () =>
 		{
-			InputManager tmp = SingletonMonoBehaviour<InputManager>.instance;
-			tmp.SetAndroidBackButtonDelegate(onOk);
+			SingletonMonoBehaviour<InputManager>.instance.SetAndroidBackButtonDelegate(onOk);
 		});
 	}
 }

@@ -366,7 +366,7 @@ public class Panel_Gacha : UIParts2
 		if( _NowSelectInfoSet != null && _NowSelectInfoSet.GachaTerm != null ) {
 			ApplyGachaInfo( _NowSelectInfoSet );
 
-			string bgName = (_NowSelectInfoSet.GachaTerm.commodity_type == 5) ? ("BG_GatyaNormal") : ("BG_GatyaCharge");
+			string bgName = (_NowSelectInfoSet.GachaTerm.commodity_type == (int)GachaCommodityType.GACHA_POINT) ? ("BG_GatyaNormal") : ("BG_GatyaCharge");
 			var bg = TownUIManager.GetBackGroundTexture(bgName);
 			SingletonMonoBehaviour<TownUIManager>.instance.SetBackGround(bg);
 		}
@@ -469,7 +469,7 @@ public class Panel_Gacha : UIParts2
 		if( set.GachaTerm.gacha_id == 4 ) {
 			statusGacyaPoint.alpha = 1f;
 			shopBtnWebView.gameObject.SetActive( false );
-		} else if( set.GachaTerm.commodity_type == 3 ) {
+		} else if( set.GachaTerm.commodity_type == (int)GachaCommodityType.DIAMOND ) {
 			statusGacyaPoint.alpha = 0f;
 			shopBtnWebView.gameObject.SetActive( true );
 			shopBtnWebView.SetOnClick( ()=>{
@@ -515,7 +515,7 @@ public class Panel_Gacha : UIParts2
 		// The background is cross-faded only when the commodity type changes; commodity_type 5
 		// uses the normal background and every other type uses the charge background.
 		if( _NowSelectInfoSet != null && set.GachaTerm.commodity_type != _NowSelectInfoSet.GachaTerm.commodity_type) {
-			string bgName = (set.GachaTerm.commodity_type == 5) ? ("BG_GatyaNormal") : ("BG_GatyaCharge");
+			string bgName = (set.GachaTerm.commodity_type == (int)GachaCommodityType.GACHA_POINT) ? ("BG_GatyaNormal") : ("BG_GatyaCharge");
 
 			var bg = TownUIManager.GetBackGroundTexture(bgName);
 			var bgTexture = SingletonMonoBehaviour<TownUIManager>.instance._UITextureBG;

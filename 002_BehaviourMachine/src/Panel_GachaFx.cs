@@ -207,15 +207,15 @@ public class Panel_GachaFx : BaseViewController
 		// cover, whose transform is what the ring animation moves.
 		if(_cell==null)
 		{
-			GameObject t = NGUITools.AddChild(_CardRoot.gameObject, _CellPref);
-			_cell = t.GetComponent<parts_equip_icon>();
+			GameObject cellObj = NGUITools.AddChild(_CardRoot.gameObject, _CellPref);
+			_cell = cellObj.GetComponent<parts_equip_icon>();
 			_cell.SetButtonCollisionActivate(false);
 					
 			for (var i = 0;i < _cell10.Length;i++)
 			{
 				GameObject multi = NGUITools.AddChild(_CardMultiRoot.gameObject, _CardMultiCover);
-				t = NGUITools.AddChild(multi.transform.GetChild(0).gameObject, _CellPref);
-				_cell10[i] = t.GetComponent<parts_equip_icon>();
+				cellObj = NGUITools.AddChild(multi.transform.GetChild(0).gameObject, _CellPref);
+				_cell10[i] = cellObj.GetComponent<parts_equip_icon>();
 				_cell10[i].SetButtonCollisionActivate(false);
 				_CoverObjs.Add(multi.transform);
 			}

@@ -69,8 +69,7 @@ public class Panel_GachaResult : UIParts2
 		SingletonMonoBehaviour<TownUIManager>.instance.SetBackButton(()=>{
 					// ガチャリザルト画面の 戻るボタン
 					// ガチャ画面へ戻る
-					var p = SingletonMonoBehaviour<TownUIManager>.instance.GetBodyManager("UIGacha")._UIBodyDic["Panel_Gacya"];
-					p.Open();
+					SingletonMonoBehaviour<TownUIManager>.instance.GetBodyManager("UIGacha")._UIBodyDic["Panel_Gacya"].Open();
 				});
 	}
 
@@ -223,12 +222,12 @@ public class Panel_GachaResult : UIParts2
 		MGachaTerm  gt= DatabaseHelper.GetGachaTerm( UserDataManager.LastGachaId );
 		if( gt != null )
 		{		
-			string s = gt.name;
+			string caption = gt.name;
 			if(Panel_Gacha._Times > 1)
 			{
-				s += "連続" + Panel_Gacha._Times + "回";
+				caption += "連続" + Panel_Gacha._Times + "回";
 			}
-			_UILabelDic[ "LabelCaption" ].text = s + "結果";
+			_UILabelDic[ "LabelCaption" ].text = caption + "結果";
 		}
 
 

@@ -355,19 +355,19 @@ public class Panel_QuestNewResult2 : UIParts2
 					// to the stored display total.
 					LeanTween.value (eventPointLabel.gameObject, (float m) => {
 						//レベルアップすると演出の都合でマイナスの値になってしまうので、Oldポイントに今回得たポイントを足すことで調整する。
-						int val = oldEventPoint + (int)m;
-						eventPointLabel.text = val.ToString();
+						int shownPoints = oldEventPoint + (int)m;
+						eventPointLabel.text = shownPoints.ToString();
 						// Labels never show more than the display cap even when the sum exceeds
 						// it.
-						if (val > TUserEventPoints.maxDisplayPoint) {
+						if (shownPoints > TUserEventPoints.maxDisplayPoint) {
 							eventPointLabel.text = TUserEventPoints.maxDisplayPoint.ToString ();
 						}
 					}, 0, getSpeedClearMQuestReward.commodity_num, 1).setOnComplete (() => {
 						//メダルを演出する
 						LeanTween.value (eventMedalLabel.gameObject, (float p) => {
-							int val = oldEventMedal + (int)p;
-							eventMedalLabel.text = val.ToString();
-							if (val > TUserItem.maxDisplayItemNum) {
+							int shownMedals = oldEventMedal + (int)p;
+							eventMedalLabel.text = shownMedals.ToString();
+							if (shownMedals > TUserItem.maxDisplayItemNum) {
 								eventMedalLabel.text = TUserItem.maxDisplayItemNum.ToString ();
 							}
 						}, 0, getEventMedal, 1).setOnComplete (() => {
@@ -410,9 +410,9 @@ public class Panel_QuestNewResult2 : UIParts2
 					}
 					
 					LeanTween.value (eventPointLabel.gameObject, (float m) => {
-						int val = oldEventPoint + (int)m;
-						eventPointLabel.text = val.ToString();
-						if (val > TUserEventPoints.maxDisplayPoint) {
+						int shownPoints = oldEventPoint + (int)m;
+						eventPointLabel.text = shownPoints.ToString();
+						if (shownPoints > TUserEventPoints.maxDisplayPoint) {
 							eventPointLabel.text = TUserEventPoints.maxDisplayPoint.ToString ();
 						}
 					}, 0, getEventPoint, 1).setOnComplete (() => {
@@ -430,9 +430,9 @@ public class Panel_QuestNewResult2 : UIParts2
 
 
 						LeanTween.value (eventMedalLabel.gameObject, (float p) => {
-							int val = oldEventMedal + (int)p;
-							eventMedalLabel.text = val.ToString();
-							if (val > TUserItem.maxDisplayItemNum) {
+							int shownMedals = oldEventMedal + (int)p;
+							eventMedalLabel.text = shownMedals.ToString();
+							if (shownMedals > TUserItem.maxDisplayItemNum) {
 								eventMedalLabel.text = TUserItem.maxDisplayItemNum.ToString ();
 							}
 						}, 0, getEventMedal, 1).setOnComplete (() => {
@@ -692,7 +692,7 @@ public class Panel_QuestNewResult2 : UIParts2
 			if (reward.first_flag == 0) {
 				
 				//獲得報酬
-				if(reward.commodity_type == 1) {
+				if(reward.commodity_type == (int)CommodityType.exp) {
 					
 					getExp = reward.commodity_num;
 					
@@ -722,7 +722,7 @@ public class Panel_QuestNewResult2 : UIParts2
 						expOld = UserDataManager.instance._UserDataCur.t_user.exp - getExp;
 					}
 					
-				}else if(reward.commodity_type == 2) {
+				}else if(reward.commodity_type == (int)CommodityType.gold) {
 					
 					getGold = reward.commodity_num;
 					if( questType == QuestType.eventQuest )
@@ -746,7 +746,7 @@ public class Panel_QuestNewResult2 : UIParts2
 				}
 			}
 
-			if( reward.commodity_type == 6 ) {
+			if( reward.commodity_type == (int)CommodityType.eventp ) {
 				
 				if (speedClearFlag) {
 					//今回獲得したイベントポイント
@@ -780,7 +780,7 @@ public class Panel_QuestNewResult2 : UIParts2
 					eventPointLabel.text = oldEventPoint.ToString ();
 					
 				}
-			}else if( reward.commodity_type == 21 ) {
+			}else if( reward.commodity_type == (int)CommodityType.m_medal ) {
 				
 				//今回獲得したメダルの枚数
 				getEventMedal = reward.commodity_num;
@@ -807,30 +807,30 @@ public class Panel_QuestNewResult2 : UIParts2
 			}
 		}
 		
-		int num = 0;
+		int slotIndex = 0;
 		//新規カード
 		List<parts_all_icon> newTUserEquip = new List<parts_all_icon>();
 		HashSet<int> checkIdList = new HashSet<int>();
 		// Non-gold, non-exp rewards fill the icon slots in order; unused slots up to the fifth are
 		// hidden below, so the list must hold at least five icons.
-		for(num=0;num<otchgetedCardDatas.Count;num++)
+		for(slotIndex=0;slotIndex<otchgetedCardDatas.Count;slotIndex++)
 		{
-			partsAllIconList[num].SetCommodity(otchgetedCardDatas[num].commodity_type,otchgetedCardDatas[num].commodity_id);
-			partsAllIconList[num].SetLabel( "x" + otchgetedCardDatas[num].commodity_num.ToString() );
+			partsAllIconList[slotIndex].SetCommodity(otchgetedCardDatas[slotIndex].commodity_type,otchgetedCardDatas[slotIndex].commodity_id);
+			partsAllIconList[slotIndex].SetLabel( "x" + otchgetedCardDatas[slotIndex].commodity_num.ToString() );
 			
 			//コライダー一部見えているため、非表示パネル余白消すために実行時に非表示
-			partsAllIconList[num].GetComponentInChildren<BoxCollider>().enabled = false;
+			partsAllIconList[slotIndex].GetComponentInChildren<BoxCollider>().enabled = false;
 
 
 			if(TUserEquipRecordAdd != null){
 				foreach( TUserEquipRecord tUserEquipRecord in TUserEquipRecordAdd ) {
-					if( otchgetedCardDatas[num].commodity_id == tUserEquipRecord.equip_id){
+					if( otchgetedCardDatas[slotIndex].commodity_id == tUserEquipRecord.equip_id){
 						
 						//ドロップ装備かつ初めて出た装備であるかを判定する
 						//まずはidからMequip情報を取得する
-						MEquip mEquip = DatabaseHelper.GetMEquipById( otchgetedCardDatas[num].commodity_id.ToString() );
+						MEquip mEquip = DatabaseHelper.GetMEquipById( otchgetedCardDatas[slotIndex].commodity_id.ToString() );
 						//MEquip情報から装備のダミーを作成して
-						TUserEquip tUserEquip = mEquip.GetDummyTUserEquip( otchgetedCardDatas[num].param );
+						TUserEquip tUserEquip = mEquip.GetDummyTUserEquip( otchgetedCardDatas[slotIndex].param );
 						
 						// The New mark and popup queue entry are given only while this reward's id
 						// is not already recorded in checkIdList.
@@ -839,7 +839,7 @@ public class Panel_QuestNewResult2 : UIParts2
 						{
 							foreach( int id in checkIdList )
 							{
-								if( id == otchgetedCardDatas[num].commodity_id )
+								if( id == otchgetedCardDatas[slotIndex].commodity_id )
 								{
 									getedNewCardFlag = true;
 									break;
@@ -856,13 +856,13 @@ public class Panel_QuestNewResult2 : UIParts2
 							//New表記を付けるかどうか
 							tUserEquip._NewFlag = true;
 							//New表記のリストにつめる
-							newTUserEquip.Add( partsAllIconList[num] );
-							checkIdList.Add( otchgetedCardDatas[num].commodity_id );
+							newTUserEquip.Add( partsAllIconList[slotIndex] );
+							checkIdList.Add( otchgetedCardDatas[slotIndex].commodity_id );
 							
 						}
 						
 						
-						partsAllIconList[num].SetTUserEquip(tUserEquip,"");
+						partsAllIconList[slotIndex].SetTUserEquip(tUserEquip,"");
 						break;
 					}
 				}
@@ -880,9 +880,9 @@ public class Panel_QuestNewResult2 : UIParts2
 			}
 		});
 
-		for(;num < 5;num++)
+		for(;slotIndex < 5;slotIndex++)
 		{
-			partsAllIconList[num].SetActive(false);
+			partsAllIconList[slotIndex].SetActive(false);
 		}
 		
 

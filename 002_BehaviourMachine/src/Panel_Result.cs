@@ -305,8 +305,7 @@ public class Panel_Result : MonoBehaviour
 		_ResultDrop.SetActive( true );
 		_ResultDrop.transform.localScale = Vector3.zero;
 		// いったんスケールを縮小して
-		var tmp = TweenScale.Begin(_ResultDrop, 0.1f, new Vector3( 1, 1, 1 ));
-		tmp.delay = 1.0f;
+		TweenScale.Begin(_ResultDrop, 0.1f, new Vector3( 1, 1, 1 )).delay = 1.0f;
 		finished_geuge = true;
 	}
 }

@@ -306,13 +306,13 @@ public class Panel_Scenario : SingletonMonoBehaviour<Panel_Scenario>
     {
         if (_fade != null)
         {
-            TweenColor t = _fade.GetComponent<TweenColor>();
-            if (t == null)
+            TweenColor fadeTween = _fade.GetComponent<TweenColor>();
+            if (fadeTween == null)
             {
-                t = _fade.gameObject.AddComponent<TweenColor>();
+                fadeTween = _fade.gameObject.AddComponent<TweenColor>();
                 // The finish handler is attached only once, when the tween component is first
                 // added.
-                EventDelegate.Add(t.onFinished, OnFinishFade);
+                EventDelegate.Add(fadeTween.onFinished, OnFinishFade);
             }
 
             // Any pending callback from an unfinished fade fires before it is replaced, so no
@@ -320,12 +320,12 @@ public class Panel_Scenario : SingletonMonoBehaviour<Panel_Scenario>
             OnFinishFade();
             finishFadeAction = finish;
 
-            t.enabled = true;
-            t.from = _fade.color;
-            t.to = color;
-            t.duration = time;
-            t.ResetToBeginning();
-            t.PlayForward();
+            fadeTween.enabled = true;
+            fadeTween.from = _fade.color;
+            fadeTween.to = color;
+            fadeTween.duration = time;
+            fadeTween.ResetToBeginning();
+            fadeTween.PlayForward();
         }
     }
 

@@ -28,7 +28,7 @@ public class ParameterSkillDetail : BaseSkillDetail {
       CancelEffect( player );
     }
     // A coefficient of 30 adds 0.3 to each chosen multiplier field.
-    float val = _SkillDetailData.coefficient / 100f;
+    float ratio = _SkillDetailData.coefficient / 100f;
     _changedPlayers.Add( player );
     // One field for all targets; each application overwrites it with the same data value.
     _changedParamType = (BattleParameterType)_SkillDetailData.float_type;
@@ -37,30 +37,30 @@ public class ParameterSkillDetail : BaseSkillDetail {
     switch ( _changedParamType )
     {
       case BattleParameterType.PhyAtk:
-        stuck_param.atk += val;
+        stuck_param.atk += ratio;
         break;
       case BattleParameterType.PhyDef:
-        stuck_param.def += val;
+        stuck_param.def += ratio;
         break;
       case BattleParameterType.MagAtk:
-        stuck_param.spell_atk += val;
+        stuck_param.spell_atk += ratio;
         break;
       case BattleParameterType.MagDef:
-        stuck_param.spell_def += val;
+        stuck_param.spell_def += ratio;
         break;
       case BattleParameterType.PhyAtkDef:
-        stuck_param.atk += val;
-        stuck_param.def += val;
+        stuck_param.atk += ratio;
+        stuck_param.def += ratio;
         break;
       case BattleParameterType.MagAtkDef:
-        stuck_param.spell_atk += val;
-        stuck_param.spell_def += val;
+        stuck_param.spell_atk += ratio;
+        stuck_param.spell_def += ratio;
         break;
       case BattleParameterType.PhyMagAtkDef:
-        stuck_param.atk += val;
-        stuck_param.def += val;
-        stuck_param.spell_atk += val;
-        stuck_param.spell_def += val;
+        stuck_param.atk += ratio;
+        stuck_param.def += ratio;
+        stuck_param.spell_atk += ratio;
+        stuck_param.spell_def += ratio;
         break;
       // Unlike the enemy path, players reject an unknown type before anything is stored, though
       // the player is already in the list.
@@ -71,7 +71,7 @@ public class ParameterSkillDetail : BaseSkillDetail {
     player.UpdateBattleParam();
 
     ApplyStatusUpFx( player,
-        _changedParamType, val);
+        _changedParamType, ratio);
   }
 
   protected override void ApplyOwn() {
@@ -92,7 +92,7 @@ public class ParameterSkillDetail : BaseSkillDetail {
       CancelEffect( enemy );
     }
     
-    float val = _SkillDetailData.coefficient / 100f;
+    float ratio = _SkillDetailData.coefficient / 100f;
     _changedEnemies.Add( enemy );
 
     _changedParamType = (BattleParameterType)_SkillDetailData.float_type;
@@ -100,30 +100,30 @@ public class ParameterSkillDetail : BaseSkillDetail {
     switch ( _changedParamType )
     {
       case BattleParameterType.PhyAtk:
-        stuck_param.atk += val;
+        stuck_param.atk += ratio;
         break;
       case BattleParameterType.PhyDef:
-        stuck_param.def += val;
+        stuck_param.def += ratio;
         break;
       case BattleParameterType.MagAtk:
-        stuck_param.spell_atk += val;
+        stuck_param.spell_atk += ratio;
         break;
       case BattleParameterType.MagDef:
-        stuck_param.spell_def += val;
+        stuck_param.spell_def += ratio;
         break;
       case BattleParameterType.PhyAtkDef:
-        stuck_param.atk += val;
-        stuck_param.def += val;
+        stuck_param.atk += ratio;
+        stuck_param.def += ratio;
         break;
       case BattleParameterType.MagAtkDef:
-        stuck_param.spell_atk += val;
-        stuck_param.spell_def += val;
+        stuck_param.spell_atk += ratio;
+        stuck_param.spell_def += ratio;
         break;
       case BattleParameterType.PhyMagAtkDef:
-        stuck_param.atk += val;
-        stuck_param.def += val;
-        stuck_param.spell_atk += val;
-        stuck_param.spell_def += val;
+        stuck_param.atk += ratio;
+        stuck_param.def += ratio;
+        stuck_param.spell_atk += ratio;
+        stuck_param.spell_def += ratio;
         // An unknown type here adds a zero entry with no error.
         break;
     }
@@ -133,7 +133,7 @@ public class ParameterSkillDetail : BaseSkillDetail {
     enemy.UpdateBattleParam();
 
     ApplyStatusUpFx( enemy,
-        _changedParamType, val);
+        _changedParamType, ratio);
   }
 
   public override void CancelEffectAll() {

@@ -100,10 +100,10 @@ public class PillbugEvents : MonsterEvents
             else
             {
                 rollupCount++;
-                int result = UnityEngine.Random.Range(0, 100);
+                int roll = UnityEngine.Random.Range(0, 100);
                 // Rolls 0..92 continue the current state (93 of 100); rolls 93..99 send the other
                 // event.
-                if (result <= 92)
+                if (roll <= 92)
                 {
                     _fsm.enabledState.enabled = true;
                 }

@@ -68,11 +68,11 @@ public class PlayerArrow : LordaVik
 			LeanTween.cancel(_ArrowObj);
 			_ArrowObj.transform.localPosition = Vector3.zero;
 			_ArrowObj.transform.localScale = new Vector3(1.3f, 1.3f, 1.3f);
-			LTDescr t = LeanTween.moveLocalY(_ArrowObj, _moveY, _moveSpeed).setEase(_moveTweenType);
+			LTDescr arrowTween = LeanTween.moveLocalY(_ArrowObj, _moveY, _moveSpeed).setEase(_moveTweenType);
 			if(_usePingpong){
-				t.setLoopPingPong();
+				arrowTween.setLoopPingPong();
 			}else{
-				t.setLoopClamp();
+				arrowTween.setLoopClamp();
 			}
 			_resetTweenMove = false;
 		}

@@ -117,10 +117,10 @@ public class PlayerAtk : HitComponent
 						this._hitCount++;
 						if (this._hitCount >= this.hitMax)
 						{
-							Bullet component = base.gameObject.GetComponent<Bullet>();
-							if (component != null)
+							Bullet bullet = base.gameObject.GetComponent<Bullet>();
+							if (bullet != null)
 							{
-								component.BreakEffect();
+								bullet.BreakEffect();
 							}
 							else
 							{

@@ -43,48 +43,48 @@ public class PlayerBodyGroup : BodyCollGroup
 		// The wave enemy's min_damage is passed to GetDamage. The enemy body passes 1 in the same
 		// place.
 		float damage = enemyCharacter._mQuestMapBattleWaveEnemy.min_damage;
-		float num = this._Player._BattleParam.GetDamage(attackValues, ref skillElementType, damage);
+		float hitDamage = this._Player._BattleParam.GetDamage(attackValues, ref skillElementType, damage);
 		BattleDamageType damageType = this.CheckHitEffect(skillElementType, weaponCollGroup._HitEffect);
 		BattleHitType hitType = BattleHitType.none;
-		float num2 = enemyCharacter._BattleParam.critical;
-		if (num2 > 1000f)
+		float criticalChance = enemyCharacter._BattleParam.critical;
+		if (criticalChance > 1000f)
 		{
-			num2 = 1000f;
+			criticalChance = 1000f;
 		}
-		if ((float)UnityEngine.Random.Range(0, 1000) < num2)
+		if ((float)UnityEngine.Random.Range(0, 1000) < criticalChance)
 		{
 			hitType = BattleHitType.critical;
-			num *= 2f;
+			hitDamage *= 2f;
 		}
 		// Avoid is capped at 300 per 1000. received_damage_0 zeroes the damage and also cancels
 		// the reaction.
-		float num3 = this._Player._BattleParam.avoid;
-		bool flag = true;
-		if (num3 > 300f)
+		float avoidChance = this._Player._BattleParam.avoid;
+		bool applyReaction = true;
+		if (avoidChance > 300f)
 		{
-			num3 = 300f;
+			avoidChance = 300f;
 		}
-		if ((float)UnityEngine.Random.Range(0, 1000) < num3)
+		if ((float)UnityEngine.Random.Range(0, 1000) < avoidChance)
 		{
 			hitType = BattleHitType.miss;
-			num = 0f;
-			flag = false;
+			hitDamage = 0f;
+			applyReaction = false;
 		}
 		if (this._Player._SkillRelatedInfo.received_damage_0)
 		{
-			num = 0f;
-			flag = false;
+			hitDamage = 0f;
+			applyReaction = false;
 		}
-		this._Player.OnOwnDamageEvents.RunModifyDamageValue(ref num, this._Player, enemyCharacter, false);
-		bool flag2 = !this._Player._isDead;
-		this._Player.SetLastDamageAndTarget((int)num, enemyCharacter, false);
-		this._Player.CallOnDamage((int)num, weaponCollGroup._HitPos, damageType, hitType);
+		this._Player.OnOwnDamageEvents.RunModifyDamageValue(ref hitDamage, this._Player, enemyCharacter, false);
+		bool wasAlive = !this._Player._isDead;
+		this._Player.SetLastDamageAndTarget((int)hitDamage, enemyCharacter, false);
+		this._Player.CallOnDamage((int)hitDamage, weaponCollGroup._HitPos, damageType, hitType);
 		enemyCharacter.HitStopFx(hitType);
-		if (num > 0f && hitType != BattleHitType.miss && flag2)
+		if (hitDamage > 0f && hitType != BattleHitType.miss && wasAlive)
 		{
 			SingletonMonoBehaviour<SkillManager>.instance.OnDamage(this._Player, enemyCharacter);
 		}
-		if (flag)
+		if (applyReaction)
 		{
 			if (!factor.isValid)
 			{

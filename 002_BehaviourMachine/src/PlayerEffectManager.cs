@@ -272,22 +272,22 @@ public class PlayerEffectManager : MonoBehaviour
         }
         // A name that is already in the dictionary makes Add throw, so callers check ContainsKey
         // first.
-        GameObject gameObject = (GameObject)GameObject.Instantiate(original);
-        if (gameObject != null)
+        GameObject effectObject = (GameObject)GameObject.Instantiate(original);
+        if (effectObject != null)
         {
             // When the prefab has no StageEffect, one is added to the first Animator, or else to
             // the first ParticleSystem. If neither exists, null is stored under the name.
-            StageEffect stageEffect = gameObject.GetComponentInChildren<StageEffect>();
+            StageEffect stageEffect = effectObject.GetComponentInChildren<StageEffect>();
             if(stageEffect == null)
             {
-                var aniCompo = gameObject.GetComponentInChildren<Animator>();
+                var aniCompo = effectObject.GetComponentInChildren<Animator>();
                 if(aniCompo != null)
                 {
                     stageEffect = aniCompo.gameObject.AddComponent<StageEffect>();
                 }
                 else
                 {
-                    var particleComp = gameObject.GetComponentInChildren<ParticleSystem>();
+                    var particleComp = effectObject.GetComponentInChildren<ParticleSystem>();
                     if (particleComp != null)
                     {
                         stageEffect = particleComp.gameObject.AddComponent<StageEffect>();
@@ -295,8 +295,8 @@ public class PlayerEffectManager : MonoBehaviour
                 }
             }
             this.effects.Add(prefabName, stageEffect);
-            gameObject.transform.parent = this.transform;
-            gameObject.transform.localPosition = Vector3.zero;
+            effectObject.transform.parent = this.transform;
+            effectObject.transform.localPosition = Vector3.zero;
         }
     }
 }

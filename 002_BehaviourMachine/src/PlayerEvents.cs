@@ -682,8 +682,7 @@ public class PlayerEvents : BaseFsmEvents
 		if (player.isMe)
 		{
 			// Showing the chain defaults to on when the preference is unset.
-			var isShowChain = PlayerPrefs.GetInt("SHOW_CHAIN", 1);
-			if (isShowChain > 0)
+			if (PlayerPrefs.GetInt("SHOW_CHAIN", 1) > 0)
 			{
 				SingletonMonoBehaviour<BattleInput>.instance.ShowChain(chain);
 			}

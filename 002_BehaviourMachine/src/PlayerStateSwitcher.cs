@@ -46,12 +46,12 @@ public class PlayerStateSwitcher : LordaVik {
 	/// </summary>
 	public void SwitchFsms(EquipWeaponType mainWeaponType,EquipWeaponType subWeaponType){
 		//↓前の武器の更新
-		foreach(KeyValuePair<EquipWeaponType, List<PlayerStateMachine>> p in _CurrentStateList){
-		    foreach(PlayerStateMachine p2 in p.Value){
-				p2.obj.parent = p2.parent;
-				p2.obj.gameObject.SetActive(false);
+		foreach(KeyValuePair<EquipWeaponType, List<PlayerStateMachine>> weaponStates in _CurrentStateList){
+		    foreach(PlayerStateMachine stateMachine in weaponStates.Value){
+				stateMachine.obj.parent = stateMachine.parent;
+				stateMachine.obj.gameObject.SetActive(false);
 		    }
-			p.Value.Clear();
+			weaponStates.Value.Clear();
 		}
 		_CurrentStateList.Clear();
 		_SkillStateList.Clear();
@@ -176,14 +176,14 @@ public class PlayerStateSwitcher : LordaVik {
 		}
 
 		//↓章断ノードの通信先補完
-		foreach(KeyValuePair<EquipWeaponType, List<PlayerStateMachine>> p in _CurrentStateList){
-			foreach(PlayerStateMachine p2 in p.Value){
-				foreach(BehaviourTree B in p2.obj.GetComponents<BehaviourTree>()){
+		foreach(KeyValuePair<EquipWeaponType, List<PlayerStateMachine>> weaponStates in _CurrentStateList){
+			foreach(PlayerStateMachine stateMachine in weaponStates.Value){
+				foreach(BehaviourTree B in stateMachine.obj.GetComponents<BehaviourTree>()){
 					foreach (var n in B.GetNodes()){
 						switch (n.GetType().ToString()){
 						case "BehaviourMachine.SendMessage":
-							SendMessage _send = n as SendMessage;
-							_send.gameObject = this._MainFsm.gameObject;
+							SendMessage sendNode = n as SendMessage;
+							sendNode.gameObject = this._MainFsm.gameObject;
 							break;
 						}
 					}
@@ -222,10 +222,10 @@ public class PlayerStateSwitcher : LordaVik {
 	}
 
 	public void SettingSkillSwitcher(PlayerSkillSwitcher switcher){
-		foreach(KeyValuePair<EquipWeaponType, List<PlayerStateMachine>> p in _CurrentStateList){
-			foreach(PlayerStateMachine p2 in p.Value){
-				if(p2.name.GetHashCode() == "skill".GetHashCode()){
-					switcher._SkillFsmTraList[p.Key] = p2.obj.transform;
+		foreach(KeyValuePair<EquipWeaponType, List<PlayerStateMachine>> weaponStates in _CurrentStateList){
+			foreach(PlayerStateMachine stateMachine in weaponStates.Value){
+				if(stateMachine.name.GetHashCode() == "skill".GetHashCode()){
+					switcher._SkillFsmTraList[weaponStates.Key] = stateMachine.obj.transform;
 				}
 			}
 		}
@@ -251,8 +251,7 @@ public class PlayerStateSwitcher : LordaVik {
 					foreach (var n in B.GetNodes()){
 						switch (n.GetType().ToString()){
 						case "BehaviourMachine.SendEventToOther":
-							SendEventToOther _send = n as SendEventToOther;
-							return _send;
+							return n as SendEventToOther;
 						}
 					}
 				}
@@ -274,21 +273,21 @@ public class PlayerStateSwitcher : LordaVik {
 			_PlayerEvents._isMainEquiped?_CurrentSubWeaponType:_CurrentWeaponType;
 
 		//断ノードの追加と攻撃スキル更新時の切り替え
-		foreach(KeyValuePair<EquipWeaponType, List<PlayerStateMachine>> p in _CurrentStateList){
+		foreach(KeyValuePair<EquipWeaponType, List<PlayerStateMachine>> weaponStates in _CurrentStateList){
 			// Only the equipped weapon's skill node becomes the skill switcher's current
 			// send-event node.
-			bool getTarget = (p.Key == skillType);
-			foreach(PlayerStateMachine p2 in p.Value){
-				bool SkillNodeCheck = p2.name.GetHashCode() == "skill".GetHashCode();
-				foreach(ActionState B in p2.obj.GetComponents<ActionState>()){
+			bool getTarget = (weaponStates.Key == skillType);
+			foreach(PlayerStateMachine stateMachine in weaponStates.Value){
+				bool SkillNodeCheck = stateMachine.name.GetHashCode() == "skill".GetHashCode();
+				foreach(ActionState B in stateMachine.obj.GetComponents<ActionState>()){
 					foreach (var n in B.GetNodes()){
 						switch (n.GetType().ToString()){
 						case "BehaviourMachine.SendEventToOther":
-							SendEventToOther _send = n as SendEventToOther;
+							SendEventToOther sendNode = n as SendEventToOther;
 							if(getTarget && SkillNodeCheck){
-								_PlayerEvents._skillSwitcher._CurrentSkillNodeSendEvent = _send;
+								_PlayerEvents._skillSwitcher._CurrentSkillNodeSendEvent = sendNode;
 							}
-							_send.other.Value = _MainFsm.gameObject;
+							sendNode.other.Value = _MainFsm.gameObject;
 							break;
 						}
 					}
@@ -341,12 +340,12 @@ public class PlayerStateSwitcher : LordaVik {
 	/// </summary>
 	public void ResetStateList(){
 		//↓前の武器の更新
-		foreach(KeyValuePair<EquipWeaponType, List<PlayerStateMachine>> p in _CurrentStateList){
-			foreach(PlayerStateMachine p2 in p.Value){
-				p2.obj.parent = p2.parent;
-				p2.obj.gameObject.SetActive(false);
+		foreach(KeyValuePair<EquipWeaponType, List<PlayerStateMachine>> weaponStates in _CurrentStateList){
+			foreach(PlayerStateMachine stateMachine in weaponStates.Value){
+				stateMachine.obj.parent = stateMachine.parent;
+				stateMachine.obj.gameObject.SetActive(false);
 			}
-			p.Value.Clear();
+			weaponStates.Value.Clear();
 		}
 		_CurrentStateList.Clear();
 		_SkillStateList.Clear();

@@ -12,8 +12,7 @@ public class PoisonMystSkillFx : BaseSkillFx
 	public override void Init(PlayerCharacter player, int skillId, string slot_no, int lv)
 	{
 		base.Init(player, skillId, slot_no, lv);
-		PoisonMystChildSkillFx[] array = childFxList;
-		foreach (PoisonMystChildSkillFx poisonMystChildSkillFx in array)
+		foreach (PoisonMystChildSkillFx poisonMystChildSkillFx in childFxList)
 		{
 			poisonMystChildSkillFx.Init(player, skillId, slot_no, lv);
 		}
@@ -32,8 +31,7 @@ public class PoisonMystSkillFx : BaseSkillFx
 
 	public void StopShot()
 	{
-		PoisonMystChildSkillFx[] array = childFxList;
-		foreach (PoisonMystChildSkillFx poisonMystChildSkillFx in array)
+		foreach (PoisonMystChildSkillFx poisonMystChildSkillFx in childFxList)
 		{
 			if (poisonMystChildSkillFx.gameObject.activeSelf)
 			{

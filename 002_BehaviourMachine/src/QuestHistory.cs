@@ -21,10 +21,10 @@ public class QuestHistory  {
 
 		// Read before Open, so CreateTable runs only when the file was absent. An existing file
 		// lacking the table is left as is.
-		bool b=System.IO.File.Exists(_filepath);
+		bool fileExisted=System.IO.File.Exists(_filepath);
 
 		Open ();
-		if( b==false){
+		if( fileExisted==false){
 			CreateTable();
 		}
 	}

@@ -188,8 +188,7 @@ public class QuestManager
 
 	public string GetQuestTimeLimit()
 	{
-		TimeSpan ts = new TimeSpan(0, 0, QUEST_TIME) - (DateTime.Now - questStartTime);
-		return TimeSpanFormatter (ts);
+		return TimeSpanFormatter (new TimeSpan(0, 0, QUEST_TIME) - (DateTime.Now - questStartTime));
 	}
 
     public bool IsBattleTimeup()
@@ -199,8 +198,7 @@ public class QuestManager
 
     public string GetBattleTimeLimit()
     {
-        TimeSpan ts = new TimeSpan(0, BATTLE_TIME, 0) - (DateTime.Now - battleStartTime);
-        return TimeSpanFormatter (ts);
+        return TimeSpanFormatter (new TimeSpan(0, BATTLE_TIME, 0) - (DateTime.Now - battleStartTime));
     }
 
     /// <summary>
@@ -237,10 +235,10 @@ public class QuestManager
     /// </summary>
     public static string TimeSpanFormatter( TimeSpan ts, string format = "mm:ss" )
 	{
-        string s = format;
-        s = s.Replace( "mm", System.Math.Abs( ts.Minutes ).ToString("00") );
-        s = s.Replace("ss", System.Math.Abs(ts.Seconds).ToString("00"));
+        string formatted = format;
+        formatted = formatted.Replace( "mm", System.Math.Abs( ts.Minutes ).ToString("00") );
+        formatted = formatted.Replace("ss", System.Math.Abs(ts.Seconds).ToString("00"));
         
-		return s;
+		return formatted;
 	}
 }

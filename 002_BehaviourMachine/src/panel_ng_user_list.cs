@@ -43,16 +43,16 @@ public class panel_ng_user_list : MonoBehaviour
         this.users = NgUser.GetNgUsers();
         // Only up to cellCount cells are kept; the wrap content recycles them as the list scrolls,
         // so 50 users still use 10 cells.
-        int num = Mathf.Min(this.cellCount, this.users.Count);
-        for (int index = this.transform.childCount; index < num; ++index)
+        int neededCells = Mathf.Min(this.cellCount, this.users.Count);
+        for (int index = this.transform.childCount; index < neededCells; ++index)
         {
-            GameObject gameObject = (GameObject)GameObject.Instantiate((UnityEngine.Object)this.elementPrefab);
-            gameObject.transform.SetParent(this.transform, false);
+            GameObject cell = (GameObject)GameObject.Instantiate((UnityEngine.Object)this.elementPrefab);
+            cell.transform.SetParent(this.transform, false);
         }
         this.removee.Clear();
         // Extra children are collected first and destroyed afterwards, because destroying while
         // indexing childCount would shift the indices.
-        for (int index = this.transform.childCount; index > num; --index)
+        for (int index = this.transform.childCount; index > neededCells; --index)
             this.removee.Add(this.transform.GetChild(index - 1));
         for (int index = 0; index < this.removee.Count; ++index)
         {
@@ -117,11 +117,11 @@ public class panel_ng_user_list : MonoBehaviour
         Bounds bounds = this.scrollView.bounds;
         // A zero clip height means no clipping, so the screen height is used as the half extent
         // and both arrows stay hidden.
-        float num = (double)finalClipRegion.w == 0.0 ? (float)Screen.height : finalClipRegion.w * 0.5f;
+        float halfExtent = (double)finalClipRegion.w == 0.0 ? (float)Screen.height : finalClipRegion.w * 0.5f;
         if ((bool)((UnityEngine.Object)this.spr_arrow_up))
-            this.spr_arrow_up.enabled = (double)bounds.max.y > (double)finalClipRegion.y + (double)num;
+            this.spr_arrow_up.enabled = (double)bounds.max.y > (double)finalClipRegion.y + (double)halfExtent;
         if (!(bool)((UnityEngine.Object)this.spr_arrow_down))
             return;
-        this.spr_arrow_down.enabled = (double)bounds.min.y < (double)finalClipRegion.y - (double)num;
+        this.spr_arrow_down.enabled = (double)bounds.min.y < (double)finalClipRegion.y - (double)halfExtent;
     }
 }

@@ -150,16 +150,16 @@ public class parts_Mission_Drawer : LordaVik {
 			
 			label.transform.localPosition = _labelDefaultLPos[_enemyInfoDic.Count];
 			label.transform.parent.gameObject.SetActive(true);			
-			Texture2D tmp = null;
+			Texture2D iconTexture = null;
 			
 			
 			// ダークモンスターチェック ダーク以外アイコンないとき？（ファイル名例:MissionEnemyIcon/2006101）
 			string targetStr = "MissionEnemyIcon/" + enemyId;
-			tmp = UnityEngine.Resources.Load(targetStr) as Texture2D;
+			iconTexture = UnityEngine.Resources.Load(targetStr) as Texture2D;
 			
 			// アイコンがあるとき
-			if(tmp != null){
-				texture.mainTexture = tmp;
+			if(iconTexture != null){
+				texture.mainTexture = iconTexture;
 				texture.gameObject.SetActive(true);
 			}
 			// ないとき

@@ -58,21 +58,21 @@ public class parts_battle_param_before_after
 	/** UILabelにカラー付き文字を表示する */
 	private void SetColorText ( UILabel aUILabel , int aVal ) {
 
-		string str = string.Empty;
+		string coloredText = string.Empty;
 
 		// Zero and decreases share one colour and increases get the other, so an unchanged stat
 		// looks the same as a drop. For example 120 before and 150 after shows "30" in the
 		// increase colour.
 		if ( aVal <= 0 ) {
-			str += "[0000ff]";
+			coloredText += "[0000ff]";
 		}else {
-			str += "[ff0000]";
+			coloredText += "[ff0000]";
 		}
 
-		str += aVal.ToString();
+		coloredText += aVal.ToString();
 
 		// The colour prefix is NGUI markup, so it is read only if the label has encoding enabled.
-		aUILabel.text = str;
+		aUILabel.text = coloredText;
 
 		aUILabel.gameObject.SetActive( true );
 	}

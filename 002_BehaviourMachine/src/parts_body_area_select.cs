@@ -103,8 +103,7 @@ public class parts_body_area_select : UIParts2
 			case QuestType.normal:
 				// Each help flag goes from 0 to 1 after the first showing, so each help dialog
 				// appears once per quest type until PlayerPrefs are cleared.
-				int a = PlayerPrefs.GetInt("SCENARIO_QUEST_HELP", 0);
-				if (a == 0)
+				if (PlayerPrefs.GetInt("SCENARIO_QUEST_HELP", 0) == 0)
 				{
 					DialogManager.OpenScenarioQuestHelp();
 
@@ -113,8 +112,7 @@ public class parts_body_area_select : UIParts2
 
 				break;
 			case QuestType.weekly:
-				int b = PlayerPrefs.GetInt("LIMIT_QUEST_HELP", 0);
-				if (b == 0)
+				if (PlayerPrefs.GetInt("LIMIT_QUEST_HELP", 0) == 0)
 				{
 					DialogManager.OpenLimitQuestHelp();
 
@@ -123,8 +121,7 @@ public class parts_body_area_select : UIParts2
 
 				break;
 			case QuestType.mission:
-				int c = PlayerPrefs.GetInt("MISSION_HELP", 0);
-				if (c == 0)
+				if (PlayerPrefs.GetInt("MISSION_HELP", 0) == 0)
 				{
 					DialogManager.OpenMissionHelp1();
 

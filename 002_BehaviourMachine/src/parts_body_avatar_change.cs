@@ -126,7 +126,7 @@ public class parts_body_avatar_change : UIParts2
 			_PartsAvatarChangeRight._UILabelDic["lbl_val_skill_lv_main"].text = UserDataManager.equipMain.GetEquipSlotListAll()[0].lv.ToString();
 		}
 		//サブ装備
-		if (UserDataManager.equipSub.equip_id == 10000000)
+		if (UserDataManager.equipSub.equip_id == (int)TUserEquip.eEmptyId.SUB)
 		{
 			_PartsAvatarChangeRight._PartsEquipIconSub.SetActiveTransition(false, false);
 			_PartsAvatarChangeRight._UILabelDic["lbl_name_sub"].gameObject.SetActive(false);
@@ -145,9 +145,9 @@ public class parts_body_avatar_change : UIParts2
 			_PartsAvatarChangeRight._UILabelDic["lbl_val_skill_lv_sub"].text = UserDataManager.equipSub.GetEquipSlotListAll()[0].lv.ToString();
 		}
 		//頭装備
-		if (UserDataManager.equipDressHead.equip_id == 20000000)
+		if (UserDataManager.equipDressHead.equip_id == (int)TUserEquip.eEmptyId.HEAD)
 		{
-			if (UserDataManager.equipHead.equip_id == 20000000)
+			if (UserDataManager.equipHead.equip_id == (int)TUserEquip.eEmptyId.HEAD)
 			{
 				_PartsAvatarChangeRight._PartsEquipIconHead.SetActiveTransition(false, false);
 				_PartsAvatarChangeRight._UILabelDic["lbl_name_head"].gameObject.SetActive(false);
@@ -169,9 +169,9 @@ public class parts_body_avatar_change : UIParts2
 		}
 
 		//体装備
-		if (UserDataManager.equipDressBody.equip_id == 30000000)
+		if (UserDataManager.equipDressBody.equip_id == (int)TUserEquip.eEmptyId.BODY)
 		{
-			if (UserDataManager.equipBody.equip_id == 30000000)
+			if (UserDataManager.equipBody.equip_id == (int)TUserEquip.eEmptyId.BODY)
 			{
 				_PartsAvatarChangeRight._PartsEquipIconBody.SetActiveTransition(false, false);
 				_PartsAvatarChangeRight._UILabelDic["lbl_name_body"].gameObject.SetActive(false);
@@ -640,7 +640,7 @@ public class parts_body_avatar_change : UIParts2
 		else
 		{
 			//装備解除
-			if (aPartsEquipIcon._TUserEquip.position_id == 14 || aPartsEquipIcon._TUserEquip.position_id == 13)
+			if (aPartsEquipIcon._TUserEquip.position_id == (int)EquipPosition.dressBody || aPartsEquipIcon._TUserEquip.position_id == (int)EquipPosition.dressHead)
 			{
 				UnselectOnFrom();
 				return;
@@ -880,7 +880,7 @@ public class parts_body_avatar_change : UIParts2
 				}
 				break;
 			case EquipPosition.sub:
-				if (UserDataManager.equipSub.equip_id == 10000000)
+				if (UserDataManager.equipSub.equip_id == (int)TUserEquip.eEmptyId.SUB)
 				{
 					_PartsAvatarChangeLeft._PartsEquipIconFrom.SetActiveTransition(false, false);
 				}
@@ -894,7 +894,7 @@ public class parts_body_avatar_change : UIParts2
 			case EquipPosition.head:
 				// Head and body compare the dress ids, not the armour ids, because the "from" icon
 				// shows what is actually drawn.
-				if (UserDataManager.equipDressHead.equip_id == 20000000)
+				if (UserDataManager.equipDressHead.equip_id == (int)TUserEquip.eEmptyId.HEAD)
 				{
 					_PartsAvatarChangeLeft._PartsEquipIconFrom.gameObject.SetActive(false);
 				}
@@ -906,7 +906,7 @@ public class parts_body_avatar_change : UIParts2
 				SingletonMonoBehaviour<TownUIManager>.instance.SetExecButton("変更する", OnClickChange);
 				break;
 			case EquipPosition.body:
-				if (UserDataManager.equipDressBody.equip_id == 30000000)
+				if (UserDataManager.equipDressBody.equip_id == (int)TUserEquip.eEmptyId.BODY)
 				{
 					_PartsAvatarChangeLeft._PartsEquipIconFrom.gameObject.SetActive(false);
 				}
@@ -1037,7 +1037,7 @@ public class parts_body_avatar_change : UIParts2
 		{
 			// 20000000 for head and 30000000 for body are the ids this screen treats as an empty
 			// slot, so the label shows that nothing is equipped.
-			if (localAvatarInfo._EquipHead == 20000000.ToString())
+			if (localAvatarInfo._EquipHead == ((int)TUserEquip.eEmptyId.HEAD).ToString())
 			{
 				_PartsAvatarChangeLeft._UILabelDic["lbl_name"].text = "装備なし";
 				return;
@@ -1045,7 +1045,7 @@ public class parts_body_avatar_change : UIParts2
 		}
 		if (_EquipPositionSelected == EquipPosition.body)
 		{
-			if (localAvatarInfo._EquipBody == 30000000.ToString())
+			if (localAvatarInfo._EquipBody == ((int)TUserEquip.eEmptyId.BODY).ToString())
 			{
 				_PartsAvatarChangeLeft._UILabelDic["lbl_name"].text = "装備なし";
 				return;
@@ -1063,8 +1063,8 @@ public class parts_body_avatar_change : UIParts2
 		else
 		{
 			//装備ステータスは削除の流れ＆To表示は表示されない
-			if (_PartsAvatarChangeLeft._PartsEquipIconFrom._TUserEquip.equip_id != 20000000 ||
-				_PartsAvatarChangeLeft._PartsEquipIconFrom._TUserEquip.equip_id != 30000000)
+			if (_PartsAvatarChangeLeft._PartsEquipIconFrom._TUserEquip.equip_id != (int)TUserEquip.eEmptyId.HEAD ||
+				_PartsAvatarChangeLeft._PartsEquipIconFrom._TUserEquip.equip_id != (int)TUserEquip.eEmptyId.BODY)
 			{
 				_PartsAvatarChangeLeft._UILabelDic["lbl_name"].text
 					= _PartsAvatarChangeLeft._PartsEquipIconFrom._TUserEquip.Equip.name;

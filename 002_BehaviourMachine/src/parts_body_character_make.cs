@@ -414,10 +414,10 @@ public class parts_body_character_make : UIParts2
 	public void VoiceListenerButton()
 	{
 		// Range with ints excludes the top, so the sample is 1 to 21.
-		int num = UnityEngine.Random.Range(1, 22);
+		int voiceIndex = UnityEngine.Random.Range(1, 22);
 		// Draws again until it differs from the last sample; this cannot end if only one value is
 		// possible.
-		for (; num == oldvoice; num = UnityEngine.Random.Range(1, 22))
+		for (; voiceIndex == oldvoice; voiceIndex = UnityEngine.Random.Range(1, 22))
 		{
 		}
 		// Stops the previous line so two previews never overlap.
@@ -427,13 +427,13 @@ public class parts_body_character_make : UIParts2
 		}
 		if (_gender == 1)
 		{
-			_voicePlayHandle = SingletonMonoBehaviour<SoundManager>.instance.PlayVoice(SoundManager.GenderVoiceTypeId(true, _m_voice), num);
+			_voicePlayHandle = SingletonMonoBehaviour<SoundManager>.instance.PlayVoice(SoundManager.GenderVoiceTypeId(true, _m_voice), voiceIndex);
 		}
 		else
 		{
-			_voicePlayHandle = SingletonMonoBehaviour<SoundManager>.instance.PlayVoice(SoundManager.GenderVoiceTypeId(false, _w_voice), num);
+			_voicePlayHandle = SingletonMonoBehaviour<SoundManager>.instance.PlayVoice(SoundManager.GenderVoiceTypeId(false, _w_voice), voiceIndex);
 		}
-		oldvoice = num;
+		oldvoice = voiceIndex;
 	}
 
 	/// <summary>
@@ -487,8 +487,8 @@ public class parts_body_character_make : UIParts2
 			return;
 		}
 		// Names beginning with GM in any of these brackets are refused; only the start is checked.
-		string[] array = new string[10] { "【GM】", "「GM」", "（GM）", "(GM)", "[GM]", "{GM}", "<GM>", "＜GM＞", "≪GM≫", "《GM》" };
-		foreach (string value in array)
+		string[] gmPrefixes = new string[10] { "【GM】", "「GM」", "（GM）", "(GM)", "[GM]", "{GM}", "<GM>", "＜GM＞", "≪GM≫", "《GM》" };
+		foreach (string value in gmPrefixes)
 		{
 			if (_name.StartsWith(value))
 			{
@@ -513,23 +513,23 @@ public class parts_body_character_make : UIParts2
 			{
 				SingletonExecInEdit<UiManager>.instance.SetBlocker(false);
 			});
-			int num;
-			int num2;
-			int num3;
+			int face;
+			int hair;
+			int voice;
 			if (_gender == 1)
 			{
-				num = _m_face;
-				num2 = _m_hair;
-				num3 = _m_voice;
+				face = _m_face;
+				hair = _m_hair;
+				voice = _m_voice;
 			}
 			else
 			{
-				num = _w_face;
-				num2 = _w_hair;
-				num3 = _w_voice;
+				face = _w_face;
+				hair = _w_hair;
+				voice = _w_voice;
 			}
 			// The flag is negated, so it is true only when this is a new player.
-			DialogManager.OpenCharaMakeConfirm(_name, _gender, num, num2, num3, !UICharacterMake.TOWN_CHARAMAKE_OPEN_FLAG, delegate
+			DialogManager.OpenCharaMakeConfirm(_name, _gender, face, hair, voice, !UICharacterMake.TOWN_CHARAMAKE_OPEN_FLAG, delegate
 			{
 				SendAPI();
 			}, delegate
@@ -581,22 +581,22 @@ public class parts_body_character_make : UIParts2
 		if (UICharacterMake.TOWN_CHARAMAKE_OPEN_FLAG)
 		{
 			ApiCharacterImageChange api_ = new ApiCharacterImageChange();
-			int num;
+			int face;
 			int hair;
 			int voice;
 			if (_gender == 1)
 			{
-				num = _m_face;
+				face = _m_face;
 				hair = _m_hair;
 				voice = _m_voice;
 			}
 			else
 			{
-				num = _w_face;
+				face = _w_face;
 				hair = _w_hair;
 				voice = _w_voice;
 			}
-			api_.SendRequest(_name, _gender, hair, num, voice, delegate
+			api_.SendRequest(_name, _gender, hair, face, voice, delegate
 			{
 				SceneManager.LoadLoginBonusCheck();
 				DialogManager.Close();

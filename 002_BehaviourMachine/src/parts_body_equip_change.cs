@@ -60,7 +60,7 @@ public class parts_body_equip_change : UIParts2 {
 			_PartsEquipChangeRight._UILabelDic["lbl_name_main_skill"].text = UserDataManager.equipMain.GetActiveSkill().name;
 			_PartsEquipChangeRight._UILabelDic["lbl_val_skill_lv_main"].text = UserDataManager.equipMain.GetEquipSlotListAll()[0].lv.ToString();
 		}
-		if(UserDataManager.equipSub.equip_id == 10000000) {
+		if(UserDataManager.equipSub.equip_id == (int)TUserEquip.eEmptyId.SUB) {
 			_PartsEquipChangeRight._PartsEquipIconSub.SetActiveTransition(false);
 			_PartsEquipChangeRight._UILabelDic["lbl_name_sub"].gameObject.SetActive(false);
 			_PartsEquipChangeRight._UILabelDic["lbl_name_sub_skill"].gameObject.SetActive(false);
@@ -76,7 +76,7 @@ public class parts_body_equip_change : UIParts2 {
 			_PartsEquipChangeRight._UILabelDic["lbl_val_skill_lv_sub"].text = UserDataManager.equipSub.GetEquipSlotListAll()[0].lv.ToString();
 		}
 		// Head and body compare against their own values and show only a name label.
-		if(UserDataManager.equipHead.equip_id == 20000000) {
+		if(UserDataManager.equipHead.equip_id == (int)TUserEquip.eEmptyId.HEAD) {
 			_PartsEquipChangeRight._PartsEquipIconHead.SetActiveTransition(false);
 			_PartsEquipChangeRight._UILabelDic["lbl_name_head"].gameObject.SetActive(false);
 			
@@ -87,7 +87,7 @@ public class parts_body_equip_change : UIParts2 {
 			_PartsEquipChangeRight._UILabelDic["lbl_name_head"].text = UserDataManager.equipHead.Equip.name;
 		}
 
-		if(UserDataManager.equipBody.equip_id == 30000000) {
+		if(UserDataManager.equipBody.equip_id == (int)TUserEquip.eEmptyId.BODY) {
 			_PartsEquipChangeRight._PartsEquipIconBody.SetActiveTransition(false);
 			_PartsEquipChangeRight._UILabelDic["lbl_name_body"].gameObject.SetActive(false);
 		} else {
@@ -525,7 +525,7 @@ public class parts_body_equip_change : UIParts2 {
 
 			// A scroll item whose position_id is anything other than these three values is not
 			// offered for selection. Clicking it clears the current choice.
-			if(aPartsEquipIcon._TUserEquip.position_id != 0 && aPartsEquipIcon._TUserEquip.position_id != 13 && aPartsEquipIcon._TUserEquip.position_id != 14) {
+			if(aPartsEquipIcon._TUserEquip.position_id != (int)EquipPosition.not_equiped && aPartsEquipIcon._TUserEquip.position_id != (int)EquipPosition.dressHead && aPartsEquipIcon._TUserEquip.position_id != (int)EquipPosition.dressBody) {
 				Unselect();
 				return;
 			}
@@ -673,7 +673,7 @@ public class parts_body_equip_change : UIParts2 {
 					}
 				break;
 				case EquipPosition.sub: 
-					if(UserDataManager.equipSub.equip_id == 10000000)
+					if(UserDataManager.equipSub.equip_id == (int)TUserEquip.eEmptyId.SUB)
 						_PartsEquipChangeLeft._PartsEquipIconFrom.SetActiveTransition(false);
 					else {
 						_PartsEquipChangeLeft._PartsEquipIconFrom.SetActiveTransition(true);
@@ -684,7 +684,7 @@ public class parts_body_equip_change : UIParts2 {
 				SingletonMonoBehaviour<TownUIManager>.instance.SetExecButton("変更する", OnClickChange);
 					break;
 				case EquipPosition.head: 
-					if(UserDataManager.equipHead.equip_id == 20000000)
+					if(UserDataManager.equipHead.equip_id == (int)TUserEquip.eEmptyId.HEAD)
 						_PartsEquipChangeLeft._PartsEquipIconFrom.SetActiveTransition(false);
 					else {
 						_PartsEquipChangeLeft._PartsEquipIconFrom.SetActiveTransition(true);
@@ -695,7 +695,7 @@ public class parts_body_equip_change : UIParts2 {
 				case EquipPosition.body: 
 					// The body case toggles the GameObject directly, while the other slots use
 					// SetActiveTransition.
-					if(UserDataManager.equipBody.equip_id == 30000000)
+					if(UserDataManager.equipBody.equip_id == (int)TUserEquip.eEmptyId.BODY)
 						_PartsEquipChangeLeft._PartsEquipIconFrom.gameObject.SetActive(false);
 					else {
 						_PartsEquipChangeLeft._PartsEquipIconFrom.gameObject.SetActive(true);

@@ -132,8 +132,8 @@ public class parts_body_event_New : UIParts2
 		// drives the label.
 		UserDataManager.gMEventInfo.GetRemainTime(out this._RemainDay, out this._RemainHour, out this._RemainMin);
 		this._MEventInfoList = DatabaseHelper.GetNowHeldEvent();
-		// flag becomes true only when the event's lottery exists and its term is currently open.
-		bool flag = false;
+		// lotteryOpen becomes true only when the event's lottery exists and its term is currently open.
+		bool lotteryOpen = false;
 		int nowEventGachaId = UserDataManager.gMEventInfo.gacha_id;
 		MGacha mgacha = (from _ in DatabaseManager.ExecuteQuery<MGacha>("SELECT * FROM m_gacha WHERE id = ?", new object[] { nowEventGachaId }).ToList<MGacha>()
 		select _).FirstOrDefault<MGacha>();
@@ -141,7 +141,7 @@ public class parts_body_event_New : UIParts2
 		{
 			int term_id = mgacha.term_id;
 			MTerms mterms = DatabaseHelper.GetMTerms(term_id);
-			// A missing term row closes the lottery button and logs an error; flag stays false.
+			// A missing term row closes the lottery button and logs an error; lotteryOpen stays false.
 			if (mterms == null)
 			{
 				Debug.LogError("MTermsにid" + term_id + "が見つからない");
@@ -149,10 +149,10 @@ public class parts_body_event_New : UIParts2
 			}
 			else
 			{
-				flag = mterms.CheckWithinTerm();
+				lotteryOpen = mterms.CheckWithinTerm();
 			}
 		}
-		bool flag2 = false;
+		bool questOpen = false;
 		// The quest is open only while some event is held now and this event's end time has not
 		// passed.
 		if (this._MEventInfoList.Count >= 1 && UserDataManager.gMEventInfo.IsWithInDateTimeTo())
@@ -178,13 +178,13 @@ public class parts_body_event_New : UIParts2
 			{
 				this._parts_r_frame.SetLabel("残り" + ((int)this._RemainMin).ToString("D2") + "分");
 			}
-			flag2 = true;
+			questOpen = true;
 		}
 		else
 		{
 			this._parts_r_frame.SetLabel("イベント期間は終了しました。");
 		}
-		if (flag2)
+		if (questOpen)
 		{
 			this._SwitcherRootDic["swt_Quest"].Activate("btn_Quest");
 			this._UILabelDic["lbl_quest"].text = UserDataManager.gMEventInfo.description;
@@ -241,7 +241,7 @@ public class parts_body_event_New : UIParts2
 		{
 			this._SwitcherRootDic["swt_Quest"].Activate("close_Quest");
 		}
-		if (flag)
+		if (lotteryOpen)
 		{
 			this._GachaButtonImage.SetImagePath(UserDataManager.gMEventInfo.gacha_image);
 			this._GachaButtonImage.LoadStart(null);

@@ -165,18 +165,18 @@ public class parts_body_material_sell : UIParts2
     {
       if (this._ObjMaterialIconSelected == aPartsMaterialIcon._Obj)
         return;
-      MaterialIconData materialIconData1 = (MaterialIconData) this._ObjMaterialIconSelected;
+      MaterialIconData previousIconData = (MaterialIconData) this._ObjMaterialIconSelected;
       // -1 marks the previous material as no longer selected before the new one starts at a count
       // of 1.
-      materialIconData1.selectCnt = -1;
-      materialIconData1.Update();
+      previousIconData.selectCnt = -1;
+      previousIconData.Update();
       this._ObjMaterialIconSelected = aPartsMaterialIcon._Obj;
-      MaterialIconData materialIconData2 = (MaterialIconData) this._ObjMaterialIconSelected;
-      materialIconData2.selectCnt = 1;
-      materialIconData2.Update();
-      this.UpdateLeftPanel(materialIconData2);
-      this._PartsSelectIconMaterial.SetSelect(materialIconData2._PartsMaterialIcon);
-      this.ShowPlusMinusButton(materialIconData2);
+      MaterialIconData selectedIconData = (MaterialIconData) this._ObjMaterialIconSelected;
+      selectedIconData.selectCnt = 1;
+      selectedIconData.Update();
+      this.UpdateLeftPanel(selectedIconData);
+      this._PartsSelectIconMaterial.SetSelect(selectedIconData._PartsMaterialIcon);
+      this.ShowPlusMinusButton(selectedIconData);
       this._PartsNewMaterialSellLeft.SetActiveTransition(true, false);
     }
   }

@@ -89,8 +89,8 @@ public class parts_body_multiple_decomposition : UIParts2
 	{
 		// Clicking an already selected item deselects it. The return right after Remove keeps the
 		// foreach from running on a modified list.
-		foreach (TUserEquip obj in selectTUserEquipList)
-			if (obj == aPartsEquipIcon._TUserEquip)//対象の装備が選択リストに入っている場合
+		foreach (TUserEquip equip in selectTUserEquipList)
+			if (equip == aPartsEquipIcon._TUserEquip)//対象の装備が選択リストに入っている場合
 			{
 				//選択された装備をリストから削除
 				selectTUserEquipList.Remove(aPartsEquipIcon._TUserEquip);
@@ -132,10 +132,10 @@ public class parts_body_multiple_decomposition : UIParts2
 	private void SetExecButton()
 	{
 		//武装備中の場合
-		foreach (TUserEquip obj in selectTUserEquipList)
+		foreach (TUserEquip equip in selectTUserEquipList)
 		{
 			// A single equipped item blocks the whole batch, and nothing is sent.
-			if (obj.position_id != 0)
+			if (equip.position_id != 0)
 			{
 				SingletonMonoBehaviour<SoundManager>.instance.PlaySE(1, 4);
 				DialogManager.OpenDialogOneButton("装備分解できません", "装備中の武具は分解できません。\n装備を外してから再度お試し下さい。", "確認", () => SingletonMonoBehaviour<SoundManager>.instance.PlaySE(1, 1));
@@ -151,8 +151,8 @@ public class parts_body_multiple_decomposition : UIParts2
 				//SEを再生
 				SingletonMonoBehaviour<SoundManager>.instance.PlaySE(1, 1);
 				//rare3以上が含まれているか判定する
-				foreach (TUserEquip obj in selectTUserEquipList)
-					if (obj.Equip.rare >= 3)
+				foreach (TUserEquip equip in selectTUserEquipList)
+					if (equip.Equip.rare >= 3)
 					{
 						//選択されたEquipを分解表示ダイアログに表示
 						DialogManager.OpenDialogTwoButton("確認", "選択中の武具に☆３以上の武具が含まれています\n本当に分解しますか？", "はい", "いいえ",
@@ -207,7 +207,7 @@ public class parts_body_multiple_decomposition : UIParts2
 					ApiEquipResolution mApiEquipResolution = new ApiEquipResolution();
 					//選択中の装備IDを配列にする
 					List<long> tmpIdList = new List<long>();
-					foreach (TUserEquip obj in selectTUserEquipList) tmpIdList.Add(obj.id);
+					foreach (TUserEquip equip in selectTUserEquipList) tmpIdList.Add(equip.id);
 					long[] mSelectEquipId = tmpIdList.ToArray();
 					//装備分解を送信する旨を伝える
 					mApiEquipResolution.SendRequest(

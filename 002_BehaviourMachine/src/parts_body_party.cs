@@ -18,8 +18,7 @@ public class parts_body_party : UIParts2
 		{
 			// Depends on a sibling object named parts_body_friend two levels up; Find returns null
 			// if it is renamed.
-			Body_Friend component = base.transform.parent.transform.parent.transform.Find("parts_body_friend").GetComponent<Body_Friend>();
-			component.Open(false);
+			base.transform.parent.transform.parent.transform.Find("parts_body_friend").GetComponent<Body_Friend>().Open(false);
 		}, false, false);
 	}
 

@@ -305,8 +305,7 @@ public class parts_body_power_up : UIParts2
 		TUserEquip tUserEquipTemp = UserDataManager.GetTUserEquipByTransactionId( aTUserEquip.id );
 		// The jewel uses still left are the equipment's allowed powerup_count minus the powerups
 		// already applied to the user's copy, read from the latest record for that id.
-		int aJewelLeftCnt = tUserEquipTemp.Equip.powerup_count - tUserEquipTemp.powerup_count;
-		return aJewelLeftCnt;
+		return tUserEquipTemp.Equip.powerup_count - tUserEquipTemp.powerup_count;
 	}
 
 	//通常強化済みは選択させない

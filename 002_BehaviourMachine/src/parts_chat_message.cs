@@ -73,10 +73,10 @@ public class parts_chat_message : MonoBehaviour
         // newlines can be estimated taller than the bubble Substantiate draws.
         using (var reader = new StringReader(chatLogData.message))
         {
-            var s = reader.ReadLine();
-            while (s != null)
+            var line = reader.ReadLine();
+            while (line != null)
             {
-                var text = s.Replace("\r", string.Empty).Replace("\n", string.Empty);
+                var text = line.Replace("\r", string.Empty).Replace("\n", string.Empty);
                 
                 if (text.Length > MAX_LETTER_PER_LINE)
                 {
@@ -98,7 +98,7 @@ public class parts_chat_message : MonoBehaviour
                 {
                     wrappedLineCount += 1;
                 }
-                s = reader.ReadLine();
+                line = reader.ReadLine();
             }
         }
         

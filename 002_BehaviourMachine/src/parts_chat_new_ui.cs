@@ -272,23 +272,23 @@ public class parts_chat_new_ui : UIParts2
 				chatChannels[item.userid] = chatChannel;
 			}
 		}
-		List<int> list = new List<int>(chatChannels.Keys);
+		List<int> channelIds = new List<int>(chatChannels.Keys);
 		instance.friendButtonFiller.Buttons.Clear();
-		foreach (int item2 in list)
+		foreach (int channelId in channelIds)
 		{
-			if (chatChannels[item2].userId == -2 || chatChannels[item2].userId == -1 || NgUser.GetUser(chatChannels[item2].userId).userid != 0)
+			if (chatChannels[channelId].userId == -2 || chatChannels[channelId].userId == -1 || NgUser.GetUser(chatChannels[channelId].userId).userid != 0)
 			{
 				continue;
 			}
-			if (chatLogger.GetNoneReadPrivateCount(chatChannels[item2].userId, 50) == 0)
+			if (chatLogger.GetNoneReadPrivateCount(chatChannels[channelId].userId, 50) == 0)
 			{
-				chatChannels[item2].hasRead = true;
+				chatChannels[channelId].hasRead = true;
 			}
 			else
 			{
-				chatChannels[item2].hasRead = false;
+				chatChannels[channelId].hasRead = false;
 			}
-			instance.friendButtonFiller.Buttons.Add(chatChannels[item2]);
+			instance.friendButtonFiller.Buttons.Add(chatChannels[channelId]);
 		}
 		instance.friendButtonFiller.dirty = true;
 	}
@@ -328,8 +328,7 @@ public class parts_chat_new_ui : UIParts2
 			ChatChannel chatChannel = chatChannels[-2];
 			chatChannel.buttonColorState = UIButtonColor.State.Pressed;
 			_UIButtonDic["btn_world"].SetColorState(chatChannel.buttonColorState);
-			ChatLogger instance = ChatLogger.GetInstance(ChatLogger.CHAT_DB_NAME);
-			instance.SetAllReaded(ChatController.CHAT_ALL);
+			ChatLogger.GetInstance(ChatLogger.CHAT_DB_NAME).SetAllReaded(ChatController.CHAT_ALL);
 			_UISpriteDic["Spr_R_world"].gameObject.SetActive(value: true);
 			_UISpriteDic["Spr_L_world"].gameObject.SetActive(value: true);
 			chatChannel.hasRead = true;
@@ -364,8 +363,7 @@ public class parts_chat_new_ui : UIParts2
 			ChatChannel chatChannel = chatChannels[-1];
 			chatChannel.buttonColorState = UIButtonColor.State.Pressed;
 			_UIButtonDic["btn_area"].SetColorState(chatChannel.buttonColorState);
-			ChatLogger instance = ChatLogger.GetInstance(ChatLogger.CHAT_DB_NAME);
-			instance.SetAllReaded(ChatController.CHAT_AREA);
+			ChatLogger.GetInstance(ChatLogger.CHAT_DB_NAME).SetAllReaded(ChatController.CHAT_AREA);
 			_UISpriteDic["Spr_R_area"].gameObject.SetActive(value: true);
 			_UISpriteDic["Spr_L_area"].gameObject.SetActive(value: true);
 			chatChannel.hasRead = true;
@@ -389,8 +387,7 @@ public class parts_chat_new_ui : UIParts2
 			ChatChannel chatChannel = chatChannels[-1];
 			chatChannel.buttonColorState = UIButtonColor.State.Pressed;
 			_UIButtonDic["btn_area"].SetColorState(chatChannel.buttonColorState);
-			ChatLogger instance = ChatLogger.GetInstance(ChatLogger.CHAT_DB_NAME);
-			instance.SetAllReaded(ChatController.CHAT_AREA);
+			ChatLogger.GetInstance(ChatLogger.CHAT_DB_NAME).SetAllReaded(ChatController.CHAT_AREA);
 			_UISpriteDic["Spr_R_area"].gameObject.SetActive(value: true);
 			_UISpriteDic["Spr_L_area"].gameObject.SetActive(value: true);
 			chatChannel.hasRead = true;
@@ -511,18 +508,18 @@ public class parts_chat_new_ui : UIParts2
 		{
 			return;
 		}
-		bool flag = true;
-		while (flag)
+		bool removedAny = true;
+		while (removedAny)
 		{
 			StringInfo stringInfo = new StringInfo(text);
-			flag = false;
+			removedAny = false;
 			for (int i = 0; i < stringInfo.LengthInTextElements; i++)
 			{
-				string text2 = stringInfo.SubstringByTextElements(i, 1);
-				if ("❥❤ღ💛💙💜💚💔💗💓💕💖💞💘💌😄😃😊😉😍😘😚😜😝😳😁😔😌😒😞😣😢😂😭😪😥😰😅😓😩😫😨😱😠😡😤😖😆😋😷😎😵😲😈👿😐😶😇😏👲👳👮👷💂👶👦👧👨👩👴👵👱👸☭♚♔♛♕☠❧❦⁂☏☎✆➷☺☻☹✉❀✿☸✞✟✄✃✂✖☀☂💧☁☃❅❆❄♜♝♞♟♖♗♘♙♭♮♯♨☑☒∮☝☞☜☛☚✐✏✎✒✑✍☪☽☤☣✰✯✡✩✪✫✱✲✢☄❢❣⇒⇐⇑⇓⇨⇦⇧⇩⇢⇠⇡⇣↗↘↖↙⇛⇚↕↔⇕⇔↷↺↶↻↱↰↳↲↴↵↪↩⇇⇉⇈⇊⇄⇆⇅⤵⤴✨✊✌\uFE0F✋☝\uFE0F❤\uFE0F⭐\uFE0F☀\uFE0F⛅\uFE0F☁\uFE0F⚡\uFE0F☔\uFE0F❄\uFE0F⛄\uFE0F✂\uFE0F✒\uFE0F✏\uFE0F⚽\uFE0F⚾\uFE0F⛳\uFE0F☕\uFE0F⛪\uFE0F⛺\uFE0F⛵\uFE0F⚓\uFE0F✈\uFE0F⛲\uFE0F⚠\uFE0F⛽\uFE0F♨\uFE0F⬆\uFE0F⬇\uFE0F⬅\uFE0F➡\uFE0F↗\uFE0F↖\uFE0F↪\uFE0F↘\uFE0Fℹ\uFE0F↙\uFE0F⏪↔\uFE0F⏩↕\uFE0F⏫⏬◀\uFE0F⤵\uFE0F▶\uFE0F⤴\uFE0F↩\uFE0F♿\uFE0F㊙\uFE0F㊗\uFE0FⓂ\uFE0F✅✴\uFE0F⛔\uFE0F✳\uFE0F❇\uFE0F❎➿♑\uFE0F♻\uFE0F♒\uFE0F♈\uFE0F♓\uFE0F♉\uFE0F⛎♊\uFE0F♋\uFE0F♌\uFE0F♍\uFE0F♎\uFE0F♏\uFE0F♐\uFE0F❌‼\uFE0F⁉\uFE0F❗\uFE0F❓❕❔⭕\uFE0F✖\uFE0F➕➖➗\uFE0F〽\uFE0F◼\uFE0F◻\uFE0F◾\uFE0F◽\uFE0F▪\uFE0F▫\uFE0F✔\uFE0F☑\uFE0F➰〰⚫\uFE0F⚪\uFE0F⬜\uFE0F⬛\uFE0F".Contains(text2))
+				string textElement = stringInfo.SubstringByTextElements(i, 1);
+				if ("❥❤ღ💛💙💜💚💔💗💓💕💖💞💘💌😄😃😊😉😍😘😚😜😝😳😁😔😌😒😞😣😢😂😭😪😥😰😅😓😩😫😨😱😠😡😤😖😆😋😷😎😵😲😈👿😐😶😇😏👲👳👮👷💂👶👦👧👨👩👴👵👱👸☭♚♔♛♕☠❧❦⁂☏☎✆➷☺☻☹✉❀✿☸✞✟✄✃✂✖☀☂💧☁☃❅❆❄♜♝♞♟♖♗♘♙♭♮♯♨☑☒∮☝☞☜☛☚✐✏✎✒✑✍☪☽☤☣✰✯✡✩✪✫✱✲✢☄❢❣⇒⇐⇑⇓⇨⇦⇧⇩⇢⇠⇡⇣↗↘↖↙⇛⇚↕↔⇕⇔↷↺↶↻↱↰↳↲↴↵↪↩⇇⇉⇈⇊⇄⇆⇅⤵⤴✨✊✌\uFE0F✋☝\uFE0F❤\uFE0F⭐\uFE0F☀\uFE0F⛅\uFE0F☁\uFE0F⚡\uFE0F☔\uFE0F❄\uFE0F⛄\uFE0F✂\uFE0F✒\uFE0F✏\uFE0F⚽\uFE0F⚾\uFE0F⛳\uFE0F☕\uFE0F⛪\uFE0F⛺\uFE0F⛵\uFE0F⚓\uFE0F✈\uFE0F⛲\uFE0F⚠\uFE0F⛽\uFE0F♨\uFE0F⬆\uFE0F⬇\uFE0F⬅\uFE0F➡\uFE0F↗\uFE0F↖\uFE0F↪\uFE0F↘\uFE0Fℹ\uFE0F↙\uFE0F⏪↔\uFE0F⏩↕\uFE0F⏫⏬◀\uFE0F⤵\uFE0F▶\uFE0F⤴\uFE0F↩\uFE0F♿\uFE0F㊙\uFE0F㊗\uFE0FⓂ\uFE0F✅✴\uFE0F⛔\uFE0F✳\uFE0F❇\uFE0F❎➿♑\uFE0F♻\uFE0F♒\uFE0F♈\uFE0F♓\uFE0F♉\uFE0F⛎♊\uFE0F♋\uFE0F♌\uFE0F♍\uFE0F♎\uFE0F♏\uFE0F♐\uFE0F❌‼\uFE0F⁉\uFE0F❗\uFE0F❓❕❔⭕\uFE0F✖\uFE0F➕➖➗\uFE0F〽\uFE0F◼\uFE0F◻\uFE0F◾\uFE0F◽\uFE0F▪\uFE0F▫\uFE0F✔\uFE0F☑\uFE0F➰〰⚫\uFE0F⚪\uFE0F⬜\uFE0F⬛\uFE0F".Contains(textElement))
 				{
-					text = text.Replace(text2, string.Empty);
-					flag = true;
+					text = text.Replace(textElement, string.Empty);
+					removedAny = true;
 					break;
 				}
 			}
@@ -538,27 +535,27 @@ public class parts_chat_new_ui : UIParts2
 		}
 		else
 		{
-			bool flag = true;
+			bool allRead = true;
 			foreach (KeyValuePair<int, ChatChannel> chatChannel in chatChannels)
 			{
 				if (chatChannel.Value != null && !chatChannel.Value.hasRead)
 				{
-					flag = false;
+					allRead = false;
 					break;
 				}
 			}
-			if (flag)
+			if (allRead)
 			{
 				foreach (ChatChannel instantFriend in instantFriends)
 				{
 					if (!instantFriend.hasRead)
 					{
-						flag = false;
+						allRead = false;
 						break;
 					}
 				}
 			}
-			allChatBadge.SetActive(!flag);
+			allChatBadge.SetActive(!allRead);
 		}
 		if ((bool)worldChatBadge)
 		{
@@ -812,8 +809,8 @@ public class parts_chat_new_ui : UIParts2
 		foreach (TGachaResult row in LastGachaResult)
 		{
 			MEquip mEquipById = DatabaseHelper.GetMEquipById(row.id.ToString());
-			int num = 4;
-			if (mEquipById.rare >= num)
+			int minRare = 4;
+			if (mEquipById.rare >= minRare)
 			{
 				SingletonMonoBehaviour<ChatController>.instance.SaySystemAll(selfUserName + "さんが" + mEquipById.name + "☆" + mEquipById.rare + "を獲得!!");
 				return row.id;
@@ -840,26 +837,26 @@ public class parts_chat_new_ui : UIParts2
 
 	private static int GetTLSCapacity()
 	{
-		List<IntPtr> list = new List<IntPtr>();
-		int num = 0;
+		List<IntPtr> keys = new List<IntPtr>();
+		int keyCount = 0;
 		while (true)
 		{
 			IntPtr intPtr = Marshal.AllocHGlobal(4);
-			list.Add(intPtr);
+			keys.Add(intPtr);
 			if (pthread_key_create(intPtr, IntPtr.Zero) != 0)
 			{
 				break;
 			}
-			num++;
+			keyCount++;
 		}
-		for (int i = 0; i < list.Count; i++)
+		for (int i = 0; i < keys.Count; i++)
 		{
-			if (i < num)
+			if (i < keyCount)
 			{
-				pthread_key_delete(list[i]);
+				pthread_key_delete(keys[i]);
 			}
-			Marshal.FreeHGlobal(list[i]);
+			Marshal.FreeHGlobal(keys[i]);
 		}
-		return num;
+		return keyCount;
 	}
 }

@@ -58,18 +58,18 @@ public class parts_decomposition_left : UIParts2
             mEquipResolutionList.Clear();
         tUserEquipSkilList.Clear();
         mEquipResolutionList = DatabaseHelper.GetEquipResolutionType(tUserEquip);
-        int num = 0;
-        // Materials take the first slots; num ends at the material count and becomes the offset
+        int materialIndex = 0;
+        // Materials take the first slots; materialIndex ends at the material count and becomes the offset
         // for skills.
-        for (; num < mEquipResolutionList.Count; ++num)
-            partsList[num].SetMaterialIcon(mEquipResolutionList[num].MMaterial, mEquipResolutionList[num].num);
+        for (; materialIndex < mEquipResolutionList.Count; ++materialIndex)
+            partsList[materialIndex].SetMaterialIcon(mEquipResolutionList[materialIndex].MMaterial, mEquipResolutionList[materialIndex].num);
         tUserEquipSkilList = tUserEquip.GetEquipSlotListAll();
         for (int index = 0; index < tUserEquipSkilList.Count; ++index)
         {
             // Slots with no skill are skipped but still use their index, so a skill's slot
             // position follows its equip slot position.
             if (tUserEquipSkilList[index].Skill != null)
-                partsList[num + index].SetTUserEquipSlotIcon(tUserEquipSkilList[index]);
+                partsList[materialIndex + index].SetTUserEquipSlotIcon(tUserEquipSkilList[index]);
         }
     }
 

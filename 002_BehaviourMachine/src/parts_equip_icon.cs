@@ -277,8 +277,8 @@ public class parts_equip_icon : parts_icon<parts_equip_icon>
 	/// </summary>
 	public bool IsDressEquip(int position_id)
 	{
-		if(position_id == 13) return true;
-		if(position_id == 14) return true;
+		if(position_id == (int)EquipPosition.dressHead) return true;
+		if(position_id == (int)EquipPosition.dressBody) return true;
 		return false;
 	}
 }

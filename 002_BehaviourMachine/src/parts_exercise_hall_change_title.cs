@@ -91,12 +91,12 @@ public class parts_exercise_hall_change_title : UIParts2 {
 		titlePlateList [0].transform.localScale = Vector3.one;
 		nowTitle.changeTitleTop = this;
 
-		var flag = false;
+		var hasSelected = false;
 		// The confirm button stays half-transparent until a plate is pressed.
 		SingletonMonoBehaviour<TownUIManager>.instance.HalfAlphaExecButton(hideExecButtonName);
 		for (int i = 0; i < UserDataManagerBase.t_user_title.Length; i++) {
 			if (UserDataManagerBase.t_user_title [i].selected == 1) {
-				flag = true;
+				hasSelected = true;
 				titlePlateList.Add (Instantiate (titlePlate) as GameObject);
 				// Index 1 assumes only one title has selected == 1.
 				TitlePlate nowSelectPlate = titlePlateList[1].GetComponent<TitlePlate>();
@@ -122,7 +122,7 @@ public class parts_exercise_hall_change_title : UIParts2 {
 		for (int i = 0; i < plusPlateList.Count; i++) {
 			// k matches the list index of the plate just added, given the earlier slots.
 			int k = i + 1;
-			if (flag) {
+			if (hasSelected) {
 				k = i + 2;
 			}
 			if (plusPlateList [i].selected != 1) {

@@ -617,11 +617,11 @@ public class parts_filter_sort
             GameObject dialogObject = DialogManager.instance.GetPrefab(filter1Type.ToString());
 
         // 選択肢ボタンの取得方法
-            Panel_FilterSortDialogBase f = dialogObject.GetComponent<Panel_FilterSortDialogBase>();
+            Panel_FilterSortDialogBase filterDialog = dialogObject.GetComponent<Panel_FilterSortDialogBase>();
 
 
             //  新規表示 フィルタ値で初期化
-            _UILabelDic[ "lbl_filter_1_txt" ].text = f.GetByValue(filter1Value).transform.GetChild(0).gameObject.GetComponent<UILabel>().text;
+            _UILabelDic[ "lbl_filter_1_txt" ].text = filterDialog.GetByValue(filter1Value).transform.GetChild(0).gameObject.GetComponent<UILabel>().text;
 
         }
         //  フィルタ02表示
@@ -632,11 +632,11 @@ public class parts_filter_sort
             GameObject dialogObject = DialogManager.instance.GetPrefab(filter2Type.ToString());
 
         // 選択肢ボタンの取得方法
-            Panel_FilterSortDialogBase f = dialogObject.GetComponent<Panel_FilterSortDialogBase>();
+            Panel_FilterSortDialogBase filterDialog = dialogObject.GetComponent<Panel_FilterSortDialogBase>();
 
 
             //  新規表示 フィルタ値で初期化
-            _UILabelDic[ "lbl_filter_2_txt" ].text = f.GetByValue(filter2Value).transform.GetChild(0).gameObject.GetComponent<UILabel>().text;
+            _UILabelDic[ "lbl_filter_2_txt" ].text = filterDialog.GetByValue(filter2Value).transform.GetChild(0).gameObject.GetComponent<UILabel>().text;
         }
 
 
@@ -651,11 +651,11 @@ public class parts_filter_sort
             GameObject dialogObject = DialogManager.instance.GetPrefab(sortType.ToString());
 
         // 選択肢ボタンの取得方法
-            Panel_FilterSortDialogBase f = dialogObject.GetComponent<Panel_FilterSortDialogBase>();
+            Panel_FilterSortDialogBase filterDialog = dialogObject.GetComponent<Panel_FilterSortDialogBase>();
 
 
             //  新規表示 ソート値で初期化
-            _UILabelDic[ "lbl_sort_txt" ].text = f.GetByValue(sortValue).transform.GetChild(0).gameObject.GetComponent<UILabel>().text;
+            _UILabelDic[ "lbl_sort_txt" ].text = filterDialog.GetByValue(sortValue).transform.GetChild(0).gameObject.GetComponent<UILabel>().text;
 
 
         }

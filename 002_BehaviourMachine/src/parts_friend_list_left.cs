@@ -14,15 +14,15 @@ public class parts_friend_list_left : UIParts2
 		List<UIWidget> widgetList = new List<UIWidget>();
 		if (UserDataManager.instance._TUserFriendListList.Length > 0) {
 			for (int index = 0; index < UserDataManager.instance._TUserFriendListList.Length; index++) {
-				GameObject gameObject = this._ScrollControllerDic ["scr_friend_list"].CreateScrollElement ();
-				UIWidget component = gameObject.GetComponent<UIWidget> ();
+				GameObject row = this._ScrollControllerDic ["scr_friend_list"].CreateScrollElement ();
+				UIWidget widget = row.GetComponent<UIWidget> ();
 				// Rows start invisible and are shown together after 0.5 seconds.
-				component.alpha = 0f;
-				widgetList.Add (component);
-				parts_user_info_2 component2 = gameObject.GetComponent<parts_user_info_2> ();
-				if (component2 != null) {
-					component2.RegisterCallBack (this);
-					component2.setValue (UserDataManager.instance._TUserFriendListList [index]);	
+				widget.alpha = 0f;
+				widgetList.Add (widget);
+				parts_user_info_2 friendInfo = row.GetComponent<parts_user_info_2> ();
+				if (friendInfo != null) {
+					friendInfo.RegisterCallBack (this);
+					friendInfo.setValue (UserDataManager.instance._TUserFriendListList [index]);	
 				}
 			}
 		}

@@ -47,13 +47,13 @@ public class parts_lv_jewel : UIParts2
 			text = "[ffffff]" + lv.ToString() + "/" + this._LevelMax.ToString();
 		}
 		this._UILabelDic["lbl_lv_val"].text = text;
-		int num = tUserEquipByTransactionId.EquipLv.max_exp - tUserEquipByTransactionId.EquipLv.min_exp;
-		int num2 = tUserEquipByTransactionId.exp - tUserEquipByTransactionId.EquipLv.min_exp;
+		int levelExpRange = tUserEquipByTransactionId.EquipLv.max_exp - tUserEquipByTransactionId.EquipLv.min_exp;
+		int expInLevel = tUserEquipByTransactionId.exp - tUserEquipByTransactionId.EquipLv.min_exp;
 		// Both bar fractions use the current level's range: with min 100, max 199, exp 150 and a
 		// gain of 80, the bars read 0.505 and 1.313. The "after" value can pass 1 when the gain
 		// crosses a level.
-		float value = (float)num2 / (float)num;
-		float value2 = (float)(num2 + aGetExp) / (float)num;
+		float barValue = (float)expInLevel / (float)levelExpRange;
+		float barValueAfter = (float)(expInLevel + aGetExp) / (float)levelExpRange;
 		if (lv == this._LevelMax)
 		{
 			this._UILabelDic["lbl_next_val"].text = "-";
@@ -62,30 +62,30 @@ public class parts_lv_jewel : UIParts2
 		{
 			// The +1 treats max_exp as the last experience point still inside this level, e.g. max
 			// 199 and exp 150 gives 50 to next.
-			int num3 = tUserEquipByTransactionId.EquipLv.max_exp + 1 - tUserEquipByTransactionId.exp;
-			this._UILabelDic["lbl_next_val"].text = num3.ToString();
+			int expToNext = tUserEquipByTransactionId.EquipLv.max_exp + 1 - tUserEquipByTransactionId.exp;
+			this._UILabelDic["lbl_next_val"].text = expToNext.ToString();
 		}
-		this._UISliderDic["sld_exp_bar"].value = value;
-		this._UISliderDic["sld_exp_bar_after"].value = value2;
+		this._UISliderDic["sld_exp_bar"].value = barValue;
+		this._UISliderDic["sld_exp_bar_after"].value = barValueAfter;
 		// Remaining boosts after this operation: allowed count, minus used, minus the jewels about
 		// to be spent.
-		int num4 = tUserEquipByTransactionId.Equip.powerup_count - tUserEquipByTransactionId.powerup_count - aUseJewel;
-		string text2;
+		int remainingBoosts = tUserEquipByTransactionId.Equip.powerup_count - tUserEquipByTransactionId.powerup_count - aUseJewel;
+		string jewelText;
 		// Zero remaining is tinted in the error colour, ahead of the check for whether any jewels
 		// are spent.
-		if (num4 == 0)
+		if (remainingBoosts == 0)
 		{
-			text2 = "[" + SingletonMonoBehaviour<TownUIManager>.instance._ColorError.ToHex() + "]";
+			jewelText = "[" + SingletonMonoBehaviour<TownUIManager>.instance._ColorError.ToHex() + "]";
 		}
 		else if (aUseJewel == 0)
 		{
-			text2 = "[ffffff]";
+			jewelText = "[ffffff]";
 		}
 		else
 		{
-			text2 = "[" + SingletonMonoBehaviour<TownUIManager>.instance._ColorChange.ToHex() + "]";
+			jewelText = "[" + SingletonMonoBehaviour<TownUIManager>.instance._ColorChange.ToHex() + "]";
 		}
-		text2 += num4.ToString();
-		this._UILabelDic["lbl_jewel_val"].text = text2;
+		jewelText += remainingBoosts.ToString();
+		this._UILabelDic["lbl_jewel_val"].text = jewelText;
 	}
 }

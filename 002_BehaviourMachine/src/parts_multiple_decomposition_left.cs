@@ -58,19 +58,19 @@ public class parts_multiple_decomposition_left : UIParts2
                     // The skill is copied so that setting lv touches only the dictionary key.
                     MSkill key = (MSkill)tUserEquipSlot.Skill.ShallowCopy();
                     key.lv = tUserEquipSlot.lv;
-                    bool flag = false;
+                    bool found = false;
                     // Skills are matched by id and lv, not by reference, so equal skills from
                     // different items share one counted icon, e.g. three matching slots give x3.
                     foreach (KeyValuePair<MSkill, int> keyValuePair in mSkillDic)
                     {
                         if (keyValuePair.Key.id == key.id && keyValuePair.Key.lv == key.lv)
                         {
-                            flag = true;
+                            found = true;
                             mSkillDic[keyValuePair.Key]++;
                             break;
                         }
                     }
-                    if (!flag)
+                    if (!found)
                         mSkillDic.Add(key, 1);
                 }
             }
@@ -81,26 +81,26 @@ public class parts_multiple_decomposition_left : UIParts2
         {
             foreach (KeyValuePair<MMaterial, int> keyValuePair in mMaterialDic)
             {
-                parts_all_icon component = materialAllIconPool.GetInstance().GetComponent<parts_all_icon>();
-                component.SetMMaterial(keyValuePair.Key, string.Empty);
-                component.SetWaitLabel("x" + keyValuePair.Value);
-                component.transform.parent = uiGrid.transform;
-                component.transform.localScale = new Vector3(0.8f, 0.8f, 0.8f);
+                parts_all_icon icon = materialAllIconPool.GetInstance().GetComponent<parts_all_icon>();
+                icon.SetMMaterial(keyValuePair.Key, string.Empty);
+                icon.SetWaitLabel("x" + keyValuePair.Value);
+                icon.transform.parent = uiGrid.transform;
+                icon.transform.localScale = new Vector3(0.8f, 0.8f, 0.8f);
                 // Toggling active off then on re-runs activation on a reused pool instance.
-                component.gameObject.SetActive(false);
-                component.gameObject.SetActive(true);
-                partsAllIconList.Add(component);
+                icon.gameObject.SetActive(false);
+                icon.gameObject.SetActive(true);
+                partsAllIconList.Add(icon);
             }
             foreach (KeyValuePair<MSkill, int> keyValuePair in mSkillDic)
             {
-                parts_all_icon component = materialAllIconPool.GetInstance().GetComponent<parts_all_icon>();
-                component.SetMSkill(keyValuePair.Key, string.Empty);
-                component.SetWaitLabel("x" + keyValuePair.Value);
-                component.transform.parent = uiGrid.transform;
-                component.transform.localScale = new Vector3(0.8f, 0.8f, 0.8f);
-                component.gameObject.SetActive(false);
-                component.gameObject.SetActive(true);
-                partsAllIconList.Add(component);
+                parts_all_icon icon = materialAllIconPool.GetInstance().GetComponent<parts_all_icon>();
+                icon.SetMSkill(keyValuePair.Key, string.Empty);
+                icon.SetWaitLabel("x" + keyValuePair.Value);
+                icon.transform.parent = uiGrid.transform;
+                icon.transform.localScale = new Vector3(0.8f, 0.8f, 0.8f);
+                icon.gameObject.SetActive(false);
+                icon.gameObject.SetActive(true);
+                partsAllIconList.Add(icon);
             }
             // Repositions one callback later, after the new children are in the grid, and then
             // resets the scroll view.

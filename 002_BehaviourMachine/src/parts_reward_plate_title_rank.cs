@@ -15,31 +15,31 @@ public class parts_reward_plate_title_rank : UIParts2
 	/// </summary>
 	public void SetLabel(FrameMode aFrameMode, int aRankFrom, int aRankTo)
 	{
-		string str;
+		string rankText;
 		if(aRankFrom == aRankTo)
 		{
-			str = aRankFrom.ToString();
+			rankText = aRankFrom.ToString();
 		}
 		else
 		{
-			str = aRankFrom.ToString() + "~" + aRankTo.ToString();
+			rankText = aRankFrom.ToString() + "~" + aRankTo.ToString();
 		}
 
 		switch(aFrameMode)
 		{
 			case FrameMode.gold:
 				_SwitcherRootDic["swt_color"].Activate("flame_gold");
-				_UILabelDic["lbl_lank_gold"].text = str;
+				_UILabelDic["lbl_lank_gold"].text = rankText;
 				break;
 				
 			case FrameMode.silver:
 				_SwitcherRootDic["swt_color"].Activate("flame_shilver");
-				_UILabelDic["lbl_lank_shilver"].text = str;
+				_UILabelDic["lbl_lank_shilver"].text = rankText;
 				break;
 				
 			case FrameMode.bronze:
 				_SwitcherRootDic["swt_color"].Activate("flame_bronze");
-				_UILabelDic["lbl_lank_bronze"].text = str;
+				_UILabelDic["lbl_lank_bronze"].text = rankText;
 				break;
 		}
 	}

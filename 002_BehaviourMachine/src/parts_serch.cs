@@ -19,13 +19,13 @@ public class parts_serch : UIParts2
 
 	public void OnClickSearch()
 	{
-		int num;
+		int friendId;
 		// Non-numeric, zero and negative input all show the same "user not found" dialog without
 		// sending a request.
-		if (int.TryParse(this._UILabelDic["lbl_input"].text, out num))
+		if (int.TryParse(this._UILabelDic["lbl_input"].text, out friendId))
 		{
-			if (num > 0) {
-				new ApiFriendIdentify ().SendRequest (num, delegate {
+			if (friendId > 0) {
+				new ApiFriendIdentify ().SendRequest (friendId, delegate {
 					// After a successful reply an id of 0 means no such user.
 					if (UserDataManager.instance._TUserFriendList.id == 0) {
 						DialogManager.OpenDialogOneButton ("検索できません", "存在しないユーザーIDです。", "OK", delegate {

@@ -56,16 +56,15 @@ public class parts_stamina_info: UIParts2
 		// Uncapped value; it is overwritten by the capped result a few lines below.
 		gStaminaNow = userData.t_user_event_stamina.stamina + _ElapsedSec / UserDataManager.gMEventInfo.stamina_recover_rate;
 
-		bool flag;
+		bool canRecover;
 		// A stored value already at or above max is never raised by elapsed time.
 		if(userData.t_user_event_stamina.stamina < UserDataManager.gMEventInfo.max_stamina) {
-			flag = true;
+			canRecover = true;
 		} else {
-			flag = false;
+			canRecover = false;
 		}
 		
-		int stamina_now = _GetStamina(flag, userData);
-		gStaminaNow = stamina_now;
+		gStaminaNow = _GetStamina(canRecover, userData);
 		
 		_UILabelDic["lbl_stamina"].text = gStaminaNow.ToString() + "/" + UserDataManager.gMEventInfo.max_stamina;		
 		float stamina_bar = (float)gStaminaNow / (float)UserDataManager.gMEventInfo.max_stamina;
@@ -102,10 +101,10 @@ public class parts_stamina_info: UIParts2
 		
 	}
 	
-	int _GetStamina(bool flag, UserData userData)
+	int _GetStamina(bool canRecover, UserData userData)
 	{
 		int restoreAmount = (_ElapsedSec / UserDataManager.gMEventInfo.stamina_recover_rate);
-		if (flag)	return Mathf.Min(userData.t_user_event_stamina.stamina + restoreAmount, UserDataManager.gMEventInfo.max_stamina);
+		if (canRecover)	return Mathf.Min(userData.t_user_event_stamina.stamina + restoreAmount, UserDataManager.gMEventInfo.max_stamina);
 		else 		return userData.t_user_event_stamina.stamina;
 	}
 	

@@ -141,8 +141,8 @@ public class parts_user_info_detail : UIParts2
     this.card2.SetOnLongClick((Action) (() => DialogManager.OpenEquipDetail(userInfo.subEquip, false, (Action) null)));
     // changeGender is true when the viewer's gender differs from the shown user's (gender 1 counts
     // as male). Only head and body detail take it, since only those two are passed the flag.
-    bool num = userInfo.gender == 1;
-    bool changeGender = UserDataManager.isMan != num;
+    bool isShownUserMan = userInfo.gender == 1;
+    bool changeGender = UserDataManager.isMan != isShownUserMan;
     this.card3.SetOnLongClick((Action) (() => DialogManager.OpenEquipDetail(userInfo.headEquip, changeGender, (Action) null)));
     this.card4.SetOnLongClick((Action) (() => DialogManager.OpenEquipDetail(userInfo.bodyEquip, changeGender, (Action) null)));
   }
@@ -234,8 +234,8 @@ public class parts_user_info_detail : UIParts2
       }
     }
     parts_user_info_detail.pui.SetOnClick(new Action(this.OnClickFace));
-    bool num = userInfo.gender == 1;
-    bool flag = UserDataManager.isMan != num;
+    bool isShownUserMan = userInfo.gender == 1;
+    bool changeGender = UserDataManager.isMan != isShownUserMan;
     if (UserDataManager.instance._UserDataCur.t_user.id == userInfo.id)
     {
       this._SwitcherRootDic["swt_Comment"].Activate("Player_comment");
@@ -290,29 +290,29 @@ public class parts_user_info_detail : UIParts2
     {
       if (userInfo.main_equip_id > 0)
       {
-        MEquip e = DatabaseHelper.GetMEquipById(userInfo.main_equip_id.ToString());
-        this.card1.SetMEquip(e, flag);
+        MEquip mEquip = DatabaseHelper.GetMEquipById(userInfo.main_equip_id.ToString());
+        this.card1.SetMEquip(mEquip, changeGender);
       }
       else
         this.card1.gameObject.SetActive(false);
       if (userInfo.sub_equip_id > 0)
       {
-        MEquip e = DatabaseHelper.GetMEquipById(userInfo.sub_equip_id.ToString());
-        this.card2.SetMEquip(e, flag);
+        MEquip mEquip = DatabaseHelper.GetMEquipById(userInfo.sub_equip_id.ToString());
+        this.card2.SetMEquip(mEquip, changeGender);
       }
       else
         this.card2.gameObject.SetActive(false);
       if (userInfo.head_equip_id > 0)
       {
-        MEquip e = DatabaseHelper.GetMEquipById(userInfo.head_equip_id.ToString());
-        this.card3.SetMEquip(e, flag);
+        MEquip mEquip = DatabaseHelper.GetMEquipById(userInfo.head_equip_id.ToString());
+        this.card3.SetMEquip(mEquip, changeGender);
       }
       else
         this.card3.gameObject.SetActive(false);
       if (userInfo.body_equip_id > 0)
       {
-        MEquip e = DatabaseHelper.GetMEquipById(userInfo.body_equip_id.ToString());
-        this.card4.SetMEquip(e, flag);
+        MEquip mEquip = DatabaseHelper.GetMEquipById(userInfo.body_equip_id.ToString());
+        this.card4.SetMEquip(mEquip, changeGender);
       }
       else
         this.card4.gameObject.SetActive(false);
@@ -362,35 +362,35 @@ public class parts_user_info_detail : UIParts2
       return;
     // Line breaks are stripped before the comparisons, so a comment that differs only in newlines
     // counts as unchanged.
-    string str = parts_user_info_detail._lblComments.text.Replace("\r", string.Empty).Replace("\n", string.Empty);
-    if ("タップでコメント入力できます。" == str)
+    string comment = parts_user_info_detail._lblComments.text.Replace("\r", string.Empty).Replace("\n", string.Empty);
+    if ("タップでコメント入力できます。" == comment)
     {
-      str = string.Empty;
+      comment = string.Empty;
       parts_user_info_detail._lblComments.text = string.Empty;
     }
-    if (str == string.Empty)
+    if (comment == string.Empty)
     {
       MUserInit muserInit = DatabaseManager.ExecuteQueryFirst<MUserInit>("SELECT * FROM m_user_init WHERE id == " + 1);
-      str = muserInit.comment;
+      comment = muserInit.comment;
       parts_user_info_detail._lblComments.text = muserInit.comment;
     }
     // A request is sent only when the text differs from the last saved comment.
-    if (!(str != parts_user_info_detail._MyComment))
+    if (!(comment != parts_user_info_detail._MyComment))
       return;
     // The word check either passes the text on to OnCommentOk or goes to OnCommentNg, which does
     // nothing, so a rejected comment is simply not saved.
-    GameLibHelper.CheckWord(str, new Action<string>(parts_user_info_detail.OnCommentOk), new Action<string>(parts_user_info_detail.OnCommentNg));
+    GameLibHelper.CheckWord(comment, new Action<string>(parts_user_info_detail.OnCommentOk), new Action<string>(parts_user_info_detail.OnCommentNg));
   }
 
   public static void OnCommentOk(string comment)
   {
     ApiFriendComment apiFriendComment = new ApiFriendComment();
-    string str = comment.Replace("\r", string.Empty).Replace("\n", string.Empty);
+    string cleanComment = comment.Replace("\r", string.Empty).Replace("\n", string.Empty);
     // A single space is sent as an empty comment. _MyComment is updated only after the server
     // reports success.
-    if (str == " ")
-      str = string.Empty;
-    apiFriendComment.SendRequest(str, (Action) (() => parts_user_info_detail._MyComment = str), (Action) (() => {}));
+    if (cleanComment == " ")
+      cleanComment = string.Empty;
+    apiFriendComment.SendRequest(cleanComment, (Action) (() => parts_user_info_detail._MyComment = cleanComment), (Action) (() => {}));
   }
 
   public static void OnCommentNg(string comment)
