@@ -45,7 +45,7 @@ public static partial class Boot
 			// After the stage: on the scene's unload the players give back their effect managers before the pools go.
 			EffectPools(new GameObject("EffectPools"));
 			// The battle's menu (the back key: BattleStage.ShowMenuDialog → DialogManager.OpenBattleMenu): back to the game, or retire.
-			QuestDialog("prefab/dialog_body_battle_menu", () => QuestPart<dialog_body_battle_menu>("dialog_body_battle_menu", "btn_retire", "btn_back_to_game"));
+			TownDialog("prefab/dialog_body_battle_menu", () => QuestPart<dialog_body_battle_menu>("dialog_body_battle_menu", "btn_retire", "btn_back_to_game"));
 		});
 		// The battle backgrounds (BackgroundManager.CreateBackground) and the enemies of the stage data (PhotonManager.LoadPrefab).
 		BattleBackground("bg_forest_battle");
@@ -137,7 +137,7 @@ public static partial class Boot
 			{
 				var parts = new BattleResultRankingPart[4];
 				for (int i = 0; i < 4; i++) parts[i] = Prefab.Fill(Child(go, "RankingPart_" + (i + 1)).AddComponent<BattleResultRankingPart>());
-				BattleSet(ranking, "RankingParts", parts);
+				Set(ranking, "RankingParts", parts);
 			}
 			// The pinch overlay is a sprite anchored to the UI camera.
 			if (manager is CameraFx fx) ((GameObject)typeof(CameraFx).GetField("_HpPinch", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(fx)).AddComponent<UISprite>();
@@ -204,11 +204,11 @@ public static partial class Boot
 	{
 		var prefab = Prefab.Template("prefab/pool/" + name, build);
 		var pool = Child(parent, name).AddComponent<GameObjectPool>();
-		BattleSet(pool, "_poolName", name);
-		BattleSet(pool, "_prefab", prefab.transform);
-		BattleSet(pool, "_initialCount", 4);
+		Set(pool, "_poolName", name);
+		Set(pool, "_prefab", prefab.transform);
+		Set(pool, "_initialCount", 4);
 		// Filled as soon as the battle scene is up (not a second later): the players take theirs as they spawn.
-		BattleSet(pool, "_runAfterDownload", true);
+		Set(pool, "_runAfterDownload", true);
 		return pool;
 	}
 
@@ -253,17 +253,6 @@ public static partial class Boot
 				return go;
 			}),
 		}).ToArray();
-	}
-
-	/// <summary>An inspector value a script keeps private.</summary>
-	static void BattleSet(object target, string field, object value)
-	{
-		for (var type = target.GetType(); type != null; type = type.BaseType)
-		{
-			var f = type.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-			if (f != null) { f.SetValue(target, value); return; }
-		}
-		throw new System.MissingFieldException(target.GetType().Name, field);
 	}
 }
 

@@ -40,10 +40,10 @@ public static partial class Boot
 				town._FukidashiRoot.GetComponent<fukidashi_root>()._UIPanelMission = missions;
 			// The Event Guide's bubble opens the event (fukidashi_root.OpenEventQuest).
 			var bubbles = town._FukidashiRoot != null ? town._FukidashiRoot.GetComponent<fukidashi_root>() : null;
-			var events = SocialBody<UIEvent, Body_Event>(town, "parts_body_event_New", EventContent);
+			var events = TownBody<UIEvent, Body_Event>(town, "parts_body_event_New", EventContent);
 			if (bubbles != null) bubbles._UIEvent = events;
 			// The event's exchange button and the Medal Trader's bubble open the medal exchange (fukidashi_root.OpenMedalChange).
-			var reward = SocialBody<UIReward, Body_Reward>(town, "parts_body_reward", RewardContent);
+			var reward = TownBody<UIReward, Body_Reward>(town, "parts_body_reward", RewardContent);
 			if (bubbles != null) bubbles._UIReward = reward;
 			if (UnityEngine.Object.FindObjectOfType<Panel_Badge_Btn>() == null)
 				Prefab.Fill(Child(town.gameObject, "Panel_Badge_Btn").AddComponent<Panel_Badge_Btn>());

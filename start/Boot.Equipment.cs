@@ -24,7 +24,7 @@ public static partial class Boot
 			BodyManager<UISkillComposition, Body_SkillComposition>(ui, "Body_SkillComposition", SkillCompositionContent);
 			// The skill composition's dialogs: the confirm (both skills, their names and the gold), the result (the level
 			// before and after), and what the server did not use.
-			EquipDialog("prefab/dialog_body_skill_composition_confirm", () => Part<dialog_body_skill_composition_confirm>(null, "dialog_body_skill_composition_confirm", d =>
+			TownDialog("prefab/dialog_body_skill_composition_confirm", () => Part<dialog_body_skill_composition_confirm>(null, "dialog_body_skill_composition_confirm", d =>
 			{
 				SkillIcon(d, "parts_skill_icon_base");
 				SkillIcon(d, "parts_skill_icon_material");
@@ -32,37 +32,37 @@ public static partial class Boot
 				CommonLabel(d, "parts_common_label_base");
 				CommonLabel(d, "parts_common_label_material");
 			}).gameObject);
-			EquipDialog("prefab/dialog_body_skill_composition_result", () => Part<dialog_body_skill_composition_result>(null, "dialog_body_skill_composition_result", d =>
+			TownDialog("prefab/dialog_body_skill_composition_result", () => Part<dialog_body_skill_composition_result>(null, "dialog_body_skill_composition_result", d =>
 			{
 				SkillIcon(d, "parts_skill_icon");
 				CommonLabel(d, "parts_common_label");
 			}, "Label_lvVal_Before:label", "Label_lvVal_After:label").gameObject);
-			EquipDialog("prefab/dialog_body_skill_composition_didnt_use", () => Part<dialog_body_skill_composition_didnt_use>(null, "dialog_body_skill_composition_didnt_use", d =>
+			TownDialog("prefab/dialog_body_skill_composition_didnt_use", () => Part<dialog_body_skill_composition_didnt_use>(null, "dialog_body_skill_composition_didnt_use", d =>
 			{
 				SkillIcon(d, "parts_skill_icon");
 				CommonLabel(d, "parts_common_label");
 				Gold(d);
 			}).gameObject);
 			// The skill set's dialogs: an empty slot's set (the skill and its set button), then the plate with the slot set.
-			EquipDialog("prefab/dialog_body_skillset_AirSlot", () => Part<dialog_body_skillset_AirSlot>(null, "dialog_body_skillset_AirSlot",
+			TownDialog("prefab/dialog_body_skillset_AirSlot", () => Part<dialog_body_skillset_AirSlot>(null, "dialog_body_skillset_AirSlot",
 				d => SkillIcon(d, "parts_skill_icon_1"), "btn_set_1", "btn_back", "lbl_skill_name").gameObject);
-			EquipDialog("prefab/dialog_body_skillset_override", () => Part<dialog_body_skillset_override>(null, "dialog_body_skillset_override", d =>
+			TownDialog("prefab/dialog_body_skillset_override", () => Part<dialog_body_skillset_override>(null, "dialog_body_skillset_override", d =>
 			{
 				SkillIcon(d, "parts_skill_icon_1");
 				SkillIcon(d, "parts_skill_icon_2");
 			}, "lbl_skill_name_1", "lbl_skill_name_2", "btn_set_1", "btn_set_2", "btn_back").gameObject);
-			EquipDialog("prefab/dialog_body_skillset_confirm", () => Part<dialog_body_skillset_confirm>(null, "dialog_body_skillset_confirm", d =>
+			TownDialog("prefab/dialog_body_skillset_confirm", () => Part<dialog_body_skillset_confirm>(null, "dialog_body_skillset_confirm", d =>
 			{
 				Child(d, "lightFx");
 				SkillWeaponPlate(d);
 			}).gameObject);
-			EquipDialog("prefab/dialog_body_evolution", () => Part<dialog_body_evolution>(null, "dialog_body_evolution", d =>
+			TownDialog("prefab/dialog_body_evolution", () => Part<dialog_body_evolution>(null, "dialog_body_evolution", d =>
 			{
 				EquipIcon(Child(d, "Original_Equip"), "parts_equip_icon");
 				EquipIcon(Child(d, "Evolution_Equip"), "parts_equip_icon_evo");
 			}, "GoldLabel:label", "EquipNameLabel:label", "EvoEquipNameLabel:label").gameObject);
 			// The evolved equip's detail (OpenEquipDetailWithDiff): its rarity stars, icon, skill slots and params.
-			EquipDialog("prefab/dialog_body_equip_detail", () => Part<dialog_body_equip_detail>(null, "dialog_body_equip_detail", d =>
+			TownDialog("prefab/dialog_body_equip_detail", () => Part<dialog_body_equip_detail>(null, "dialog_body_equip_detail", d =>
 			{
 				Part<parts_rare>(d, "parts_rare", rare =>
 				{
@@ -81,12 +81,12 @@ public static partial class Boot
 				});
 				EquipStatusPlate(d);
 			}, "lbl_name", "lbl_description", "lbl_lv_val", "lbl_cost_val").gameObject);
-			EquipDialog("prefab/dialog_body_decomposition", () => Part<dialog_body_decomposition>(null, "dialog_body_decomposition", d => EquipIcon(d, "parts_equip_icon"), "lbl_CardName").gameObject);
-			EquipDialog("prefab/dialog_body_decomposition_result", () => Part<dialog_body_decomposition_result>(null, "dialog_body_decomposition_result", d =>
+			TownDialog("prefab/dialog_body_decomposition", () => Part<dialog_body_decomposition>(null, "dialog_body_decomposition", d => EquipIcon(d, "parts_equip_icon"), "lbl_CardName").gameObject);
+			TownDialog("prefab/dialog_body_decomposition_result", () => Part<dialog_body_decomposition_result>(null, "dialog_body_decomposition_result", d =>
 			{
 				for (int i = 1; i <= 8; i++) MaterialOrSkill(d, "parts_material_and_skill_icon_" + i);
 			}).gameObject);
-			EquipDialog("prefab/dialog_body_equip_power_up_confirm", () => Part<dialog_body_equip_power_up_confirm>(null, "dialog_body_equip_power_up_confirm", d =>
+			TownDialog("prefab/dialog_body_equip_power_up_confirm", () => Part<dialog_body_equip_power_up_confirm>(null, "dialog_body_equip_power_up_confirm", d =>
 			{
 				EquipIcon(d, "parts_equip_icon");
 				MaterialIcon(d, "parts_material_icon");
@@ -96,8 +96,8 @@ public static partial class Boot
 			// The filter and sort dialogs the icon lists open (parts_filter_sort: by their class name).
 			foreach (Type dialog in typeof(Panel_FilterSortDialogBase).Assembly.GetTypes())
 				if (dialog.IsSubclassOf(typeof(Panel_FilterSortDialogBase)) && !dialog.IsAbstract)
-					EquipDialog("prefab/" + dialog.Name, () => FilterSortDialog(dialog));
-			EquipDialog("prefab/dialog_body_material_sell_confirm", () => Part<dialog_body_material_sell_confirm>(null, "dialog_body_material_sell_confirm", d =>
+					TownDialog("prefab/" + dialog.Name, () => FilterSortDialog(dialog));
+			TownDialog("prefab/dialog_body_material_sell_confirm", () => Part<dialog_body_material_sell_confirm>(null, "dialog_body_material_sell_confirm", d =>
 			{
 				Gold(d);
 				MaterialIcon(d, "parts_material_icon");
@@ -121,14 +121,6 @@ public static partial class Boot
 		}, "swt_CardFx_base=bright_Active|bright_Passive", "swt_CardFx_material=bright_Active|bright_Passive").gameObject);
 		foreach (string fx in new[] { "Power_Up_fx", "Level_Up_fx" })
 			Resources.RegisterPrefab("LocalData/PowerUp/" + fx, () => new GameObject(fx));
-	}
-
-	/// <summary>A dialog body in DialogManager's prefab list, added once.</summary>
-	static void EquipDialog(string path, Func<GameObject> build)
-	{
-		var dialogs = SingletonExecInEdit<DialogManager>.instance;
-		var prefab = Prefab.Template(path, build);
-		if (!dialogs._GoPrefabList.Contains(prefab)) dialogs._GoPrefabList.Add(prefab);
 	}
 
 	/// <summary>A body manager under the town UI manager, its default body (a UIFade, its content prefab to instantiate).</summary>

@@ -39,7 +39,7 @@ public static partial class Boot
 				map._TargetIcon.AddComponent<LinkUIToWorld>();
 			});
 			// The map's menu (DialogManager.OpenBattleMapMenu): the shop, close and retire buttons its inspector binds.
-			QuestDialog("prefab/dialog_body_battle_map_menu", () =>
+			TownDialog("prefab/dialog_body_battle_map_menu", () =>
 			{
 				var go = new GameObject("dialog_body_battle_map_menu");
 				go.SetActive(false);
@@ -52,7 +52,7 @@ public static partial class Boot
 				return go;
 			});
 			// A symbol met with no core stones (DialogManager.OpenNoCoreStoneBattleAlart): the buy button and the battle's start.
-			QuestDialog("prefab/dialog_body_NoCoreStoneBattleAlart", () => QuestPart<dialog_body_NoCoreStoneBattleAlart>("dialog_body_NoCoreStoneBattleAlart", "btn_back", "btn_ok"));
+			TownDialog("prefab/dialog_body_NoCoreStoneBattleAlart", () => QuestPart<dialog_body_NoCoreStoneBattleAlart>("dialog_body_NoCoreStoneBattleAlart", "btn_back", "btn_ok"));
 		});
 
 		// The quest select (fukidashi_root.OpenScenarioQuest and the other counters open it): the world map, the area list
@@ -82,16 +82,16 @@ public static partial class Boot
 			if (bubbles._UIAreaQuestSelect != null) Object.DestroyImmediate(bubbles._UIAreaQuestSelect.gameObject);
 			bubbles._UIAreaQuestSelect = select;
 			// The scenario quests' help, shown the first time the area list opens.
-			QuestDialog("prefab/dialog_body_ScenarioQuest_Help", () => QuestPart<dialog_body_ScenarioQuest_Help>("dialog_body_ScenarioQuest_Help"));
-			QuestDialog("prefab/dialog_body_departure", () => QuestPart<dialog_body_departure>("dialog_body_departure", "lbl_AreaName", "lbl_QuestName"));
+			TownDialog("prefab/dialog_body_ScenarioQuest_Help", () => QuestPart<dialog_body_ScenarioQuest_Help>("dialog_body_ScenarioQuest_Help"));
+			TownDialog("prefab/dialog_body_departure", () => QuestPart<dialog_body_departure>("dialog_body_departure", "lbl_AreaName", "lbl_QuestName"));
 			// An arena quest's departure: the tickets it takes, held before and after.
-			QuestDialog("prefab/dialog_body_arena_departure", () => QuestPart<dialog_body_arena_departure>("dialog_body_arena_departure",
+			TownDialog("prefab/dialog_body_arena_departure", () => QuestPart<dialog_body_arena_departure>("dialog_body_arena_departure",
 				"lbl_use_ticket", "lbl_AreaName", "lbl_QuestName", "lbl_PlayerTicket", "lbl_UseTicket"));
 			// An event quest's departure (the stamina it spends), the "no stamina" choice and the recovery's confirmation, each
 			// with the event's stamina (parts_stamina_info).
-			QuestDialog("prefab/dialog_body_event_departure", () => StaminaDialog<dialog_body_event_departure>("dialog_body_event_departure", null, "lbl_use_stamina", "lbl_AreaName", "lbl_QuestName"));
-			QuestDialog("prefab/dialog_body_nostamina", () => StaminaDialog<dialog_body_nostamina>("dialog_body_nostamina", null, "btn_back", "btn_ok_self", "btn_ok_item"));
-			QuestDialog("prefab/dialog_body_cure_stamina", () => StaminaDialog<dialog_body_cure_stamina>("dialog_body_cure_stamina", go =>
+			TownDialog("prefab/dialog_body_event_departure", () => StaminaDialog<dialog_body_event_departure>("dialog_body_event_departure", null, "lbl_use_stamina", "lbl_AreaName", "lbl_QuestName"));
+			TownDialog("prefab/dialog_body_nostamina", () => StaminaDialog<dialog_body_nostamina>("dialog_body_nostamina", null, "btn_back", "btn_ok_self", "btn_ok_item"));
+			TownDialog("prefab/dialog_body_cure_stamina", () => StaminaDialog<dialog_body_cure_stamina>("dialog_body_cure_stamina", go =>
 			{
 				Child(go, "Sprite").AddComponent<UISprite>();
 				TitleAllIcon(go, "parts_all_icon");
@@ -253,14 +253,6 @@ public static partial class Boot
 		Prefab.Fill(quest);
 		return go;
 	});
-
-	/// <summary>A dialog body in DialogManager's prefab list (the GameCoreRoot prefab's list), added once.</summary>
-	static void QuestDialog(string path, System.Func<GameObject> build)
-	{
-		var dialogs = SingletonExecInEdit<DialogManager>.instance;
-		var prefab = Prefab.Template(path, build);
-		if (!dialogs._GoPrefabList.Contains(prefab)) dialogs._GoPrefabList.Add(prefab);
-	}
 
 	/// <summary>A scene root whose references are filled, then set up before it wakes.</summary>
 	static T QuestRoot<T>(System.Action<T> setUp) where T : Component

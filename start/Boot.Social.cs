@@ -27,20 +27,20 @@ public static partial class Boot
 		});
 		TownBodies.Add(town =>
 		{
-			SocialBody<UIFriend, Body_Friend>(town, "parts_body_friend", FriendContent);
-			var hall = SocialBody<UIExerciseHall, Body_ExerciseHall>(town, "parts_body_exercise_hall", ExerciseHallContent);
+			TownBody<UIFriend, Body_Friend>(town, "parts_body_friend", FriendContent);
+			var hall = TownBody<UIExerciseHall, Body_ExerciseHall>(town, "parts_body_exercise_hall", ExerciseHallContent);
 			// The dojo NPC's bubble opens the hall (fukidashi_root.OpenExerciseHall).
 			town._FukidashiRoot.GetComponent<fukidashi_root>()._UIExerciseHall = hall;
 			// The rankings from the ranking NPC's bubble (fukidashi_root.OpenRanking opens "UIRanking"), its two help pages
 			// shown on the first visit.
-			SocialBody<UIRanking, Body_Ranking>(town, "parts_body_ranking", RankingContent);
-			SocialDialog("prefab/dialog_body_Ranking_Help1", () => new GameObject("dialog_body_Ranking_Help1", typeof(dialog_body_Ranking_Help1)));
-			SocialDialog("prefab/dialog_body_Ranking_Help2", () => new GameObject("dialog_body_Ranking_Help2", typeof(dialog_body_Ranking_Help2)));
+			TownBody<UIRanking, Body_Ranking>(town, "parts_body_ranking", RankingContent);
+			TownDialog("prefab/dialog_body_Ranking_Help1", () => new GameObject("dialog_body_Ranking_Help1", typeof(dialog_body_Ranking_Help1)));
+			TownDialog("prefab/dialog_body_Ranking_Help2", () => new GameObject("dialog_body_Ranking_Help2", typeof(dialog_body_Ranking_Help2)));
 			// The hall's two help pages, shown once before its first request.
-			SocialDialog("prefab/dialog_body_ExerciseHall_Help1", () => new GameObject("dialog_body_ExerciseHall_Help1", typeof(dialog_body_ExerciseHall_Help1)));
-			SocialDialog("prefab/dialog_body_ExerciseHall_Help2", () => new GameObject("dialog_body_ExerciseHall_Help2", typeof(dialog_body_ExerciseHall_Help2)));
+			TownDialog("prefab/dialog_body_ExerciseHall_Help1", () => new GameObject("dialog_body_ExerciseHall_Help1", typeof(dialog_body_ExerciseHall_Help1)));
+			TownDialog("prefab/dialog_body_ExerciseHall_Help2", () => new GameObject("dialog_body_ExerciseHall_Help2", typeof(dialog_body_ExerciseHall_Help2)));
 			// A title received: the weapon and level it was reached by, and the rewards of that level.
-			SocialDialog("prefab/dialog_body_exercise_hall_reward", () => SocialPart<dialog_body_exercise_hall_reward>(null, "dialog_body_exercise_hall_reward", null, dialog =>
+			TownDialog("prefab/dialog_body_exercise_hall_reward", () => SocialPart<dialog_body_exercise_hall_reward>(null, "dialog_body_exercise_hall_reward", null, dialog =>
 			{
 				dialog.headerWeaponIcon = W<UISprite>(dialog.gameObject, "spr_weapon");
 				dialog.headerWeaponTextLabel = W<UILabel>(dialog.gameObject, "lbl_weapon");
@@ -54,7 +54,7 @@ public static partial class Boot
 					return item;
 				});
 			}).gameObject);
-			SocialDialog("prefab/dialog_body_user_info_detail", () => SocialPart<dialog_body_user_info_detail>(null, "dialog_body_user_info_detail",
+			TownDialog("prefab/dialog_body_user_info_detail", () => SocialPart<dialog_body_user_info_detail>(null, "dialog_body_user_info_detail",
 				UserInfoDetail, dialog => dialog._PartsUserInfoDetail = dialog.GetComponentInChildren<parts_user_info_detail>(true)).gameObject);
 			// The chat connection (Photon Chat) that the chat strip sends by and the log is kept by.
 			if (UnityEngine.Object.FindObjectOfType<ChatController>() == null) Child(town.transform.parent.gameObject, "ChatController").AddComponent<ChatController>();
@@ -90,30 +90,6 @@ public static partial class Boot
 		go.AddComponent<global::SkeletonAnimation>();
 		go.AddComponent<SlotColorController>();
 		return Prefab.Fill(go.AddComponent<PlayerSkeletonAtlasChanger>());
-	}
-
-	/// <summary>A body manager under the town UI, its default body (named as its content prefab, with the fade it opens by).</summary>
-	static M SocialBody<M, B>(TownUIManager town, string content, Func<GameObject> build) where M : UIBodyManager where B : UIBody
-	{
-		var go = new GameObject(typeof(M).Name);
-		go.SetActive(false);
-		go.transform.SetParent(town.transform, false);
-		var bodyObject = Child(go, content);
-		bodyObject.AddComponent<UIFade>();
-		var body = bodyObject.AddComponent<B>();
-		body._GoInstantiate = Prefab.Template("prefab/" + content, build);
-		var manager = go.AddComponent<M>();
-		manager._UIBodyDef = body;
-		go.SetActive(true);
-		return manager;
-	}
-
-	/// <summary>A dialog body in DialogManager's prefab list, added once.</summary>
-	static void SocialDialog(string path, Func<GameObject> build)
-	{
-		var dialogs = SingletonExecInEdit<DialogManager>.instance;
-		var prefab = Prefab.Template(path, build);
-		if (!dialogs._GoPrefabList.Contains(prefab)) dialogs._GoPrefabList.Add(prefab);
 	}
 
 	/// <summary>Named widgets under an object by path ("path:btn" names the kind outright); "swt_name=a|b" is a switcher root

@@ -59,29 +59,13 @@ public static partial class Boot
 		make._RunButton = Tap(Child(exec.transform.Find("Abled").gameObject, "btn_decide")).GetComponent<UIButton>();
 		make._BackButton = Tap(Child(go, "btn_back")).GetComponent<UIButton>();
 		make._ToTownButton = Tap(Child(go, "btn_town")).GetComponent<UIButton>();
-		make._SkeletonAtlasChangerM = TitleAvatar(go, "avatar_m");
-		make._SkeletonAtlasChangerW = TitleAvatar(go, "avatar_w");
+		make._SkeletonAtlasChangerM = IconSkeleton(go, "avatar_m");
+		make._SkeletonAtlasChangerW = IconSkeleton(go, "avatar_w");
 		make._SkeletonAtlasChangerW.IsMan = false;
 		Prefab.Fill(make);
 		go.SetActive(true);
-		TitleDialog("prefab/dialog_body_charamake", () => Prefab.Make<dialog_body_charamake>(
+		TownDialog("prefab/dialog_body_charamake", () => Prefab.Make<dialog_body_charamake>(
 			"lbl_Name", "lbl_Sex", "lbl_Face", "lbl_Hair", "lbl_Voice", "lbl_AreyouOK", "lbl_Alert"));
-	}
-
-	/// <summary>A dialog body in DialogManager's prefab list (the GameCoreRoot prefab's list), added once.</summary>
-	static void TitleDialog(string path, System.Func<GameObject> build)
-	{
-		var dialogs = SingletonExecInEdit<DialogManager>.instance;
-		var prefab = Prefab.Template(path, build);
-		if (!dialogs._GoPrefabList.Contains(prefab)) dialogs._GoPrefabList.Add(prefab);
-	}
-
-	static PlayerSkeletonAtlasChanger TitleAvatar(GameObject parent, string name)
-	{
-		var go = Child(parent, name);
-		go.AddComponent<global::SkeletonAnimation>();
-		go.AddComponent<SlotColorController>();
-		return Prefab.Fill(go.AddComponent<PlayerSkeletonAtlasChanger>());
 	}
 
 	/// <summary>A switcher root whose children are its options.</summary>

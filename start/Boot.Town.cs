@@ -87,7 +87,7 @@ public static partial class Boot
 		Root<VisiblePlayerList>();
 		var labels = new GameObject("ChatLabelManager");
 		labels.SetActive(false);
-		TownSet(labels.AddComponent<ChatLabelManager>(), "_PartsChatLabelPrefab", Prefab.Template("prefab/parts_chat_label", () =>
+		Set(labels.AddComponent<ChatLabelManager>(), "_PartsChatLabelPrefab", Prefab.Template("prefab/parts_chat_label", () =>
 		{
 			var label = new GameObject("parts_chat_label");
 			TownAdd<UISprite>(label, "spr_Fukidasi");
@@ -289,17 +289,6 @@ public static partial class Boot
 		go.SetActive(true);
 	}
 
-	/// <summary>Sets an inspector reference of a script (a private [SerializeField] field, maybe of a base class).</summary>
-	public static void TownSet(object component, string field, object value)
-	{
-		for (var type = component.GetType(); type != null; type = type.BaseType)
-		{
-			var f = type.GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly);
-			if (f != null) { f.SetValue(component, value); return; }
-		}
-		throw new MissingFieldException(component.GetType().Name, field);
-	}
-
 	/// <summary>The title's support dialog (GameCoreRoot's list): the migration to this device, the cache clear, the contact page.</summary>
 	public static GameObject TopSupportDialog() => Prefab.Make<dialog_body_top_support>("btn_01", "btn_02", "btn_03");
 
@@ -327,7 +316,7 @@ public static partial class Boot
 			var page = Child(go, name);
 			foreach (var (button, method) in buttons)
 				TownButton(page, button).onClick.Add(new EventDelegate(migration, method));
-			TownSet(migration, field, page);
+			Set(migration, field, page);
 			return page;
 		}
 		UIInput Input(GameObject page, string field, string name)
@@ -335,10 +324,10 @@ public static partial class Boot
 			var input = TownAdd<UIInput>(page, name);
 			input.gameObject.AddComponent<BoxCollider>();
 			input.label = TownAdd<UILabel>(input.gameObject, "lbl_" + name);
-			TownSet(migration, field, input);
+			Set(migration, field, input);
 			return input;
 		}
-		void Label(GameObject page, string field, string name) => TownSet(migration, field, TownAdd<UILabel>(page, name));
+		void Label(GameObject page, string field, string name) => Set(migration, field, TownAdd<UILabel>(page, name));
 		Page("_InfoPageObj", "Info_Page", ("btn_close", nameof(UserMigrationController.OnInformationClose)));
 		var pub1 = Page("_PubPage1Obj", "Publish_Page1", ("btn_publish", nameof(UserMigrationController.OnGoToPublishInput)), ("btn_close", nameof(UserMigrationController.Close)));
 		var pub2 = Page("_PubPage2Obj", "Publish_Page2", ("btn_set", nameof(UserMigrationController.OnPublishSetting)), ("btn_cancel", nameof(UserMigrationController.OnPublishCancel)));
@@ -355,11 +344,11 @@ public static partial class Boot
 			Label(dist2, field, name);
 		var ok = TownButton(dist2, "btn_ok");
 		ok.onClick.Add(new EventDelegate(migration, nameof(UserMigrationController.OnDistUserDelConfirm)));
-		TownSet(migration, "_DistUserDelConfirmOkBtn", ok);
+		Set(migration, "_DistUserDelConfirmOkBtn", ok);
 		var dist3 = Page("_DistPage3Obj", "Dist_Page3", ("btn_cancel", nameof(UserMigrationController.OnDistCancel)));
 		var last = TownButton(dist3, "btn_ok");
 		last.onClick.Add(new EventDelegate(migration, nameof(UserMigrationController.OnDistLastConfirm)));
-		TownSet(migration, "_DistLastConfirmOkBtn", last);
+		Set(migration, "_DistLastConfirmOkBtn", last);
 		Page("_DistPage4Obj", "Dist_Page4", ("btn_ok", nameof(UserMigrationController.OnDistCompOk)));
 		return go;
 	}
@@ -512,16 +501,16 @@ public static partial class Boot
 		go.SetActive(false);
 		go.AddComponent<BoxCollider>();
 		var pad = go.AddComponent<VirtualPad>();
-		TownSet(pad, "padSprite", go.AddComponent<UISprite>());
+		Set(pad, "padSprite", go.AddComponent<UISprite>());
 		var stick = Child(go, "stick");
 		stick.AddComponent<UISprite>();
-		TownSet(pad, "stick", stick.transform);
+		Set(pad, "stick", stick.transform);
 		var pointerGo = Child(uiRoot, "Pointer");
 		pointerGo.SetActive(false);
 		pointerGo.AddComponent<MeshRenderer>();
 		var pointer = pointerGo.AddComponent<Pointer>();
 		pointer._joystick = pad;
-		TownSet(pad, "pointer", pointer);
+		Set(pad, "pointer", pointer);
 		go.SetActive(true);
 	}
 
