@@ -40,8 +40,8 @@ public class ApiQuestAllInfo : ApiBase<ApiQuestAllInfoReceiver, ApiQuestAllInfo>
 			Dictionary<string, object> param = new Dictionary<string, object>();
 			// Fixed type and event_id of zero; ApiQuestInfo sends the caller's values to the same
 			// path.
-			param.Add("type", (int)0);
-			param.Add("event_id", (int)0);
+			param.Add("type", 0);
+			param.Add("event_id", 0);
 			SetRequestURL(param, aOnSuccess, aOnError, true);
 		}
 	}

@@ -24,8 +24,8 @@ public class ApiQuestAllOpened : ApiBase<ApiQuestAllOpenedReceiver, ApiQuestAllO
 	public void SendRequest(Action aOnSuccess = null, Action aOnError = null)
 	{
 		Dictionary<string, object> param = new Dictionary<string, object>();
-		param.Add("type", (int)0);
-		param.Add("event_id", (int)0);
+		param.Add("type", 0);
+		param.Add("event_id", 0);
 		SetRequestURL(param, aOnSuccess, aOnError, true);
 	}
 

@@ -135,7 +135,7 @@ public class AttachToTriangle : LateManagedExecInEdit
         }
         else
         {
-          _TraAttached.position = _V3AttachPos / (float)_AttachPosCnt;
+          _TraAttached.position = _V3AttachPos / _AttachPosCnt;
         }
 
         // Keeps the current forward and rolls the object so its up vector follows the edge from

@@ -127,7 +127,7 @@ public class BattleCamera : SingletonMonoBehaviour<BattleCamera>
                 return;
             }
 
-            _Aspect = (float)Screen.height / (float)Screen.width;
+            _Aspect = (float)Screen.height / Screen.width;
 
             // 一番狭い箇所タテ幅
             _CameraMaxSize = (_CameraRight.position.x - _CameraLeft.position.x) / 2.0f;

@@ -15,7 +15,7 @@ public class BattleChatHelpButton : MonoBehaviour
     {
         Dictionary<byte, object> hash = new Dictionary<byte, object>();
         // Key 1 carries the command string, and event code 102 is shared with the rare button.
-        hash.Add((byte)1, "#cmd:help");
+        hash.Add(1, "#cmd:help");
         PhotonNetwork.RaiseEvent(102, hash, true, null);
     }
 

@@ -15,7 +15,7 @@ public class BattleChatRareButton : MonoBehaviour
     {
         Dictionary<byte, object> hash = new Dictionary<byte, object>();
         // Same event code and key as the help button; only the command text differs.
-        hash.Add((byte)1, "#cmd:rare");
+        hash.Add(1, "#cmd:rare");
         PhotonNetwork.RaiseEvent(102, hash, true, null);
     }
 

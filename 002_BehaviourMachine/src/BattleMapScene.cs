@@ -566,7 +566,7 @@ public class BattleMapScene : SingletonPhotonMonoBehaviour<BattleMapScene>
 		Hashtable commandData = new Hashtable();
 		commandData.Add("si", symbol_id);
 		commandData.Add("ls", islocalSymbol);
-		PhotonNetwork.RaiseEvent(111, (object)(commandData), true, null);
+		PhotonNetwork.RaiseEvent(111, (commandData), true, null);
 
 		if(!PhotonManager.IsTownLockRockClear ()) {
 			if (EnemySymbol._LastHitSymbol != null) {

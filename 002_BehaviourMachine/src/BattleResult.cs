@@ -274,11 +274,11 @@ public class BattleResult : MonoBehaviour
                 nextExp = LevelTable[i] - exp;
                 if (i == 0)
                 {
-                    return ((float)nextExp / (float)LevelTable[i]);
+                    return ((float)nextExp / LevelTable[i]);
                 }
                 else
                 {
-                    return ((float)nextExp / (float)(LevelTable[i] - LevelTable[i - 1]));
+                    return ((float)nextExp / (LevelTable[i] - LevelTable[i - 1]));
                 }
             }
         }

@@ -2776,13 +2776,13 @@ public class BattleStage : SingletonPhotonMonoBehaviour<BattleStage> {
         }
 
         Dictionary<byte, object> statusData = new Dictionary<byte, object>();
-        statusData[(byte)3] = this._Sm._CurrentStageMaxEnemyCount;
-        statusData[(byte)4] = this._Sm._CurrentWaveMaxCount;
-        statusData[(byte)5] = this._Sm._CurrentStageId;
-        statusData[(byte)10] = this._Sm._InitialWaitState;
-        statusData[(byte)11] = this._Sm._IsStageLast;
-        statusData[(byte)12] = this._Sm._IsBattleLast;
-        statusData[(byte)17] = this._BattleStatus;
+        statusData[3] = this._Sm._CurrentStageMaxEnemyCount;
+        statusData[4] = this._Sm._CurrentWaveMaxCount;
+        statusData[5] = this._Sm._CurrentStageId;
+        statusData[10] = this._Sm._InitialWaitState;
+        statusData[11] = this._Sm._IsStageLast;
+        statusData[12] = this._Sm._IsBattleLast;
+        statusData[17] = this._BattleStatus;
 
         
         if (targetPlayer != null) {

@@ -16,7 +16,7 @@ public class BossHpLabel : MonoBehaviour
 
         bossNameLabel.text = bossName;
         // Fill is the fraction of health left; a maxBossHp of 0 gives a non-finite value.
-        bossSlider.value = (float)nowBossHp / (float)maxBossHp;
+        bossSlider.value = (float)nowBossHp / maxBossHp;
 
     }
 }

@@ -266,7 +266,7 @@ public class CameraController : SingletonExecInEditNoLateUpdate<CameraController
             return;
         }
 
-		_Aspect = (float)Screen.height / (float)Screen.width;
+		_Aspect = (float)Screen.height / Screen.width;
 		
 		// 一番狭い箇所横半径
 		_CameraMaxSize = (MovableArea.max.x - MovableArea.min.x) / 2.0f;

@@ -210,11 +210,11 @@ public class ChatController : SingletonMonoBehaviour<ChatController>
 	{
 		PlayerCharacter.LocalPlayer._ChatLabel.ShowText(msg, Constants.CHAT_AREA_COLOR, true, false);
 		ExitGames.Client.Photon.Hashtable ahtb = new ExitGames.Client.Photon.Hashtable();
-		ahtb[(object)"type"] = CHAT_TYPE_AREA.ToString();
-		ahtb[(object)"message"] = msg;
-		ahtb[(object)"from_user_id"] = _ChatUserId.ToString();
-		ahtb[(object)"from_user_name"] = _ChatUserName;
-		ahtb[(object)"to_user_id"] = string.Empty;
+		ahtb["type"] = CHAT_TYPE_AREA.ToString();
+		ahtb["message"] = msg;
+		ahtb["from_user_id"] = _ChatUserId.ToString();
+		ahtb["from_user_name"] = _ChatUserName;
+		ahtb["to_user_id"] = string.Empty;
 		PhotonNetwork.RaiseEvent(100, ahtb, true, null);
 		ChatLogger instance = ChatLogger.GetInstance(ChatLogger.CHAT_DB_NAME);
 		instance.Addlog(CHAT_AREA, msg, _ChatUserId, _ChatUserName, string.Empty, 0, string.Empty);
@@ -224,14 +224,14 @@ public class ChatController : SingletonMonoBehaviour<ChatController>
 	public void SayAll(string msg)
 	{
 		Dictionary<byte, string> adic = new Dictionary<byte, string>();
-		adic[(byte)2] = _ChatUserId.ToString();
-		adic[(byte)1] = _ChatUserName;
-		adic[(byte)3] = msg;
-		adic[(byte)5] = UserDataManager._ExclusivePassword;
-		adic[(byte)6] = _ChatUserId.ToString() + UnityEngine.Random.Range(1, 1000);
+		adic[2] = _ChatUserId.ToString();
+		adic[1] = _ChatUserName;
+		adic[3] = msg;
+		adic[5] = UserDataManager._ExclusivePassword;
+		adic[6] = _ChatUserId.ToString() + UnityEngine.Random.Range(1, 1000);
 		InsertAllDB(_ChatUserId.ToString(), msg);
 		Dictionary<byte, object> adico = new Dictionary<byte, object>();
-		adico[(byte)112] = adic;
+		adico[112] = adic;
 		photonChatApi.ChatClient.PublishMessage(SUBSCRIBE_ALL, adico);
 		PlayerCharacter.LocalPlayer._ChatLabel.ShowText(msg, Constants.CHAT_WORLD_COLOR, true, true);
 		ChatLogger instance = ChatLogger.GetInstance(ChatLogger.CHAT_DB_NAME);
@@ -242,34 +242,34 @@ public class ChatController : SingletonMonoBehaviour<ChatController>
 	private void InsertPrivateDB(string from_user_id ,string to_user_id , string message)
 	{
 		ExitGames.Client.Photon.Hashtable ahtb = new ExitGames.Client.Photon.Hashtable();
-		ahtb[(object)"type"] = CHAT_TYPE_PRIVATE.ToString();
-		ahtb[(object)"message"] = message;
-		ahtb[(object)"from_user_id"] = from_user_id;
-		ahtb[(object)"from_user_name"] = string.Empty;
-		ahtb[(object)"to_user_id"] = to_user_id;
+		ahtb["type"] = CHAT_TYPE_PRIVATE.ToString();
+		ahtb["message"] = message;
+		ahtb["from_user_id"] = from_user_id;
+		ahtb["from_user_name"] = string.Empty;
+		ahtb["to_user_id"] = to_user_id;
 		PhotonNetwork.RaiseEvent(99, ahtb, true, null);
 	}
 	
 	private void InsertAllDB(string from_user_id, string message)
 	{
 		ExitGames.Client.Photon.Hashtable ahtb = new ExitGames.Client.Photon.Hashtable();
-		ahtb[(object)"type"] = CHAT_TYPE_ALL.ToString();
-		ahtb[(object)"message"] = message;
-		ahtb[(object)"from_user_id"] = from_user_id;
-		ahtb[(object)"from_user_name"] = string.Empty;
-		ahtb[(object)"to_user_id"] = string.Empty;
+		ahtb["type"] = CHAT_TYPE_ALL.ToString();
+		ahtb["message"] = message;
+		ahtb["from_user_id"] = from_user_id;
+		ahtb["from_user_name"] = string.Empty;
+		ahtb["to_user_id"] = string.Empty;
 		PhotonNetwork.RaiseEvent(98, ahtb, true, null);
 	}
 	
 	public void SaySystemAll(string msg)
 	{
 		Dictionary<byte, string> asdic = new Dictionary<byte, string>();
-		asdic[(byte)2] = _ChatUserId.ToString();
-		asdic[(byte)1] = _ChatUserName;
-		asdic[(byte)3] = msg;
-		asdic[(byte)5] = UserDataManager._ExclusivePassword;
+		asdic[2] = _ChatUserId.ToString();
+		asdic[1] = _ChatUserName;
+		asdic[3] = msg;
+		asdic[5] = UserDataManager._ExclusivePassword;
 		Dictionary<byte, object> asdico = new Dictionary<byte, object>();
-		asdico[(byte)113] = asdic;
+		asdico[113] = asdic;
 		if (photonChatApi != null)
 		{
 			photonChatApi.ChatClient.PublishMessage(SUBSCRIBE_ALL, asdico);

@@ -21,7 +21,7 @@ public class Command_BGSet : CommandCompornent
         if (SceneManager._isBattleScene == false)
         {
             // バトルシーンでなければ、
-            float ratio = (16.0f / 9.0f) / ((float)Screen.width / (float)Screen.height);
+            float ratio = (16.0f / 9.0f) / ((float)Screen.width / Screen.height);
             CameraController.instance._CameraSize = CameraController.instance._CameraSizeDef * ratio;
             CameraController.instance._CameraSizeAutoZoom = CameraController.instance._CameraSizeDef * ratio;
 

@@ -92,7 +92,7 @@ public class Container_RewardPlate : UIParts2
 		for(int i = 0; i < rewardList.Count; i++)
 		{
             this.cardIconList[ i ].gameObject.SetActive ( true ) ;
-            this.cardIconList[ i ].SetCommodity((int)rewardList[i].commodity_type, rewardList[i].commodity_id,string.Empty);
+            this.cardIconList[ i ].SetCommodity(rewardList[i].commodity_type, rewardList[i].commodity_id,string.Empty);
             this.cardIconList[ i ].SetLabel("x" + rewardList[i].commodity_num.ToString());
             // Collision is turned off so the icons cannot be tapped.
             this.cardIconList[ i ].SetButtonCollisionActivate (false);

@@ -24,7 +24,7 @@ public class CounterAttackSkillDetail : BaseSkillDetail
 
 		// Returns a share of the last damage taken: 300 damage at coefficient 50 sends back 150,
 		// and negative results become 0.
-		int		   value		  = (int)( (float)player._LastReceivedDamage.damage * (float)_SkillDetailData.coefficient / 100f );
+		int		   value		  = (int)( (float)player._LastReceivedDamage.damage * _SkillDetailData.coefficient / 100f );
 		
 		if( value <= 0 )
 		{

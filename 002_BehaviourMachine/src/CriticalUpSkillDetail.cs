@@ -37,7 +37,7 @@ public class CriticalUpSkillDetail : BaseSkillDetail
 		if( _SkillDetailData.fixed_rising > 0 )
 		{
 			BattleParam data = BattleParam.zero;
-			data.critical += (float)_SkillDetailData.fixed_rising;
+			data.critical += _SkillDetailData.fixed_rising;
 			
 			player._BattleParamAddDic.Add( this, data );
 		}
@@ -81,7 +81,7 @@ public class CriticalUpSkillDetail : BaseSkillDetail
 		if( _SkillDetailData.fixed_type > 0 )
 		{
 			BattleParam data = BattleParam.zero;
-			data.critical += (float)_SkillDetailData.fixed_rising;
+			data.critical += _SkillDetailData.fixed_rising;
 
 			enemy._BattleParamAddDic.Add( this, data );
 		}

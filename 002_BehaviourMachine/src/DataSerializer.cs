@@ -47,7 +47,7 @@ public class DataSerializer
 
     public static Dictionary<string, object> Deserialize(object data)
     {
-        object id = (object)Json.Deserialize(data.ToString());
+        object id = Json.Deserialize(data.ToString());
         if (id == null)
         {
             return null;
@@ -84,7 +84,7 @@ public class DataSerializer
 
     public static T Deserialize<T>(object data)
     {
-        object id = (object)Json.Deserialize(data.ToString());
+        object id = Json.Deserialize(data.ToString());
         // T must match the type MiniJSON produced, e.g. Dictionary<string, object> or
         // List<object>, or the cast throws.
         return (T)id;

@@ -372,10 +372,10 @@ public class DownloadManager : LordaVik
         // Both branches compute the same ratio of downloaded bytes to total bytes.
         if(_ProgressBar.fillAmount == 0)
         {
-            return (float)current_file_size / (float)total_size;
+            return (float)current_file_size / total_size;
         }
 
-        return (float)current_file_size / (float)total_size;
+        return (float)current_file_size / total_size;
     }
 
     private void ClearDownloadedFileRate()
@@ -1100,7 +1100,7 @@ public class DownloadManager : LordaVik
     {
         long driveSpace = 0;
 
-        driveSpace = (long)CheckDriveSpace.getAvailableSpaceInBytes(Application.persistentDataPath);
+        driveSpace = CheckDriveSpace.getAvailableSpaceInBytes(Application.persistentDataPath);
         
         // 空き容量が不足している場合はtrueを返す
         if (driveSpace < cmpSize)

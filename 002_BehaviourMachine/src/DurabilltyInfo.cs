@@ -69,8 +69,8 @@ public class DurabilltyInfo : MonoBehaviour
 		float beforeFillAmount = 1f;
 		// For example, with current 80, down -5 and max 100, the slider tweens from 0.85 to 0.8. A
 		// max of 0 would make this divide by zero.
-		float tmp_from = ((float)(current_point + (down_point * -1)) / (float)max_point);
-		float tmp_to = ((float)(current_point) / (float)max_point);
+		float tmp_from = ((float)(current_point + (down_point * -1)) / max_point);
+		float tmp_to = ((float)(current_point) / max_point);
 		
 		// Forcing the slider full first keeps it from flashing the previous row's value before the
 		// tween starts.

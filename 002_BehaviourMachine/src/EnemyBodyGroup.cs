@@ -66,7 +66,7 @@ public class EnemyBodyGroup : BodyCollGroup
 		{
 			criticalRate = 1000f;
 		}
-		if ((float)UnityEngine.Random.Range(0, 1000) < criticalRate)
+		if (UnityEngine.Random.Range(0, 1000) < criticalRate)
 		{
 			hitType = BattleHitType.critical;
 			damage *= 2f;
@@ -80,7 +80,7 @@ public class EnemyBodyGroup : BodyCollGroup
 		{
 			avoidRate = 300f;
 		}
-		if ((float)UnityEngine.Random.Range(0, 1000) < avoidRate)
+		if (UnityEngine.Random.Range(0, 1000) < avoidRate)
 		{
 			hitType = BattleHitType.miss;
 			damage = 0f;
@@ -124,8 +124,8 @@ public class EnemyBodyGroup : BodyCollGroup
 			BattleParam battleParam = playerCharacter._BattleParam;
 			// Stagger and down values are scaled by the factor's reaction. For example, 100
 			// stagger_atk at 0.5 reaction gives 50.
-			int stagger = (int)((float)battleParam.stagger_atk * factor.reaction);
-			int down = (int)((float)battleParam.down_atk * factor.reaction);
+			int stagger = (int)(battleParam.stagger_atk * factor.reaction);
+			int down = (int)(battleParam.down_atk * factor.reaction);
 			// Knockback is sent as a short in milliseconds. The move is signed by the player's
 			// facing.
 			this._Enemy.CallOnAddReactionSync((short)(factor.knock_back_move * playerCharacter._direction * 1000f), (short)(factor.knock_back_time * 1000f), stagger, down, factor.downPermit, factor.rapidStun, factor.blownType, UnityEngine.Random.Range(0, 100));
@@ -152,7 +152,7 @@ public class EnemyBodyGroup : BodyCollGroup
 		}
 		playerCharacter.HitStopFx(hitType);
 		playerCharacter._TotalAttackDamage += (ulong)damage;
-		if ((float)playerCharacter._MaxAttackDamage < damage)
+		if (playerCharacter._MaxAttackDamage < damage)
 		{
 			playerCharacter._MaxAttackDamage = (ulong)damage;
 		}

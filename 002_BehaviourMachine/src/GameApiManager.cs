@@ -576,17 +576,17 @@ public class GameApiManager : SingletonMonoBehaviour<GameApiManager> {
 			// patch*1000 + build code, so "1.8.1_5" becomes 1008001005. Each part below the major
 			// must stay under 1000, or it spills into the next field and the comparison goes
 			// wrong.
-			long c_major = ((long)checkVersionArray [0].ToLong ()) * 1000 * 1000 * 1000;
-			long c_minor = ((long)checkVersionArray [1].ToLong ()) * 1000 * 1000;
-			long c_patch = ((long)checkVersionArray [2].ToLong ()) * 1000;
-			long c_versioncode = ((long)checkVersionCode.ToLong ());
+			long c_major = (checkVersionArray [0].ToLong ()) * 1000 * 1000 * 1000;
+			long c_minor = (checkVersionArray [1].ToLong ()) * 1000 * 1000;
+			long c_patch = (checkVersionArray [2].ToLong ()) * 1000;
+			long c_versioncode = (checkVersionCode.ToLong ());
 			long checkVersion = c_major + c_minor + c_patch + c_versioncode;
 
 			// BundleVersion + VersionCode
 			string[] bundleVersionArray = BuildEnvironment.BUNDLE_VERSION.Split ('.');
-			long b_major = ((long)bundleVersionArray [0].ToLong ()) * 1000 * 1000 * 1000;
-			long b_minor = ((long)bundleVersionArray [1].ToLong ()) * 1000 * 1000;
-			long b_patch = ((long)bundleVersionArray [2].ToLong ()) * 1000;
+			long b_major = (bundleVersionArray [0].ToLong ()) * 1000 * 1000 * 1000;
+			long b_minor = (bundleVersionArray [1].ToLong ()) * 1000 * 1000;
+			long b_patch = (bundleVersionArray [2].ToLong ()) * 1000;
 			// The local build is packed the same way, with BUNDLE_VERSION_CODE as the last field,
 			// so the two numbers can be compared directly. This expects BUNDLE_VERSION to have at
 			// least three dot parts.

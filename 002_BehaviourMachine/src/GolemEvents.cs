@@ -41,7 +41,7 @@ public class GolemEvents : BossEvents {
         base.Start();
 
         // 怯みHPを設定
-        _brokenHp = (int)(bossCharacter._BattleParam.hp_max * (float)_brokenHpPercent / 100f);
+        _brokenHp = (int)(bossCharacter._BattleParam.hp_max * _brokenHpPercent / 100f);
     }
 
     protected override void OnEnable() {

@@ -43,8 +43,8 @@ public class HPRangeInnerConditionDetail : BaseSkillEnemyConditionDetail
 		}
 		
 		// Percent to rate, e.g. 70 becomes 0.7.
-		_FromRate = ((float)_FromPercent / 100f);
-		_ToRate = ((float)_ToPercent / 100f);
+		_FromRate = (_FromPercent / 100f);
+		_ToRate = (_ToPercent / 100f);
 		
 	}
 

@@ -28,7 +28,7 @@ public class ItemQuantitySlider : MonoBehaviour
 		if (max_num < _Max) {
 			_Max = max_num;
 		}
-		this._Slider.value = (float)_Count / (float)_Max;
+		this._Slider.value = (float)_Count / _Max;
 		// Each Show adds another onChange callback without removing the old ones.
 		EventDelegate.Add (this._Slider.onChange, new EventDelegate.Callback (this.OnScrollBar));
 		this._Slider.onDragFinished = new UIProgressBar.OnDragFinished (this.OnScrollBarFinished);
@@ -48,7 +48,7 @@ public class ItemQuantitySlider : MonoBehaviour
 		if (this._Pressd) {
 			// Truncates the value. With _Max 10 and the slider at 0.37 the count is 3, raised to
 			// _Min when it falls below it.
-			this._Count = (int)((float)this._Max * this._Slider.value);
+			this._Count = (int)(this._Max * this._Slider.value);
 			if (this._Count < this._Min)
 				this._Count = this._Min;
 			this.Invalidate ();
@@ -59,7 +59,7 @@ public class ItemQuantitySlider : MonoBehaviour
 
 		if (this._Max > this._Count) {
 			this._Count = this._Count + 1;
-			_Slider.value = (float)_Count / (float)_Max;
+			_Slider.value = (float)_Count / _Max;
 			Invalidate ();
 		}
 		// Clearing the drag flag stops Update from overwriting the button step with the slider
@@ -71,7 +71,7 @@ public class ItemQuantitySlider : MonoBehaviour
 
 		if (this._Count > this._Min) {
 			this._Count = this._Count - 1;
-			_Slider.value = (float)_Count / (float)_Max;
+			_Slider.value = (float)_Count / _Max;
 			Invalidate ();
 		}
 		this._Pressd = false;

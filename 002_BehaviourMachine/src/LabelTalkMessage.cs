@@ -239,7 +239,7 @@ public class LabelTalkMessage : MonoBehaviour
             float SpMulBase = _backSprite != null ? SpMulBaseNum : 0;
             // Converts the screen width into UIRoot units. For example, 1920x1080 with
             // maximumHeight 720 gives 1280 wide, so the half-width limit is 640.
-            int Width = (int)(Screen.width * ((float)uiroot.maximumHeight / (float)Screen.height));
+            int Width = (int)(Screen.width * ((float)uiroot.maximumHeight / Screen.height));
 
 
 

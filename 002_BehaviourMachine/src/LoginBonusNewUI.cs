@@ -81,7 +81,7 @@ public class LoginBonusNewUI : SingletonMonoBehaviour<LoginBonusNewUI>
 			//ログイン数を取得
 			nowTime = UserDataManagerBase.t_user_login.times;
 			// Zero-based lap: times 1..7 give 0, 8..14 give 1.
-			nowWeek = (int)((nowTime -1) / 7);	
+			nowWeek = ((nowTime -1) / 7);	
 
 			//ログイン周回数表示
 			labelLapNum.text = (nowWeek + 1).ToString();	//周回数は現在の周回数なので、＋１する

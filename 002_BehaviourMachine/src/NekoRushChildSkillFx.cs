@@ -99,7 +99,7 @@ public class NekoRushChildSkillFx : BaseSkillFx
 			float atkRate = base._Player._BattleParam.badstatus_ratio.GetAtkRate(BadStatusType.decoyed);
 			float defRate = enemy._BattleParam.badstatus_ratio.GetDefRate(BadStatusType.decoyed);
 			int rand = Random.Range(1, 100);
-			if ((float)rand <= 100f + atkRate - defRate)
+			if (rand <= 100f + atkRate - defRate)
 			{
 				enemy._target = base.gameObject;
 				enemy.targetBattleGridSystem = _gridSystem;

@@ -179,7 +179,7 @@ public class PanelCompositionFx2 : UIParts2 {
 		{
 			// For min_exp 100 and max_exp 199, exp 150 gives 50/100 = 0.5; the +1 keeps max_exp
 			// itself just below full.
-			value = (float)(exp - tUserEquip.min_exp) / (float)(tUserEquip.max_exp + 1 - tUserEquip.min_exp);	//値
+			value = (float)(exp - tUserEquip.min_exp) / (tUserEquip.max_exp + 1 - tUserEquip.min_exp);	//値
 		}
 		return value;
 	}

@@ -428,14 +428,14 @@ public class PanelNewResult : MonoBehaviour
     /// </summary>
     IEnumerator StartTimer(int resultNumber)
     {
-        float time = (float)TIME_NUM;
+        float time = TIME_NUM;
         timerLabel.text = time.ToString();
         timer.SetActive(true);
         while (time >= 0)
         {
             if (pushButtonFlag)
             {
-                time = (float)TIME_NUM;
+                time = TIME_NUM;
                 timerLabel.text = time.ToString();
                 yield break;
             }

@@ -146,7 +146,7 @@ public class PanelResult01 : UIParts2 {
 			MUserLv uLv = DatabaseHelper.GetUserLvByPoint(oldExp); //現在のレベル
 			float sValue;
 			if (uLv==null) sValue = 0;
-			else sValue = (float)(oldExp-uLv.min_exp) / (float)(uLv.max_exp+1-uLv.min_exp);
+			else sValue = (float)(oldExp-uLv.min_exp) / (uLv.max_exp+1-uLv.min_exp);
 			lvSlider.value = sValue;
 			//経験値ラベル用の更新前パラメータ取得
 			oldMUserLvParams = DatabaseHelper.GetUserParamsByLevel(oldLv);
@@ -425,7 +425,7 @@ public class PanelResult01 : UIParts2 {
 			lvSlider.value = 0;
 		} else {
 			// Same fraction as at start; max_exp is inclusive, hence the +1 in the span.
-			float sValue = (float)(exp-mUserLv.min_exp) / (float)(mUserLv.max_exp+1-mUserLv.min_exp);
+			float sValue = (float)(exp-mUserLv.min_exp) / (mUserLv.max_exp+1-mUserLv.min_exp);
 			lvSlider.value = sValue;
 		}
 	}

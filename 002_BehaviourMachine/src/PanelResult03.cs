@@ -125,35 +125,35 @@ public class PanelResult03 : MonoBehaviour
 						// Fill is the fraction of the level's point range already earned. The +1
 						// makes max_point inclusive, so with min 100, max 199 and point 150 the
 						// fill is 50/100 = 0.5, and it stays below 1 inside a level.
-						swordSlider.value = (float)(weaponSkill.point - weaponSkill.min_point) / (float)(weaponSkill.max_point + 1 - weaponSkill.min_point);
+						swordSlider.value = (float)(weaponSkill.point - weaponSkill.min_point) / (weaponSkill.max_point + 1 - weaponSkill.min_point);
 					}
 					else if ( weaponSkill.type == (int)EquipType.LANCE )
 					{
 						oldSpearLv = oldWeaponSkill[1].level;
 						oldSpearExp = oldWeaponSkill[1].point;
 						spearLvLabel.text = oldSpearLv.ToString();
-						spearSlider.value = (float)(weaponSkill.point - weaponSkill.min_point) / (float)(weaponSkill.max_point + 1 - weaponSkill.min_point);
+						spearSlider.value = (float)(weaponSkill.point - weaponSkill.min_point) / (weaponSkill.max_point + 1 - weaponSkill.min_point);
 					}
 					else if ( weaponSkill.type == (int)EquipType.KNUCKLE )
 					{
 						oldKnuckleLv = oldWeaponSkill[2].level;
 						oldKnuckleExp = oldWeaponSkill[2].point;
 						knuckleLvLabel.text = oldKnuckleLv.ToString();
-						knuckleSlider.value = (float)(weaponSkill.point - weaponSkill.min_point) / (float)(weaponSkill.max_point + 1 - weaponSkill.min_point);
+						knuckleSlider.value = (float)(weaponSkill.point - weaponSkill.min_point) / (weaponSkill.max_point + 1 - weaponSkill.min_point);
 					}
 					else if ( weaponSkill.type == (int)EquipType.HAMMER )
 					{
 						oldHammerLv = oldWeaponSkill[3].level;
 						oldHammerExp = oldWeaponSkill[3].point;
 						hammerLvLabel.text = oldHammerLv.ToString();
-						hammerSlider.value = (float)(weaponSkill.point - weaponSkill.min_point) / (float)(weaponSkill.max_point + 1 - weaponSkill.min_point);
+						hammerSlider.value = (float)(weaponSkill.point - weaponSkill.min_point) / (weaponSkill.max_point + 1 - weaponSkill.min_point);
 					}
 					else if ( weaponSkill.type == (int)EquipType.WAND )
 					{
 						oldStaffLv = oldWeaponSkill[4].level;
 						oldStaffExp = oldWeaponSkill[4].point;
 						staffLvLabel.text = oldStaffLv.ToString();
-						staffSlider.value = (float)(weaponSkill.point - weaponSkill.min_point) / (float)(weaponSkill.max_point + 1 - weaponSkill.min_point);
+						staffSlider.value = (float)(weaponSkill.point - weaponSkill.min_point) / (weaponSkill.max_point + 1 - weaponSkill.min_point);
 					}
 				}
 			}
@@ -332,7 +332,7 @@ public class PanelResult03 : MonoBehaviour
 					swordPowerNumLabel.text = GetWeaponPerformanceCorrection( weaponSkill.type, mWeaponSkillLv.lv );
 					#endregion
 				}
-				swordSlider.value = (float)(oldSwordExp - mWeaponSkillLv.min_point) / (float)(mWeaponSkillLv.max_point + 1 - mWeaponSkillLv.min_point);
+				swordSlider.value = (float)(oldSwordExp - mWeaponSkillLv.min_point) / (mWeaponSkillLv.max_point + 1 - mWeaponSkillLv.min_point);
 				
 				yield return new WaitForSeconds( 0.02f );
 			}
@@ -363,7 +363,7 @@ public class PanelResult03 : MonoBehaviour
 					spearPowerNumLabel.text = GetWeaponPerformanceCorrection( weaponSkill.type, mWeaponSkillLv.lv );
 					#endregion
 				}
-				spearSlider.value = (float)(oldSpearExp - mWeaponSkillLv.min_point) / (float)(mWeaponSkillLv.max_point + 1 - mWeaponSkillLv.min_point);
+				spearSlider.value = (float)(oldSpearExp - mWeaponSkillLv.min_point) / (mWeaponSkillLv.max_point + 1 - mWeaponSkillLv.min_point);
 				
 				yield return null;
 			}
@@ -394,7 +394,7 @@ public class PanelResult03 : MonoBehaviour
 					knucklePowerNumLabel.text = GetWeaponPerformanceCorrection( weaponSkill.type, mWeaponSkillLv.lv );
 					#endregion
 				}
-				knuckleSlider.value = (float)(oldKnuckleExp - mWeaponSkillLv.min_point) / (float)(mWeaponSkillLv.max_point + 1 - mWeaponSkillLv.min_point);
+				knuckleSlider.value = (float)(oldKnuckleExp - mWeaponSkillLv.min_point) / (mWeaponSkillLv.max_point + 1 - mWeaponSkillLv.min_point);
 				
 				yield return null;
 			}
@@ -425,7 +425,7 @@ public class PanelResult03 : MonoBehaviour
 					hammerPowerNumLabel.text = GetWeaponPerformanceCorrection( weaponSkill.type, mWeaponSkillLv.lv );
 					#endregion
 				}
-				hammerSlider.value = (float)(oldHammerExp - mWeaponSkillLv.min_point) / (float)(mWeaponSkillLv.max_point + 1 - mWeaponSkillLv.min_point);
+				hammerSlider.value = (float)(oldHammerExp - mWeaponSkillLv.min_point) / (mWeaponSkillLv.max_point + 1 - mWeaponSkillLv.min_point);
 				
 				yield return new WaitForSeconds( 0.05f );
 			}
@@ -456,7 +456,7 @@ public class PanelResult03 : MonoBehaviour
 					staffPowerNumLabel.text = GetWeaponPerformanceCorrection( weaponSkill.type, mWeaponSkillLv.lv );
 					#endregion
 				}
-				staffSlider.value = (float)(oldStaffExp - mWeaponSkillLv.min_point) / (float)(mWeaponSkillLv.max_point + 1 - mWeaponSkillLv.min_point);
+				staffSlider.value = (float)(oldStaffExp - mWeaponSkillLv.min_point) / (mWeaponSkillLv.max_point + 1 - mWeaponSkillLv.min_point);
 				
 				yield return new WaitForSeconds( 0.05f );
 			}

@@ -67,7 +67,7 @@ public class PanelResultDamageContest : MonoBehaviour {
 			dict.TryGetValue( i + 1, out damageStr );
 			if( !string.IsNullOrEmpty( damageStr ) ) {
 				long damage = damageStr.ToLong();
-				var percent = (float)damage / (float)total;
+				var percent = (float)damage / total;
 				playerSliderList[i].value = 0;
 				playerPercentageLabelList[i].text = "0%";
 				PlayPercentageAnimation( i, percent );

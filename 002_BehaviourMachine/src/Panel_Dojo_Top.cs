@@ -21,8 +21,8 @@ public class Panel_Dojo_Top : BaseViewController
 			
 			// Same ratio as the label, 50/100 gives 0.5; max_point + 1 keeps the bar under 1 at
 			// max_point.
-			progressBar[i] = (float)(UserDataManagerBase.t_user_weapon_skill[i].point - UserDataManagerBase.t_user_weapon_skill[i].min_point)
-				/ (float)(UserDataManagerBase.t_user_weapon_skill[i].max_point + 1 - UserDataManagerBase.t_user_weapon_skill[i].min_point);
+			progressBar[i] = (UserDataManagerBase.t_user_weapon_skill[i].point - UserDataManagerBase.t_user_weapon_skill[i].min_point)
+				/ (UserDataManagerBase.t_user_weapon_skill[i].max_point + 1 - UserDataManagerBase.t_user_weapon_skill[i].min_point);
 			uiSlider[i].value = progressBar[i];
 		}
 	}

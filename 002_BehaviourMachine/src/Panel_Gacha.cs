@@ -417,7 +417,7 @@ public class Panel_Gacha : UIParts2
 				// The meter fills from 0 at min_times to 0.9 at max_times and never reaches full.
 				// Example: min 10, max 30, times 20 gives 0.5 × 0.9 = 0.45. If min_times equals
 				// max_times the float division gives NaN or infinity.
-				_UISliderDic["meter_slider"].value = (float)( _NowSelectInfoSet.times - gacha_lv.min_times) / (float)(gacha_lv.max_times - gacha_lv.min_times) * 0.9f;
+				_UISliderDic["meter_slider"].value = (float)( _NowSelectInfoSet.times - gacha_lv.min_times) / (gacha_lv.max_times - gacha_lv.min_times) * 0.9f;
 			} else {
 				_UILabelDic["lbl_Lv"].gameObject.SetActive(true);
 				_UILabelDic["lbl_Lv"].text = "Lv1";

@@ -540,7 +540,7 @@ public class Panel_QuestNewResult2 : UIParts2
 
 		// Fill ratio within the current level: exp 150 in a level spanning 100..199 gives (150 -
 		// 100) / (200 - 100) = 0.5.
-		float guagePer = (float)(exp - mUserLv.min_exp) / (float)((mUserLv.max_exp + 1) - mUserLv.min_exp);
+		float guagePer = (float)(exp - mUserLv.min_exp) / ((mUserLv.max_exp + 1) - mUserLv.min_exp);
 		expSlider.value = guagePer;
 	}
 
@@ -904,7 +904,7 @@ public class Panel_QuestNewResult2 : UIParts2
 		if (UserDataManagerBase.t_user.isLvMax) {
 			guagePer = 0;
 		} else {
-			guagePer = (float)(expOld - oldUserLv.min_exp) / (float)((oldUserLv.max_exp + 1) - oldUserLv.min_exp);
+			guagePer = (float)(expOld - oldUserLv.min_exp) / ((oldUserLv.max_exp + 1) - oldUserLv.min_exp);
 		}
 
 		expSlider.value = guagePer;

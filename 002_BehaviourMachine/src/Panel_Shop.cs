@@ -338,11 +338,11 @@ public class Panel_Shop : UIParts2 {
 		for( int i=1 ; i< num_of_product ; i++ ) {
 			ShopProductData data = new ShopProductData();
 			data.name = "コアストーン　　　　　①";
-			data.count = (int)((i)*(1));
+			data.count = ((i)*(1));
 			data.price = (i)*100 * (1.0f-0.05f*(i-1));
-			data.defaultPrice = ((int)UnityEngine.Random.Range(100, 1000));
-			data.limitedCount = ((int)UnityEngine.Random.Range(0, 99));
-			data.freeGem = ((int)UnityEngine.Random.Range(0, 100));
+			data.defaultPrice = (UnityEngine.Random.Range(100, 1000));
+			data.limitedCount = (UnityEngine.Random.Range(0, 99));
+			data.freeGem = (UnityEngine.Random.Range(0, 100));
 			data.endDateTime = "2016-05-01T18:00:00+0900";
 			data.commodityType = CommodityType.dia;
             data.description = 6;

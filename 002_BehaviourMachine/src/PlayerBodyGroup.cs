@@ -51,7 +51,7 @@ public class PlayerBodyGroup : BodyCollGroup
 		{
 			criticalChance = 1000f;
 		}
-		if ((float)UnityEngine.Random.Range(0, 1000) < criticalChance)
+		if (UnityEngine.Random.Range(0, 1000) < criticalChance)
 		{
 			hitType = BattleHitType.critical;
 			hitDamage *= 2f;
@@ -64,7 +64,7 @@ public class PlayerBodyGroup : BodyCollGroup
 		{
 			avoidChance = 300f;
 		}
-		if ((float)UnityEngine.Random.Range(0, 1000) < avoidChance)
+		if (UnityEngine.Random.Range(0, 1000) < avoidChance)
 		{
 			hitType = BattleHitType.miss;
 			hitDamage = 0f;
@@ -91,8 +91,8 @@ public class PlayerBodyGroup : BodyCollGroup
 				factor = ActionFactor.defaultValue;
 			}
 			BattleParam battleParam = enemyCharacter._BattleParam;
-			int stagger = (int)((float)battleParam.stagger_atk * factor.reaction);
-			int down = (int)((float)battleParam.down_atk * factor.reaction);
+			int stagger = (int)(battleParam.stagger_atk * factor.reaction);
+			int down = (int)(battleParam.down_atk * factor.reaction);
 			this._Player.AddReaction((short)(factor.knock_back_move * enemyCharacter._direction * 1000f), (short)(factor.knock_back_time * 1000f), stagger, down, factor.downPermit, factor.rapidStun, factor.blownType, UnityEngine.Random.Range(0, 100));
 		}
 	}

@@ -74,14 +74,14 @@ public class PlayerSkeletonPool : SingletonExecInEditNoLateUpdate<PlayerSkeleton
 			_GoSkeletonInactiveManList[ i ].SetActive( true );
 			// Spreads the row evenly from x = -4 toward +4; with 8 skeletons the step is 1, giving
 			// x = -4 to 3.
-			_GoSkeletonInactiveManList[ i ].transform.localPosition = new Vector3( -4.0f + ( 8.0f / (float)_GoSkeletonInactiveManList.Count ) * (float)i , 0 , 5 );
+			_GoSkeletonInactiveManList[ i ].transform.localPosition = new Vector3( -4.0f + ( 8.0f / _GoSkeletonInactiveManList.Count ) * i , 0 , 5 );
 			
 			_GoSkeletonInactiveManList[ i ].GetComponent<PlayerSkeletonAtlasChanger>().update = true;
 		}
 		
     	for ( int i = 0 ; i < _GoSkeletonInactiveWomanList.Count ; i++ ) {
 			_GoSkeletonInactiveWomanList[ i ].SetActive( true );
-			_GoSkeletonInactiveWomanList[ i ].transform.localPosition = new Vector3( -4.0f + ( 8.0f / (float)_GoSkeletonInactiveWomanList.Count ) * (float)i , -2.5f , 5 );
+			_GoSkeletonInactiveWomanList[ i ].transform.localPosition = new Vector3( -4.0f + ( 8.0f / _GoSkeletonInactiveWomanList.Count ) * i , -2.5f , 5 );
 			
 			_GoSkeletonInactiveWomanList[ i ].GetComponent<PlayerSkeletonAtlasChanger>().update = true;
 		}

@@ -354,17 +354,17 @@ Debug.Log("--Synthesize--"+request.avatarInfo);
 				atlasRegion.y += offset;
 				// V is flipped because region y counts down from the top while texture v counts up
 				// from the bottom.
-				atlasRegion.v = 1.0f - ((float)atlasRegion.y/(float)page.height);
+				atlasRegion.v = 1.0f - ((float)atlasRegion.y/page.height);
 				
 				if( atlasRegion.rotate == true )
 				{
 					// Rotated regions take up their width vertically on the page, so width sets
 					// how far down v2 goes.
-					atlasRegion.v2 = 1.0f - ((float)(atlasRegion.y + atlasRegion.width)/(float)page.height);
+					atlasRegion.v2 = 1.0f - ((float)(atlasRegion.y + atlasRegion.width)/page.height);
 				}
 				else
 				{
-					atlasRegion.v2 = 1.0f - ((float)(atlasRegion.y + atlasRegion.height)/(float)page.height);
+					atlasRegion.v2 = 1.0f - ((float)(atlasRegion.y + atlasRegion.height)/page.height);
 				}
 				
 				currentAtlas.AddRegion( atlasRegion );
@@ -372,10 +372,10 @@ Debug.Log("--Synthesize--"+request.avatarInfo);
 
 			// The quad's height is its share of the page. Example: 512 of 1024 gives 0.5, centred
 			// at 0.5 - 0/1024 - 0.25 = 0.25, so it fills the top half.
-			float h = (float)bodyHeight/(float)page.height;
+			float h = (float)bodyHeight/page.height;
 
 			body.transform.localScale = new Vector3( 1.0f, h, 1.0f );
-			body.transform.localPosition = new Vector3( 0.0f, (0.5f - (float)offset/(float)page.height) - h / 2.0f, 0.0f );
+			body.transform.localPosition = new Vector3( 0.0f, (0.5f - (float)offset/page.height) - h / 2.0f, 0.0f );
 			
 			offset += bodyHeight;
 		}
@@ -390,25 +390,25 @@ Debug.Log("--Synthesize--"+request.avatarInfo);
 				
 				atlasRegion.page = page;
 				atlasRegion.y += offset;
-				atlasRegion.v = 1.0f - ((float)atlasRegion.y/(float)page.height);
+				atlasRegion.v = 1.0f - ((float)atlasRegion.y/page.height);
 				
 				if( atlasRegion.rotate == true )
 				{
-					atlasRegion.v2 = 1.0f - ((float)(atlasRegion.y + atlasRegion.width)/(float)page.height);
+					atlasRegion.v2 = 1.0f - ((float)(atlasRegion.y + atlasRegion.width)/page.height);
 				}
 				else
 				{
-					atlasRegion.v2 = 1.0f - ((float)(atlasRegion.y + atlasRegion.height)/(float)page.height);
+					atlasRegion.v2 = 1.0f - ((float)(atlasRegion.y + atlasRegion.height)/page.height);
 				}
 				
 				currentAtlas.AddRegion( atlasRegion );
 			}
 
 
-			float h = (float)headHeight/(float)page.height;
+			float h = (float)headHeight/page.height;
 			
 			head.transform.localScale = new Vector3( 1.0f, h, 1.0f );
-			head.transform.localPosition = new Vector3( 0.0f, (0.5f - (float)offset/(float)page.height) - h / 2.0f, 0.0f );
+			head.transform.localPosition = new Vector3( 0.0f, (0.5f - (float)offset/page.height) - h / 2.0f, 0.0f );
 
 			offset += headHeight;
 		}
@@ -423,24 +423,24 @@ Debug.Log("--Synthesize--"+request.avatarInfo);
 				
 				atlasRegion.page = page;
 				atlasRegion.y += offset;
-				atlasRegion.v = 1.0f - ((float)atlasRegion.y/(float)page.height);
+				atlasRegion.v = 1.0f - ((float)atlasRegion.y/page.height);
 				
 				if( atlasRegion.rotate == true )
 				{
-					atlasRegion.v2 = 1.0f - ((float)(atlasRegion.y + atlasRegion.width)/(float)page.height);
+					atlasRegion.v2 = 1.0f - ((float)(atlasRegion.y + atlasRegion.width)/page.height);
 				}
 				else
 				{
-					atlasRegion.v2 = 1.0f - ((float)(atlasRegion.y + atlasRegion.height)/(float)page.height);
+					atlasRegion.v2 = 1.0f - ((float)(atlasRegion.y + atlasRegion.height)/page.height);
 				}
 				
 				currentAtlas.AddRegion( atlasRegion );
 			}
 
-			float h = (float)faceHeight/(float)page.height;
+			float h = (float)faceHeight/page.height;
 			
 			face.transform.localScale = new Vector3( 1.0f, h, 1.0f );
-			face.transform.localPosition = new Vector3( 0.0f, (0.5f - (float)offset/(float)page.height) - h / 2.0f, 0.0f );
+			face.transform.localPosition = new Vector3( 0.0f, (0.5f - (float)offset/page.height) - h / 2.0f, 0.0f );
 
 			offset += faceHeight;
 		}
@@ -455,24 +455,24 @@ Debug.Log("--Synthesize--"+request.avatarInfo);
 				
 				atlasRegion.page = page;
 				atlasRegion.y += offset;
-				atlasRegion.v = 1.0f - ((float)atlasRegion.y/(float)page.height);
+				atlasRegion.v = 1.0f - ((float)atlasRegion.y/page.height);
 				
 				if( atlasRegion.rotate == true )
 				{
-					atlasRegion.v2 = 1.0f - ((float)(atlasRegion.y + atlasRegion.width)/(float)page.height);
+					atlasRegion.v2 = 1.0f - ((float)(atlasRegion.y + atlasRegion.width)/page.height);
 				}
 				else
 				{
-					atlasRegion.v2 = 1.0f - ((float)(atlasRegion.y + atlasRegion.height)/(float)page.height);
+					atlasRegion.v2 = 1.0f - ((float)(atlasRegion.y + atlasRegion.height)/page.height);
 				}
 				
 				currentAtlas.AddRegion( atlasRegion );
 			}
 
-			float h = (float)hairHeight/(float)page.height;
+			float h = (float)hairHeight/page.height;
 			
 			hair.transform.localScale = new Vector3( 1.0f, h, 1.0f );
-			hair.transform.localPosition = new Vector3( 0.0f, (0.5f - (float)offset/(float)page.height) - h / 2.0f, 0.0f );
+			hair.transform.localPosition = new Vector3( 0.0f, (0.5f - (float)offset/page.height) - h / 2.0f, 0.0f );
 
 			offset += hairHeight;
 		}

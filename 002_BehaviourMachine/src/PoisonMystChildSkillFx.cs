@@ -48,7 +48,7 @@ public class PoisonMystChildSkillFx : BaseSkillFx
 		{
 			base._WeaponCollGroup.gameObject.SetActive(value: true);
 		});
-		Vector3 a = base.transform.position + new Vector3(_moveX * (float)base._Player._direction, 0f, 0f);
+		Vector3 a = base.transform.position + new Vector3(_moveX * base._Player._direction, 0f, 0f);
 		LeanTween.moveX(base.gameObject, a.x, _timeX).setOnComplete((System.Action)delegate
 		{
 			base._Fsm.SendEvent(-10);

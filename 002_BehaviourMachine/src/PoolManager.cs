@@ -90,7 +90,7 @@ public static class PoolManager
             TutorialBattleStage.instance.AddPool(EnemyId, 1);
 
            //↓↓↓ちゅーとりある用処理一個とばしてる
-            poolId = (int)SingletonMonoBehaviour<StageManager>.instance._MaxPoolCount;
+            poolId = SingletonMonoBehaviour<StageManager>.instance._MaxPoolCount;
         }
 
         // The count goes up even when poolId is 0, so each failed search raises _MaxPoolCount by

@@ -16,7 +16,7 @@ public class PopUpRewardItemSet : MonoBehaviour
 	public void SetItemTexture(int commodity_type,int commodity_id,int commodity_num)
 	{
         this.cardIcon = this.GetComponentInChildren<parts_all_icon> () ;
-        this.cardIcon.SetCommodity((int)commodity_type, commodity_id,string.Empty);
+        this.cardIcon.SetCommodity(commodity_type, commodity_id,string.Empty);
         this.cardIcon.SetLabel("x" + commodity_num.ToString());
 	}
 }

@@ -44,10 +44,10 @@ public class PreviewCameraRect : LateManagedExecInEdit
 
         // Viewport width equals the UI root's minimum height times the aspect ratio, so pixel
         // sizes are divided by that to get viewport fractions.
-        _Aspect = ((float)Screen.width / (float)Screen.height);
+        _Aspect = ((float)Screen.width / Screen.height);
         // Example: at 1280x720 with minimum height 720, a 360-wide widget gives 360 / (720 x
         // 1.777), about 0.28 of the viewport.
-        _V2WidgetSizeViewPort = new Vector2((float)(_UIWidget.width+ _WidthOffset) / (((float)UIRootScale.root.minimumHeight) * _Aspect), (float)(_UIWidget.height + _HeightOffset) / (float)UIRootScale.root.minimumHeight);
+        _V2WidgetSizeViewPort = new Vector2((_UIWidget.width+ _WidthOffset) / ((UIRootScale.root.minimumHeight) * _Aspect), (float)(_UIWidget.height + _HeightOffset) / UIRootScale.root.minimumHeight);
         _V2ScreenPosViewPort = UICamera.currentCamera.WorldToViewportPoint(transform.position);
         // The rect is centred on the widget's viewport position.
         Rect rect = new Rect((_V2ScreenPosViewPort.x - _V2WidgetSizeViewPort.x / 2f),

@@ -23,7 +23,7 @@ public class ProficiencyInfo : MonoBehaviour
 		_UpLbl.text = up_point.ToString("N0");
         // The gauge shows progress within the current level. A max of 0 would make this divide by
         // zero.
-        _GaugeSlider.value = (float)user_data.GetPointAtCurrentLv() / (float)user_data.GetMaxPointAtCurretLv();
+        _GaugeSlider.value = (float)user_data.GetPointAtCurrentLv() / user_data.GetMaxPointAtCurretLv();
 
         _Image.enabled = true;
 	}

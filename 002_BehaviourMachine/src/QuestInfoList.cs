@@ -48,7 +48,7 @@ public class QuestInfoList : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        switch ((STEP)step)
+        switch (step)
         {
             case STEP.INIT:
                 // 行をクリア

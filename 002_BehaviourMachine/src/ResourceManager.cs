@@ -131,7 +131,7 @@ public class ResourceManager : SingletonMonoBehaviour<ResourceManager>
                 totalProgress += value.www.progress;
             }
         }
-        return totalProgress / (float)targetCnt;
+        return totalProgress / targetCnt;
     }
 
     public Object getResource(string category, string path, bool localResource = false, System.Type type = null)

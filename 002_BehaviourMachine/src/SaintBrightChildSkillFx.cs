@@ -34,7 +34,7 @@ public class SaintBrightChildSkillFx : BaseSkillFx
 	{
 		base.OnEnable();
 		base.transform.parent = null;
-		base.transform.position = base._Player.transform.position + new Vector3((float)base._Player._direction * 4f, 2f, 0f);
+		base.transform.position = base._Player.transform.position + new Vector3(base._Player._direction * 4f, 2f, 0f);
 		base.transform.rotation = base._Player.transform.rotation;
 		base._WeaponCollGroup.gameObject.SetActive(value: false);
 		LeanTween.delayedCall(base.gameObject, _delay, (System.Action)delegate
@@ -43,7 +43,7 @@ public class SaintBrightChildSkillFx : BaseSkillFx
 		});
 		// The target is measured from the player, not from the spawn point, which is already 4
 		// units ahead. With _moveX 10 the beam travels 6 units.
-		float x = base._Player.transform.position.x + (float)base._Player._direction * _moveX;
+		float x = base._Player.transform.position.x + base._Player._direction * _moveX;
 		LeanTween.moveX(base.gameObject, x, _time).setEase(_moveTweenType).setDelay(_delay)
 			.setOnComplete((System.Action)delegate
 			{

@@ -30,7 +30,7 @@ public class ShadowStitchSkillFx : BaseSkillFx
 			{
 				if (_Stitches.Length > _gridPosList.Count)
 				{
-					Vector3 item = new Vector3((float)j * _gridScaleRatio, (float)i * _gridScaleRatio, 0f);
+					Vector3 item = new Vector3(j * _gridScaleRatio, i * _gridScaleRatio, 0f);
 					_gridPosList.Add(item);
 				}
 			}

@@ -4,6 +4,6 @@
 /// </summary>
 public enum SkillEnemyEffectType
 {
-	HpRecover = (int)MSkillEnemyEffect.SkillEffectType.HpRecovery,
-	FsmEvent = (int)MSkillEnemyEffect.SkillEffectType.AddAIEvect,
+	HpRecover = MSkillEnemyEffect.SkillEffectType.HpRecovery,
+	FsmEvent = MSkillEnemyEffect.SkillEffectType.AddAIEvect,
 }

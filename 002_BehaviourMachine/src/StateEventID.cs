@@ -4,10 +4,10 @@
 /// </summary>
 public enum StateEventID
 {
-	CHAR_A_DEFAULT = (int)FsmEventId.TO_WAKE,
-	CHAR_A_WAIT = (int)FsmEventId.TO_IDLE,
-	CHAR_A_HOLD_OUT = (int)FsmEventId.TO_WIN,
-	CHAR_A_DIED_NOW = (int)FsmEventId.TO_DIE,
-	CHAR_S_DEFAULT = (int)FsmEventId.FINISHED,
-	CHAR_S_WIN = (int)FsmEventId.TO_WIN,
+	CHAR_A_DEFAULT = FsmEventId.TO_WAKE,
+	CHAR_A_WAIT = FsmEventId.TO_IDLE,
+	CHAR_A_HOLD_OUT = FsmEventId.TO_WIN,
+	CHAR_A_DIED_NOW = FsmEventId.TO_DIE,
+	CHAR_S_DEFAULT = FsmEventId.FINISHED,
+	CHAR_S_WIN = FsmEventId.TO_WIN,
 }

@@ -350,7 +350,7 @@ public class TUserEquip : BaseTUserEquip
 			}
 			// The "minutes:00" text treats each missing point as one minute; for max 30, current
 			// 10 and 5 recovered minutes it returns "15:00".
-			int remainingMinutes = durability - this.durability - (int)recovery;
+			int remainingMinutes = durability - this.durability - recovery;
 			return remainingMinutes + ":00";
 		} else {
 			int remainingMinutes = durability - this.durability;
@@ -469,7 +469,7 @@ public class TUserEquip : BaseTUserEquip
 		if (this.Equip != null) {
 			// Worked example: 45 out of 60 gives 75; a master durability of 0 would make the
 			// division meaningless.
-			float per = (float)this.durability / (float)this.Equip.durability;
+			float per = (float)this.durability / this.Equip.durability;
 			return (int)((per) * 100);
 		}
 		return 0;
@@ -478,7 +478,7 @@ public class TUserEquip : BaseTUserEquip
 	public float GetDurabilityNormarized ()
 	{
 		if (this.Equip != null) {
-			float per = (float)this.durability / (float)this.Equip.durability;
+			float per = (float)this.durability / this.Equip.durability;
 			return (float)(per);
 		}
 		return 0;
@@ -570,7 +570,7 @@ public class TUserEquip : BaseTUserEquip
 		var deftnessData = DatabaseHelper.GetWeaponPerformance (type, deftnesslv);
 		if (deftnessData.correction > 0) {
 			// correction is stored in thousandths; 1200 scales the chosen attack stats by 1.2.
-			var correction = (float)deftnessData.correction / 1000f;
+			var correction = deftnessData.correction / 1000f;
 			var eType = (EquipDeftnessParamType)deftnessData.up_param_type;
 			switch (eType) {
 			case EquipDeftnessParamType.PhyMagAtk:

@@ -45,6 +45,6 @@ public class TUserGacha : BaseTUserGacha
 		// Equal bounds divide by zero.
 		int diffDenominator = lv.max_times - lv.min_times;
 		int diffNumerator = times - lv.min_times;
-		return ((float)diffNumerator / (float)diffDenominator);
+		return ((float)diffNumerator / diffDenominator);
 	}
 }

@@ -390,9 +390,9 @@ public class TapJoyEvent
 	/// 汎用パラメータ追加
 	/// </summary>
 	public virtual void AddParam(string paramater1, string paramater2, 
-		string paramName1=null, long param1Value = (long)0,
-		string paramName2=null, long param2Value = (long)0,
-		string paramName3=null, long param3Value = (long)0)
+		string paramName1=null, long param1Value = 0,
+		string paramName2=null, long param2Value = 0,
+		string paramName3=null, long param3Value = 0)
 	{
 		// A named value is kept only when its name is non-empty; otherwise the name stays null and
 		// the value 0.

@@ -17,7 +17,7 @@ public class UIAutoFullContener : MonoBehaviour
 
 		// Ratio converts pixels to UI units: maximumHeight 1280 on a 1920 px tall screen gives
 		// 0.667, so the width is scaled by the same factor.
-		float ratio = (((float)_uiroot.maximumHeight) / (float)Screen.height);
+		float ratio = (((float)_uiroot.maximumHeight) / Screen.height);
 
 
 		if (_widget == null)

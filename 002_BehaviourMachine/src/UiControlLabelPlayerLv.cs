@@ -6,7 +6,7 @@ public class UiControlLabelPlayerLv : UiControlLabelInt
 	{
 		if(UserDataManager.instance)
 		{
-			_Value = (int)UserDataManager.instance._Level;
+			_Value = UserDataManager.instance._Level;
 		}
 
 		base.UpdateBoth();

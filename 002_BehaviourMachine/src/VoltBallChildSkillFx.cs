@@ -32,7 +32,7 @@ public class VoltBallChildSkillFx : BaseSkillFx
 		_BallFxAnim.gameObject.SetActive(value: true);
 		_BombColliderObj.SetActive(value: false);
 		base.transform.parent = null;
-		base.transform.position = base._Player.transform.position + new Vector3((float)base._Player._direction * 3f, 2f, 0f);
+		base.transform.position = base._Player.transform.position + new Vector3(base._Player._direction * 3f, 2f, 0f);
 		base.transform.rotation = base._Player.transform.rotation;
 		base._WeaponCollGroup.gameObject.SetActive(value: false);
 		LeanTween.delayedCall(base.gameObject, _delay, (System.Action)delegate
@@ -41,7 +41,7 @@ public class VoltBallChildSkillFx : BaseSkillFx
 		});
 		// Measured from the spawn point, which is 3 units ahead, so the ball travels the full
 		// _moveX.
-		float x = base.transform.position.x + (float)base._Player._direction * _moveX;
+		float x = base.transform.position.x + base._Player._direction * _moveX;
 		LeanTween.moveX(base.gameObject, x, _time).setEase(_moveTweenType).setDelay(_delay)
 			.setOnComplete((System.Action)delegate
 			{

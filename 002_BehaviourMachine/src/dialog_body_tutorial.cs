@@ -81,8 +81,8 @@ public class dialog_body_tutorial : UIParts2
 	}
 	
 	private void UpdatePage(){
-		this._UILabelDic["lbl_title"].text = (string)this.titleList[this.page];
-		this._UILabelDic["lbl_desc"].text = (string)this.descList[this.page];
+		this._UILabelDic["lbl_title"].text = this.titleList[this.page];
+		this._UILabelDic["lbl_desc"].text = this.descList[this.page];
 		// The last page shows "OK" instead of "次へ", since the next press closes.
 		this._UILabelDic["lbl_ok"].text = this.page < this.titleList.Count - 1 ? "次へ" : "OK";
 		

@@ -117,11 +117,11 @@ public class panel_ng_user_list : MonoBehaviour
         Bounds bounds = this.scrollView.bounds;
         // A zero clip height means no clipping, so the screen height is used as the half extent
         // and both arrows stay hidden.
-        float halfExtent = (double)finalClipRegion.w == 0.0 ? (float)Screen.height : finalClipRegion.w * 0.5f;
+        float halfExtent = finalClipRegion.w == 0.0 ? Screen.height : finalClipRegion.w * 0.5f;
         if ((bool)((UnityEngine.Object)this.spr_arrow_up))
-            this.spr_arrow_up.enabled = (double)bounds.max.y > (double)finalClipRegion.y + (double)halfExtent;
+            this.spr_arrow_up.enabled = bounds.max.y > finalClipRegion.y + (double)halfExtent;
         if (!(bool)((UnityEngine.Object)this.spr_arrow_down))
             return;
-        this.spr_arrow_down.enabled = (double)bounds.min.y < (double)finalClipRegion.y - (double)halfExtent;
+        this.spr_arrow_down.enabled = bounds.min.y < finalClipRegion.y - (double)halfExtent;
     }
 }

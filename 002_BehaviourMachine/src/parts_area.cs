@@ -49,7 +49,7 @@ public class parts_area : UIParts2 {
             {
                 // Compares references, not contents, so only the exact row instance passed in
                 // counts as the selection.
-                if ((object)parts_body_area_select.areas[i].mQuestArea != (object)mQuestArea)
+                if (parts_body_area_select.areas[i].mQuestArea != mQuestArea)
                 {
                     parts_body_area_select.areas[i].SetNoSelectBg();
                 }

@@ -657,7 +657,7 @@ public class parts_body_avatar_change : UIParts2
 
 			// Tapping the item that is already shown as "to" toggles the choice off instead of
 			// choosing it again.
-			if ((TUserEquip)data._TUserEquip == (TUserEquip)_PartsAvatarChangeLeft._PartsEquipIconTo._TUserEquip &&
+			if (data._TUserEquip == _PartsAvatarChangeLeft._PartsEquipIconTo._TUserEquip &&
 				_PartsAvatarChangeLeft._PartsEquipIconTo._TUserEquip != null)
 			{
 				Unselect();

@@ -34,7 +34,7 @@ public class parts_body_material_sell : UIParts2
       this._PartsMaterialSmallDescription = this.GetParts<parts_material_small_description>("parts_material_small_description");
     this._PartsMaterialSmallDescription.SetActiveTransition(false, false);
     this._PartsNewMaterialSellLeft.gameObject.SetActive(false);
-    this._ObjMaterialIconSelected = (object) null;
+    this._ObjMaterialIconSelected = null;
     this._PartsSelectIconMaterial.SetActiveTransition(false, false);
     parts_icon<parts_material_icon>.SetOnClick(new Action<parts_material_icon>(this.OnClickMaterial));
     // Any list refresh, such as after a sale, drops the selection and resets the exec, plus and
@@ -42,7 +42,7 @@ public class parts_body_material_sell : UIParts2
     this._PartsMaterialIconList.SetOnUpdateList((Action) (() =>
     {
       this._PartsSelectIconMaterial.Dispose();
-      this._ObjMaterialIconSelected = (object) null;
+      this._ObjMaterialIconSelected = null;
       this._PartsNewMaterialSellLeft.SetActiveTransition(false, false);
       SingletonMonoBehaviour<TownUIManager>.instance.HalfAlphaExecButton("売却");
       SingletonMonoBehaviour<TownUIManager>.instance.ClearMinusButton();
@@ -59,7 +59,7 @@ public class parts_body_material_sell : UIParts2
       parts_body_material_sell.sortMode = (FilterSortAlgorithms.MaterialSkillSortMode) this._PartsMaterialIconList._PartsFilterSort.sortValue;
       parts_body_material_sell.sortDescending = this._PartsMaterialIconList._PartsFilterSort.sortDescending;
       this._PartsSelectIconMaterial.Dispose();
-      this._ObjMaterialIconSelected = (object) null;
+      this._ObjMaterialIconSelected = null;
       this._PartsNewMaterialSellLeft.SetActiveTransition(false, false);
       SingletonMonoBehaviour<TownUIManager>.instance.HalfAlphaExecButton("売却");
       SingletonMonoBehaviour<TownUIManager>.instance.ClearMinusButton();

@@ -129,7 +129,7 @@ public class parts_body_quest_select : UIParts2
                 TownUIManager.instance.SetExecButton("決定", () =>
                 {
                     // チケット数が足りない場合
-                    if ((int)(UserDataManager.instance._UseArenaTicket) - mQuestArea.carry_item_num < 0)
+                    if ((UserDataManager.instance._UseArenaTicket) - mQuestArea.carry_item_num < 0)
                     {
                         SoundManager.instance.PlaySE(1, 4);
                         DialogManager.OpenDialogOneButton("激闘チケットが足りません", "レアモンスターを討伐してチケットを入手しましょう", "OK", () =>

@@ -242,14 +242,14 @@ public class parts_body_skill_set : UIParts2 {
 		// and a non-greyed skill have been picked.
 		TownUIManager.instance.SetExecButton( "決定" , delegate(){
 			//スキル変更ダイアログ
-			DialogManager.OpenSkillSlotSelect((TUserEquip)(((EquipIconData)_ObjEquipIconSelected)._TUserEquip),((SkillIconData)_ObjSkillIconSelected)._TUserSkillCopy, delegate {
+			DialogManager.OpenSkillSlotSelect((((EquipIconData)_ObjEquipIconSelected)._TUserEquip),((SkillIconData)_ObjSkillIconSelected)._TUserSkillCopy, delegate {
 				
 				_ObjSkillIconSelected = null;
 				TownUIManager.instance.HideExecButton();
 				_PartsSelectIconSkill.SetActiveTransition(false,false);
 				// After a skill is placed, the left panel is rebuilt from the same equip object so
 				// its slots show the new skill.
-				_PartsSkillSetLeft.SetTUserEquip( (TUserEquip)(((EquipIconData)_ObjEquipIconSelected)._TUserEquip) );
+				_PartsSkillSetLeft.SetTUserEquip( (((EquipIconData)_ObjEquipIconSelected)._TUserEquip) );
 				_PartsSkillIconList.UpdateList();
 				DialogManager.Close();
 			});

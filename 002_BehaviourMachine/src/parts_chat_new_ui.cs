@@ -215,7 +215,7 @@ public class parts_chat_new_ui : UIParts2
 		_lblAnnounce.gameObject.SetActive(value: false);
 		_lblAnnounce.text = msg;
 		_lblAnnounce.transform.localPosition = new Vector3(400f, 0f, 0f);
-		float toX = (float)(_lblAnnounce.width + 550) * -1f;
+		float toX = (_lblAnnounce.width + 550) * -1f;
 		_lblAnnounce.gameObject.SetActive(value: true);
 		LeanTween.moveLocalX(_lblAnnounce.transform.gameObject, toX, limittime).setOnComplete((Action)delegate
 		{

@@ -70,7 +70,7 @@ public class parts_exercise_hall_weapon_list : UIParts2
 
 			// Same inclusive band as the label, so the slider never reaches 1 inside a level: 99
 			// of 100 points gives 0.99.
-			this.progressBar[i] = (float)(UserDataManagerBase.t_user_weapon_skill[i].point - UserDataManagerBase.t_user_weapon_skill[i].min_point) / (float)(UserDataManagerBase.t_user_weapon_skill[i].max_point + 1 - UserDataManagerBase.t_user_weapon_skill[i].min_point);
+			this.progressBar[i] = (float)(UserDataManagerBase.t_user_weapon_skill[i].point - UserDataManagerBase.t_user_weapon_skill[i].min_point) / (UserDataManagerBase.t_user_weapon_skill[i].max_point + 1 - UserDataManagerBase.t_user_weapon_skill[i].min_point);
 			this.uiSlider[i].value = this.progressBar[i];
 			using (IEnumerator<MWeaponPerformance> enumerator = mWeaponPerformanceAll.GetEnumerator())
 			{

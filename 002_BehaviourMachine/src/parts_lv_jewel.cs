@@ -52,8 +52,8 @@ public class parts_lv_jewel : UIParts2
 		// Both bar fractions use the current level's range: with min 100, max 199, exp 150 and a
 		// gain of 80, the bars read 0.505 and 1.313. The "after" value can pass 1 when the gain
 		// crosses a level.
-		float barValue = (float)expInLevel / (float)levelExpRange;
-		float barValueAfter = (float)(expInLevel + aGetExp) / (float)levelExpRange;
+		float barValue = (float)expInLevel / levelExpRange;
+		float barValueAfter = (float)(expInLevel + aGetExp) / levelExpRange;
 		if (lv == this._LevelMax)
 		{
 			this._UILabelDic["lbl_next_val"].text = "-";

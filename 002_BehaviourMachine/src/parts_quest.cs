@@ -61,7 +61,7 @@ public class parts_quest : UIParts2
 			}
 
 			_UISpriteDic["spr_bg_selected"].gameObject.SetActive(true);
-			action((MQuest)row);
+			action(row);
 		}, false);
 
 		//アリア名

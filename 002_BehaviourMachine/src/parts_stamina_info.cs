@@ -67,7 +67,7 @@ public class parts_stamina_info: UIParts2
 		gStaminaNow = _GetStamina(canRecover, userData);
 		
 		_UILabelDic["lbl_stamina"].text = gStaminaNow.ToString() + "/" + UserDataManager.gMEventInfo.max_stamina;		
-		float stamina_bar = (float)gStaminaNow / (float)UserDataManager.gMEventInfo.max_stamina;
+		float stamina_bar = (float)gStaminaNow / UserDataManager.gMEventInfo.max_stamina;
 		_UISliderDic["meter_slider"].value = stamina_bar;
 			
 		//回復までの残り時間
@@ -143,13 +143,13 @@ public class parts_stamina_info: UIParts2
 		{
 			if (nowStamina > gStaminaNow) {
 				nowStamina--;
-				float staminaBar = (float)nowStamina / (float)UserDataManager.gMEventInfo.max_stamina;
+				float staminaBar = (float)nowStamina / UserDataManager.gMEventInfo.max_stamina;
 				_UILabelDic["lbl_stamina"].text = nowStamina.ToString() + "/" + UserDataManager.gMEventInfo.max_stamina;
 				_UISliderDic["meter_slider"].value = staminaBar;
 			} 
 			else if (nowStamina < gStaminaNow) {
 				nowStamina++;
-				float staminaBar = (float)nowStamina / (float)UserDataManager.gMEventInfo.max_stamina;
+				float staminaBar = (float)nowStamina / UserDataManager.gMEventInfo.max_stamina;
 				_UILabelDic["lbl_stamina"].text = nowStamina.ToString() + "/" + UserDataManager.gMEventInfo.max_stamina;
 				_UISliderDic["meter_slider"].value = staminaBar;
 			}

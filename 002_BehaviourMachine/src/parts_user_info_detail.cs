@@ -72,7 +72,7 @@ public class parts_user_info_detail : UIParts2
       Dictionary<byte, string> onlineUser = (Dictionary<byte, string>) PhotonChatApi.WelvevikPhotonChatApi.OnlineUsers[userid];
       // Key 254 of the presence data drives the lock label and icon: any non-empty value shows
       // them. A missing key would throw, so the presence entry must always carry it.
-      if (onlineUser[(byte) 254] != string.Empty)
+      if (onlineUser[254] != string.Empty)
       {
         this._UILabelDic["lbl_rock"].gameObject.SetActive(true);
         this._UISpriteDic["spr_RockIcon"].gameObject.SetActive(true);
@@ -191,7 +191,7 @@ public class parts_user_info_detail : UIParts2
       if (PhotonChatApi.WelvevikPhotonChatApi.OnlineUsers.ContainsKey(userInfo.id))
       {
         Dictionary<byte, string> onlineUser = (Dictionary<byte, string>) PhotonChatApi.WelvevikPhotonChatApi.OnlineUsers[userInfo.id];
-        if (onlineUser[(byte) 254] != string.Empty)
+        if (onlineUser[254] != string.Empty)
         {
           this._UILabelDic["lbl_rock"].gameObject.SetActive(true);
           this._UISpriteDic["spr_RockIcon"].gameObject.SetActive(true);

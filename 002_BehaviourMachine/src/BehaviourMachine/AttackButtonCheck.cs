@@ -206,7 +206,7 @@ namespace BehaviourMachine
                 if (isButtonUpAttack && (
                        (buttonData.sendEvent == FsmEventId.TO_DODGE && isButtonUpAttack == true)||
                        (buttonData.buttonType == ButtonType.subAtk && player._PlayerEvents._isMainEquiped == true) ||
-                       ((int)buttonData.buttonType == (int)ButtonType.mainAtk && player._PlayerEvents._isMainEquiped == false)))
+                       (buttonData.buttonType == (int)ButtonType.mainAtk && player._PlayerEvents._isMainEquiped == false)))
                 {
                     continue;
                 }
@@ -268,7 +268,7 @@ namespace BehaviourMachine
                     // press first raises the flag 2→3, and releasing 3 falls through to 0.
                     if (EventSend == true && pressedFlag.Value == 0)
                     {
-                        if ((int)buttonData.buttonType == (int)ButtonType.mainAtk && player._PlayerEvents._isMainEquiped ||
+                        if (buttonData.buttonType == (int)ButtonType.mainAtk && player._PlayerEvents._isMainEquiped ||
                             buttonData.buttonType == ButtonType.subAtk && player._PlayerEvents._isMainEquiped == false)
                         {
                             bool isActiveCheck = false;
@@ -292,7 +292,7 @@ namespace BehaviourMachine
                                         buttonFsmEventId = FsmEventId.TO_CHANGE_WEAPON;
                                     }
                                 }
-                                else if ((int)buttonData.buttonType == (int)ButtonType.mainAtk)
+                                else if (buttonData.buttonType == (int)ButtonType.mainAtk)
                                 {
                                     buttonFsmEventId = FsmEventId.TO_CHANGE_WEAPON;
                                 }
@@ -519,7 +519,7 @@ namespace BehaviourMachine
                 {
                     if (isButtonUpAttack && pressedFlag.Value == 3)
                     {
-                        if ((int)buttonData.buttonType == (int)ButtonType.mainAtk && player._PlayerEvents._isMainEquiped ||
+                        if (buttonData.buttonType == (int)ButtonType.mainAtk && player._PlayerEvents._isMainEquiped ||
                             buttonData.buttonType == ButtonType.subAtk && player._PlayerEvents._isMainEquiped == false)
                         {
                             if (player == PlayerCharacter.LocalPlayer)

@@ -84,7 +84,7 @@ namespace BehaviourMachine
 				// straight to _moveY.
 				if((_count -= Time.deltaTime) > 0 && curHeight < _moveY)
 				{
-					float _move = _easing.Update() + (float)_durationSpeed * Time.deltaTime;
+					float _move = _easing.Update() + _durationSpeed * Time.deltaTime;
 					if(_moveX != 0f)
 					{
 						float velocityX = _moveX * character._direction * Time.deltaTime;
@@ -110,7 +110,7 @@ namespace BehaviourMachine
 				curHeight -= 0.1f;
 				if((_count -= Time.deltaTime) > 0 && curHeight > _moveY)
 				{
-					float _move = _easing.Update() + (float)_durationSpeed * Time.deltaTime;
+					float _move = _easing.Update() + _durationSpeed * Time.deltaTime;
 					if(_moveX != 0f)
 					{
 						float velocityX = _moveX * character._direction * Time.deltaTime;

@@ -104,8 +104,8 @@ namespace PhotonChatApi
 			bool	isSuccess = ChatClient.Connect( PhotonChatData.ChatAppID, "1.1", new ExitGames.Client.Photon.Chat.AuthenticationValues( UserId.ToString() ) );
 			if ( isSuccess == true )
 			{
-				_Instance._dicSelfOnlineStatus[ ( byte )255 ] = UserName;
-				_Instance._dicSelfOnlineStatus[ ( byte )254 ] = UserId.ToString();
+				_Instance._dicSelfOnlineStatus[ 255 ] = UserName;
+				_Instance._dicSelfOnlineStatus[ 254 ] = UserId.ToString();
 			}
 
 			isTryConnect	=	isSuccess;
@@ -162,10 +162,10 @@ namespace PhotonChatApi
 		}
 		public void SetOnlineStatus()
 		{
-			_dicSelfOnlineStatus[ ( byte )254 ] = UserDataManager._ExclusivePassword;
-			_dicSelfOnlineStatus[ ( byte )253 ] = UserDataManager._CityRoomInstanceCount.ToString();
-			_dicSelfOnlineStatus[ ( byte )252 ] = UserDataManager._LoginTime.ToString();
-			_dicSelfOnlineStatus[ ( byte )251 ] = UnixTime.Now().ToString();
+			_dicSelfOnlineStatus[ 254 ] = UserDataManager._ExclusivePassword;
+			_dicSelfOnlineStatus[ 253 ] = UserDataManager._CityRoomInstanceCount.ToString();
+			_dicSelfOnlineStatus[ 252 ] = UserDataManager._LoginTime.ToString();
+			_dicSelfOnlineStatus[ 251 ] = UnixTime.Now().ToString();
 			ChatClient.SetOnlineStatus( 2, _dicSelfOnlineStatus );
 		}
 		public void OnDisconnected()
@@ -195,10 +195,10 @@ namespace PhotonChatApi
 		{
             var item = new Hashtable
             {
-                { (byte)2, UserId.ToString()},
-                { (byte)1, UserName},
-                { (byte)3, message},
-                { (byte)5, UserDataManager._ExclusivePassword },
+                { 2, UserId.ToString()},
+                { 1, UserName},
+                { 3, message},
+                { 5, UserDataManager._ExclusivePassword },
             };
             var messageTable = new TableBase();
 			messageTable[ type ] = item;
@@ -212,9 +212,9 @@ namespace PhotonChatApi
 
 			if ( 0 < status )
 			{
-				SetOnline( user.ToInt(), properties[ ( byte )255 ], properties[ ( byte )253 ], properties[ ( byte )254 ] );
+				SetOnline( user.ToInt(), properties[ 255 ], properties[ 253 ], properties[ 254 ] );
 
-				if (OnUserOnline != null)	OnUserOnline( user.ToInt(), properties[ ( byte )255 ] );
+				if (OnUserOnline != null)	OnUserOnline( user.ToInt(), properties[ 255 ] );
 			}
 			else
 			{
@@ -231,7 +231,7 @@ namespace PhotonChatApi
 			string	subsVal = keyValues[ 0 ].ToString() + ":" + keyValues[ 1 ].ToString();
 
 			var table110 = new TableBase();
-			table110[ ( byte )110 ] = target;
+			table110[ 110 ] = target;
 
 			ChatClient.Subscribe( new string[] { subsVal }, 0 );
 
@@ -243,7 +243,7 @@ namespace PhotonChatApi
 
 			ChatClient.Subscribe( new string[] { subsVal }, 0 );
 			var table118 = new TableBase();
-			table118[ ( byte )118 ] = partyName;
+			table118[ 118 ] = partyName;
 			return true;
 		}
 		public void OnPrivateMessage( string sender, object message, string channelName )
@@ -260,18 +260,18 @@ namespace PhotonChatApi
 				if (!(chat is TableBase))	{ continue; }
 
 				messageTable = (TableBase)chat;
-				if (!messageTable.ContainsKey((byte)110)) {	continue; }
+				if (!messageTable.ContainsKey(110)) {	continue; }
 
-				properties = ( Hashtable )messageTable[ ( byte )110 ];
-				int 			user_id	= properties[ ( byte )2].ToInt();
+				properties = ( Hashtable )messageTable[ 110 ];
+				int 			user_id	= properties[ 2].ToInt();
 				NgUser.userinfo	ngUser	= NgUser.GetUser(user_id);
 
                 if (ngUser.userid == user_id) { continue; }
 
-                var user_nm = properties[(byte)1];
-                var _message = properties[ ( byte )3];
+                var user_nm = properties[1];
+                var _message = properties[ 3];
 
-				string	ExclusivePassword = properties[ ( byte )5 ];
+				string	ExclusivePassword = properties[ 5 ];
 
 				SetOnline( user_id, user_nm, "0", ExclusivePassword );
 
@@ -322,12 +322,12 @@ namespace PhotonChatApi
 				string result = string.Empty;
 
 				messageTable = (TableBase)messages[ i ];
-				if (messageTable.ContainsKey((byte)112))
+				if (messageTable.ContainsKey(112))
 				{
-					properties = ( Hashtable )messageTable[ ( byte )112 ];
-                    result += " " + properties[( byte )2];
-                    result += " / " + properties[ ( byte )1];
-                    result += " / " + properties[ ( byte )3];
+					properties = ( Hashtable )messageTable[ 112 ];
+                    result += " " + properties[2];
+                    result += " / " + properties[ 1];
+                    result += " / " + properties[ 3];
 				}
             }
 
@@ -342,16 +342,16 @@ namespace PhotonChatApi
                         string chat_type = string.Empty;
                         Hashtable chatTable = new Hashtable();
 
-                        if (messageTable.ContainsKey((byte)112))
+                        if (messageTable.ContainsKey(112))
 						{
-                            chatTable = (Hashtable)messageTable[(byte)112];
-							user_id = chatTable[ ( byte )2].ToInt();
+                            chatTable = (Hashtable)messageTable[112];
+							user_id = chatTable[ 2].ToInt();
 							NgUser.userinfo	ngUser = NgUser.GetUser(user_id);
 							if ( ngUser.userid == user_id )	{ continue; }
 							if ( UserId == user_id )	{ continue; }
-							user_nm = chatTable[ ( byte )1];
-							chat_message = chatTable[ ( byte )3];
-							string	token = chatTable[ ( byte )6 ];
+							user_nm = chatTable[ 1];
+							chat_message = chatTable[ 3];
+							string	token = chatTable[ 6 ];
 
 							if ( lastToken.ContainsKey( user_id ) == false )
 							{
@@ -364,7 +364,7 @@ namespace PhotonChatApi
 							}
 							lastToken[ user_id ] = token;
 
-							ExclusivePassword	= chatTable[ ( byte )5 ];
+							ExclusivePassword	= chatTable[ 5 ];
 
 							SetOnline( user_id, user_nm, "0", ExclusivePassword );
 							{
@@ -390,11 +390,11 @@ namespace PhotonChatApi
 								parts_chat_new_ui.instance.updateBadge.Invoke();
 							}
 						}
-						if ( messageTable.ContainsKey( ( byte )113 ) )
+						if ( messageTable.ContainsKey( 113 ) )
 						{
-							chatTable = (Hashtable)messageTable[ ( byte )113 ];
-							int mute_user_id = chatTable[ ( byte )2 ].ToInt();
-							chat_message = chatTable[ ( byte )3 ];
+							chatTable = (Hashtable)messageTable[ 113 ];
+							int mute_user_id = chatTable[ 2 ].ToInt();
+							chat_message = chatTable[ 3 ];
 							if ( UserId != mute_user_id )
 							{
 								parts_chat_new_ui.instance.AddInfomation( chat_message );
@@ -413,9 +413,9 @@ namespace PhotonChatApi
 		{
             var user = new Dictionary<byte, string>
     		{
-    		    {(byte)255,		user_name},
-    		    {(byte)253,		room_nm},
-    		    {(byte)254,		Exclusive}
+    		    {255,		user_name},
+    		    {253,		room_nm},
+    		    {254,		Exclusive}
     		};
 
 			OnlineUsers[user_id] = user;

@@ -93,7 +93,7 @@ namespace BehaviourMachine
                     for (Transform t = from; t != common && mapped != null; t = t.parent) mapped = mapped.parent;
                     if (mapped == null) continue;
                     foreach (int index in path) mapped = mapped.GetChild(index);
-                    field.SetValue(this, value is GameObject ? (object)mapped.gameObject : mapped.GetComponent(value.GetType()));
+                    field.SetValue(this, value is GameObject ? mapped.gameObject : mapped.GetComponent(value.GetType()));
                 }
         }
 

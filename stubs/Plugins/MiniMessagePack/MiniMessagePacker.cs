@@ -96,7 +96,7 @@ namespace MiniMessagePack
                     if (reader.NextCode == MessagePackCode.UInt64)
                     {
                         ulong big = reader.ReadUInt64();
-                        return big <= long.MaxValue ? (object)(long)big : big;
+                        return big <= long.MaxValue ? (long)big : big;
                     }
                     return reader.ReadInt64();
                 case MessagePackType.Float:

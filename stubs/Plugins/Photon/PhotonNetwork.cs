@@ -522,7 +522,7 @@ public class NetworkingPeer
     /// <summary>Sends a PUN callback by name to every live script: no argument, the one argument, or the arguments as one object[].</summary>
     public static void SendMonoMessage(PhotonNetworkingMessage methodString, params object[] parameters)
     {
-        object arg = parameters == null || parameters.Length == 0 ? null : parameters.Length == 1 ? parameters[0] : (object)parameters;
+        object arg = parameters == null || parameters.Length == 0 ? null : parameters.Length == 1 ? parameters[0] : parameters;
         var sent = new HashSet<GameObject>();
         foreach (var script in UnityEngine.Object.FindObjectsOfType<MonoBehaviour>())
         {
