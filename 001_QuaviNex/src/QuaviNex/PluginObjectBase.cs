@@ -56,11 +56,11 @@ namespace QuaviNex
         protected string readAsString(string str)
         {
             try {
-                // Only numeric values produce text, such as 5.0 giving "5". Any string or other
-                // type gives an empty string.
+                // Numeric values produce text, such as 5.0 giving "5". A string is returned as
+                // it is; any other type gives an empty string.
                 return mJsonData.Contains(str) ? ((double)mJsonData[str]).ToString() : string.Empty;
             } catch (InvalidCastException) {
-                return string.Empty;
+                return (mJsonData[str].GetType() == typeof(string)) ? mJsonData[str] as string : string.Empty;
             }
         }
 
