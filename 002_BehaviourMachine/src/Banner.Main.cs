@@ -102,19 +102,19 @@ public class Banner : SingletonExecInEditNoUpdate<Banner>
 
         if (Panel_GachaFx.isInGachaScene || PlayerSeed.isPlayerRunning) return;
 
+        // With no banner in its period, the banners shown stay, with the list their taps index.
+        tempBannerList = TownInfo.GetMBannerList();
+        if (tempBannerList == null || tempBannerList.Count == 0) return;
+
         _ImagePathList.Clear();
         mBannerList.Clear();
 
         _BannerImage1.current_index = 0;
         _BannerImage2.current_index = 0;
 
-        tempBannerList = TownInfo.GetMBannerList();
-        if (tempBannerList == null) return;
-
         float interval = 0;
         // The refresh is rescheduled after the sum of all intervals. For example, three banners of
-        // 5, 5 and 10 seconds refresh every 20 seconds. If the list is empty, the sum is 0 and
-        // SetBannerPathList logs an error.
+        // 5, 5 and 10 seconds refresh every 20 seconds.
         mBannerList = tempBannerList.OrderByNumDescending(b => b.priority).ToList();
 
         // 表示の順番はpriority順

@@ -73,6 +73,14 @@ public class TownJobTests : ServerHost
 		string banner = log.Substring(log.LastIndexOf("[screen]"));
 		Assert.Contains("Label_title \"シナリオクエスト\"", banner);
 		Assert.Contains("lbl_area_name \"Chapter 1\"", banner);
+
+		// The quest banner's period ends while the player stands in town: tapped, it says so.
+		data = PastTheTutorial();
+		File.WriteAllText(Path.Combine(data, "server", "master.local.sql"), "UPDATE m_banner SET to_at = '2000-01-31 23:59:59' WHERE id = 1;"
+			+ "UPDATE m_banner SET to_at = '" + DateTime.Now.AddSeconds(60).ToString("yyyy-MM-dd HH:mm:ss") + "' WHERE id = 2;");
+		log = StartProcess.Run(data, "town-banner-ended.txt");
+		Assert.DoesNotContain("ArgumentOutOfRangeException", log);
+		Assert.Contains("lbl_body \"このイベントは開催期間外です。\"", log);
 	}
 
 	[Fact]
@@ -100,6 +108,7 @@ public class TownJobTests : ServerHost
 		// The next time in town: the townsfolk stand, and no novel plays.
 		Assert.Contains("TownCreateNpc", screens[4]);
 		Assert.DoesNotContain("lbl_speech", screens[4]);
+
 	}
 
 	[Fact]
