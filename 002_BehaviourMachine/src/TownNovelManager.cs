@@ -489,15 +489,24 @@ public class TownNovelManager : SingletonMonoBehaviour<TownNovelManager>{
         }
 
 
-        // The set_ids list only decides whether this block runs; matching uses gotPanelIdsList,
-        // and no already-seen check is done.
         if( completePanelSetIdList.Count >= 1 ) {
             var panelTriggers = DatabaseHelper.GetMNovelTriggerByTrigger( NovelTrigger.panelComplete );
 
             foreach( var mNovelTrigger in panelTriggers ) {
-                foreach( var gotPanelIds in gotPanelIdsList ) {
-                    if( gotPanelIds.panel_id == mNovelTrigger.trigger_param_1 ) {
-                        this.runPanelTriggerQueue.Enqueue( mNovelTrigger );
+                foreach( var completePanelSetId in completePanelSetIdList ) {
+                    if( completePanelSetId == mNovelTrigger.trigger_param_1 ) {
+                        bool existsNovel = false;
+
+                        foreach( var tUserNovel in UserDataManager.instance._TUserNovel ) {
+                            if( tUserNovel.novel_id == mNovelTrigger.trigger_id ) {
+                                existsNovel = true;
+                                break;
+                            }
+                        }
+
+                        if( !existsNovel ) {
+                            this.runPanelTriggerQueue.Enqueue( mNovelTrigger );
+                        }
                         break;
                     }
                 }

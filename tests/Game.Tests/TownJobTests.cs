@@ -109,6 +109,15 @@ public class TownJobTests : ServerHost
 		Assert.Contains("TownCreateNpc", screens[4]);
 		Assert.DoesNotContain("lbl_speech", screens[4]);
 
+		// A user whose set 10001 has all nine panels' rewards boxed: the set's novel (panelComplete) plays once.
+		data = PastTheTutorial(user => { if (!string.IsNullOrEmpty((string)user["Uuid"])) user["PanelsBoxed"] = System.Text.Json.Nodes.JsonNode.Parse("[1,2,3,4,5,6,7,8,9]"); });
+		File.WriteAllText(Path.Combine(data, "server", "master.local.sql"),
+			"INSERT INTO m_novel_trigger VALUES (2, 2, 6, 10001, 0, 0, '2000-01-01 00:00:00', '2099-12-31 23:59:59');\n" +
+			"INSERT INTO m_novel VALUES (2, 1, 1, 'npc011', 'Panel Keeper', 2, 1, 0.3, 0, 0, '', '', 'The set is complete!');\nUPDATE m_version SET id = id + 1;");
+		screens = StartProcess.Run(data, "town-novel-complete.txt").Split("[screen]");
+		Assert.Contains("lbl_speech \"The set is complete!\"", screens[1]);
+		Assert.Contains("\"t_user_novel\":[{\"user_id\":", screens[1] + screens[2]);
+		Assert.DoesNotContain("lbl_speech", screens[2]);
 	}
 
 	[Fact]
