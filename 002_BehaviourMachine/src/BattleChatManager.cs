@@ -39,6 +39,8 @@ public class BattleChatManager : SingletonMonoBehaviour<BattleChatManager>
 
 		// 使用していないフキダシ
 		BattleChatObj freeChatObj = GetChatObj(viewId, false);
+		// Activated first: an inactive bubble cannot start its fade and close coroutines.
+		freeChatObj.gameObject.SetActive(true);
 		// Any message containing "help" shows the help bubble instead of its text.
 		if (chatMessage.Contains("help"))
 		{
@@ -50,7 +52,6 @@ public class BattleChatManager : SingletonMonoBehaviour<BattleChatManager>
 
 			freeChatObj.ActiveChat(chatMessage, bchara as PlayerCharacter);
 		}
-		freeChatObj.gameObject.SetActive(true);
 	}
 
 	/// <summary>
