@@ -60,10 +60,10 @@ public static class EquipUtils
 	public static void SetEquipEmpty(GameObject gameObject)
 	{
 		// Throws if the object has no child named "empty", because Find returns null.
-		gameObject.transform.Find("empty").gameObject.SetActive(true);
 		gameObject.GetComponent<UITexture>().mainTexture = Resources.Load<Texture2D>("Textures/Equip_icon/00000000");
 	   
 		gameObject.SetActiveChildren(false);
+		gameObject.transform.Find("empty").gameObject.SetActive(true);
 	}
 
 	/// <summary>
