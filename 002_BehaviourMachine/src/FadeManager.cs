@@ -130,6 +130,11 @@ public class FadeManager : LordaVik
 			_GUITexture.color = _ColorCur;
 		}, 0f, halfAlpha ? 0.35f : 1f, aTime).setOnComplete((System.Action)delegate
 		{
+			if (halfAlpha)
+			{
+				// A half fade stops short of its target: record the alpha reached, so a later full fade is not skipped.
+				_ColorTarget = _ColorCur;
+			}
 			if (_step == Step.FadeOut)
 			{
 				// Loading fade-out: once the screen is black the animation appears, the overlay
