@@ -61,6 +61,7 @@ public class PanelBattleMapMenuTop : MonoBehaviour {
             delegate() {
                 // Only a successful retire request leaves the map. On failure the menus stay as
                 // they are.
+                UserDataManager.instance.ExitQuest();
                 SceneManager.LoadLoginBonusCheck(null);
             },
             delegate() {
