@@ -115,12 +115,11 @@ public class Panel_Result : MonoBehaviour
 		else{ Debug.LogError("RankCalc:Error Not Player Object"); }
 		// Lower scores give better ranks. Remaining time in seconds plus up to 900 for lost HP is
 		// bucketed by 200: 0 to 199 gives SSS, 1200 to 1399 gives D, and any other value falls to
-		// SSS through the default case.
+		// D through the default case.
 		int rankCalc = (int)(remainingTime + 900f * ( 1.0f - playerHpPercentage ));
 		rankPoint = rankCalc / 200;
 		switch( rankPoint ) {
 		case 0:
-		default:
 			rank = "SSS";
 			break;
 		case 1:
@@ -139,6 +138,7 @@ public class Panel_Result : MonoBehaviour
 			rank = "C";
 			break;
 		case 6:
+		default:
 			rank = "D";
 			break;
 		}
