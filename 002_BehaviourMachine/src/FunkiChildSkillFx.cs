@@ -15,13 +15,16 @@ public class FunkiChildSkillFx : ArmAuraCommonChildSkillFx
     }
 
     /// <summary>
-    /// Damage is left unchanged. Each damage event applies the skill detail again and plays the
-    /// sound.
+    /// Damage is left unchanged. The first damage event applies the skill detail; each one plays
+    /// the sound.
     /// </summary>
     private void ModifyDamageValue(ref float damage, PlayerCharacter player, EnemyCharacter enemy)
     {
         // ----- 스킬 적용
-        _SkillDetail1.Apply(_Player.MainBodyGroup);
+        if (_appliedParamUp == false)
+        {
+            _SkillDetail1.Apply(_Player.MainBodyGroup);
+        }
 
         PlaySE(2, 24);
 
