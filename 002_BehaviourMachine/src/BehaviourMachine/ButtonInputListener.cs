@@ -21,11 +21,9 @@ namespace BehaviourMachine
 
 		private UIButton _button;
 		private BattleInput _input;
-		/// <summary>
-		/// A fixed key, unlike ButtonInputCheck, which adds the button type to its key; flags
-		/// written here are read only under this bare key.
-		/// </summary>
-		private string _isPressedFlagKey = "is_pressed_flag";
+		private string _isPressedFlagKey {
+			get { return "is_pressed_flag_"+btnType.ToString(); }
+		}
 
 		public override void Awake(){
 			base.Awake();
