@@ -43,7 +43,7 @@ namespace BehaviourMachine
             // branch.
             if (PhotonNetwork.isMasterClient)
             {
-                if (_hitBox.HitCheck(_target.position))
+                if (_hitBox != null && _hitBox.HitCheck(_target.position))
                 {
                     tree.fsm.SendEvent(_eventOnHit.id);
                 }
