@@ -751,9 +751,9 @@ public abstract class BaseSkillDetail
     }
 
     /// <summary>
-    /// Stops every duration fx across all characters. The values are collected first because StopFx
-    /// callbacks may change the dictionaries. A prepared slot whose fx was never started holds
-    /// null.
+    /// Stops every duration fx across all characters, then empties the shared fx and interval
+    /// tables. The values are collected first because StopFx callbacks may change the dictionaries.
+    /// A prepared slot whose fx was never started holds null.
     /// </summary>
     public static void RemoveAllDurationFx()
     {
@@ -771,6 +771,10 @@ public abstract class BaseSkillDetail
         {
             removeFxs[i].StopFx();
         }
+
+        _startFxList.Clear();
+        _durationFxList.Clear();
+        _badStatusIntervalFlags.Clear();
     }
 
     /// <summary>
@@ -1177,24 +1181,5 @@ public abstract class BaseSkillDetail
         }
     }
 
-    /// <summary>
-    /// Runs on the garbage collector's finalizer thread at an unknown time, and touches the static
-    /// fx and interval tables that every other skill shares.
-    /// </summary>
-    ~BaseSkillDetail()
-    {
-        StopStatusUpStartFx(_Player, true);
-        StopStatusUpDurationFx(_Player, true);
-
-        if (_isMine)
-        {
-            if (_startFxList.Count() > 0) _startFxList.Clear();
-            if (_durationFxList.Count() > 0) _durationFxList.Clear();
-        }
-
-        // Clears interval flags for all characters, not only the ones this skill set.
-        if (_badStatusIntervalFlags.Count() > 0) _badStatusIntervalFlags.Clear();
-    }
-    
     public abstract void Init();
 }
