@@ -143,14 +143,5 @@ public class RegenerationSkillDetail : BaseSkillDetail {
       }
     }
   }
-  
-  ~RegenerationSkillDetail() {
-    if ( _attachedFxList.Count > 0 ) {
-      _attachedFxList.Clear();
-    }
-    if ( _coroutineList.Count > 0 ) {
-      _coroutineList.Clear();
-    }
-  }
 	
 }
