@@ -57,13 +57,12 @@ public class GachaConfirmDialog : BaseDialogEffect
             _CommoditySp.spriteName = "icon_coin2";
         }
 
-        // In this method every branch hides the multi button, so only a single draw is ever
-        // offered.
+        // The multi button shows only when two or more draws are affordable.
         if (gachableNum > 1)
         {
 			// Draws per confirmation are capped at 10, e.g. 23 affordable draws gives _Times = 10.
 			_Times = (gachableNum > 10) ? 10 : gachableNum;
-            _RunMultiBtn.gameObject.SetActive(false);
+            _RunMultiBtn.gameObject.SetActive(true);
         }
         else if(gachableNum == 1)
         {
@@ -166,8 +165,6 @@ public class GachaConfirmDialog : BaseDialogEffect
         _PricePerOneLbl.text = gacha_term.commodity_num.ToString();
         _GachaID = gacha_term.gacha_id;
 
-        // Type 3 shows "10" without computing a count, so gachableNum stays 0 and _Times ends at
-        // 0.
         switch (gacha_term.commodity_type)
         {
             case (int)GachaCommodityType.GACHA_POINT:
@@ -185,7 +182,9 @@ public class GachaConfirmDialog : BaseDialogEffect
                 _CommoditySp.spriteName = "icon_coin3large";
                 break;
             case (int)GachaCommodityType.DIAMOND:
-                _GachableNumLbl.text = "10";
+                gachableNum = UserDataManagerBase.t_user.dia_all / gacha_term.commodity_num;
+                _PossessNumLbl.text = UserDataManagerBase.t_user.dia_all.ToString("N0");
+                _GachableNumLbl.text = (10 > gachableNum) ? gachableNum.ToString() : "10";
                 _ByTicket = false;
                 _CommoditySp.spriteName = "icon_coin3large";
                 break;
