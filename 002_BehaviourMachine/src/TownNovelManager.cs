@@ -495,16 +495,7 @@ public class TownNovelManager : SingletonMonoBehaviour<TownNovelManager>{
             foreach( var mNovelTrigger in panelTriggers ) {
                 foreach( var completePanelSetId in completePanelSetIdList ) {
                     if( completePanelSetId == mNovelTrigger.trigger_param_1 ) {
-                        bool existsNovel = false;
-
-                        foreach( var tUserNovel in UserDataManager.instance._TUserNovel ) {
-                            if( tUserNovel.novel_id == mNovelTrigger.trigger_id ) {
-                                existsNovel = true;
-                                break;
-                            }
-                        }
-
-                        if( !existsNovel ) {
+                        if( !UserDataManager.instance._TUserNovel.Any( a => a.novel_id == mNovelTrigger.trigger_id ) ) {
                             this.runPanelTriggerQueue.Enqueue( mNovelTrigger );
                         }
                         break;
